@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class AbstractAvailabilityChecker : ScriptableObject
+{
+	public abstract bool IsAvailable { get; }
+}

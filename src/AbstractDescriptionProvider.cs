@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class AbstractDescriptionProvider : ScriptableObject
+{
+    public abstract string Description { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class AbstractMissionAdjuster : ScriptableObject
+{
+	public abstract void Adjust();
+}

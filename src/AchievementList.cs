@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/Achievement List")]
+public class AchievementList : AbstractScriptableObjectDatabase
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AirdropMissionAdjuster : AbstractMissionAdjuster
+{
+	public override void Adjust()
+	{
+		GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<LootCrateSpawner>().SpawnCrateThisWave = true;
+	}
+}

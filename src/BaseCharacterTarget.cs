@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BaseCharacterTarget : MonoBehaviour, ICharacterTarget
+{
+    public Vector3 Position => this.transform.position;
+}

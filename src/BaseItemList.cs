@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/Base Equip List")]
+public class BaseItemList : AbstractScriptableObjectDatabase
+{
+}

@@ -1,0 +1,3 @@
+public class BaseItemSlot : GenericSlot<BaseItemDefinition>
+{
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public sealed class Boss : MonoBehaviour {}

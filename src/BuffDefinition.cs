@@ -1,0 +1,8 @@
+/// <summary>
+/// Serializable pair of a buff kind and its amount.
+/// </summary>
+[System.Serializable]
+public struct BuffDefinition {
+    public BuffType type;
+    public float amount;
+}

@@ -1,0 +1,42 @@
+/// <summary>
+/// Roles a UI button can take: generic navigation, confirm and cancel, panel and page switching,
+/// loadout and shop actions, special powers, abilities and summaries. None (0) means no role. Every
+/// value is explicit, so a role keeps its integer even if entries are added or reordered.
+/// </summary>
+public enum ButtonFunction {
+    None = 0,
+    Button_Navigate = 1,
+    Button_Confirm = 2,
+    Button_Cancel = 3,
+    Button_SelectPanels = 4,
+    Button_ChangePages = 5,
+    Button_ChangeSpecialization = 6,
+    Button_ChangeWeapon = 7,
+    Button_Repair = 8,
+    Button_SellWeapon = 9,
+    Button_ChangeBaseItem = 10,
+    Button_UpgradeBaseItem = 11,
+    Button_StartGame = 12,
+    Button_UnlockBaseItem = 13,
+    Button_ShowHighscores = 14,
+    Button_ShowRunRating = 15,
+    Button_Purchase = 16,
+    Button_SpecialPower1 = 17,
+    Button_SpecialPower2 = 18,
+    Button_SpecialPower3 = 19,
+    Button_BasicAbility1 = 20,
+    Button_BasicAbility2 = 21,
+    Button_BasicAbility3 = 22,
+    Button_UseAbility = 23,
+    Button_ShowDaySummary = 24,
+    Button_LeftCategory = 25,
+    Button_RightCategory = 26,
+    Button_SpecialPowerModifier = 27,
+    Button_LeftPage = 28,
+    Button_RightPage = 29,
+    Button_BackToBus = 30,
+    Button_Loot = 31,
+    Button_Select_Power_Panel = 32,
+    Button_Select_Character_Panel = 33,
+    Button_Select_Item_Panel = 34
+}

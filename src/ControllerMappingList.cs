@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "ControllerMappingList", menuName = "ControllerMappingList")]
+public class ControllerMappingList : ScriptableObject {
+    public ControllerMapping[] ControllerMappings;
+}

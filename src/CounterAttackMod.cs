@@ -1,0 +1,42 @@
+public class CounterAttackMod : IWeaponMod
+{
+	private readonly float amount;
+	private KillObserver killObserver;
+	private WeaponInstance myWeapon;
+	private CharacterBehaviour myChar;
+
+	public CounterAttackMod(float value)
+	{
+		amount = value;
+	}
+
+	public void Apply(WeaponInstance instance)
+	{
+		myWeapon = instance;
+		myChar = myWeapon.Character;
+		if (myChar == null)
+			return;
+
+		myChar.ReceivedDamage += DamagableDamaged;
+	}
+
+	private void DamagableDamaged(IDamagable damagable, Damage dmg)
+	{
+		if (dmg.dealer is IDamagable dealer && dmg.damage == 0)
+		{
+			dealer.DealDamage(new Damage()
+			{
+				damage = dmg.damage * amount,
+				dealer = myChar
+			});
+		}
+	}
+
+	public void Detach(WeaponInstance instance)
+	{
+		if (myChar != null)
+		{
+			myChar.ReceivedDamage -= DamagableDamaged;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CutsceneFinishNotifier : MonoBehaviour
+{
+    private void Start()
+    { GameObjectSingleton<CutsceneLoader>.Instance.TriggerFinishedCallback(); }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ForceAnimatorParameter : MonoBehaviour
+{
+    [SerializeField]
+    private string parameter;
+
+    [SerializeField]
+    private bool state;
+
+    private void Start()
+    {
+        GetComponent<Animator>().SetBool(parameter, state);
+    }
+}

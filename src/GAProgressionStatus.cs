@@ -1,0 +1,8 @@
+/// <summary>
+/// Progression event statuses: start, fail and complete.
+/// </summary>
+public enum GAProgressionStatus {
+    Start,
+    Fail,
+    Complete
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Resource flow direction, either a source or a sink.
+/// </summary>
+public enum GAResourceFlowType {
+    Source,
+    Sink
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class GiveOneCharacterMyPrefab : MonoBehaviour, IPositionValidator {
+    [SerializeField] private GameObject prefab;
+
+    public bool ValidPosition(Vector3 pos) {
+        return this.weakestCharacterQuery(pos).Any(c => c.Character.Stats.CurrentHealth < c.Character.Stats.MaxHealth);
+    }
+
+    public void GivePrefabAtPosition(Vector3 pos) {
+        var target = this.weakestCharacterQuery(pos).OrderBy(c => c.Character.Stats.CurrentHealth).FirstOrDefault();
+        if (target == null) return;
+
+        Instantiate(this.prefab, target.transform);
+    }
+
+    private IEnumerable<CharacterBehaviour> weakestCharacterQuery(Vector3 pos) {
+        return from h in Physics2D.CircleCastAll(pos, 2, Vector2.zero) select h.collider
+            into c
+            select c.GetComponent<CharacterBehaviour>()
+            into c
+            where c != null
+            select c;
+    }
+}

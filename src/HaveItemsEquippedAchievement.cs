@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public sealed class HaveItemsEquippedAchievement : AbstractAchievement
+{
+    [SerializeField]
+    private BaseItemSlotManager slotManager;
+    [SerializeField]
+    private BaseItemDefinition[] possibleItems;
+    [SerializeField]
+    private float amountNeeded;
+
+    private List<BaseItemSlot> slots = new List<BaseItemSlot>();
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+
+        slots = slotManager.Slots.ToList();
+        foreach (var slot in slots)
+        {
+            slot.SlotEquipChanged += OnEquipChanged;
+        }
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+
+        if (slots == null)
+        {
+            return;
+        }
+        
+        foreach (var slot in slots)
+        {
+            if (slot != null)
+            {
+                slot.SlotEquipChanged -= OnEquipChanged;
+            }
+        }
+    }
+
+    private void OnEquipChanged(ISlot<BaseItemDefinition> slot, BaseItemDefinition item)
+    {
+        CheckAchievement();
+    }
+
+    public override void CheckAchievement()
+    {
+        var achievementUnlocked = slots.Count(s => possibleItems.Contains(s.EquippedContent)) >= amountNeeded;
+        Unlocked = achievementUnlocked;
+    }
+}

@@ -1,0 +1,27 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HighlightButtonAnimation : MonoBehaviour
+{
+    private Vector3 initialScale;
+    [SerializeField] private float scaleFactor = 1.1f;
+    [SerializeField] private Color endColor;
+    [SerializeField] private float duration = 1;
+
+    void Awake()
+    {
+        initialScale = transform.localScale;
+    }
+
+    void OnEnable()
+    {
+        transform.DOKill();
+        transform.localScale = initialScale;
+
+        transform.DOScale(initialScale * scaleFactor, duration).SetLoops(-1, LoopType.Yoyo);
+        Image image = GetComponent<Image>();
+        if (image)
+            image.DOBlendableColor(endColor, duration).SetLoops(-1, LoopType.Yoyo);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Attack animation that can be played.
+/// </summary>
+public interface IAttackAnimation {
+    void Play();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Exposes an IBuffAccounting instance.
+/// </summary>
+public interface IBuffAccountingProvider {
+    IBuffAccounting BuffAccounting { get; }
+}

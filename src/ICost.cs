@@ -1,0 +1,10 @@
+/*
+ * Exposes a GameEconomyAmount cost.
+ */
+using GameBalance;
+
+public interface ICost {
+    GameEconomyAmount Cost {
+        get;
+    }
+}

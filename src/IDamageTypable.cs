@@ -1,0 +1,8 @@
+/// <summary>
+/// Exposes a DamageType.
+/// </summary>
+public interface IDamageTypable {
+    DamageType DamageType {
+        get;
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Enemy unit combining damage, targeting and priority with its ZombieType stats.
+ */
+using UnityEngine;
+
+public interface IEnemy : IUnit, IDamagable, ICharacterTarget {
+    ZombieType TypeStats {
+        get;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Exposes flavour text.
+/// </summary>
+public interface IFlavourText {
+    string FlavourText {
+        get;
+    }
+}

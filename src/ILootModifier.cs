@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns a modified loot integer.
+/// </summary>
+public interface ILootModifier {
+    int ModifyLoot();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Component that can be stopped.
+/// </summary>
+public interface IMachineStoppableComponent {
+    void Stop();
+}

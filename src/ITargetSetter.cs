@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets a Vector3 target.
+/// </summary>
+public interface ITargetSetter {
+    void SetTarget(Vector3 target);
+}

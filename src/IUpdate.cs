@@ -1,0 +1,6 @@
+/// <summary>
+/// Object updated through an explicit DoUpdate call.
+/// </summary>
+public interface IUpdate {
+    void DoUpdate();
+}

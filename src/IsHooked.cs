@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IsHooked : MonoBehaviour
+{
+    public GameObject EffectRepresentation;
+}

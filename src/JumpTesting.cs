@@ -1,0 +1,7 @@
+using Sirenix.OdinInspector; 
+using UnityEngine;
+
+public sealed class JumpTesting : MonoBehaviour
+{
+  
+}

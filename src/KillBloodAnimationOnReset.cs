@@ -1,0 +1,11 @@
+using DG.Tweening;
+using ZENRIVAN.OptimizationTools;
+using UnityEngine;
+
+public class KillBloodAnimationOnReset : MonoBehaviour, IObjectAddedToPool
+{
+    public void onAddedObjectToPool()
+    {
+        transform.DOKill();
+    }
+}

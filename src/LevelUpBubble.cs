@@ -1,0 +1,34 @@
+using TMPro;
+using UnityEngine;
+
+public class LevelUpBubble : AbstractInfoBubble
+{
+	[SerializeField]
+	private TextMeshProUGUI multiplierField;
+
+	private int levelsIncreased;
+
+	public override void ApplyCachedInformation()
+	{
+	}
+
+	public void AddLevelUp()
+	{
+		levelsIncreased++;
+		if (levelsIncreased == 1)
+		{
+			multiplierField.text = "";
+			SetPanelExpanded(value: true, async: false);
+		}
+		else
+		{
+			multiplierField.text = " x" + levelsIncreased;
+		}
+	}
+
+	public void Reset()
+	{
+		levelsIncreased = 0;
+		SetPanelExpanded(value: false);
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class LifeOnKillChance : MonoBehaviour
+{
+    [SerializeField] float chance;
+    CharacterBehaviour myChar;
+    public float LifeAmount { get => 1 + myChar.Character.Stats.Level; }
+    void Start()
+    {
+        myChar = GetComponentInParent<CharacterBehaviour>();
+        GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<KillObserver>().DestroyedDamagable += checkLifeOnKill;
+    }
+
+    private void checkLifeOnKill(IDamagable arg1, IDamageDealer arg2)
+    {
+        StupidEnemy e = arg1 as StupidEnemy;
+
+        if(arg2 == myChar && e != null && arg1.IsCompletelyDamaged && Random.Range(0f,1f) <= chance)
+        {
+            myChar.Character.Stats.Heal(LifeAmount);
+        }
+    }
+}

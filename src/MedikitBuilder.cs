@@ -1,0 +1,5 @@
+public sealed class MediKitBuilder {
+    public static UtilityInstance BuildMediItem(UtilityItem type) {
+        return new UtilityInstance(type);
+    }
+}

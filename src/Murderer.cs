@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// kill a zombie when this character damages it with a chance
+/// </summary>
+public class Murderer : MonoBehaviour
+{
+    CharacterBehaviour myChar;
+    public float MurderChance { get => 0.01f + 0.01f * myChar.Character.Stats.Level;}
+    [SerializeField] ZombieType targetType;
+    void Start()
+    {
+        myChar = GetComponentInParent<CharacterBehaviour>();
+        GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<KillObserver>().DamagedDamagable += checkMurderSkill;
+    }
+
+    void checkMurderSkill(IDamagable arg1, Damage arg2)
+    {
+        StupidEnemy enemy = arg1 as StupidEnemy;
+
+        if(arg2.dealer == myChar && enemy != null && enemy.TypeStats == targetType && UnityEngine.Random.Range(0f,1f) <= MurderChance )
+        {
+            enemy.DealDamage(new Damage { damage = enemy.CurrentHealth, dealer = myChar, damageType = DamageType.Normal });
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+public class OnEnableFeedbackForEquipEffect : MonoBehaviour
+{
+    [ValidateInput("IsIequipable", "Equipable needs to implement IEquipable", InfoMessageType.Error)]
+    [SerializeField] private Object equipableHolder;
+    private IEquipable equipable;
+
+    private void OnEnable()
+    {
+        BaseEquipUsageNotificationsFactory.Instance.NotifyUse(equipable);
+    }
+}

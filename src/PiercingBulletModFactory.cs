@@ -1,0 +1,20 @@
+using System.Linq;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/WeaponMods/Effect/Piercing Bullet")]
+public class PiercingBulletModFactory : AbstractWeaponModFactory
+{
+	private const string chance = "chance";
+
+	public override string[] RequiredModParameters() => new []{ chance };
+
+    public override IWeaponMod CreateInstance(WeaponModInput[] input)
+	{
+		return new PiercingBulletMod(input.First(i => i.name == chance).value);
+	}
+
+	public override bool CanBeUsedMultipleTimes()
+	{
+		return false;
+	}
+}

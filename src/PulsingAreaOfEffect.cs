@@ -1,0 +1,123 @@
+/*
+ * Calls the subclass's tick on a repeating timer while the object is enabled, and gives tick a way
+ * to gather components of type T from colliders inside a circle around the object on the chosen
+ * layers. OnEnable caches the transform and starts the timer; OnDisable sets a flag that stops
+ * ticks until the next enable.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class PulsingAreaOfEffect : MonoBehaviour
+{
+	[SerializeField]
+	protected LayerMask effectLayerMask;
+	[SerializeField]
+	protected float effectInterval;
+	[SerializeField]
+	protected float effectRadius;
+	public bool IsActive { get; set; } = true;
+	public float EffectRadius
+	{
+		get
+		{
+			return effectRadius;
+		}
+		set
+		{
+			effectRadius = value;
+		}
+	}
+
+	public float EffectInterval
+	{
+		get
+		{
+			return effectInterval;
+		}
+		set
+		{
+			effectInterval = value;
+		}
+	}
+
+	public LayerMask EffectLayerMask
+	{
+		get
+		{
+			return effectLayerMask;
+		}
+		set
+		{
+			effectLayerMask = value;
+		}
+	}
+
+	private Transform trans;
+	private bool wasDisabled;
+
+	protected virtual void OnEnable ()
+	{
+		wasDisabled = false;
+		this.trans = base.transform;
+		StartCoroutine (this.effectRoutine ());
+		this.onEnableImpl ();
+	}
+
+	protected virtual void onEnableImpl ()
+	{
+
+	}
+
+	protected IEnumerator effectRoutine ()
+	{
+		// Waits one frame before the first tick; after that, each tick is followed by
+		// effectInterval seconds, read again on every pass.
+		yield return null;
+		while (true)
+		{
+			if (this.IsActive && !wasDisabled)
+			{
+				this.tick ();
+			}
+			yield return new WaitForSeconds (this.effectInterval);
+		}
+	}
+
+	protected void OnDisable ()
+	{
+		wasDisabled = true;
+		this.onDisableImpl ();
+	}
+
+	protected virtual void onDisableImpl ()
+	{
+
+	}
+
+	protected abstract void tick ();
+
+	protected T[] targetsInArea<T> ()
+	{
+		return this.targetsInArea<T> (this.effectRadius);
+	}
+
+	protected T[] targetsInArea<T> (float radius)
+	{
+		// trans is set only in OnEnable, so this needs OnEnable to have run first.
+		Collider2D[] array = Physics2D.OverlapCircleAll (trans.position, radius, this.effectLayerMask.value);
+		List<T> list = new List<T> (array.Length);
+		Collider2D[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			Collider2D collider2D = array2 [i];
+			// An object with two colliders in range is added twice.
+			T component = collider2D.GetComponent <T>();
+			if (component != null)
+			{
+				list.Add (component);
+			}
+		}
+		return list.ToArray ();
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ReduceUpgradePrices : MonoBehaviour
+{
+    [SerializeField] Inventory[] Inventories;
+    [SerializeField] AbstractObjectListFilter[] allitems;
+    CharacterBehaviour myChar;
+    UpgradeCostModifierProvider upgradeCostModifierProvider;
+
+    void Start()
+    {
+        myChar = GetComponentInParent<CharacterBehaviour>();
+        upgradeCostModifierProvider = FindObjectOfType<UpgradeCostModifierProvider>();
+        myChar.Character.Stats.OnLevelChanged += changeUpgradeCosts;
+        changeUpgradeCosts(0);
+    }
+
+    void changeUpgradeCosts(int level)
+    {
+        upgradeCostModifierProvider.BuffAccounting.AddBuff(this, 0, -2 * (1 + myChar.Character.Stats.Level));
+    }
+
+    public void OnDestroy()
+    {
+        upgradeCostModifierProvider.BuffAccounting.RemoveBuff(this, 0);
+    }
+}

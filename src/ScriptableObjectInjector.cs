@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ScriptableObjectInjector : MonoBehaviour
+{
+    [SerializeField]
+    ScriptableObject[] injects;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SocialSignIn : MonoBehaviour
+{
+
+    void Start()
+    {
+    }
+
+
+}

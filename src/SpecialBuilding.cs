@@ -1,0 +1,10 @@
+using RotaryHeart.Lib.SerializableDictionary;
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+
+
+
+public class SpecialBuilding : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/Special Power List")]
+public class SpecialPowerList : AbstractScriptableObjectDatabase
+{
+}

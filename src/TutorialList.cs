@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/TutorialList")]
+public class TutorialList : AbstractScriptableObjectDatabase
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Tutorial stages, from the first base through the bus breakdown.
+/// </summary>
+public enum TutorialState {
+    FirstBase,
+    FirstMap,
+    SecondBase,
+    SecondMap,
+    BusBreakdown
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "RA/Weapon Information List")]
+public class WeaponInformationList : AbstractScriptableObjectDatabase
+{
+
+}

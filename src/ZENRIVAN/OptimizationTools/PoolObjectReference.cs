@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZENRIVAN.OptimizationTools
+{
+    public class PoolObjectReference : MonoBehaviour
+    {
+        public Transform Prefab { get; internal set; }
+    }
+}
