@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Behaviour: a component that can be enabled and disabled.
+namespace UnityEngine
+{
+    public partial class Behaviour : Component
+    {
+        bool enabledField = true;
+
+        public bool enabled
+        {
+            get => enabledField;
+            set
+            {
+                if (enabledField == value) return;
+                enabledField = value;
+                OnEnabledChanged();
+            }
+        }
+
+        public bool isActiveAndEnabled => enabledField && gameObject != null && gameObject.activeInHierarchy;
+
+        internal virtual void OnEnabledChanged() { }
+    }
+}
