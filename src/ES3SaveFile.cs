@@ -33,7 +33,7 @@ public class ES3SaveFile : IPlayerPrefs
             if (isCrypted)
             {
                 data = data.Substring(_cryptIndicator.Length);
-                data = decrypt(data, "");
+                data = decrypt(data, "SAVE_ENCRYPTION_KEY_PLACEHOLDER");
             }
 
             UnicodeEncoding unicode = new UnicodeEncoding();

@@ -3,7 +3,6 @@
  * across the map. Nothing spawns while that list is empty.
  */
 using UnityEngine;
-using RAGameManager = MainGameManager;
 
 public class GiftSpawner : MonoBehaviour
 {

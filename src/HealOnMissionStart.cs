@@ -3,7 +3,6 @@
  * wave starts. It subscribes to WaveStarted in Start and unsubscribes in OnDestroy.
  */
 using UnityEngine;
-using RAGameManager = MainGameManager;
 
 public class HealOnMissionStart : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using ZENRIVAN.SaveX.SaveFactory;
+using static ZENRIVAN.SaveX.SaveFactory;
 using TMPro;
 using UnityEngine;
 

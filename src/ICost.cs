@@ -1,7 +1,7 @@
 /*
  * Exposes a GameEconomyAmount cost.
  */
-using GameBalance;
+using static GameBalance;
 
 public interface ICost {
     GameEconomyAmount Cost {

@@ -1,7 +1,7 @@
 /*
  * Adds a GameEconomyAmount and returns a GameEconomyAmount.
  */
-using GameBalance;
+using static GameBalance;
 
 public interface IGameBalanceAdder {
     GameEconomyAmount AddAmount(GameEconomyAmount amount);

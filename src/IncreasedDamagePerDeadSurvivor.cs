@@ -4,7 +4,6 @@
  */
 using System.Linq;
 using UnityEngine;
-using RAGameManager = MainGameManager;
 
 public class IncreasedDamagePerDeadSurvivor : MonoBehaviour
 {

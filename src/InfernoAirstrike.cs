@@ -5,7 +5,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RAGameManager = MainGameManager;
 
 public class InfernoAirstrike : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using ZENRIVAN.SaveX.SaveFactory;
+using static ZENRIVAN.SaveX.SaveFactory;
 using UnityEngine.Events;
 using UnityEngine.Video;
 

@@ -1,4 +1,4 @@
-using ZENRIVAN.SaveX.SaveFactory;
+using static ZENRIVAN.SaveX.SaveFactory;
 using UnityEngine;
 using UnityEngine.UI;
 

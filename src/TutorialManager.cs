@@ -1,5 +1,4 @@
 using System;
-using ZENRIVAN.SaveX.SaveFactory;
 using UnityEngine;
 
 public class TutorialManager : GameObjectSingleton<TutorialManager>

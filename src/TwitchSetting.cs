@@ -1,5 +1,5 @@
 using DG.Tweening;
-using ZENRIVAN.SaveX.SaveFactory;
+using static ZENRIVAN.SaveX.SaveFactory;
 using UnityEngine;
 using UnityEngine.UI;
 

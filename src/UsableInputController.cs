@@ -9,7 +9,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using RAGameManager = MainGameManager;
 
 public class UsableInputController : MonoBehaviour
 {

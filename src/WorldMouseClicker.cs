@@ -22,14 +22,14 @@ public class WorldMouseClicker : MonoBehaviour
     private InputInformation inputInformation;
 
     private SurvivorTruck truck;
-    private MainGameManager gameManager;
+    private RAGameManager gameManager;
     private bool gameplayEnabled;
 
     private void Start()
     {
         this.truck = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
         this.truck.OnStartedUnloadingCharacters += this.OnStartedUnloadingCharacters;
-        this.gameManager = MainGameManager.FindInstance();
+        this.gameManager = RAGameManager.FindInstance();
         this.gameManager.WaveWon += this.WaveWon;
 
         plane = new Plane(Vector3.forward, Vector3.zero);

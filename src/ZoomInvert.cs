@@ -1,5 +1,5 @@
 using Com.LuisPedroFonseca.ProCamera2D;
-using ZENRIVAN.SaveX.SaveFactory;
+using static ZENRIVAN.SaveX.SaveFactory;
 using UnityEngine;
 using UnityEngine.UI;
 
