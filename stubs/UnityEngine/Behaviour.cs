@@ -12,12 +12,12 @@ namespace UnityEngine
             {
                 if (enabledField == value) return;
                 enabledField = value;
-                OnEnabledChanged();
+                if (this is MonoBehaviour mb && gameObject != null) mb.Sync();
             }
         }
 
-        public bool isActiveAndEnabled => enabledField && gameObject != null && gameObject.activeInHierarchy;
+        internal void SetEnabledRaw(bool value) => enabledField = value;
 
-        internal virtual void OnEnabledChanged() { }
+        public bool isActiveAndEnabled => enabledField && gameObject != null && gameObject.activeInHierarchy;
     }
 }
