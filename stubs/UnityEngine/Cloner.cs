@@ -115,7 +115,7 @@ namespace UnityEngine
                 bool game = IsGame(t);
                 foreach (var f in t.GetFields(Fields))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     bool reference = f.IsDefined(typeof(SerializeReference), true);
                     if (game && (f.IsInitOnly || !(f.IsPublic || reference || f.IsDefined(typeof(SerializeField), true)))) continue;
                     var v = CloneValue(f.GetValue(src), map, depth, reference);
@@ -164,7 +164,7 @@ namespace UnityEngine
                 return dict;
             }
             if (IsSystem(t)) return v;
-            if (IsGame(t) && !t.IsSerializable && !serializeReference) return Skip;
+            if (IsGame(t) && !t.IsDefined(typeof(SerializableAttribute), false) && !serializeReference) return Skip;
             var obj = New(t);
             map[v] = obj;
             CopyFields(v, obj, map, depth + 1);

@@ -82,7 +82,6 @@ namespace UnityEngine
         internal void AddComponentInternal(Component c)
         {
             c.attachedTo = this;
-            c.name = name;
             components.Add(c);
         }
 
@@ -96,7 +95,6 @@ namespace UnityEngine
             old.destroyed = true;
             components[0] = t;
             t.attachedTo = this;
-            t.name = name;
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

@@ -13,7 +13,14 @@ namespace UnityEngine
         int instanceId = nextInstanceId++;
         internal bool destroyed;
 
-        public string name { get; set; }
+        string nameField;
+
+        /// <summary>The object's name; a component's name is its GameObject's.</summary>
+        public string name
+        {
+            get => this is Component c && c.attachedTo != null ? c.attachedTo.nameField : nameField;
+            set { if (this is Component c && c.attachedTo != null) c.attachedTo.nameField = value; else nameField = value; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() => instanceId;
