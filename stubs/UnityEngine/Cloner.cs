@@ -2,7 +2,8 @@
 // or another engine object) the way Unity's serializer does. For the game's types: public and [SerializeField]
 // non-public instance fields ([NonSerialized] and readonly ones are left alone); values of [Serializable] classes and
 // structs, lists, arrays and dictionaries are deep-copied; references to objects inside the copied hierarchy point at
-// their copies. For the stand-ins' own types (engine and plug-in components) every field is copied the same way.
+// their copies. For the stand-ins' own types (engine and plug-in components) every field is copied the same way, except
+// that values of their non-[Serializable] classes are shared rather than copied.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -164,7 +165,7 @@ namespace UnityEngine
                 return dict;
             }
             if (IsSystem(t)) return v;
-            if (IsGame(t) && !t.IsDefined(typeof(SerializableAttribute), false) && !serializeReference) return Skip;
+            if (!t.IsDefined(typeof(SerializableAttribute), false) && !serializeReference) return IsGame(t) ? Skip : v;
             var obj = New(t);
             map[v] = obj;
             CopyFields(v, obj, map, depth + 1);
