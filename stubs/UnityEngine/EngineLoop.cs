@@ -39,6 +39,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         static double time, unscaledTime, fixedTime;
+        internal static double Now => time;
 
         /// <summary>Raised after each fixed step's FixedUpdate calls (the place of the physics simulation).</summary>
         public static event Action PhysicsStep;

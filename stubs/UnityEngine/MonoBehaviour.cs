@@ -98,8 +98,8 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
         // ---- Invoke (in scaled time)
-        public void Invoke(string methodName, float time) => invokes.Add(new EngineLoop.InvokeEntry { method = methodName, due = Time.time + time, repeat = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add(new EngineLoop.InvokeEntry { method = methodName, due = Time.time + time, repeat = repeatRate });
+        public void Invoke(string methodName, float time) => invokes.Add(new EngineLoop.InvokeEntry { method = methodName, due = EngineLoop.Now + time, repeat = -1 });
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add(new EngineLoop.InvokeEntry { method = methodName, due = EngineLoop.Now + time, repeat = repeatRate });
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
         public bool IsInvoking() => invokes.Count > 0;
