@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener: no sound is made; a source keeps its settings
-// and counts as playing from Play until its clip's length has passed on the unscaled clock (forever when looping).
+// and counts as playing from Play until its clip's length has passed on the unscaled clock (forever when looping);
+// it plays on awake when set to.
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
@@ -25,8 +26,19 @@ namespace UnityEngine
         public bool GetData(float[] data, int offsetSamples) { System.Array.Clear(data, 0, data.Length); return true; }
     }
 
-    public sealed class AudioSource : Behaviour
+    public sealed class AudioSource : Behaviour, IMediaTick
     {
+        public AudioSource() { MediaClock.Add(this); }
+        [System.NonSerialized] bool wasLive;
+        // Plays on awake: each time the source becomes active in a loaded scene, as the engine does on enable.
+        bool IMediaTick.Tick()
+        {
+            bool live = MediaClock.Live(this);
+            if (live && !wasLive && playOnAwake && !playing) Play();
+            wasLive = live;
+            return true;
+        }
+
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] float m_Pitch = 1f;

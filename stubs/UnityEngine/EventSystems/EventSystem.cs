@@ -50,9 +50,6 @@ namespace UnityEngine.EventSystems
             finally { selectionGuard = false; }
         }
 
-        /// <summary>Pointer position of the last pointer event processed (the input module keeps it up to date).</summary>
-        internal static Vector2 lastPointerPosition;
-
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
 
         public bool IsPointerOverGameObject(int pointerId)
@@ -90,8 +87,7 @@ namespace UnityEngine.EventSystems
     public abstract class BaseInputModule : UIBehaviour
     {
         /// <summary>Where the pointer is: the engine's mouse position (fed by the host).</summary>
-        internal static Func<Vector2> pointerSource;
-        internal static Vector2 PointerPosition() => pointerSource != null ? pointerSource() : EventSystem.lastPointerPosition;
+        internal static Vector2 PointerPosition() => Input.mousePosition;
 
         protected EventSystem eventSystem => GetComponent<EventSystem>();
         public BaseInput input => inputOverride ?? (defaultInput ??= new BaseInput());

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.ParticleSystem and its modules: holds the settings set on it and counts the particles
-// emitted (each lives for the start lifetime on the game clock); nothing is simulated or drawn.
+// emitted (each lives for the start lifetime on the game clock); it plays on awake when set to; nothing is simulated or drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,8 +13,19 @@ namespace UnityEngine
     public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
     public enum ParticleSystemSortMode { None, Distance, OldestInFront, YoungestInFront }
 
-    public sealed partial class ParticleSystem : Component
+    public sealed partial class ParticleSystem : Component, IMediaTick
     {
+        public ParticleSystem() { MediaClock.Add(this); }
+        [System.NonSerialized] bool wasLive;
+        // Plays on awake: each time the system becomes active in a loaded scene, as the engine does on enable.
+        bool IMediaTick.Tick()
+        {
+            bool live = MediaClock.Live(this);
+            if (live && !wasLive && settings.playOnAwake && !playing) Play(false);
+            wasLive = live;
+            return true;
+        }
+
         // The module structs of the real API are views onto the system: they all write to this one settings object.
         internal sealed class Settings
         {

@@ -7,7 +7,7 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
-    public sealed partial class Camera : Behaviour
+    public sealed class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
 
@@ -32,9 +32,9 @@ namespace UnityEngine
         float? aspectSet;
         public void ResetAspect() => aspectSet = null;
 
-        public int pixelWidth => (int)(ScreenWidth * rect.width);
-        public int pixelHeight => (int)(ScreenHeight * rect.height);
-        public Rect pixelRect => new Rect(ScreenWidth * rect.x, ScreenHeight * rect.y, pixelWidth, pixelHeight);
+        public int pixelWidth => (int)(Screen.width * rect.width);
+        public int pixelHeight => (int)(Screen.height * rect.height);
+        public Rect pixelRect => new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight);
         public int scaledPixelWidth => pixelWidth;
         public int scaledPixelHeight => pixelHeight;
 
