@@ -25,7 +25,7 @@ namespace UnityEngine.UI
             for (int i = 0; i < graphics.Length; i++)
             {
                 var g = graphics[i];
-                if (!g.raycastTarget || !g.isActiveAndEnabled || !BlocksRaycasts(g.transform) || !Contains(g.rectTransform, eventData.position, cam)) continue;
+                if (!g.raycastTarget || !g.isActiveAndEnabled || !BlocksRaycasts(g.transform) || !Contains(g.rectTransform, eventData.position, cam) || !FiltersAllow(g.transform, eventData.position, cam)) continue;
                 resultAppendList.Add(new RaycastResult
                 {
                     gameObject = g.gameObject, module = this, depth = i, index = resultAppendList.Count,
@@ -33,6 +33,15 @@ namespace UnityEngine.UI
                     worldPosition = g.transform.position, distance = cam != null ? Vector3.Distance(cam.transform.position, g.transform.position) : 0f
                 });
             }
+        }
+
+        // Components implementing ICanvasRaycastFilter on the graphic or its parents may reject the point.
+        static bool FiltersAllow(Transform t, Vector2 screen, Camera cam)
+        {
+            for (; t != null; t = t.parent)
+                foreach (var c in t.GetComponents<Component>())
+                    if (c is ICanvasRaycastFilter f && (!(c is Behaviour b) || b.isActiveAndEnabled) && !f.IsRaycastLocationValid(screen, cam)) return false;
+            return true;
         }
 
         static bool BlocksRaycasts(Transform t)
