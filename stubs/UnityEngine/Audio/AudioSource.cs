@@ -20,10 +20,27 @@ namespace UnityEngine
         public bool LoadAudioData() => true;
         public bool UnloadAudioData() => true;
 
+        float[] data = new float[0];
+
+        /// <summary>A clip of the given length in samples (per channel); its sample data is held and can be read back.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        public bool SetData(float[] data, int offsetSamples) => true;
-        public bool GetData(float[] data, int offsetSamples) { System.Array.Clear(data, 0, data.Length); return true; }
+            => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f, data = new float[System.Math.Max(0, lengthSamples * channels)] };
+        public bool SetData(float[] data, int offsetSamples)
+        {
+            int start = offsetSamples * channels;
+            if (data == null || start < 0 || start > this.data.Length) return false;
+            System.Array.Copy(data, 0, this.data, start, System.Math.Min(data.Length, this.data.Length - start));
+            return true;
+        }
+        public bool GetData(float[] data, int offsetSamples)
+        {
+            int start = offsetSamples * channels;
+            if (data == null || start < 0 || start > this.data.Length) return false;
+            System.Array.Clear(data, 0, data.Length);
+            System.Array.Copy(this.data, start, data, 0, System.Math.Min(data.Length, this.data.Length - start));
+            return true;
+        }
+
     }
 
     public sealed class AudioSource : Behaviour, IMediaTick

@@ -5,6 +5,7 @@ namespace UnityEngine
     public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
     public enum SpriteTileMode { Continuous, Adaptive }
     public enum LineAlignment { View, TransformZ, Local = 1 }
+    public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
     public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment, Static }
 
     public class Renderer : Component
@@ -19,6 +20,14 @@ namespace UnityEngine
         public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
         public bool receiveShadows { get; set; }
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
+        public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
+        public Rendering.LightProbeUsage lightProbeUsage { get; set; }
+        public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
+        public GameObject lightProbeProxyVolumeOverride { get; set; }
+        public Transform probeAnchor { get; set; }
+        public int lightmapIndex { get; set; } = -1;
+        public int realtimeLightmapIndex { get; set; } = -1;
+        public uint renderingLayerMask { get; set; } = 1;
 
         // Unity's `material` gives this renderer its own copy of the shared material on first access.
         public Material sharedMaterial { get => materials_ != null && materials_.Length > 0 ? materials_[0] : null; set => SetFirst(value); }
@@ -111,4 +120,6 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume, CustomProvided = 4 }
+    public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
 }

@@ -57,9 +57,29 @@ namespace UnityEngine
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; return true; }
+        public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; rawOverride = null; return true; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+        // Raw data is RGBA32 (four bytes a pixel); data of another size is kept as it came.
+        byte[] rawOverride;
+        public byte[] GetRawTextureData()
+        {
+            if (rawOverride != null) return (byte[])rawOverride.Clone();
+            var bytes = new byte[pixels.Length * 4];
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                var c = pixels[i];
+                bytes[i * 4] = ToByte(c.r); bytes[i * 4 + 1] = ToByte(c.g); bytes[i * 4 + 2] = ToByte(c.b); bytes[i * 4 + 3] = ToByte(c.a);
+            }
+            return bytes;
+        }
+        public void LoadRawTextureData(byte[] data)
+        {
+            if (data.Length != pixels.Length * 4) { rawOverride = (byte[])data.Clone(); return; }
+            rawOverride = null;
+            for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(data[i * 4] / 255f, data[i * 4 + 1] / 255f, data[i * 4 + 2] / 255f, data[i * 4 + 3] / 255f);
+        }
+        static byte ToByte(float v) => (byte)Mathf.RoundToInt(Mathf.Clamp01(v) * 255f);
         public byte[] EncodeToPNG() => new byte[0];
         public byte[] EncodeToJPG() => new byte[0];
         public bool LoadImage(byte[] data) => data != null && data.Length > 0;
