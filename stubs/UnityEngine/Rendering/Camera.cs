@@ -7,7 +7,7 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
-    public sealed class Camera : Behaviour
+    public sealed partial class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
+    public partial class Shader : Object
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
@@ -19,12 +19,12 @@ namespace UnityEngine
         public static void SetGlobalColor(string name, Color value) => Globals.SetColor(name, value);
         public static void SetGlobalTexture(string name, Texture value) => Globals.SetTexture(name, value);
         public static float GetGlobalFloat(string name) => Globals.GetFloat(name);
-        static readonly MaterialPropertyBlock Globals = new MaterialPropertyBlock();
+        internal static readonly MaterialPropertyBlock Globals = new MaterialPropertyBlock();
         public bool isSupported => true;
         public int renderQueue { get; set; } = 2000;
     }
 
-    public class MaterialPropertyBlock
+    public partial class MaterialPropertyBlock
     {
         internal readonly Dictionary<int, object> values = new Dictionary<int, object>();
         internal MaterialPropertyBlock Copy() { var b = new MaterialPropertyBlock(); b.CopyFrom(this); return b; }
@@ -50,9 +50,9 @@ namespace UnityEngine
         public bool HasProperty(string name) => values.ContainsKey(Shader.PropertyToID(name));
     }
 
-    public class Material : Object
+    public partial class Material : Object
     {
-        readonly MaterialPropertyBlock props = new MaterialPropertyBlock();
+        internal readonly MaterialPropertyBlock props = new MaterialPropertyBlock();
         readonly HashSet<string> keywords = new HashSet<string>();
         static readonly int ColorId = Shader.PropertyToID("_Color"), MainTexId = Shader.PropertyToID("_MainTex");
 

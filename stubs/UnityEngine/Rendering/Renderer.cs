@@ -8,7 +8,7 @@ namespace UnityEngine
     public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
     public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment, Static }
 
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         bool enabledField = true;
         Material[] materials_;
@@ -46,10 +46,9 @@ namespace UnityEngine
         public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.Clear(); if (block != null) dest.CopyFrom(block); }
         public bool HasPropertyBlock() => block != null;
 
-        internal virtual Vector3 LocalSize() => Vector3.zero;
     }
 
-    public sealed class SpriteRenderer : Renderer
+    public sealed partial class SpriteRenderer : Renderer
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] Color m_Color = Color.white;
@@ -68,14 +67,9 @@ namespace UnityEngine
             set => sizeField = value;
         }
 
-        internal override Vector3 LocalSize()
-        {
-            var s = size; var scale = transform.lossyScale;
-            return new Vector3(s.x * Mathf.Abs(scale.x), s.y * Mathf.Abs(scale.y), 0f);
-        }
     }
 
-    public class LineRenderer : Renderer
+    public partial class LineRenderer : Renderer
     {
         Vector3[] points = { Vector3.zero, new Vector3(0, 0, 1) };
 
@@ -101,7 +95,7 @@ namespace UnityEngine
         public void SetVertexCount(int count) => positionCount = count;
     }
 
-    public sealed class TrailRenderer : Renderer
+    public sealed partial class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
