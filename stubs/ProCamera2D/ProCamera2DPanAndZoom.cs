@@ -21,14 +21,18 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         Transform panTarget;
         float startSize = -1f;
 
-        protected virtual void OnEnable()
+        protected virtual void OnEnable() => AddPanTarget();
+
+        // Places the pan target at the camera and makes it a camera target (once the ProCamera2D is there).
+        void AddPanTarget()
         {
             var cam = ProCamera2D;
             if (cam == null) return;
             if (panTarget == null) panTarget = new GameObject("PC2DPanTarget").transform;
+            else if (cam.GetCameraTarget(panTarget) != null) return;
             var p = cam.transform.position;
             panTarget.position = new Vector3(p.x, p.y, panTarget.position.z);
-            if (cam.GetCameraTarget(panTarget) == null) cam.AddCameraTarget(panTarget);
+            cam.AddCameraTarget(panTarget);
         }
 
         protected virtual void OnDisable()
@@ -39,6 +43,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         protected virtual void Update()
         {
+            if (panTarget == null) AddPanTarget();
             var gameCamera = GetComponent<Camera>();
             if (gameCamera == null) return;
             if (startSize < 0f) startSize = gameCamera.orthographicSize;
