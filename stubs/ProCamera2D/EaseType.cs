@@ -1,7 +1,10 @@
-// Stand-in for Com.LuisPedroFonseca.ProCamera2D.EaseType and the easing it names (ProCamera2D's Utils.EaseFromTo).
+// Stand-in for Com.LuisPedroFonseca.ProCamera2D.EaseType and the easing it names (ProCamera2D's Utils.EaseFromTo),
+// and for ProCamera2D's UpdateType.
 namespace Com.LuisPedroFonseca.ProCamera2D
 {
     public enum EaseType { EaseInOut, EaseOut, EaseIn, Linear }
+
+    public enum UpdateType { LateUpdate, FixedUpdate, ManualUpdate }
 
     public static class Utils
     {

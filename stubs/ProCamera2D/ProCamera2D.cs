@@ -11,6 +11,8 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
         public float HorizontalFollowSmoothness = .15f;
         public float VerticalFollowSmoothness = .15f;
+        /// <summary>When the camera moves by itself; ManualUpdate leaves it to calls of Move (the game's UnscaledCameraTick).</summary>
+        public UpdateType UpdateType = UpdateType.LateUpdate;
 
         Camera gameCamera;
         Vector3 targetPosition;
@@ -40,7 +42,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             ComputeTargetPosition();
         }
 
-        protected virtual void LateUpdate() => Move(Time.deltaTime);
+        protected virtual void LateUpdate() { if (UpdateType == UpdateType.LateUpdate) Move(Time.deltaTime); }
+
+        protected virtual void FixedUpdate() { if (UpdateType == UpdateType.FixedUpdate) Move(Time.fixedDeltaTime); }
 
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f, Vector2 targetOffset = default(Vector2))
         {
