@@ -31,7 +31,6 @@ namespace Pathfinding
 
         public int XCoordinateInGrid { get; }
         public int ZCoordinateInGrid { get; }
-        public int NodeInGridIndex => ZCoordinateInGrid * graph.width + XCoordinateInGrid;
 
         public override NavGraph Graph => graph;
 

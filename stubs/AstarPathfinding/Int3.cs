@@ -20,8 +20,6 @@ namespace Pathfinding
             z = (int)System.Math.Round(position.z * FloatPrecision);
         }
 
-        public static Int3 zero => new Int3();
-
         public static explicit operator Int3(Vector3 v) => new Int3(v);
         public static explicit operator Vector3(Int3 i) => new Vector3(i.x * PrecisionFactor, i.y * PrecisionFactor, i.z * PrecisionFactor);
 

@@ -23,8 +23,5 @@ namespace Pathfinding
         public readonly Vector3 position;
 
         public NNInfo(GraphNode node, Vector3 position) { this.node = node; this.position = position; }
-
-        public static explicit operator Vector3(NNInfo info) => info.position;
-        public static explicit operator GraphNode(NNInfo info) => info.node;
     }
 }

@@ -17,8 +17,6 @@ namespace Pathfinding
         internal abstract void UpdateArea(GraphUpdateObject update);
 
         public abstract NNInfo GetNearest(Vector3 position, NNConstraint constraint);
-
-        public NNInfo GetNearest(Vector3 position) => GetNearest(position, NNConstraint.None);
     }
 
     public class AstarData

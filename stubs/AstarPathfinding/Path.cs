@@ -28,13 +28,6 @@ namespace Pathfinding
             CompleteState = PathCompleteState.Error;
         }
 
-        public float GetTotalLength()
-        {
-            float length = 0f;
-            for (int i = 1; i < vectorPath.Count; i++) length += Vector3.Distance(vectorPath[i - 1], vectorPath[i]);
-            return length;
-        }
-
         internal abstract void Calculate();
 
         internal void Return()
