@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Rewired.UI.ControlMapper;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using Pathfinding.RVO;
 using UnityEngine;
 
 namespace MapGeneration
