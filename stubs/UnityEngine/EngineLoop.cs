@@ -140,7 +140,7 @@ namespace UnityEngine
         internal static void Broadcast(string message, object arg)
         {
             foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && !mb.ended && mb.gameObject.IsLive) Call(mb, message, arg);
+                if (!mb.destroyed && !mb.ended && mb.gameObject.IsLive) CallWith(mb, message, arg);
         }
 
         // ---- Registration and frame phases
@@ -263,9 +263,13 @@ namespace UnityEngine
 
         /// <summary>Calls a message on the target if it has one (a returned IEnumerator is started as a coroutine);
         /// exceptions are logged as Unity does. True if the target has the method.</summary>
-        internal static bool Call(object target, string name, object arg = null)
+        internal static bool Call(object target, string name) => Invoke(target, FindMethod(target.GetType(), name, 0), null);
+
+        /// <summary>Like Call, for a method with no parameter or one (which gets arg).</summary>
+        internal static bool CallWith(object target, string name, object arg) => Invoke(target, FindMethod(target.GetType(), name), arg);
+
+        static bool Invoke(object target, MethodInfo m, object arg)
         {
-            var m = FindMethod(target.GetType(), name);
             if (m == null) return false;
             try
             {

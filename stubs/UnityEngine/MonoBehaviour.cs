@@ -63,7 +63,7 @@ namespace UnityEngine
             if (awoken) EngineLoop.Call(this, "OnDestroy");
         }
 
-        internal bool SendMessageToSelf(string methodName, object value) => EngineLoop.Call(this, methodName, value);
+        internal bool SendMessageToSelf(string methodName, object value) => EngineLoop.CallWith(this, methodName, value);
 
         // ---- Coroutines
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutineNamed(routine, null);
