@@ -36,6 +36,7 @@ namespace UnityEngine
         {
             ContractResolver = new UnityFieldsResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
             MissingMemberHandling = MissingMemberHandling.Ignore,
             Culture = System.Globalization.CultureInfo.InvariantCulture,
