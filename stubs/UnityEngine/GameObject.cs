@@ -186,7 +186,7 @@ namespace UnityEngine
             var first = slash < 0 ? path : path.Substring(0, slash);
             foreach (var go in All())
             {
-                if (!go.scene.isLoaded || !go.activeInHierarchy) continue;
+                if (!SceneManager.IsFindable(go.transform.root.gameObject.sceneField) || !go.activeInHierarchy) continue;
                 if (slash < 0) { if (go.name == first) return go; continue; }
                 if (go.transform.parent != null || go.name != first) continue;
                 var found = go.transform.Find(path.Substring(slash + 1));
@@ -197,7 +197,7 @@ namespace UnityEngine
 
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => All().Where(g => g.scene.isLoaded && g.activeInHierarchy && g.tag == tag).ToArray();
+        public static GameObject[] FindGameObjectsWithTag(string tag) => All().Where(g => SceneManager.IsFindable(g.transform.root.gameObject.sceneField) && g.activeInHierarchy && g.tag == tag).ToArray();
 
         internal void DestroyNow()
         {

@@ -89,14 +89,14 @@ namespace UnityEngine
             go.transform.root.gameObject.MoveToScene(SceneManager.DontDestroyScene);
         }
 
-        // ---- Finding: objects of loaded scenes (active ones only unless includeInactive), and loaded ScriptableObjects.
+        // ---- Finding: objects of loaded scenes and of the scene being built (active ones only unless includeInactive), and
+        // loaded ScriptableObjects.
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive, bool includeAssets)
         {
             bool componentType = typeof(Component).IsAssignableFrom(type) || type.IsInterface;
             foreach (var go in GameObject.All())
             {
-                var scene = go.scene;
-                if (!includeAssets && !scene.isLoaded) continue;
+                if (!includeAssets && !SceneManager.IsFindable(go.transform.root.gameObject.sceneField)) continue;
                 if (!includeInactive && !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
                 if (!componentType) continue;

@@ -3,7 +3,7 @@
 // LoadScene/LoadSceneAsync take effect at the start of the next EngineLoop.Step: a Single load destroys the objects of
 // the loaded scenes (not DontDestroyOnLoad ones), makes the new scene active, runs its builder, then wakes the objects
 // the builder made (Awake/OnEnable after all of them exist and their fields are set, as for a deserialized scene) and
-// raises sceneLoaded.
+// raises sceneLoaded. While the builder runs, FindObjectOfType and GameObject.Find already see the objects it made.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +79,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>The scene new GameObjects go to: the scene being built, else the active scene.</summary>
         internal static SceneData CreationScene => building ?? active;
         internal static bool IsBuilding => building != null;
+        internal static bool IsFindable(SceneData d) => d != null && (d.loaded || d == building);
 
         public static int sceneCount => scenes.Count;
         public static int sceneCountInBuildSettings => builders.Count;
