@@ -6,8 +6,12 @@ namespace UnityEngine
 
     public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
 
-    public sealed class Canvas : Behaviour
+    /// <summary>A canvas; a root screen-space canvas keeps its rectangle over the whole screen (in pixels for an overlay,
+    /// in front of its camera at planeDistance otherwise), scaled by scaleFactor, as the engine does each frame.</summary>
+    public sealed class Canvas : Behaviour, IMediaTick
     {
+        public Canvas() { MediaClock.Add(this); }
+
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
@@ -24,6 +28,31 @@ namespace UnityEngine
         public Canvas rootCanvas { get { var c = this; for (var p = transform.parent; p != null; p = p.parent) { var pc = p.GetComponent<Canvas>(); if (pc != null) c = pc; } return c; } }
         public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
         public static void ForceUpdateCanvases() { }
+
+        bool IMediaTick.Tick() { FitToScreen(); return true; }
+
+        internal void FitToScreen()
+        {
+            if (gameObject == null || !isRootCanvas || !(transform is RectTransform rt)) return;
+            float s = scaleFactor <= 0 ? 1f : scaleFactor;
+            if (renderMode == RenderMode.WorldSpace) return;
+            var cam = renderMode == RenderMode.ScreenSpaceCamera ? worldCamera : null;  // without a camera it acts as an overlay
+            rt.pivot = new Vector2(0.5f, 0.5f);
+            rt.anchorMin = Vector2.zero; rt.anchorMax = Vector2.zero;
+            rt.sizeDelta = new Vector2(Screen.width / s, Screen.height / s);
+            if (renderMode == RenderMode.ScreenSpaceOverlay || cam == null)
+            {
+                rt.localRotation = Quaternion.identity;
+                rt.localScale = new Vector3(s, s, s);
+                rt.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+                return;
+            }
+            float worldHeight = cam.orthographic ? cam.orthographicSize * 2f : 2f * planeDistance * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float k = Screen.height == 0 ? 1f : worldHeight / Screen.height * s;
+            rt.rotation = cam.transform.rotation;
+            rt.localScale = new Vector3(k, k, k);
+            rt.position = cam.transform.position + cam.transform.forward * planeDistance;
+        }
     }
 
     public sealed class CanvasGroup : Behaviour

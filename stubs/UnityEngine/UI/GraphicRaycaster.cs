@@ -14,12 +14,13 @@ namespace UnityEngine.UI
         Canvas canvas => GetComponent<Canvas>();
         public override int sortOrderPriority => canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority;
         public override int renderOrderPriority => canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.rootCanvas.sortingOrder : base.renderOrderPriority;
-        public override Camera eventCamera => canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : (canvas.worldCamera != null ? canvas.worldCamera : Camera.main);
+        public override Camera eventCamera => canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.renderMode == RenderMode.WorldSpace && canvas.worldCamera == null ? Camera.main : canvas.worldCamera;
 
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var c = canvas;
             if (c == null) return;
+            c.rootCanvas.FitToScreen();
             var cam = eventCamera;
             var graphics = c.GetComponentsInChildren<Graphic>();
             for (int i = 0; i < graphics.Length; i++)

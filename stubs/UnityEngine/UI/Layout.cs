@@ -123,6 +123,29 @@ namespace UnityEngine.UI
         public float fallbackScreenDPI { get; set; } = 96;
         public float defaultSpriteDPI { get; set; } = 96;
         public float dynamicPixelsPerUnit { get; set; } = 1;
+
+        protected override void OnEnable() => Handle();
+        protected virtual void Update() => Handle();
+
+        /// <summary>Sets the canvas's scale factor from the screen size as the chosen mode says, and fits the canvas.</summary>
+        protected virtual void Handle()
+        {
+            var canvas = GetComponent<Canvas>();
+            if (canvas == null || !canvas.isRootCanvas) return;
+            if (canvas.renderMode == RenderMode.WorldSpace) { canvas.scaleFactor = dynamicPixelsPerUnit; return; }
+            float s = scaleFactor;
+            if (uiScaleMode == ScaleMode.ScaleWithScreenSize && referenceResolution.x > 0 && referenceResolution.y > 0)
+            {
+                float w = Screen.width / referenceResolution.x, h = Screen.height / referenceResolution.y;
+                s = screenMatchMode == ScreenMatchMode.Expand ? Mathf.Min(w, h)
+                  : screenMatchMode == ScreenMatchMode.Shrink ? Mathf.Max(w, h)
+                  : Mathf.Pow(2f, Mathf.Lerp(Mathf.Log(w, 2f), Mathf.Log(h, 2f), matchWidthOrHeight));
+            }
+            else if (uiScaleMode == ScaleMode.ConstantPhysicalSize) s = Screen.dpi / defaultSpriteDPI;
+            canvas.scaleFactor = s;
+            canvas.referencePixelsPerUnit = referencePixelsPerUnit;
+            canvas.FitToScreen();
+        }
     }
 
     public class Mask : UIBehaviour
