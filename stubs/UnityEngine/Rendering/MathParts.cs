@@ -1,5 +1,5 @@
-// Stand-in for the members of UnityEngine's rendering types that use the math types (Bounds, Vector4, Color32, Ray,
-// AnimationCurve, Gradient): renderer and sprite bounds, vector material properties, camera rays, curves and gradients.
+// Stand-in for the members of UnityEngine's rendering types that use the math types (Bounds, Vector4, Color32, Ray):
+// renderer and sprite bounds, vector material properties, camera rays, particle colours.
 namespace UnityEngine
 {
     public partial class Renderer
@@ -34,18 +34,6 @@ namespace UnityEngine
                 return new Bounds(Vector3.zero, (Vector3)size);
             }
         }
-    }
-
-    public partial class LineRenderer
-    {
-        public AnimationCurve widthCurve { get; set; } = new AnimationCurve(new Keyframe(0f, 1f));
-        public Gradient colorGradient { get; set; } = new Gradient();
-    }
-
-    public sealed partial class TrailRenderer
-    {
-        public AnimationCurve widthCurve { get; set; } = new AnimationCurve(new Keyframe(0f, 1f));
-        public Gradient colorGradient { get; set; } = new Gradient();
     }
 
     public sealed partial class Sprite
@@ -100,21 +88,6 @@ namespace UnityEngine
         public partial struct EmitParams
         {
             public Color32 startColor { get; set; }
-        }
-
-        public partial struct MinMaxCurve
-        {
-            public AnimationCurve curve { get; set; }
-            public AnimationCurve curveMin { get; set; }
-            public AnimationCurve curveMax { get; set; }
-            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; this.curve = curve; curveMax = curve; constantMax = multiplier; }
-        }
-
-        public partial struct MinMaxGradient
-        {
-            public Gradient gradient { get; set; }
-            public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; this.gradient = gradient; colorMax = colorMin = gradient != null ? gradient.Evaluate(0f) : Color.white; }
-            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
     }
 }
