@@ -110,8 +110,12 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded).ToList())
-                Object.DestroyImmediate(go);
+            for (int round = 0; round < 5; round++)   // OnDestroy may make new objects (singletons): end those too
+            {
+                var roots = GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded).ToList();
+                if (roots.Count == 0) break;
+                foreach (var go in roots) Object.DestroyImmediate(go);
+            }
             destroyQueue.Clear();
             foreach (var c in coroutines) c.done = true;
             coroutines.Clear();
