@@ -9,10 +9,13 @@
 //       coroutines (yield null, WaitForSeconds, WaitForSecondsRealtime, WaitUntil/WaitWhile, AsyncOperation...);
 //       the AfterUpdate event; LateUpdate; the AfterLateUpdate event; WaitForEndOfFrame coroutines; then the
 //       Destroy calls that are due; and last clears the one-frame Input flags (GetKeyDown/GetKeyUp...).
+//   UnityEngine.EngineLoop.Run(float seconds, float deltaTime = 1/60f)
+//       Steps frames of deltaTime until that many seconds of real time have passed.
 //   UnityEngine.EngineLoop.Reset()
 //       Ends the session for tests: destroys every object of every loaded scene, DontDestroyOnLoad ones included
 //       (prefabs made with CreatePrefab and Resources registrations stay), drops pending loads, destroys, coroutines,
-//       sceneLoaded listeners and fed Input, resets Time and leaves one empty active scene. Scene builders stay registered.
+//       sceneLoaded listeners and fed Input, resets Time, rereads PlayerPrefs on next use and leaves one empty active
+//       scene. Scene builders stay registered.
 //   UnityEngine.EngineLoop.CreatePrefab(string name) / MakePrefab(GameObject root)
 //       A prefab: an object outside every scene (gameObject.scene is invalid), whose scripts never run and which
 //       FindObjectOfType does not see; Instantiate it to get a live copy. Children parented under it follow it.
