@@ -9,10 +9,13 @@
 //       coroutines (yield null, WaitForSeconds, WaitForSecondsRealtime, WaitUntil/WaitWhile, AsyncOperation...);
 //       the AfterUpdate event; LateUpdate; the AfterLateUpdate event; WaitForEndOfFrame coroutines; then the
 //       Destroy calls that are due; and last clears the one-frame Input flags (GetKeyDown/GetKeyUp...).
+//   UnityEngine.EngineLoop.Run(float seconds, float deltaTime = 1/60f)
+//       Steps frames of deltaTime until that many seconds of real time have passed.
 //   UnityEngine.EngineLoop.Reset()
 //       Ends the session for tests: destroys every object of every loaded scene, DontDestroyOnLoad ones included
 //       (prefabs made with CreatePrefab and Resources registrations stay), drops pending loads, destroys, coroutines,
-//       sceneLoaded listeners and fed Input, resets Time and leaves one empty active scene. Scene builders stay registered.
+//       sceneLoaded listeners and fed Input, resets Time, rereads PlayerPrefs on next use and leaves one empty active
+//       scene. Scene builders stay registered.
 //   UnityEngine.EngineLoop.CreatePrefab(string name) / MakePrefab(GameObject root)
 //       A prefab: an object outside every scene (gameObject.scene is invalid), whose scripts never run and which
 //       FindObjectOfType does not see; Instantiate it to get a live copy. Children parented under it follow it.
@@ -110,8 +113,12 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded).ToList())
-                Object.DestroyImmediate(go);
+            for (int round = 0; round < 5; round++)   // OnDestroy may make new objects (singletons): end those too
+            {
+                var roots = GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded).ToList();
+                if (roots.Count == 0) break;
+                foreach (var go in roots) Object.DestroyImmediate(go);
+            }
             destroyQueue.Clear();
             foreach (var c in coroutines) c.done = true;
             coroutines.Clear();
@@ -140,7 +147,7 @@ namespace UnityEngine
         internal static void Broadcast(string message, object arg)
         {
             foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && !mb.ended && mb.gameObject.IsLive) Call(mb, message, arg);
+                if (!mb.destroyed && !mb.ended && mb.gameObject.IsLive) CallWith(mb, message, arg);
         }
 
         // ---- Registration and frame phases
@@ -263,9 +270,13 @@ namespace UnityEngine
 
         /// <summary>Calls a message on the target if it has one (a returned IEnumerator is started as a coroutine);
         /// exceptions are logged as Unity does. True if the target has the method.</summary>
-        internal static bool Call(object target, string name, object arg = null)
+        internal static bool Call(object target, string name) => Invoke(target, FindMethod(target.GetType(), name, 0), null);
+
+        /// <summary>Like Call, for a method with no parameter or one (which gets arg).</summary>
+        internal static bool CallWith(object target, string name, object arg) => Invoke(target, FindMethod(target.GetType(), name), arg);
+
+        static bool Invoke(object target, MethodInfo m, object arg)
         {
-            var m = FindMethod(target.GetType(), name);
             if (m == null) return false;
             try
             {
