@@ -6,21 +6,21 @@ namespace UnityEngine
     [Serializable]
     public struct Bounds : IEquatable<Bounds>
     {
-        Vector3 center_, extents_;
+        [SerializeField] Vector3 m_Center, m_Extent;
 
-        public Bounds(Vector3 center, Vector3 size) { center_ = center; extents_ = size * 0.5f; }
+        public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extent = size * 0.5f; }
 
-        public Vector3 center { get => center_; set => center_ = value; }
-        public Vector3 extents { get => extents_; set => extents_ = value; }
-        public Vector3 size { get => extents_ * 2f; set => extents_ = value * 0.5f; }
-        public Vector3 min { get => center_ - extents_; set => SetMinMax(value, max); }
-        public Vector3 max { get => center_ + extents_; set => SetMinMax(min, value); }
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public Vector3 extents { get => m_Extent; set => m_Extent = value; }
+        public Vector3 size { get => m_Extent * 2f; set => m_Extent = value * 0.5f; }
+        public Vector3 min { get => m_Center - m_Extent; set => SetMinMax(value, max); }
+        public Vector3 max { get => m_Center + m_Extent; set => SetMinMax(min, value); }
 
-        public void SetMinMax(Vector3 min, Vector3 max) { extents_ = (max - min) * 0.5f; center_ = min + extents_; }
+        public void SetMinMax(Vector3 min, Vector3 max) { m_Extent = (max - min) * 0.5f; m_Center = min + m_Extent; }
         public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
         public void Encapsulate(Bounds b) { Encapsulate(b.center - b.extents); Encapsulate(b.center + b.extents); }
-        public void Expand(float amount) { amount *= 0.5f; extents_ += new Vector3(amount, amount, amount); }
-        public void Expand(Vector3 amount) => extents_ += amount * 0.5f;
+        public void Expand(float amount) { amount *= 0.5f; m_Extent += new Vector3(amount, amount, amount); }
+        public void Expand(Vector3 amount) => m_Extent += amount * 0.5f;
 
         public bool Contains(Vector3 p)
         {
@@ -59,11 +59,11 @@ namespace UnityEngine
             return tmax >= Math.Max(tmin, 0f);
         }
 
-        public static bool operator ==(Bounds a, Bounds b) => a.center_ == b.center_ && a.extents_ == b.extents_;
+        public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extent == b.m_Extent;
         public static bool operator !=(Bounds a, Bounds b) => !(a == b);
-        public bool Equals(Bounds o) => center_.Equals(o.center_) && extents_.Equals(o.extents_);
+        public bool Equals(Bounds o) => m_Center.Equals(o.m_Center) && m_Extent.Equals(o.m_Extent);
         public override bool Equals(object o) => o is Bounds b && Equals(b);
-        public override int GetHashCode() => HashCode.Combine(center_, extents_);
-        public override string ToString() => $"Center: {center_}, Extents: {extents_}";
+        public override int GetHashCode() => HashCode.Combine(m_Center, m_Extent);
+        public override string ToString() => $"Center: {m_Center}, Extents: {m_Extent}";
     }
 }
