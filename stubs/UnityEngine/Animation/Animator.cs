@@ -154,6 +154,7 @@ namespace UnityEngine
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
         public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); layerState.Clear(); }
         public void Update(float deltaTime) { }
+        public float playbackTime { get; set; } = -1f;
         public void StopPlayback() { }
         public void StartPlayback() { }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Mesh, SkinnedMeshRenderer and Graphics: a mesh holds its vertex data; drawing is inert.
+// Stand-in for UnityEngine.Mesh, BoneWeight, SkinnedMeshRenderer and Graphics: a mesh holds its vertex data; drawing is inert.
 namespace UnityEngine
 {
     public sealed class Mesh : Object
@@ -10,9 +10,22 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public int vertexCount => vertices.Length;
         public int subMeshCount { get; set; } = 1;
+        public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
         public void RecalculateNormals() { }
         public void RecalculateBounds() { }
+    }
+
+    public struct BoneWeight
+    {
+        public int boneIndex0 { get; set; }
+        public int boneIndex1 { get; set; }
+        public int boneIndex2 { get; set; }
+        public int boneIndex3 { get; set; }
+        public float weight0 { get; set; }
+        public float weight1 { get; set; }
+        public float weight2 { get; set; }
+        public float weight3 { get; set; }
     }
 
     public class SkinnedMeshRenderer : Renderer
