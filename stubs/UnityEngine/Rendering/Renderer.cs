@@ -33,7 +33,15 @@ namespace UnityEngine
         public Material sharedMaterial { get => materials_ != null && materials_.Length > 0 ? materials_[0] : null; set => SetFirst(value); }
         public Material material
         {
-            get { var m = sharedMaterial; if (m != null && !ownsFirst) { m = new Material(m); SetFirst(m); ownsFirst = true; } return m; }
+            get
+            {
+                var m = sharedMaterial;
+                if (m == null) m = new Material(Shader.Find("Sprites/Default")) { name = "Default-Material" };  // the engine's default material
+                else if (ownsFirst) return m;
+                m = new Material(m) { name = m.name + " (Instance)" };
+                SetFirst(m); ownsFirst = true;
+                return m;
+            }
             set { SetFirst(value); ownsFirst = true; }
         }
         bool ownsFirst;
