@@ -82,7 +82,6 @@ namespace UnityEngine
         internal void AddComponentInternal(Component c)
         {
             c.attachedTo = this;
-            c.name = name;
             components.Add(c);
         }
 
@@ -96,7 +95,6 @@ namespace UnityEngine
             old.destroyed = true;
             components[0] = t;
             t.attachedTo = this;
-            t.name = name;
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -188,7 +186,7 @@ namespace UnityEngine
             var first = slash < 0 ? path : path.Substring(0, slash);
             foreach (var go in All())
             {
-                if (!go.scene.isLoaded || !go.activeInHierarchy) continue;
+                if (!SceneManager.IsFindable(go.transform.root.gameObject.sceneField) || !go.activeInHierarchy) continue;
                 if (slash < 0) { if (go.name == first) return go; continue; }
                 if (go.transform.parent != null || go.name != first) continue;
                 var found = go.transform.Find(path.Substring(slash + 1));
@@ -199,7 +197,7 @@ namespace UnityEngine
 
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => All().Where(g => g.scene.isLoaded && g.activeInHierarchy && g.tag == tag).ToArray();
+        public static GameObject[] FindGameObjectsWithTag(string tag) => All().Where(g => SceneManager.IsFindable(g.transform.root.gameObject.sceneField) && g.activeInHierarchy && g.tag == tag).ToArray();
 
         internal void DestroyNow()
         {
