@@ -1,0 +1,28 @@
+// The start: the short console program that plays the engine's part. It registers the scene builders, loads the
+// menu scene, steps the player loop and reads typed commands from standard input (see Commands.cs); the game's
+// log goes to standard error.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class Program
+    {
+        public const float FrameTime = 1f / 60f;
+
+        public static int Main(string[] args)
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadScene(Scenes.MainMenu);
+            EngineLoop.Step(FrameTime);
+            Console.WriteLine("ready; type 'help' for the commands");
+            string line;
+            while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (!Commands.Run(line, Console.Out)) break;
+            }
+            return 0;
+        }
+    }
+}
