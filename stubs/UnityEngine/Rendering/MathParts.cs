@@ -1,5 +1,5 @@
 // Stand-in for the members of UnityEngine's rendering types that use the math types (Bounds, Vector4, Color32, Ray):
-// renderer and sprite bounds, vector material properties, camera rays, particle colours.
+// renderer and sprite bounds and visibility, vector material properties, camera rays, particle colours.
 namespace UnityEngine
 {
     public partial class Renderer
@@ -19,6 +19,25 @@ namespace UnityEngine
             }
         }
         public virtual Bounds localBounds => new Bounds(Vector3.zero, Vector3.zero);
+
+        /// <summary>Whether an active camera that renders the renderer's layer has its bounds in view.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                if (!enabled || gameObject == null || !gameObject.activeInHierarchy) return false;
+                var b = bounds;
+                foreach (var cam in Camera.allCameras)
+                {
+                    if ((cam.cullingMask & (1 << gameObject.layer)) == 0) continue;
+                    var c = cam.WorldToViewportPoint(b.center);
+                    if (c.z < cam.nearClipPlane || c.z > cam.farClipPlane) continue;
+                    var lo = cam.WorldToViewportPoint(b.min); var hi = cam.WorldToViewportPoint(b.max);
+                    if (Mathf.Max(lo.x, hi.x) >= 0f && Mathf.Min(lo.x, hi.x) <= 1f && Mathf.Max(lo.y, hi.y) >= 0f && Mathf.Min(lo.y, hi.y) <= 1f) return true;
+                }
+                return false;
+            }
+        }
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
         public Vector4 realtimeLightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
     }

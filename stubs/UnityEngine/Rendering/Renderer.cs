@@ -17,7 +17,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
-        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
         public bool receiveShadows { get; set; }
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
         public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
