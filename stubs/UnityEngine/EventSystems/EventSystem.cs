@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.EventSystems.EventSystem, BaseInputModule, StandaloneInputModule, BaseRaycaster and
-// ExecuteEvents: tracks the selected object, raycasts the UI under a screen point, and sends events to handlers.
+// ExecuteEvents: tracks the selected object, raycasts the UI under a screen point, turns the engine's mouse and
+// buttons into UI events, and sends events to handlers.
 using System;
 using System.Collections.Generic;
 
@@ -31,6 +32,14 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
         protected override void OnDisable() { systems.Remove(this); }
         protected override void Start() { if (m_FirstSelected != null && selected == null) SetSelectedGameObject(m_FirstSelected); }
+
+        /// <summary>Each frame the current event system lets its input module turn input into UI events.</summary>
+        protected virtual void Update()
+        {
+            if (current != this) return;
+            foreach (var m in GetComponents<BaseInputModule>())
+                if (m.isActiveAndEnabled && m.IsModuleSupported() && m.ShouldActivateModule()) { m.Process(); break; }
+        }
 
         BaseEventData BaseEventDataCache { get { dummyData ??= new BaseEventData(this); dummyData.Reset(); return dummyData; } }
 
@@ -114,6 +123,8 @@ namespace UnityEngine.EventSystems
         public const int kMouseLeftId = -1, kMouseRightId = -2, kMouseMiddleId = -3, kFakeTouchesId = -4;
     }
 
+    /// <summary>Turns the engine's mouse and its Submit/Cancel buttons and Horizontal/Vertical axes into UI events:
+    /// pointer enter/exit, down/up/click on what the pointer is over, scroll, submit, cancel and move to the selection.</summary>
     public class StandaloneInputModule : PointerInputModule
     {
         public string horizontalAxis { get; set; } = "Horizontal";
@@ -123,6 +134,113 @@ namespace UnityEngine.EventSystems
         public float inputActionsPerSecond { get; set; } = 10f;
         public float repeatDelay { get; set; } = 0.5f;
         public bool forceModuleActive { get; set; }
+
+        [System.NonSerialized] PointerEventData pointer;
+        [System.NonSerialized] float nextMoveTime;
+        [System.NonSerialized] Vector2 lastMove;
+
+        public override void Process()
+        {
+            var es = eventSystem;
+            if (es == null) return;
+            if (es.currentSelectedGameObject != null)
+            {
+                var data = new BaseEventData(es);
+                ExecuteEvents.Execute(es.currentSelectedGameObject, data, ExecuteEvents.updateSelectedHandler);
+                if (es.sendNavigationEvents)
+                {
+                    if (Input.GetButtonDown(submitButton)) ExecuteEvents.Execute(es.currentSelectedGameObject, new BaseEventData(es), ExecuteEvents.submitHandler);
+                    if (Input.GetButtonDown(cancelButton)) ExecuteEvents.Execute(es.currentSelectedGameObject, new BaseEventData(es), ExecuteEvents.cancelHandler);
+                    ProcessMove(es);
+                }
+            }
+            ProcessMouse(es);
+        }
+
+        void ProcessMove(EventSystem es)
+        {
+            var move = new Vector2(Input.GetAxisRaw(horizontalAxis), Input.GetAxisRaw(verticalAxis));
+            if (move == Vector2.zero) { lastMove = Vector2.zero; return; }
+            bool fresh = move != lastMove;
+            if (!fresh && Time.unscaledTime < nextMoveTime) return;
+            nextMoveTime = Time.unscaledTime + (fresh ? repeatDelay : 1f / Mathf.Max(0.01f, inputActionsPerSecond));
+            lastMove = move;
+            var axis = new AxisEventData(es) { moveVector = move };
+            axis.moveDir = Mathf.Abs(move.x) > Mathf.Abs(move.y) ? (move.x > 0 ? MoveDirection.Right : MoveDirection.Left) : (move.y > 0 ? MoveDirection.Up : MoveDirection.Down);
+            ExecuteEvents.Execute(es.currentSelectedGameObject, axis, ExecuteEvents.moveHandler);
+        }
+
+        void ProcessMouse(EventSystem es)
+        {
+            pointer ??= new PointerEventData(es) { pointerId = kMouseLeftId };
+            var pos = (Vector2)Input.mousePosition;
+            pointer.delta = pos - pointer.position;
+            pointer.position = pos;
+            pointer.scrollDelta = Input.mouseScrollDelta;
+            pointer.button = PointerEventData.InputButton.Left;
+            pointer.Reset();
+            var hits = new List<RaycastResult>();
+            es.RaycastAll(pointer, hits);
+            var hit = hits.Count > 0 ? hits[0] : default;
+            pointer.pointerCurrentRaycast = hit;
+            var over = hit.gameObject;
+
+            // Enter and exit: leave the old objects no longer under the pointer, enter the new ones.
+            if (pointer.pointerEnter != over)
+            {
+                var keep = new HashSet<GameObject>();
+                for (var t = over != null ? over.transform : null; t != null; t = t.parent) keep.Add(t.gameObject);
+                foreach (var g in pointer.hovered.ToArray())
+                    if (g == null || !keep.Contains(g)) { ExecuteEvents.Execute(g, pointer, ExecuteEvents.pointerExitHandler); pointer.hovered.Remove(g); }
+                for (var t = over != null ? over.transform : null; t != null; t = t.parent)
+                    if (!pointer.hovered.Contains(t.gameObject)) { pointer.hovered.Add(t.gameObject); ExecuteEvents.Execute(t.gameObject, pointer, ExecuteEvents.pointerEnterHandler); }
+                pointer.pointerEnter = over;
+            }
+
+            if (Input.GetMouseButtonDown(0))
+            {
+                pointer.eligibleForClick = true;
+                pointer.pressPosition = pos;
+                pointer.pointerPressRaycast = hit;
+                var pressed = ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+                if (pressed == null && es.currentSelectedGameObject != null && ExecuteEvents.GetEventHandler<ISelectHandler>(over) != es.currentSelectedGameObject)
+                    es.SetSelectedGameObject(null, pointer);
+                pointer.pointerPress = pressed;
+                pointer.rawPointerPress = over;
+                pointer.clickTime = Time.unscaledTime;
+                pointer.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
+                if (pointer.pointerDrag != null) ExecuteEvents.Execute(pointer.pointerDrag, pointer, ExecuteEvents.initializePotentialDrag);
+            }
+            else if (Input.GetMouseButton(0) && pointer.pointerDrag != null && pointer.delta != Vector2.zero)
+            {
+                if (!pointer.dragging) { ExecuteEvents.Execute(pointer.pointerDrag, pointer, ExecuteEvents.beginDragHandler); pointer.dragging = true; }
+                ExecuteEvents.Execute(pointer.pointerDrag, pointer, ExecuteEvents.dragHandler);
+            }
+
+            if (Input.GetMouseButtonUp(0))
+            {
+                ExecuteEvents.Execute(pointer.pointerPress, pointer, ExecuteEvents.pointerUpHandler);
+                var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+                if (pointer.pointerPress != null && pointer.pointerPress == clickHandler && pointer.eligibleForClick)
+                {
+                    pointer.clickCount++;
+                    ExecuteEvents.Execute(pointer.pointerPress, pointer, ExecuteEvents.pointerClickHandler);
+                }
+                if (pointer.dragging)
+                {
+                    ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.dropHandler);
+                    ExecuteEvents.Execute(pointer.pointerDrag, pointer, ExecuteEvents.endDragHandler);
+                }
+                pointer.eligibleForClick = false;
+                pointer.pointerPress = null;
+                pointer.rawPointerPress = null;
+                pointer.dragging = false;
+                pointer.pointerDrag = null;
+            }
+
+            if (pointer.scrollDelta != Vector2.zero)
+                ExecuteEvents.ExecuteHierarchy(ExecuteEvents.GetEventHandler<IScrollHandler>(over), pointer, ExecuteEvents.scrollHandler);
+        }
     }
 
     public abstract class BaseRaycaster : UIBehaviour
