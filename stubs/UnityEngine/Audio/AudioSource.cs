@@ -91,6 +91,7 @@ namespace UnityEngine
         {
             get
             {
+                if (!paused && Time.unscaledTime < oneShotsUntil) return true;
                 if (!playing || paused || clip == null) return false;
                 if (!loop && Elapsed >= clip.length) playing = false;
                 return playing;
@@ -108,11 +109,17 @@ namespace UnityEngine
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) { Play(); startedAt += delay; }
         public void PlayScheduled(double time) => Play();
-        public void Stop() { playing = false; paused = false; }
+        public void Stop() { playing = false; paused = false; oneShotsUntil = 0f; }
         public void Pause() { if (!playing || paused) return; pausedTime = Elapsed; paused = true; }
         public void UnPause() { if (!paused) return; paused = false; startedAt = Time.unscaledTime - pausedTime / Mathf.Max(0.0001f, Mathf.Abs(pitch)); }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        // One-shots keep the source playing until the longest of them has ended.
+        float oneShotsUntil;
+        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip == null) return;
+            oneShotsUntil = Mathf.Max(oneShotsUntil, Time.unscaledTime + clip.length / Mathf.Max(0.0001f, Mathf.Abs(pitch)));
+        }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
         public void GetOutputData(float[] samples, int channel) => System.Array.Clear(samples, 0, samples.Length);
