@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract partial class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
         [SerializeField] protected float m_fontSize = 36f;
@@ -100,6 +100,12 @@ namespace TMPro
         public Vector2 GetPreferredValues(float width, float height) => GetPreferredValues();
         public Vector2 GetRenderedValues() => GetPreferredValues();
         public Vector2 GetRenderedValues(bool onlyVisibleCharacters) => GetPreferredValues();
+
+        public Vector4 margin { get; set; }
+        public Color32 faceColor { get; set; } = new Color32(255, 255, 255, 255);
+        public Color32 outlineColor { get; set; } = new Color32(0, 0, 0, 255);
+        public virtual Bounds bounds => new Bounds(Vector3.zero, new Vector3(preferredWidth, preferredHeight, 0f));
+        public virtual Bounds textBounds => bounds;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

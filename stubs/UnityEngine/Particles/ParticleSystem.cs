@@ -13,7 +13,7 @@ namespace UnityEngine
     public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
     public enum ParticleSystemSortMode { None, Distance, OldestInFront, YoungestInFront }
 
-    public sealed partial class ParticleSystem : Component, IMediaTick
+    public sealed class ParticleSystem : Component, IMediaTick
     {
         public ParticleSystem() { MediaClock.Add(this); }
         [System.NonSerialized] bool wasLive;
@@ -111,7 +111,7 @@ namespace UnityEngine
             public Burst(float _time, float _count) : this(_time, new MinMaxCurve(_count)) { }
         }
 
-        public partial struct MinMaxCurve
+        public struct MinMaxCurve
         {
             public ParticleSystemCurveMode mode { get; set; }
             public float constant { get => constantMax; set { constantMax = value; constantMin = value; } }
@@ -120,12 +120,23 @@ namespace UnityEngine
             public float curveMultiplier { get; set; }
             public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; this.constant = constant; curveMultiplier = 1f; }
             public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
-            public float Evaluate(float time) => mode == ParticleSystemCurveMode.TwoConstants ? (constantMin + constantMax) * 0.5f : constantMax;
-            public float Evaluate(float time, float lerpFactor) => Mathf.Lerp(constantMin, constantMax, lerpFactor);
+            public float Evaluate(float time) => Evaluate(time, 0.5f);
+            public float Evaluate(float time, float lerpFactor) => mode switch
+            {
+                ParticleSystemCurveMode.Curve => curve != null ? curve.Evaluate(time) * curveMultiplier : curveMultiplier,
+                ParticleSystemCurveMode.TwoCurves => Mathf.Lerp(curveMin != null ? curveMin.Evaluate(time) : 0f, curveMax != null ? curveMax.Evaluate(time) : 0f, lerpFactor) * curveMultiplier,
+                ParticleSystemCurveMode.TwoConstants => Mathf.Lerp(constantMin, constantMax, lerpFactor),
+                _ => constantMax
+            };
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+
+            public AnimationCurve curve { get; set; }
+            public AnimationCurve curveMin { get; set; }
+            public AnimationCurve curveMax { get; set; }
+            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; this.curve = curve; curveMax = curve; constantMax = multiplier; }
         }
 
-        public partial struct MinMaxGradient
+        public struct MinMaxGradient
         {
             public ParticleSystemGradientMode mode { get; set; }
             public Color color { get => colorMax; set { colorMax = value; colorMin = value; } }
@@ -133,12 +144,21 @@ namespace UnityEngine
             public Color colorMax { get; set; }
             public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; this.color = color; }
             public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
-            public Color Evaluate(float time) => colorMax;
-            public Color Evaluate(float time, float lerpFactor) => Color.Lerp(colorMin, colorMax, lerpFactor);
+            public Color Evaluate(float time) => Evaluate(time, 0.5f);
+            public Color Evaluate(float time, float lerpFactor) => mode switch
+            {
+                ParticleSystemGradientMode.Gradient => gradient != null ? gradient.Evaluate(time) : colorMax,
+                ParticleSystemGradientMode.TwoColors => Color.Lerp(colorMin, colorMax, lerpFactor),
+                _ => colorMax
+            };
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+
+            public Gradient gradient { get; set; }
+            public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; this.gradient = gradient; colorMax = colorMin = gradient != null ? gradient.Evaluate(0f) : Color.white; }
+            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
 
-        public partial struct EmitParams
+        public struct EmitParams
         {
             public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
@@ -152,6 +172,8 @@ namespace UnityEngine
             public bool applyShapeToPosition { get; set; }
             public void ResetPosition() => position = Vector3.zero;
             public void ResetStartColor() { }
+
+            public Color32 startColor { get; set; }
         }
 
         public struct MainModule

@@ -7,7 +7,7 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
-    public sealed partial class Camera : Behaviour
+    public sealed class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
 
@@ -87,6 +87,19 @@ namespace UnityEngine
             nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; backgroundColor = other.backgroundColor;
             clearFlags = other.clearFlags; cullingMask = other.cullingMask; depth = other.depth; rect = other.rect;
             transform.position = other.transform.position; transform.rotation = other.transform.rotation;
+        }
+
+        /// <summary>The ray from the camera through a screen point (for an orthographic camera: straight ahead from that point).</summary>
+        public Ray ScreenPointToRay(Vector3 pos) => ViewportPointToRay(ScreenToViewportPoint(pos));
+        public Ray ViewportPointToRay(Vector3 pos)
+        {
+            if (orthographic)
+            {
+                var origin = ViewportToWorldPoint(new Vector3(pos.x, pos.y, nearClipPlane));
+                return new Ray(origin, transform.forward);
+            }
+            var far = ViewportToWorldPoint(new Vector3(pos.x, pos.y, 1f));
+            return new Ray(transform.position, far - transform.position);
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Shader : Object
+    public class Shader : Object
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
@@ -22,9 +22,11 @@ namespace UnityEngine
         internal static readonly MaterialPropertyBlock Globals = new MaterialPropertyBlock();
         public bool isSupported => true;
         public int renderQueue { get; set; } = 2000;
+
+        public static void SetGlobalVector(string name, Vector4 value) => Globals.SetVector(name, value);
     }
 
-    public partial class MaterialPropertyBlock
+    public class MaterialPropertyBlock
     {
         internal readonly Dictionary<int, object> values = new Dictionary<int, object>();
         internal MaterialPropertyBlock Copy() { var b = new MaterialPropertyBlock(); b.CopyFrom(this); return b; }
@@ -48,9 +50,14 @@ namespace UnityEngine
         public Color GetColor(int nameID) => Get<Color>(nameID);
         public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name));
         public bool HasProperty(string name) => values.ContainsKey(Shader.PropertyToID(name));
+
+        public void SetVector(string name, Vector4 value) => values[Shader.PropertyToID(name)] = value;
+        public void SetVector(int nameID, Vector4 value) => values[nameID] = value;
+        public Vector4 GetVector(string name) => GetVector(Shader.PropertyToID(name));
+        public Vector4 GetVector(int nameID) => values.TryGetValue(nameID, out var v) && v is Vector4 t ? t : default;
     }
 
-    public partial class Material : Object
+    public class Material : Object
     {
         internal readonly MaterialPropertyBlock props = new MaterialPropertyBlock();
         readonly HashSet<string> keywords = new HashSet<string>();
@@ -98,5 +105,9 @@ namespace UnityEngine
         public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
         public void CopyPropertiesFromMaterial(Material mat) { props.CopyFrom(mat.props); keywords.UnionWith(mat.keywords); }
         public void Lerp(Material start, Material end, float t) { color = Color.Lerp(start.color, end.color, t); }
+        public void SetVector(string name, Vector4 value) => props.SetVector(name, value);
+        public void SetVector(int nameID, Vector4 value) => props.SetVector(nameID, value);
+        public Vector4 GetVector(string name) => props.GetVector(name);
+        public Vector4 GetVector(int nameID) => props.GetVector(nameID);
     }
 }

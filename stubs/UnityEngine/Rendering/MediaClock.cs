@@ -1,4 +1,4 @@
-// Part of the engine stand-in (no such class in Unity): drives the components that change over time without being
+// Stand-in for the engine's own ticking of media components (no such class in Unity): drives the components that change over time without being
 // scripts (video players, playable directors, particle systems and audio sources that play on awake) once a frame,
 // after Update, from the player loop's AfterUpdate event.
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ namespace UnityEngine
     public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
     public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment, Static }
 
-    public partial class Renderer : Component
+    public class Renderer : Component
     {
         bool enabledField = true;
         Material[] materials_;
@@ -53,9 +53,45 @@ namespace UnityEngine
         public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.Clear(); if (block != null) dest.CopyFrom(block); }
         public bool HasPropertyBlock() => block != null;
 
+        /// <summary>The world-space box around what the renderer shows (for a sprite: its rectangle, scaled and turned).</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                var lb = localBounds;
+                if (lb.size == Vector3.zero) return new Bounds(transform.position, Vector3.zero);
+                var b = new Bounds(transform.TransformPoint(lb.min), Vector3.zero);
+                var mn = lb.min; var mx = lb.max;
+                foreach (var x in new[] { mn.x, mx.x }) foreach (var y in new[] { mn.y, mx.y }) foreach (var z in new[] { mn.z, mx.z })
+                    b.Encapsulate(transform.TransformPoint(new Vector3(x, y, z)));
+                return b;
+            }
+        }
+        public virtual Bounds localBounds => new Bounds(Vector3.zero, Vector3.zero);
+
+        /// <summary>Whether an active camera that renders the renderer's layer has its bounds in view.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                if (!enabled || gameObject == null || !gameObject.activeInHierarchy) return false;
+                var b = bounds;
+                foreach (var cam in Camera.allCameras)
+                {
+                    if ((cam.cullingMask & (1 << gameObject.layer)) == 0) continue;
+                    var c = cam.WorldToViewportPoint(b.center);
+                    if (c.z < cam.nearClipPlane || c.z > cam.farClipPlane) continue;
+                    var lo = cam.WorldToViewportPoint(b.min); var hi = cam.WorldToViewportPoint(b.max);
+                    if (Mathf.Max(lo.x, hi.x) >= 0f && Mathf.Min(lo.x, hi.x) <= 1f && Mathf.Max(lo.y, hi.y) >= 0f && Mathf.Min(lo.y, hi.y) <= 1f) return true;
+                }
+                return false;
+            }
+        }
+        public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
+        public Vector4 realtimeLightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
     }
 
-    public sealed partial class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Renderer
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] Color m_Color = Color.white;
@@ -74,9 +110,18 @@ namespace UnityEngine
             set => sizeField = value;
         }
 
+        public override Bounds localBounds
+        {
+            get
+            {
+                if (sprite == null) return new Bounds(Vector3.zero, Vector3.zero);
+                if (drawMode == SpriteDrawMode.Simple) return sprite.bounds;
+                return new Bounds(Vector3.zero, (Vector3)size);
+            }
+        }
     }
 
-    public partial class LineRenderer : Renderer
+    public class LineRenderer : Renderer
     {
         Vector3[] points = { Vector3.zero, new Vector3(0, 0, 1) };
 
@@ -100,9 +145,12 @@ namespace UnityEngine
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetVertexCount(int count) => positionCount = count;
+
+        public AnimationCurve widthCurve { get; set; } = new AnimationCurve(new Keyframe(0f, 1f));
+        public Gradient colorGradient { get; set; } = new Gradient();
     }
 
-    public sealed partial class TrailRenderer : Renderer
+    public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
@@ -115,6 +163,9 @@ namespace UnityEngine
         public float minVertexDistance { get; set; } = 0.1f;
         public int positionCount => 0;
         public void Clear() { }
+
+        public AnimationCurve widthCurve { get; set; } = new AnimationCurve(new Keyframe(0f, 1f));
+        public Gradient colorGradient { get; set; } = new Gradient();
     }
 }
 
