@@ -22,7 +22,7 @@ namespace UnityEngine.UI
         public VerticalWrapMode verticalOverflow { get; set; }
         // A rough measure (no font rendering): half the font size per character, one line per '\n'.
         public float preferredWidth => (text?.Length ?? 0) * fontSize * 0.5f;
-        public float preferredHeight => fontSize * lineSpacing * (1 + (text ?? "").Split('\n').Length - 1);
+        public float preferredHeight => fontSize * lineSpacing * (text ?? "").Split('\n').Length;
         public override Texture mainTexture => null;
     }
 }
