@@ -48,13 +48,9 @@ namespace TMPro
         public bool enableVertexGradient { get; set; }
         public VertexGradient colorGradient { get; set; }
         public bool overrideColorTags { get; set; }
-        public TMP_TextInfo textInfo { get { if (info == null || info.text != m_text) info = new TMP_TextInfo(m_text); return info; } }
-        TMP_TextInfo info;
 
         public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
 
-        /// <summary>The text with rich-text tags removed (what would be shown).</summary>
-        public string GetParsedText() => richText ? TMP_TextInfo.StripTags(m_text) : m_text;
 
         public void SetText(string sourceText) => text = sourceText;
         public void SetText(string sourceText, bool syncTextInputBox) => text = sourceText;
@@ -90,22 +86,10 @@ namespace TMPro
         public void SetVerticesDirty(bool dummy) { }
         public virtual void ClearMesh() { }
         public virtual void ComputeMarginSize() { }
-        // A rough measure (no font rendering): 0.55 em per character on the longest line, 1.2 em per line.
-        public float preferredWidth { get { float w = 0; foreach (var line in GetParsedText().Split('\n')) w = Math.Max(w, line.Length * fontSize * 0.55f); return w; } }
-        public float preferredHeight => GetParsedText().Split('\n').Length * fontSize * 1.2f;
-        public float renderedWidth => preferredWidth;
-        public float renderedHeight => preferredHeight;
-        public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
-        public Vector2 GetPreferredValues(string text) { var old = m_text; m_text = text ?? ""; var r = GetPreferredValues(); m_text = old; return r; }
-        public Vector2 GetPreferredValues(float width, float height) => GetPreferredValues();
-        public Vector2 GetRenderedValues() => GetPreferredValues();
-        public Vector2 GetRenderedValues(bool onlyVisibleCharacters) => GetPreferredValues();
 
         public Vector4 margin { get; set; }
         public Color32 faceColor { get; set; } = new Color32(255, 255, 255, 255);
         public Color32 outlineColor { get; set; } = new Color32(0, 0, 0, 255);
-        public virtual Bounds bounds => new Bounds(Vector3.zero, new Vector3(preferredWidth, preferredHeight, 0f));
-        public virtual Bounds textBounds => bounds;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

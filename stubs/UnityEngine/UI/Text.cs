@@ -20,9 +20,6 @@ namespace UnityEngine.UI
         public float lineSpacing { get; set; } = 1f;
         public HorizontalWrapMode horizontalOverflow { get; set; }
         public VerticalWrapMode verticalOverflow { get; set; }
-        // A rough measure (no font rendering): half the font size per character, one line per '\n'.
-        public float preferredWidth => (text?.Length ?? 0) * fontSize * 0.5f;
-        public float preferredHeight => fontSize * lineSpacing * (text ?? "").Split('\n').Length;
         public override Texture mainTexture => null;
     }
 }
