@@ -96,6 +96,9 @@ namespace UnityEngine.UI
         protected readonly List<Toggle> m_Toggles = new List<Toggle>();
         public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
+        protected override void Start() => EnsureValidState();
+        protected override void OnEnable() => EnsureValidState();
+
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
         public void UnregisterToggle(Toggle toggle) => m_Toggles.Remove(toggle);
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
@@ -115,9 +118,12 @@ namespace UnityEngine.UI
             foreach (var t in m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
             m_AllowSwitchOff = old;
         }
+        /// <summary>Unless switching off is allowed, one toggle is on: the first, if none is; only the first of several.</summary>
         public void EnsureValidState()
         {
             if (!m_AllowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true;
+            var on = ActiveToggles().ToArray();
+            for (int i = 1; i < on.Length; i++) on[i].isOn = false;
         }
     }
 
