@@ -1,6 +1,4 @@
 using DG.Tweening;
-using PolymindGames.BuildingSystem;
-using PolymindGames.WieldableSystem;
 using UnityEngine;
 
 public class CharacterBuffer : MonoBehaviour

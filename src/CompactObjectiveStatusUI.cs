@@ -1,4 +1,3 @@
-using RAUI.Windows.ObjectiveWindow;
 using UnityEngine;
 
 public class CompactObjectiveStatusUI : MonoBehaviour

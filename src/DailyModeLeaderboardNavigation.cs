@@ -1,4 +1,3 @@
-using PS;
 using ZENRIVAN.Social;
 using System;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Welvidor;
 using TMPro;
 
 public sealed class DailyModePanel : AbstractFadingInventoryPanel

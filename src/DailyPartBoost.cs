@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using BitStrap;
 using ZENRIVAN.SaveX;
-using ZENRIVAN.SaveX.Serialization.SerializationHandler;
 using UnityEngine;
 
 public class DailyPartBoost : MonoBehaviour

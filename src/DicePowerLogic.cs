@@ -2,7 +2,6 @@ using BitStrap;
 using DG.Tweening;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Gamelogic.Extensions;
 using System.Linq;
 
 public class DicePowerLogic : RandomEquippableForDay

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ValvaLor.RunasolCore;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@
  * marker, redeems the bundle and raises PurchasedInApp. PurchaseFailed forwards the failure reason
  * as text.
  */
-using PS;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Sirenix.OdinInspector;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Lean;
 using UnityEngine;
 
 public class IncreaseLevelOnWaveWon : MonoBehaviour

@@ -4,7 +4,6 @@
  * pause menu is expanded. Unscaled time is used, so panning keeps working when the time scale is
  * zero.
  */
-using Af.CoroutineScheduler;
 using Com.LuisPedroFonseca.ProCamera2D;
 using Rewired;
 using System.Collections;

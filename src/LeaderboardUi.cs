@@ -1,8 +1,5 @@
 using DG.Tweening;
 using ZENRIVAN.Social;
-using RAUI.Windows;
-using RAUI.Windows.HighScoreWindow;
-using RAUI.Windows.Leaderboardwindow;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Welvidor;
 using DG.Tweening;
 using UnityEngine.UI;
 

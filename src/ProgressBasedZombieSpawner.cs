@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using MagicTools;
 using Rewired;
 using UnityEngine;
 using Random = UnityEngine.Random;

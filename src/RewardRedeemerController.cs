@@ -1,4 +1,3 @@
-using DevionGames;
 using System;
 using ZENRIVAN.Games.RA.Game.RewardSystem;
 using UnityEngine;

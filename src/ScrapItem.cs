@@ -1,4 +1,3 @@
-using PS.Utilities.Extensions;
 using UnityEngine;
 
 public class ScrapItem : AbstractCurrencyLoot

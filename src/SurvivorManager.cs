@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Extreme.SaveSystem.Migration;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Welvidor;
 using DG.Tweening;
 
 public class TutorialButton : MonoBehaviour

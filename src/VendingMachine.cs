@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameplayEntities;
 using UnityEngine;
 
 public class VendingMachine : ProgressLootable

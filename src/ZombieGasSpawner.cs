@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using DG.Tweening;
 using UnityEngine;
 
