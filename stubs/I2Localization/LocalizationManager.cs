@@ -1,7 +1,8 @@
 // Stand-in for I2.Loc.LocalizationManager: the current language and the translation of terms.
 // Languages and terms come from the CSV file named by the I2_LANGUAGES_FILE setting (environment variable),
 // else Resources/I2Languages.csv under the running program's base directory (src/Resources/I2Languages.csv,
-// copied there by the game project). A term with no translation comes back as itself.
+// copied there by the game project). A term with no translation comes back as itself. The chosen language is
+// remembered in PlayerPrefs ("I2 Language"); at first use the remembered one, else the system's, else the first.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +24,9 @@ namespace I2.Loc
         static string currentLanguageCode;
         static CultureInfo currentCulture;
         static bool initialized;
+
+        /// <summary>The PlayerPrefs key that remembers the chosen language between runs.</summary>
+        const string LanguagePrefsKey = "I2 Language";
 
         /// <summary>The data file: the I2_LANGUAGES_FILE setting, else Resources/I2Languages.csv beside the program.</summary>
         static string DataFilePath =>
@@ -119,7 +123,8 @@ namespace I2.Loc
             if (initialized) return;
             initialized = true;
             if (Sources.Count == 0) UpdateSources();
-            string language = SupportedLanguage(Application.systemLanguage.ToString());
+            string language = SupportedLanguage(PlayerPrefs.GetString(LanguagePrefsKey, ""))
+                ?? SupportedLanguage(Application.systemLanguage.ToString());
             if (language == null)
             {
                 var all = GetAllLanguages();
@@ -135,6 +140,7 @@ namespace I2.Loc
             currentLanguage = language;
             currentLanguageCode = code;
             currentCulture = CultureFor(code);
+            PlayerPrefs.SetString(LanguagePrefsKey, language);
             LocalizeAll(true);
         }
 
