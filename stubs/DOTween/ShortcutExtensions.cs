@@ -74,6 +74,23 @@ namespace DG.Tweening
             return t;
         }
 
+        // ---- Camera ----
+        public static TweenerCore<float, float, FloatOptions> DOOrthoSize(this Camera target, float endValue, float duration)
+            => Tw.F(target, () => target.orthographicSize, x => target.orthographicSize = x, endValue, duration);
+
+        // ---- Material ----
+        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Material target, Color endValue, float duration)
+            => Tw.Col(target, () => target.color, x => target.color = x, endValue, duration);
+        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
+
+        // ---- LineRenderer ----
+        public static Tweener DOColor(this LineRenderer target, Color2 startValue, Color2 endValue, float duration)
+        {
+            var t = new TweenerCore<Color2, Color2, ColorOptions>(Color2Plugin.Instance, () => startValue, x => { target.startColor = x.ca; target.endColor = x.cb; }, endValue, duration);
+            t.target = target;
+            return t;
+        }
+
         // ---- Any component ----
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
