@@ -35,7 +35,7 @@ namespace DG.Tweening
             => new TweenerCore<Color, Color, ColorOptions>(ColorPlugin.Instance, getter, setter, endValue, duration);
 
         // A virtual tween of a float from startValue to endValue, reported through the setter.
-        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
+        public static TweenerCore<float, float, FloatOptions> To(DOSetter<float> setter, float startValue, float endValue, float duration)
         {
             float v = startValue;
             return To(() => v, x => { v = x; setter(x); }, endValue, duration);

@@ -53,12 +53,12 @@ namespace DG.Tweening
                 var t = sequencedTweens[useInversePosition ? n - 1 - k : k];
                 if (!t.active) continue;
                 if (DOTween.useSafeMode && t.TargetGone) { t.DoKill(); continue; }
-                float local = p - t.sequencedPosition;
-                if (local < 0)
-                {
-                    if (t.startupDone && (t.FullPosition > 0 || t.isComplete)) t.Goto(0);
-                }
-                else t.Goto(Math.Min(local, t.FullDuration));
+                float local = Math.Clamp(p - t.sequencedPosition, 0, t.FullDuration);
+                bool reached = p >= t.sequencedPosition;
+                if (!t.startupDone && !reached) continue;
+                // a nested tween is only moved when its own time changes (so a finished one does not overwrite later ones)
+                if (t.startupDone && local == t.FullPosition && t.isComplete == (reached && local >= t.FullDuration)) continue;
+                t.Goto(local);
             }
         }
 

@@ -31,7 +31,7 @@ namespace DG.Tweening
         internal float sequencedPosition;
 
         internal float FullDuration => loops == -1 ? float.PositiveInfinity : duration * loops;
-        internal float FullPosition => completedLoops * duration + position;
+        internal float FullPosition => (position >= duration && completedLoops > 0 ? completedLoops - 1 : completedLoops) * duration + position;
         // For incremental loops: how many whole changes the start value has moved by.
         internal int IncrementalLoops => loopType != LoopType.Incremental ? 0 : isComplete ? completedLoops - 1 : completedLoops;
 
