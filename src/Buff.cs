@@ -58,6 +58,14 @@ public class BuffAccounting : IBuffAccounting
         return value;
     }
 
+    public void AddBuff(object buffProvider, Enum type, float value) => AddBuff(buffProvider, Convert.ToInt32(type), value);
+
+    public void RemoveBuff(object buffProvider, Enum type) => RemoveBuff(buffProvider, Convert.ToInt32(type));
+
+    public float ReadBuffSum(Enum type) => ReadBuffSum(Convert.ToInt32(type));
+
+    public float ReadBuffProduct(Enum type, float defaultValue = 1) => ReadBuffProduct(Convert.ToInt32(type), defaultValue);
+
     public bool HasBuff(int type)
     {
         return buffs.ContainsKey(type);
@@ -76,5 +84,30 @@ public class BuffAccounting : IBuffAccounting
 
         buffs.Add(type, buff);
         return buff;
+    }
+}
+
+/// <summary>
+/// Buff ids under the names the character, weapon and bullet code reads them by; each is the id
+/// of a BuffType (character) or WeaponBuffs (weapon) kind.
+/// </summary>
+public static class Buff
+{
+    public const int IncreasedWeaponDamage = (int)BuffType.DamageFactorSum;
+    public const int CritModifier = (int)BuffType.CritFactor;
+    public const int CritIncrease = (int)BuffType.CritFactor;
+    public const int Perception = (int)BuffType.PerceptionSum;
+    public const int IncreasedHealthRecovery = (int)BuffType.HealEffectivenessSum;
+    public const int MaxHealth = (int)BuffType.AbsoluteMaxHealth;
+    public const int Health = (int)BuffType.AbsoluteMaxHealth;
+
+    public const int Pierce = (int)WeaponBuffs.Pierce;
+    public const int ExtraDamageAgainstWeakTarget = (int)WeaponBuffs.ExtraDamageAgainstWeakTarget;
+    public const int FireDamageCloseRange = (int)WeaponBuffs.FireDamageCloseRange;
+    public const int GainPowerFromCrit = (int)WeaponBuffs.GainPowerFromCrit;
+
+    public static class CommonStats
+    {
+        public const int MovementSpeed = (int)BuffType.SpeedFactor;
     }
 }

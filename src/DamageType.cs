@@ -10,5 +10,9 @@ public enum DamageType {
     MissedBus,
     Explosive,
     Ice,
-    Lightning
+    Lightning,
+
+    // Other names of Normal: plain hits (dodgeable, an enemy's direct attack).
+    Kinetic = Normal,
+    DIRECT = Normal
 }

@@ -10,5 +10,16 @@ public enum GUIState {
     Base,
     MissionSelect,
     GoingToGame,
-    Game
+    Game,
+
+    // Other names the code uses for the phases above.
+    Main = Base,
+    BaseScene = Base,
+    BaseMenu = Base,
+    Outpost = Base,
+    NORMAL = Base,
+    Title = Base,
+    Maker = Base,
+    MidWave = Base,
+    GAMEPLAY = Game
 }

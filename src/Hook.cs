@@ -136,7 +136,7 @@ public class Hook : MonoBehaviour
         var startPos = lineRenderTransform.position;
         lineRenderer.SetPosition(1, new Vector3(startPos.x, startPos.y, lineRenderHeight));
         lineRenderer.SetPosition(0, new Vector3(startPos.x, startPos.y, lineRenderHeight));
-        stupidEnemy.BuffAccounting.AddBuff(this);
+        stupidEnemy.BuffAccounting.AddBuff(this, 1, 0);
         var dist = Vector2.Distance(stupidEnemy.Position, character.Position);
         characterTweener = character.transform.DOMove(myTransform.position, Mathf.Lerp(0.5f, hookMaxTime, dist / range))
             .SetEase(Ease.Linear).OnUpdate(() =>
@@ -150,7 +150,7 @@ public class Hook : MonoBehaviour
             {
                 character.AutonomousLocks.Add(this);
                 character.ReceivedDamage += OnCharacterDamaged;
-                buff?.AddBuff(this);
+                buff?.AddBuff(this, 1, 0);
             }).OnComplete(() => endHook(character, buff, isHooked)).OnKill(() => endHook(character, buff, isHooked))
             .Pause();
         hookTween = DOVirtual.Float(0f, 1f, 0.5f, f =>
@@ -184,7 +184,7 @@ public class Hook : MonoBehaviour
         {
             character.AutonomousLocks.Remove(this);
             character.ReceivedDamage -= OnCharacterDamaged;
-            buff?.RemoveBuff(this);
+            buff?.RemoveBuff(this, 1);
             if (isHooked != null && isHooked.EffectRepresentation != null)
             {
                 var tongue = isHooked.EffectRepresentation.GetComponentInChildren<TongueWrap>();
@@ -200,7 +200,7 @@ public class Hook : MonoBehaviour
         }
 
         if (stupidEnemy == null || stupidEnemy.Equals(null)) return;
-        stupidEnemy.BuffAccounting.RemoveBuff(this);
+        stupidEnemy.BuffAccounting.RemoveBuff(this, 1);
         lineRenderer.enabled = false;
         fogRevealer.SetActive(false);
     }

@@ -37,7 +37,7 @@ public class IceBullet : AbstractBullet, IShootable, IDamageTypable
         var buff = stupidEnemy.GetComponent<EntityBuffs>();
         if (buff == null) return;
         
-        buff.BuffAccounting.AddBuff(this, 1);
+        buff.BuffAccounting.AddBuff(this, 1, 0);
 
         var effect = Instantiate(freezeEffect, stupidEnemy.transform);
         Destroy(effect, freezeDuration);

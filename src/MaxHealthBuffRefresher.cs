@@ -21,7 +21,7 @@ public class MaxHealthBuffRefresher : MonoBehaviour
             return;
         }
         
-        if ((Buff)buff == Buff.Health)
+        if (buff == Buff.Health)
         {
             if (character.Character.Stats.CurrentHealth < character.Character.Stats.MaxHealth)
             {
@@ -39,7 +39,7 @@ public class MaxHealthBuffRefresher : MonoBehaviour
 
     private void OnBuffAdded(int buff, float value)
     {
-        if ((Buff)buff == Buff.Health)
+        if (buff == Buff.Health)
         {
             character.Character.Stats.SetCurrentHealth(character.Character.Stats.CurrentHealth + value);
         }

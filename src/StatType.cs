@@ -6,5 +6,9 @@ public enum StatType {
     Strength = 2,
     Perception = 3,
     Luck = 4,
-    Agility = 5
+    Agility = 5,
+
+    // Used only as buff ids on a BuffAccounting: the values of their BuffType kinds.
+    AllDamage = (int)BuffType.DamageFactorSum,
+    IMMORTAL = (int)BuffType.InvincibilityActivationFlag
 }

@@ -5,5 +5,6 @@
 public enum TileStatus {
     Empty = 0,
     Open = 1,
-    Occupied = 2
+    Occupied = 2,
+    Closed = Empty
 };

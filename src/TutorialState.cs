@@ -6,5 +6,6 @@ public enum TutorialState {
     FirstMap,
     SecondBase,
     SecondMap,
-    BusBreakdown
+    BusBreakdown,
+    Intro = FirstBase
 }

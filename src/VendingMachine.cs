@@ -156,6 +156,7 @@ public class VendingMachine : ProgressLootable
     {
         Scrap,
         Threat,
-        Food
+        Food,
+        COINS = Scrap
     }
 }
