@@ -1,5 +1,5 @@
 /// <summary>
-/// Older names of two BuffType kinds, with the same ids.
+/// Other names of two BuffType kinds, with their ids.
 /// </summary>
 public enum BuffTypes {
     Frozen = (int)BuffType.SpeedFactor,

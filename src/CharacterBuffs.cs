@@ -1,5 +1,5 @@
 /// <summary>
-/// Older name of a character's damage buff, with the BuffType id.
+/// Another name of a character's damage buff, with its BuffType id.
 /// </summary>
 public enum CharacterBuffs {
     DAMAGE = (int)BuffType.DamageFactorSum

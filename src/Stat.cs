@@ -1,5 +1,5 @@
 /// <summary>
-/// Older name of the movement speed buff, with the BuffType id.
+/// Another name of the movement speed buff, with its BuffType id.
 /// </summary>
 public enum Stat {
     Speed = (int)BuffType.SpeedFactor
