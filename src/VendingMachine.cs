@@ -155,6 +155,7 @@ public class VendingMachine : ProgressLootable
     {
         Scrap,
         Threat,
-        Food
+        Food,
+        COINS = Scrap
     }
 }
