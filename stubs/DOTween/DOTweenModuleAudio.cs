@@ -7,8 +7,6 @@ namespace DG.Tweening
 {
     public static class DOTweenModuleAudio
     {
-        public static TweenerCore<float, float, FloatOptions> DOFade(this AudioSource target, float endValue, float duration)
-            => Tw.F(target, () => target.volume, x => target.volume = x, System.Math.Clamp(endValue, 0f, 1f), duration);
         public static TweenerCore<float, float, FloatOptions> DOPitch(this AudioSource target, float endValue, float duration)
             => Tw.F(target, () => target.pitch, x => target.pitch = x, endValue, duration);
     }

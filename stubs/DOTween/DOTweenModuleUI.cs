@@ -16,14 +16,7 @@ namespace DG.Tweening
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOPivot(this RectTransform target, Vector2 endValue, float duration)
             => Tw.V2(target, () => target.pivot, x => target.pivot = x, endValue, duration);
 
-        // ---- Graphic, Image, Text ----
-        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Graphic target, Color endValue, float duration)
-            => Tw.Col(target, () => target.color, x => target.color = x, endValue, duration);
-        public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic target, float endValue, float duration)
-            => Tw.Alpha(target, () => target.color, x => target.color = x, endValue, duration);
-        public static Tweener DOBlendableColor(this Graphic target, Color endValue, float duration)
-            => Tw.BlendableColor(target, () => target.color, x => target.color = x, endValue, duration);
-
+        // ---- Image, Text ----
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this Image target, Color endValue, float duration)
             => Tw.Col(target, () => target.color, x => target.color = x, endValue, duration);
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Image target, float endValue, float duration)
@@ -33,10 +26,6 @@ namespace DG.Tweening
         public static TweenerCore<float, float, FloatOptions> DOFillAmount(this Image target, float endValue, float duration)
             => Tw.F(target, () => target.fillAmount, x => target.fillAmount = x, System.Math.Clamp(endValue, 0f, 1f), duration);
 
-        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Text target, Color endValue, float duration)
-            => Tw.Col(target, () => target.color, x => target.color = x, endValue, duration);
-        public static TweenerCore<Color, Color, ColorOptions> DOFade(this Text target, float endValue, float duration)
-            => Tw.Alpha(target, () => target.color, x => target.color = x, endValue, duration);
         public static TweenerCore<string, string, StringOptions> DOText(this Text target, string endValue, float duration, bool richTextEnabled = true,
             ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
             => Tw.Text(target, () => target.text, x => target.text = x, endValue, duration, richTextEnabled, scrambleMode, scrambleChars);

@@ -11,10 +11,10 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum UpdateType { Normal, Late, Fixed, Manual }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360 }
     public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
-    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8 }
     public enum PathType { Linear }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 

@@ -81,7 +81,6 @@ namespace DG.Tweening
         // ---- Material ----
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this Material target, Color endValue, float duration)
             => Tw.Col(target, () => target.color, x => target.color = x, endValue, duration);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
 
         // ---- LineRenderer ----
         public static Tweener DOColor(this LineRenderer target, Color2 startValue, Color2 endValue, float duration)
