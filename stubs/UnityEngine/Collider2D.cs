@@ -18,7 +18,17 @@ namespace UnityEngine
         public Vector2 offset { get => m_Offset; set => m_Offset = value; }
 
         // The Rigidbody2D on this GameObject or the nearest parent; none means a static collider.
-        public Rigidbody2D attachedRigidbody => gameObject == null ? null : gameObject.GetComponentInParent<Rigidbody2D>();
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                if (gameObject == null) return null;
+                for (var t = transform; t != null; t = t.parent)
+                    foreach (var c in t.gameObject.components)
+                        if (c is Rigidbody2D rb && rb != null) return rb;
+                return null;
+            }
+        }
 
         // World-space bounds of the shape; z is the Transform's z, with no depth.
         public Bounds bounds
@@ -47,6 +57,19 @@ namespace UnityEngine
 
         internal virtual void BuildShape(List<ShapePart> parts, float skin) { }
 
+        // How far the shape reaches from the Transform's origin, before scaling.
+        internal virtual float LocalReach => 0f;
+
+        // A circle around the world shape (grown by skin), for cheap rejection.
+        internal void BoundingCircle(float skin, out Vector2 center, out float radius)
+        {
+            center = transform.position;
+            var s = transform.lossyScale;
+            radius = LocalReach * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) * 1.01f + skin + 1E-04f;
+        }
+
+        internal static float Reach(Vector2[] points, Vector2 offset) { var r = 0f; foreach (var p in points) r = Math.Max(r, (p + offset).magnitude); return r; }
+
         internal Vector2 World(Vector2 local) => transform.TransformPoint(new Vector3(local.x, local.y, 0f));
         internal float WorldScale { get { var s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
     }
@@ -56,6 +79,7 @@ namespace UnityEngine
         [SerializeField] float m_Radius = 0.5f;
 
         public float radius { get => m_Radius; set => m_Radius = value; }
+        internal override float LocalReach => offset.magnitude + Math.Abs(m_Radius);
 
         internal override void BuildShape(List<ShapePart> parts, float skin)
         {
@@ -73,6 +97,7 @@ namespace UnityEngine
         public Vector2 size { get => m_Size; set => m_Size = value; }
         public float edgeRadius { get => m_EdgeRadius; set => m_EdgeRadius = value; }
         public bool autoTiling { get => m_AutoTiling; set => m_AutoTiling = value; }
+        internal override float LocalReach => offset.magnitude + m_Size.magnitude * 0.5f + Math.Abs(m_EdgeRadius);
 
         internal override void BuildShape(List<ShapePart> parts, float skin)
         {
@@ -92,6 +117,7 @@ namespace UnityEngine
 
         public Vector2 size { get => m_Size; set => m_Size = value; }
         public CapsuleDirection2D direction { get => m_Direction; set => m_Direction = value; }
+        internal override float LocalReach => offset.magnitude + Math.Max(Math.Abs(m_Size.x), Math.Abs(m_Size.y)) * 0.5f;
 
         internal override void BuildShape(List<ShapePart> parts, float skin)
         {
@@ -129,6 +155,7 @@ namespace UnityEngine
 
         public int GetTotalPointCount() { var n = 0; foreach (var p in m_Paths) n += p.Length; return n; }
         public Vector2[] GetPath(int index) => (Vector2[])m_Paths[index].Clone();
+        internal override float LocalReach { get { var r = 0f; foreach (var p in m_Paths) r = Math.Max(r, Reach(p, offset)); return r; } }
 
         public void SetPath(int index, Vector2[] points)
         {
@@ -162,6 +189,7 @@ namespace UnityEngine
         public int pointCount => m_Points.Length;
         public int edgeCount => Math.Max(m_Points.Length - 1, 0);
         public float edgeRadius { get => m_EdgeRadius; set => m_EdgeRadius = value; }
+        internal override float LocalReach => Reach(m_Points, offset) + Math.Abs(m_EdgeRadius);
 
         internal override void BuildShape(List<ShapePart> parts, float skin)
         {

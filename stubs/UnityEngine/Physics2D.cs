@@ -64,38 +64,38 @@ namespace UnityEngine
 
         // ---- which colliders take part ----
 
-        internal static bool Usable(Collider2D c)
-        {
-            if (c == null || !c.enabled || c.gameObject == null || !c.gameObject.activeInHierarchy) return false;
-            var rb = c.attachedRigidbody;
-            return rb == null || rb.simulated;
-        }
+        static bool Simulated(Collider2D c) { var rb = c.attachedRigidbody; return rb == null || rb.simulated; }
 
-        static IEnumerable<Collider2D> Candidates(int layerMask, float minDepth, float maxDepth)
+        internal static bool Usable(Collider2D c) =>
+            c != null && c.enabled && c.gameObject != null && c.gameObject.activeInHierarchy && Simulated(c);
+
+        // The colliders that queries see whose bounding circle reaches the box [min, max]; the Rigidbody2D check
+        // (the costly one) comes last.
+        static IEnumerable<Collider2D> Candidates(int layerMask, float minDepth, float maxDepth, Vector2 min, Vector2 max)
         {
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (!Usable(c) || (!queriesHitTriggers && c.isTrigger) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (c == null || !c.enabled || (!queriesHitTriggers && c.isTrigger) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 var z = c.transform.position.z;
                 if (z < minDepth || z > maxDepth) continue;
+                if (!Reaches(c, min, max) || !Simulated(c)) continue;
                 yield return c;
             }
         }
 
-        static bool AabbOverlap(List<ShapePart> a, List<ShapePart> b)
+        static bool Reaches(Collider2D c, Vector2 min, Vector2 max)
         {
-            if (!Geometry2D.Aabb(a, out var amin, out var amax) || !Geometry2D.Aabb(b, out var bmin, out var bmax)) return false;
-            return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y;
+            c.BoundingCircle(defaultContactOffset, out var center, out var radius);
+            var d = center - Vector2.Max(min, Vector2.Min(max, center));
+            return d.sqrMagnitude <= radius * radius;
         }
 
         static List<Collider2D> Overlapping(List<ShapePart> query, int layerMask, float minDepth, float maxDepth)
         {
             var result = new List<Collider2D>();
-            foreach (var c in Candidates(layerMask, minDepth, maxDepth))
-            {
-                var shape = c.WorldShape(defaultContactOffset);
-                if (AabbOverlap(shape, query) && Geometry2D.Overlaps(shape, query)) result.Add(c);
-            }
+            Geometry2D.Aabb(query, out var min, out var max);
+            foreach (var c in Candidates(layerMask, minDepth, maxDepth, min, max))
+                if (Geometry2D.Overlaps(c.WorldShape(defaultContactOffset), query)) result.Add(c);
             return result;
         }
 
@@ -158,11 +158,11 @@ namespace UnityEngine
             var result = new List<Collider2D>();
             if (collider == null) return result;
             var query = collider.WorldShape(defaultContactOffset);
+            if (!Geometry2D.Aabb(query, out var min, out var max)) return result;
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (c == collider || !Usable(c) || filter.Filters(c)) continue;
-                var shape = c.WorldShape(defaultContactOffset);
-                if (AabbOverlap(shape, query) && Geometry2D.Overlaps(shape, query)) result.Add(c);
+                if (c == collider || c == null || !c.enabled || filter.Filters(c) || !Reaches(c, min, max) || !Simulated(c)) continue;
+                if (Geometry2D.Overlaps(c.WorldShape(defaultContactOffset), query)) result.Add(c);
             }
             return result;
         }
@@ -186,12 +186,11 @@ namespace UnityEngine
             var len = Math.Max(distance, 0f);
             radius = Math.Abs(radius);
             var hits = new List<RaycastHit2D>();
-            var reach = float.IsPositiveInfinity(len) ? null : new List<ShapePart> { ShapePart.Segment(origin, origin + d * len, radius) };
-            foreach (var c in Candidates(layerMask, minDepth, maxDepth))
+            Vector2 min = Vector2.negativeInfinity, max = Vector2.positiveInfinity;
+            if (!float.IsPositiveInfinity(len)) Geometry2D.Aabb(new List<ShapePart> { ShapePart.Segment(origin, origin + d * len, radius) }, out min, out max);
+            foreach (var c in Candidates(layerMask, minDepth, maxDepth, min, max))
             {
-                var shape = c.WorldShape(defaultContactOffset);
-                if (reach != null && !AabbOverlap(shape, reach)) continue;
-                if (!Geometry2D.Ray(shape, origin, d, len, radius, out var t, out var n)) continue;
+                if (!Geometry2D.Ray(c.WorldShape(defaultContactOffset), origin, d, len, radius, out var t, out var n)) continue;
                 if (t == 0f && !queriesStartInColliders) continue;
                 var centroid = origin + d * t;
                 hits.Add(new RaycastHit2D
@@ -228,9 +227,23 @@ namespace UnityEngine
         {
             public Collider2D c;
             public Rigidbody2D rb;
-            public List<ShapePart> shape;
             public Vector2 min, max, moved;
-            public float size;
+            List<ShapePart> shapeField;
+            float sizeField;
+
+            public List<ShapePart> shape
+            {
+                get
+                {
+                    if (shapeField != null) return shapeField;
+                    shapeField = c.WorldShape(defaultContactOffset);
+                    Geometry2D.Aabb(shapeField, out var lo, out var hi);
+                    sizeField = Math.Max(Math.Min(hi.x - lo.x, hi.y - lo.y), 0.01f);
+                    return shapeField;
+                }
+            }
+
+            public float size { get { _ = shape; return sizeField; } }
         }
 
         struct Contact
@@ -254,11 +267,11 @@ namespace UnityEngine
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
                 if (!Usable(c)) continue;
-                var e = new Entry { c = c, rb = c.attachedRigidbody, shape = c.WorldShape(defaultContactOffset) };
-                if (!Geometry2D.Aabb(e.shape, out var min, out var max)) continue;
+                var e = new Entry { c = c, rb = c.attachedRigidbody };
                 if (e.rb != null) moved.TryGetValue(e.rb, out e.moved);
+                c.BoundingCircle(defaultContactOffset, out var center, out var radius);
+                Vector2 min = center - new Vector2(radius, radius), max = center + new Vector2(radius, radius);
                 e.min = Vector2.Min(min, min - e.moved); e.max = Vector2.Max(max, max - e.moved);
-                e.size = Math.Max(Math.Min(max.x - min.x, max.y - min.y), 0.01f);
                 entries.Add(e);
             }
             entries.Sort((x, y) => x.min.x.CompareTo(y.min.x));
