@@ -28,7 +28,6 @@ namespace UnityEngine
         public static bool queriesStartInColliders { get; set; } = true;
         public static bool callbacksOnDisable { get; set; } = true;
         public static bool autoSimulation { get; set; } = true;
-        public static bool autoSyncTransforms { get; set; }
         // Box2D's polygon skin: boxes, polygons and edges reach this far beyond their outline.
         public static float defaultContactOffset { get; set; } = 0.01f;
 
@@ -291,7 +290,8 @@ namespace UnityEngine
             var previous = touching;
             touching = now;
             foreach (var kv in previous)
-                if (!now.ContainsKey(kv.Key)) Raise(kv.Value, kv.Value.trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", true);
+                if (!now.ContainsKey(kv.Key) && (callbacksOnDisable || Usable(kv.Value.a) && Usable(kv.Value.b)))
+                    Raise(kv.Value, kv.Value.trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", true);
             foreach (var kv in now)
             {
                 var known = previous.ContainsKey(kv.Key);
