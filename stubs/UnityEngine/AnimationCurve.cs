@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.AnimationCurve, Keyframe and WrapMode: a curve of keys evaluated for real
+// Stand-in for UnityEngine.AnimationCurve and Keyframe (WrapMode is in Animation/Animation.cs): a curve of keys evaluated for real
 // (cubic Hermite between keys with their tangents, infinite tangents step; wrap modes before and after the keys).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 
     public enum WeightedMode { None = 0, In = 1, Out = 2, Both = 3 }
 
