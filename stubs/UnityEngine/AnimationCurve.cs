@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     public enum WeightedMode { None = 0, In = 1, Out = 2, Both = 3 }
 
     [Serializable]
