@@ -79,6 +79,7 @@ namespace UnityEngine
                     Time.deltaTime = fdt;
                     phase = Phase.Fixed;
                     ForEachRunning(mb => mb.fixedUpdate);
+                    if (Physics2D.autoSimulation) Physics2D.Simulate(fdt);
                     Safe(PhysicsStep);
                     fixedSteps++;
                     TickCoroutines(Phase.Fixed);

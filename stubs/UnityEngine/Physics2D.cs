@@ -1,9 +1,8 @@
 // Stand-in for UnityEngine.Physics2D: queries (overlap, raycast, circle cast, linecast) computed from the shapes of the
 // enabled colliders on active GameObjects, and a simple simulation step.
 //
-// Simulate(step) is Unity's own manual-simulation call, and this stand-in's hook for the player loop: the loop is to call
-// it once per fixed step, after the FixedUpdate messages, when autoSimulation is on, e.g.
-// `EngineLoop.PhysicsStep += () => { if (Physics2D.autoSimulation) Physics2D.Simulate(Time.fixedDeltaTime); };`.
+// Simulate(step) is Unity's own manual-simulation call; the player loop calls it once per fixed step, after the
+// FixedUpdate messages, when autoSimulation is on.
 // Gravity is Unity's default (0, -9.81): a top-down game's scenes set Physics2D.gravity to zero or gravityScale to 0.
 // A step moves the Rigidbody2Ds (see Rigidbody2D), then finds the pairs of colliders that touch and raises
 // OnTriggerEnter2D/Stay2D/Exit2D and OnCollisionEnter2D/Stay2D/Exit2D on both sides, as Unity decides which pairs
