@@ -38,7 +38,7 @@ namespace MapGeneration
             return texture2D;
         }
 
-        public static int[][] initializeBlockArray(int width, int height, BlockType type)
+        public static int[][] initializeBlockArray(int width, int height, BlockType type = BlockType.space)
         {
             int[][] field = new int[width][];
             for (int i = 0; i < field.Length; i++)
