@@ -1,5 +1,4 @@
 using MapGeneration;
-using MapGeneration.MapPrefabs;
 using UnityEngine;
 
 public class SurvivorHouseLootRepresentation : MonoBehaviour

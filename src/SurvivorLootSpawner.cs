@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MapGeneration;
-using MapGeneration.MapPrefabs;
 using UnityEngine;
 
 public class SurvivorLootSpawner : AbstractTruckDistanceBasedSpawner
