@@ -1,0 +1,8 @@
+/// <summary>
+/// One route of waypoints, in walking order.
+/// </summary>
+[System.Serializable]
+public struct WaypointsStruct
+{
+    public UnityEngine.Transform[] DestinationTransform;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Zombies/Zombie Type List")]
+public class ZombieTypeList : AbstractScriptableObjectDatabase
+{
+
+}
