@@ -33,7 +33,7 @@ public class AdjustMapToMission : MonoBehaviour {
         public bool overrideRequiredTiles;
     }
 
-    private void Awake() {
+    private void Start() {
         gameManager = RAGameManager.FindInstance();
         mapGen = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MapGenerationCoordinator>();
         gameManager.BeginPrepareWave += OnBeginPrepareWave;
