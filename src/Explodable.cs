@@ -129,7 +129,7 @@ public class EnemyPushEffect
 
 	}
 
-	public static void PushEnemyFromOrigin(Transform enemy, Vector3 origin, float pushforce, float duration)
+	public static void PushEnemyFromOrigin(Transform enemy, Vector3 origin, float pushforce, float duration = .66f)
 	{
 		Vector3 direction = enemy.position - origin;
 		PushEnemy(enemy, direction, pushforce, duration);

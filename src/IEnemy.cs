@@ -4,6 +4,9 @@
 using UnityEngine;
 
 public interface IEnemy : IUnit, IDamagable, ICharacterTarget {
+    new Vector3 Position {
+        get;
+    }
     ZombieType TypeStats {
         get;
     }
