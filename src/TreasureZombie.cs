@@ -48,8 +48,7 @@ public class TreasureZombie : StupidEnemy
             return;
         }
 
-        Vector3 away = (Position - currentTarget.Position).normalized * fleeDistance;
-        moveTowards(PathfindingHelper.ClosestPosition(Position + away));
+        moveTowards(Position + (Position - currentTarget.Position).normalized * fleeDistance);
     }
 
     protected override void onDie(IDamageDealer damageDealer)
