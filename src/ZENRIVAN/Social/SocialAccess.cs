@@ -9,6 +9,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using Range = UnityEngine.SocialPlatforms.Range;
 using Debug = UnityEngine.Debug;
 
 namespace ZENRIVAN.Social

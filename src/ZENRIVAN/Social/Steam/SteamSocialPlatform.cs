@@ -13,6 +13,7 @@ using System.Linq;
 using Facepunch.Steamworks;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using Range = UnityEngine.SocialPlatforms.Range;
 
 namespace ZENRIVAN.Social.Steam
 {
