@@ -6,3 +6,19 @@ namespace UnityEngine
         public static void SyncTransforms() { }
     }
 }
+
+namespace UnityEngine
+{
+    // Stand-ins for the 3D colliders: the game names them only as types (its save-type registrations), so they hold
+    // no shape.
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+
+    public class BoxCollider : Collider { }
+    public class CapsuleCollider : Collider { }
+    public class MeshCollider : Collider { }
+    public class SphereCollider : Collider { }
+}
