@@ -21,7 +21,7 @@ public class ActiveMovementObjective : AbstractObjectiveDefinition
 
     protected override string formatDescription(string input)
     {
-        input = input.Replace("{{quantity}}", quantity.ToString());
+        input = input.Replace("{{quantity}}", Quantity.ToString());
         input = input.Replace("{{scope}}", scopeString(scope));
         return input;
     }
