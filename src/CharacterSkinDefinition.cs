@@ -67,7 +67,7 @@ public class CharacterSkinDefinition : ScriptableObject, IEncyclopediaEntry {
             // A skin that is not selectable for start describes its own skill, or shows nothing
             // without one. Start-selectable skins show a shared random-skill text instead.
             if (!selectableForStart) {
-                return skill != null ? skill.GetDynamicDescription(0) + skill.AddCalculation() : "";
+                return skill != null ? skill.GetDynamicDescription(0) + skill.AddCalculation(true) : "";
             } else {
                 return Loca.Get("survivor_skills/random_skill");
             }

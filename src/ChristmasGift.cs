@@ -15,7 +15,7 @@ public class ChristmasGift : AbstractCurrencyLoot
     protected override void lootImpl()
     {
         LootContent currentContent = possibleContent[UnityEngine.Random.Range(0, possibleContent.Length)];
-        SpawnPrefabsInRadius.SpawnPrefabs(myTransform.position, currentContent.amount, new GameObject[] { currentContent.loot });
+        SpawnPrefabsInRadius.SpawnPrefabs(myTransform.position, currentContent.amount, new GameObject[] { currentContent.loot }, 3f);
         myTransform.DOShakeScale(0.25f, 0.2f, 0, 0f);
         lootAnimation(true);
     }

@@ -171,7 +171,7 @@ public class WorldMouseClicker : MonoBehaviour
         return targetPoint;
     }
 
-    public static Vector3 ScreenCenterPosition(float z)
+    public static Vector3 ScreenCenterPosition(float z = 0)
     {
         return new Vector3(Screen.width / 2f, Screen.height / 2f, z);
     }
