@@ -719,7 +719,7 @@ public class KnockbackOnContact : MonoBehaviour
 
             if (!collided.IsAttacking)
             {
-                EnemyPushEffect.PushEnemyFromOrigin(collided.transform, myChar.transform.position, knockbackForce);
+                EnemyPushEffect.PushEnemyFromOrigin(collided.transform, myChar.transform.position, knockbackForce, .66f);
             }
 
             bool immuneByDefault=collided.KnockbackImmune;

@@ -35,7 +35,7 @@ public class GiveEquippable : GenericEventMission, ILockableMission {
 
         var doBeforeLootScreenStart = new Action(CalculateItems);
 
-        DoAfterLoadingScreen(doBeforeLoadScreenStart: doBeforeLootScreenStart, doAfterLoadScreenFinish: doAfterLootScreenFinish);
+        DoAfterLoadingScreen(doAfterLootScreenFinish, doBeforeLootScreenStart);
     }
 
     private void CalculateItems() {

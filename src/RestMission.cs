@@ -39,6 +39,6 @@ public class RestMission : GenericEventMission {
 
         });
 		
-		DoAfterLoadingScreen(doAfterLoadScreenFinish: doBeforeLoadScreenStart, doBeforeLoadScreenStart: doAfterLoadScreenFinish);
+		DoAfterLoadingScreen(doBeforeLoadScreenStart, doAfterLoadScreenFinish);
     }
 }

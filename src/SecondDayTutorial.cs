@@ -66,7 +66,7 @@ public class SecondDayTutorial : AbstractDayTutorial
 			{
 				InventoryWeapon inventoryWeapon = new InventoryWeapon(fallbackWeaponType, 2);
 				inventoryWeapon.Repair(instantly: true);
-				weaponInventory.AddToInventory(inventoryWeapon, checkForUnlocks: true);
+				weaponInventory.AddToInventory(inventoryWeapon, true);
 				inventoryWeapon.Assign(characterBehaviour);
 			}
 		}

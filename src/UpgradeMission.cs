@@ -40,6 +40,6 @@ public class UpgradeMission : GenericEventMission, ILockableMission {
 
         });
 
-        DoAfterLoadingScreen(doAfterLoadScreenFinish: doBeforeLoadScreenStart, doBeforeLoadScreenStart: doAfterLoadScreenFinish);
+        DoAfterLoadingScreen(doBeforeLoadScreenStart, doAfterLoadScreenFinish);
     }
 }

@@ -43,7 +43,7 @@ public class WeaponUpgradeMission : GenericEventMission
 
         });
 
-        DoAfterLoadingScreen(doAfterLoadScreenFinish: doBeforeLoadScreenStart, doBeforeLoadScreenStart: doAfterLoadScreenFinish);
+        DoAfterLoadingScreen(doBeforeLoadScreenStart, doAfterLoadScreenFinish);
     }
 
     private void AddMods() {
@@ -71,7 +71,7 @@ public class WeaponUpgradeMission : GenericEventMission
             var newWeapon = new InventoryWeapon(weaponBuild);
             weap.Detach();
             inventory.RemoveFromInventory(weap);
-            inventory.AddToInventory(newWeapon, equip: true);
+            inventory.AddToInventory(newWeapon, true);
             newWeapon.Assign(character);
         }
         RAGameManager.FindInstance().MarkEventFinished();
