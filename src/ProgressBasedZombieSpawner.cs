@@ -164,7 +164,7 @@ public class ProgressBasedZombieSpawner : MonoBehaviour, IDamagableSpawnerEvent
 
         int currentWave = gameManager.WaveInfo.WaveNumber;
 
-        IMapMission mission = gameManager.MissionManager.SelectedMission;
+        IMapMission mission = gameManager.MissionManager.SelectedMission as IMapMission;
 
         int maxLevelForMission = 1;
         int difficultyProgress = GameObjectSingleton<ZombieThreatManager>.Instance.GetThreatIteration();

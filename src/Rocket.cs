@@ -46,7 +46,7 @@ public class Rocket : AbstractBullet, IShootable, IDamageTypable
         {
             t.SetPositionAndRotation(myPos, myTransform.rotation);
             t.localScale *= 1 + WeaponBuffAccounting.ReadBuffSum(8);
-        }, returnOnLevelReset: true);
+        }, true);
 
         var rad = explosionRadius * (1 + WeaponBuffAccounting.ReadBuffSum(8));
         

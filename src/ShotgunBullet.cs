@@ -32,7 +32,7 @@ public class ShotgunBullet : AbstractBullet, IShootable, IDamageTypable
             var shootable = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(shotgunPelletPrefab.transform, t =>
             {
                 t.SetPositionAndRotation(myTransform.position, myTransform.rotation);
-            }, returnOnLevelReset: true).GetComponent<IShootable>();
+            }, true).GetComponent<IShootable>();
 
             if (shootable is AbstractBullet ms)
             {
