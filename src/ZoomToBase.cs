@@ -184,7 +184,7 @@ public class ZoomToBase : MonoBehaviour
     /// </summary>
     /// <param name="target">A transform which will have its X and Y values passed to the camera.</param>
     /// <param name="zoomFinishedCallback">What will be done when target is reached.</param>
-    public void ZoomTo(Transform target, Action zoomFinishedCallback)
+    public void ZoomTo(Transform target, Action zoomFinishedCallback = null)
     {
         if (camera2D.CameraTargets == null || camera2D.CameraTargets.Count == 0)
         {
