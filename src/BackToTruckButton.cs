@@ -317,7 +317,6 @@ public class BackToTruckButton : MonoBehaviour
             // UI input pressed, tell back to truck manager
             if (gameObject.activeInHierarchy) {
                 this.backToTruckManager.ButtonWasPressed();
-                GameObjectSingleton<BackToTruckManager>.Instance.TriggerReturn();
             }
         }
     }

@@ -97,7 +97,7 @@ public class GameTimeDisplay : MonoBehaviour
 
         if (currentDayProgress != null)
         {
-            gameManager.OnNewWaveTimeSet += RefreshTimeVisual;
+            gameManager.OnNewWaveTimeSet -= RefreshTimeVisual;
         }
     }
 
