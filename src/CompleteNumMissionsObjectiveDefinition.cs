@@ -13,7 +13,7 @@ public class CompleteNumMissionsObjectiveDefinition : AbstractObjectiveDefinitio
 
     public override float TrackedProgress => objSystem == null
         ? 0f
-        : (float) objSystem.ObjectiveState.CompletedObjectiveIds.Length / apb;
+        : (float) objSystem.ObjectiveState.CompletedObjectiveIds.Length;
 
     protected override void cleanUpImpl()
     {
@@ -31,7 +31,7 @@ public class CompleteNumMissionsObjectiveDefinition : AbstractObjectiveDefinitio
 
     private void OnObjectiveCompleted(IGameObjective obj)
     {
-        if (TrackedProgress == 1f)
+        if (Progress == 1f)
         {
             InjectCompleted();
         }

@@ -98,9 +98,9 @@ public class LootCrateSpawner : AbstractTruckDistanceBasedSpawner
         switch (lootLevel)
         {
             case MapLootNiveu.LOW:
-                return worldCrateTypes[0];
-            case MapLootNiveu.LOWEST:
                 return worldCrateTypes[1];
+            case MapLootNiveu.LOWEST:
+                return worldCrateTypes[0];
             case MapLootNiveu.NORMAL:
                 return worldCrateTypes[2];
             case MapLootNiveu.GOOD:
