@@ -28,7 +28,7 @@ public class LooterSkill : MonoBehaviour
         if (item == null || item == lastLoot) return;
 
 
-        if(Random.Range(0f,1f) < SkillChance)
+        if(Random.Range(0f,1f) > SkillChance)
         {
             return;
         }

@@ -43,6 +43,7 @@ public class ObjectiveOverviewInstanceUI : MonoBehaviour {
 		if (Objective == null) { return; }
 		description.text = Objective.Description; 
 		collectButton.onClick.RemoveAllListeners();
+		collectButton.onClick.AddListener (Collect);
 		SetSkipHandler();
 		SetNewHandler();
 
