@@ -38,7 +38,7 @@ public class EnergyFullInfoBubble : AbstractInfoBubble
         if (guiStateManager.CurrentState != GUIState.Game)
             return;
 
-        if (amount < energy.MaxAmount)
+        if (energy.AvailableTokens < energy.MaxAmount)
             return;
 
         SetTarget(transform.position);
