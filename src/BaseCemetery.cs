@@ -107,7 +107,7 @@ public class BaseCemetery : MonoBehaviour
         
         if (activeState)
         {
-            var random = new Random(RunStateFactory.Instance.RandomGeneratorForRun.Seed + index);
+            var random = new RandomNumberGeneration.Random(RunStateFactory.Instance.RandomGeneratorForRun.Seed + index);
             
             grave.GetComponent<SpriteRenderer>().sprite = graveSprites[random.Next(0, graveSprites.Length)];
         }

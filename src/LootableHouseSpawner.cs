@@ -61,7 +61,7 @@ public class LootableHouseSpawner : MonoBehaviour
 
         if(GameObjectSingleton<TutorialManager>.Instance.Active)
         {
-            frontFacingObjectPositions = frontFacingObjectPositions.Where(t => TutorialHouseSpawnMarker.ContainsMarker(t.GetComponentInParent<CompositePrefab>().transform)).ToList();
+            frontFacingObjectPositions = frontFacingObjectPositions.Where(t => TutorialHouseSpawnMarker.ContainsMarker(t.GetComponentInParent<CompositePrefab>().transform, false)).ToList();
         }
 
         if (frontFacingObjectPositions.Count == 0)

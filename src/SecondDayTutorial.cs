@@ -65,7 +65,7 @@ public class SecondDayTutorial : AbstractDayTutorial
 			if (characterBehaviour.Character.Stats.WeaponItemSlot == null)
 			{
 				InventoryWeapon inventoryWeapon = new InventoryWeapon(fallbackWeaponType, 2);
-				inventoryWeapon.Repair(instantly: true);
+				inventoryWeapon.Repair(true);
 				weaponInventory.AddToInventory(inventoryWeapon, true);
 				inventoryWeapon.Assign(characterBehaviour);
 			}
