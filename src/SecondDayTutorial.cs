@@ -65,8 +65,8 @@ public class SecondDayTutorial : AbstractDayTutorial
 			if (characterBehaviour.Character.Stats.WeaponItemSlot == null)
 			{
 				InventoryWeapon inventoryWeapon = new InventoryWeapon(fallbackWeaponType, 2);
-				inventoryWeapon.Repair(instantly: true);
-				weaponInventory.AddToInventory(inventoryWeapon, checkForUnlocks: true);
+				inventoryWeapon.Repair(true);
+				weaponInventory.AddToInventory(inventoryWeapon, true);
 				inventoryWeapon.Assign(characterBehaviour);
 			}
 		}
