@@ -11,11 +11,7 @@ namespace UnityEngine
 {
     // Stand-ins for the 3D colliders: the game names them only as types (its save-type registrations), so they hold
     // no shape.
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-    }
+    public class Collider : Component { }
 
     public class BoxCollider : Collider { }
     public class CapsuleCollider : Collider { }
