@@ -22,3 +22,39 @@ public class SettingsTests
         Assert.True(World.Find("Canvas/Settings/TargetIndicators").GetComponent<Toggle>().isOn);
     }
 }
+
+public class HolidayTests
+{
+    [Fact]
+    public void J55_HolidaySpecials()
+    {
+        World.Fresh();
+        var today = System.DateTime.UtcNow;
+        var halloween = Host.Scenes.Holidays[1];
+        Host.Scenes.Set(halloween, "startMonth", today.Month);
+        Host.Scenes.Set(halloween, "startDay", today.Day);
+        Host.Scenes.Set(Host.Scenes.Holidays[0], "startMonth", today.AddMonths(6).Month);
+        World.Load(Host.Scenes.MainMenu);
+
+        Assert.True(World.Find("Halloween Decoration").activeSelf);
+        Assert.False(World.Find("Christmas Decoration").activeSelf);
+        Assert.Null(Object.FindObjectOfType<HolidaySpecialManager>());
+        Assert.NotNull(World.Find("Holiday Specials"));
+    }
+
+    [Fact]
+    public void NoHolidayRemovesTheSpecials()
+    {
+        World.Fresh();
+        var away = System.DateTime.UtcNow.AddMonths(6);
+        foreach (var holiday in Host.Scenes.Holidays)
+        {
+            Host.Scenes.Set(holiday, "startMonth", away.Month);
+            Host.Scenes.Set(holiday, "startDay", 1);
+        }
+        World.Load(Host.Scenes.MainMenu);
+
+        Assert.Null(World.Find("Holiday Specials"));
+        Assert.False(World.Find("Christmas Decoration").activeSelf);
+    }
+}
