@@ -65,7 +65,7 @@ public class EnergyPickUp : AbstractCurrencyLoot
         var foundPickUps = Physics2D.OverlapCircleAll(transform.position, 3f).Select(t => t.GetComponentInChildren<EnergyPickUp>()).Where(p => p != null && !p.WasLootet).ToArray();
         foreach (var pickup in foundPickUps)
         {
-            pickup.transform.DOMove(targetPos, 0.25f).SetEase(Ease.OutExpo).OnComplete(() => pickup.Loot());
+            pickup.transform.DOMove(targetPos, 0.25f).SetEase(Ease.OutExpo).OnComplete(() => pickup.Loot(null));
         }
     }
 }

@@ -35,7 +35,7 @@ public class InitialSurvivorEquipper : MonoBehaviour
 			if (newWeapon == null)
 				return;
 
-			InventoryWeapon invWeapon = new InventoryWeapon(newWeapon);
+			InventoryWeapon invWeapon = new InventoryWeapon(newWeapon, 0);
 
 			inventory.AddToInventory(invWeapon, false);
 		}

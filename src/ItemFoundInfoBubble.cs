@@ -148,7 +148,7 @@ public class ItemFoundInfoBubble : AbstractInfoBubble
 		if (queue.Count == 0)
 		{
 			queueTween = null;
-			SetPanelExpanded(value: false);
+			SetPanelExpanded(expand: false);
 		}
 		else
 		{

@@ -18,7 +18,7 @@ public class LevelUpBubble : AbstractInfoBubble
 		if (levelsIncreased == 1)
 		{
 			multiplierField.text = "";
-			SetPanelExpanded(value: true, async: false);
+			SetPanelExpanded(expand: true, instant: true);
 		}
 		else
 		{
@@ -29,6 +29,6 @@ public class LevelUpBubble : AbstractInfoBubble
 	public void Reset()
 	{
 		levelsIncreased = 0;
-		SetPanelExpanded(value: false);
+		SetPanelExpanded(expand: false);
 	}
 }

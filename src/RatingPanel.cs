@@ -186,7 +186,7 @@ public class RatingPanel : MonoBehaviour
     {
         foreach (KeyValuePair<AbstractRatingRepresentation, float> pair in animationQueue)
         {
-            pair.Key.PlayAnimation();
+            pair.Key.PlayAnimation(0);
             yield return new WaitForSeconds(pair.Value);
         }
 

@@ -9,8 +9,8 @@ public class TombstoneReward : AbstractCurrencyLoot, ISurvivorLootBlock
 
 	protected override void lootImpl()
 	{
-		SpawnPrefabsInRadius.SpawnPrefabs(Position, 1, new GameObject[1] { dropList.RandomItem() }, 2f, spawnDrops: false);
-		lootAnimation(unlockLootable: true);
+		SpawnPrefabsInRadius.SpawnPrefabs(Position, 1, new GameObject[1] { dropList.RandomItem() }, 2f, dropImmediate: false);
+		lootAnimation(destroy: true);
 	}
 
 	protected override void startImpl()

@@ -38,7 +38,7 @@ public class UsableDurationBarFeedback : MonoBehaviour
 
         feedback =
             itemFeedbackManager.PlaceBarFeedback(
-                (usable.TokenType as SpecialPowerDefinition).Icon) as BarItemFeedback;
+                (usable.TokenType as SpecialPowerDefinition).Icon, 0f) as BarItemFeedback;
 
         if (coroutine != null) StopCoroutine(coroutine);
 

@@ -23,7 +23,7 @@ public class VendingMachine : ProgressLootable
         WasLootet = false;
         progressedTime = 0;
         merchantShop.CurrencyType = currencyType;
-        Loot();
+        Loot(null);
         OpenShop();
     }
 
