@@ -108,7 +108,7 @@ public class AttackExecuter : MonoBehaviour {
 
   public void ExecuteRangedAttack(IWeaponStats weaponStats, Vector2 targetPosition, float baseDamage, float accuracy) {
     BeforeAttack?.Invoke();
-    targetPosition += RandomExtension.RandomPointOnUnitCircle((100 - Mathf.Min(100, accuracy)) / 100f);
+    targetPosition += (Vector2)RandomExtension.RandomPointOnUnitCircle((100 - Mathf.Min(100, accuracy)) / 100f);
 
     var muzzlePos = muzzleTransform.position;
 
