@@ -1,10 +1,12 @@
 /*
- * Feedback of the lootable house in a map prefab: the door sprites for open and closed, and a help banner
- * shown while the house holds a survivor to rescue (UseHelpBanner), hidden once the house is looted.
+ * The look of a lootable house, placed in the house's map piece: the door sprites for the open and
+ * closed door, and the help banner that marks a house where a survivor waits for help. The banner
+ * shows while UseHelpBanner is set and the assigned house is not yet looted.
  */
 using UnityEngine;
 
-public class LootableHouseFeedback : MonoBehaviour {
+public class LootableHouseFeedback : MonoBehaviour
+{
     [SerializeField]
     private Sprite openDoor;
 
@@ -14,27 +16,59 @@ public class LootableHouseFeedback : MonoBehaviour {
     [SerializeField]
     private GameObject helpBanner;
 
+    [SerializeField]
     private bool useHelpBanner;
+
+    private LootableHouse house;
 
     public Sprite OpenDoor => openDoor;
 
     public Sprite ClosedDoor => closedDoor;
 
-    public bool UseHelpBanner {
+    public bool UseHelpBanner
+    {
         get => useHelpBanner;
-        set {
+        set
+        {
             useHelpBanner = value;
-            if (helpBanner != null) {
-                helpBanner.SetActive(value);
-            }
+            refreshBanner();
         }
     }
 
-    public void AssignToLootableHouse(LootableHouse house) {
-        house.Looted += _ => {
-            if (helpBanner != null) {
-                helpBanner.SetActive(false);
-            }
-        };
+    private void Start()
+    {
+        refreshBanner();
+    }
+
+    private void OnDestroy()
+    {
+        if (house != null)
+        {
+            house.Looted -= onLooted;
+        }
+    }
+
+    public void AssignToLootableHouse(LootableHouse lootableHouse)
+    {
+        if (house != null)
+        {
+            house.Looted -= onLooted;
+        }
+        house = lootableHouse;
+        house.Looted += onLooted;
+        refreshBanner();
+    }
+
+    private void onLooted(ProgressLootable lootable)
+    {
+        refreshBanner();
+    }
+
+    private void refreshBanner()
+    {
+        if (helpBanner != null)
+        {
+            helpBanner.SetActive(useHelpBanner && (house == null || !house.WasLootet));
+        }
     }
 }
