@@ -25,6 +25,27 @@ namespace Host
                 specials[i] = new HolidaySpec { holiday = Holidays[i], objectsToActivateOnSpecial = new[] { decoration } };
             }
             Set(Make("Holiday Specials", null, typeof(HolidaySpecialManager)).GetComponent<HolidaySpecialManager>(), "holidaySpecifications", specials);
+
+            // The daily mode's link to the daily server (none answers here: the pull ends as a network error).
+            var daily = Make("Daily Mode", null);
+            daily.SetActive(false);
+            var dailyMode = Set(Set(daily.AddComponent<DailyModeController>(), "connectionTimeout", new TimeoutTimer()), "dailyInfoProvider", "http://127.0.0.1:9/daily");
+            Set(Set(dailyMode, "signatureFilters", new RunSpecializationSignatureFilter[0]), "unlockedFilters", new UnlockedScriptableObjectFilter[0]);
+            daily.SetActive(true);
+
+            // The menu: the save with the run persister as its sub-persister, and the Continue button.
+            var persistency = ScriptableObject.CreateInstance<RunPersistencyManager>();
+            Set(persistency, "mapPieceManager", ScriptableObject.CreateInstance<MapPieceManager>());
+            var save = ScriptableObject.CreateInstance<SaveGameManager>();
+            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency });
+            var continueButton = Make("Continue", canvas.transform, typeof(Button));
+            var menu = Make("Main Menu Controller", null);
+            menu.SetActive(false);
+            var controller = menu.AddComponent<MainMenuController>();
+            Set(controller, "saveGameManager", save);
+            Set(controller, "persistency", persistency);
+            Set(controller, "continueButton", continueButton);
+            menu.SetActive(true);
         }
 
         static HolidayObject Holiday(string name, int startDay, int startMonth, int durationInDays)
