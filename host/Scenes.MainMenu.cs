@@ -46,6 +46,15 @@ namespace Host
             Set(controller, "persistency", persistency);
             Set(controller, "continueButton", continueButton);
             menu.SetActive(true);
+
+            // The loading screen (its animator's clips would report the screen closed; none play here) and Quit.
+            var transition = Make("Transition", null);
+            transition.SetActive(false);
+            Set(transition.AddComponent<TransitionManager>(), "minStandardLoadTime", 0.5f);
+            Make("Loading Screen", transition.transform, typeof(Animator), typeof(TransitionManagerAnimationEvents));
+            transition.SetActive(true);
+            var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
+            quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
         }
 
         static HolidayObject Holiday(string name, int startDay, int startMonth, int durationInDays)

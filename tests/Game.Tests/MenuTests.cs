@@ -6,18 +6,11 @@ using ZENRIVAN.SaveX;
 
 public class MenuTests
 {
-    static List<string> Errors()
-    {
-        var errors = new List<string>();
-        Debug.MessageLogged += (type, message) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
-        return errors;
-    }
-
     [Fact]
     public void J01_BootToMainMenu()
     {
         World.Fresh();
-        var errors = Errors();
+        var errors = MenuTestsErrors.Collect();
         World.Load(Host.Scenes.MainMenu);
         Assert.False(World.Find("Canvas/Continue").activeSelf);
 
@@ -32,5 +25,70 @@ public class MenuTests
         World.Load(Host.Scenes.MainMenu);
         Assert.True(World.Find("Canvas/Continue").activeSelf);
         Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
+
+    [Fact]
+    public void J06_LeaveQuitAndPause()
+    {
+        World.Fresh();
+        var errors = MenuTestsErrors.Collect();
+        World.Load(Host.Scenes.MainMenu);
+
+        // Pause stops time; a slow-down request holds while paused and returns on resume.
+        var pause = GameObjectSingleton<PauseManager>.Instance;
+        var slow = GameObjectSingleton<TimeScaleManager>.Instance;
+        slow.SetTimeScaleRequest(this, 0.5f);
+        Assert.Equal(0.5f, Time.timeScale);
+        pause.SetPaused(true);
+        Assert.Equal(0f, Time.timeScale);
+        slow.SetTimeScaleRequest(this, 0.25f);
+        Assert.Equal(0f, Time.timeScale);
+        pause.SetPaused(false);
+        Assert.Equal(0.25f, Time.timeScale);
+        slow.RemoveTimeScaleRequest(this);
+        Assert.Equal(1f, Time.timeScale);
+
+        // Speed-up toggles.
+        var camera = Host.Scenes.Make("Main Camera", null, typeof(Camera), typeof(CameraFilterPack_TV_VHS));
+        camera.tag = "MainCamera";
+        var speeds = Host.Scenes.Make("Speed", null);
+        speeds.SetActive(false);
+        var manipulator = speeds.AddComponent<TimeManipulator>();
+        foreach (var name in new[] { "speed1XToggle", "speed2XToggle", "speed4XToggle" })
+            Host.Scenes.Set(manipulator, name, Host.Scenes.Make(name, speeds.transform, typeof(UnityEngine.UI.Toggle)).GetComponent<UnityEngine.UI.Toggle>());
+        speeds.SetActive(true);
+        EngineLoop.Step(1f / 60f);
+        World.Find("Speed/speed4XToggle").GetComponent<UnityEngine.UI.Toggle>().Press();
+        Assert.Equal(4f, Time.timeScale);
+        Assert.True(camera.GetComponent<CameraFilterPack_TV_VHS>().enabled);
+        World.Find("Speed/speed1XToggle").GetComponent<UnityEngine.UI.Toggle>().Press();
+        Assert.Equal(1f, Time.timeScale);
+
+        // Back to the menu from a paused game: a fresh menu is loaded and the pause released.
+        var oldMenu = Object.FindObjectOfType<MainMenuController>();
+        pause.SetPaused(true);
+        var back = Host.Scenes.Make("Back", null, typeof(BackToMenuButton)).GetComponent<BackToMenuButton>();
+        back.OnPressed();
+        EngineLoop.Run(2f);
+        var newMenu = Object.FindObjectOfType<MainMenuController>();
+        Assert.NotNull(newMenu);
+        Assert.NotSame(oldMenu, newMenu);
+        Assert.False(pause.Paused);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(pause.DisabledPausing);
+
+        World.Find("Canvas/Quit").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.True(EngineLoop.QuitRequested);
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
+}
+
+static class MenuTestsErrors
+{
+    public static List<string> Collect()
+    {
+        var errors = new List<string>();
+        Debug.MessageLogged += (type, message) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
+        return errors;
     }
 }
