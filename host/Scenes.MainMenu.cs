@@ -39,12 +39,46 @@ namespace Host
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
             Set(save, "subPersisterProviders", new ScriptableObject[] { persistency });
             var continueButton = Make("Continue", canvas.transform, typeof(Button));
+            var specializations = Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[0]);
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", specializations);
+
+            // The run's path (meta tree) and the difficulty panel in front of it.
+            var meta = Make("Meta Tree", canvas.transform);
+            meta.SetActive(false);
+            var metaPanel = meta.AddComponent<MetaTreePanel>();
+            Set(metaPanel, "canvasGroup", meta.AddComponent<CanvasGroup>());
+            Set(metaPanel, "tweenSetting", tween);
+            Set(metaPanel, "runSpecializationList", specializations);
+            Set(metaPanel, "background", Make("Background", meta.transform, typeof(Image)).GetComponent<Image>());
+            Set(metaPanel, "barBackground", Make("Bar", meta.transform, typeof(Image)).GetComponent<Image>());
+            Set(metaPanel, "content", Make("Content", meta.transform).transform);
+            Set(metaPanel, "toggleContainer", Make("Toggles", meta.transform).transform);
+            foreach (var name in new[] { "chaosDescriptionObject", "standardTitle", "summaryTitle", "confirmButton", "cancelButton", "changePagesContainer" })
+                Set(metaPanel, name, Make(name, meta.transform));
+            World_AddButton(meta.transform.Find("confirmButton").gameObject, metaPanel.HandleConfirmButton);
+            meta.SetActive(true);
+            var difficulty = Make("Difficulty", canvas.transform);
+            difficulty.SetActive(false);
+            var selector = Make("Normal", difficulty.transform, typeof(Button)).AddComponent<DifficultySelector>();
+            Set(selector, "runSpecializationList", specializations);
+            Set(selector, "lockState", Make("Lock", selector.transform));
+            Set(selector, "lockText", Make("LockText", selector.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
+            var difficultyUi = Set(Set(difficulty.AddComponent<DifficultyUI>(), "mustBeUnlockedToShow", selector), "tweenSetting", tween);
+            Set(difficultyUi, "canvasGroup", difficulty.AddComponent<CanvasGroup>());
+            Set(difficultyUi, "background", Make("Background", difficulty.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+            Set(difficultyUi, "panel", Make("Panel", difficulty.transform).transform);
+            difficulty.SetActive(true);
             var menu = Make("Main Menu Controller", null);
             menu.SetActive(false);
             var controller = menu.AddComponent<MainMenuController>();
             Set(controller, "saveGameManager", save);
             Set(controller, "persistency", persistency);
             Set(controller, "continueButton", continueButton);
+            Set(controller, "diffUi", difficulty.GetComponent<DifficultyUI>());
+            var newRun = Make("New Run", canvas.transform, typeof(Button));
+            newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
             menu.SetActive(true);
 
             // The loading screen (its animator's clips would report the screen closed; none play here) and Quit.
@@ -56,6 +90,8 @@ namespace Host
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
         }
+
+        static void World_AddButton(GameObject go, UnityEngine.Events.UnityAction action) => go.AddComponent<Button>().onClick.AddListener(action);
 
         static HolidayObject Holiday(string name, int startDay, int startMonth, int durationInDays)
         {

@@ -81,6 +81,28 @@ public class MenuTests
         Assert.True(EngineLoop.QuitRequested);
         Assert.True(errors.Count == 0, string.Join("\n", errors));
     }
+
+    [Fact]
+    public void J02_StartNewRun()
+    {
+        World.Fresh();
+        var errors = MenuTestsErrors.Collect();
+        SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+        SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
+        World.Load(Host.Scenes.MainMenu);
+        string loaded = null;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
+
+        World.Find("Canvas/New Run").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(0.5f);
+        World.Find("Canvas/Meta Tree/confirmButton").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Step(0.1f);
+        // The loading screen's clip reports it has closed (an animation event in the engine).
+        Object.FindObjectOfType<TransitionManagerAnimationEvents>().SendMessage("ScreenFinishedHiding");
+        EngineLoop.Run(2f);
+        Assert.Equal(Host.Scenes.Game, loaded);
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
 }
 
 static class MenuTestsErrors
