@@ -1,0 +1,50 @@
+// Jobs J10, J11, J13: a day on the map — the day's missions, the map of the mission, day turning to night.
+using System.Linq;
+using MapGeneration;
+using UnityEngine;
+using Xunit;
+
+public class DayTests
+{
+    static RAGameManager Game() => RAGameManager.FindInstance();
+
+    /// <summary>A fresh session in the Game scene, in a run of this seed whose team is not yet on the map.</summary>
+    static void Enter(int seed)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+    }
+
+    /// <summary>Starts the first of the day's missions and plays until its map is done.</summary>
+    static (MapMission mission, Bounds bounds, string[] tiles) PlayFirstMission()
+    {
+        var game = Game();
+        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
+        Bounds? bounds = null;
+        map.MapResized += b => bounds = b;
+        var mission = (MapMission)game.GetAvailableMissions()[0];
+        game.StartSpecificMission(mission);
+        for (int i = 0; i < 600 && bounds == null; i++) EngineLoop.Step(1f / 60f);
+        Assert.NotNull(bounds);
+        var tileMap = Object.FindObjectOfType<TileMapGenerator>();
+        Assert.Equal(mission.MapSettings.sizeVector.x * mission.MapSettings.sizeVector.y, tileMap.PlayableTiles.Count);
+        var tiles = tileMap.transform.Cast<Transform>().Select(t => t.name + t.localPosition).ToArray();
+        return (mission, bounds.Value, tiles);
+    }
+
+    [Fact]
+    public void J11_GenerateMap()
+    {
+        Enter(7);
+        var (mission, bounds, tiles) = PlayFirstMission();
+        Assert.True(tiles.Length > 0);
+        Assert.NotNull(Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnPoint);
+
+        Enter(7);
+        var (again, bounds2, tiles2) = PlayFirstMission();
+        Assert.Equal(mission.MapSettings.seed, again.MapSettings.seed);
+        Assert.Equal(tiles, tiles2);
+        Assert.Equal(bounds, bounds2);
+    }
+}
