@@ -47,4 +47,34 @@ public class DayTests
         Assert.Equal(tiles, tiles2);
         Assert.Equal(bounds, bounds2);
     }
+
+    [Fact]
+    public void J13_DayTurnsToNight()
+    {
+        Enter(3);
+        // A survivor waiting to be put on the map: the survivor manager takes it into the team when the day begins.
+        var survivor = new GameObject("Survivor");
+        survivor.SetActive(false);
+        survivor.AddComponent<CharacterBehaviour>();
+        var game = Game();
+        int dusks = 0, ticks = 0;
+        game.DangerTimeStarted += () => dusks++;
+        game.NightDifficultyIncrease += () => ticks++;
+
+        PlayFirstMission();
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        Assert.Equal(1, game.WaveInfo.WaveNumber);
+        Assert.IsType<TimeBasedWaveProgress>(game.DayProgress);
+
+        EngineLoop.Run(game.TimeUntilNight - 1f);
+        Assert.InRange(game.DayProgress.Progress, 0.9f, 0.999f);
+        Assert.Equal(0, dusks);
+
+        EngineLoop.Run(2f);
+        Assert.Equal(1, dusks);
+        EngineLoop.Run(25f);
+        Assert.Equal(1, dusks);
+        Assert.Equal(2, ticks);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+    }
 }
