@@ -77,4 +77,26 @@ public class DayTests
         Assert.Equal(2, ticks);
         Assert.True(game.WaveInfo.IsWaveRunning);
     }
+
+    [Fact]
+    public void J10_ChooseTheDaysMission()
+    {
+        Enter(5);
+        var game = Game();
+        string Seeds(IMission[] missions) => string.Join(",", missions.Select(m => ((MapMission)m).MapSettings.seed));
+        var missions = game.GetAvailableMissions();
+        Assert.Equal(3, missions.Length);
+        Assert.Equal(Seeds(missions), Seeds(game.GetAvailableMissions()));
+        game.WaveInfo.WaveNumber = 1;
+        Assert.NotEqual(Seeds(missions), Seeds(game.GetAvailableMissions()));
+        game.WaveInfo.WaveNumber = 0;
+
+        missions = game.GetAvailableMissions();
+        game.StartSpecificMission(missions[1]);
+        Assert.Same(missions[1], game.MissionManager.SelectedMission);
+        Assert.Equal(1, game.MissionManager.SelectedMissionIndex);
+        EngineLoop.Run(3f);
+        var size = ((MapMission)missions[1]).MapSettings.sizeVector;
+        Assert.Equal(size.x * size.y, Object.FindObjectOfType<TileMapGenerator>().PlayableTiles.Count);
+    }
 }
