@@ -1,0 +1,102 @@
+// Jobs J10, J11, J13: a day on the map — the day's missions, the map of the mission, day turning to night.
+using System.Linq;
+using MapGeneration;
+using UnityEngine;
+using Xunit;
+
+public class DayTests
+{
+    static RAGameManager Game() => RAGameManager.FindInstance();
+
+    /// <summary>A fresh session in the Game scene, in a run of this seed whose team is not yet on the map.</summary>
+    static void Enter(int seed)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+    }
+
+    /// <summary>Starts the first of the day's missions and plays until its map is done.</summary>
+    static (MapMission mission, Bounds bounds, string[] tiles) PlayFirstMission()
+    {
+        var game = Game();
+        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
+        Bounds? bounds = null;
+        map.MapResized += b => bounds = b;
+        var mission = (MapMission)game.GetAvailableMissions()[0];
+        game.StartSpecificMission(mission);
+        for (int i = 0; i < 600 && bounds == null; i++) EngineLoop.Step(1f / 60f);
+        Assert.NotNull(bounds);
+        var tileMap = Object.FindObjectOfType<TileMapGenerator>();
+        Assert.Equal(mission.MapSettings.sizeVector.x * mission.MapSettings.sizeVector.y, tileMap.PlayableTiles.Count);
+        var tiles = tileMap.transform.Cast<Transform>().Select(t => t.name + t.localPosition).ToArray();
+        return (mission, bounds.Value, tiles);
+    }
+
+    [Fact]
+    public void J11_GenerateMap()
+    {
+        Enter(7);
+        var (mission, bounds, tiles) = PlayFirstMission();
+        Assert.True(tiles.Length > 0);
+        Assert.NotNull(Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnPoint);
+
+        Enter(7);
+        var (again, bounds2, tiles2) = PlayFirstMission();
+        Assert.Equal(mission.MapSettings.seed, again.MapSettings.seed);
+        Assert.Equal(tiles, tiles2);
+        Assert.Equal(bounds, bounds2);
+    }
+
+    [Fact]
+    public void J13_DayTurnsToNight()
+    {
+        Enter(3);
+        // A survivor waiting to be put on the map: the survivor manager takes it into the team when the day begins.
+        var survivor = new GameObject("Survivor");
+        survivor.SetActive(false);
+        survivor.AddComponent<CharacterBehaviour>();
+        var game = Game();
+        int dusks = 0, ticks = 0;
+        game.DangerTimeStarted += () => dusks++;
+        game.NightDifficultyIncrease += () => ticks++;
+
+        PlayFirstMission();
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        Assert.Equal(1, game.WaveInfo.WaveNumber);
+        Assert.IsType<TimeBasedWaveProgress>(game.DayProgress);
+
+        EngineLoop.Run(game.TimeUntilNight - 1f);
+        Assert.InRange(game.DayProgress.Progress, 0.9f, 0.999f);
+        Assert.Equal(0, dusks);
+
+        EngineLoop.Run(2f);
+        Assert.Equal(1, dusks);
+        EngineLoop.Run(25f);
+        Assert.Equal(1, dusks);
+        Assert.Equal(2, ticks);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+    }
+
+    [Fact]
+    public void J10_ChooseTheDaysMission()
+    {
+        Enter(5);
+        var game = Game();
+        string Seeds(IMission[] missions) => string.Join(",", missions.Select(m => ((MapMission)m).MapSettings.seed));
+        var missions = game.GetAvailableMissions();
+        Assert.Equal(3, missions.Length);
+        Assert.Equal(Seeds(missions), Seeds(game.GetAvailableMissions()));
+        game.WaveInfo.WaveNumber = 1;
+        Assert.NotEqual(Seeds(missions), Seeds(game.GetAvailableMissions()));
+        game.WaveInfo.WaveNumber = 0;
+
+        missions = game.GetAvailableMissions();
+        game.StartSpecificMission(missions[1]);
+        Assert.Same(missions[1], game.MissionManager.SelectedMission);
+        Assert.Equal(1, game.MissionManager.SelectedMissionIndex);
+        EngineLoop.Run(3f);
+        var size = ((MapMission)missions[1]).MapSettings.sizeVector;
+        Assert.Equal(size.x * size.y, Object.FindObjectOfType<TileMapGenerator>().PlayableTiles.Count);
+    }
+}
