@@ -1,0 +1,79 @@
+// Meta panels of the "Main Menu" scene (progress kept between runs): the reward overlay that shows redeemed reward
+// bundles (RewardDisplayManager, RewardRedeemerController) and the loot-crate data (LootCrateManager and its
+// progression). The lead calls AddMetaPanels from BuildMainMenu.
+using UnityEngine;
+using UnityEngine.UI;
+using ZENRIVAN.Games.CrateSystem;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void AddMetaPanels(Transform canvas)
+        {
+            var overlay = Make("Reward Overlay", canvas);
+            overlay.SetActive(false);
+            var display = overlay.AddComponent<Animator>();
+            var single = Make("Single Reward", overlay.transform);
+            var graphic = RewardGraphic("Reward", single.transform);
+            var close = Make("Close", single.transform, typeof(Button));
+            var next = Make("Next", overlay.transform, typeof(Button));
+            var summary = Make("Summary", overlay.transform, typeof(Animator), typeof(CanvasGroup), typeof(RewardSummary));
+            Set(summary.GetComponent<RewardSummary>(), "endButton", Make("End", summary.transform, typeof(Button)));
+            var content = Make("Content", Make("Scroll", summary.transform, typeof(ScrollRect)).transform);
+            var prefab = EngineLoop.MakePrefab(RewardGraphic("Summary Reward", null).gameObject);
+
+            var manager = overlay.AddComponent<RewardDisplayManager>();
+            Set(manager, "nextButton", next);
+            Set(manager, "summaryPanel", summary.GetComponent<RewardSummary>());
+            Set(manager, "summaryPanelContent", content.transform);
+            Set(manager, "summaryPanelRewardPrefab", prefab.GetComponent<RewardDisplayGraphic>());
+            Set(manager, "singleRewardPanel", single);
+            Set(manager, "singleRewardCloseButton", close);
+            var sound = ScriptableObject.CreateInstance<VariableSound>();
+            Set(manager, "soundEffect", Set(sound, "sourceClips", new[] { AudioClip.Create("reward", 44100, 1, 44100, false) }));
+            overlay.AddComponent<RewardRedeemerController>();
+            overlay.SetActive(true);
+            next.GetComponent<Button>().onClick.AddListener(manager.NextReward);
+            close.GetComponent<Button>().onClick.AddListener(manager.NextReward);
+            summary.transform.Find("End").GetComponent<Button>().onClick.AddListener(manager.ClosePopup);
+            LootCrates = CrateData();
+        }
+
+        /// <summary>The loot-crate store of the menu scene's panels.</summary>
+        public static LootCrateManager LootCrates { get; private set; }
+
+        /// <summary>One kind of crate ("wooden": unlocks in an hour, holds 50 parts twice), found from day 1.</summary>
+        static LootCrateManager CrateData()
+        {
+            var duration = Set(ScriptableObject.CreateInstance<ScriptableDuration>(), "durationInSeconds", 3600L);
+            var parts = ScriptableObject.CreateInstance<PartsRewardType>();
+            Set(parts, "rewardName", "Part");
+            Set(parts, "rewardNamePlural", "Parts");
+            var bundle = ScriptableObject.CreateInstance<RewardBundleDefinition>();
+            bundle.NumOfRewards = 2;
+            Set(bundle, "_weightedRewards", new[] { new RewardBundleDefinition.WeightedRewardDefinition {
+                RewardDefinition = new RewardDefinition { RewardType = parts, Arguments = new RewardArguments { Amount = 50 } }, Weight = 1 } });
+            var crate = ScriptableObject.CreateInstance<LootCrateType>();
+            crate.name = "wooden";
+            Set(crate, "uniqueId", "wooden");
+            Set(crate, "openDuration", duration);
+            Set(crate, "possibleRewardCombinations", new[] { new LootCrateType.WeightedRewardBundleDefinition { BundleDefinition = bundle, Weight = 1 } });
+            var progression = ScriptableObject.CreateInstance<LootCrateProgression>();
+            Set(progression, "allCrateTypes", new[] { crate });
+            Set(progression, "progressionDefinition", new[] { new LootCrateProgression.WaveProgressionDefinition { StartWave = 1,
+                AvailableCrates = new[] { new LootCrateProgression.WeightedCrate { CrateType = crate, weight = 1 } } } });
+            var manager = ScriptableObject.CreateInstance<LootCrateManager>();
+            return Set(manager, "crateProgression", progression);
+        }
+
+        static RewardDisplayGraphic RewardGraphic(string name, Transform parent)
+        {
+            var go = Make(name, parent, typeof(Animator), typeof(RewardDisplayGraphic));
+            var graphic = go.GetComponent<RewardDisplayGraphic>();
+            Set(graphic, "amountText", Make("Amount", go.transform, typeof(Text)).GetComponent<Text>());
+            Set(graphic, "icon", Make("Icon", go.transform, typeof(Image)).GetComponent<Image>());
+            return Set(graphic, "nameText", Make("Name", go.transform, typeof(Text)).GetComponent<Text>());
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Jobs J41–J47 of the meta game: loot crates and their reward display.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ZENRIVAN.Games.CrateSystem;
+
+public class MetaTests
+{
+    static void LoadMenuWithMetaPanels()
+    {
+        World.Fresh();
+        World.Load(Host.Scenes.MainMenu);
+        Host.Scenes.AddMetaPanels(World.Find("Canvas").transform);
+        EngineLoop.Step(1f / 60f);
+    }
+
+    static void Run(float seconds)
+    {
+        for (float t = 0; t < seconds; t += 0.05f) EngineLoop.Step(0.05f);
+    }
+
+    [Fact]
+    public void J42_LootCrates()
+    {
+        LoadMenuWithMetaPanels();
+        var crates = LootCrateManager.FindInstance();
+        var crateType = Resources.FindObjectsOfTypeAll<LootCrateProgression>()[0].AvailableCrateTypes(1)[0];
+        var earn = ScriptableObject.CreateInstance<CrateRewardType>();
+        Host.Scenes.Set(earn, "crateManager", crates);
+        earn.ProvideReward(new RewardArguments { ObjectArg = crateType });
+
+        var crate = crates.LootCrates.Single();
+        Assert.True(crate.IsLocked);
+        crate.StartUnlock();
+        Assert.True(crate.IsUnlocking);
+        Assert.InRange(crate.RemainingSeconds, 3590, 3600);
+        crate.ReduceRemainingTime(3600);
+
+        EngineLoop.SetApplicationPaused(true);
+        World.Restart();
+        crates.Load();
+        crate = crates.LootCrates.Single();
+        Assert.True(crate.IsUnlocked);
+
+        float partsBefore = GameBalance.Instance.PartsBalance.Amount;
+        var reward = crate.Open();
+        crates.RemoveCrate(crate);
+        bool closed = false;
+        RewardRedeemerController.Instance.RedeemBundle(reward, b => closed = true);
+        Assert.Equal(partsBefore + 100, GameBalance.Instance.PartsBalance.Amount);
+        Assert.Null(crate.Open());
+
+        var display = GameObjectSingleton<RewardDisplayManager>.Instance;
+        EngineLoop.Step(0.05f);
+        display.FinishOpening(); // the overlay animation's event, once it has shown
+        EngineLoop.Step(0.05f);
+        var name = World.Find("Canvas/Reward Overlay/Single Reward/Reward/Name").GetComponent<Text>();
+        Assert.Equal("Parts", name.text);
+        for (int i = 0; i < 2; i++)
+        {
+            World.Find("Canvas/Reward Overlay/Next").GetComponent<Button>().Press();
+            Run(1f);
+        }
+        Assert.Equal(2, World.Find("Canvas/Reward Overlay/Summary/Scroll/Content").transform.childCount);
+        World.Find("Canvas/Reward Overlay/Summary").GetComponent<RewardSummary>().FinishOpening(); // its animation's event
+        World.Find("Canvas/Reward Overlay/Summary/End").GetComponent<Button>().Press();
+        Assert.True(closed);
+
+        EngineLoop.SetApplicationPaused(true);
+        World.Restart();
+        crates.Load();
+        Assert.Empty(crates.LootCrates);
+    }
+}
