@@ -38,6 +38,7 @@ namespace Host
             close.GetComponent<Button>().onClick.AddListener(manager.NextReward);
             summary.transform.Find("End").GetComponent<Button>().onClick.AddListener(manager.ClosePopup);
             LootCrates = CrateData();
+            Achievements(canvas);
         }
 
         /// <summary>The loot-crate store of the menu scene's panels.</summary>
@@ -65,6 +66,21 @@ namespace Host
                 AvailableCrates = new[] { new LootCrateProgression.WeightedCrate { CrateType = crate, weight = 1 } } } });
             var manager = ScriptableObject.CreateInstance<LootCrateManager>();
             return Set(manager, "crateProgression", progression);
+        }
+
+        /// <summary>The achievements watched in the scene: "stockpile 1000 parts".</summary>
+        static void Achievements(Transform parent)
+        {
+            var persistency = Resources.FindObjectsOfTypeAll<EncyclopediaPersistency>();
+            var data = Set(ScriptableObject.CreateInstance<AchievementData>(), "id", "ach.STOCKPILE_SCRAP");
+            Set(data, "title", "Scrap hoarder");
+            var holder = Make("Achievements", parent);
+            holder.SetActive(false);
+            var scrap = holder.AddComponent<StockpileScrapAchievement>();
+            Set(scrap, "persistency", persistency.Length > 0 ? persistency[0] : ScriptableObject.CreateInstance<EncyclopediaPersistency>());
+            Set(scrap, "data", data);
+            Set(scrap, "scrapNeeded", 1000);
+            holder.SetActive(true);
         }
 
         static RewardDisplayGraphic RewardGraphic(string name, Transform parent)

@@ -72,4 +72,22 @@ public class MetaTests
         crates.Load();
         Assert.Empty(crates.LootCrates);
     }
+
+    [Fact]
+    public void J43_Achievements()
+    {
+        var steam = new Facepunch.Steamworks.Client(0); // a fresh offline Steam client: no achievement yet
+        LoadMenuWithMetaPanels();
+        var achievement = World.Find("Canvas/Achievements").GetComponent<StockpileScrapAchievement>();
+        var data = achievement.Data;
+        var encyclopedia = Resources.FindObjectsOfTypeAll<EncyclopediaPersistency>()[0];
+        Assert.False(encyclopedia.IsUnlocked(data));
+
+        GameBalance.Instance.AddAmount(new GameBalance.GameEconomyAmount { Parts = 1000 });
+        EngineLoop.Step(0.05f);
+
+        Assert.True(encyclopedia.IsUnlocked(data));
+        Assert.True(steam.Achievements.Find("ach.STOCKPILE_SCRAP").State);
+        Assert.Null(World.Find("Canvas/Achievements").GetComponent<StockpileScrapAchievement>());
+    }
 }
