@@ -3,6 +3,7 @@
 using System;
 using TalroDor.VSRATE;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 namespace Host
@@ -12,6 +13,31 @@ namespace Host
         public static void AddPlatformPanels(Transform canvas)
         {
             AddRatePrompt(canvas);
+            AddAdsAndShop(canvas);
+        }
+
+        /// <summary>
+        /// The ad networks (Chartboost and AdMob through the game's AdController), the interstitial pacing, the TV
+        /// watcher that pays parts for a rewarded video, and the in-app shop: a part pack whose button asks the store.
+        /// </summary>
+        static void AddAdsAndShop(Transform canvas)
+        {
+            var ads = Make("Ads", null, typeof(ZENRIVAN.Ads.AdController), typeof(ZENRIVAN.Ads.ManagedInterstitialAdController),
+                typeof(TVWatcher), typeof(PartsAndScrapTvWatcher));
+            var chartboost = ScriptableObject.CreateInstance<ZENRIVAN.Ads.AdPlatforms.ChartboostPlatform>();
+            var admob = ScriptableObject.CreateInstance<ZENRIVAN.Ads.AdPlatforms.AdMobAdPlatform>();
+            chartboost.Priority = admob.Priority = 1;
+            Set(admob, "testDevices", new string[0]);
+            Set(ads.GetComponent<ZENRIVAN.Ads.AdController>(), "adPlatforms", new ZENRIVAN.Ads.AdPlatforms.AbstractAdPlatform[] { chartboost, admob });
+            Set(ads.GetComponent<PartsAndScrapTvWatcher>(), "tvWatcher", ads.GetComponent<TVWatcher>());
+
+            var shop = Make("Shop", canvas, typeof(InAppRewarder), typeof(InAppStore));
+            var store = shop.GetComponent<InAppStore>();
+            store.rewarder = shop.GetComponent<InAppRewarder>();
+            var buy = Make(InAppStore.PartsTier1, shop.transform, typeof(Button));
+            buy.GetComponent<Button>().onClick.AddListener(() => store.Buy(InAppStore.PartsTier1));
+            Make("Tv", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(() =>
+                ads.GetComponent<PartsAndScrapTvWatcher>().StartWatchTV("menu", null));
         }
 
         /// <summary>
@@ -38,5 +64,39 @@ namespace Host
             var component = handler == null ? null : go.AddComponent(handler);
             go.GetComponent<Button>().onClick.AddListener(() => click(component));
         }
+    }
+}
+
+namespace Host
+{
+    /// <summary>
+    /// The shop's purchase buttons as the purchasing package's codeless IAP wires them: it opens the store with the
+    /// shop's products; a bought product goes to InAppRewarder's Give method, a failed one to its PurchaseFailed.
+    /// </summary>
+    public class InAppStore : MonoBehaviour, IStoreListener
+    {
+        public const string PartsTier1 = "parts_tier_1";
+
+        public InAppRewarder rewarder;
+        IStoreController controller;
+
+        void Start()
+        {
+            UnityPurchasing.Initialize(this, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()).AddProduct(PartsTier1, ProductType.Consumable));
+        }
+
+        public void Buy(string productId) => controller.InitiatePurchase(productId);
+
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions) => this.controller = controller;
+
+        public void OnInitializeFailed(InitializationFailureReason error) => Debug.LogWarning("Store unavailable: " + error);
+
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
+        {
+            if (e.purchasedProduct.definition.id == PartsTier1) rewarder.GivePartTier(1);
+            return PurchaseProcessingResult.Complete;
+        }
+
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason reason) => rewarder.PurchaseFailed(product, reason);
     }
 }

@@ -40,4 +40,37 @@ public class PlatformTests
         Assert.False(RateUsManager.RateUsIsVisible());
         Assert.Equal(1, PlayerPrefs.GetInt("hasShownThePopup"));
     }
+
+    [Fact]
+    public void J52_AdsAndShopUnpaid()
+    {
+        World.Fresh();
+        typeof(ZENRIVAN.Ads.AdController).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        World.Load(Host.Scenes.MainMenu);
+        Host.Scenes.AddPlatformPanels(World.Find("Canvas").transform);
+        EngineLoop.Step(1f / 60f);
+
+        var tv = Object.FindObjectOfType<TVWatcher>();
+        int watched = 0;
+        tv.TVWatchingComplete += () => watched++;
+        Assert.False(tv.IsRewardedAdAvailable);
+        World.Find("Canvas/Tv").GetComponent<Button>().Press();
+        Assert.Equal(0, watched);
+        Assert.False(tv.WatchedTvThisRound);
+
+        ZENRIVAN.SaveX.SaveFactory.SaveFile.SetInt("games_since_last_int_ad", 50);
+        Object.FindObjectOfType<ZENRIVAN.Ads.ManagedInterstitialAdController>().ShowInterestial();
+        Assert.Equal(51, ZENRIVAN.SaveX.SaveFactory.SaveFile.GetInt("games_since_last_int_ad"));
+        Assert.Equal(1, ZENRIVAN.SaveX.SaveFactory.SaveFile.GetInt("played_games"));
+
+        var rewarder = Object.FindObjectOfType<InAppRewarder>();
+        string failure = null;
+        int purchased = 0;
+        rewarder.PurchaseInAppFailed += reason => failure = reason;
+        rewarder.PurchasedInApp += () => purchased++;
+        World.Find("Canvas/Shop/" + Host.InAppStore.PartsTier1).GetComponent<Button>().Press();
+        Assert.Equal("PurchasingUnavailable", failure);
+        Assert.Equal(0, purchased);
+        Assert.True(InAppRewarder.CheckIfFirstPurchase());
+    }
 }
