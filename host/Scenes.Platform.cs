@@ -14,6 +14,53 @@ namespace Host
         {
             AddRatePrompt(canvas);
             AddAdsAndShop(canvas);
+            AddTwitchSettings(canvas);
+        }
+
+        /// <summary>
+        /// The Twitch settings: the integration toggle (it shows the options), user name, key, mission voting toggle,
+        /// voting time, and the credential check button. The chat client logs in with the user name and key set here.
+        /// </summary>
+        static void AddTwitchSettings(Transform canvas)
+        {
+            TwitchIRC.DefaultNickName = () => TwitchUserNameSetting.UserId;
+            TwitchIRC.DefaultOAuth = () => TwitchKeySetting.Key;
+            var twitch = Make("Twitch", canvas);
+            var options = Make("Options", twitch.transform, typeof(CanvasGroup));
+            var use = Make("Use", twitch.transform, typeof(Toggle));
+            Set(use.AddComponent<TwitchSetting>(), "extraCanvas", options.GetComponent<CanvasGroup>());
+            var user = Make("UserName", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchUserNameSetting));
+            var key = Make("Key", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchKeySetting));
+            Make("MissionVoting", options.transform, typeof(Toggle), typeof(TwitchUseMissionVotingSetting));
+            Make("VotingTime", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchVotingTimeSetting));
+            var check = Make("Check", options.transform, typeof(Button), typeof(Image), typeof(TwitchCredentialChecker));
+            var label = Make("Label", check.transform, typeof(TMPro.TextMeshProUGUI));
+            var checker = check.GetComponent<TwitchCredentialChecker>();
+            Set(checker, "baseColor", Color.white);
+            Set(checker, "successColor", Color.green);
+            Set(checker, "failColor", Color.red);
+            Set(checker, "imageField", check.GetComponent<Image>());
+            Set(checker, "textField", label.GetComponent<TMPro.TextMeshProUGUI>());
+            Set(checker, "userNameEntry", user.GetComponent<TMPro.TMP_InputField>());
+            Set(checker, "keyEntry", key.GetComponent<TMPro.TMP_InputField>());
+            check.GetComponent<Button>().onClick.AddListener(checker.StartChecking);
+        }
+
+        /// <summary>
+        /// The Game scene's Twitch part: the chat client, the command parser, the voting manager and the mission vote
+        /// over the mission selection panel.
+        /// </summary>
+        public static void AddTwitchVoting(Transform canvas)
+        {
+            var twitch = Make("TwitchChat", null, typeof(TwitchIRC), typeof(VotingManager), typeof(CommandParser));
+            var irc = twitch.GetComponent<TwitchIRC>();
+            Set(twitch.GetComponent<VotingManager>(), "irc", irc);
+            Set(twitch.GetComponent<CommandParser>(), "irc", irc);
+            var panel = Make("Missions", canvas, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup), typeof(MissionsPanel));
+            Set(panel.GetComponent<MissionsPanel>(), "canvasGroup", panel.GetComponent<CanvasGroup>());
+            Set(panel.GetComponent<MissionsPanel>(), "layout", panel.GetComponent<HorizontalLayoutGroup>());
+            Set(panel.GetComponent<MissionsPanel>(), "content", panel.transform);
+            Set(Make("MissionVoting", twitch.transform, typeof(MissionVotingEvent)).GetComponent<MissionVotingEvent>(), "missionsPanel", panel.GetComponent<MissionsPanel>());
         }
 
         /// <summary>
