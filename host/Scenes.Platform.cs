@@ -28,7 +28,9 @@ namespace Host
             var twitch = Make("Twitch", canvas);
             var options = Make("Options", twitch.transform, typeof(CanvasGroup));
             var use = Make("Use", twitch.transform, typeof(Toggle));
+            use.SetActive(false);
             Set(use.AddComponent<TwitchSetting>(), "extraCanvas", options.GetComponent<CanvasGroup>());
+            use.SetActive(true);
             var user = Make("UserName", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchUserNameSetting));
             var key = Make("Key", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchKeySetting));
             Make("MissionVoting", options.transform, typeof(Toggle), typeof(TwitchUseMissionVotingSetting));
@@ -56,10 +58,20 @@ namespace Host
             var irc = twitch.GetComponent<TwitchIRC>();
             Set(twitch.GetComponent<VotingManager>(), "irc", irc);
             Set(twitch.GetComponent<CommandParser>(), "irc", irc);
-            var panel = Make("Missions", canvas, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup), typeof(MissionsPanel));
+            var panel = Make("Missions", canvas, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup));
+            panel.SetActive(false);
+            panel.AddComponent<MissionsPanel>();
             Set(panel.GetComponent<MissionsPanel>(), "canvasGroup", panel.GetComponent<CanvasGroup>());
             Set(panel.GetComponent<MissionsPanel>(), "layout", panel.GetComponent<HorizontalLayoutGroup>());
             Set(panel.GetComponent<MissionsPanel>(), "content", panel.transform);
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.25f;
+            Set(panel.GetComponent<MissionsPanel>(), "tweenSetting", tween);
+            var pointer = Make("Pointer", canvas, typeof(CanvasGroup), typeof(MissionPointer));
+            Set(pointer.GetComponent<MissionPointer>(), "canvasGroup", pointer.GetComponent<CanvasGroup>());
+            Set(pointer.GetComponent<MissionPointer>(), "hiddenPosition", pointer.transform);
+            Set(panel.GetComponent<MissionsPanel>(), "pointer", pointer.GetComponent<MissionPointer>());
+            panel.SetActive(true);
             Set(Make("MissionVoting", twitch.transform, typeof(MissionVotingEvent)).GetComponent<MissionVotingEvent>(), "missionsPanel", panel.GetComponent<MissionsPanel>());
         }
 
