@@ -20,6 +20,7 @@ static class World
         DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = DataPath;
         Restart();
+        RunStateFactory.ResetInstance();
         Host.Scenes.RegisterAll();
     }
 
