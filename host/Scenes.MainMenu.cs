@@ -33,7 +33,8 @@ namespace Host
             Set(Set(dailyMode, "signatureFilters", new RunSpecializationSignatureFilter[0]), "unlockedFilters", new UnlockedScriptableObjectFilter[0]);
             daily.SetActive(true);
 
-            // The menu: the save with the run persister as its sub-persister, and the Continue button.
+            // The menu: the save with the run persister as its sub-persister, Continue, the tutorial check (no run
+            // specializations: none has a level, so the difficulty choice is skipped).
             var persistency = ScriptableObject.CreateInstance<RunPersistencyManager>();
             Set(persistency, "mapPieceManager", ScriptableObject.CreateInstance<MapPieceManager>());
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
@@ -57,7 +58,7 @@ namespace Host
             Set(metaPanel, "toggleContainer", Make("Toggles", meta.transform).transform);
             foreach (var name in new[] { "chaosDescriptionObject", "standardTitle", "summaryTitle", "confirmButton", "cancelButton", "changePagesContainer" })
                 Set(metaPanel, name, Make(name, meta.transform));
-            World_AddButton(meta.transform.Find("confirmButton").gameObject, metaPanel.HandleConfirmButton);
+            meta.transform.Find("confirmButton").gameObject.AddComponent<Button>().onClick.AddListener(metaPanel.HandleConfirmButton);
             meta.SetActive(true);
             var difficulty = Make("Difficulty", canvas.transform);
             difficulty.SetActive(false);
@@ -81,17 +82,16 @@ namespace Host
             newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
             menu.SetActive(true);
 
-            // The loading screen (its animator's clips would report the screen closed; none play here) and Quit.
+            // The loading screen. In the engine its animator's clips report through TransitionManagerAnimationEvents when
+            // the screen has closed; the stand-in animator plays no clips, so whoever drives the loop sends that message.
             var transition = Make("Transition", null);
             transition.SetActive(false);
-            Set(transition.AddComponent<TransitionManager>(), "minStandardLoadTime", 0.5f);
-            Make("Loading Screen", transition.transform, typeof(Animator), typeof(TransitionManagerAnimationEvents));
+            var loadingScreen = Make("Loading Screen", transition.transform, typeof(Animator), typeof(TransitionManagerAnimationEvents));
+            Set(Set(transition.AddComponent<TransitionManager>(), "minStandardLoadTime", 0.5f), "animator", loadingScreen.GetComponent<Animator>());
             transition.SetActive(true);
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
         }
-
-        static void World_AddButton(GameObject go, UnityEngine.Events.UnityAction action) => go.AddComponent<Button>().onClick.AddListener(action);
 
         static HolidayObject Holiday(string name, int startDay, int startMonth, int durationInDays)
         {
