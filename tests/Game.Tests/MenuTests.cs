@@ -48,6 +48,23 @@ public class MenuTests
         slow.RemoveTimeScaleRequest(this);
         Assert.Equal(1f, Time.timeScale);
 
+        // The pause menu's button opens it (time stops) and closes it (time runs on).
+        var pauseObject = Host.Scenes.Make("Pause Menu", null);
+        pauseObject.SetActive(false);
+        var pauseMenu = pauseObject.AddComponent<PauseMenu>();
+        var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+        Host.Scenes.Set(Host.Scenes.Set(pauseMenu, "tweenSetting", tween), "canvasGroup", pauseObject.AddComponent<CanvasGroup>());
+        Host.Scenes.Set(pauseMenu, "background", Host.Scenes.Make("Background", pauseObject.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+        Host.Scenes.Set(pauseMenu, "panel", Host.Scenes.Make("Panel", pauseObject.transform).transform);
+        pauseObject.SetActive(true);
+        EngineLoop.Step(1f / 60f);
+        pauseMenu.TryToPause();
+        Assert.True(pauseMenu.IsExpanded);
+        Assert.Equal(0f, Time.timeScale);
+        pauseMenu.TryToPause();
+        Assert.False(pauseMenu.IsExpanded);
+        Assert.Equal(1f, Time.timeScale);
+
         // Speed-up toggles.
         var camera = Host.Scenes.Make("Main Camera", null, typeof(Camera), typeof(CameraFilterPack_TV_VHS));
         camera.tag = "MainCamera";
