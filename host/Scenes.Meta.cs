@@ -83,6 +83,34 @@ namespace Host
             holder.SetActive(true);
         }
 
+        /// <summary>The meta objective slots (ObjectiveSystem): one slot drawing from "own 100 parts", then
+        /// "own 200 parts". The lead calls it from the builder of the scene that holds the objectives overview.</summary>
+        public static ObjectiveSystem AddObjectiveSystem(Transform parent)
+        {
+            var own100 = OwnParts("own_parts_100", 100);
+            var own200 = OwnParts("own_parts_200", 200);
+            var simple = Set(ScriptableObject.CreateInstance<SimpleObjectiveSource>(), "objectiveDefinitions",
+                new AbstractObjectiveDefinition[] { own100, own200 });
+            var composite = ScriptableObject.CreateInstance<CompositeObjectiveSource>();
+            composite.id = "main";
+            Set(composite, "subSources", new[] { simple });
+            var holder = Make("Objectives", parent);
+            holder.SetActive(false);
+            var system = Set(holder.AddComponent<ObjectiveSystem>(), "baseSources", new[] { composite });
+            holder.SetActive(true);
+            return system;
+        }
+
+        static OwnPartsObjectiveDefinition OwnParts(string id, float quantity)
+        {
+            var objective = ScriptableObject.CreateInstance<OwnPartsObjectiveDefinition>();
+            objective.name = id;
+            Set(objective, "_id", id);
+            Set(objective, "quantity", quantity);
+            objective.Quantity = 1;
+            return objective;
+        }
+
         static RewardDisplayGraphic RewardGraphic(string name, Transform parent)
         {
             var go = Make(name, parent, typeof(Animator), typeof(RewardDisplayGraphic));

@@ -90,4 +90,42 @@ public class MetaTests
         Assert.True(steam.Achievements.Find("ach.STOCKPILE_SCRAP").State);
         Assert.Null(World.Find("Canvas/Achievements").GetComponent<StockpileScrapAchievement>());
     }
+
+    [Fact]
+    public void J47_MetaObjectiveSlots()
+    {
+        World.Fresh();
+        World.Load(Host.Scenes.MainMenu);
+        var balance = GameBalance.Instance.PartsBalance;
+        balance.AddAmount(-balance.Amount);
+        var system = Host.Scenes.AddObjectiveSystem(World.Find("Canvas").transform);
+        var slot = system.CurrentObjectiveSlots.Single();
+        var objective = slot.CurrentObjective;
+        Assert.Equal("own_parts_100", objective.ID);
+
+        objective.Start();
+        balance.AddAmount(40);
+        Assert.False(slot.IsLootable);
+        balance.AddAmount(60);
+        Assert.True(objective.Completed);
+        slot.SaveCompletionStatus();
+        Assert.True(slot.IsLootable);
+        slot.FinishObjective(); // collect
+        Assert.True(slot.IsLooted);
+
+        slot.New();
+        Assert.Equal("own_parts_200", slot.CurrentObjective.ID);
+        slot.Skip();
+        Assert.True(system.SkipNotAvailable);
+        Assert.Null(slot.CurrentObjective); // both drawn: nothing left in the source
+        slot.Skip();
+
+        // The collected objective stays done after a restart; the slot draws the next one.
+        EngineLoop.SetApplicationPaused(true);
+        EngineLoop.Reset();
+        World.Restart();
+        World.Load(Host.Scenes.MainMenu);
+        slot = Host.Scenes.AddObjectiveSystem(World.Find("Canvas").transform).CurrentObjectiveSlots.Single();
+        Assert.Equal("own_parts_200", slot.CurrentObjective.ID);
+    }
 }
