@@ -111,6 +111,20 @@ namespace Host
             return objective;
         }
 
+        /// <summary>The run rating: chill points (5 a 10 chilled) and a difficulty bonus (+50% on the difficulty
+        /// given). The lead hands it to the game scene's RunRater fields (RatingPanel, RunSpecializationExperienceRewarder).</summary>
+        public static RunRater RunRating(Difficulty bonusDifficulty)
+        {
+            var chill = ScriptableObject.CreateInstance<ChillRating>();
+            Set(chill, "ratingInterval", 10);
+            Set(chill, "pointsPerInterval", 5f);
+            var difficulty = ScriptableObject.CreateInstance<DifficultyRating>();
+            Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = bonusDifficulty, bonusMultiplier = 0.5f } });
+            var rater = ScriptableObject.CreateInstance<RunRater>();
+            Set(rater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", new ScriptableObject[] { chill }));
+            return Set(rater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[] { difficulty }));
+        }
+
         static RewardDisplayGraphic RewardGraphic(string name, Transform parent)
         {
             var go = Make(name, parent, typeof(Animator), typeof(RewardDisplayGraphic));

@@ -128,4 +128,31 @@ public class MetaTests
         slot = Host.Scenes.AddObjectiveSystem(World.Find("Canvas").transform).CurrentObjectiveSlots.Single();
         Assert.Equal("own_parts_200", slot.CurrentObjective.ID);
     }
+
+    [Fact]
+    public void J41_RunRating()
+    {
+        World.Fresh();
+        World.Load(Host.Scenes.MainMenu);
+        RunRatingStatsFactory.ResetInstance();
+        var hard = ScriptableObject.CreateInstance<Difficulty>();
+        GameObjectSingleton<DifficultySelectionState>.Instance.ChangeDifficulty(hard);
+        var rater = Host.Scenes.RunRating(hard);
+        rater.StartTracking();
+
+        var chill = (ChillRating)rater.OrderedRatables.Single();
+        chill.Chill(120);
+        chill.Chill(80);
+        Assert.Equal(2, chill.Count);
+        Assert.Equal(100, rater.PointsScore);
+        Assert.Equal(150, rater.FinalScore);
+
+        var leveling = new Leveling(); // the specialization's XP, as RunSpecializationExperienceRewarder adds it
+        leveling.AddExperience(rater.FinalScore); // 125 to level 2
+        Assert.Equal(2, leveling.Level);
+        Assert.Equal(25, leveling.Experience);
+
+        rater.StopTracking();
+        Assert.Equal(100, rater.FinalScore); // no difficulty once the run is over
+    }
 }
