@@ -13,9 +13,9 @@ namespace Host
         {
             var overlay = Make("Reward Overlay", canvas);
             overlay.SetActive(false);
-            var display = overlay.AddComponent<Animator>();
+            overlay.AddComponent<Animator>();
             var single = Make("Single Reward", overlay.transform);
-            var graphic = RewardGraphic("Reward", single.transform);
+            RewardGraphic("Reward", single.transform);
             var close = Make("Close", single.transform, typeof(Button));
             var next = Make("Next", overlay.transform, typeof(Button));
             var summary = Make("Summary", overlay.transform, typeof(Animator), typeof(CanvasGroup), typeof(RewardSummary));
