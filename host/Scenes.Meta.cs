@@ -13,9 +13,9 @@ namespace Host
         {
             var overlay = Make("Reward Overlay", canvas);
             overlay.SetActive(false);
-            var display = overlay.AddComponent<Animator>();
+            overlay.AddComponent<Animator>();
             var single = Make("Single Reward", overlay.transform);
-            var graphic = RewardGraphic("Reward", single.transform);
+            RewardGraphic("Reward", single.transform);
             var close = Make("Close", single.transform, typeof(Button));
             var next = Make("Next", overlay.transform, typeof(Button));
             var summary = Make("Summary", overlay.transform, typeof(Animator), typeof(CanvasGroup), typeof(RewardSummary));
@@ -81,6 +81,48 @@ namespace Host
             Set(scrap, "data", data);
             Set(scrap, "scrapNeeded", 1000);
             holder.SetActive(true);
+        }
+
+        /// <summary>The meta objective slots (ObjectiveSystem): one slot drawing from "own 100 parts", then
+        /// "own 200 parts". The lead calls it from the builder of the scene that holds the objectives overview.</summary>
+        public static ObjectiveSystem AddObjectiveSystem(Transform parent)
+        {
+            var own100 = OwnParts("own_parts_100", 100);
+            var own200 = OwnParts("own_parts_200", 200);
+            var simple = Set(ScriptableObject.CreateInstance<SimpleObjectiveSource>(), "objectiveDefinitions",
+                new AbstractObjectiveDefinition[] { own100, own200 });
+            var composite = ScriptableObject.CreateInstance<CompositeObjectiveSource>();
+            composite.id = "main";
+            Set(composite, "subSources", new[] { simple });
+            var holder = Make("Objectives", parent);
+            holder.SetActive(false);
+            var system = Set(holder.AddComponent<ObjectiveSystem>(), "baseSources", new[] { composite });
+            holder.SetActive(true);
+            return system;
+        }
+
+        static OwnPartsObjectiveDefinition OwnParts(string id, float quantity)
+        {
+            var objective = ScriptableObject.CreateInstance<OwnPartsObjectiveDefinition>();
+            objective.name = id;
+            Set(objective, "_id", id);
+            Set(objective, "quantity", quantity);
+            objective.Quantity = 1;
+            return objective;
+        }
+
+        /// <summary>The run rating: chill points (5 a 10 chilled) and a difficulty bonus (+50% on the difficulty
+        /// given). The lead hands it to the game scene's RunRater fields (RatingPanel, RunSpecializationExperienceRewarder).</summary>
+        public static RunRater RunRating(Difficulty bonusDifficulty)
+        {
+            var chill = ScriptableObject.CreateInstance<ChillRating>();
+            Set(chill, "ratingInterval", 10);
+            Set(chill, "pointsPerInterval", 5f);
+            var difficulty = ScriptableObject.CreateInstance<DifficultyRating>();
+            Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = bonusDifficulty, bonusMultiplier = 0.5f } });
+            var rater = ScriptableObject.CreateInstance<RunRater>();
+            Set(rater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", new ScriptableObject[] { chill }));
+            return Set(rater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[] { difficulty }));
         }
 
         static RewardDisplayGraphic RewardGraphic(string name, Transform parent)
