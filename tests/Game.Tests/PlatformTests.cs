@@ -203,4 +203,34 @@ public class PlatformTests
             ViewerNamePuller.ChattersUrl = chattersUrl;
         }
     }
+
+    [Fact]
+    public void J05_DailyChallengeSeedFromServer()
+    {
+        var url = DailyServer.Start(0);
+        try
+        {
+            World.Fresh();
+            World.Load(Host.Scenes.MainMenu);
+            var daily = Host.Scenes.AddDailyMode(url);
+            DailyModeInformation received = null;
+            daily.DailyInformationReceived += d => received = d;
+            RunUntil(() => received != null);
+
+            var today = DateTime.UtcNow.Date;
+            Assert.Equal(today.Year * 10000 + today.Month * 100 + today.Day, received.seed);
+            Assert.Equal(today, received.StartTime.Date);
+            Assert.NotNull(received.Item);
+            Assert.NotNull(received.Power);
+            Assert.Equal(2, received.StartSkins.Length);
+            Assert.Equal(4, received.LeaderBuffs.Length);
+            var again = daily.ModeInformationForDay(received.seed, received.started, received.version);
+            Assert.Same(received.Item, again.Item);
+            Assert.Equal(received.StartSkins, again.StartSkins);
+        }
+        finally
+        {
+            DailyServer.Stop();
+        }
+    }
 }
