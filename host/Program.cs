@@ -13,6 +13,7 @@ namespace Host
 
         public static int Main(string[] args)
         {
+            Scenes.DailyInfoProvider = DailyServer.Start(0);
             Scenes.RegisterAll();
             SceneManager.LoadScene(Scenes.MainMenu);
             EngineLoop.Step(FrameTime);

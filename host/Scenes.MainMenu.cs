@@ -26,12 +26,8 @@ namespace Host
             }
             Set(Make("Holiday Specials", null, typeof(HolidaySpecialManager)).GetComponent<HolidaySpecialManager>(), "holidaySpecifications", specials);
 
-            // The daily mode's link to the daily server (none answers here: the pull ends as a network error).
-            var daily = Make("Daily Mode", null);
-            daily.SetActive(false);
-            var dailyMode = Set(Set(daily.AddComponent<DailyModeController>(), "connectionTimeout", new TimeoutTimer()), "dailyInfoProvider", "http://127.0.0.1:9/daily");
-            Set(Set(dailyMode, "signatureFilters", new RunSpecializationSignatureFilter[0]), "unlockedFilters", new UnlockedScriptableObjectFilter[0]);
-            daily.SetActive(true);
+            // The daily mode, asking the daily server at DailyInfoProvider.
+            AddDailyMode(DailyInfoProvider);
 
             // The menu: the save with the run persister as its sub-persister, Continue, the tutorial check (no run
             // specializations: none has a level, so the difficulty choice is skipped).

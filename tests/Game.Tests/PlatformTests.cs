@@ -208,11 +208,13 @@ public class PlatformTests
     public void J05_DailyChallengeSeedFromServer()
     {
         var url = DailyServer.Start(0);
+        var noServer = Host.Scenes.DailyInfoProvider;
         try
         {
             World.Fresh();
+            Host.Scenes.DailyInfoProvider = url;
             World.Load(Host.Scenes.MainMenu);
-            var daily = Host.Scenes.AddDailyMode(url);
+            var daily = UnityEngine.Object.FindObjectOfType<DailyModeController>();
             DailyModeInformation received = null;
             daily.DailyInformationReceived += d => received = d;
             RunUntil(() => received != null);
@@ -231,6 +233,7 @@ public class PlatformTests
         finally
         {
             DailyServer.Stop();
+            Host.Scenes.DailyInfoProvider = noServer;
         }
     }
 }
