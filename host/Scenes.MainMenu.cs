@@ -26,6 +26,9 @@ namespace Host
             }
             Set(Make("Holiday Specials", null, typeof(HolidaySpecialManager)).GetComponent<HolidaySpecialManager>(), "holidaySpecifications", specials);
 
+            AddMetaPanels(canvas.transform);
+            AddPlatformPanels(canvas.transform);
+
             // The daily mode, asking the daily server at DailyInfoProvider.
             AddDailyMode(DailyInfoProvider);
 

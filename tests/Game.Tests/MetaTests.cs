@@ -11,7 +11,6 @@ public class MetaTests
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
-        Host.Scenes.AddMetaPanels(World.Find("Canvas").transform);
         EngineLoop.Step(1f / 60f);
     }
 

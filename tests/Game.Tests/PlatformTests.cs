@@ -17,11 +17,10 @@ public class PlatformTests
     public void J53_RateUsPrompt()
     {
         World.Fresh();
-        World.Load(Host.Scenes.MainMenu);
         PlayerPrefs.SetInt("TotalTimePlayed", 1800);
         PlayerPrefs.SetInt("ValidSessionsPlayed", 4);
+        World.Load(Host.Scenes.MainMenu);
         RateUsManager.HideRateUsWindows();
-        Host.Scenes.AddPlatformPanels(World.Find("Canvas").transform);
         EngineLoop.Step(1f / 60f);
         var played = Object.FindObjectOfType<TimePlayedManager>();
         var popup = Object.FindObjectOfType<RatingPopupManager>();
@@ -54,7 +53,6 @@ public class PlatformTests
         World.Fresh();
         typeof(ZENRIVAN.Ads.AdController).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         World.Load(Host.Scenes.MainMenu);
-        Host.Scenes.AddPlatformPanels(World.Find("Canvas").transform);
         EngineLoop.Step(1f / 60f);
 
         var tv = Object.FindObjectOfType<TVWatcher>();
@@ -150,8 +148,7 @@ public class PlatformTests
         {
             World.Fresh();
             World.Load(Host.Scenes.MainMenu);
-            Host.Scenes.AddPlatformPanels(World.Find("Canvas").transform);
-            EngineLoop.Step(1f / 60f);
+                EngineLoop.Step(1f / 60f);
             World.Find("Canvas/Twitch/Use").GetComponent<Toggle>().Press();
             World.Find("Canvas/Twitch/Options/MissionVoting").GetComponent<Toggle>().Press();
             World.Find("Canvas/Twitch/Options/UserName").GetComponent<TMPro.TMP_InputField>().text = "Streamer";
