@@ -1,0 +1,42 @@
+// A small arena in the "Game" scene: a kind of zombie, its prefab, and a survivor to fight it.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Sets up the arena in the loaded "Game" scene: the path executer, the pool, plain difficulty
+        /// multipliers, and a common kind of zombie with one level-0 prefab. Returns the zombie prefab.</summary>
+        public static StupidEnemy Fight()
+        {
+            Physics2D.gravity = Vector2.zero;
+            Make("AIPathDDExecuter", null, typeof(AIPathDDExecuter));
+            Make("DDPoolFactory", null, typeof(DDPoolFactory));
+            var difficulty = Object.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
+            Set(difficulty, "enemyDMGMultiplier", 1f);
+            Set(difficulty, "enemyHealthMultiplier", 1f);
+
+            var type = ScriptableObject.CreateInstance<ZombieType>();
+            Set(type, "id", "walker");
+            Set(type, "rarity", Set(ScriptableObject.CreateInstance<Rarity>(), "enemyRewardPoints", 1));
+            var prefab = EngineLoop.CreatePrefab("Zombie");
+            prefab.AddComponent<CircleCollider2D>();
+            prefab.AddComponent<Pathfinding.AIPathDD>();
+            var zombie = Set(prefab.AddComponent<StupidEnemy>(), "typeStats", type);
+            Set(type, "leveledPrefabs", new[] { zombie });
+            return zombie;
+        }
+
+        /// <summary>A survivor on the map at the position: a character of this health with its collider and path.</summary>
+        public static CharacterBehaviour Survivor(Vector3 position, int health)
+        {
+            var go = Make("Survivor", null, typeof(CircleCollider2D), typeof(Pathfinding.AIPathDD));
+            go.transform.position = position;
+            go.SetActive(false);
+            var survivor = go.AddComponent<CharacterBehaviour>();
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
+            go.SetActive(true);
+            return survivor;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Jobs J15, J16: fights on the map between zombies and survivors.
+using UnityEngine;
+using Xunit;
+
+public class FightTests
+{
+    /// <summary>A fresh session in the Game scene with the arena set up; returns the zombie prefab.</summary>
+    static StupidEnemy Arena()
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        return Host.Scenes.Fight();
+    }
+
+    [Fact]
+    public void J16_EnemiesAttack()
+    {
+        var prefab = Arena();
+        var survivor = Host.Scenes.Survivor(Vector3.zero, 25);
+        var zombie = Object.Instantiate(prefab, new Vector3(3f, 0f, 0f), Quaternion.identity);
+        var hits = 0;
+        survivor.ReceivedDamage += (_, d) => { if (d.dealer == (IDamageDealer)zombie) hits++; };
+
+        EngineLoop.Run(1.5f);
+        Assert.Same(survivor, zombie.currentTarget);
+        EngineLoop.Run(10f);
+        Assert.Equal(3, hits);
+        Assert.True(survivor == null);
+        Assert.Null(zombie.currentTarget);
+    }
+}
