@@ -5,13 +5,14 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Sets up the arena in the loaded "Game" scene: the path executer, the pool, plain difficulty
+        /// <summary>Sets up the arena in the loaded "Game" scene: the path executer, the pool, the kill observer, plain difficulty
         /// multipliers, and a common kind of zombie with one level-0 prefab. Returns the zombie prefab.</summary>
         public static StupidEnemy Fight()
         {
             Physics2D.gravity = Vector2.zero;
             Make("AIPathDDExecuter", null, typeof(AIPathDDExecuter));
             Make("DDPoolFactory", null, typeof(DDPoolFactory));
+            Make("KillObserver", null, typeof(KillObserver));
             var difficulty = Object.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
             Set(difficulty, "enemyDMGMultiplier", 1f);
             Set(difficulty, "enemyHealthMultiplier", 1f);
@@ -27,14 +28,30 @@ namespace Host
             return zombie;
         }
 
-        /// <summary>A survivor on the map at the position: a character of this health with its collider and path.</summary>
-        public static CharacterBehaviour Survivor(Vector3 position, int health)
+        /// <summary>A survivor on the map at the position: a character of this health with its collider and path;
+        /// with a gun (its attack executer, muzzle and a weapon shooting plain bullets) when damage is given.</summary>
+        public static CharacterBehaviour Survivor(Vector3 position, int health, float gunDamage = 0f)
         {
             var go = Make("Survivor", null, typeof(CircleCollider2D), typeof(Pathfinding.AIPathDD));
             go.transform.position = position;
             go.SetActive(false);
             var survivor = go.AddComponent<CharacterBehaviour>();
             survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
+            if (gunDamage > 0f)
+            {
+                var muzzle = Make("Muzzle", go.transform, typeof(ParticleSystem));
+                Set(go.AddComponent<AttackExecuter>(), "muzzleFlash", muzzle.GetComponent<ParticleSystem>());
+                var bullet = EngineLoop.CreatePrefab("Bullet");
+                bullet.AddComponent<Rigidbody2D>();
+                bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
+                bullet.AddComponent<Bullet>();
+                var info = ScriptableObject.CreateInstance<WeaponInformation>();
+                Set(info, "bulletPrefab", bullet);
+                Set(info, "baseStats", new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,
+                    _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
+                var weapon = new WeaponInstance { WeaponType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info) };
+                weapon.Equip(survivor);
+            }
             go.SetActive(true);
             return survivor;
         }
