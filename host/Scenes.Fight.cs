@@ -13,9 +13,6 @@ namespace Host
             Make("AIPathDDExecuter", null, typeof(AIPathDDExecuter));
             Make("DDPoolFactory", null, typeof(DDPoolFactory));
             Make("KillObserver", null, typeof(KillObserver));
-            var difficulty = Object.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
-            Set(difficulty, "enemyDMGMultiplier", 1f);
-            Set(difficulty, "enemyHealthMultiplier", 1f);
 
             var type = ScriptableObject.CreateInstance<ZombieType>();
             Set(type, "id", "walker");

@@ -20,6 +20,7 @@ namespace Host
             Make("ExtraMissionManager", null, typeof(ExtraMissionManager));
 
             var difficulty = Set(ScriptableObject.CreateInstance<Difficulty>(), "difficultyId", "normal");
+            Set(Set(difficulty, "enemyDMGMultiplier", 1f), "enemyHealthMultiplier", 1f);
             Set(Make("Difficulty", null, typeof(DifficultySelectionState)).GetComponent<DifficultySelectionState>(), "currentDifficulty", difficulty);
             var survivorSpawn = Make("SurvivorSpawn", null).transform;
             Set(Make("SurvivorManager", null, typeof(SurvivorManager)).GetComponent<SurvivorManager>(), "spawnpoints", new[] { survivorSpawn });
