@@ -9,13 +9,15 @@ public class RunTests
     static RAGameManager Game() => RAGameManager.FindInstance();
 
     /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
-    static CharacterBehaviour EnterDay(int seed)
+    static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
     {
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
+        if (withTruck) Host.Scenes.AddTruck();
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
         var behaviour = survivor.AddComponent<CharacterBehaviour>();
+        survivor.AddComponent<FleeToBaseHandler>();
         behaviour.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
 
         var game = Game();
@@ -26,6 +28,27 @@ public class RunTests
         for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
         return behaviour;
+    }
+
+    [Fact]
+    public void J24_RecallAndWinTheDay()
+    {
+        var survivor = EnterDay(6, withTruck: true);
+        var game = Game();
+        var recall = Object.FindObjectOfType<BackToTruckManager>();
+        int won = -1;
+        game.WaveWon += wave => won = wave;
+        EngineLoop.Run(5f);
+        Assert.True(recall.CooldownRemaining < 60f);
+
+        recall.ButtonWasPressed();
+        EngineLoop.Run(2f);
+        Assert.Equal(-1, won);
+        EngineLoop.Run(3f);
+        Assert.Equal(1, won);
+        Assert.False(game.WaveInfo.IsWaveRunning);
+        Assert.False(survivor.IsVisible);
+        Assert.Equal(recall.InitialCooldown, recall.CooldownRemaining);
     }
 
     [Fact]

@@ -1,0 +1,25 @@
+// The "Game" scene's pieces for the end of a day: the survivor truck on the map and its back-to-truck control.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Adds the survivor truck (standing at the survivors' spawn point), its recall manager and the sound spawner.</summary>
+        public static SurvivorTruck AddTruck()
+        {
+            Make("SoundSpawner", null, typeof(SoundSpawner));
+            var root = Make("Truck", null);
+            root.SetActive(false);
+            var truck = root.AddComponent<SurvivorTruck>();
+            Set(truck, "returnBoundRepresentation", Make("ReturnBound", root.transform).transform);
+            Set(truck, "truckBaseStartPoint", Make("TruckBaseStart", null).transform);
+            Set(truck, "doorCloseSound", Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new AudioClip[] { null }));
+            Make("[Survivor Spawns]", root.transform);
+            Make("Target", root.transform, typeof(BaseCharacterTarget));
+            root.SetActive(true);
+            Make("BackToTruckManager", null, typeof(BackToTruckManager));
+            return truck;
+        }
+    }
+}
