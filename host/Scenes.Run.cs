@@ -1,11 +1,12 @@
-// The "Game" scene's pieces for the end of a day: the survivor truck on the map and its back-to-truck control.
+// The "Game" scene's pieces for the end of a day: the survivor truck on the map and its back-to-truck button.
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Adds the survivor truck (standing at the survivors' spawn point), its recall manager and the sound spawner.</summary>
+        /// <summary>Adds the survivor truck (standing at the survivors' spawn point), its recall manager, the back-to-truck button and the sound spawner.</summary>
         public static SurvivorTruck AddTruck()
         {
             Make("SoundSpawner", null, typeof(SoundSpawner));
@@ -19,6 +20,10 @@ namespace Host
             Make("Target", root.transform, typeof(BaseCharacterTarget));
             root.SetActive(true);
             Make("BackToTruckManager", null, typeof(BackToTruckManager));
+            var button = Make("BackToTruckButton", null, typeof(CanvasGroup), typeof(Button), typeof(BackToTruckButton));
+            Set(button.GetComponent<BackToTruckButton>(), "button", button.GetComponent<Button>());
+            Set(button.GetComponent<BackToTruckButton>(), "canvasGroup", button.GetComponent<CanvasGroup>());
+            button.GetComponent<Button>().onClick.AddListener(button.GetComponent<BackToTruckButton>().HandlePressFromSelf);
             return truck;
         }
     }

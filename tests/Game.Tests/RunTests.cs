@@ -38,10 +38,15 @@ public class RunTests
         var recall = Object.FindObjectOfType<BackToTruckManager>();
         int won = -1;
         game.WaveWon += wave => won = wave;
-        EngineLoop.Run(5f);
-        Assert.True(recall.CooldownRemaining < 60f);
+        var button = Resources.FindObjectsOfTypeAll<UnityEngine.UI.Button>().Single(b => b.name == "BackToTruckButton");
+        EngineLoop.Run(30f);
+        button.Press();
+        EngineLoop.Run(6f);
+        Assert.Equal(-1, won);
+        Assert.True(recall.CooldownRemaining < 30f);
 
-        recall.ButtonWasPressed();
+        EngineLoop.Run(30f);
+        button.Press();
         EngineLoop.Run(2f);
         Assert.Equal(-1, won);
         EngineLoop.Run(3f);
