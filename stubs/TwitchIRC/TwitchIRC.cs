@@ -5,7 +5,7 @@
 // The reader thread answers PING with PONG and queues the welcome and every chat line (PRIVMSG); Update raises them on
 // the main thread: ConnectionAccepted with the nickname the server accepted, messageRecievedEvent with the raw line.
 // Empty credentials are taken from the static DefaultOAuth / DefaultNickName / DefaultChannelName at StartIRC (the
-// host points them at the game's Twitch settings). With connectOnStart set, Start calls StartIRC.
+// host points them at the game's Twitch settings).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +35,6 @@ public class TwitchIRC : MonoBehaviour
     public string server;
     /// <summary>The IRC server's port; 0: TWITCH_IRC_PORT, else 6667.</summary>
     public int port;
-    public bool connectOnStart;
 
     public MsgEvent messageRecievedEvent = new MsgEvent();
 
@@ -53,11 +52,6 @@ public class TwitchIRC : MonoBehaviour
     public bool Connected
     {
         get { lock (sync) return welcomed; }
-    }
-
-    private void Start()
-    {
-        if (connectOnStart) StartIRC();
     }
 
     /// <summary>Connects to the configured server and logs in; a running connection is closed first.</summary>
