@@ -8,32 +8,10 @@ public class RunTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
-    /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
-    static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
-    {
-        World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
-        World.Load(Host.Scenes.Game);
-        if (withTruck) Host.Scenes.AddTruck();
-        var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
-        var behaviour = survivor.AddComponent<CharacterBehaviour>();
-        survivor.AddComponent<FleeToBaseHandler>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
-
-        var game = Game();
-        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
-        bool ready = false;
-        map.MapResized += b => ready = true;
-        game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        return behaviour;
-    }
-
     [Fact]
     public void J24_RecallAndWinTheDay()
     {
-        var survivor = EnterDay(6, withTruck: true);
+        var survivor = World.EnterDay(6, withTruck: true);
         var game = Game();
         var recall = Object.FindObjectOfType<BackToTruckManager>();
         int won = -1;
@@ -59,7 +37,7 @@ public class RunTests
     [Fact]
     public void J26_LoseTheRun()
     {
-        var survivor = EnterDay(4);
+        var survivor = World.EnterDay(4);
         var game = Game();
         Assert.Same(survivor, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Single());
         var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;

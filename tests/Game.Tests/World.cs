@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using MapGeneration;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -38,4 +39,26 @@ static class World
     }
 
     public static GameObject Find(string path) => Host.Commands.Find(path);
+
+    /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
+    public static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        if (withTruck) Host.Scenes.AddTruck();
+        var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
+        var behaviour = survivor.AddComponent<CharacterBehaviour>();
+        survivor.AddComponent<FleeToBaseHandler>();
+        behaviour.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
+
+        var game = RAGameManager.FindInstance();
+        var map = UnityEngine.Object.FindObjectOfType<MapGenerationCoordinator>();
+        bool ready = false;
+        map.MapResized += b => ready = true;
+        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        return behaviour;
+    }
 }
