@@ -18,6 +18,7 @@ namespace Host
             Make("GraphUpdateManager", null, typeof(GraphUpdateManager));
             Make("FinalWaveController", null, typeof(FinalWaveController));
             Make("ExtraMissionManager", null, typeof(ExtraMissionManager));
+            AddLoadingScreen();
 
             var difficulty = Set(ScriptableObject.CreateInstance<Difficulty>(), "difficultyId", "normal");
             Set(Set(difficulty, "enemyDMGMultiplier", 1f), "enemyHealthMultiplier", 1f);

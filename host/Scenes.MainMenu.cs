@@ -81,13 +81,7 @@ namespace Host
             newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
             menu.SetActive(true);
 
-            // The loading screen. In the engine its animator's clips report through TransitionManagerAnimationEvents when
-            // the screen has closed; the stand-in animator plays no clips, so whoever drives the loop sends that message.
-            var transition = Make("Transition", null);
-            transition.SetActive(false);
-            var loadingScreen = Make("Loading Screen", transition.transform, typeof(Animator), typeof(TransitionManagerAnimationEvents));
-            Set(Set(transition.AddComponent<TransitionManager>(), "minStandardLoadTime", 0.5f), "animator", loadingScreen.GetComponent<Animator>());
-            transition.SetActive(true);
+            AddLoadingScreen();
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
         }

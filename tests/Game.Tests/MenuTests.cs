@@ -113,9 +113,6 @@ public class MenuTests
         World.Find("Canvas/New Run").GetComponent<UnityEngine.UI.Button>().Press();
         EngineLoop.Run(0.5f);
         World.Find("Canvas/Meta Tree/confirmButton").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Step(0.1f);
-        // The loading screen's clip reports it has closed (an animation event in the engine).
-        Object.FindObjectOfType<TransitionManagerAnimationEvents>().SendMessage("ScreenFinishedHiding");
         EngineLoop.Run(2f);
         Assert.Equal(Host.Scenes.Game, loaded);
         Assert.True(errors.Count == 0, string.Join("\n", errors));

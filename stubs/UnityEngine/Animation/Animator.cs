@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.Animator and its types: holds parameters, the state asked for and the speed; plays nothing.
+// Stand-in for UnityEngine.Animator and its types: holds parameters, the state asked for and the speed. Of a controller's
+// states it knows those the host describes with RuntimeAnimatorController.AddState (the asset's "any state" transitions):
+// setting a parameter to a state's value enters it, and the player loop plays its clip's events as the engine would.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,6 +46,17 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        internal readonly List<(int parameter, int value, AnimationClip clip)> states = new List<(int, int, AnimationClip)>();
+
+        /// <summary>The stand-in's own: a state entered from any other when the int parameter is set to the value
+        /// (a bool counts as 0 or 1, a trigger as any value); its clip's events go to the animator's object.</summary>
+        public RuntimeAnimatorController AddState(string parameter, int value, AnimationClip clip)
+        {
+            states.Add((Animator.StringToHash(parameter), value, clip));
+            var clips = new List<AnimationClip>(animationClips) { clip };
+            animationClips = clips.ToArray();
+            return this;
+        }
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -68,8 +81,40 @@ namespace UnityEngine
         public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> list) { foreach (var kv in list) if (kv.Key != null) this[kv.Key.name] = kv.Value; }
     }
 
-    public class Animator : Behaviour
+    public class Animator : Behaviour, IMediaTick
     {
+        AnimationClip playing;
+        AnimationEvent[] events;
+        float playingTime;
+        int nextEvent;
+
+        public Animator() { MediaClock.Add(this); }
+
+        void Enter(int parameter, int value)
+        {
+            if (runtimeAnimatorController == null) return;
+            foreach (var state in runtimeAnimatorController.states)
+                if (state.parameter == parameter && (state.value == value || triggers.Contains(parameter)) && state.clip != playing)
+                {
+                    triggers.Remove(parameter);
+                    playing = state.clip;
+                    events = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(playing.events, e => e.time));
+                    playingTime = 0f;
+                    nextEvent = 0;
+                    return;
+                }
+        }
+
+        bool IMediaTick.Tick()
+        {
+            if (playing == null || !MediaClock.Live(this)) return true;
+            playingTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            var clip = playing;
+            while (playing == clip && nextEvent < events.Length && events[nextEvent].time <= playingTime)
+                gameObject.SendMessage(events[nextEvent++].functionName, null, SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
@@ -108,16 +153,16 @@ namespace UnityEngine
         public void SetFloat(int id, float value, float dampTime, float deltaTime) => SetFloat(id, value);
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => floats.TryGetValue(id, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => ints[id] = value;
+        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
+        public void SetInteger(int id, int value) { ints[id] = value; Enter(id, value); }
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => ints.TryGetValue(id, out var v) ? v : 0;
-        public void SetBool(string name, bool value) => bools[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => bools[id] = value;
+        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
+        public void SetBool(int id, bool value) { bools[id] = value; Enter(id, value ? 1 : 0); }
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
-        public void SetTrigger(string name) => triggers.Add(StringToHash(name));
-        public void SetTrigger(int id) => triggers.Add(id);
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id) { triggers.Add(id); Enter(id, 0); }
         public void ResetTrigger(string name) => triggers.Remove(StringToHash(name));
         public void ResetTrigger(int id) => triggers.Remove(id);
         /// <summary>Whether a trigger is set and not yet reset (the stand-in has no state machine to consume it).</summary>
@@ -152,7 +197,7 @@ namespace UnityEngine
         public string GetLayerName(int layerIndex) => "Base Layer";
         public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : (layerIndex == 0 ? 1f : 0f);
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
-        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); layerState.Clear(); }
+        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); layerState.Clear(); playing = null; }
         public void Update(float deltaTime) { }
         public float playbackTime { get; set; } = -1f;
         public void StopPlayback() { }
