@@ -42,6 +42,7 @@ namespace Host
             var specializations = Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[0]);
             var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
             tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            Set(Make("Cutscene Loader", null, typeof(CutsceneLoader)).GetComponent<CutsceneLoader>(), "toHide", new[] { canvas });
             Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", specializations);
 
             // The run's path (meta tree) and the difficulty panel in front of it.
