@@ -129,11 +129,11 @@ namespace Host
             Set(ads.GetComponent<ZENRIVAN.Ads.AdController>(), "adPlatforms", new ZENRIVAN.Ads.AdPlatforms.AbstractAdPlatform[] { chartboost, admob });
             Set(ads.GetComponent<PartsAndScrapTvWatcher>(), "tvWatcher", ads.GetComponent<TVWatcher>());
 
-            var shop = Make("Shop", canvas, typeof(InAppRewarder), typeof(InAppStore));
-            var store = shop.GetComponent<InAppStore>();
-            store.rewarder = shop.GetComponent<InAppRewarder>();
-            var buy = Make(InAppStore.PartsTier1, shop.transform, typeof(Button));
-            buy.GetComponent<Button>().onClick.AddListener(() => store.Buy(InAppStore.PartsTier1));
+            var rewarder = Make("Shop", canvas, typeof(InAppRewarder)).GetComponent<InAppRewarder>();
+            var buy = Make("parts_tier_1", rewarder.transform, typeof(Button)).AddComponent<IAPButton>();
+            buy.productId = "parts_tier_1";
+            buy.onPurchaseComplete.AddListener(_ => rewarder.GivePartTier(1));
+            buy.onPurchaseFailed.AddListener(rewarder.PurchaseFailed);
             Make("Tv", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(() =>
                 ads.GetComponent<PartsAndScrapTvWatcher>().StartWatchTV("menu", null));
         }
@@ -162,39 +162,5 @@ namespace Host
             var component = handler == null ? null : go.AddComponent(handler);
             go.GetComponent<Button>().onClick.AddListener(() => click(component));
         }
-    }
-}
-
-namespace Host
-{
-    /// <summary>
-    /// The shop's purchase buttons as the purchasing package's codeless IAP wires them: it opens the store with the
-    /// shop's products; a bought product goes to InAppRewarder's Give method, a failed one to its PurchaseFailed.
-    /// </summary>
-    public class InAppStore : MonoBehaviour, IStoreListener
-    {
-        public const string PartsTier1 = "parts_tier_1";
-
-        public InAppRewarder rewarder;
-        IStoreController controller;
-
-        void Start()
-        {
-            UnityPurchasing.Initialize(this, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()).AddProduct(PartsTier1, ProductType.Consumable));
-        }
-
-        public void Buy(string productId) => controller.InitiatePurchase(productId);
-
-        public void OnInitialized(IStoreController controller, IExtensionProvider extensions) => this.controller = controller;
-
-        public void OnInitializeFailed(InitializationFailureReason error) => Debug.LogWarning("Store unavailable: " + error);
-
-        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
-        {
-            if (e.purchasedProduct.definition.id == PartsTier1) rewarder.GivePartTier(1);
-            return PurchaseProcessingResult.Complete;
-        }
-
-        public void OnPurchaseFailed(Product product, PurchaseFailureReason reason) => rewarder.PurchaseFailed(product, reason);
     }
 }

@@ -73,7 +73,7 @@ public class PlatformTests
         int purchased = 0;
         rewarder.PurchaseInAppFailed += reason => failure = reason;
         rewarder.PurchasedInApp += () => purchased++;
-        World.Find("Canvas/Shop/" + Host.InAppStore.PartsTier1).GetComponent<Button>().Press();
+        World.Find("Canvas/Shop/parts_tier_1").GetComponent<Button>().Press();
         Assert.Equal("PurchasingUnavailable", failure);
         Assert.Equal(0, purchased);
         Assert.True(InAppRewarder.CheckIfFirstPurchase());
