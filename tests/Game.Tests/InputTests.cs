@@ -1,0 +1,61 @@
+// Jobs J17, J54: the player's input — directing the squad with the mouse, and a controller driving buttons and panels.
+using System.Linq;
+using MapGeneration;
+using UnityEngine;
+using Xunit;
+
+public class InputTests
+{
+    /// <summary>A fresh session in the Game scene with the truck and the squad controls, one squad survivor in the run's team,
+    /// and the first mission's day running.</summary>
+    static (ShootAtPlayerTarget control, CharacterBehaviour survivor) EnterSquadDay(int seed)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        Host.Scenes.AddTruck();
+        var control = Host.Scenes.AddSquadControl();
+        var survivor = Host.Scenes.SquadSurvivor(10);
+        var game = RAGameManager.FindInstance();
+        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
+        bool ready = false;
+        map.MapResized += b => ready = true;
+        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        return (control, survivor);
+    }
+
+    [Fact]
+    public void J17_DirectTheSquad()
+    {
+        var (control, survivor) = EnterSquadDay(2);
+        var tactic = Object.FindObjectOfType<SquadRegroupTactic>();
+        var clicker = Object.FindObjectOfType<WorldMouseClicker>();
+        int started = 0, ended = 0;
+        control.ForcedMovementStarted += () => started++;
+        control.ForcedMovementEnded += () => ended++;
+        var start = survivor.Position;
+
+        // Hold the left mouse button up and right of the screen's centre: the camera pans that way, the squad follows the point.
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        Input.SetMousePosition(new Vector3(1440, 810, 0));
+        Input.SetMouseButton(0, true);
+        EngineLoop.Run(12f);
+        var held = clicker.FindWorldPositionAtScreenTarget(Input.mousePosition);
+        Assert.Equal(1, started);
+        Assert.False(survivor.Autonomous);
+        Assert.True(Vector2.Distance(start, held) > 6f);
+        Assert.InRange(Vector2.Distance(survivor.Position, held), 0f, 1f);
+
+        // Release: the squad regroups around the held point and stays there on its own.
+        Input.SetMouseButton(0, false);
+        EngineLoop.Run(5f);
+        Assert.Equal(1, ended);
+        Assert.True(tactic.Activated);
+        Assert.Equal((Vector2)held, (Vector2)tactic.RegroupToken.Position);
+        Assert.True(survivor.Autonomous);
+        Assert.Same(tactic.RegroupToken, survivor.CurrentTarget);
+        Assert.InRange(Vector2.Distance(survivor.Position, held), 0f, tactic.RegroupToken.Radius);
+    }
+}
