@@ -1,7 +1,10 @@
 // The "Game" scene's pieces for directing the squad: the camera the player looks through, the squad controls (hold the
 // mouse or a controller button to move or attack a position, regroup on release), and survivors that obey them.
+// The menu's pieces for a controller: the event system, a settings panel and its button pressed by a controller action.
 using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -59,6 +62,39 @@ namespace Host
             go.SetActive(true);
             survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
             return survivor;
+        }
+
+        /// <summary>Adds to the loaded menu scene the event system, the input information, the default-button selector for
+        /// controllers, and a settings panel with its button: the controller's "Menu" action presses the button (while the
+        /// panel is closed), the button opens the panel, "UICancel" closes it. Returns the panel.</summary>
+        public static SettingsMenu AddControllerMenu()
+        {
+            Make("EventSystem", null, typeof(EventSystem));
+            Make("InputInformation", null, typeof(InputInformation));
+            Make("DefaultControllerButtonSelector", null, typeof(DefaultControllerButtonSelector));
+            var canvas = GameObject.Find("Canvas").transform;
+
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var menu = Make("Settings Menu", canvas);
+            menu.SetActive(false);
+            var settings = Set(menu.AddComponent<SettingsMenu>(), "tweenSetting", tween);
+            Set(settings, "canvasGroup", menu.AddComponent<CanvasGroup>());
+            Set(settings, "background", Make("Background", menu.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+            var panel = Make("Panel", menu.transform);
+            Set(settings, "panel", panel.transform);
+            Set(settings, "mainSettingsCanvases", new[] { Make("Main", panel.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>() });
+            Set(settings, "twitchSettingsCanvases", new CanvasGroup[0]);
+            menu.SetActive(true);
+
+            var button = Make("Settings Button", canvas, typeof(Button), typeof(DefaultControllerButton));
+            button.SetActive(false);
+            button.GetComponent<Button>().onClick.AddListener(settings.Toggle);
+            Set(button.AddComponent<ControllerTriggeredButton>(), "buttonKey", RewiredButtonKey.Menu);
+            Set(button.AddComponent<ControllerTriggerPanelDependancy>(), "panelsMustBeClosed", new AbstractExpandablePanel[] { settings });
+            Set(button.GetComponent<ControllerTriggerPanelDependancy>(), "panelsMustBeOpened", new AbstractExpandablePanel[0]);
+            button.SetActive(true);
+            return settings;
         }
     }
 }

@@ -58,4 +58,40 @@ public class InputTests
         Assert.Same(tactic.RegroupToken, survivor.CurrentTarget);
         Assert.InRange(Vector2.Distance(survivor.Position, held), 0f, tactic.RegroupToken.Radius);
     }
+
+    static void Tap(string action)
+    {
+        Rewired.HostInput.SetButton(action, true);
+        EngineLoop.Step(1f / 60f);
+        Rewired.HostInput.SetButton(action, false);
+        EngineLoop.Run(0.5f);
+    }
+
+    [Fact]
+    public void J54_ControllerInput()
+    {
+        World.Fresh();
+        World.Load(Host.Scenes.MainMenu);
+        var settings = Host.Scenes.AddControllerMenu();
+        var button = World.Find("Canvas/Settings Button");
+        EngineLoop.Run(0.5f);
+        Assert.Null(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+
+        // A controller takes over: its default button is selected for navigation.
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Joystick);
+        EngineLoop.Step(1f / 60f);
+        Assert.Same(button, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+
+        // "Menu" presses the button, which opens the panel; pressed again while the panel is open, it is ignored.
+        Tap("Menu");
+        Assert.True(settings.IsExpanded);
+        Tap("Menu");
+        Assert.True(settings.IsExpanded);
+
+        // "UICancel" closes the panel; "Menu" opens it again.
+        Tap("UICancel");
+        Assert.False(settings.IsExpanded);
+        Tap("Menu");
+        Assert.True(settings.IsExpanded);
+    }
 }
