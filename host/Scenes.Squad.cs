@@ -46,8 +46,8 @@ namespace Host
 
         /// <summary>A survivor in the scene (the survivor manager takes it into the team when the day begins),
         /// with the handlers the squad controls steer: movement to the regroup token, fighting, auto-fight and the line to its
-        /// target. Call after AddSquadControl.</summary>
-        public static CharacterBehaviour SquadSurvivor(int health)
+        /// target; with a gun (as Survivor gives it) when damage is given. Call after AddSquadControl.</summary>
+        public static CharacterBehaviour SquadSurvivor(int health, float gunDamage = 0f)
         {
             var go = Make("Survivor", null, typeof(CircleCollider2D), typeof(AIPathDDFast));
             go.SetActive(false);
@@ -59,8 +59,21 @@ namespace Host
             line.SetActive(false);
             Set(line.AddComponent<LineToTarget>(), "lineRenderer", line.GetComponent<LineRenderer>());
             line.SetActive(true);
+            if (gunDamage > 0f)
+                Set(go.AddComponent<AttackExecuter>(), "muzzleFlash", Make("Flash", go.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
             go.SetActive(true);
             survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
+            if (gunDamage > 0f)
+            {
+                var bullet = EngineLoop.CreatePrefab("Bullet");
+                bullet.AddComponent<Rigidbody2D>();
+                bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
+                bullet.AddComponent<Bullet>();
+                var info = Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", bullet);
+                Set(info, "baseStats", new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,
+                    _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
+                new WeaponInstance { WeaponType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info) }.Equip(survivor);
+            }
             return survivor;
         }
 

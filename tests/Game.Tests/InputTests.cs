@@ -8,14 +8,14 @@ public class InputTests
 {
     /// <summary>A fresh session in the Game scene with the truck and the squad controls, one squad survivor in the run's team,
     /// and the first mission's day running.</summary>
-    static (ShootAtPlayerTarget control, CharacterBehaviour survivor) EnterSquadDay(int seed)
+    static (ShootAtPlayerTarget control, CharacterBehaviour survivor) EnterSquadDay(int seed, float gunDamage = 0f)
     {
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
         Host.Scenes.AddTruck();
         var control = Host.Scenes.AddSquadControl();
-        var survivor = Host.Scenes.SquadSurvivor(10);
+        var survivor = Host.Scenes.SquadSurvivor(10, gunDamage);
         var game = RAGameManager.FindInstance();
         var map = Object.FindObjectOfType<MapGenerationCoordinator>();
         bool ready = false;
@@ -57,6 +57,32 @@ public class InputTests
         Assert.True(survivor.Autonomous);
         Assert.Same(tactic.RegroupToken, survivor.CurrentTarget);
         Assert.InRange(Vector2.Distance(survivor.Position, held), 0f, tactic.RegroupToken.Radius);
+    }
+
+    [Fact]
+    public void HoldingAttackFiresAtThePointWithoutMoving()
+    {
+        var (control, survivor) = EnterSquadDay(2, gunDamage: 5f);
+        var clicker = Object.FindObjectOfType<WorldMouseClicker>();
+        var weapon = survivor.Character.Stats.WeaponItemSlot;
+        bool? shooting = null;
+        control.OnShootingStateUpdated += s => shooting = s;
+        var start = survivor.Position;
+
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        Input.SetMousePosition(new Vector3(1440, 540, 0));
+        Rewired.HostInput.SetButton("AttackPosition", true);
+        EngineLoop.Run(3.5f);
+        var point = clicker.FindWorldPositionAtScreenTarget(Input.mousePosition);
+        Assert.True(shooting);
+        Assert.Equal((Vector2)start, (Vector2)survivor.Position);
+        Assert.Equal((Vector2)point, survivor.GetComponent<FightHandler>().LastFoughtPosition);
+        Assert.InRange(weapon.CurrentAmmoInClip, 6, 7);
+
+        Rewired.HostInput.SetButton("AttackPosition", false);
+        EngineLoop.Run(1f);
+        Assert.False(shooting);
+        Assert.True(survivor.Autonomous);
     }
 
     static void Tap(string action)
