@@ -83,6 +83,7 @@ namespace Host
             menu.SetActive(true);
 
             AddLoadingScreen();
+            AddControllerMenu();
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
         }

@@ -77,10 +77,10 @@ namespace Host
             return survivor;
         }
 
-        /// <summary>Adds to the loaded menu scene the event system, the input information, the default-button selector for
+        /// <summary>Adds to the menu scene the event system, the input information, the default-button selector for
         /// controllers, and a settings panel with its button: the controller's "Menu" action presses the button (while the
-        /// panel is closed), the button opens the panel, "UICancel" closes it. Returns the panel.</summary>
-        public static SettingsMenu AddControllerMenu()
+        /// panel is closed), the button opens the panel, "UICancel" closes it.</summary>
+        static void AddControllerMenu()
         {
             Make("EventSystem", null, typeof(EventSystem));
             Make("InputInformation", null, typeof(InputInformation));
@@ -107,7 +107,6 @@ namespace Host
             Set(button.AddComponent<ControllerTriggerPanelDependancy>(), "panelsMustBeClosed", new AbstractExpandablePanel[] { settings });
             Set(button.GetComponent<ControllerTriggerPanelDependancy>(), "panelsMustBeOpened", new AbstractExpandablePanel[0]);
             button.SetActive(true);
-            return settings;
         }
     }
 }

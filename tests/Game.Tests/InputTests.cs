@@ -98,7 +98,7 @@ public class InputTests
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
-        var settings = Host.Scenes.AddControllerMenu();
+        var settings = Object.FindObjectOfType<SettingsMenu>();
         var button = World.Find("Canvas/Settings Button");
         EngineLoop.Run(0.5f);
         Assert.Null(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
