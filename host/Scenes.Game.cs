@@ -24,15 +24,27 @@ namespace Host
             Set(Set(difficulty, "enemyDMGMultiplier", 1f), "enemyHealthMultiplier", 1f);
             Set(Make("Difficulty", null, typeof(DifficultySelectionState)).GetComponent<DifficultySelectionState>(), "currentDifficulty", difficulty);
             var survivorSpawn = Make("SurvivorSpawn", null).transform;
-            Set(Make("SurvivorManager", null, typeof(SurvivorManager)).GetComponent<SurvivorManager>(), "spawnpoints", new[] { survivorSpawn });
+            var survivors = Make("SurvivorManager", null, typeof(SurvivorManager)).GetComponent<SurvivorManager>();
+            Set(survivors, "spawnpoints", new[] { survivorSpawn });
+            Set(survivors, "characterPrefab", CharacterPrefab());
+            Make("GUIStateManager", null, typeof(GUIStateManager));
+            Make("InputInformation", null, typeof(InputInformation));
+            Make("PauseManager", null, typeof(PauseManager));
+            Make("SpecialPowerSlotManager", null, typeof(SpecialPowerSlotManager));
 
             BuildMap();
+
+            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[0]);
+            var weapons = ScriptableObject.CreateInstance<Inventory>();
+            AddStartingTeam(save, survivors, weapons);
+            AddTruck();
+            AddBaseHud(weapons);
 
             var manager = Make("GameManager", null);
             manager.SetActive(false);
             var game = manager.AddComponent<RAGameManager>();
             Set(game, "missionManager", Missions());
-            Set(game, "saveGameManager", Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[0]));
+            Set(game, "saveGameManager", save);
             Set(game, "runPersistency", ScriptableObject.CreateInstance<RunPersistencyManager>());
             var runRater = ScriptableObject.CreateInstance<RunRater>();
             Set(runRater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[0]));
@@ -43,11 +55,139 @@ namespace Host
             manager.SetActive(true);
         }
 
+        /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler
+        /// and attack executer.</summary>
+        static GameObject CharacterPrefab()
+        {
+            var prefab = EngineLoop.CreatePrefab("Character");
+            prefab.AddComponent<CircleCollider2D>().radius = 0.3f;
+            prefab.AddComponent<Pathfinding.AIPathDD>();
+            prefab.AddComponent<FleeToBaseHandler>();
+            var muzzle = Make("Muzzle", prefab.transform, typeof(ParticleSystem));
+            Set(prefab.AddComponent<AttackExecuter>(), "muzzleFlash", muzzle.GetComponent<ParticleSystem>());
+            prefab.AddComponent<CharacterBehaviour>();
+            return prefab;
+        }
+
+        /// <summary>The starting team: InitialSurvivorSpawner with four plain skins (the first for the tutorial), two
+        /// survivors, and a pistol for each from the start weapon list.</summary>
+        static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
+        {
+            var names = Set(ScriptableObject.CreateInstance<NameGenerator>(), "possibleNames", new[] { "Alex", "Sam", "Kim", "Robin" });
+            var skins = new ScriptableObject[4];
+            for (int i = 0; i < skins.Length; i++)
+            {
+                var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i);
+                skins[i] = Set(Set(skin, "forenameGenerator", names), "surnameGenerator", names);
+            }
+            var skinList = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", skins);
+            var unlocks = Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save);
+            Set(unlocks, "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
+
+            var bullet = EngineLoop.CreatePrefab("Bullet");
+            bullet.AddComponent<Rigidbody2D>();
+            bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
+            bullet.AddComponent<Bullet>();
+            var pistol = Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", bullet);
+            Set(pistol, "baseStats", new BaseWeaponStats { _damage = 5f, _range = 6f, _attacksPerSeconds = 2f,
+                _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
+            var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
+            Set(pistolType, "rarity", ScriptableObject.CreateInstance<Rarity>());
+            foreach (var field in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" })
+                Set(pistolType, field, new WeaponModifierDefinition[0]);
+
+            var spawner = Make("InitialSurvivorSpawner", null);
+            spawner.SetActive(false);
+            var initial = spawner.AddComponent<InitialSurvivorSpawner>();
+            Set(initial, "saveGameManager", save);
+            Set(initial, "availableSkins", skinList);
+            Set(initial, "initialSurvivorCount", 2);
+            Set(initial, "startingWeaponList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { pistolType }));
+            Set(initial, "weaponInventory", weapons);
+            Set(initial, "survivorManager", survivors);
+            Set(initial, "skinUnlockPersistency", unlocks);
+            Set(initial, "tutorialSkins", new[] { (CharacterSkinDefinition)skins[0] });
+            spawner.SetActive(true);
+        }
+
+        /// <summary>The base HUD: the start button (its warning about unequipped survivors, its start Button) and the
+        /// missions panel that mission selection opens, with a mission card prefab.</summary>
+        static void AddBaseHud(Inventory weapons)
+        {
+            var canvas = Make("Canvas", null, typeof(Canvas));
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+
+            var startRoot = Make("Base", canvas.transform);
+            startRoot.SetActive(false);
+            var content = Make("Start", startRoot.transform, typeof(Button));
+            var warning = startRoot.AddComponent<UnequippedWarning>();
+            Set(warning, "weaponInventory", weapons);
+            Set(warning, "baseItemInventory", ScriptableObject.CreateInstance<Inventory>());
+            Set(warning, "specialPowerInventory", ScriptableObject.CreateInstance<Inventory>());
+            Set(warning, "baseItemSlotManager", ScriptableObject.CreateInstance<BaseItemSlotManager>());
+            var start = startRoot.AddComponent<StartButton>();
+            Set(start, "Content", content);
+            Set(start, "startButtons", new[] { content.GetComponent<Button>() });
+            content.GetComponent<Button>().onClick.AddListener(start.HandleFirstWaveStart);
+            startRoot.SetActive(true);
+
+            var panel = Make("Missions", canvas.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup));
+            panel.SetActive(false);
+            var cards = Make("Cards", panel.transform, typeof(RectTransform)).transform;
+            var pointer = Make("Pointer", canvas.transform, typeof(CanvasGroup)).AddComponent<MissionPointer>();
+            Set(pointer, "canvasGroup", pointer.GetComponent<CanvasGroup>());
+            Set(pointer, "hiddenPosition", Make("Hidden", canvas.transform).transform);
+            var missions = panel.AddComponent<MissionsPanel>();
+            Set(missions, "canvasGroup", panel.GetComponent<CanvasGroup>());
+            Set(missions, "tweenSetting", tween);
+            Set(missions, "layout", panel.GetComponent<HorizontalLayoutGroup>());
+            Set(missions, "pointer", pointer);
+            Set(missions, "content", cards);
+            Set(missions, "itemPrefab", MissionCardPrefab());
+            panel.SetActive(true);
+        }
+
+        /// <summary>A mission card: its button selects it; title, picture, stat bars, colours by threat, vote field.</summary>
+        static MissionCard MissionCardPrefab()
+        {
+            var prefab = EngineLoop.CreatePrefab("MissionCard");
+            prefab.AddComponent<RectTransform>();
+            var card = prefab.AddComponent<MissionCard>();
+            card.MyButton = prefab.AddComponent<Button>();
+            card.MyButton.onClick.AddListener(card.TryToSelect);
+            card.bubbleAnchorPoint = Make("Anchor", prefab.transform).transform;
+            Set(card, "canvasGroup", prefab.AddComponent<CanvasGroup>());
+            Set(card, "tweenTransform", Make("Body", prefab.transform).transform);
+            Set(card, "tweenStartPosition", Make("From", prefab.transform).transform);
+            Set(card, "maxOffsetReference", Make("Offset", prefab.transform).transform);
+            Set(card, "cardPositionDuration", 0.3f);
+            Set(card, "cardAlphaDuration", 0.3f);
+            Set(card, "missionTitleField", Make("Title", prefab.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
+            Set(card, "descriptionField", Make("Description", prefab.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
+            Set(card, "missionImageField", Make("Picture", prefab.transform, typeof(Image)).GetComponent<Image>());
+            Set(card, "cardBackground", prefab.AddComponent<Image>());
+            Set(card, "statsObject", Make("Stats", prefab.transform));
+            foreach (var bar in new[] { "sizeBar", "lootBar", "difficultyBar" })
+            {
+                var stat = Make(bar, prefab.transform).AddComponent<MissionCardStatBar>();
+                Set(stat, "DotFills", new[] { Make("Dot", stat.transform, typeof(Image)).GetComponent<Image>() });
+                Set(card, bar, stat);
+            }
+            Set(card, "defaultColor", Color.white);
+            Set(card, "rareColor", Color.yellow);
+            Set(card, "difficultyColors", new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red, Color.magenta });
+            var votes = Make("Votes", prefab.transform);
+            Set(card, "voteObject", votes);
+            Set(card, "voteField", votes.AddComponent<TMPro.TextMeshProUGUI>());
+            return card;
+        }
+
         /// <summary>The day's missions: plain map missions of small maps.</summary>
         static MissionSelectionManager Missions()
         {
             var lootLevels = Set(ScriptableObject.CreateInstance<LootLevelProgression>(), "weightsForProgression", new[] {
-                new LootLevelWeightForProgression { forProgression = 0f, weightedLootLevels = new[] { new WeightedLootLevel { Weight = 1, lootlevel = default(MapLootNiveu) } } } });
+                new LootLevelWeightForProgression { forProgression = 0f, weightedLootLevels = new[] { new WeightedLootLevel { Weight = 1, lootlevel = MapLootNiveu.LOWEST } } } });
             var generator = ScriptableObject.CreateInstance<MapMissionGenerator>();
             Set(generator, "missionId", "map");
             Set(generator, "nameKey", "Missions/Map");
@@ -55,13 +195,21 @@ namespace Host
             Set(generator, "unsupportedMapSizes", new[] { MapSize.NORMAL });
             Set(generator, "lootLevelProgression", lootLevels);
             Set(generator, "rareChance", 0f);
+            Set(Set(generator, "minThreatLevel", MapThreatLevel.BABY), "maxThreatLevel", MapThreatLevel.BABY);
+            Set(Set(generator, "minLootNiveu", MapLootNiveu.LOWEST), "maxLootNiveu", MapLootNiveu.LOWEST);
+
+            // The tutorial's first days: the same map missions, each moving the tutorial on to its map.
+            var firstTutorial = UnityEngine.Object.Instantiate(generator);
+            Set(firstTutorial, "beforeStartModifier", Set(ScriptableObject.CreateInstance<TutorialMissionAdjuster>(), "forcedState", TutorialState.FirstMap));
+            var secondTutorial = UnityEngine.Object.Instantiate(generator);
+            Set(secondTutorial, "beforeStartModifier", Set(ScriptableObject.CreateInstance<TutorialMissionAdjuster>(), "forcedState", TutorialState.SecondMap));
 
             var missions = ScriptableObject.CreateInstance<MissionSelectionManager>();
             Set(missions, "defaultMissionGenerators", new[] { generator });
             Set(missions, "regularMissionGenerators", new MapMissionGenerator[0]);
             Set(missions, "eventMissionGenerators", new GenericEventMissionGenerator[0]);
-            Set(missions, "firstTutorialMissionGenerators", new MapMissionGenerator[0]);
-            Set(missions, "secondTutorialMissionGenerators", new MapMissionGenerator[0]);
+            Set(missions, "firstTutorialMissionGenerators", new[] { firstTutorial });
+            Set(missions, "secondTutorialMissionGenerators", new[] { secondTutorial });
             Set(missions, "mapPieceManager", Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]));
             return missions;
         }

@@ -6,9 +6,12 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Adds the survivor truck (standing at the survivors' spawn point), its recall manager, the back-to-truck button and the sound spawner.</summary>
+        /// <summary>Adds the survivor truck (standing at the survivors' spawn point), its recall manager, the back-to-truck button
+        /// and the sound spawner; the "Game" scene holds them already, then they are returned as they are.</summary>
         public static SurvivorTruck AddTruck()
         {
+            var existing = Object.FindObjectOfType<SurvivorTruck>();
+            if (existing != null) return existing;
             Make("SoundSpawner", null, typeof(SoundSpawner));
             var root = Make("Truck", null);
             root.SetActive(false);

@@ -3,7 +3,7 @@
  * whether the truck is at base. Start caches the managers and subscribes to the truck's arrive and
  * leave events and to GUI state changes, so it has to run before any handler is used. Each frame,
  * the StartGame input presses the first active start button unless the game is paused. The public
- * handlers go ahead only in the Game state with the truck at base. Once the unequipped-warning
+ * handlers go ahead only in the Base state with the truck at base. Once the unequipped-warning
  * check calls back, they hide the content, switch the GUI to MissionSelect and raise OnPressed.
  * OnDestroy removes the event subscriptions.
  */
@@ -75,12 +75,12 @@ public class StartButton : MonoBehaviour
     /// </summary>
     private bool allowedToPress
     {
-        // Both conditions must hold: in the Game state after OnLeavingBase has fired, this returns
+        // Both conditions must hold: in the Base state after OnLeavingBase has fired, this returns
         // false until OnArrivedAtBase sets the flag again.
         get
         {
             // Allow starting upon pocket truck entering base.
-            return (guiStateManager.CurrentState == GUIState.Game) && TruckIsInBase;
+            return (guiStateManager.CurrentState == GUIState.Base) && TruckIsInBase;
         }
     }
 
@@ -174,9 +174,9 @@ public class StartButton : MonoBehaviour
     /// </summary>
     private void OnStateChange(GUIState state)
     {
-        // Only the Game state shows the content; any other state hides it, including the
+        // Only the Base state shows the content; any other state hides it, including the
         // MissionSelect state the handlers switch to.
-        SetHidden(state != GUIState.Game);
+        SetHidden(state != GUIState.Base);
     }
 
     /// <summary>
