@@ -1,0 +1,211 @@
+// The "Game" scene's base: the survivors' panel with a portrait per survivor, the weapon inventory panel (weapon cards,
+// sell and repair), the survivor upgrader, the leader manager and the popup that asks before each payment.
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using TMPro;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>The base's weapon inventory (the asset the panels, portraits and scrapper share).</summary>
+        public static Inventory WeaponInventory { get; private set; }
+
+        static PanelTweenSetting panelTween;
+        static WeaponInventoryPanel weaponPanel;
+
+        /// <summary>A UI object: a RectTransform and the components, under the parent.</summary>
+        static GameObject Ui(string name, Transform parent, params Type[] components)
+        {
+            var go = Make(name, parent, typeof(RectTransform));
+            foreach (var type in components) go.AddComponent(type);
+            return go;
+        }
+
+        static T Ui<T>(string name, Transform parent) where T : Component => Ui(name, parent, typeof(T)).GetComponent<T>();
+
+        /// <summary>Adds the base to the loaded "Game" scene with the survivor truck (the food effect waits for it),
+        /// leader buffs as given, and the team of these characters spawned at the base as InitialSurvivorSpawner does.</summary>
+        public static void AddBase(AbstractCharacterBoostEffect[] leaderBuffs, params Character[] team)
+        {
+            panelTween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            WeaponInventory = ScriptableObject.CreateInstance<Inventory>();
+            if (UnityEngine.Object.FindObjectOfType<SurvivorTruck>() == null) AddTruck();
+            // All of the base wakes at once, as a loaded scene does: each part finds the others in its Awake.
+            var root = Make("Base", null).transform;
+            root.gameObject.SetActive(false);
+            Make("EventSystem", root, typeof(EventSystem));
+            Make("GUIStateManager", root, typeof(GUIStateManager));
+            Make("InputInformation", root, typeof(InputInformation));
+            var canvas = Ui("Canvas", root, typeof(Canvas), typeof(CanvasScaler)).transform;
+            AddPopup(canvas);
+
+            Set(Make("LeaderManager", root, typeof(LeaderManager)).GetComponent<LeaderManager>(), "filteredBuffList",
+                Set(ScriptableObject.CreateInstance<LeaderBoostEffectList>(), "objects", (ScriptableObject[])leaderBuffs));
+            Set(Ui("WeaponComparisonBubble", canvas, typeof(CanvasGroup), typeof(WeaponComparisonBubble)).GetComponent<WeaponComparisonBubble>(), "tweenSetting", panelTween);
+            var bubble = Ui("CharacterInfoBubble", canvas, typeof(CanvasGroup), typeof(PopupCharacterDisplay));
+            Set(bubble.AddComponent<CharacterInfoBubble>(), "tweenSetting", panelTween);
+            Set(bubble.GetComponent<CharacterInfoBubble>(), "bubbleTarget", Ui("Target", bubble.transform).transform);
+            Set(bubble.GetComponent<CharacterInfoBubble>(), "tail", Ui("Tail", bubble.transform).transform);
+            Make("SurvivorUpgrader", root, typeof(SurvivorUpgrader));
+            Make("FoodResourceEffect", root, typeof(FoodResourceEffect));
+            Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);
+            Make("WeaponRepairer", root, typeof(WeaponRepairer));
+            AddWeaponPanel(canvas);
+            AddCharacterPanel(canvas);
+
+            root.gameObject.SetActive(true);
+
+            var run = RunStateFactory.Instance;
+            Set(run, "characters", team);
+            run.DistributedFood = true;
+            var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
+            if (Get(manager, "characterPrefab") == null) Set(manager, "characterPrefab", SurvivorPrefab());
+            manager.SpawnSurvivors();
+        }
+
+        static object Get(object target, string field)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public |
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (info != null) return info.GetValue(target);
+            }
+            return null;
+        }
+
+        /// <summary>The survivor prefab: its character behaviour, its rank (level-ups) and its buffs.</summary>
+        static GameObject SurvivorPrefab()
+        {
+            var prefab = EngineLoop.CreatePrefab("Survivor");
+            prefab.AddComponent<CircleCollider2D>();
+            prefab.AddComponent<AIPathDDFast>();
+            prefab.AddComponent<CharacterBehaviour>();
+            prefab.AddComponent<FleeToBaseHandler>();
+            Make("Rank", prefab.transform, typeof(CharacterRank));
+            return prefab;
+        }
+
+        /// <summary>A survivor of this health with a skin (its portrait shows the skin; its skill, if given, is the skin's).</summary>
+        public static Character BaseCharacter(string skinId, int health, AbstractCharacterSkill skill = null)
+        {
+            var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", skinId);
+            if (skill != null) Set(skin, "skill", skill);
+            var representation = new CharacterRepresentation();
+            representation.LoadSkin(skin);
+            return new Character(new CharacterStats(health, 1, 1, 1, 1), representation);
+        }
+
+        /// <summary>The popup: texts, confirm and cancel buttons, cost panels.</summary>
+        static void AddPopup(Transform canvas)
+        {
+            var go = Ui("Popup", canvas);
+            go.SetActive(false);
+            var popup = Set(go.AddComponent<Popup>(), "tweenSetting", panelTween);
+            Set(popup, "blackPanel", Ui<CanvasGroup>("Black", go.transform));
+            foreach (var text in new[] { "mainTextBox", "subTextBox", "confirmTextBox", "cancelTextBox", "costText", "threatCostText", "foodCostText" })
+                Set(popup, text, Ui<TextMeshProUGUI>(text, go.transform));
+            foreach (var panel in new[] { "costPanel", "threatCostPanel", "foodCostPanel" })
+                Set(popup, panel, Ui(panel, go.transform));
+            var confirm = Ui<Button>("Confirm", go.transform);
+            confirm.onClick.AddListener(popup.Confirm);
+            var cancel = Ui<Button>("Cancel", go.transform);
+            cancel.onClick.AddListener(popup.Cancel);
+            Set(popup, "confirmButton", confirm.gameObject);
+            Set(popup, "cancelButton", cancel.gameObject);
+            go.SetActive(true);
+        }
+
+        /// <summary>The weapon inventory panel: a grid of weapon cards (prefab), new-item badge, sell-all button per rarity.</summary>
+        static void AddWeaponPanel(Transform canvas)
+        {
+            var go = Ui("WeaponInventoryPanel", canvas);
+            go.SetActive(false);
+            var panel = weaponPanel = go.AddComponent<WeaponInventoryPanel>();
+            Set(panel, "tweenSetting", panelTween);
+            Set(panel, "inventory", WeaponInventory);
+            Set(panel, "collums", 2);
+            Set(panel, "maxRows", 3);
+            Set(panel, "content", Ui("Content", go.transform).transform);
+            Set(panel, "navigationButtons", Ui("Navigation", go.transform));
+            Set(panel, "pageNumberDisplay", Ui<TextMeshProUGUI>("Page", go.transform));
+            Set(panel, "sellButtonContainer", Ui("SellButtons", go.transform));
+            Set(panel, "ribbonObject", Ui("Ribbon", go.transform));
+            var badge = Ui("NewBadge", go.transform, typeof(NewItemBadge)).GetComponent<NewItemBadge>();
+            Set(badge, "inventory", WeaponInventory);
+            Set(panel, "newItemBadge", badge);
+            Set(panel, "sellAllButtons", new Button[0]);
+
+            var card = EngineLoop.CreatePrefab("WeaponCard");
+            card.AddComponent<RectTransform>();
+            var representation = card.AddComponent<InventoryWeaponRepresentation>();
+            representation.MyButton = card.AddComponent<Button>();
+            representation.MyButton.onClick.AddListener(representation.TryToSelect);
+            representation.bubbleAnchorPoint = card.transform;
+            Set(representation, "imageField", Ui<Image>("Icon", card.transform));
+            Set(representation, "brokenBadge", Ui("Broken", card.transform));
+            Set(representation, "newIcon", Ui("New", card.transform));
+            Set(panel, "itemPrefab", representation);
+            go.SetActive(true);
+        }
+
+        /// <summary>A sell-all button of the weapon panel for weapons of this rarity.</summary>
+        public static Button AddSellAllButton(Rarity rarity)
+        {
+            var panel = weaponPanel;
+            var go = Ui("SellAll " + rarity.name, panel.transform);
+            go.SetActive(false);
+            var sell = go.AddComponent<SellAllWeaponsButton>();
+            Set(sell, "targetRarity", rarity);
+            Set(sell, "weaponInventory", WeaponInventory);
+            Set(sell, "colorable", go.AddComponent<Image>());
+            Set(sell, "coinImage", Ui<Image>("Coin", go.transform));
+            Set(sell, "inventoryPanel", panel);
+            var button = go.AddComponent<Button>();
+            button.onClick.AddListener(sell.HandleSell);
+            Set(panel, "sellAllButtons", new[] { button });
+            go.SetActive(true);
+            return button;
+        }
+
+        /// <summary>The survivors' panel: a portrait (prefab) per survivor, with its weapon.</summary>
+        static void AddCharacterPanel(Transform canvas)
+        {
+            var go = Ui("CharacterPanel", canvas);
+            go.SetActive(false);
+            var panel = go.AddComponent<CharacterPanel>();
+            Set(panel, "tweenSetting", panelTween);
+            Set(panel, "layoutElement", go.AddComponent<LayoutElement>());
+            Set(panel, "background", go.AddComponent<Image>());
+            Set(panel, "content", go.transform);
+            Set(panel, "leaderBackground", Ui("LeaderBackground", go.transform));
+            Set(panel, "leaderFollowObject", Ui("LeaderFollow", go.transform));
+
+            var prefab = EngineLoop.CreatePrefab("CharacterPortrait");
+            prefab.AddComponent<RectTransform>();
+            var portrait = prefab.AddComponent<CharacterPortrait>();
+            portrait.MyButton = prefab.AddComponent<Button>();
+            portrait.MyButton.onClick.AddListener(portrait.TryToSelect);
+            portrait.bubbleAnchorPoint = Ui("BubbleAnchor", prefab.transform).transform;
+            foreach (var image in new[] { "characterField", "characterExpBar", "HealthImageField", "characterLevelBadge", "weaponImageField", "weaponBackgroundField", "rarityIconFieldField" })
+                Set(portrait, image, Ui<Image>(image, prefab.transform));
+            foreach (var part in new[] { "gameplayButton", "characterExpObject", "DeadOverlay" })
+                Set(portrait, part, Ui(part, prefab.transform));
+            foreach (var text in new[] { "characterLevelText", "characterOverLevelText" })
+                Set(portrait, text, Ui<TextMeshProUGUI>(text, prefab.transform));
+            Set(portrait, "characterBubblePivot", Ui("CharacterPivot", prefab.transform).transform);
+            Set(portrait, "weaponBubblePivot", Ui("WeaponPivot", prefab.transform).transform);
+            Set(portrait, "weaponCanvasGroup", Ui<CanvasGroup>("Weapon", prefab.transform));
+            Set(portrait, "weaponInventory", WeaponInventory);
+            Set(portrait, "healthThresholdGroup", Set(ScriptableObject.CreateInstance<HealthThresholdGroup>(), "healthColors",
+                new[] { new HealthColorThreshhold { percentage = 0f, color = Color.green } }));
+            Set(portrait, "badgesList", Set(ScriptableObject.CreateInstance<CharacterBadgesList>(), "badgeSprites",
+                new[] { new CharacterBadgesList.BadgeColorSetting { badgeColor = Color.white, textColor = Color.black } }));
+            Set(panel, "itemPrefab", portrait);
+            go.SetActive(true);
+        }
+    }
+}

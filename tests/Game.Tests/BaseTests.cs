@@ -1,0 +1,89 @@
+// Jobs J30-J33: the base — weapons, base items, special power slots, survivors upgraded with food and the leader.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BaseTests
+{
+    /// <summary>A fresh session in the Game scene at the base, with a team of these characters and the leader buffs.</summary>
+    static CharacterBehaviour[] AtBase(AbstractCharacterBoostEffect[] leaderBuffs, params Character[] team)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(5), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        Host.Scenes.AddBase(leaderBuffs, team);
+        EngineLoop.Run(1f);
+        return team.Select(c => Object.FindObjectOfType<SurvivorManager>().BehaviourForCharacter(c)).ToArray();
+    }
+
+    static Button Portrait(CharacterBehaviour survivor) =>
+        Object.FindObjectsOfType<CharacterPortrait>().Single(p => p.CharacterReference == survivor).MyButton;
+
+    static InventoryWeaponRepresentation[] Cards() =>
+        Resources.FindObjectsOfTypeAll<WeaponInventoryPanel>().Single().SpawnedItems.Cast<InventoryWeaponRepresentation>().ToArray();
+
+    static void Confirm()
+    {
+        Assert.True(Popup.Instance.PromptIsVisible);
+        Resources.FindObjectsOfTypeAll<Button>().Single(b => b.name == "Confirm").Press();
+        EngineLoop.Run(0.5f);
+    }
+
+    /// <summary>A weapon type of this rarity (sell worth multiplier 2) with a damage mod rolled at +50%.</summary>
+    static WeaponTypeSpecification WeaponType(string id, Rarity rarity)
+    {
+        var info = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponInformation>(), "id", id);
+        Host.Scenes.Set(info, "baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 5f, _reloadDuration = 1f, _bulletSpeed = 10f });
+        var mod = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponStatsModifierFactory>(), "buff", WeaponBuffs.Damage);
+        Host.Scenes.Set(mod, "modParameters", new[] { new WeaponModParameter { name = "amount", minValue = 0.5f, maxValue = 0.5f } });
+        var type = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info);
+        Host.Scenes.Set(type, "rarity", rarity);
+        Host.Scenes.Set(type, "numOfModifiers", 1);
+        Host.Scenes.Set(type, "availableStatModifiers", new[] { new WeaponModifierDefinition { modFactory = mod } });
+        Host.Scenes.Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
+        Host.Scenes.Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
+        return type;
+    }
+
+    [Fact]
+    public void J30_Weapons()
+    {
+        var team = AtBase(new AbstractCharacterBoostEffect[0], Host.Scenes.BaseCharacter("anna", 10), Host.Scenes.BaseCharacter("ben", 10));
+        var rare = Host.Scenes.Set(Host.Scenes.Set(ScriptableObject.CreateInstance<Rarity>(), "index", 1), "weaponWorthMultiplier", 2f);
+        var rifle = new InventoryWeapon(WeaponType("rifle", rare), 0);
+        var pistol = new InventoryWeapon(WeaponType("pistol", rare), 0);
+        rifle.Repair(true);
+        var inventory = Host.Scenes.WeaponInventory;
+        inventory.AddToInventory(rifle);
+        inventory.AddToInventory(pistol);
+        var sellAll = Host.Scenes.AddSellAllButton(rare);
+        var parts = GameBalance.Instance.PartsBalance;
+        parts.AddAmount(15 - parts.Amount);
+
+        // Anna's portrait opens the panel: the empty card, then the repaired weapon before the broken one.
+        Portrait(team[0]).Press();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new[] { null, rifle, pistol }, Cards().Select(c => c.Weapon));
+        Cards()[1].MyButton.Press();
+        EngineLoop.Run(0.5f);
+        Assert.Same(team[0], rifle.CharacterAssignedTo);
+        Assert.Equal(15f, team[0].Character.Stats.WeaponItemSlot.Damage, 3); // the rolled mod: +50%
+
+        // The broken pistol is repaired for its cost before Ben can take it.
+        Portrait(team[1]).Press();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new InventoryWeapon[] { null, pistol }, Cards().Select(c => c.Weapon));
+        Cards()[1].MyButton.Press();
+        Confirm();
+        Assert.True(pistol.IsRepaired);
+        Assert.Equal(5, parts.Amount);
+        Assert.Null(team[1].Character.Stats.WeaponItemSlot);
+
+        // Sell all weapons of the rarity that nobody holds: the pistol goes for 4 x 2 + half its repair cost.
+        sellAll.Press();
+        Confirm();
+        Assert.Equal(new IEquipable[] { rifle }, inventory.EquipablesInInventory);
+        Assert.Equal(5 + 13, parts.Amount);
+    }
+}
