@@ -33,6 +33,8 @@ namespace Host
             panelTween = ScriptableObject.CreateInstance<PanelTweenSetting>();
             WeaponInventory = ScriptableObject.CreateInstance<Inventory>();
             if (UnityEngine.Object.FindObjectOfType<SurvivorTruck>() == null) AddTruck();
+            if (Camera.main == null) Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            if (UnityEngine.Object.FindObjectOfType<DDPoolFactory>() == null) Make("DDPoolFactory", null, typeof(DDPoolFactory));
             // All of the base wakes at once, as a loaded scene does: each part finds the others in its Awake.
             var root = Make("Base", null).transform;
             root.gameObject.SetActive(false);
@@ -45,10 +47,23 @@ namespace Host
             Set(Make("LeaderManager", root, typeof(LeaderManager)).GetComponent<LeaderManager>(), "filteredBuffList",
                 Set(ScriptableObject.CreateInstance<LeaderBoostEffectList>(), "objects", (ScriptableObject[])leaderBuffs));
             Set(Ui("WeaponComparisonBubble", canvas, typeof(CanvasGroup), typeof(WeaponComparisonBubble)).GetComponent<WeaponComparisonBubble>(), "tweenSetting", panelTween);
-            var bubble = Ui("CharacterInfoBubble", canvas, typeof(CanvasGroup), typeof(PopupCharacterDisplay));
-            Set(bubble.AddComponent<CharacterInfoBubble>(), "tweenSetting", panelTween);
-            Set(bubble.GetComponent<CharacterInfoBubble>(), "bubbleTarget", Ui("Target", bubble.transform).transform);
-            Set(bubble.GetComponent<CharacterInfoBubble>(), "tail", Ui("Tail", bubble.transform).transform);
+            var bubble = Ui("CharacterInfoBubble", canvas, typeof(CanvasGroup));
+            Fill(bubble.AddComponent<PopupCharacterDisplay>());
+            Fill(bubble.AddComponent<PopupWeaponDisplay>());
+            Fill(bubble.AddComponent<WeaponStatComparer>());
+            Fill(bubble.AddComponent<CharacterInfoBubble>());
+            Set(Make("MerchantShop", root, typeof(MerchantShop)).GetComponent<MerchantShop>(), "weaponInventory", WeaponInventory);
+            var merchant = Fill(Ui("MerchantPanel", canvas, typeof(MerchantPanel)).GetComponent<MerchantPanel>());
+            Set(merchant, "pointer", Fill(Ui<MissionPointer>("Pointer", canvas)));
+            Fill(Ui("TeacherBubble", canvas, typeof(CanvasGroup), typeof(TeacherBubble)).GetComponent<TeacherBubble>());
+            Fill(Ui("FoodBalance", canvas, typeof(FoodBalanceOverview)).GetComponent<FoodBalanceOverview>());
+            Fill(Ui("PartsBalance", canvas, typeof(GameBalanceOverview)).GetComponent<GameBalanceOverview>());
+            var transition = Make("GameBalanceTempToPermTransition", root, typeof(GameBalanceTempToPermTransition)).GetComponent<GameBalanceTempToPermTransition>();
+            Set(transition, "proxyFoodPrefab", EngineLoop.CreatePrefab("Food").transform);
+            Set(transition, "foodTransferSound", Sound("food"));
+            var levelUp = EngineLoop.CreatePrefab("LevelUpPoints").AddComponent<AddPointsWorldspaceEffectInstance>();
+            Set(Make("LevelUpFeedback", root, typeof(LevelUpWorldSpaceFeedback)).GetComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", Fill(levelUp));
+            Set(transition, "inventories", new Inventory[0]);
             Make("SurvivorUpgrader", root, typeof(SurvivorUpgrader));
             Make("FoodResourceEffect", root, typeof(FoodResourceEffect));
             Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);
@@ -66,6 +81,25 @@ namespace Host
             manager.SpawnSurvivors();
         }
 
+        /// <summary>Gives each empty serialized UI field of the component (objects, transforms, images, texts, canvas
+        /// groups, buttons) a child of its own, as the prefab would hold; returns the component.</summary>
+        static T Fill<T>(T component) where T : Component
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (var field in type.GetFields(flags))
+                {
+                    if (field.GetValue(component) != null && !field.GetValue(component).Equals(null)) continue;
+                    var t = field.FieldType;
+                    if (t == typeof(GameObject)) field.SetValue(component, Ui(field.Name, component.transform));
+                    else if (t == typeof(Transform) || t == typeof(RectTransform)) field.SetValue(component, Ui(field.Name, component.transform).transform);
+                    else if (t == typeof(Image) || t == typeof(TextMeshProUGUI) || t == typeof(CanvasGroup) || t == typeof(Button))
+                        field.SetValue(component, Ui(field.Name, component.transform, t).GetComponent(t));
+                    else if (t == typeof(PanelTweenSetting)) field.SetValue(component, panelTween);
+                }
+            return component;
+        }
+
         static object Get(object target, string field)
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
@@ -77,7 +111,7 @@ namespace Host
             return null;
         }
 
-        /// <summary>The survivor prefab: its character behaviour, its rank (level-ups) and its buffs.</summary>
+        /// <summary>The survivor prefab: its character behaviour, its rank (level-ups, the skin's skill) and its emotes.</summary>
         static GameObject SurvivorPrefab()
         {
             var prefab = EngineLoop.CreatePrefab("Survivor");
@@ -85,9 +119,20 @@ namespace Host
             prefab.AddComponent<AIPathDDFast>();
             prefab.AddComponent<CharacterBehaviour>();
             prefab.AddComponent<FleeToBaseHandler>();
-            Make("Rank", prefab.transform, typeof(CharacterRank));
+            var rank = Make("Rank", prefab.transform, typeof(CharacterRank)).GetComponent<CharacterRank>();
+            Set(rank, "particle", Make("LevelUp", rank.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+            Set(rank, "skillIcon", Ui<Image>("SkillIcon", rank.transform));
+            Set(rank, "levelUpSound", Sound("levelup"));
+            var bubble = Fill(EngineLoop.CreatePrefab("EmoteBubble").AddComponent<EmoteBubble>());
+            Set(Set(bubble, "emoteField", Ui<Image>("Emote", bubble.transform)), "emoteMappings", new EmoteMapping[0]);
+            var emotes = Make("Emotes", prefab.transform, typeof(EmoteController)).GetComponent<EmoteController>();
+            Set(Set(emotes, "emotePrefab", bubble), "transToCopy", emotes.transform);
+            Set(emotes, "globalSetting", new EmoteCalculationSetting());
             return prefab;
         }
+
+        static VariableSound Sound(string name) =>
+            Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new[] { AudioClip.Create(name, 4410, 1, 44100, false) });
 
         /// <summary>A survivor of this health with a skin (its portrait shows the skin; its skill, if given, is the skin's).</summary>
         public static Character BaseCharacter(string skinId, int health, AbstractCharacterSkill skill = null)

@@ -46,10 +46,28 @@ public class BaseTests
         return type;
     }
 
+    /// <summary>The weapon damage skill: +5% and 5% more a level.</summary>
+    static AbstractCharacterSkill Skill()
+    {
+        var skill = ScriptableObject.CreateInstance<WeaponDamageSkill>();
+        skill.SkillId = skill.SkillName = "gunner";
+        skill.SkillBaseValue = skill.SkillPerLevelValue = 0.05f;
+        skill.StaticSkillDescription = skill.DynamicSkillDescription = "survivor_skills/gunner";
+        return skill;
+    }
+
+    static void PressAction(string action)
+    {
+        Rewired.HostInput.SetButton(action, true);
+        EngineLoop.Step(1f / 60f);
+        Rewired.HostInput.SetButton(action, false);
+        EngineLoop.Step(1f / 60f);
+    }
+
     [Fact]
     public void J30_Weapons()
     {
-        var team = AtBase(new AbstractCharacterBoostEffect[0], Host.Scenes.BaseCharacter("anna", 10), Host.Scenes.BaseCharacter("ben", 10));
+        var team = AtBase(new AbstractCharacterBoostEffect[0], Host.Scenes.BaseCharacter("anna", 10, Skill()), Host.Scenes.BaseCharacter("ben", 10, Skill()));
         var rare = Host.Scenes.Set(Host.Scenes.Set(ScriptableObject.CreateInstance<Rarity>(), "index", 1), "weaponWorthMultiplier", 2f);
         var rifle = new InventoryWeapon(WeaponType("rifle", rare), 0);
         var pistol = new InventoryWeapon(WeaponType("pistol", rare), 0);
@@ -85,5 +103,39 @@ public class BaseTests
         Confirm();
         Assert.Equal(new IEquipable[] { rifle }, inventory.EquipablesInInventory);
         Assert.Equal(5 + 13, parts.Amount);
+    }
+
+    [Fact]
+    public void J33_UpgradeSurvivorWithFoodSkillsAndLeader()
+    {
+        var leaderHealth = Host.Scenes.Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
+        var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
+        var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
+        ben.Stats.Level = 1;
+        var team = AtBase(new AbstractCharacterBoostEffect[] { leaderHealth }, anna, ben);
+        var food = GameBalance.Instance.FoodBalance;
+        food.AddAmount(1 - food.Amount);
+
+        // The highest level survivor leads, with the leader's boost; each survivor's skill grows with its level.
+        Assert.Same(team[1], Object.FindObjectOfType<LeaderManager>().CurrentLeader);
+        Assert.True(ben.Stats.IsLeader);
+        Assert.Equal(10 + 5 + 10, ben.Stats.MaxHealth);
+        Assert.Equal(10, anna.Stats.MaxHealth);
+        Assert.Equal(0.05f, team[0].BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
+
+        // Anna's portrait highlighted, the upgrade action trades one food for a level.
+        Object.FindObjectsOfType<CharacterPortrait>().Single(p => p.CharacterReference == team[0]).TryToHighlight();
+        EngineLoop.Run(0.5f);
+        PressAction("UpgradeBaseItem");
+        EngineLoop.Run(2f);
+        Assert.Equal(1, anna.Stats.Level);
+        Assert.Equal(0, food.Amount);
+        Assert.Equal(10 + 5, anna.Stats.MaxHealth);
+        Assert.Equal(0.10f, team[0].BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
+
+        // Without food the popup says so and nothing changes.
+        PressAction("UpgradeBaseItem");
+        Assert.True(Popup.Instance.PromptIsVisible);
+        Assert.Equal(1, anna.Stats.Level);
     }
 }
