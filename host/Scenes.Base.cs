@@ -27,8 +27,9 @@ namespace Host
         static T Ui<T>(string name, Transform parent) where T : Component => Ui(name, parent, typeof(T)).GetComponent<T>();
 
         /// <summary>Adds the base to the loaded "Game" scene with the survivor truck (the food effect waits for it),
-        /// leader buffs as given, and the team of these characters spawned at the base as InitialSurvivorSpawner does.</summary>
-        public static void AddBase(AbstractCharacterBoostEffect[] leaderBuffs, params Character[] team)
+        /// leader buffs as given, and the team of these characters spawned at the base as InitialSurvivorSpawner does.
+        /// Further parts of the base (base items, power slots) are added under the canvas by the given builders.</summary>
+        public static void AddBase(AbstractCharacterBoostEffect[] leaderBuffs, Character[] team, params Action<Transform>[] parts)
         {
             panelTween = ScriptableObject.CreateInstance<PanelTweenSetting>();
             WeaponInventory = ScriptableObject.CreateInstance<Inventory>();
@@ -70,6 +71,7 @@ namespace Host
             Make("WeaponRepairer", root, typeof(WeaponRepairer));
             AddWeaponPanel(canvas);
             AddCharacterPanel(canvas);
+            foreach (var part in parts) part(canvas);
 
             root.gameObject.SetActive(true);
 
@@ -251,6 +253,75 @@ namespace Host
                 new[] { new CharacterBadgesList.BadgeColorSetting { badgeColor = Color.white, textColor = Color.black } }));
             Set(panel, "itemPrefab", portrait);
             go.SetActive(true);
+        }
+    
+
+        /// <summary>The base's item inventory (the asset the item panels and slot filler share).</summary>
+        public static Inventory BaseItemInventory { get; private set; }
+
+        /// <summary>A base item: its name, its upgraded form if given, and its effect (an object of the scene that is active
+        /// while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
+        public static BaseItemDefinition BaseItem(string id, BaseItemDefinition upgrade = null)
+        {
+            var item = Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id);
+            Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
+            if (upgrade != null) Set(item, "upgrade", upgrade);
+            return item;
+        }
+
+        /// <summary>The base item parts: the slots (the first one unlocked by the slot filler), the slots panel with its
+        /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item upgrader with the
+        /// upgrade cost provider, the item info bubble, and each item's equip effect.</summary>
+        public static Action<Transform> BaseItems(params BaseItemDefinition[] items) => canvas =>
+        {
+            BaseItemInventory = ScriptableObject.CreateInstance<Inventory>();
+            var slots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
+            var root = canvas.parent;
+            Make("UpgradeCostModifierProvider", root, typeof(UpgradeCostModifierProvider));
+            Set(Make("EquipableItemUpgrader", root, typeof(EquipableItemUpgrader)).GetComponent<EquipableItemUpgrader>(), "upgradeSound", Sound("upgrade"));
+            var unlocker = Make("BaseSlotUnlocker", root, typeof(BaseSlotUnlocker)).GetComponent<BaseSlotUnlocker>();
+            Set(Set(unlocker, "baseItemSlotManager", slots), "unlockSound", Sound("unlock"));
+            Set(Fill(Ui("BaseItemInfoBubble", canvas, typeof(CanvasGroup), typeof(BaseItemInfoBubble)).GetComponent<BaseItemInfoBubble>()), "baseItemSlotManager", slots);
+
+            var slotsPanel = Fill(Ui("BaseSlotsPanel", canvas, typeof(BaseSlotsPanel)).GetComponent<BaseSlotsPanel>());
+            Set(Set(slotsPanel, "baseItemInventory", BaseItemInventory), "baseItemSlotManager", slots);
+            Set(slotsPanel, "itemPrefab", ItemIcon<BaseSlotPortrait>("BaseSlot"));
+
+            var inventoryPanel = Fill(Ui("BaseItemInventoryPanel", canvas, typeof(BaseItemInventoryPanel)).GetComponent<BaseItemInventoryPanel>());
+            Set(Set(inventoryPanel, "inventory", BaseItemInventory), "baseItemSlotManager", slots);
+            Set(Set(inventoryPanel, "collums", 2), "maxRows", 3);
+            var badge = Ui("NewBadge", inventoryPanel.transform, typeof(NewItemBadge)).GetComponent<NewItemBadge>();
+            Set(inventoryPanel, "newItemBadge", Set(badge, "inventory", BaseItemInventory));
+            Set(inventoryPanel, "itemPrefab", ItemIcon<BaseItemRepresentation>("BaseItemCard"));
+
+            var filler = Make("BaseSlotFiller", root, typeof(BaseSlotFiller)).GetComponent<BaseSlotFiller>();
+            Set(Set(filler, "baseItemInventory", BaseItemInventory), "baseItemSlotManager", slots);
+            Set(Set(filler, "startingUnlockedSlots", 1), "itemsToSpawn", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[0]));
+
+            foreach (var item in items)
+            {
+                var effect = Make("Effect " + item.Id, root);
+                effect.SetActive(false);
+                var equip = Make("Equip " + item.Id, root, typeof(GenericEquipEffect)).GetComponent<GenericEquipEffect>();
+                Set(equip, "equipableHolder", item);
+                var on = new UnityEngine.Events.UnityEvent();
+                on.AddListener(() => effect.SetActive(true));
+                var off = new UnityEngine.Events.UnityEvent();
+                off.AddListener(() => effect.SetActive(false));
+                Set(Set(equip, "actionWhenEquipped", on), "actionWhenUnequipped", off);
+            }
+        };
+
+        /// <summary>An item icon prefab: its parts, its button selecting it.</summary>
+        static T ItemIcon<T>(string name) where T : AbstractSelectableIcon
+        {
+            var prefab = EngineLoop.CreatePrefab(name);
+            prefab.AddComponent<RectTransform>();
+            var icon = prefab.AddComponent<T>();
+            icon.MyButton = prefab.AddComponent<Button>();
+            Fill(icon);
+            icon.MyButton.onClick.AddListener(icon.TryToSelect);
+            return icon;
         }
     }
 }

@@ -7,12 +7,12 @@ using Xunit;
 public class BaseTests
 {
     /// <summary>A fresh session in the Game scene at the base, with a team of these characters and the leader buffs.</summary>
-    static CharacterBehaviour[] AtBase(AbstractCharacterBoostEffect[] leaderBuffs, params Character[] team)
+    static CharacterBehaviour[] AtBase(AbstractCharacterBoostEffect[] leaderBuffs, Character[] team, params System.Action<Transform>[] parts)
     {
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(5), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
-        Host.Scenes.AddBase(leaderBuffs, team);
+        Host.Scenes.AddBase(leaderBuffs, team, parts);
         EngineLoop.Run(1f);
         return team.Select(c => Object.FindObjectOfType<SurvivorManager>().BehaviourForCharacter(c)).ToArray();
     }
@@ -67,7 +67,7 @@ public class BaseTests
     [Fact]
     public void J30_Weapons()
     {
-        var team = AtBase(new AbstractCharacterBoostEffect[0], Host.Scenes.BaseCharacter("anna", 10, Skill()), Host.Scenes.BaseCharacter("ben", 10, Skill()));
+        var team = AtBase(new AbstractCharacterBoostEffect[0], new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()), Host.Scenes.BaseCharacter("ben", 10, Skill()) });
         var rare = Host.Scenes.Set(Host.Scenes.Set(ScriptableObject.CreateInstance<Rarity>(), "index", 1), "weaponWorthMultiplier", 2f);
         var rifle = new InventoryWeapon(WeaponType("rifle", rare), 0);
         var pistol = new InventoryWeapon(WeaponType("pistol", rare), 0);
@@ -112,7 +112,7 @@ public class BaseTests
         var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
         var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
         ben.Stats.Level = 1;
-        var team = AtBase(new AbstractCharacterBoostEffect[] { leaderHealth }, anna, ben);
+        var team = AtBase(new AbstractCharacterBoostEffect[] { leaderHealth }, new[] { anna, ben });
         var food = GameBalance.Instance.FoodBalance;
         food.AddAmount(1 - food.Amount);
 
@@ -137,5 +137,55 @@ public class BaseTests
         PressAction("UpgradeBaseItem");
         Assert.True(Popup.Instance.PromptIsVisible);
         Assert.Equal(1, anna.Stats.Level);
+    }
+
+    static GameObject Effect(BaseItemDefinition item) => Resources.FindObjectsOfTypeAll<Transform>().Single(t => t.name == "Effect " + item.Id).gameObject;
+
+    /// <summary>Hovers the icon, then clicks it, as the mouse does.</summary>
+    static void Click(AbstractSelectableIcon icon)
+    {
+        icon.TryToHighlight();
+        EngineLoop.Run(0.3f);
+        icon.MyButton.Press();
+        EngineLoop.Run(0.5f);
+    }
+
+    [Fact]
+    public void J31_BaseItems()
+    {
+        var medkitPlus = Host.Scenes.BaseItem("medkit_plus");
+        var medkit = Host.Scenes.BaseItem("medkit", medkitPlus);
+        AtBase(new AbstractCharacterBoostEffect[0], new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) }, Host.Scenes.BaseItems(medkit, medkitPlus));
+        Host.Scenes.BaseItemInventory.AddToInventory(medkit);
+        var parts = GameBalance.Instance.PartsBalance;
+        parts.AddAmount(100 - parts.Amount);
+        var slotsPanel = Object.FindObjectOfType<BaseSlotsPanel>();
+        BaseSlotPortrait Slot(int i) => slotsPanel.SpawnedItems.Cast<BaseSlotPortrait>().ElementAt(i);
+
+        // One slot open and the next one shown locked; the open slot takes the item, whose effect starts.
+        Assert.Equal(new[] { true, false }, slotsPanel.SpawnedItems.Cast<BaseSlotPortrait>().Select(p => p.Slot.IsUnlocked));
+        Click(Slot(0));
+        var cards = Resources.FindObjectsOfTypeAll<BaseItemInventoryPanel>().Single().SpawnedItems.Cast<BaseItemRepresentation>().ToArray();
+        Assert.Equal(new[] { null, medkit }, cards.Select(c => c.BaseItem));
+        Assert.False(Effect(medkit).activeSelf);
+        Click(cards[1]);
+        Assert.Same(medkit, Slot(0).Slot.EquippedContent);
+        Assert.True(Effect(medkit).activeSelf);
+
+        // The locked slot is bought for parts.
+        Click(Slot(1));
+        Confirm();
+        Assert.Equal(60, parts.Amount);
+        Assert.True(Slot(1).Slot.IsUnlocked);
+        Assert.Equal(3, slotsPanel.SpawnedItems.Count);
+
+        // The equipped item upgraded: its upgraded form's effect joins in.
+        Slot(0).TryToHighlight();
+        EngineLoop.Run(0.3f);
+        PressAction("UpgradeBaseItem");
+        Confirm();
+        Assert.True(medkit.IsUpgraded);
+        Assert.True(Effect(medkitPlus).activeSelf);
+        Assert.Equal(10, parts.Amount);
     }
 }
