@@ -7,6 +7,10 @@ public class DaysTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
+    /// <summary>A serialized field of the scene's data, as the inspector shows it.</summary>
+    static T Field<T>(object target, string name) => (T)target.GetType()
+        .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+
     [Fact]
     public void J28_BaseEventDay()
     {
@@ -21,7 +25,7 @@ public class DaysTests
         // A map piece found on the day: the next day offers the events of the first tier instead of the map.
         var mission = game.GetAvailableMissions();
         Assert.IsNotType<RestMission>(mission[0]);
-        Resources.FindObjectsOfTypeAll<MapPieceManager>().Single().AddPiece();
+        Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
         RunStateFactory.Instance.HasEventChoice = true;
         mission = game.GetAvailableMissions();
         var rest = Assert.IsType<RestMission>(Assert.Single(mission));
