@@ -1,6 +1,9 @@
 // The "Game" scene's pieces for the base between days: the loading screen, the base's day-and-night overlay and the
-// weather, and the day's event missions (a rest day), offered once a map piece has been found.
+// weather, the day's event missions (a rest day), offered once a map piece has been found, and the night missions
+// with their panels.
 using UnityEngine;
+using UnityEngine.UI;
+using ZENRIVAN.Games.CrateSystem;
 
 namespace Host
 {
@@ -45,6 +48,97 @@ namespace Host
             Set(rest, "maxHpBuff", maxHpBuff);
             Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", new GenericEventMissionGenerator[] { rest });
             return rest;
+        }
+    
+        /// <summary>Adds the night missions under the canvas: one mission ("scouting": one star, two days away, half a
+        /// level's XP, a bundle of 50 parts), its sender, and the panels with their buttons ("Night Missions" opens the
+        /// choice, "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
+        /// The reward overlay comes from the meta panels.</summary>
+        public static NightMissionSender AddNightMissions(Transform canvas)
+        {
+            AddMetaPanels(canvas);
+            var parts = ScriptableObject.CreateInstance<PartsRewardType>();
+            Set(parts, "rewardName", "Part");
+            Set(parts, "rewardNamePlural", "Parts");
+            var bundle = ScriptableObject.CreateInstance<RewardBundleDefinition>();
+            bundle.NumOfRewards = 1;
+            Set(bundle, "_weightedRewards", new[] { new RewardBundleDefinition.WeightedRewardDefinition {
+                RewardDefinition = new RewardDefinition { RewardType = parts, Arguments = new RewardArguments { Amount = 50 } }, Weight = 1 } });
+            var mission = ScriptableObject.CreateInstance<NightMission>();
+            Set(mission, "missionName", "night_missions/scouting");
+            Set(mission, "maxWave", 99);
+            Set(mission, "weight", 1);
+            Set(mission, "percentageXP", 0.5f);
+            Set(mission, "permanentModifiers", new System.Collections.Generic.List<AbstractNightMissionModifier> { ScriptableObject.CreateInstance<MissionDurationModifier>() });
+            Set(mission, "possibleRewardCombinations", new[] { new LootCrateType.WeightedRewardBundleDefinition { BundleDefinition = bundle, Weight = 1 } });
+
+            var root = Make("NightMissions", canvas);
+            root.SetActive(false);
+            var sender = root.AddComponent<NightMissionSender>();
+            Set(sender, "numberOfMissions", 1);
+            Set(sender, "possibleMissions", new[] { mission });
+            var gui = root.AddComponent<NightMissionGUI>();
+            var selection = Make("Selection", root.transform, typeof(Animator), typeof(ToggleGroup));
+            var list = Make("Missions", Make("Scroll", selection.transform, typeof(ScrollRect)).transform);
+            var next = Make("Next", selection.transform, typeof(Button));
+            var preparation = Make("Preparation", root.transform, typeof(Animator));
+            var notification = Make("Notification", root.transform, typeof(Animator));
+            Set(gui, "missionSelection", selection.GetComponent<Animator>());
+            Set(gui, "toggleGroup", selection.GetComponent<ToggleGroup>());
+            Set(gui, "missionSelectionScrollRect", list.transform.parent.GetComponent<ScrollRect>());
+            Set(gui, "nightMissionsButtonTarget", list.transform);
+            Set(gui, "missionSelectionNextButton", next.GetComponent<Button>());
+            Set(gui, "missionPreperation", preparation.GetComponent<Animator>());
+            Set(gui, "availableCharactersTarget", Make("Available", preparation.transform).transform);
+            Set(gui, "selectedCharactersTarget", Make("Selected", preparation.transform).transform);
+            Set(gui, "selectedMissionTarget", Make("Mission", preparation.transform).transform);
+            Set(gui, "probabilityText", Make("Probability", preparation.transform, typeof(Text)).GetComponent<Text>());
+            var send = Make("Send", preparation.transform, typeof(Button));
+            Set(gui, "missionNotification", notification.GetComponent<Animator>());
+            Set(gui, "missionNotificationPanelContainer", Make("Mission", notification.transform).transform);
+            Set(gui, "missionNotificationStatus", Make("Status", notification.transform, typeof(Text)).GetComponent<Text>());
+            var collect = Make("Collect", notification.transform, typeof(Button));
+            Set(gui, "nightMissionButtonPrefab", NightMissionButtonPrefab());
+            Set(gui, "characterButtonPrefab", CharacterButtonPrefab());
+            var open = Make("Night Missions", root.transform, typeof(Button));
+            root.SetActive(true);
+
+            open.GetComponent<Button>().onClick.AddListener(gui.showNightMissionSelection);
+            next.GetComponent<Button>().onClick.AddListener(gui.HideNightMissionSelection);
+            next.GetComponent<Button>().onClick.AddListener(gui.showNightMissionPrep);
+            send.GetComponent<Button>().onClick.AddListener(() => sender.SendToMission());
+            send.GetComponent<Button>().onClick.AddListener(gui.HideNightMissionPrep);
+            collect.GetComponent<Button>().onClick.AddListener(gui.HideNotification);
+            collect.GetComponent<Button>().onClick.AddListener(sender.FinalizeMission);
+            return sender;
+        }
+
+        /// <summary>A night mission's card: icon, name, three modifier icons, ten stars and its toggle.</summary>
+        static GameObject NightMissionButtonPrefab()
+        {
+            var prefab = EngineLoop.CreatePrefab("NightMissionButton");
+            var button = prefab.AddComponent<NightMissionButton>();
+            Set(button, "icon", Make("Icon", prefab.transform, typeof(Image)).GetComponent<Image>());
+            Set(button, "nameText", Make("Name", prefab.transform, typeof(Text)).GetComponent<Text>());
+            var modifiers = new Image[3];
+            for (int i = 0; i < modifiers.Length; i++) modifiers[i] = Make("Modifier", prefab.transform, typeof(Image)).GetComponent<Image>();
+            var stars = new Image[10];
+            for (int i = 0; i < stars.Length; i++) stars[i] = Make("Star", prefab.transform, typeof(Image)).GetComponent<Image>();
+            Set(button, "modifierIconFields", modifiers);
+            Set(button, "starIconFields", stars);
+            Make("Toggle", prefab.transform, typeof(Toggle));
+            return prefab;
+        }
+
+        /// <summary>A survivor's button in the preparation panel: portrait, level and the button.</summary>
+        static GameObject CharacterButtonPrefab()
+        {
+            var prefab = EngineLoop.CreatePrefab("CharacterSelectionButton");
+            var button = prefab.AddComponent<CharacterSelectionButton>();
+            Set(button, "characterRep", Make("Portrait", prefab.transform, typeof(Image)).GetComponent<Image>());
+            Set(button, "characterLevel", Make("Level", prefab.transform, typeof(Text)).GetComponent<Text>());
+            Make("Button", prefab.transform, typeof(Button));
+            return prefab;
         }
     }
 }

@@ -44,4 +44,77 @@ public class DaysTests
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
         Assert.False(game.WaveInfo.IsWaveRunning);
     }
+
+    /// <summary>A survivor at the base as the character prefab holds it: its sprite, collider, and rank with the
+    /// skill of its skin.</summary>
+    static CharacterBehaviour TeamSurvivor(string name, int health)
+    {
+        var go = new GameObject(name, typeof(CircleCollider2D), typeof(AIPathDDFast));
+        go.SetActive(false);
+        var portrait = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+        portrait.name = name;
+        var sprite = new GameObject("Sprite", typeof(SpriteRenderer));
+        sprite.transform.SetParent(go.transform, false);
+        sprite.GetComponent<SpriteRenderer>().sprite = portrait;
+        var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>();
+        Host.Scenes.Set(skin, "skinId", "plain");
+        Host.Scenes.Set(skin, "OverrideFirstName", name);
+        Host.Scenes.Set(skin, "OverrideLastName", "Doe");
+        Host.Scenes.Set(skin, "skill", Host.Scenes.Set(ScriptableObject.CreateInstance<RunnerSkill>(), "runningSpeedModifier", 1f));
+        var behaviour = go.AddComponent<CharacterBehaviour>();
+        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), new CharacterRepresentation(skin)));
+        var rank = go.AddComponent<CharacterRank>();
+        Host.Scenes.Set(rank, "skillIcon", new GameObject("Skill", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
+        go.SetActive(true);
+        return behaviour;
+    }
+
+    static void Press(string path) => World.Find(path).GetComponent<UnityEngine.UI.Button>().Press();
+
+    [Fact]
+    public void J29_NightMission()
+    {
+        var home = World.EnterDay(9);
+        new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(home.transform, false);
+        var game = Game();
+        var scout = TeamSurvivor("Bob", 30);
+        var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+        var sender = Host.Scenes.AddNightMissions(canvas);
+        EngineLoop.Step(0.05f);
+        game.WinWave();
+
+        Press("Canvas/NightMissions/Night Missions");
+        EngineLoop.Step(0.05f);
+        World.Find("Canvas/NightMissions/Selection/Scroll/Missions").GetComponentInChildren<UnityEngine.UI.Toggle>().Press();
+        Assert.NotNull(sender.SelectedMission);
+        Press("Canvas/NightMissions/Selection/Next");
+        EngineLoop.Step(0.05f);
+        var buttons = World.Find("Canvas/NightMissions/Preparation/Available").GetComponentsInChildren<CharacterSelectionButton>();
+        Assert.Equal(2, buttons.Length);
+        buttons.Single(b => b.GetComponentInChildren<UnityEngine.UI.Image>().sprite?.name == "Bob")
+            .GetComponentInChildren<UnityEngine.UI.Button>().Press();
+        Assert.Equal("100%", World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text);
+        Press("Canvas/NightMissions/Preparation/Send");
+        Assert.True(sender.ActiveMission);
+        Assert.True(scout.Character.Stats.IsInMission);
+
+        // Two days away: back after the second day.
+        for (int day = 2; day <= 3; day++)
+        {
+            Assert.True(scout.Character.Stats.IsInMission);
+            game.StartWave(day);
+            EngineLoop.Step(0.05f);
+            game.WinWave();
+        }
+        Assert.False(scout.Character.Stats.IsInMission);
+        Assert.Equal(10, scout.Character.Stats.Experience);
+        Assert.Equal(0, home.Character.Stats.Experience);
+        Assert.Equal("night_missions/success", World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text);
+
+        float parts = GameBalance.Instance.PartsBalance.Amount;
+        Press("Canvas/NightMissions/Notification/Collect");
+        Assert.Equal(parts + 50, GameBalance.Instance.PartsBalance.Amount);
+        Assert.False(sender.ActiveMission);
+        Assert.Null(sender.SelectedMission);
+    }
 }
