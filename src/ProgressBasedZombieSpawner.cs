@@ -277,6 +277,7 @@ public class ProgressBasedZombieSpawner : MonoBehaviour, IDamagableSpawnerEvent
 
         if (gameManager == null) return;
 
+        if (!noAutoStart) GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MapGeneration.MapGenerationCoordinator>().ZombieSpawnsDetermined += points => spawnPoints = points;
         gameManager.WaveStarted += OnWaveStarted;
         gameManager.NightDifficultyIncrease += StrengthenWave;
 

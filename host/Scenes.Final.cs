@@ -1,0 +1,132 @@
+// The "Game" scene's pieces for the zombies of a day (their spawners, the kinds a run meets by threat, the day's
+// events) and for the final wave (the final-wave mission; the factory's rooms, doors, keys, alarms and boss).
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>A second kind of zombie, "runner", with one level-0 prefab.</summary>
+        public static ZombieType Runner() => Kind("runner", 2, 100f);
+
+        /// <summary>A kind of zombie with one level-0 prefab.</summary>
+        static ZombieType Kind(string id, int rewardPoints, float maxHealth)
+        {
+            var type = ScriptableObject.CreateInstance<ZombieType>();
+            Set(Set(type, "id", id), "maxHealth", maxHealth);
+            Set(type, "rarity", Set(ScriptableObject.CreateInstance<Rarity>(), "enemyRewardPoints", rewardPoints));
+            var prefab = EngineLoop.CreatePrefab(id);
+            prefab.AddComponent<CircleCollider2D>();
+            prefab.AddComponent<Pathfinding.AIPathDD>();
+            Set(type, "leveledPrefabs", new[] { Set(prefab.AddComponent<StupidEnemy>(), "typeStats", type) });
+            return type;
+        }
+
+        /// <summary>Adds the day's zombies to the arena (Fight): the threat manager, the day-event manager, and the map's
+        /// zombie spawner with the kinds a run meets by threat iteration (tier 0 the walker, tier 1 the runner), its
+        /// initial zombies on the map and lurking zombies at a lurking spawn point; the tutorial manager (no tutorial). The difficulty spawns at a plain rate; the day's
+        /// missions are of normal threat, each with a day event (GameEventManager) that sends one runner onto the map.</summary>
+        public static ProgressBasedZombieSpawner Zombies(StupidEnemy walker, ZombieType runner, int initial, int lurking)
+        {
+            var difficulty = GameObject.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
+            Set(Set(difficulty, "spawnAmountModifier", 1f), "spawnFrequencyModifier", 1f);
+            Make("TutorialManager", null, typeof(TutorialManager));
+            Make("ZombieThreatManager", null, typeof(ZombieThreatManager));
+            Make("EnemySpawnObserver", null, typeof(EnemySpawnObserver));
+            Make("GameEventManager", null, typeof(GameEventManager));
+            Set(Make("LurkingSpawnpoint", null, typeof(InitialLurkingZombieSpawnpoint)).GetComponent<InitialLurkingZombieSpawnpoint>(), "spawnRadius", 1f);
+
+            TieredAvailableZombies Tier(ZombieType type) =>
+                Set(ScriptableObject.CreateInstance<TieredAvailableZombies>(), "availableZombies", new[] { new ZombieSpawn { ZombieType = type, SpawnWeight = 1 } });
+            var root = Make("ZombieSpawner", null);
+            root.SetActive(false);
+            var available = Set(root.AddComponent<AvailableZombieManager>(), "tiers", new[] { Tier(walker.TypeStats), Tier(runner) });
+            var spawner = root.AddComponent<ProgressBasedZombieSpawner>();
+            Set(spawner, "amount", 2);
+            Set(spawner, "maxEnemies", 30);
+            Set(spawner, "minSpawnFrequency", 5f);
+            Set(spawner, "maxSpawnFrequency", 10f);
+            Set(spawner, "spawnPoints", new Transform[0]);
+            Set(spawner, "availableZombies", available);
+            var initialSpawner = root.AddComponent<InitialZombieSpawner>();
+            Set(initialSpawner, "map", GameObject.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().GetComponent<RectTransform>());
+            Set(initialSpawner, "numberOfZombies", initial);
+            Set(initialSpawner, "spawner", spawner);
+            var lurkingSpawner = root.AddComponent<InitialLurkingZombieSpawner>();
+            Set(lurkingSpawner, "numberOfZombies", lurking);
+            Set(lurkingSpawner, "spawner", spawner);
+            root.SetActive(true);
+
+            // The day's map missions: of normal threat, each with a day event that sends one runner onto the map.
+            var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators;
+            var dayEvent = Set(ScriptableObject.CreateInstance<GenericGroupEnemySpawnEvent>(), "enemysToSpawn", new[] { runner.LeveledPrefabs[0].gameObject });
+            Set(dayEvent, "_id", "runner_group");
+            var events = Set(ScriptableObject.CreateInstance<GameEventProgression>(), "eventProbability", 1f);
+            Set(events, "progressionIndependentEvents", new[] { new GameEventProgression.WeightedEvent { Event = dayEvent, weight = 1 } });
+            foreach (var generator in missions)
+                Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.NORMAL), "gameEventProgression", events);
+            return spawner;
+        }
+
+        /// <summary>Adds the final wave to the day (after Fight and Zombies): the final-wave mission among the day's missions
+        /// (offered once the run holds all four map pieces), and a factory of two rooms that the FinalWaveController runs.
+        /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second room (FactoryEventRoomNormalSpawns)
+        /// a machine holds the key of the last door. Each room has a zombie spawner, an alarm after a few seconds and a
+        /// locked door next to its spawn point. Returns the rooms, first and second.</summary>
+        public static FactoryRoom[] Factory(Vector3 first, Vector3 second)
+        {
+            var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager;
+            var finalMission = Set(ScriptableObject.CreateInstance<FinalWaveMissionGenerator>(), "missionId", "final");
+            Set(missions, "finalMissionGenerator", Set(finalMission, "minAvailableWave", 0));
+
+            var key = EngineLoop.CreatePrefab("FactoryKey");
+            key.AddComponent<CircleCollider2D>();
+            key.AddComponent<LootableFactoryKey>();
+
+            var bossRoom = ScriptableObject.CreateInstance<KillSpecificZombie>();
+            var boss = Kind("boss", 10, 1000f).LeveledPrefabs[0];
+            Set(Set(Set(bossRoom, "enemy", boss.gameObject), "keyPrefab", key), "timeUntilAlarm", 5f);
+            var machineRoom = ScriptableObject.CreateInstance<FactoryEventRoomNormalSpawns>();
+            Set(machineRoom, "timeUntilAlarm", 5f);
+            Set(GameObject.FindObjectOfType<FinalWaveController>(), "rooms", new AbstractFactoryEventRoom[] { bossRoom, machineRoom });
+
+            var rooms = new[] { Room("BossRoom", first), Room("MachineRoom", second) };
+            var machine = Make("Machine", rooms[1].transform, typeof(CircleCollider2D), typeof(GenericLootableMachine));
+            machine.transform.localPosition = new Vector3(0f, 2f, 0f);
+            Set(Set(machine.GetComponent<GenericLootableMachine>(), "timeNeeded", 1f), "containedPrefabs", new[] { key });
+            return rooms;
+        }
+
+        /// <summary>A factory room at the position: its spawn point, a spawner (started by the room's event) with one zombie
+        /// spawn, an alarm over that spawner, and a locked door (a FactoryDoorLock showing the door only with a key).</summary>
+        static FactoryRoom Room(string name, Vector3 position)
+        {
+            var room = Make(name, null);
+            room.SetActive(false);
+            room.transform.position = position;
+            var spawnPoint = Make("SpawnPoint", room.transform);
+            Set(room.AddComponent<FactoryRoom>(), "spawnPoint", spawnPoint.transform);
+
+            var zombieSpawn = Make("ZombieSpawn", room.transform);
+            zombieSpawn.transform.localPosition = new Vector3(4f, 4f, 0f);
+            var spawner = Make("Spawner", room.transform, typeof(ProgressBasedZombieSpawner)).GetComponent<ProgressBasedZombieSpawner>();
+            Set(Set(Set(spawner, "noAutoStart", true), "spawnPoints", new[] { zombieSpawn.transform }), "amount", 1);
+            Set(Set(Set(spawner, "maxEnemies", 3), "minSpawnFrequency", 5f), "maxSpawnFrequency", 10f);
+
+            var alarm = Make("Alarm", room.transform, typeof(AudioSource), typeof(FactoryAlarmSystem)).GetComponent<FactoryAlarmSystem>();
+            Set(alarm, "alarmRepresentation", Make("AlarmLight", alarm.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+            Set(Set(alarm, "alarmAudio", alarm.GetComponent<AudioSource>()), "alarmTickIntervall", 5f);
+            Set(alarm, "spawners", new[] { spawner });
+
+            var door = Make("Door", room.transform);
+            door.transform.localPosition = new Vector3(2f, 0f, 0f);
+            var open = Make("Lootable", door.transform, typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(FactoryDoor));
+            Set(Set(open.GetComponent<FactoryDoor>(), "doorRenderer", open.GetComponent<SpriteRenderer>()), "timeNeeded", 1f);
+            Make("Target", open.transform, typeof(BaseCharacterTarget));
+            var locked = Make("Locked", door.transform, typeof(SpriteRenderer));
+            Set(Set(door.AddComponent<FactoryDoorLock>(), "lootable", open), "unlootable", locked);
+            room.SetActive(true);
+            return room.GetComponent<FactoryRoom>();
+        }
+    }
+}
