@@ -122,6 +122,7 @@ namespace Host
             door.transform.localPosition = new Vector3(2f, 0f, 0f);
             var open = Make("Lootable", door.transform, typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(FactoryDoor));
             Set(Set(open.GetComponent<FactoryDoor>(), "doorRenderer", open.GetComponent<SpriteRenderer>()), "timeNeeded", 1f);
+            Set(open.GetComponent<FactoryDoor>(), "containedPrefabs", new GameObject[0]);
             Make("Target", open.transform, typeof(BaseCharacterTarget));
             var locked = Make("Locked", door.transform, typeof(SpriteRenderer));
             Set(Set(door.AddComponent<FactoryDoorLock>(), "lootable", open), "unlootable", locked);

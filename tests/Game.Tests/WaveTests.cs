@@ -15,13 +15,16 @@ public class WaveTests
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
-        var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
-        var behaviour = survivor.AddComponent<CharacterBehaviour>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
+        var survivor = new GameObject("Survivor");
+        survivor.SetActive(false);
+        survivor.AddComponent<AIPathDDFast>();
         survivor.AddComponent<FleeToBaseHandler>();
         survivor.AddComponent<GroupToFactoryDoorHandler>();
         survivor.AddComponent<LootableProgressLootBehaviour>();
         survivor.AddComponent<LootSack>();
+        var behaviour = survivor.AddComponent<CharacterBehaviour>();
+        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
+        survivor.SetActive(true);
         return behaviour;
     }
 
@@ -75,4 +78,61 @@ public class WaveTests
         Assert.True(day2.Count(z => z.TypeStats.Id == "runner") > 1);
     }
 
+    [Fact]
+    public void J27_FinalWave()
+    {
+        var survivor = Enter(9, health: 100000);
+        Random.InitState(9);
+        Host.Scenes.Zombies(Host.Scenes.Fight(), Host.Scenes.Runner(), initial: 0, lurking: 0);
+        var rooms = Host.Scenes.Factory(new Vector3(2f, -2f, 0f), new Vector3(12f, -2f, 0f));
+        EngineLoop.Step(1f / 60f);
+        var game = Game();
+        var final = Object.FindObjectOfType<FinalWaveController>();
+        var sack = survivor.GetComponent<LootSack>();
+        bool? finished = null;
+        game.GameFinished += won => finished = won;
+
+        // All four map pieces found: the final wave is among the day's missions.
+        Assert.DoesNotContain(game.GetAvailableMissions(), m => m is FinalWaveMission);
+        var pieces = (MapPieceManager)typeof(MissionSelectionManager).GetField("mapPieceManager",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.MissionManager);
+        for (int i = 0; i < 4; i++) pieces.AddPiece();
+        Play(game.GetAvailableMissions().OfType<FinalWaveMission>().Single());
+        Assert.True(final.FinalWaveActivated);
+        Assert.Equal(0, final.RoomIndex);
+        Assert.Equal(0f, game.DayProgress.Progress);
+
+        // The first room: its alarm goes off; its boss dies and drops the key, which unlocks the door.
+        EngineLoop.Run(6f);
+        Assert.True(rooms[0].GetComponentInChildren<FactoryAlarmSystem>().AlarmOn);
+        Assert.Equal(1f, game.DayProgress.Progress);
+        var door = rooms[0].GetComponentInChildren<FactoryDoor>(true);
+        Assert.False(door.gameObject.activeInHierarchy);
+        Object.FindObjectsOfType<StupidEnemy>().Single(z => z.TypeStats.Id == "boss").DealDamage(new Damage { damage = 1000000, damageType = DamageType.Kinetic });
+        EngineLoop.Run(1f);
+        Object.FindObjectOfType<LootableFactoryKey>().Loot(sack);
+        Assert.True(final.HasADoorKey);
+        Assert.True(door.gameObject.activeInHierarchy);
+
+        // The survivor opens the door and goes through: the second room, its spawn point, the key used up, the alarm off.
+        door.Loot(sack);
+        for (int i = 0; i < 20 && final.RoomIndex == 0; i++) EngineLoop.Run(1f);
+        Assert.Equal(1, final.RoomIndex);
+        Assert.True(survivor.IsVisible);
+        Assert.True(Vector2.Distance(survivor.Position, rooms[1].SpawnPosition) < 1.5f);
+        Assert.False(final.HasADoorKey);
+        Assert.False(rooms[0].GetComponentInChildren<FactoryAlarmSystem>().AlarmOn);
+        Assert.Null(finished);
+
+        // The second room: the machine holds the key of the last door; through it the run is won.
+        rooms[1].GetComponentInChildren<GenericLootableMachine>().Loot(sack);
+        for (int i = 0; i < 20 && Object.FindObjectOfType<LootableFactoryKey>() == null; i++) EngineLoop.Run(1f);
+        Object.FindObjectOfType<LootableFactoryKey>().Loot(sack);
+        EngineLoop.Step(1f / 60f);
+        rooms[1].GetComponentInChildren<FactoryDoor>().Loot(sack);
+        for (int i = 0; i < 20 && finished == null; i++) EngineLoop.Run(1f);
+        Assert.True(finished);
+        Assert.True(final.IsFinaLWaveWon());
+        Assert.False(game.WaveInfo.IsWaveRunning);
+    }
 }
