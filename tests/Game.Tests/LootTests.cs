@@ -1,0 +1,66 @@
+// Jobs J18, J19, J23: loot on the map — lootables searched, items picked up, survivors rescued.
+using MapGeneration;
+using UnityEngine;
+using Xunit;
+
+public class LootTests
+{
+    /// <summary>A fresh session in the Game scene of a run of this seed with an empty team, the truck and the map loot
+    /// added; the scene is then filled by the caller and the day started with <see cref="StartDay"/>.</summary>
+    static (SurvivorTruck truck, ScrapItem parts) Enter(int seed, int partsPerDay)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        var truck = Host.Scenes.AddTruck();
+        return (truck, Host.Scenes.AddMapLoot(partsPerDay));
+    }
+
+    /// <summary>Starts the first mission, plays until its map is done, then lets the truck unload the team.</summary>
+    static void StartDay(SurvivorTruck truck)
+    {
+        var game = RAGameManager.FindInstance();
+        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
+        bool ready = false;
+        map.MapResized += b => ready = true;
+        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        truck.LoadOutCharacters(); // the truck has arrived on the map
+        EngineLoop.Run(1f);
+    }
+
+    /// <summary>A left click (press and release) on the world position.</summary>
+    static void Click(Vector3 world)
+    {
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(1f / 60f);
+        Input.SetMouseButton(0, false);
+        EngineLoop.Step(1f / 60f);
+    }
+
+    [Fact]
+    public void J18_Loot()
+    {
+        var (truck, _) = Enter(8, partsPerDay: 3);
+        var bin = Host.Scenes.LootContainer(new Vector3(3f, 2f, 0f), 2f);
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        StartDay(truck);
+        Assert.Equal(3, bin.ContainedPrefabs.Length);
+        long before = GameBalance.Instance.TemporaryBalance.Parts;
+
+        Click(bin.transform.position);
+        Assert.Same(survivor, bin.CurrentLooter);
+        Assert.Same(bin, survivor.CurrentTarget);
+        EngineLoop.Run(2.5f);
+        Assert.InRange(bin.Progress, 0.1f, 0.99f);
+        Assert.False(bin.WasLootet);
+
+        EngineLoop.Run(5f);
+        Assert.True(bin.WasLootet);
+        Assert.Equal(3, survivor.GetComponent<LootSack>().LootInventory.Count);
+        Assert.Equal(before + 15, GameBalance.Instance.TemporaryBalance.Parts);
+        Assert.Null(survivor.CurrentTarget);
+    }
+}
