@@ -1,5 +1,6 @@
 // The "Game" scene's loot pieces: the map loot handed out at the start of a day, the click that sends a survivor to
 // loot, and survivors who loot and pick up what falls out.
+using System;
 using UnityEngine;
 
 namespace Host
@@ -79,6 +80,70 @@ namespace Host
             survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
             go.SetActive(true);
             return survivor;
+        }
+    
+        /// <summary>A kind of weapon of common rarity, a plain gun with no mods.</summary>
+        public static WeaponTypeSpecification LootWeaponType(string name, float damage = 5f)
+        {
+            var bullet = EngineLoop.CreatePrefab("Bullet");
+            bullet.AddComponent<Rigidbody2D>();
+            bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
+            bullet.AddComponent<Bullet>();
+            var info = ScriptableObject.CreateInstance<WeaponInformation>();
+            info.name = name;
+            Set(info, "bulletPrefab", bullet);
+            Set(info, "baseStats", new BaseWeaponStats { _damage = damage, _range = 8f, _attacksPerSeconds = 1f,
+                _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
+            var rarity = Set(Set(ScriptableObject.CreateInstance<Rarity>(), "rarityName", "common"), "relativeChance", 1f);
+            Set(rarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
+            var type = ScriptableObject.CreateInstance<WeaponTypeSpecification>();
+            type.name = name;
+            Set(Set(type, "weaponType", info), "rarity", rarity);
+            Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
+            Set(type, "availableStatModifiers", new WeaponModifierDefinition[0]);
+            Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
+            return type;
+        }
+
+        /// <summary>A weapon lying on the map, of one of these kinds (rolled by rarity), that survivors pick up into the inventory.</summary>
+        public static LootableWeapon WeaponPickup(Vector3 position, Inventory inventory, params WeaponTypeSpecification[] kinds)
+        {
+            var all = Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", (ScriptableObject[])kinds);
+            var filter = Set(Set(ScriptableObject.CreateInstance<WeaponRarityFilter>(), "input", all), "rarityToSearch", kinds[0].Rarity);
+            Set(filter, "exclude", new WeaponTypeSpecification[0]);
+            return Pickup<LootableWeapon>("Weapon", position, (weapon, sprite) =>
+            {
+                Set(Set(weapon, "weaponTypeLists", new AbstractScriptableObjectList[] { filter }), "targetInventory", inventory);
+                return Set(Set(weapon, "allowCharacterLoot", true), "weaponRenderer", new[] { sprite });
+            });
+        }
+
+        /// <summary>A special power lying on the map: one of these powers not yet in the inventory goes into it.</summary>
+        public static LootablePower PowerPickup(Vector3 position, Inventory inventory, params SpecialPowerDefinition[] powers) =>
+            Pickup<LootablePower>("Power", position, (power, _) => Set(Set(power, "inventory", inventory),
+                "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", (ScriptableObject[])powers)));
+
+        /// <summary>A piece of the map to the factory, counted by the map piece manager when picked up.</summary>
+        public static LootableMapPiece MapPiecePickup(Vector3 position, MapPieceManager pieces) =>
+            Pickup<LootableMapPiece>("MapPiece", position, (piece, sprite) => Set(Set(piece, "mapPieceManager", pieces), "mapPieceRenderer", sprite));
+
+        /// <summary>An energy token worth this many tokens of the energy.</summary>
+        public static EnergyPickUp EnergyPickup(Vector3 position, EnergyType energy, int amount) =>
+            Pickup<EnergyPickUp>("Energy", position, (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
+
+        /// <summary>A key to the factory's doors.</summary>
+        public static LootableFactoryKey KeyPickup(Vector3 position) => Pickup<LootableFactoryKey>("FactoryKey", position, (key, _) => key);
+
+        /// <summary>An item on the map: its collider, its sprite and its loot component, set up before it wakes.</summary>
+        static T Pickup<T>(string name, Vector3 position, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
+        {
+            var go = Make(name, null, typeof(CircleCollider2D), typeof(SpriteRenderer));
+            go.SetActive(false);
+            go.transform.position = position;
+            go.GetComponent<CircleCollider2D>().radius = 0.2f;
+            var item = setup(go.AddComponent<T>(), go.GetComponent<SpriteRenderer>());
+            go.SetActive(true);
+            return item;
         }
     }
 }

@@ -1,4 +1,5 @@
 // Jobs J18, J19, J23: loot on the map — lootables searched, items picked up, survivors rescued.
+using System.Linq;
 using MapGeneration;
 using UnityEngine;
 using Xunit;
@@ -62,5 +63,33 @@ public class LootTests
         Assert.Equal(3, survivor.GetComponent<LootSack>().LootInventory.Count);
         Assert.Equal(before + 15, GameBalance.Instance.TemporaryBalance.Parts);
         Assert.Null(survivor.CurrentTarget);
+    }
+
+    [Fact]
+    public void J19_PickUpItems()
+    {
+        var (truck, _) = Enter(9, partsPerDay: 0);
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        StartDay(truck);
+        var inventory = ScriptableObject.CreateInstance<Inventory>();
+        var pieces = Host.Scenes.Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
+        var energy = ScriptableObject.CreateInstance<EnergyType>();
+        energy.MaxAmount = 10;
+        var power = ScriptableObject.CreateInstance<SpecialPowerDefinition>();
+        var at = survivor.Position;
+        Host.Scenes.WeaponPickup(at + new Vector3(1.5f, 0f), inventory, Host.Scenes.LootWeaponType("pistol"));
+        Host.Scenes.PowerPickup(at + new Vector3(-1.5f, 0f), inventory, power);
+        Host.Scenes.MapPiecePickup(at + new Vector3(0f, 1.5f), pieces);
+        Host.Scenes.EnergyPickup(at + new Vector3(0f, -1.5f), energy, 3);
+        Host.Scenes.KeyPickup(at + new Vector3(2.5f, 2.5f));
+        var far = Host.Scenes.EnergyPickup(at + new Vector3(8f, 0f), energy, 3);
+
+        EngineLoop.Run(4f);
+        Assert.Equal(1, pieces.CurrentPieces);
+        Assert.Equal(3, energy.AvailableTokens);
+        Assert.True(FinalWaveController.Instance.HasADoorKey);
+        Assert.Contains(power, inventory.EquipablesInInventory);
+        Assert.Equal("pistol", Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).BuildInformation.WeaponType.name);
+        Assert.False(far.WasLootet);
     }
 }
