@@ -8,7 +8,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>Adds the map loot: the main camera, the world mouse clicker and currency looter (a click on a lootable sends
-        /// the nearest survivor), the parts feedback, and the map loot distribution that puts this many parts a day into the
+        /// the nearest survivor), the parts and food feedback, and the map loot distribution that puts this many parts a day into the
         /// map's searchable containers. Returns the parts prefab (worth the given parts).</summary>
         public static ScrapItem AddMapLoot(int partsPerDay, long partsEach = 5)
         {
@@ -23,10 +23,11 @@ namespace Host
             Set(looter, "normalLootMask", (LayerMask)~0);
             Set(looter, "prioritizedLootMask", (LayerMask)~0);
 
-            var feedback = EngineLoop.CreatePrefab("PartsFeedback");
+            var feedback = EngineLoop.CreatePrefab("PointsFeedback");
             feedback.AddComponent<CanvasGroup>();
             var effect = feedback.AddComponent<AddPointsWorldspaceEffectInstance>();
             Set(Make("PartsWorldSpaceFeedback", null, typeof(PartsWorldSpaceFeedback)).GetComponent<PartsWorldSpaceFeedback>(), "prefabToSpawn", effect);
+            Set(Make("FoodWorldSpaceFeedback", null, typeof(FoodWorldSpaceFeedback)).GetComponent<FoodWorldSpaceFeedback>(), "prefabToSpawn", effect);
 
             var parts = EngineLoop.CreatePrefab("Parts");
             parts.AddComponent<CircleCollider2D>().radius = 0.2f;
@@ -64,10 +65,21 @@ namespace Host
         /// the temporary balance), the handler that walks to a lootable and loots it, and the pick-up of loot nearby.</summary>
         public static CharacterBehaviour Looter(Vector3 position, int health = 10)
         {
-            var go = Make("Survivor", null, typeof(CircleCollider2D), typeof(Pathfinding.AIPathDD), typeof(LootSack), typeof(CharacterLoot),
-                typeof(LootableProgressLootBehaviour), typeof(PickUpInRadius), typeof(CurrencyLootBehaviour));
+            var go = LooterBody(Make("Survivor", null));
             go.SetActive(false);
             go.transform.position = position;
+            var survivor = go.AddComponent<CharacterBehaviour>();
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
+            go.SetActive(true);
+            return survivor;
+        }
+
+        /// <summary>Adds a looting survivor's components (all but the character) to the object.</summary>
+        static GameObject LooterBody(GameObject go)
+        {
+            foreach (var type in new[] { typeof(CircleCollider2D), typeof(Pathfinding.AIPathDD), typeof(LootSack), typeof(CharacterLoot),
+                typeof(LootableProgressLootBehaviour), typeof(PickUpInRadius), typeof(CurrencyLootBehaviour) })
+                go.AddComponent(type);
             go.GetComponent<CircleCollider2D>().radius = 0.3f;
             Set(go.GetComponent<CharacterLoot>(), "lootSack", go.GetComponent<LootSack>());
             var pickUp = go.GetComponent<PickUpInRadius>();
@@ -76,12 +88,71 @@ namespace Host
             Set(pickUp, "moveSpeed", 2f);
             Set(pickUp, "pickUpRate", 0.25f);
             Set(pickUp, "mask", (LayerMask)~0);
-            var survivor = go.AddComponent<CharacterBehaviour>();
-            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
-            go.SetActive(true);
-            return survivor;
+            return go;
         }
-    
+
+        /// <summary>The rescue of survivors: the lootable house spawner (its houses filled with a few food), the survivor loot
+        /// spawner (on a rescue mission to a map of the lowest loot level a survivor of this skin waits in a house, found with food and the starter weapon), one
+        /// house on the map at the position where a survivor can wait, and, when the scene has none yet, the team's character
+        /// prefab. Returns the inventory the starter weapon goes to.</summary>
+        public static Inventory AddSurvivorRescue(Vector3 housePosition, CharacterSkinDefinition skin, WeaponTypeSpecification starterWeapon)
+        {
+            var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
+            if (manager.GetType().GetField("characterPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager) == null)
+            {
+                var character = LooterBody(EngineLoop.CreatePrefab("Character"));
+                character.AddComponent<CharacterBehaviour>();
+                Set(manager, "characterPrefab", character);
+            }
+
+            var food = EngineLoop.CreatePrefab("Food");
+            food.AddComponent<CircleCollider2D>().radius = 0.2f;
+            food.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Food = 1 };
+            var items = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = food, weight = 1 } });
+            var crate = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
+            Set(Set(Set(crate, "regularList", items), "minRandomItems", 1), "maxRandomItems", 1);
+            Set(Set(Set(crate, "minRareItems", 0), "additionalRareItems", 0), "spawnChance", 1f);
+            var house = EngineLoop.CreatePrefab("LootableHouse");
+            house.AddComponent<LootableHouse>().TimeNeeded = 2f;
+            var houses = Make("LootableHouseSpawner", null, typeof(LootableHouseSpawner)).GetComponent<LootableHouseSpawner>();
+            Set(Set(houses, "lootableHousePrefab", house), "worldCrateTypes", new[] { crate });
+
+            var skins = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { skin });
+            var inventory = ScriptableObject.CreateInstance<Inventory>();
+            var rescued = EngineLoop.CreatePrefab("RescuedSurvivor");
+            var spawnLoot = rescued.AddComponent<SurvivorSpawnLoot>();
+            spawnLoot.AvailableSkins = skins;
+            Set(spawnLoot, "possibleInitialWeaponProviders", new AbstractScriptableObjectList[] {
+                Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { starterWeapon }) });
+            Set(spawnLoot, "weaponInventory", inventory);
+            var survivors = Make("SurvivorLootSpawner", null, typeof(SurvivorLootSpawner)).GetComponent<SurvivorLootSpawner>();
+            Set(Set(survivors, "availableSkins", skins), "foodItem", food);
+            Set(survivors, "survivorForLootLevels", new[] { new SurvivorForLootLevel {
+                lootLevel = MapLootNiveu.LOWEST, availableSkins = skins, SurvivorPrefab = rescued, numberOfFood = 2 } });
+
+            var composite = new GameObject("SurvivorHouse", typeof(RectTransform));
+            composite.transform.position = housePosition;
+            ((RectTransform)composite.transform).sizeDelta = new Vector2(3f, 3f);
+            composite.AddComponent<MapGeneration.CompositePrefab>();
+            var front = new GameObject("Front", typeof(RectTransform));
+            front.transform.SetParent(composite.transform, false);
+            front.transform.localPosition = new Vector3(0f, -1f, 0f);
+            ((RectTransform)front.transform).sizeDelta = new Vector2(3f, 1f);
+            front.AddComponent<DestroyIfNotFrontFacing>();
+            Make("Door", front.transform, typeof(LootableHouseDoorTarget), typeof(SpriteRenderer)).transform.localPosition = new Vector3(0f, -0.5f, 0f);
+            var feedback = Make("Feedback", composite.transform, typeof(LootableHouseFeedback)).GetComponent<LootableHouseFeedback>();
+            Set(feedback, "helpBanner", Make("HelpBanner", feedback.transform));
+            var waiting = Make("SurvivorWaiting", composite.transform);
+            waiting.SetActive(false);
+            var representation = waiting.AddComponent<SurvivorHouseLootRepresentation>();
+            Set(Set(representation, "character", Make("Skin", waiting.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()), "houseFeedback", feedback);
+            var container = Make("Container", waiting.transform);
+            container.SetActive(false);
+            Set(Set(representation, "characterContainer", container), "ZombieSpawnsContainer", Make("ZombieSpawns", waiting.transform).transform);
+            waiting.SetActive(true);
+            return inventory;
+        }
+
         /// <summary>A kind of weapon of common rarity, a plain gun with no mods.</summary>
         public static WeaponTypeSpecification LootWeaponType(string name, float damage = 5f)
         {

@@ -18,13 +18,13 @@ public class LootTests
     }
 
     /// <summary>Starts the first mission, plays until its map is done, then lets the truck unload the team.</summary>
-    static void StartDay(SurvivorTruck truck)
+    static void StartDay(SurvivorTruck truck, IMission mission = null)
     {
         var game = RAGameManager.FindInstance();
         var map = Object.FindObjectOfType<MapGenerationCoordinator>();
         bool ready = false;
         map.MapResized += b => ready = true;
-        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        game.StartSpecificMission(mission ?? game.GetAvailableMissions()[0]);
         for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
         truck.LoadOutCharacters(); // the truck has arrived on the map
@@ -91,5 +91,38 @@ public class LootTests
         Assert.Contains(power, inventory.EquipablesInInventory);
         Assert.Equal("pistol", Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).BuildInformation.WeaponType.name);
         Assert.False(far.WasLootet);
+    }
+
+    [Fact]
+    public void J23_RescueSurvivor()
+    {
+        var (truck, _) = Enter(13, partsPerDay: 0);
+        var skin = Host.Scenes.Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "OverrideFirstName", "Rosa");
+        Host.Scenes.Set(skin, "OverrideLastName", "Diaz");
+        var inventory = Host.Scenes.AddSurvivorRescue(new Vector3(14f, -2f, 0f), skin, Host.Scenes.LootWeaponType("revolver"));
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        var game = RAGameManager.FindInstance();
+        var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
+        settings.lootNiveu = MapLootNiveu.LOWEST;
+        StartDay(truck, new MapMission("Missions/Rescue", settings, null, null, "rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>(), null));
+        var house = Object.FindObjectOfType<LootableHouse>();
+        Assert.Equal(2, house.ContainedPrefabs.Length);
+        Assert.True(World.Find("SurvivorHouse/SurvivorWaiting/Container").activeSelf);
+        var team = Object.FindObjectOfType<SurvivorManager>();
+        Assert.Single(team.AliveSurvivorsInTeam);
+
+        long food = GameBalance.Instance.TemporaryBalance.Food;
+        Click(house.transform.position);
+        Assert.Same(survivor, house.CurrentLooter);
+        EngineLoop.Run(12f);
+        Assert.True(house == null);
+        Assert.Equal(2, team.AliveSurvivorsInTeam.Length);
+        var rescued = team.AliveSurvivorsInTeam.Single(s => s != survivor);
+        Assert.Equal("Rosa Diaz", rescued.Character.Name);
+        Assert.Contains(rescued.Character, RunStateFactory.Instance.Characters);
+        Assert.Equal("revolver", rescued.Character.Stats.WeaponItemSlot.WeaponType.name);
+        Assert.Same(rescued, Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).CharacterAssignedTo);
+        Assert.True(survivor.IsVisible);
+        Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food);
     }
 }
