@@ -61,6 +61,26 @@ namespace Host
             return container;
         }
 
+        /// <summary>Crate drops: the loot crate spawner, whose crates (searched in two seconds) hold three of the item, and crate spawn
+        /// points on the map at the positions.</summary>
+        public static LootCrateSpawner AddCrateDrops(GameObject item, params Vector3[] spawnPoints)
+        {
+            var items = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = item, weight = 1 } });
+            var spec = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
+            Set(Set(Set(spec, "regularList", items), "minRandomItems", 3), "maxRandomItems", 3);
+            Set(Set(spec, "minRareItems", 0), "additionalRareItems", 0);
+            var prefab = EngineLoop.CreatePrefab("Crate");
+            prefab.AddComponent<BoxCollider2D>().isTrigger = true;
+            var crate = prefab.AddComponent<LootableCrate>();
+            crate.TimeNeeded = 2f;
+            Set(crate, "mySpriteRenderer", prefab.AddComponent<SpriteRenderer>());
+            var spawner = Make("LootCrateSpawner", null, typeof(LootCrateSpawner)).GetComponent<LootCrateSpawner>();
+            Set(Set(spawner, "cratePrefab", crate), "worldCrateTypes", new[] { spec });
+            foreach (var position in spawnPoints)
+                Make("CrateSpawnPoint", null, typeof(CrateSpawnPoint)).transform.position = position;
+            return spawner;
+        }
+
         /// <summary>A survivor who loots, at the position: a character with its path, collider, loot sack (its finds counted into
         /// the temporary balance), the handler that walks to a lootable and loots it, and the pick-up of loot nearby.</summary>
         public static CharacterBehaviour Looter(Vector3 position, int health = 10)

@@ -125,4 +125,35 @@ public class LootTests
         Assert.True(survivor.IsVisible);
         Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food);
     }
+
+    [Fact]
+    public void LooterKilled_DropsTheLootSack()
+    {
+        var (truck, parts) = Enter(9, partsPerDay: 0);
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        StartDay(truck);
+        long before = GameBalance.Instance.TemporaryBalance.Parts;
+        var found = new[] { new Vector3(1f, 1f), new Vector3(-1f, 1f) }.Select(p => Object.Instantiate(parts, survivor.Position + p, Quaternion.identity)).ToArray();
+        EngineLoop.Run(3f);
+        Assert.Equal(before + 10, GameBalance.Instance.TemporaryBalance.Parts);
+        Assert.All(found, p => Assert.False(p.gameObject.activeSelf));
+
+        survivor.DealDamage(new Damage { damage = 10, damageType = DamageType.Kinetic });
+        EngineLoop.Run(1f);
+        Assert.Equal(before, GameBalance.Instance.TemporaryBalance.Parts);
+        Assert.All(found, p => Assert.True(p.gameObject.activeSelf && !p.WasLootet));
+    }
+
+    [Fact]
+    public void AirdropDay_CrateLandsOnASpawnPointAwayFromTheTruck()
+    {
+        var (truck, parts) = Enter(13, partsPerDay: 0);
+        Host.Scenes.AddCrateDrops(parts.gameObject, new Vector3(3f, -1f, 0f), new Vector3(5f, -4f, 0f), new Vector3(14f, -2f, 0f), new Vector3(8f, -2f, 0f));
+        var game = RAGameManager.FindInstance();
+        var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
+        StartDay(truck, new MapMission("Missions/Airdrop", settings, null, null, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>(), null));
+        var crate = Assert.Single(Object.FindObjectsOfType<LootableCrate>());
+        Assert.Equal(new Vector3(14f, -2f, 0f), crate.transform.position);
+        Assert.Equal(new[] { parts.gameObject, parts.gameObject, parts.gameObject }, crate.ContainedPrefabs);
+    }
 }
