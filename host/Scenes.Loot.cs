@@ -1,0 +1,240 @@
+// The "Game" scene's loot pieces: the map loot handed out at the start of a day, the click that sends a survivor to
+// loot, and survivors who loot and pick up what falls out.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Adds the map loot: the main camera, the world mouse clicker and currency looter (a click on a lootable sends
+        /// the nearest survivor), the parts and food feedback, and the map loot distribution that puts this many parts a day into the
+        /// map's searchable containers. Returns the parts prefab (worth the given parts).</summary>
+        public static ScrapItem AddMapLoot(int partsPerDay, long partsEach = 5)
+        {
+            if (Camera.main == null)
+            {
+                var camera = Make("Main Camera", null, typeof(Camera));
+                camera.tag = "MainCamera";
+                camera.transform.position = new Vector3(0f, 0f, -10f);
+            }
+            Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
+            var looter = Make("CurrencyLooter", null, typeof(CurrencyLooter)).GetComponent<CurrencyLooter>();
+            Set(looter, "normalLootMask", (LayerMask)~0);
+            Set(looter, "prioritizedLootMask", (LayerMask)~0);
+
+            var feedback = EngineLoop.CreatePrefab("PointsFeedback");
+            feedback.AddComponent<CanvasGroup>();
+            var effect = feedback.AddComponent<AddPointsWorldspaceEffectInstance>();
+            Set(Make("PartsWorldSpaceFeedback", null, typeof(PartsWorldSpaceFeedback)).GetComponent<PartsWorldSpaceFeedback>(), "prefabToSpawn", effect);
+            Set(Make("FoodWorldSpaceFeedback", null, typeof(FoodWorldSpaceFeedback)).GetComponent<FoodWorldSpaceFeedback>(), "prefabToSpawn", effect);
+
+            var parts = EngineLoop.CreatePrefab("Parts");
+            parts.AddComponent<CircleCollider2D>().radius = 0.2f;
+            var scrap = parts.AddComponent<ScrapItem>();
+            scrap.CurrencyAmount = new GameBalance.GameEconomyAmount { Parts = partsEach };
+
+            var progression = ScriptableObject.CreateInstance<ItemWaveProgression>();
+            progression.progressionInfo = new[] { new ItemWaveProgression.ProgressionPoint { progress = 0f, availableAmount = partsPerDay } };
+            progression.containersUsedPercentage = 1f;
+            var spawner = Make("LootItemSpawner", null, typeof(LootItemSpawner)).GetComponent<LootItemSpawner>();
+            Set(Set(Set(spawner, "map", GameObject.Find("Map").GetComponent<RectTransform>()), "checkRadius", 0.5f), "maxChecks", 10);
+            var distribution = Make("MapLootDistribution", null, typeof(SearchableContainerManager), typeof(MapLootDistributionManager)).GetComponent<MapLootDistributionManager>();
+            Set(distribution, "containerManager", distribution.GetComponent<SearchableContainerManager>());
+            Set(distribution, "prefabs", new AbstractCurrencyLoot[] { scrap });
+            Set(distribution, "progression", progression);
+            Set(distribution, "randomSpawner", spawner);
+            Set(distribution, "sizeBonusMappings", new MapLootDistributionManager.SizeBonusMapping[0]);
+            Set(distribution, "lootBonusMappings", new MapLootDistributionManager.LootBonusMapping[0]);
+            return scrap;
+        }
+
+        /// <summary>A searchable container (a bin) on the map at the position, searched in this many seconds.</summary>
+        public static SearchableContainer LootContainer(Vector3 position, float seconds)
+        {
+            var go = Make("Bin", null, typeof(BoxCollider2D));
+            go.transform.position = position;
+            go.GetComponent<BoxCollider2D>().isTrigger = true;
+            var container = go.AddComponent<SearchableContainer>();
+            container.TimeNeeded = seconds;
+            container.ContainedPrefabs = new GameObject[0];
+            return container;
+        }
+
+        /// <summary>Crate drops: the loot crate spawner, whose crates (searched in two seconds) hold three of the item, and crate spawn
+        /// points on the map at the positions.</summary>
+        public static LootCrateSpawner AddCrateDrops(GameObject item, params Vector3[] spawnPoints)
+        {
+            var items = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = item, weight = 1 } });
+            var spec = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
+            Set(Set(Set(spec, "regularList", items), "minRandomItems", 3), "maxRandomItems", 3);
+            Set(Set(spec, "minRareItems", 0), "additionalRareItems", 0);
+            var prefab = EngineLoop.CreatePrefab("Crate");
+            prefab.AddComponent<BoxCollider2D>().isTrigger = true;
+            var crate = prefab.AddComponent<LootableCrate>();
+            crate.TimeNeeded = 2f;
+            Set(crate, "mySpriteRenderer", prefab.AddComponent<SpriteRenderer>());
+            var spawner = Make("LootCrateSpawner", null, typeof(LootCrateSpawner)).GetComponent<LootCrateSpawner>();
+            Set(Set(spawner, "cratePrefab", crate), "worldCrateTypes", new[] { spec });
+            foreach (var position in spawnPoints)
+                Make("CrateSpawnPoint", null, typeof(CrateSpawnPoint)).transform.position = position;
+            return spawner;
+        }
+
+        /// <summary>A survivor who loots, at the position: a character with its path, collider, loot sack (its finds counted into
+        /// the temporary balance), the handler that walks to a lootable and loots it, and the pick-up of loot nearby.</summary>
+        public static CharacterBehaviour Looter(Vector3 position, int health = 10)
+        {
+            var go = LooterBody(Make("Survivor", null));
+            go.SetActive(false);
+            go.transform.position = position;
+            var survivor = go.AddComponent<CharacterBehaviour>();
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
+            go.SetActive(true);
+            return survivor;
+        }
+
+        /// <summary>Adds a looting survivor's components (all but the character) to the object.</summary>
+        static GameObject LooterBody(GameObject go)
+        {
+            foreach (var type in new[] { typeof(CircleCollider2D), typeof(Pathfinding.AIPathDD), typeof(LootSack), typeof(CharacterLoot),
+                typeof(LootableProgressLootBehaviour), typeof(PickUpInRadius), typeof(CurrencyLootBehaviour) })
+                go.AddComponent(type);
+            go.GetComponent<CircleCollider2D>().radius = 0.3f;
+            Set(go.GetComponent<CharacterLoot>(), "lootSack", go.GetComponent<LootSack>());
+            var pickUp = go.GetComponent<PickUpInRadius>();
+            Set(pickUp, "radius", 4f);
+            Set(pickUp, "lootActionRadius", 0.5f);
+            Set(pickUp, "moveSpeed", 2f);
+            Set(pickUp, "pickUpRate", 0.25f);
+            Set(pickUp, "mask", (LayerMask)~0);
+            return go;
+        }
+
+        /// <summary>The rescue of survivors: the lootable house spawner (its houses filled with a few food), the survivor loot
+        /// spawner (on a rescue mission to a map of the lowest loot level a survivor of this skin waits in a house, found with food and the starter weapon), one
+        /// house on the map at the position where a survivor can wait, and, when the scene has none yet, the team's character
+        /// prefab. Returns the inventory the starter weapon goes to.</summary>
+        public static Inventory AddSurvivorRescue(Vector3 housePosition, CharacterSkinDefinition skin, WeaponTypeSpecification starterWeapon)
+        {
+            var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
+            if (manager.GetType().GetField("characterPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager) == null)
+            {
+                var character = LooterBody(EngineLoop.CreatePrefab("Character"));
+                character.AddComponent<CharacterBehaviour>();
+                Set(manager, "characterPrefab", character);
+            }
+
+            var food = EngineLoop.CreatePrefab("Food");
+            food.AddComponent<CircleCollider2D>().radius = 0.2f;
+            food.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Food = 1 };
+            var items = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = food, weight = 1 } });
+            var crate = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
+            Set(Set(Set(crate, "regularList", items), "minRandomItems", 1), "maxRandomItems", 1);
+            Set(Set(Set(crate, "minRareItems", 0), "additionalRareItems", 0), "spawnChance", 1f);
+            var house = EngineLoop.CreatePrefab("LootableHouse");
+            house.AddComponent<LootableHouse>().TimeNeeded = 2f;
+            var houses = Make("LootableHouseSpawner", null, typeof(LootableHouseSpawner)).GetComponent<LootableHouseSpawner>();
+            Set(Set(houses, "lootableHousePrefab", house), "worldCrateTypes", new[] { crate });
+
+            var skins = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { skin });
+            var inventory = ScriptableObject.CreateInstance<Inventory>();
+            var rescued = EngineLoop.CreatePrefab("RescuedSurvivor");
+            var spawnLoot = rescued.AddComponent<SurvivorSpawnLoot>();
+            spawnLoot.AvailableSkins = skins;
+            Set(spawnLoot, "possibleInitialWeaponProviders", new AbstractScriptableObjectList[] {
+                Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { starterWeapon }) });
+            Set(spawnLoot, "weaponInventory", inventory);
+            var survivors = Make("SurvivorLootSpawner", null, typeof(SurvivorLootSpawner)).GetComponent<SurvivorLootSpawner>();
+            Set(Set(survivors, "availableSkins", skins), "foodItem", food);
+            Set(survivors, "survivorForLootLevels", new[] { new SurvivorForLootLevel {
+                lootLevel = MapLootNiveu.LOWEST, availableSkins = skins, SurvivorPrefab = rescued, numberOfFood = 2 } });
+
+            var composite = new GameObject("SurvivorHouse", typeof(RectTransform));
+            composite.transform.position = housePosition;
+            ((RectTransform)composite.transform).sizeDelta = new Vector2(3f, 3f);
+            composite.AddComponent<MapGeneration.CompositePrefab>();
+            var front = new GameObject("Front", typeof(RectTransform));
+            front.transform.SetParent(composite.transform, false);
+            front.transform.localPosition = new Vector3(0f, -1f, 0f);
+            ((RectTransform)front.transform).sizeDelta = new Vector2(3f, 1f);
+            front.AddComponent<DestroyIfNotFrontFacing>();
+            Make("Door", front.transform, typeof(LootableHouseDoorTarget), typeof(SpriteRenderer)).transform.localPosition = new Vector3(0f, -0.5f, 0f);
+            var feedback = Make("Feedback", composite.transform, typeof(LootableHouseFeedback)).GetComponent<LootableHouseFeedback>();
+            Set(feedback, "helpBanner", Make("HelpBanner", feedback.transform));
+            var waiting = Make("SurvivorWaiting", composite.transform);
+            waiting.SetActive(false);
+            var representation = waiting.AddComponent<SurvivorHouseLootRepresentation>();
+            Set(Set(representation, "character", Make("Skin", waiting.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()), "houseFeedback", feedback);
+            var container = Make("Container", waiting.transform);
+            container.SetActive(false);
+            Set(Set(representation, "characterContainer", container), "ZombieSpawnsContainer", Make("ZombieSpawns", waiting.transform).transform);
+            waiting.SetActive(true);
+            return inventory;
+        }
+
+        /// <summary>A kind of weapon of common rarity, a plain gun with no mods.</summary>
+        public static WeaponTypeSpecification LootWeaponType(string name, float damage = 5f)
+        {
+            var bullet = EngineLoop.CreatePrefab("Bullet");
+            bullet.AddComponent<Rigidbody2D>();
+            bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
+            bullet.AddComponent<Bullet>();
+            var info = ScriptableObject.CreateInstance<WeaponInformation>();
+            info.name = name;
+            Set(info, "bulletPrefab", bullet);
+            Set(info, "baseStats", new BaseWeaponStats { _damage = damage, _range = 8f, _attacksPerSeconds = 1f,
+                _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
+            var rarity = Set(Set(ScriptableObject.CreateInstance<Rarity>(), "rarityName", "common"), "relativeChance", 1f);
+            Set(rarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
+            var type = ScriptableObject.CreateInstance<WeaponTypeSpecification>();
+            type.name = name;
+            Set(Set(type, "weaponType", info), "rarity", rarity);
+            Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
+            Set(type, "availableStatModifiers", new WeaponModifierDefinition[0]);
+            Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
+            return type;
+        }
+
+        /// <summary>A weapon lying on the map, of one of these kinds (rolled by rarity), that survivors pick up into the inventory.</summary>
+        public static LootableWeapon WeaponPickup(Vector3 position, Inventory inventory, params WeaponTypeSpecification[] kinds)
+        {
+            var all = Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", (ScriptableObject[])kinds);
+            var filter = Set(Set(ScriptableObject.CreateInstance<WeaponRarityFilter>(), "input", all), "rarityToSearch", kinds[0].Rarity);
+            Set(filter, "exclude", new WeaponTypeSpecification[0]);
+            return Pickup<LootableWeapon>("Weapon", position, (weapon, sprite) =>
+            {
+                Set(Set(weapon, "weaponTypeLists", new AbstractScriptableObjectList[] { filter }), "targetInventory", inventory);
+                return Set(Set(weapon, "allowCharacterLoot", true), "weaponRenderer", new[] { sprite });
+            });
+        }
+
+        /// <summary>A special power lying on the map: one of these powers not yet in the inventory goes into it.</summary>
+        public static LootablePower PowerPickup(Vector3 position, Inventory inventory, params SpecialPowerDefinition[] powers) =>
+            Pickup<LootablePower>("Power", position, (power, _) => Set(Set(power, "inventory", inventory),
+                "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", (ScriptableObject[])powers)));
+
+        /// <summary>A piece of the map to the factory, counted by the map piece manager when picked up.</summary>
+        public static LootableMapPiece MapPiecePickup(Vector3 position, MapPieceManager pieces) =>
+            Pickup<LootableMapPiece>("MapPiece", position, (piece, sprite) => Set(Set(piece, "mapPieceManager", pieces), "mapPieceRenderer", sprite));
+
+        /// <summary>An energy token worth this many tokens of the energy.</summary>
+        public static EnergyPickUp EnergyPickup(Vector3 position, EnergyType energy, int amount) =>
+            Pickup<EnergyPickUp>("Energy", position, (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
+
+        /// <summary>A key to the factory's doors.</summary>
+        public static LootableFactoryKey KeyPickup(Vector3 position) => Pickup<LootableFactoryKey>("FactoryKey", position, (key, _) => key);
+
+        /// <summary>An item on the map: its collider, its sprite and its loot component, set up before it wakes.</summary>
+        static T Pickup<T>(string name, Vector3 position, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
+        {
+            var go = Make(name, null, typeof(CircleCollider2D), typeof(SpriteRenderer));
+            go.SetActive(false);
+            go.transform.position = position;
+            go.GetComponent<CircleCollider2D>().radius = 0.2f;
+            var item = setup(go.AddComponent<T>(), go.GetComponent<SpriteRenderer>());
+            go.SetActive(true);
+            return item;
+        }
+    }
+}

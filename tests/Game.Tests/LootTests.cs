@@ -1,0 +1,159 @@
+// Jobs J18, J19, J23: loot on the map — lootables searched, items picked up, survivors rescued.
+using System.Linq;
+using MapGeneration;
+using UnityEngine;
+using Xunit;
+
+public class LootTests
+{
+    /// <summary>A fresh session in the Game scene of a run of this seed with an empty team, the truck and the map loot
+    /// added; the scene is then filled by the caller and the day started with <see cref="StartDay"/>.</summary>
+    static (SurvivorTruck truck, ScrapItem parts) Enter(int seed, int partsPerDay)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        var truck = Host.Scenes.AddTruck();
+        return (truck, Host.Scenes.AddMapLoot(partsPerDay));
+    }
+
+    /// <summary>Starts the first mission, plays until its map is done, then lets the truck unload the team.</summary>
+    static void StartDay(SurvivorTruck truck, IMission mission = null)
+    {
+        var game = RAGameManager.FindInstance();
+        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
+        bool ready = false;
+        map.MapResized += b => ready = true;
+        game.StartSpecificMission(mission ?? game.GetAvailableMissions()[0]);
+        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        truck.LoadOutCharacters(); // the truck has arrived on the map
+        EngineLoop.Run(1f);
+    }
+
+    /// <summary>A left click (press and release) on the world position.</summary>
+    static void Click(Vector3 world)
+    {
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step(1f / 60f);
+        Input.SetMouseButton(0, false);
+        EngineLoop.Step(1f / 60f);
+    }
+
+    [Fact]
+    public void J18_Loot()
+    {
+        var (truck, _) = Enter(8, partsPerDay: 3);
+        var bin = Host.Scenes.LootContainer(new Vector3(3f, 2f, 0f), 2f);
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        StartDay(truck);
+        Assert.Equal(3, bin.ContainedPrefabs.Length);
+        long before = GameBalance.Instance.TemporaryBalance.Parts;
+
+        Click(bin.transform.position);
+        Assert.Same(survivor, bin.CurrentLooter);
+        Assert.Same(bin, survivor.CurrentTarget);
+        EngineLoop.Run(2.5f);
+        Assert.InRange(bin.Progress, 0.1f, 0.99f);
+        Assert.False(bin.WasLootet);
+
+        EngineLoop.Run(5f);
+        Assert.True(bin.WasLootet);
+        Assert.Equal(3, survivor.GetComponent<LootSack>().LootInventory.Count);
+        Assert.Equal(before + 15, GameBalance.Instance.TemporaryBalance.Parts);
+        Assert.Null(survivor.CurrentTarget);
+    }
+
+    [Fact]
+    public void J19_PickUpItems()
+    {
+        var (truck, _) = Enter(9, partsPerDay: 0);
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        StartDay(truck);
+        var inventory = ScriptableObject.CreateInstance<Inventory>();
+        var pieces = Host.Scenes.Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
+        var energy = ScriptableObject.CreateInstance<EnergyType>();
+        energy.MaxAmount = 10;
+        var power = ScriptableObject.CreateInstance<SpecialPowerDefinition>();
+        var at = survivor.Position;
+        Host.Scenes.WeaponPickup(at + new Vector3(1.5f, 0f), inventory, Host.Scenes.LootWeaponType("pistol"));
+        Host.Scenes.PowerPickup(at + new Vector3(-1.5f, 0f), inventory, power);
+        Host.Scenes.MapPiecePickup(at + new Vector3(0f, 1.5f), pieces);
+        Host.Scenes.EnergyPickup(at + new Vector3(0f, -1.5f), energy, 3);
+        Host.Scenes.KeyPickup(at + new Vector3(2.5f, 2.5f));
+        var far = Host.Scenes.EnergyPickup(at + new Vector3(8f, 0f), energy, 3);
+
+        EngineLoop.Run(4f);
+        Assert.Equal(1, pieces.CurrentPieces);
+        Assert.Equal(3, energy.AvailableTokens);
+        Assert.True(FinalWaveController.Instance.HasADoorKey);
+        Assert.Contains(power, inventory.EquipablesInInventory);
+        Assert.Equal("pistol", Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).BuildInformation.WeaponType.name);
+        Assert.False(far.WasLootet);
+    }
+
+    [Fact]
+    public void J23_RescueSurvivor()
+    {
+        var (truck, _) = Enter(13, partsPerDay: 0);
+        var skin = Host.Scenes.Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "OverrideFirstName", "Rosa");
+        Host.Scenes.Set(skin, "OverrideLastName", "Diaz");
+        var inventory = Host.Scenes.AddSurvivorRescue(new Vector3(14f, -2f, 0f), skin, Host.Scenes.LootWeaponType("revolver"));
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        var game = RAGameManager.FindInstance();
+        var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
+        settings.lootNiveu = MapLootNiveu.LOWEST;
+        StartDay(truck, new MapMission("Missions/Rescue", settings, null, null, "rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>(), null));
+        var house = Object.FindObjectOfType<LootableHouse>();
+        Assert.Equal(2, house.ContainedPrefabs.Length);
+        Assert.True(World.Find("SurvivorHouse/SurvivorWaiting/Container").activeSelf);
+        var team = Object.FindObjectOfType<SurvivorManager>();
+        Assert.Single(team.AliveSurvivorsInTeam);
+
+        long food = GameBalance.Instance.TemporaryBalance.Food;
+        Click(house.transform.position);
+        Assert.Same(survivor, house.CurrentLooter);
+        EngineLoop.Run(12f);
+        Assert.True(house == null);
+        Assert.Equal(2, team.AliveSurvivorsInTeam.Length);
+        var rescued = team.AliveSurvivorsInTeam.Single(s => s != survivor);
+        Assert.Equal("Rosa Diaz", rescued.Character.Name);
+        Assert.Contains(rescued.Character, RunStateFactory.Instance.Characters);
+        Assert.Equal("revolver", rescued.Character.Stats.WeaponItemSlot.WeaponType.name);
+        Assert.Same(rescued, Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).CharacterAssignedTo);
+        Assert.True(survivor.IsVisible);
+        Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food);
+    }
+
+    [Fact]
+    public void LooterKilled_DropsTheLootSack()
+    {
+        var (truck, parts) = Enter(9, partsPerDay: 0);
+        var survivor = Host.Scenes.Looter(Vector3.zero);
+        StartDay(truck);
+        long before = GameBalance.Instance.TemporaryBalance.Parts;
+        var found = new[] { new Vector3(1f, 1f), new Vector3(-1f, 1f) }.Select(p => Object.Instantiate(parts, survivor.Position + p, Quaternion.identity)).ToArray();
+        EngineLoop.Run(3f);
+        Assert.Equal(before + 10, GameBalance.Instance.TemporaryBalance.Parts);
+        Assert.All(found, p => Assert.False(p.gameObject.activeSelf));
+
+        survivor.DealDamage(new Damage { damage = 10, damageType = DamageType.Kinetic });
+        EngineLoop.Run(1f);
+        Assert.Equal(before, GameBalance.Instance.TemporaryBalance.Parts);
+        Assert.All(found, p => Assert.True(p.gameObject.activeSelf && !p.WasLootet));
+    }
+
+    [Fact]
+    public void AirdropDay_CrateLandsOnASpawnPointAwayFromTheTruck()
+    {
+        var (truck, parts) = Enter(13, partsPerDay: 0);
+        Host.Scenes.AddCrateDrops(parts.gameObject, new Vector3(3f, -1f, 0f), new Vector3(5f, -4f, 0f), new Vector3(14f, -2f, 0f), new Vector3(8f, -2f, 0f));
+        var game = RAGameManager.FindInstance();
+        var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
+        StartDay(truck, new MapMission("Missions/Airdrop", settings, null, null, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>(), null));
+        var crate = Assert.Single(Object.FindObjectsOfType<LootableCrate>());
+        Assert.Equal(new Vector3(14f, -2f, 0f), crate.transform.position);
+        Assert.Equal(new[] { parts.gameObject, parts.gameObject, parts.gameObject }, crate.ContainedPrefabs);
+    }
+}
