@@ -1,7 +1,9 @@
 // Collection pieces (progress kept between runs): the prestige ("year") panel, the encyclopedia with its skins and
 // skin-code entry, and the day-by-day summary of a run. The lead calls them from the builders of the scenes that
 // hold them; tests add them to a loaded scene.
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -24,6 +26,154 @@ namespace Host
             Make("Year Button", holder.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => panel.ShowPrestigePanel(true));
             holder.SetActive(true);
             return manager;
+        }
+
+        /// <summary>The save that holds the encyclopedia's and the skins' states (its sub-persisters), loaded at boot.</summary>
+        public static SaveGameManager CollectionSave { get; private set; }
+        /// <summary>The encyclopedia's unlock states and the skins' unlocks and start skin, as the save holds them.</summary>
+        public static EncyclopediaPersistency EncyclopediaStates { get; private set; }
+        public static CharacterSkinUnlockPersistency SkinUnlocks { get; private set; }
+
+        /// <summary>The encyclopedia book (page spreads of one icon per page) with two categories: the skins
+        /// ("survivor"; "ranger", choosable as start skin; "ghost", shown only once its code "BRAINS" was entered)
+        /// and the zombies ("walker"); the open button, its info bubble and the skin-code entry panel.</summary>
+        public static EncyclopediaPanel AddEncyclopedia(Transform canvas)
+        {
+            if (EventSystem.current == null) Make("EventSystem", null, typeof(EventSystem));
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.1f;
+            var persistency = ScriptableObject.CreateInstance<EncyclopediaPersistency>();
+            var save = ScriptableObject.CreateInstance<SaveGameManager>();
+            var skinUnlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "encyclopediaPersistency", persistency), "saveGameManager", save);
+            CollectionSave = Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, skinUnlocks });
+            EncyclopediaStates = persistency;
+            SkinUnlocks = skinUnlocks;
+
+            var skins = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects",
+                new ScriptableObject[] { Skin("survivor", "", false), Skin("ranger", "", true), Skin("ghost", "BRAINS", false) });
+            var shownSkins = Set(Set(ScriptableObject.CreateInstance<CharacterSkinCodeUnlockedFilter>(), "input", skins), "charSkinUnlockPersistency", skinUnlocks);
+            var walker = Set(Set(ScriptableObject.CreateInstance<ZombieType>(), "id", "walker"), "nameKey", "zombies/walker");
+            var zombies = Set(ScriptableObject.CreateInstance<ZombieTypeList>(), "objects", new ScriptableObject[] { walker });
+            var categories = new System.Collections.Generic.List<EncyclopediaCategory> { Category("encyclopedia/skins", shownSkins), Category("encyclopedia/zombies", zombies) };
+
+            // The info bubble beside the highlighted icon.
+            var holder = Ui("Encyclopedia Holder", canvas);
+            holder.SetActive(false);
+            var bubble = Ui("Info Bubble", holder.transform, typeof(CanvasGroup), typeof(EncyclopediaInfoBubble)).GetComponent<EncyclopediaInfoBubble>();
+            Set(Set(Set(bubble, "tweenSetting", tween), "skinPersistency", skinUnlocks), "persistency", persistency);
+            foreach (var name in new[] { "TitleField", "DescriptionField", "upgradeTextField", "flavourTextField", "itemTypeField", "unlockableText" })
+                Set(bubble, name, Ui(name, bubble.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            foreach (var name in new[] { "bossZombieText", "legendaryText", "statBarsGroup", "itemTypeObject", "skinToggleHint" })
+                Set(bubble, name, Ui(name, bubble.transform));
+
+            // The book.
+            var book = Ui("Encyclopedia", holder.transform, typeof(CanvasGroup), typeof(Animator));
+            var panel = book.AddComponent<EncyclopediaPanel>();
+            Set(Set(Set(panel, "tweenSetting", tween), "canvasGroup", book.GetComponent<CanvasGroup>()), "animator", book.GetComponent<Animator>());
+            Set(Set(Set(panel, "persistency", persistency), "saveGameManager", save), "categories", categories);
+            Set(panel, "content", Ui("Content", book.transform).transform);
+            foreach (var name in new[] { "TitleField", "unlockedAmountField" })
+                Set(panel, name, Ui(name, book.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            var pages = new GridLayoutGroup[4];
+            string[] pageFields = { "leftPage", "rightPage", "oldLeftPage", "oldRightPage" };
+            for (int i = 0; i < 4; i++)
+            {
+                pages[i] = Ui(pageFields[i], book.transform, typeof(GridLayoutGroup)).GetComponent<GridLayoutGroup>();
+                Set(panel, pageFields[i], pages[i].transform);
+            }
+            Set(Set(panel, "grids", new[] { pages[0], pages[1] }), "oldGrids", new[] { pages[2], pages[3] });
+            var boss = ScriptableObject.CreateInstance<Rarity>();
+            Set(Set(panel, "allzombiesList", zombies), "bossZombieRarity", boss);
+            Set(Set(panel, "allWeaponsList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[0])), "legendaryRarity", boss);
+            var subPages = Ui("SubPages", book.transform);
+            Set(Set(panel, "subPageNavigationContainer", subPages), "subPageText", Ui("Page", subPages.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            var next = Ui("Next", subPages.transform, typeof(Button));
+            var previous = Ui("Previous", subPages.transform, typeof(Button));
+            Set(Set(panel, "nextButton", next), "previousButton", previous);
+            next.GetComponent<Button>().onClick.AddListener(panel.NextSubPage);
+            previous.GetComponent<Button>().onClick.AddListener(panel.PreviousSubPage);
+            Set(panel, "itemPrefab", EncyclopediaIconPrefab(persistency, skinUnlocks));
+            Set(panel, "AddSkinCodePrefab", AddSkinCodePrefab());
+
+            // The category tabs.
+            var tabs = Ui("Tabs", book.transform, typeof(ToggleGroup), typeof(EncyclopediaTabGenerator)).GetComponent<EncyclopediaTabGenerator>();
+            var tab = Ui("Tab", null, typeof(Toggle), typeof(EncyclopediaCategoryTab), typeof(NewEncyclopediaEntryBubble));
+            Set(tab.GetComponent<EncyclopediaCategoryTab>(), "imageField", Ui("Icon", tab.transform, typeof(Image)).GetComponent<Image>());
+            Set(Set(tab.GetComponent<NewEncyclopediaEntryBubble>(), "persistency", persistency), "NewEntryBubble", Ui("New", tab.transform));
+            tab.GetComponent<Toggle>().onValueChanged.AddListener(tab.GetComponent<EncyclopediaCategoryTab>().HandleToggle);
+            Set(Set(tabs, "content", Ui("Content", tabs.transform).transform), "toggleGroup", tabs.GetComponent<ToggleGroup>());
+            Set(tabs, "tabPrefab", EngineLoop.MakePrefab(tab).GetComponent<EncyclopediaCategoryTab>());
+
+            // The skin-code entry.
+            var code = Ui("Code Entry", holder.transform, typeof(CanvasGroup), typeof(CodeEntryPanel)).GetComponent<CodeEntryPanel>();
+            Set(Set(code, "tweenSetting", tween), "canvasGroup", code.GetComponent<CanvasGroup>());
+            Set(code, "background", Ui("Background", code.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+            var codePanel = Ui("Panel", code.transform);
+            Set(code, "panel", codePanel.transform);
+            Set(Set(Set(code, "skinLookup", skins), "encyclopediaPersistency", persistency), "characterPersistency", skinUnlocks);
+            Set(Set(code, "successColor", Color.green), "failColor", Color.red);
+            Set(code, "contextField", Ui("Context", codePanel.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(code, "inputField", Ui("Input", codePanel.transform, typeof(TMP_InputField)).GetComponent<TMP_InputField>());
+            Ui("Confirm", codePanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(code.HandleConfirm);
+            Ui("Cancel", codePanel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(code.HandleCancel);
+            holder.SetActive(true);
+
+            Ui("Encyclopedia Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
+            return panel;
+        }
+
+        static CharacterSkinDefinition Skin(string id, string unlockCode, bool selectableForStart)
+        {
+            var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", id);
+            skin.name = id;
+            return Set(Set(skin, "unlockCode", unlockCode), "selectableForStart", selectableForStart);
+        }
+
+        static GenericEncyclopediaCategory Category(string name, AbstractScriptableObjectList contents)
+        {
+            var category = Set(Set(ScriptableObject.CreateInstance<GenericEncyclopediaCategory>(), "categoryName", name), "contents", contents);
+            category.GridSize = new Vector2Int(1, 1);
+            category.IconSize = new Vector2(64, 64);
+            return category;
+        }
+
+        /// <summary>An encyclopedia page icon: its button selects it, pointer or controller selection highlights it.</summary>
+        static EncyclopediaIcon EncyclopediaIconPrefab(EncyclopediaPersistency persistency, CharacterSkinUnlockPersistency skinUnlocks)
+        {
+            var go = Ui("Encyclopedia Icon", null, typeof(Button), typeof(EncyclopediaIcon), typeof(SelectableIconEvents));
+            var icon = go.GetComponent<EncyclopediaIcon>();
+            icon.MyButton = go.GetComponent<Button>();
+            icon.bubbleAnchorPoint = Ui("Anchor", go.transform).transform;
+            Set(Set(icon, "persistency", persistency), "skinPersistency", skinUnlocks);
+            Set(icon, "iconField", Ui("Icon", go.transform, typeof(Image)).GetComponent<Image>());
+            Set(icon, "unlockableImageField", Ui("UnlockableImage", go.transform, typeof(Image)).GetComponent<Image>());
+            foreach (var name in new[] { "LegendaryBorder", "LegendaryBackground", "HighLightObject", "NewEntryBubble", "lockedOverlay", "lockedBackground", "unlockableObject", "selectedSkinObject" })
+                Set(icon, name, Ui(name, go.transform));
+            Set(go.GetComponent<SelectableIconEvents>(), "selectableIcon", icon);
+            icon.MyButton.onClick.AddListener(icon.TryToSelect);
+            return EngineLoop.MakePrefab(go).GetComponent<EncyclopediaIcon>();
+        }
+
+        /// <summary>The page slot after the last skin: opens the skin-code entry.</summary>
+        static GameObject AddSkinCodePrefab()
+        {
+            var go = Ui("Add Skin Code", null, typeof(Button), typeof(AddSkinCodeButton), typeof(SelectableIconEvents));
+            var button = go.GetComponent<AddSkinCodeButton>();
+            button.MyButton = go.GetComponent<Button>();
+            button.bubbleAnchorPoint = Ui("Anchor", go.transform).transform;
+            Set(button, "HighLightObject", Ui("Highlight", go.transform));
+            Set(go.GetComponent<SelectableIconEvents>(), "selectableIcon", button);
+            button.MyButton.onClick.AddListener(button.TryToSelect);
+            return EngineLoop.MakePrefab(go);
+        }
+
+        /// <summary>A UI object (with a RectTransform) with the components, under the parent.</summary>
+        static GameObject Ui(string name, Transform parent, params System.Type[] components)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent, false);
+            foreach (var type in components) go.AddComponent(type);
+            return go;
         }
     }
 }

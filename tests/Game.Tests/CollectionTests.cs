@@ -1,5 +1,8 @@
 // Jobs J44, J46, J48: encyclopedia and skins, prestige, the day summary of a run.
+using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -38,5 +41,83 @@ public class CollectionTests
         prestige = Host.Scenes.AddPrestige(World.Find("Canvas").transform, 100);
         EngineLoop.Step(0.05f);
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
+    }
+
+    static string Text(string path) => World.Find(path).GetComponent<TextMeshProUGUI>().text;
+
+    static string[] Page(string page) => World.Find("Canvas/Encyclopedia Holder/Encyclopedia/" + page).transform.Cast<Transform>()
+        .Select(t => t.GetComponent<EncyclopediaIcon>()?.MyEntry.Id ?? t.name).ToArray();
+
+    [Fact]
+    public void J44_EncyclopediaAndSkins()
+    {
+        World.Fresh();
+        World.Load(Host.Scenes.MainMenu);
+        var panel = Host.Scenes.AddEncyclopedia(World.Find("Canvas").transform);
+        EngineLoop.Step(0.05f);
+        var skins = panel.Categories[0];
+        var persistency = Host.Scenes.EncyclopediaStates;
+        persistency.SetUnlockState(skins.Contents[0], true); // a survivor with the "survivor" skin was met
+
+        World.Find("Canvas/Encyclopedia Button").GetComponent<Button>().Press();
+        EngineLoop.Run(1f);
+        const string book = "Canvas/Encyclopedia Holder/Encyclopedia/";
+        Assert.Contains("1/2", Text(book + "unlockedAmountField"));
+        Assert.Equal(new[] { "survivor" }, Page("leftPage"));
+        Assert.Equal(new[] { "ranger" }, Page("rightPage"));
+
+        // The first icon is highlighted on opening (keyboard/controller): the new entry is marked seen, its bubble shows.
+        var survivorIcon = World.Find(book + "leftPage").GetComponentInChildren<EncyclopediaIcon>();
+        Assert.Equal(EncyclopediaUnlockState.Seen, persistency.GetUnlockedState(survivorIcon.MyEntry));
+        Assert.False(World.Find(book + "leftPage/Encyclopedia Icon(Clone)/NewEntryBubble").activeSelf);
+        Assert.Equal("SKINS/SURVIVOR", Text("Canvas/Encyclopedia Holder/Info Bubble/TitleField"));
+
+        // Pressing a start skin chooses it.
+        var rangerIcon = World.Find(book + "rightPage").GetComponentInChildren<EncyclopediaIcon>();
+        EventSystem.current.SetSelectedGameObject(rangerIcon.gameObject);
+        rangerIcon.MyButton.Press();
+        var skinUnlocks = Host.Scenes.SkinUnlocks;
+        Assert.Equal("ranger", skinUnlocks.StartSkinId);
+        Assert.True(World.Find(book + "rightPage/Encyclopedia Icon(Clone)/selectedSkinObject").activeSelf);
+
+        // The next spread holds the add-code slot; a wrong code is refused, the right one unlocks and starts with its skin.
+        World.Find(book + "SubPages/Next").GetComponent<Button>().Press();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new[] { "Add Skin Code(Clone)" }, Page("leftPage"));
+        var codeButton = World.Find(book + "leftPage/Add Skin Code(Clone)");
+        EventSystem.current.SetSelectedGameObject(codeButton);
+        codeButton.GetComponent<Button>().Press();
+        EngineLoop.Run(0.5f);
+        var input = World.Find("Canvas/Encyclopedia Holder/Code Entry/Panel/Input").GetComponent<TMP_InputField>();
+        var confirm = World.Find("Canvas/Encyclopedia Holder/Code Entry/Panel/Confirm").GetComponent<Button>();
+        input.text = "zombies";
+        confirm.Press();
+        Assert.Equal(Color.red, World.Find("Canvas/Encyclopedia Holder/Code Entry/Panel/Context").GetComponent<TextMeshProUGUI>().color);
+        Assert.Empty(skinUnlocks.UnlockedSkinIds);
+        input.text = "brains";
+        confirm.Press();
+        Assert.Equal(new[] { "ghost" }, skinUnlocks.UnlockedSkinIds);
+        Assert.Equal("ghost", skinUnlocks.StartSkinId);
+        EngineLoop.Run(0.5f);
+        Assert.Contains("2/3", Text(book + "unlockedAmountField"));
+        Assert.Equal(new[] { "survivor" }, Page("leftPage"));
+
+        // The zombie tab shows its category.
+        var tabs = World.Find(book + "Tabs/Content").GetComponentsInChildren<Toggle>();
+        tabs[1].Press();
+        Assert.Equal("ENCYCLOPEDIA/ZOMBIES", Text(book + "TitleField"));
+        Assert.Equal(new[] { "walker" }, Page("leftPage"));
+
+        // What was seen and chosen is kept in the save.
+        panel.HandleCancelButton();
+        EngineLoop.Run(0.5f);
+        EngineLoop.Reset();
+        World.Restart();
+        World.Load(Host.Scenes.MainMenu);
+        panel = Host.Scenes.AddEncyclopedia(World.Find("Canvas").transform);
+        Host.Scenes.CollectionSave.Load();
+        Assert.Equal("ghost", Host.Scenes.SkinUnlocks.StartSkinId);
+        Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);
+        Assert.Equal(EncyclopediaUnlockState.Seen, Host.Scenes.EncyclopediaStates.GetUnlockedState(panel.Categories[0].Contents[0]));
     }
 }
