@@ -122,6 +122,108 @@ namespace Host
             return panel;
         }
 
+        /// <summary>The item inventory the run's day tracker watches (the base items found).</summary>
+        public static Inventory FoundItems { get; private set; }
+
+        /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the run's inventories and the
+        /// game manager's missions), its store, and the summary panel (one card a day: mission, parts, survivors,
+        /// finds) opened by its button.</summary>
+        public static DaySummaryPanel AddDaySummary(Transform parent)
+        {
+            var missions = RAGameManager.FindInstance().MissionManager;
+            FoundItems = ScriptableObject.CreateInstance<Inventory>();
+            var powers = ScriptableObject.CreateInstance<Inventory>();
+            var weapons = ScriptableObject.CreateInstance<Inventory>();
+            var run = ScriptableObject.CreateInstance<RunPersistencyManager>();
+            run.InitializeSkinLookup(Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { Skin("survivor", "", false) }));
+            var tracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
+            Set(Set(Set(tracking, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
+            Set(Set(tracking, "missionManager", missions), "persistencyManager", run);
+
+            var holder = Ui("Day Summary Holder", parent);
+            holder.SetActive(false);
+            var tracker = holder.AddComponent<DayTracker>();
+            Set(Set(Set(tracker, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
+            Set(Set(Set(tracker, "missionManager", missions), "trackingPersistency", tracking), "weaponsToIgnore", new WeaponTypeSpecification[0]);
+
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.1f;
+            var go = Ui("Day Summary", holder.transform, typeof(CanvasGroup));
+            var panel = go.AddComponent<DaySummaryPanel>();
+            Set(Set(Set(panel, "tweenSetting", tween), "canvasGroup", go.GetComponent<CanvasGroup>()), "persistency", tracking);
+            var scroll = Ui("Scroll", go.transform, typeof(ScrollRect)).GetComponent<ScrollRect>();
+            var content = Ui("Content", scroll.transform);
+            scroll.content = content.GetComponent<RectTransform>();
+            Set(Set(panel, "scrollRect", scroll), "content", content.transform);
+            Set(panel, "dayLine", Ui("Day Line", content.transform));
+            var banner = Ui("Final Banner", content.transform);
+            Set(Set(Set(panel, "finalBanner", banner), "victoryText", Ui("Victory", banner.transform)), "defeatText", Ui("Defeat", banner.transform));
+            Set(panel, "itemPrefab", DaySummaryPrefab());
+            holder.SetActive(true);
+            Ui("Day Summary Button", parent, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
+            return panel;
+        }
+
+        /// <summary>One day's card: its day, its mission's card, the parts held, the survivors and the things found.</summary>
+        static DaySummary DaySummaryPrefab()
+        {
+            var go = Ui("Day", null, typeof(CanvasGroup), typeof(DaySummary));
+            var day = go.GetComponent<DaySummary>();
+            Set(Set(day, "dayObjectCanvas", go.GetComponent<CanvasGroup>()), "dayField", Ui("Day", go.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(day, "missionCardContainer", Ui("Mission", go.transform).transform);
+            Set(day, "missionCardPrefab", MissionCardPrefab());
+            Set(day, "partsField", Ui("Parts", go.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            foreach (var name in new[] { "partsObject", "partsTitleObject", "partsSpacerObject", "survivorTitleObject", "foundItemsTitle", "foundItemsSpacer" })
+                Set(day, name, Ui(name, go.transform));
+            Set(Set(day, "survivorContainer", Ui("Survivors", go.transform).transform), "foundItemsContainer", Ui("Found", go.transform).transform);
+
+            var survivor = Ui("Survivor", null, typeof(DaySummarySurvivor)).GetComponent<DaySummarySurvivor>();
+            foreach (var name in new[] { "characterField", "characterBackground", "characterLevelBadge" })
+                Set(survivor, name, Ui(name, survivor.transform, typeof(Image)).GetComponent<Image>());
+            foreach (var name in new[] { "levelField", "overLevelField" })
+                Set(survivor, name, Ui(name, survivor.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(Set(survivor, "deadOverlay", Ui("Dead", survivor.transform)), "newOverlay", Ui("New", survivor.transform));
+            Set(survivor, "deadColor", Color.gray);
+            foreach (var child in new[] { "Dead", "New" }) survivor.transform.Find(child).gameObject.SetActive(false);
+            Set(survivor, "healthThresholdGroup", Set(ScriptableObject.CreateInstance<HealthThresholdGroup>(), "healthColors",
+                new[] { new HealthColorThreshhold { percentage = 0.5f, color = Color.green }, new HealthColorThreshhold { percentage = 0f, color = Color.red } }));
+            Set(survivor, "badgesList", Set(ScriptableObject.CreateInstance<CharacterBadgesList>(), "badgeSprites", new[] { new CharacterBadgesList.BadgeColorSetting() }));
+            Set(day, "survivorPrefab", EngineLoop.MakePrefab(survivor.gameObject).GetComponent<DaySummarySurvivor>());
+
+            var found = Ui("Found Item", null, typeof(DaySummaryFoundItem)).GetComponent<DaySummaryFoundItem>();
+            foreach (var name in new[] { "imageField", "maskField", "weaponRarity" })
+                Set(found, name, Ui(name, found.transform, typeof(Image)).GetComponent<Image>());
+            Set(day, "foundItemPrefab", EngineLoop.MakePrefab(found.gameObject).GetComponent<DaySummaryFoundItem>());
+
+            var scroll = Ui("Auto Scroll", go.transform, typeof(ScrollRect));
+            scroll.GetComponent<ScrollRect>().content = Ui("Content", scroll.transform).GetComponent<RectTransform>();
+            var autoScroll = Set(scroll.AddComponent<AutoScrollView>(), "scrollSpeed", 10f);
+            autoScroll.enabled = false;
+            Set(day, "autoScroll", autoScroll);
+            return EngineLoop.MakePrefab(go).GetComponent<DaySummary>();
+        }
+
+        /// <summary>A mission card as shown in the recap: title, picture, size/loot/threat bars coloured by threat.</summary>
+        static MissionCardWithStatBars MissionCardPrefab()
+        {
+            var card = Ui("Mission Card", null, typeof(CanvasGroup), typeof(Button), typeof(MissionCardWithStatBars)).GetComponent<MissionCardWithStatBars>();
+            card.MyButton = card.GetComponent<Button>();
+            Set(card, "canvasGroup", card.GetComponent<CanvasGroup>());
+            Set(card, "missionTitleField", Ui("Title", card.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(card, "descriptionField", Ui("Description", card.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            Set(card, "missionImageField", Ui("Picture", card.transform, typeof(Image)).GetComponent<Image>());
+            Set(card, "cardBackground", Ui("Background", card.transform, typeof(Image)).GetComponent<Image>());
+            Set(card, "difficultyColors", new[] { Color.green, Color.yellow, new Color(1f, 0.5f, 0f), Color.red, Color.magenta });
+            foreach (var name in new[] { "sizeBar", "lootBar", "difficultyBar" })
+            {
+                var bar = Ui(name, card.transform, typeof(MissionCardStatBar)).GetComponent<MissionCardStatBar>();
+                var dots = new Image[5];
+                for (int i = 0; i < dots.Length; i++) dots[i] = Ui("Dot", bar.transform, typeof(Image)).GetComponent<Image>();
+                Set(card, name, Set(bar, "DotFills", dots));
+            }
+            return EngineLoop.MakePrefab(card.gameObject).GetComponent<MissionCardWithStatBars>();
+        }
+
         static CharacterSkinDefinition Skin(string id, string unlockCode, bool selectableForStart)
         {
             var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", id);

@@ -120,4 +120,48 @@ public class CollectionTests
         Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);
         Assert.Equal(EncyclopediaUnlockState.Seen, Host.Scenes.EncyclopediaStates.GetUnlockedState(panel.Categories[0].Contents[0]));
     }
+
+    [Fact]
+    public void J48_DaySummary()
+    {
+        // A run in the Game scene with the day summary, one survivor, its first mission played.
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(2), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        var panel = Host.Scenes.AddDaySummary(null);
+        var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
+        survivor.gameObject.AddComponent<FleeToBaseHandler>();
+        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation()));
+        RunStateFactory.Instance.AddCharacter(survivor.Character);
+        var game = RAGameManager.FindInstance();
+        // The scene's map missions have no threat range yet (0, below the lowest threat): give them the lowest.
+        foreach (var generator in game.MissionManager.GetAllGenerators.OfType<MapMissionGenerator>())
+            Host.Scenes.Set(Host.Scenes.Set(generator, "minThreatLevel", MapThreatLevel.BABY), "maxThreatLevel", MapThreatLevel.BABY);
+        var mission = game.GetAvailableMissions()[0];
+        game.StartSpecificMission(mission);
+        EngineLoop.Run(3f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        var parts = GameBalance.Instance.PartsBalance;
+        parts.AddAmount(75 - parts.Amount);
+
+        // A base item is found, then the survivor dies and the run is lost.
+        var item = ScriptableObject.CreateInstance<BaseItemDefinition>();
+        Host.Scenes.FoundItems.AddToInventory(item);
+        survivor.DealDamage(new Damage { damage = 10, damageType = DamageType.Starvation });
+        EngineLoop.Run(1f);
+        Assert.False(game.WaveInfo.IsWaveRunning);
+
+        World.Find("Day Summary Button").GetComponent<Button>().Press();
+        EngineLoop.Run(1f);
+        var day = World.Find("Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)");
+        Assert.Single(World.Find("Day Summary Holder/Day Summary/Scroll/Content").GetComponentsInChildren<DaySummary>());
+        Assert.Equal("DAY 1", day.transform.Find("Day").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(mission.Name.ToUpper(), day.GetComponentInChildren<MissionCardWithStatBars>().transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("75", day.transform.Find("Parts").GetComponent<TextMeshProUGUI>().text);
+        var recapSurvivor = day.transform.Find("Survivors").GetComponentsInChildren<DaySummarySurvivor>().Single();
+        Assert.True(recapSurvivor.transform.Find("Dead").gameObject.activeSelf);
+        Assert.Single(day.transform.Find("Found").GetComponentsInChildren<DaySummaryFoundItem>());
+        Assert.True(World.Find("Day Summary Holder/Day Summary/Scroll/Content/Final Banner/Defeat").activeSelf);
+        Assert.False(World.Find("Day Summary Holder/Day Summary/Scroll/Content/Final Banner/Victory").activeSelf);
+    }
 }
