@@ -1,5 +1,5 @@
 // The "Game" scene's powers: the usable manager and the world mouse clicker, the basic powers' category with an
-// airstrike (its energy, refill and toggle row), and a special power slot holding a heal.
+// airstrike (its energy, refill and toggle row), a special power slot holding a heal; the day's objective system.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -119,6 +119,31 @@ namespace Host
 
             Make("SpecialPowerSlotManager", null, typeof(SpecialPowerSlotManager));
             return power;
+        }
+
+        /// <summary>Adds the day's objective system and the truck's start point on the map, and makes the objective "kill
+        /// zombies of this type" of this scope; the map's markers add to its target. Returns the objective.</summary>
+        public static KillObjectiveDefinition AddDayObjectives(GameObjectiveScope scope, ZombieType zombieType)
+        {
+            Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten));
+            Make("GameObjectiveScopeEnforcer", null, typeof(GameObjectiveScopeEnforcer));
+            Object.FindObjectOfType<SurvivorTruck>().truckMapStartPoint = Make("TruckMapStart", null).transform;
+            var objective = Set(ScriptableObject.CreateInstance<KillObjectiveDefinition>(), "_id", "kill_walkers");
+            Set(objective, "formattedDescriptionKey", "objectives/kill");
+            Set(objective, "enemyType", new[] { zombieType });
+            Set(objective, "scope", scope);
+            return objective;
+        }
+
+        /// <summary>A marker of a placed map piece that adds one to the objective's target.</summary>
+        public static DynamicObjectiveMarker AddObjectiveMarker(AbstractObjectiveDefinition objective, Vector3 position)
+        {
+            var marker = Make("ObjectiveMarker", null);
+            marker.SetActive(false);
+            marker.transform.position = position;
+            var component = Set(marker.AddComponent<DynamicObjectiveMarker>(), "targetObjective", objective);
+            marker.SetActive(true);
+            return component;
         }
     }
 }

@@ -9,8 +9,9 @@ public class PowerTests
     static ClickerUsable airstrike;
 
     /// <summary>A fresh session in the Game scene with the arena, the truck, the basic powers and one survivor; its day
-    /// begun and the team let out of the truck. Before the day begins, <paramref name="beforeDay"/> adds its pieces.</summary>
-    static (CharacterBehaviour survivor, StupidEnemy zombie) Enter(int seed, System.Action beforeDay = null)
+    /// begun and the team let out of the truck. Before the day begins, <paramref name="beforeDay"/> adds its pieces (it is
+    /// given the arena's zombie prefab); <paramref name="onMap"/> adds what the generated map holds.</summary>
+    static (CharacterBehaviour survivor, StupidEnemy zombie) Enter(int seed, System.Action<StupidEnemy> beforeDay = null, System.Action onMap = null)
     {
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
@@ -18,7 +19,7 @@ public class PowerTests
         var zombie = Host.Scenes.Fight();
         var truck = Host.Scenes.AddTruck();
         airstrike = Host.Scenes.AddBasicPowers();
-        beforeDay?.Invoke();
+        beforeDay?.Invoke(zombie);
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
         survivor.gameObject.AddComponent<FleeToBaseHandler>();
         survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
@@ -29,7 +30,9 @@ public class PowerTests
         game.StartSpecificMission(game.GetAvailableMissions()[0]);
         for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
-        truck.LoadOutCharacters(); // as the truck does on arriving at the map
+        onMap?.Invoke();
+        truck.SpawnOnMap(); // as the truck does on arriving at the map
+        truck.LoadOutCharacters();
         EngineLoop.Run(1f);
         return (survivor, zombie);
     }
@@ -78,7 +81,7 @@ public class PowerTests
     {
         SpecialPowerDefinition power = null;
         PowerSlot slot = null;
-        var (survivor, _) = Enter(3, () =>
+        var (survivor, _) = Enter(3, _ =>
         {
             power = Host.Scenes.AddPowerSlot();
             slot = GameObjectSingleton<SpecialPowerSlotManager>.Instance.Slots.Single();
@@ -107,5 +110,57 @@ public class PowerTests
         heal.OnNotEnoughEnergy += () => refused++;
         manager.ActivateUsable(heal);
         Assert.Equal(1, refused);
+    }
+
+    /// <summary>Kills the zombie as the survivor's blow would, with the kill observer tracking it as the spawners' observer does.</summary>
+    static void Kill(StupidEnemy zombie, CharacterBehaviour survivor)
+    {
+        KillObserver.Instance.Register(zombie);
+        zombie.DealDamage(new Damage { damage = 1000, dealer = survivor });
+        EngineLoop.Run(0.1f);
+    }
+
+    static (CharacterBehaviour survivor, StupidEnemy zombie, AbstractObjectiveDefinition objective) EnterWithObjective(ScopeType scope, float duration)
+    {
+        KillObjectiveDefinition objective = null;
+        var (survivor, prefab) = Enter(5,
+            zombie => objective = Host.Scenes.AddDayObjectives(new GameObjectiveScope { scopeType = scope, duration = duration }, zombie.TypeStats),
+            () => { Host.Scenes.AddObjectiveMarker(objective, new Vector3(2f, 0f, 0f)); Host.Scenes.AddObjectiveMarker(objective, new Vector3(-2f, 0f, 0f)); });
+        EngineLoop.Run(2f);
+        var current = Object.FindObjectOfType<MissionBasedObjectiveSysten>().CurrentObjectives.Single();
+        Assert.Equal(objective.ID, current.ID);
+        return (survivor, prefab, current);
+    }
+
+    [Fact]
+    public void J22_DayObjectives()
+    {
+        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Days, 1f);
+        var system = Object.FindObjectOfType<MissionBasedObjectiveSysten>();
+        int completions = 0;
+        system.OnAllObjectivesComplete += () => completions++;
+        Assert.Equal(2, objective.Quantity);
+        Assert.Equal(0f, objective.Progress);
+
+        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.Equal(0.5f, objective.Progress);
+        Assert.Equal(0, completions);
+        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.True(objective.Completed);
+        Assert.Equal(1, completions);
+        Assert.Empty(system.CurrentObjectives);
+    }
+
+    [Fact]
+    public void J22_ObjectiveProgressLapsesWithItsScope()
+    {
+        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Seconds, 5f);
+        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.Equal(0.5f, objective.Progress);
+        EngineLoop.Run(6f);
+        Assert.Equal(0f, objective.Progress);
+        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.Equal(0.5f, objective.Progress);
+        Assert.False(objective.Completed);
     }
 }
