@@ -1,7 +1,14 @@
 // The "Game" scene's powers: the usable manager and the world mouse clicker, the basic powers' category with an
-// airstrike (its energy, refill and toggle row), a special power slot holding a heal; the day's objective system.
+// airstrike (its energy, refill and toggle row), a special power slot holding a heal; the day's objective system; the
+// vending machine with its shop, panel and purchase prompt; the slot machine of day events.
+using System;
+using System.Reflection;
+using Com.LuisPedroFonseca.ProCamera2D;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -143,6 +150,118 @@ namespace Host
             marker.transform.position = position;
             var component = Set(marker.AddComponent<DynamicObjectiveMarker>(), "targetObjective", objective);
             marker.SetActive(true);
+            return component;
+        }
+    
+        /// <summary>Adds the merchant's shop (its inventories of weapons, powers and items), its panel and the purchase prompt,
+        /// the event system and the camera's zoom, and returns the stock definition of a vending machine: one weapon type,
+        /// one power and one base item on offer, each of a rarity of base price 100.</summary>
+        public static ShopItemsDefinition AddMerchant()
+        {
+            Make("EventSystem", null, typeof(EventSystem));
+            var camera = Camera.main != null ? Camera.main.gameObject : Make("Main Camera", null, typeof(Camera));
+            camera.tag = "MainCamera";
+            if (camera.GetComponent<ProCamera2D>() == null) camera.AddComponent<ProCamera2D>();
+            if (camera.GetComponent<ProCamera2DPanAndZoom>() == null) camera.AddComponent<ProCamera2DPanAndZoom>();
+            var zoom = Make("ZoomToBase", null);
+            zoom.SetActive(false);
+            Set(Set(zoom.AddComponent<ZoomToBase>(), "cam", camera.GetComponent<Camera>()), "camera2D", camera.GetComponent<ProCamera2D>());
+            zoom.SetActive(true);
+
+            var rarity = Set(Set(ScriptableObject.CreateInstance<Rarity>(), "basePrice", 100f), "rarityName", "common");
+            Inventory weapons = ScriptableObject.CreateInstance<Inventory>(), powers = ScriptableObject.CreateInstance<Inventory>(),
+                items = ScriptableObject.CreateInstance<Inventory>();
+            var shop = Make("MerchantShop", null);
+            shop.SetActive(false);
+            var merchant = shop.AddComponent<MerchantShop>();
+            Set(Set(Set(merchant, "weaponInventory", weapons), "powersInventory", powers), "itemsInventory", items);
+            Set(merchant, "purchaseSound", Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new AudioClip[] { null }));
+            shop.SetActive(true);
+
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var panelObject = Make("MerchantPanel", null, typeof(RectTransform), typeof(CanvasGroup));
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<MerchantPanel>();
+            Set(Set(Set(panel, "canvasGroup", panelObject.GetComponent<CanvasGroup>()), "tweenSetting", tween), "ignoreTimeScale", true);
+            Set(panel, "content", Make("Content", panelObject.transform).transform);
+            var pointer = Make("Pointer", panelObject.transform, typeof(CanvasGroup));
+            Set(Set(pointer.AddComponent<MissionPointer>(), "canvasGroup", pointer.GetComponent<CanvasGroup>()), "hiddenPosition", pointer.transform);
+            Set(panel, "pointer", pointer.GetComponent<MissionPointer>());
+            var buttonPrefab = EngineLoop.CreatePrefab("MerchantItemButton");
+            var itemButton = buttonPrefab.AddComponent<MerchantItemButton>();
+            itemButton.MyButton = buttonPrefab.AddComponent<Button>();
+            itemButton.MyButton.onClick.AddListener(itemButton.TryToSelect);
+            Set(panel, "itemPrefab", WithUi(itemButton));
+            panelObject.SetActive(true);
+
+            var popupObject = Make("Popup", null);
+            popupObject.SetActive(false);
+            var popup = popupObject.AddComponent<Popup>();
+            Set(Set(popup, "tweenSetting", tween), "ignoreTimeScale", true);
+            var confirm = Make("Confirm", popupObject.transform, typeof(Button));
+            confirm.GetComponent<Button>().onClick.AddListener(popup.Confirm);
+            var cancel = Make("Cancel", popupObject.transform, typeof(Button));
+            cancel.GetComponent<Button>().onClick.AddListener(popup.Cancel);
+            Set(Set(popup, "confirmButton", confirm), "cancelButton", cancel);
+            WithUi(popup);
+            popupObject.SetActive(true);
+
+            var weapon = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", ScriptableObject.CreateInstance<WeaponInformation>());
+            foreach (var mods in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" }) Set(weapon, mods, new WeaponModifierDefinition[0]);
+            var power = Set(Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "airdrop"), "_name", "Airdrop"), "rarity", rarity);
+            var item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", "medkit"), "name", "Medkit"), "rarity", rarity);
+            var stock = ScriptableObject.CreateInstance<ShopItemsDefinition>();
+            Set(Set(stock, "itemInventory", items), "powerInventory", powers);
+            Set(stock, "itemList", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[] { item }));
+            Set(stock, "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { power }));
+            Set(stock, "weaponLists", new AbstractScriptableObjectList[] { Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { weapon }) });
+            return stock;
+        }
+
+        /// <summary>A vending machine on the map at the position, selling the stock for parts.</summary>
+        public static VendingMachine AddVendingMachine(ShopItemsDefinition stock, Vector3 position)
+        {
+            var machine = Make("VendingMachine", null, typeof(BoxCollider2D));
+            machine.SetActive(false);
+            machine.transform.position = position;
+            var vending = Set(machine.AddComponent<VendingMachine>(), "shopItems", stock);
+            Set(Set(vending, "canBuyFood", true), "containedPrefabs", new GameObject[0]);
+            vending.TimeNeeded = 3f;
+            machine.SetActive(true);
+            return vending;
+        }
+
+        /// <summary>Adds the base's slot machine of day events (a spin costs 50 parts at first) and its button; the events on
+        /// its reels are the given ones, of weight 1 each.</summary>
+        public static ModifierSlotMachine AddSlotMachine(params AbstractGameEvent[] events)
+        {
+            Make("GameEventManager", null, typeof(GameEventManager));
+            var reels = ScriptableObject.CreateInstance<GameEventProgression>();
+            Set(reels, "progressionIndependentEvents", Array.ConvertAll(events, e => new GameEventProgression.WeightedEvent { Event = e, weight = 1 }));
+            var machineObject = Make("SlotMachine", null);
+            machineObject.SetActive(false);
+            var machine = Set(machineObject.AddComponent<ModifierSlotMachine>(), "possibleEvents", reels);
+            Set(machine, "slotPrice", new GameBalance.GameEconomyAmount { Parts = 50 });
+            machineObject.SetActive(true);
+            Make("SlotMachineButton", null, typeof(Button)).GetComponent<Button>().onClick.AddListener(machine.SelectRandomEvent);
+            return machine;
+        }
+
+        /// <summary>Gives each unset UI reference of the component (texts, images, canvas groups, buttons, transforms and
+        /// objects) a child of its own, as the prefab's hierarchy holds them.</summary>
+        static T WithUi<T>(T component) where T : Component
+        {
+            for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var kind = field.FieldType;
+                    if (field.GetValue(component) is Object set && set != null) continue;
+                    if (kind == typeof(GameObject)) field.SetValue(component, Make(field.Name, component.transform));
+                    else if (kind == typeof(Transform)) field.SetValue(component, Make(field.Name, component.transform).transform);
+                    else if (kind == typeof(TextMeshProUGUI) || kind == typeof(Image) || kind == typeof(Text) || kind == typeof(CanvasGroup) || kind == typeof(Button))
+                        field.SetValue(component, Make(field.Name, component.transform, typeof(RectTransform), kind).GetComponent(kind));
+                }
             return component;
         }
     }

@@ -163,4 +163,70 @@ public class PowerTests
         Assert.Equal(0.5f, objective.Progress);
         Assert.False(objective.Completed);
     }
+
+    [Fact]
+    public void J21_VendingMachine()
+    {
+        ShopItemsDefinition stock = null;
+        VendingMachine machine = null;
+        Enter(7, _ => machine = Host.Scenes.AddVendingMachine(stock = Host.Scenes.AddMerchant(), new Vector3(2f, 2f, 0f)));
+        Assert.Equal(5, machine.CurrentStock.Count);
+        Assert.All(machine.CurrentStock, offer => Assert.InRange(offer.price, 0.7f * offer.sellable.PriceToPurchase - 1, 1.3f * offer.sellable.PriceToPurchase));
+        var parts = GameBalance.Instance.PartsBalance;
+        parts.AddAmount(50f - parts.Amount);
+
+        machine.OpenShop(); // as the machine does once a survivor has unlocked it
+        EngineLoop.Run(0.5f);
+        var panel = Object.FindObjectOfType<MerchantPanel>();
+        Assert.Equal(5, panel.SpawnedItems.Count);
+        var offerButton = panel.SpawnedItems.Cast<MerchantItemButton>().First(b => b.AssignedItem.sellable is SpecialPowerDefinition);
+        var power = (SpecialPowerDefinition)offerButton.AssignedItem.sellable;
+        var confirm = World.Find("Popup/Confirm");
+
+        offerButton.MyButton.Press(); // too few parts: the prompt only tells so
+        EngineLoop.Run(0.5f);
+        Assert.False(confirm.activeSelf);
+        World.Find("Popup/Cancel").GetComponent<Button>().Press();
+        EngineLoop.Run(0.5f);
+
+        parts.AddAmount(950f);
+        offerButton.MyButton.Press();
+        EngineLoop.Run(0.5f);
+        confirm.GetComponent<Button>().Press();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(1000f - offerButton.AssignedItem.price, parts.Amount);
+        Assert.Contains(power, stock.PowerInventory.EquipablesInInventory);
+        Assert.True(offerButton.AssignedItem.purchased);
+        Assert.True(offerButton.HasBeenPurchased);
+    }
+
+    [Fact]
+    public void J21_SlotMachineOfDayEvents()
+    {
+        var parts = GameBalance.Instance.PartsBalance;
+        var blank = Host.Scenes.Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank");
+        ModifierSlotMachine slots = null;
+        AbstractGameEvent started = null;
+        Enter(8, _ =>
+        {
+            slots = Host.Scenes.AddSlotMachine(blank);
+            var button = World.Find("SlotMachineButton").GetComponent<Button>();
+            int refused = 0;
+            slots.NotEnoughParts += () => refused++;
+            parts.AddAmount(30f - parts.Amount);
+            button.Press();
+            Assert.Equal(1, refused);
+
+            parts.AddAmount(170f);
+            button.Press();
+            Assert.Equal(150f, parts.Amount);
+            Assert.Equal(100, slots.CurrentPrice);
+            button.Press(); // one spin at a time
+            Assert.Equal(150f, parts.Amount);
+            GameEventManager.Instance.EventStarted += e => started = e;
+        });
+        Assert.Same(blank, started);
+        RAGameManager.FindInstance().WinWave();
+        Assert.Equal(50, slots.CurrentPrice);
+    }
 }
