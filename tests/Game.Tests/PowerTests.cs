@@ -1,0 +1,232 @@
+// Jobs J20, J21, J22: powers used on the map, the vending machine, the day's objectives.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PowerTests
+{
+    static ClickerUsable airstrike;
+
+    /// <summary>A fresh session in the Game scene with the arena, the truck, the basic powers and one survivor; its day
+    /// begun and the team let out of the truck. Before the day begins, <paramref name="beforeDay"/> adds its pieces (it is
+    /// given the arena's zombie prefab); <paramref name="onMap"/> adds what the generated map holds.</summary>
+    static (CharacterBehaviour survivor, StupidEnemy zombie) Enter(int seed, System.Action<StupidEnemy> beforeDay = null, System.Action onMap = null)
+    {
+        World.Fresh();
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        var zombie = Host.Scenes.Fight();
+        var truck = Host.Scenes.AddTruck();
+        airstrike = Host.Scenes.AddBasicPowers();
+        beforeDay?.Invoke(zombie);
+        var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
+        survivor.gameObject.AddComponent<FleeToBaseHandler>();
+        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
+
+        var game = RAGameManager.FindInstance();
+        bool ready = false;
+        Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().MapResized += b => ready = true;
+        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        onMap?.Invoke();
+        truck.SpawnOnMap(); // as the truck does on arriving at the map
+        truck.LoadOutCharacters();
+        EngineLoop.Run(1f);
+        return (survivor, zombie);
+    }
+
+    /// <summary>The player's right click on the map at this world position.</summary>
+    static void RightClickAt(Vector3 world)
+    {
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+        Input.SetMouseButton(1, true);
+        EngineLoop.Step(1f / 60f);
+        Input.SetMouseButton(1, false);
+        EngineLoop.Step(1f / 60f);
+    }
+
+    [Fact]
+    public void J20_UseAPower()
+    {
+        var (_, prefab) = Enter(2);
+        var energy = (EnergyType)airstrike.TokenType;
+        Assert.Equal(10, energy.AvailableTokens);
+        var zombie = Object.Instantiate(prefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
+        EngineLoop.Step(1f / 60f);
+
+        RightClickAt(zombie.Position); // no power selected: the click does nothing
+        Assert.Equal(10, energy.AvailableTokens);
+
+        Object.FindObjectOfType<UsableToggleGenerator>().GetComponentInChildren<Toggle>().Press();
+        Assert.Same(airstrike, Object.FindObjectOfType<UsableManager>().CurrentActiveUsable);
+        RightClickAt(zombie.Position);
+        Assert.Equal(0, energy.AvailableTokens);
+        EngineLoop.Run(1f);
+        Assert.True(zombie.IsCompletelyDamaged);
+
+        EngineLoop.Run(2f);
+        Assert.InRange(energy.AvailableTokens, 2, 3);
+        int refused = 0;
+        airstrike.OnNotEnoughEnergy += () => refused++;
+        RightClickAt(Vector3.zero);
+        Assert.Equal(1, refused);
+        EngineLoop.Run(10f);
+        Assert.Equal(10, energy.AvailableTokens);
+    }
+
+    [Fact]
+    public void J20_SpecialPowerRefillsOnceADay()
+    {
+        SpecialPowerDefinition power = null;
+        PowerSlot slot = null;
+        var (survivor, _) = Enter(3, _ =>
+        {
+            power = Host.Scenes.AddPowerSlot();
+            slot = GameObjectSingleton<SpecialPowerSlotManager>.Instance.Slots.Single();
+            slot.Equip(power); // as the base's power inventory does
+        });
+        var heal = (TickingAutoUsable)slot.MyUsable;
+        var energy = slot.EnergyTypeToUse;
+        Assert.Equal(10, energy.MaxAmount);
+        Assert.Equal(10, power.AvailableTokens);
+        var stats = survivor.Character.Stats;
+        stats.SetCurrentHealth(1);
+        var manager = Object.FindObjectOfType<UsableManager>();
+
+        manager.ActivateUsable(heal); // the slot's portrait toggle
+        EngineLoop.Run(0.5f);
+        Assert.Equal(8, energy.AvailableTokens);
+        Assert.Equal(6f, stats.CurrentHealth);
+        EngineLoop.Run(5f); // five ticks empty the slot; the day's one refill fills it again
+        Assert.Equal(10, energy.AvailableTokens);
+        Assert.Equal((float)stats.MaxHealth, stats.CurrentHealth);
+
+        manager.ActivateUsable(heal);
+        EngineLoop.Run(6f);
+        Assert.Equal(0, energy.AvailableTokens);
+        int refused = 0;
+        heal.OnNotEnoughEnergy += () => refused++;
+        manager.ActivateUsable(heal);
+        Assert.Equal(1, refused);
+    }
+
+    /// <summary>Kills the zombie as the survivor's blow would, with the kill observer tracking it as the spawners' observer does.</summary>
+    static void Kill(StupidEnemy zombie, CharacterBehaviour survivor)
+    {
+        KillObserver.Instance.Register(zombie);
+        zombie.DealDamage(new Damage { damage = 1000, dealer = survivor });
+        EngineLoop.Run(0.1f);
+    }
+
+    static (CharacterBehaviour survivor, StupidEnemy zombie, AbstractObjectiveDefinition objective) EnterWithObjective(ScopeType scope, float duration)
+    {
+        KillObjectiveDefinition objective = null;
+        var (survivor, prefab) = Enter(5,
+            zombie => objective = Host.Scenes.AddDayObjectives(new GameObjectiveScope { scopeType = scope, duration = duration }, zombie.TypeStats),
+            () => { Host.Scenes.AddObjectiveMarker(objective, new Vector3(2f, 0f, 0f)); Host.Scenes.AddObjectiveMarker(objective, new Vector3(-2f, 0f, 0f)); });
+        EngineLoop.Run(2f);
+        var current = Object.FindObjectOfType<MissionBasedObjectiveSysten>().CurrentObjectives.Single();
+        Assert.Equal(objective.ID, current.ID);
+        return (survivor, prefab, current);
+    }
+
+    [Fact]
+    public void J22_DayObjectives()
+    {
+        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Days, 1f);
+        var system = Object.FindObjectOfType<MissionBasedObjectiveSysten>();
+        int completions = 0;
+        system.OnAllObjectivesComplete += () => completions++;
+        Assert.Equal(2, objective.Quantity);
+        Assert.Equal(0f, objective.Progress);
+
+        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.Equal(0.5f, objective.Progress);
+        Assert.Equal(0, completions);
+        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.True(objective.Completed);
+        Assert.Equal(1, completions);
+        Assert.Empty(system.CurrentObjectives);
+    }
+
+    [Fact]
+    public void J22_ObjectiveProgressLapsesWithItsScope()
+    {
+        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Seconds, 5f);
+        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.Equal(0.5f, objective.Progress);
+        EngineLoop.Run(6f);
+        Assert.Equal(0f, objective.Progress);
+        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
+        Assert.Equal(0.5f, objective.Progress);
+        Assert.False(objective.Completed);
+    }
+
+    [Fact]
+    public void J21_VendingMachine()
+    {
+        ShopItemsDefinition stock = null;
+        VendingMachine machine = null;
+        Enter(7, _ => machine = Host.Scenes.AddVendingMachine(stock = Host.Scenes.AddMerchant(), new Vector3(2f, 2f, 0f)));
+        Assert.Equal(5, machine.CurrentStock.Count);
+        Assert.All(machine.CurrentStock, offer => Assert.InRange(offer.price, 0.7f * offer.sellable.PriceToPurchase - 1, 1.3f * offer.sellable.PriceToPurchase));
+        var parts = GameBalance.Instance.PartsBalance;
+        parts.AddAmount(50f - parts.Amount);
+
+        machine.OpenShop(); // as the machine does once a survivor has unlocked it
+        EngineLoop.Run(0.5f);
+        var panel = Object.FindObjectOfType<MerchantPanel>();
+        Assert.Equal(5, panel.SpawnedItems.Count);
+        var offerButton = panel.SpawnedItems.Cast<MerchantItemButton>().First(b => b.AssignedItem.sellable is SpecialPowerDefinition);
+        var power = (SpecialPowerDefinition)offerButton.AssignedItem.sellable;
+        var confirm = World.Find("Popup/Confirm");
+
+        offerButton.MyButton.Press(); // too few parts: the prompt only tells so
+        EngineLoop.Run(0.5f);
+        Assert.False(confirm.activeSelf);
+        World.Find("Popup/Cancel").GetComponent<Button>().Press();
+        EngineLoop.Run(0.5f);
+
+        parts.AddAmount(950f);
+        offerButton.MyButton.Press();
+        EngineLoop.Run(0.5f);
+        confirm.GetComponent<Button>().Press();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(1000f - offerButton.AssignedItem.price, parts.Amount);
+        Assert.Contains(power, stock.PowerInventory.EquipablesInInventory);
+        Assert.True(offerButton.AssignedItem.purchased);
+        Assert.True(offerButton.HasBeenPurchased);
+    }
+
+    [Fact]
+    public void J21_SlotMachineOfDayEvents()
+    {
+        var parts = GameBalance.Instance.PartsBalance;
+        var blank = Host.Scenes.Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank");
+        ModifierSlotMachine slots = null;
+        AbstractGameEvent started = null;
+        Enter(8, _ =>
+        {
+            slots = Host.Scenes.AddSlotMachine(blank);
+            var button = World.Find("SlotMachineButton").GetComponent<Button>();
+            int refused = 0;
+            slots.NotEnoughParts += () => refused++;
+            parts.AddAmount(30f - parts.Amount);
+            button.Press();
+            Assert.Equal(1, refused);
+
+            parts.AddAmount(170f);
+            button.Press();
+            Assert.Equal(150f, parts.Amount);
+            Assert.Equal(100, slots.CurrentPrice);
+            button.Press(); // one spin at a time
+            Assert.Equal(150f, parts.Amount);
+            GameEventManager.Instance.EventStarted += e => started = e;
+        });
+        Assert.Same(blank, started);
+        RAGameManager.FindInstance().WinWave();
+        Assert.Equal(50, slots.CurrentPrice);
+    }
+}
