@@ -171,7 +171,7 @@ namespace Host
             var day = go.GetComponent<DaySummary>();
             Set(Set(day, "dayObjectCanvas", go.GetComponent<CanvasGroup>()), "dayField", Ui("Day", go.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Set(day, "missionCardContainer", Ui("Mission", go.transform).transform);
-            Set(day, "missionCardPrefab", MissionCardPrefab());
+            Set(day, "missionCardPrefab", RecapMissionCardPrefab());
             Set(day, "partsField", Ui("Parts", go.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             foreach (var name in new[] { "partsObject", "partsTitleObject", "partsSpacerObject", "survivorTitleObject", "foundItemsTitle", "foundItemsSpacer" })
                 Set(day, name, Ui(name, go.transform));
@@ -204,7 +204,7 @@ namespace Host
         }
 
         /// <summary>A mission card as shown in the recap: title, picture, size/loot/threat bars coloured by threat.</summary>
-        static MissionCardWithStatBars MissionCardPrefab()
+        static MissionCardWithStatBars RecapMissionCardPrefab()
         {
             var card = Ui("Mission Card", null, typeof(CanvasGroup), typeof(Button), typeof(MissionCardWithStatBars)).GetComponent<MissionCardWithStatBars>();
             card.MyButton = card.GetComponent<Button>();
@@ -267,15 +267,6 @@ namespace Host
             Set(go.GetComponent<SelectableIconEvents>(), "selectableIcon", button);
             button.MyButton.onClick.AddListener(button.TryToSelect);
             return EngineLoop.MakePrefab(go);
-        }
-
-        /// <summary>A UI object (with a RectTransform) with the components, under the parent.</summary>
-        static GameObject Ui(string name, Transform parent, params System.Type[] components)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            if (parent != null) go.transform.SetParent(parent, false);
-            foreach (var type in components) go.AddComponent(type);
-            return go;
         }
     }
 }
