@@ -108,7 +108,9 @@ public class WaveTests
         Assert.Equal(1f, game.DayProgress.Progress);
         var door = rooms[0].GetComponentInChildren<FactoryDoor>(true);
         Assert.False(door.gameObject.activeInHierarchy);
-        Object.FindObjectsOfType<StupidEnemy>().Single(z => z.TypeStats.Id == "boss").DealDamage(new Damage { damage = 1000000, damageType = DamageType.Kinetic });
+        var boss = Object.FindObjectsOfType<StupidEnemy>().Single(z => z.TypeStats.Id == "boss");
+        Assert.True(Vector2.Distance(rooms[0].transform.Find("ZombieSpawn").position, boss.Position) < 2f); // in its room
+        boss.DealDamage(new Damage { damage = 1000000, damageType = DamageType.Kinetic });
         EngineLoop.Run(1f);
         Object.FindObjectOfType<LootableFactoryKey>().Loot(sack);
         Assert.True(final.HasADoorKey);
