@@ -22,10 +22,11 @@ namespace Host
             return type;
         }
 
-        /// <summary>Adds the day's zombies to the arena (Fight): the threat manager, the day-event manager, and the map's
-        /// zombie spawner with the kinds a run meets by threat iteration (tier 0 the walker, tier 1 the runner), its
-        /// initial zombies on the map and lurking zombies at a lurking spawn point; the tutorial manager (no tutorial). The difficulty spawns at a plain rate; the day's
-        /// missions are of normal threat, each with a day event (GameEventManager) that sends one runner onto the map.</summary>
+        /// <summary>Adds the day's zombies to the arena (Fight): the tutorial manager (no tutorial), the threat manager, the
+        /// day-event manager, and the map's zombie spawner with the kinds a run meets by threat iteration (tier 0 the walker,
+        /// tier 1 the runner), its initial zombies on the map and lurking zombies at a lurking spawn point. The difficulty
+        /// spawns at a plain rate; the day's missions are of normal threat, each with a day event (GameEventManager) that
+        /// sends one runner onto the map.</summary>
         public static ProgressBasedZombieSpawner Zombies(StupidEnemy walker, ZombieType runner, int initial, int lurking)
         {
             var difficulty = GameObject.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
@@ -70,9 +71,9 @@ namespace Host
 
         /// <summary>Adds the final wave to the day (after Fight and Zombies): the final-wave mission among the day's missions
         /// (offered once the run holds all four map pieces), and a factory of two rooms that the FinalWaveController runs.
-        /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second room (FactoryEventRoomNormalSpawns)
-        /// a machine holds the key of the last door. Each room has a zombie spawner, an alarm after a few seconds and a
-        /// locked door next to its spawn point. Returns the rooms, first and second.</summary>
+        /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second
+        /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door. Each room has a zombie spawner, an
+        /// alarm after a few seconds and a locked door next to its spawn point. Returns the rooms, first and second.</summary>
         public static FactoryRoom[] Factory(Vector3 first, Vector3 second)
         {
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager;
