@@ -225,6 +225,17 @@ namespace Host
         /// <summary>A key to the factory's doors.</summary>
         public static LootableFactoryKey KeyPickup(Vector3 position) => Pickup<LootableFactoryKey>("FactoryKey", position, (key, _) => key);
 
+        /// <summary>A world reward (a tombstone) that opens by itself after this many seconds and drops the reward item beside it.</summary>
+        public static TombstoneReward TombstonePickup(Vector3 position, GameObject reward, float seconds)
+        {
+            var drops = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = reward, weight = 1 } });
+            return Pickup<TombstoneReward>("Tombstone", position, (tombstone, _) =>
+            {
+                Set(tombstone.gameObject.AddComponent<AutoLootAfterTime>(), "timeToLoot", seconds);
+                return Set(tombstone, "dropList", drops);
+            });
+        }
+
         /// <summary>An item on the map: its collider, its sprite and its loot component, set up before it wakes.</summary>
         static T Pickup<T>(string name, Vector3 position, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
         {

@@ -68,9 +68,10 @@ public class LootTests
     [Fact]
     public void J19_PickUpItems()
     {
-        var (truck, _) = Enter(9, partsPerDay: 0);
+        var (truck, parts) = Enter(9, partsPerDay: 0);
         var survivor = Host.Scenes.Looter(Vector3.zero);
         StartDay(truck);
+        long scrap = GameBalance.Instance.TemporaryBalance.Parts;
         var inventory = ScriptableObject.CreateInstance<Inventory>();
         var pieces = Host.Scenes.Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
         var energy = ScriptableObject.CreateInstance<EnergyType>();
@@ -83,6 +84,7 @@ public class LootTests
         Host.Scenes.EnergyPickup(at + new Vector3(0f, -1.5f), energy, 3);
         Host.Scenes.KeyPickup(at + new Vector3(2.5f, 2.5f));
         var far = Host.Scenes.EnergyPickup(at + new Vector3(8f, 0f), energy, 3);
+        var tombstone = Host.Scenes.TombstonePickup(at + new Vector3(-1f, -1f), parts.gameObject, 1f);
 
         EngineLoop.Run(4f);
         Assert.Equal(1, pieces.CurrentPieces);
@@ -91,6 +93,8 @@ public class LootTests
         Assert.Contains(power, inventory.EquipablesInInventory);
         Assert.Equal("pistol", Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).BuildInformation.WeaponType.name);
         Assert.False(far.WasLootet);
+        Assert.True(tombstone.WasLootet);
+        Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
     }
 
     [Fact]
