@@ -1,6 +1,7 @@
 // The "Game" scene's loot pieces: the map loot handed out at the start of a day, the click that sends a survivor to
 // loot, and survivors who loot and pick up what falls out.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -111,14 +112,14 @@ namespace Host
             return go;
         }
 
-        /// <summary>The rescue of survivors: the lootable house spawner (its houses filled with a few food), the survivor loot
-        /// spawner (on a rescue mission to a map of the lowest loot level a survivor of this skin waits in a house, found with food and the starter weapon), one
-        /// house on the map at the position where a survivor can wait, and, when the scene has none yet, the team's character
-        /// prefab. Returns the inventory the starter weapon goes to.</summary>
+        /// <summary>The rescue of survivors: the lootable house spawner (its houses filled with a few food); the survivor loot
+        /// spawner (on a rescue mission to a map of the lowest loot level, a survivor of this skin waits in a house, found with
+        /// food and the starter weapon); one house on the map at the position, where a survivor can wait; and, when the scene
+        /// has none yet, the team's character prefab. Returns the inventory the starter weapon goes to.</summary>
         public static Inventory AddSurvivorRescue(Vector3 housePosition, CharacterSkinDefinition skin, WeaponTypeSpecification starterWeapon)
         {
             var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
-            if (manager.GetType().GetField("characterPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager) == null)
+            if (typeof(SurvivorManager).GetField("characterPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager) == null)
             {
                 var character = LooterBody(EngineLoop.CreatePrefab("Character"));
                 character.AddComponent<CharacterBehaviour>();
@@ -202,7 +203,7 @@ namespace Host
             var all = Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", (ScriptableObject[])kinds);
             var filter = Set(Set(ScriptableObject.CreateInstance<WeaponRarityFilter>(), "input", all), "rarityToSearch", kinds[0].Rarity);
             Set(filter, "exclude", new WeaponTypeSpecification[0]);
-            return Pickup<LootableWeapon>("Weapon", position, (weapon, sprite) =>
+            return LootPickup<LootableWeapon>("Weapon", position, (weapon, sprite) =>
             {
                 Set(Set(weapon, "weaponTypeLists", new AbstractScriptableObjectList[] { filter }), "targetInventory", inventory);
                 return Set(Set(weapon, "allowCharacterLoot", true), "weaponRenderer", new[] { sprite });
@@ -211,25 +212,25 @@ namespace Host
 
         /// <summary>A special power lying on the map: one of these powers not yet in the inventory goes into it.</summary>
         public static LootablePower PowerPickup(Vector3 position, Inventory inventory, params SpecialPowerDefinition[] powers) =>
-            Pickup<LootablePower>("Power", position, (power, _) => Set(Set(power, "inventory", inventory),
+            LootPickup<LootablePower>("Power", position, (power, _) => Set(Set(power, "inventory", inventory),
                 "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", (ScriptableObject[])powers)));
 
         /// <summary>A piece of the map to the factory, counted by the map piece manager when picked up.</summary>
         public static LootableMapPiece MapPiecePickup(Vector3 position, MapPieceManager pieces) =>
-            Pickup<LootableMapPiece>("MapPiece", position, (piece, sprite) => Set(Set(piece, "mapPieceManager", pieces), "mapPieceRenderer", sprite));
+            LootPickup<LootableMapPiece>("MapPiece", position, (piece, sprite) => Set(Set(piece, "mapPieceManager", pieces), "mapPieceRenderer", sprite));
 
         /// <summary>An energy token worth this many tokens of the energy.</summary>
         public static EnergyPickUp EnergyPickup(Vector3 position, EnergyType energy, int amount) =>
-            Pickup<EnergyPickUp>("Energy", position, (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
+            LootPickup<EnergyPickUp>("Energy", position, (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
 
         /// <summary>A key to the factory's doors.</summary>
-        public static LootableFactoryKey KeyPickup(Vector3 position) => Pickup<LootableFactoryKey>("FactoryKey", position, (key, _) => key);
+        public static LootableFactoryKey KeyPickup(Vector3 position) => LootPickup<LootableFactoryKey>("FactoryKey", position, (key, _) => key);
 
         /// <summary>A world reward (a tombstone) that opens by itself after this many seconds and drops the reward item beside it.</summary>
         public static TombstoneReward TombstonePickup(Vector3 position, GameObject reward, float seconds)
         {
             var drops = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = reward, weight = 1 } });
-            return Pickup<TombstoneReward>("Tombstone", position, (tombstone, _) =>
+            return LootPickup<TombstoneReward>("Tombstone", position, (tombstone, _) =>
             {
                 Set(tombstone.gameObject.AddComponent<AutoLootAfterTime>(), "timeToLoot", seconds);
                 return Set(tombstone, "dropList", drops);
@@ -237,7 +238,7 @@ namespace Host
         }
 
         /// <summary>An item on the map: its collider, its sprite and its loot component, set up before it wakes.</summary>
-        static T Pickup<T>(string name, Vector3 position, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
+        static T LootPickup<T>(string name, Vector3 position, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
         {
             var go = Make(name, null, typeof(CircleCollider2D), typeof(SpriteRenderer));
             go.SetActive(false);

@@ -97,8 +97,9 @@ public class LootTests
         Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
     }
 
-    [Fact]
-    public void J23_RescueSurvivor()
+    /// <summary>A rescue day of seed 13: a survivor of the team at the truck, the rescue pieces with a house far from the
+    /// truck where Rosa Diaz waits; the house is clicked once the day runs.</summary>
+    static (CharacterBehaviour survivor, LootableHouse house, Inventory inventory, SurvivorManager team) RescueDay()
     {
         var (truck, _) = Enter(13, partsPerDay: 0);
         var skin = Host.Scenes.Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "OverrideFirstName", "Rosa");
@@ -113,8 +114,14 @@ public class LootTests
         Assert.Equal(2, house.ContainedPrefabs.Length);
         Assert.True(World.Find("SurvivorHouse/SurvivorWaiting/Container").activeSelf);
         var team = Object.FindObjectOfType<SurvivorManager>();
-        Assert.Single(team.AliveSurvivorsInTeam);
+        Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
+        return (survivor, house, inventory, team);
+    }
 
+    [Fact]
+    public void J23_RescueSurvivor()
+    {
+        var (survivor, house, inventory, team) = RescueDay();
         long food = GameBalance.Instance.TemporaryBalance.Food;
         Click(house.transform.position);
         Assert.Same(survivor, house.CurrentLooter);
@@ -128,6 +135,27 @@ public class LootTests
         Assert.Same(rescued, Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).CharacterAssignedTo);
         Assert.True(survivor.IsVisible);
         Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food);
+    }
+
+    [Fact]
+    public void Rescue_TeamFull_NoOneJoins()
+    {
+        int cap = SurvivorManager.MaximumSurvivors;
+        SurvivorManager.MaximumSurvivors = 1;
+        try
+        {
+            var (survivor, house, inventory, team) = RescueDay();
+            Click(house.transform.position);
+            EngineLoop.Run(12f);
+            Assert.True(house == null);
+            Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
+            Assert.Empty(RunStateFactory.Instance.Characters);
+            Assert.Empty(inventory.EquipablesInInventory);
+        }
+        finally
+        {
+            SurvivorManager.MaximumSurvivors = cap;
+        }
     }
 
     [Fact]
