@@ -17,8 +17,8 @@ public class LootTests
         return (truck, Host.Scenes.AddMapLoot(partsPerDay));
     }
 
-    /// <summary>Starts the first mission, plays until its map is done, then lets the truck unload the team.</summary>
-    static void StartDay(SurvivorTruck truck, IMission mission = null)
+    /// <summary>Starts the mission (the first of the day's), plays until its map is done, then lets the truck unload the team.</summary>
+    static void StartDay(SurvivorTruck truck, IMission mission = null, bool unload = true)
     {
         var game = RAGameManager.FindInstance();
         var map = Object.FindObjectOfType<MapGenerationCoordinator>();
@@ -27,6 +27,7 @@ public class LootTests
         game.StartSpecificMission(mission ?? game.GetAvailableMissions()[0]);
         for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
+        if (!unload) return;
         truck.LoadOutCharacters(); // the truck has arrived on the map
         EngineLoop.Run(1f);
     }
@@ -47,9 +48,13 @@ public class LootTests
         var (truck, _) = Enter(8, partsPerDay: 3);
         var bin = Host.Scenes.LootContainer(new Vector3(3f, 2f, 0f), 2f);
         var survivor = Host.Scenes.Looter(Vector3.zero);
-        StartDay(truck);
+        StartDay(truck, unload: false);
         Assert.Equal(3, bin.ContainedPrefabs.Length);
         long before = GameBalance.Instance.TemporaryBalance.Parts;
+        Click(bin.transform.position); // not yet: the team is still in the truck
+        Assert.Null(bin.CurrentLooter);
+        truck.LoadOutCharacters();
+        EngineLoop.Run(1f);
 
         Click(bin.transform.position);
         Assert.Same(survivor, bin.CurrentLooter);
