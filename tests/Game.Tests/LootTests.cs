@@ -17,8 +17,8 @@ public class LootTests
         return (truck, Host.Scenes.AddMapLoot(partsPerDay));
     }
 
-    /// <summary>Starts the first mission, plays until its map is done, then lets the truck unload the team.</summary>
-    static void StartDay(SurvivorTruck truck, IMission mission = null)
+    /// <summary>Starts the mission (the first of the day's), plays until its map is done, then lets the truck unload the team.</summary>
+    static void StartDay(SurvivorTruck truck, IMission mission = null, bool unload = true)
     {
         var game = RAGameManager.FindInstance();
         var map = Object.FindObjectOfType<MapGenerationCoordinator>();
@@ -27,6 +27,7 @@ public class LootTests
         game.StartSpecificMission(mission ?? game.GetAvailableMissions()[0]);
         for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
+        if (!unload) return;
         truck.LoadOutCharacters(); // the truck has arrived on the map
         EngineLoop.Run(1f);
     }
@@ -47,9 +48,13 @@ public class LootTests
         var (truck, _) = Enter(8, partsPerDay: 3);
         var bin = Host.Scenes.LootContainer(new Vector3(3f, 2f, 0f), 2f);
         var survivor = Host.Scenes.Looter(Vector3.zero);
-        StartDay(truck);
+        StartDay(truck, unload: false);
         Assert.Equal(3, bin.ContainedPrefabs.Length);
         long before = GameBalance.Instance.TemporaryBalance.Parts;
+        Click(bin.transform.position); // not yet: the team is still in the truck
+        Assert.Null(bin.CurrentLooter);
+        truck.LoadOutCharacters();
+        EngineLoop.Run(1f);
 
         Click(bin.transform.position);
         Assert.Same(survivor, bin.CurrentLooter);
@@ -68,9 +73,10 @@ public class LootTests
     [Fact]
     public void J19_PickUpItems()
     {
-        var (truck, _) = Enter(9, partsPerDay: 0);
+        var (truck, parts) = Enter(9, partsPerDay: 0);
         var survivor = Host.Scenes.Looter(Vector3.zero);
         StartDay(truck);
+        long scrap = GameBalance.Instance.TemporaryBalance.Parts;
         var inventory = ScriptableObject.CreateInstance<Inventory>();
         var pieces = Host.Scenes.Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
         var energy = ScriptableObject.CreateInstance<EnergyType>();
@@ -83,6 +89,7 @@ public class LootTests
         Host.Scenes.EnergyPickup(at + new Vector3(0f, -1.5f), energy, 3);
         Host.Scenes.KeyPickup(at + new Vector3(2.5f, 2.5f));
         var far = Host.Scenes.EnergyPickup(at + new Vector3(8f, 0f), energy, 3);
+        var tombstone = Host.Scenes.TombstonePickup(at + new Vector3(-1f, -1f), parts.gameObject, 1f);
 
         EngineLoop.Run(4f);
         Assert.Equal(1, pieces.CurrentPieces);
@@ -91,10 +98,13 @@ public class LootTests
         Assert.Contains(power, inventory.EquipablesInInventory);
         Assert.Equal("pistol", Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).BuildInformation.WeaponType.name);
         Assert.False(far.WasLootet);
+        Assert.True(tombstone.WasLootet);
+        Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
     }
 
-    [Fact]
-    public void J23_RescueSurvivor()
+    /// <summary>A rescue day of seed 13: a survivor of the team at the truck, the rescue pieces with a house far from the
+    /// truck where Rosa Diaz waits; the house is clicked once the day runs.</summary>
+    static (CharacterBehaviour survivor, LootableHouse house, Inventory inventory, SurvivorManager team) RescueDay()
     {
         var (truck, _) = Enter(13, partsPerDay: 0);
         var skin = Host.Scenes.Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "OverrideFirstName", "Rosa");
@@ -109,8 +119,14 @@ public class LootTests
         Assert.Equal(2, house.ContainedPrefabs.Length);
         Assert.True(World.Find("SurvivorHouse/SurvivorWaiting/Container").activeSelf);
         var team = Object.FindObjectOfType<SurvivorManager>();
-        Assert.Single(team.AliveSurvivorsInTeam);
+        Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
+        return (survivor, house, inventory, team);
+    }
 
+    [Fact]
+    public void J23_RescueSurvivor()
+    {
+        var (survivor, house, inventory, team) = RescueDay();
         long food = GameBalance.Instance.TemporaryBalance.Food;
         Click(house.transform.position);
         Assert.Same(survivor, house.CurrentLooter);
@@ -124,6 +140,27 @@ public class LootTests
         Assert.Same(rescued, Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).CharacterAssignedTo);
         Assert.True(survivor.IsVisible);
         Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food);
+    }
+
+    [Fact]
+    public void Rescue_TeamFull_NoOneJoins()
+    {
+        int cap = SurvivorManager.MaximumSurvivors;
+        SurvivorManager.MaximumSurvivors = 1;
+        try
+        {
+            var (survivor, house, inventory, team) = RescueDay();
+            Click(house.transform.position);
+            EngineLoop.Run(12f);
+            Assert.True(house == null);
+            Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
+            Assert.Empty(RunStateFactory.Instance.Characters);
+            Assert.Empty(inventory.EquipablesInInventory);
+        }
+        finally
+        {
+            SurvivorManager.MaximumSurvivors = cap;
+        }
     }
 
     [Fact]
