@@ -69,6 +69,8 @@ namespace Host
             Make("FoodResourceEffect", root, typeof(FoodResourceEffect));
             Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);
             Make("WeaponRepairer", root, typeof(WeaponRepairer));
+            Make("UpgradeCostModifierProvider", root, typeof(UpgradeCostModifierProvider));
+            Set(Make("EquipableItemUpgrader", root, typeof(EquipableItemUpgrader)).GetComponent<EquipableItemUpgrader>(), "upgradeSound", Sound("upgrade"));
             AddWeaponPanel(canvas);
             AddCharacterPanel(canvas);
             foreach (var part in parts) part(canvas);
@@ -270,15 +272,12 @@ namespace Host
         }
 
         /// <summary>The base item parts: the slots (the first one unlocked by the slot filler), the slots panel with its
-        /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item upgrader with the
-        /// upgrade cost provider, the item info bubble, and each item's equip effect.</summary>
+        /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item info bubble, and each item's equip effect.</summary>
         public static Action<Transform> BaseItems(params BaseItemDefinition[] items) => canvas =>
         {
             BaseItemInventory = ScriptableObject.CreateInstance<Inventory>();
             var slots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
             var root = canvas.parent;
-            Make("UpgradeCostModifierProvider", root, typeof(UpgradeCostModifierProvider));
-            Set(Make("EquipableItemUpgrader", root, typeof(EquipableItemUpgrader)).GetComponent<EquipableItemUpgrader>(), "upgradeSound", Sound("upgrade"));
             var unlocker = Make("BaseSlotUnlocker", root, typeof(BaseSlotUnlocker)).GetComponent<BaseSlotUnlocker>();
             Set(Set(unlocker, "baseItemSlotManager", slots), "unlockSound", Sound("unlock"));
             Set(Fill(Ui("BaseItemInfoBubble", canvas, typeof(CanvasGroup), typeof(BaseItemInfoBubble)).GetComponent<BaseItemInfoBubble>()), "baseItemSlotManager", slots);
@@ -323,5 +322,64 @@ namespace Host
             icon.MyButton.onClick.AddListener(icon.TryToSelect);
             return icon;
         }
+    
+        /// <summary>The base's power inventory (the asset the power panels and the dice share).</summary>
+        public static Inventory PowerInventory { get; private set; }
+
+        /// <summary>A special power of this id, with its upgraded form.</summary>
+        public static SpecialPowerDefinition Power(string id, bool upgradable = true)
+        {
+            var power = Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", id), "_name", "powers/" + id);
+            Set(Set(power, "description", "powers/" + id + "_description"), "flavourText", "");
+            return upgradable ? Set(power, "upgrade", Power(id + "_plus", false)) : power;
+        }
+
+        /// <summary>The special power parts: slots (each with its energy and refiller), the slot manager and unlocker, the
+        /// slots panel with its portraits and ready overlays (prefabs), the power inventory panel with its cards (prefab),
+        /// the power info bubble, and the dice that takes the day's power (chosen among these powers) when the truck leaves.</summary>
+        public static Action<Transform> PowerSlots(int slotCount, SpecialPowerDefinition dice, params SpecialPowerDefinition[] powersOfTheDay) => canvas =>
+        {
+            PowerInventory = ScriptableObject.CreateInstance<Inventory>();
+            var root = canvas.parent;
+            var slots = Make("PowerSlots", root).transform;
+            for (int i = 0; i < slotCount; i++)
+            {
+                var slot = Make("PowerSlot" + (i + 1), slots);
+                var energy = ScriptableObject.CreateInstance<EnergyType>();
+                energy.name = "SlotEnergy" + (i + 1);
+                Set(slot.AddComponent<SpecialPowerSlotProxy>(), "energyType", energy);
+                Set(slot.AddComponent<EnergyRefiller>(), "RefreshesPerDay", 1);
+            }
+            var manager = Make("SpecialPowerSlotManager", root, typeof(SpecialPowerSlotManager)).GetComponent<SpecialPowerSlotManager>();
+            Set(Make("SpecialSlotUnlocker", root, typeof(SpecialSlotUnlocker)).GetComponent<SpecialSlotUnlocker>(), "unlockSound", Sound("unlock"));
+            Fill(Ui("SpecialPowerInfoBubble", canvas, typeof(CanvasGroup), typeof(SpecialPowerInfoBubble)).GetComponent<SpecialPowerInfoBubble>());
+
+            var panel = Fill(Ui("SpecialPowerSlotsPanel", canvas, typeof(LayoutElement), typeof(SpecialPowerSlotsPanel)).GetComponent<SpecialPowerSlotsPanel>());
+            Set(panel, "layoutElement", panel.GetComponent<LayoutElement>());
+            var portrait = ItemIcon<SpecialPowerPortrait>("PowerSlotPortrait");
+            var toggle = Fill(portrait.gameObject.AddComponent<ToggleInstanceForUsable>());
+            Set(toggle, "toggle", portrait.gameObject.AddComponent<Toggle>());
+            Set(Ui("Glyph", portrait.transform, typeof(SpecialPowerGlyph)).GetComponent<SpecialPowerGlyph>(), "mainGlyph", Fill(Ui<GlyphDisplay>("MainGlyph", portrait.transform)));
+            Fill(Ui<SpecialPowerRefreshCountDisplay>("Refreshes", portrait.transform));
+            Set(panel, "itemPrefab", portrait);
+            var overlay = EngineLoop.CreatePrefab("PowerReady");
+            overlay.AddComponent<RectTransform>();
+            Set(panel, "overlayPrefab", Fill(overlay.AddComponent<SpecialPowerReadyFeedback>()));
+
+            var inventoryPanel = Fill(Ui("SpecialPowerInventoryPanel", canvas, typeof(SpecialPowerInventoryPanel)).GetComponent<SpecialPowerInventoryPanel>());
+            Set(Set(Set(inventoryPanel, "inventory", PowerInventory), "collums", 2), "maxRows", 3);
+            Set(inventoryPanel, "newItemBadge", Set(Ui("NewBadge", inventoryPanel.transform, typeof(NewItemBadge)).GetComponent<NewItemBadge>(), "inventory", PowerInventory));
+            Set(inventoryPanel, "itemPrefab", ItemIcon<SpecialPowerRepresentation>("PowerCard"));
+
+            var diceLogic = Make("Dice", root, typeof(DicePowerLogic)).GetComponent<DicePowerLogic>();
+            Set(Set(diceLogic, "slotManager", manager), "dicePowerDefinition", dice);
+            Set(Set(diceLogic, "playerInventory", PowerInventory), "effectDelay", 0.5f);
+            Set(diceLogic, "equippablesToChoseFrom", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", (ScriptableObject[])powersOfTheDay));
+
+            // The truck's engine parts that leaving the base runs (its engine sound, its contact damage).
+            var truck = UnityEngine.Object.FindObjectOfType<SurvivorTruck>();
+            if (Get(truck, "audio") == null) Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
+            if (truck.GetComponentInChildren<BusContactDamage>(true) == null) Make("ContactDamage", truck.transform, typeof(BusContactDamage));
+        };
     }
 }

@@ -188,4 +188,48 @@ public class BaseTests
         Assert.True(Effect(medkitPlus).activeSelf);
         Assert.Equal(10, parts.Amount);
     }
+
+    [Fact]
+    public void J32_SpecialPowerSlots()
+    {
+        var dice = Host.Scenes.Power("dice");
+        var heal = Host.Scenes.Power("heal");
+        var airstrike = Host.Scenes.Power("airstrike");
+        AtBase(new AbstractCharacterBoostEffect[0], new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) },
+            Host.Scenes.PowerSlots(2, dice, airstrike, heal));
+        Host.Scenes.PowerInventory.AddToInventory(dice);
+        Host.Scenes.PowerInventory.AddToInventory(heal);
+        var parts = GameBalance.Instance.PartsBalance;
+        parts.AddAmount(100 - parts.Amount);
+        var panel = Object.FindObjectOfType<SpecialPowerSlotsPanel>();
+        SpecialPowerPortrait Slot(int i) => panel.SpawnedItems.Cast<SpecialPowerPortrait>().ElementAt(i);
+
+        // The first slot is bought for parts; the next one shows locked.
+        Assert.False(Assert.Single(panel.SpawnedItems.Cast<SpecialPowerPortrait>()).Slot.IsUnlocked);
+        Click(Slot(0));
+        Confirm();
+        Assert.Equal(60, parts.Amount);
+        Assert.Equal(new[] { true, false }, panel.SpawnedItems.Cast<SpecialPowerPortrait>().Select(p => p.Slot.IsUnlocked));
+
+        // The slot takes the dice from the power inventory.
+        Click(Slot(0));
+        var cards = Resources.FindObjectsOfTypeAll<SpecialPowerInventoryPanel>().Single().SpawnedItems.Cast<SpecialPowerRepresentation>().ToArray();
+        Assert.Equal(new[] { null, dice, heal }, cards.Select(c => c.SpecialPower));
+        Click(cards[1]);
+        var slot = Slot(0).Slot;
+        Assert.Same(dice, slot.EquippedContent);
+        Assert.True(dice.IsEquipped);
+
+        // Leaving the base, the dice becomes the power of the day (one the team does not own); back from the map, the dice again.
+        var diceLogic = Object.FindObjectOfType<DicePowerLogic>();
+        Assert.Same(airstrike, diceLogic.ChosenPower);
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
+        truck.StartMovingToMap();
+        EngineLoop.Run(1f);
+        Assert.Same(airstrike, slot.EquippedContent);
+        truck.StartMovingToBase();
+        EngineLoop.Run(1f);
+        Assert.Same(dice, slot.EquippedContent);
+        Assert.False(airstrike.IsEquipped);
+    }
 }
