@@ -47,7 +47,9 @@ namespace Host
 
             Set(Make("LeaderManager", root, typeof(LeaderManager)).GetComponent<LeaderManager>(), "filteredBuffList",
                 Set(ScriptableObject.CreateInstance<LeaderBoostEffectList>(), "objects", (ScriptableObject[])leaderBuffs));
-            Set(Ui("WeaponComparisonBubble", canvas, typeof(CanvasGroup), typeof(WeaponComparisonBubble)).GetComponent<WeaponComparisonBubble>(), "tweenSetting", panelTween);
+            var comparison = Ui("WeaponComparisonBubble", canvas, typeof(CanvasGroup));
+            Fill(comparison.AddComponent<PopupWeaponDisplay>());
+            Fill(comparison.AddComponent<WeaponComparisonBubble>());
             var bubble = Ui("CharacterInfoBubble", canvas, typeof(CanvasGroup));
             Fill(bubble.AddComponent<PopupCharacterDisplay>());
             Fill(bubble.AddComponent<PopupWeaponDisplay>());

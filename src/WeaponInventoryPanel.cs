@@ -258,6 +258,7 @@ public class WeaponInventoryPanel : AbstractGridInventoryPanel
         var itemRepresentation = item as InventoryWeaponRepresentation;
         newItemBadge.RemoveItem(itemRepresentation.Weapon);
         itemRepresentation.SetAsNew(false);
+        weaponScrapper.SetItem(itemRepresentation);
     }
 
     public void RefreshInventory()

@@ -30,22 +30,6 @@ public class BaseTests
         EngineLoop.Run(0.5f);
     }
 
-    /// <summary>A weapon type of this rarity (sell worth multiplier 2) with a damage mod rolled at +50%.</summary>
-    static WeaponTypeSpecification WeaponType(string id, Rarity rarity)
-    {
-        var info = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponInformation>(), "id", id);
-        Host.Scenes.Set(info, "baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 5f, _reloadDuration = 1f, _bulletSpeed = 10f });
-        var mod = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponStatsModifierFactory>(), "buff", WeaponBuffs.Damage);
-        Host.Scenes.Set(mod, "modParameters", new[] { new WeaponModParameter { name = "amount", minValue = 0.5f, maxValue = 0.5f } });
-        var type = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info);
-        Host.Scenes.Set(type, "rarity", rarity);
-        Host.Scenes.Set(type, "numOfModifiers", 1);
-        Host.Scenes.Set(type, "availableStatModifiers", new[] { new WeaponModifierDefinition { modFactory = mod } });
-        Host.Scenes.Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
-        Host.Scenes.Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
-        return type;
-    }
-
     /// <summary>The weapon damage skill: +5% and 5% more a level.</summary>
     static AbstractCharacterSkill Skill()
     {
@@ -64,6 +48,22 @@ public class BaseTests
         EngineLoop.Step(1f / 60f);
     }
 
+    /// <summary>A weapon type of this rarity with a damage mod rolled at +50%.</summary>
+    static WeaponTypeSpecification WeaponType(string id, Rarity rarity)
+    {
+        var info = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponInformation>(), "id", id);
+        Host.Scenes.Set(info, "baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 5f, _reloadDuration = 1f, _bulletSpeed = 10f });
+        var mod = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponStatsModifierFactory>(), "buff", WeaponBuffs.Damage);
+        Host.Scenes.Set(mod, "modParameters", new[] { new WeaponModParameter { name = "amount", minValue = 0.5f, maxValue = 0.5f } });
+        var type = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info);
+        Host.Scenes.Set(type, "rarity", rarity);
+        Host.Scenes.Set(type, "numOfModifiers", 1);
+        Host.Scenes.Set(type, "availableStatModifiers", new[] { new WeaponModifierDefinition { modFactory = mod } });
+        Host.Scenes.Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
+        Host.Scenes.Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
+        return type;
+    }
+
     [Fact]
     public void J30_Weapons()
     {
@@ -71,38 +71,45 @@ public class BaseTests
         var rare = Host.Scenes.Set(Host.Scenes.Set(ScriptableObject.CreateInstance<Rarity>(), "index", 1), "weaponWorthMultiplier", 2f);
         var rifle = new InventoryWeapon(WeaponType("rifle", rare), 0);
         var pistol = new InventoryWeapon(WeaponType("pistol", rare), 0);
+        var knife = new InventoryWeapon(WeaponType("knife", rare), 0);
         rifle.Repair(true);
         var inventory = Host.Scenes.WeaponInventory;
-        inventory.AddToInventory(rifle);
-        inventory.AddToInventory(pistol);
+        foreach (var weapon in new[] { rifle, pistol, knife }) inventory.AddToInventory(weapon);
         var sellAll = Host.Scenes.AddSellAllButton(rare);
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(15 - parts.Amount);
 
-        // Anna's portrait opens the panel: the empty card, then the repaired weapon before the broken one.
+        // Anna's portrait opens the panel: the empty card, then the repaired weapon before the broken ones.
         Portrait(team[0]).Press();
         EngineLoop.Run(0.5f);
-        Assert.Equal(new[] { null, rifle, pistol }, Cards().Select(c => c.Weapon));
+        Assert.Equal(new[] { null, rifle, pistol, knife }, Cards().Select(c => c.Weapon));
         Cards()[1].MyButton.Press();
         EngineLoop.Run(0.5f);
         Assert.Same(team[0], rifle.CharacterAssignedTo);
         Assert.Equal(15f, team[0].Character.Stats.WeaponItemSlot.Damage, 3); // the rolled mod: +50%
 
-        // The broken pistol is repaired for its cost before Ben can take it.
+        // A broken weapon is repaired for its cost before it can be taken.
         Portrait(team[1]).Press();
         EngineLoop.Run(0.5f);
-        Assert.Equal(new InventoryWeapon[] { null, pistol }, Cards().Select(c => c.Weapon));
-        Cards()[1].MyButton.Press();
+        Cards().Single(c => c.Weapon == pistol).MyButton.Press();
         Confirm();
         Assert.True(pistol.IsRepaired);
         Assert.Equal(5, parts.Amount);
         Assert.Null(team[1].Character.Stats.WeaponItemSlot);
 
-        // Sell all weapons of the rarity that nobody holds: the pistol goes for 4 x 2 + half its repair cost.
+        // The pistol hovered in Anna's panel is sold for 4 x 2 + half its repair cost; then all the rest of its rarity nobody holds.
+        Portrait(team[0]).Press();
+        EngineLoop.Run(0.5f);
+        Cards().Single(c => c.Weapon == pistol).TryToHighlight();
+        EngineLoop.Run(0.5f);
+        PressAction("SellWeapon");
+        Confirm();
+        Assert.Equal(5 + 13, parts.Amount);
+        Assert.Equal(new[] { null, knife }, Cards().Select(c => c.Weapon));
         sellAll.Press();
         Confirm();
         Assert.Equal(new IEquipable[] { rifle }, inventory.EquipablesInInventory);
-        Assert.Equal(5 + 13, parts.Amount);
+        Assert.Equal(5 + 13 + 8, parts.Amount);
     }
 
     [Fact]
