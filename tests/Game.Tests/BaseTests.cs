@@ -146,6 +146,25 @@ public class BaseTests
         Assert.Equal(1, anna.Stats.Level);
     }
 
+    [Fact]
+    public void J33_LeaderDiesTheNextLeads()
+    {
+        var leaderHealth = Host.Scenes.Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
+        var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
+        var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
+        ben.Stats.Level = 1;
+        var team = AtBase(new AbstractCharacterBoostEffect[] { leaderHealth }, new[] { anna, ben });
+        var leaders = new System.Collections.Generic.List<CharacterBehaviour>();
+        Object.FindObjectOfType<LeaderManager>().NewLeaderAssigned += leaders.Add;
+
+        team[1].DealDamage(new Damage { damage = 1000, damageType = DamageType.Starvation });
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new[] { team[0] }, leaders);
+        Assert.True(anna.Stats.IsLeader);
+        Assert.Equal(10 + 10, anna.Stats.MaxHealth);
+        Assert.Equal(20f, anna.Stats.CurrentHealth);
+    }
+
     static GameObject Effect(BaseItemDefinition item) => Resources.FindObjectsOfTypeAll<Transform>().Single(t => t.name == "Effect " + item.Id).gameObject;
 
     /// <summary>Hovers the icon, then clicks it, as the mouse does.</summary>
