@@ -1,5 +1,7 @@
-// The "Game" scene's base: the survivors' panel with a portrait per survivor, the weapon inventory panel (weapon cards,
-// sell and repair), the survivor upgrader, the leader manager and the popup that asks before each payment.
+// The "Game" scene's base (jobs J30-J33): the survivors' panel with a portrait per survivor, the weapon inventory panel
+// (weapon cards, sell and repair), the info bubbles, the survivor and item upgraders, the leader manager, the popup that
+// asks before each payment; and as further parts the base item slots and panels, and the special power slots and panels
+// with the dice.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -64,9 +66,9 @@ namespace Host
             var transition = Make("GameBalanceTempToPermTransition", root, typeof(GameBalanceTempToPermTransition)).GetComponent<GameBalanceTempToPermTransition>();
             Set(transition, "proxyFoodPrefab", EngineLoop.CreatePrefab("Food").transform);
             Set(transition, "foodTransferSound", Sound("food"));
+            Set(transition, "inventories", new Inventory[0]);
             var levelUp = EngineLoop.CreatePrefab("LevelUpPoints").AddComponent<AddPointsWorldspaceEffectInstance>();
             Set(Make("LevelUpFeedback", root, typeof(LevelUpWorldSpaceFeedback)).GetComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", Fill(levelUp));
-            Set(transition, "inventories", new Inventory[0]);
             Make("SurvivorUpgrader", root, typeof(SurvivorUpgrader));
             Make("FoodResourceEffect", root, typeof(FoodResourceEffect));
             Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);
