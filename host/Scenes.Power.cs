@@ -219,9 +219,12 @@ namespace Host
             return stock;
         }
 
-        /// <summary>A vending machine on the map at the position, selling the stock for parts.</summary>
+        /// <summary>A vending machine on the map at the position, selling the stock for parts, opened in 3 seconds; and the
+        /// looter that sends a survivor to what the player clicks.</summary>
         public static VendingMachine AddVendingMachine(ShopItemsDefinition stock, Vector3 position)
         {
+            if (Object.FindObjectOfType<CurrencyLooter>() == null)
+                Set(Make("CurrencyLooter", null).AddComponent<CurrencyLooter>(), "normalLootMask", (LayerMask)1);
             var machine = Make("VendingMachine", null, typeof(BoxCollider2D));
             machine.SetActive(false);
             machine.transform.position = position;

@@ -20,9 +20,13 @@ public class PowerTests
         var truck = Host.Scenes.AddTruck();
         airstrike = Host.Scenes.AddBasicPowers();
         beforeDay?.Invoke(zombie);
-        var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
-        survivor.gameObject.AddComponent<FleeToBaseHandler>();
+        var survivorObject = new GameObject("Survivor");
+        survivorObject.SetActive(false);
+        foreach (var part in new[] { typeof(AIPathDDFast), typeof(LootSack), typeof(LootableProgressLootBehaviour), typeof(FleeToBaseHandler) })
+            survivorObject.AddComponent(part);
+        var survivor = survivorObject.AddComponent<CharacterBehaviour>();
         survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
+        survivorObject.SetActive(true);
 
         var game = RAGameManager.FindInstance();
         bool ready = false;
@@ -37,13 +41,13 @@ public class PowerTests
         return (survivor, zombie);
     }
 
-    /// <summary>The player's right click on the map at this world position.</summary>
-    static void RightClickAt(Vector3 world)
+    /// <summary>The player's click on the map at this world position: right (1) or left (0).</summary>
+    static void ClickAt(Vector3 world, int button = 1)
     {
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-        Input.SetMouseButton(1, true);
+        Input.SetMouseButton(button, true);
         EngineLoop.Step(1f / 60f);
-        Input.SetMouseButton(1, false);
+        Input.SetMouseButton(button, false);
         EngineLoop.Step(1f / 60f);
     }
 
@@ -56,12 +60,12 @@ public class PowerTests
         var zombie = Object.Instantiate(prefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
         EngineLoop.Step(1f / 60f);
 
-        RightClickAt(zombie.Position); // no power selected: the click does nothing
+        ClickAt(zombie.Position); // no power selected: the click does nothing
         Assert.Equal(10, energy.AvailableTokens);
 
         Object.FindObjectOfType<UsableToggleGenerator>().GetComponentInChildren<Toggle>().Press();
         Assert.Same(airstrike, Object.FindObjectOfType<UsableManager>().CurrentActiveUsable);
-        RightClickAt(zombie.Position);
+        ClickAt(zombie.Position);
         Assert.Equal(0, energy.AvailableTokens);
         EngineLoop.Run(1f);
         Assert.True(zombie.IsCompletelyDamaged);
@@ -70,7 +74,7 @@ public class PowerTests
         Assert.InRange(energy.AvailableTokens, 2, 3);
         int refused = 0;
         airstrike.OnNotEnoughEnergy += () => refused++;
-        RightClickAt(Vector3.zero);
+        ClickAt(Vector3.zero);
         Assert.Equal(1, refused);
         EngineLoop.Run(10f);
         Assert.Equal(10, energy.AvailableTokens);
@@ -175,9 +179,14 @@ public class PowerTests
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(50f - parts.Amount);
 
-        machine.OpenShop(); // as the machine does once a survivor has unlocked it
-        EngineLoop.Run(0.5f);
-        var panel = Object.FindObjectOfType<MerchantPanel>();
+        var panel = Resources.FindObjectsOfTypeAll<MerchantPanel>().Single();
+        ClickAt(machine.transform.position, 0);
+        EngineLoop.Run(1f);
+        Assert.NotNull(machine.CurrentLooter);
+        Assert.False(panel.IsExpanded);
+        EngineLoop.Run(5f); // the survivor has walked up to the machine and worked it open
+        Assert.True(panel.IsExpanded);
+        Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
         Assert.Equal(5, panel.SpawnedItems.Count);
         var offerButton = panel.SpawnedItems.Cast<MerchantItemButton>().First(b => b.AssignedItem.sellable is SpecialPowerDefinition);
         var power = (SpecialPowerDefinition)offerButton.AssignedItem.sellable;
