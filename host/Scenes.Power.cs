@@ -152,13 +152,13 @@ namespace Host
             marker.SetActive(true);
             return component;
         }
-    
+
         /// <summary>Adds the merchant's shop (its inventories of weapons, powers and items), its panel and the purchase prompt,
         /// the event system and the camera's zoom, and returns the stock definition of a vending machine: one weapon type,
         /// one power and one base item on offer, each of a rarity of base price 100.</summary>
         public static ShopItemsDefinition AddMerchant()
         {
-            Make("EventSystem", null, typeof(EventSystem));
+            if (EventSystem.current == null) Make("EventSystem", null, typeof(EventSystem));
             var camera = Camera.main != null ? Camera.main.gameObject : Make("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
             if (camera.GetComponent<ProCamera2D>() == null) camera.AddComponent<ProCamera2D>();
