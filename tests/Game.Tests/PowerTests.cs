@@ -207,6 +207,7 @@ public class PowerTests
         Assert.Contains(power, stock.PowerInventory.EquipablesInInventory);
         Assert.True(offerButton.AssignedItem.purchased);
         Assert.True(offerButton.HasBeenPurchased);
+        parts.AddAmount(-parts.Amount); // the balance lives on for the process
     }
 
     [Fact]
@@ -237,5 +238,6 @@ public class PowerTests
         Assert.Same(blank, started);
         RAGameManager.FindInstance().WinWave();
         Assert.Equal(50, slots.CurrentPrice);
+        parts.AddAmount(-parts.Amount);
     }
 }
