@@ -152,13 +152,13 @@ namespace Host
             marker.SetActive(true);
             return component;
         }
-    
+
         /// <summary>Adds the merchant's shop (its inventories of weapons, powers and items), its panel and the purchase prompt,
         /// the event system and the camera's zoom, and returns the stock definition of a vending machine: one weapon type,
         /// one power and one base item on offer, each of a rarity of base price 100.</summary>
         public static ShopItemsDefinition AddMerchant()
         {
-            Make("EventSystem", null, typeof(EventSystem));
+            if (EventSystem.current == null) Make("EventSystem", null, typeof(EventSystem));
             var camera = Camera.main != null ? Camera.main.gameObject : Make("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
             if (camera.GetComponent<ProCamera2D>() == null) camera.AddComponent<ProCamera2D>();
@@ -219,9 +219,12 @@ namespace Host
             return stock;
         }
 
-        /// <summary>A vending machine on the map at the position, selling the stock for parts.</summary>
+        /// <summary>A vending machine on the map at the position, selling the stock for parts, opened in 3 seconds; and the
+        /// looter that sends a survivor to what the player clicks.</summary>
         public static VendingMachine AddVendingMachine(ShopItemsDefinition stock, Vector3 position)
         {
+            if (Object.FindObjectOfType<CurrencyLooter>() == null)
+                Set(Make("CurrencyLooter", null).AddComponent<CurrencyLooter>(), "normalLootMask", (LayerMask)1);
             var machine = Make("VendingMachine", null, typeof(BoxCollider2D));
             machine.SetActive(false);
             machine.transform.position = position;
