@@ -12,7 +12,7 @@ public class ReservistActivationObjectiveDefinition : AbstractObjectiveDefinitio
     private int CurrentSurvivorCount =>
         GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.Length;
 
-    public override float TrackedProgress => (float) (memory?.RememberLong(memoryKey, 0) ?? 0) / apb;
+    public override float TrackedProgress => (float) (memory?.RememberLong(memoryKey, 0) ?? 0);
 
     protected override string formatDescription(string input)
     {

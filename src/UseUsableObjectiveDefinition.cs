@@ -16,8 +16,7 @@ public class UseUsableObjectiveDefinition : AbstractObjectiveDefinition
 
     private UsableManager usableManager;
 
-    public override float TrackedProgress => (float) (memory?.RememberLong(memoryKey, 0) ?? 0)
-                                             / apb;
+    public override float TrackedProgress => (float) (memory?.RememberLong(memoryKey, 0) ?? 0);
 
     private string getTargetUsableName()
     {
