@@ -140,5 +140,77 @@ namespace Host
             Make("Button", prefab.transform, typeof(Button));
             return prefab;
         }
+
+        /// <summary>Adds what feeding the survivors at the base takes: the truck's engine sound and contact damage (before
+        /// the truck starts), the camera, the parts and food overviews, the food effect saving through the game's save manager
+        /// and tracking the day's survivors (skins looked up in <paramref name="skins"/>), the temporary-to-permanent
+        /// transfer with its proxies and sounds (it finds the food effect when it wakes), and the starved feedback.</summary>
+        public static FoodResourceEffect AddFeeding(SurvivorTruck truck, params CharacterSkinDefinition[] skins)
+        {
+            Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
+            Make("ContactDamage", truck.transform, typeof(BusContactDamage));
+            Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            Make("PartsOverview", null, typeof(GameBalanceOverview));
+            Make("FoodOverview", null, typeof(FoodBalanceOverview));
+
+            var game = RAGameManager.FindInstance();
+            var runPersistency = Set(ScriptableObject.CreateInstance<RunPersistencyManager>(), "_skins",
+                Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", (ScriptableObject[])skins));
+            var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", runPersistency);
+            Set(dayTracking, "missionManager", game.MissionManager);
+            var food = Make("FoodResourceEffect", null);
+            food.SetActive(false);
+            var effect = food.AddComponent<FoodResourceEffect>();
+            Set(effect, "saveManager", Get<SaveGameManager>(game, "saveGameManager"));
+            Set(effect, "dayTrackingPersistency", dayTracking);
+            food.SetActive(true);
+
+            var sound = Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new[] { AudioClip.Create("transfer", 22050, 1, 44100, false) });
+            var transfer = Make("BalanceTransition", null);
+            transfer.SetActive(false);
+            var transition = transfer.AddComponent<GameBalanceTempToPermTransition>();
+            Set(transition, "balanceOrigin", Make("BalanceOrigin", transfer.transform).transform);
+            Set(transition, "proxyPartPrefab", EngineLoop.CreatePrefab("ProxyPart").transform);
+            Set(transition, "proxyFoodPrefab", EngineLoop.CreatePrefab("ProxyFood").transform);
+            foreach (var field in new[] { "partsSoundLoop", "partsSoundEnd", "foodTransferSound", "itemSound" }) Set(transition, field, sound);
+            Set(transition, "transitionDuration", 1f);
+            Set(transition, "inventories", new Inventory[0]);
+            transfer.SetActive(true);
+
+            var starvedPrefab = EngineLoop.CreatePrefab("Starved");
+            starvedPrefab.AddComponent<CanvasGroup>();
+            var starved = Make("StarvedFeedback", null);
+            starved.SetActive(false);
+            Set(starved.AddComponent<StarvedWorldSpaceFeedback>(), "prefabToSpawn", starvedPrefab.AddComponent<AddPointsWorldspaceEffectInstance>());
+            starved.SetActive(true);
+
+            return effect;
+        }
+
+        /// <summary>Gives a survivor its emote controller, as the character prefab holds it: a bubble (its scale container
+        /// and emote image, no emote sprites) that follows the survivor, shown for two seconds, no cooldown.</summary>
+        public static EmoteController AddEmotes(CharacterBehaviour survivor)
+        {
+            var prefab = EngineLoop.CreatePrefab("EmoteBubble");
+            var bubble = prefab.AddComponent<EmoteBubble>();
+            var scale = new GameObject("Scale", typeof(RectTransform));
+            scale.transform.SetParent(prefab.transform, false);
+            Set(bubble, "scaleContainer", scale.GetComponent<RectTransform>());
+            Set(bubble, "emoteField", Make("Emote", prefab.transform, typeof(Image)).GetComponent<Image>());
+            Set(bubble, "emoteMappings", new EmoteMapping[0]);
+            var emotes = Make("Emotes", survivor.transform);
+            emotes.SetActive(false);
+            var controller = emotes.AddComponent<EmoteController>();
+            Set(controller, "emotePrefab", bubble);
+            Set(controller, "transToCopy", survivor.transform);
+            Set(controller, "defaultDisplayTime", 2f);
+            Set(controller, "globalSetting", new EmoteCalculationSetting());
+            emotes.SetActive(true);
+            return controller;
+        }
+
+        /// <summary>The value of a serialized field, as the scene's other objects hold the same asset.</summary>
+        static T Get<T>(object target, string field) => (T)target.GetType().GetField(field,
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
     }
 }

@@ -117,4 +117,73 @@ public class DaysTests
         Assert.False(sender.ActiveMission);
         Assert.Null(sender.SelectedMission);
     }
+
+    static CharacterSkinDefinition Skin(string id)
+    {
+        var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>();
+        Host.Scenes.Set(skin, "skinId", id);
+        Host.Scenes.Set(skin, "OverrideFirstName", id);
+        Host.Scenes.Set(skin, "OverrideLastName", "Doe");
+        return skin;
+    }
+
+    [Fact]
+    public void J25_FeedTheSurvivors()
+    {
+        World.Fresh();
+        var skin = Skin("plain");
+        var team = new[] { new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin)),
+                           new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin)) };
+        var run = Host.Scenes.Set(new RunState(12), "characters", team);
+        run.DistributedFood = true; // as a new run starts
+        RunStateFactory.InjectInstance(run);
+        World.Load(Host.Scenes.Game);
+        var truck = Host.Scenes.AddTruck();
+        var feeding = Host.Scenes.AddFeeding(truck, skin);
+        foreach (var character in team)
+        {
+            var go = new GameObject("Survivor", typeof(AIPathDDFast));
+            go.AddComponent<CharacterBehaviour>().AssignCharacter(character);
+            go.AddComponent<FleeToBaseHandler>();
+            Host.Scenes.AddEmotes(go.GetComponent<CharacterBehaviour>());
+        }
+        var game = Game();
+        var balance = GameBalance.Instance;
+        balance.FoodBalance.AddAmount(1 - balance.FoodBalance.Amount); // one food in store for two mouths
+        float parts = balance.PartsBalance.Amount;
+        bool? starving = null, died = null, over = null;
+        game.GameFinished += won => over = won;
+        feeding.OnFoodCalculated += s => starving = s;
+        feeding.OnFoodDistributed += d => died = d;
+
+        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        EngineLoop.Run(3f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        Assert.Null(died);
+        balance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 30, Food = 2 }; // the day's loot in the sacks
+        truck.RecallSurvivors();
+        EngineLoop.Run(3f);
+        Assert.False(game.WaveInfo.IsWaveRunning);
+        Assert.False(run.DistributedFood);
+
+        // Back at the base (what SurvivorTruckDispatcher.ReturnSurvivors does behind its loading screen): the map day
+        // is finished, the truck arrives and unloads, and the run's loot is queued for transfer.
+        game.MarkMissionFinished();
+        Assert.True(starving);
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+        save.DeleteKey("sf_version");
+        var transfer = Object.FindObjectOfType<GameBalanceTempToPermTransition>();
+        truck.ArriveAtBase(() => truck.LoadOutCharacters(transfer.QueueTransfer));
+        EngineLoop.Run(9f);
+
+        Assert.True(died);
+        Assert.Equal(1, team.Count(c => c.Stats.IsDead));
+        Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
+        Assert.Equal(2f, balance.FoodBalance.Amount);
+        Assert.Equal(parts + 30, balance.PartsBalance.Amount);
+        Assert.Equal(0, balance.TemporaryBalance.Parts);
+        Assert.True(run.DistributedFood);
+        Assert.True(save.KeyExists("sf_version"));
+        Assert.Null(over);
+    }
 }
