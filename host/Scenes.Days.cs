@@ -50,11 +50,11 @@ namespace Host
             return rest;
         }
     
-        /// <summary>Adds the night missions under the canvas: one mission ("scouting": one star, two days away, half a
+        /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
         /// level's XP, a bundle of 50 parts), its sender, and the panels with their buttons ("Night Missions" opens the
         /// choice, "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
         /// The reward overlay comes from the meta panels.</summary>
-        public static NightMissionSender AddNightMissions(Transform canvas)
+        public static NightMissionSender AddNightMissions(Transform canvas, int stars = 1)
         {
             AddMetaPanels(canvas);
             var parts = ScriptableObject.CreateInstance<PartsRewardType>();
@@ -67,6 +67,7 @@ namespace Host
             var mission = ScriptableObject.CreateInstance<NightMission>();
             Set(mission, "missionName", "night_missions/scouting");
             Set(mission, "maxWave", 99);
+            Set(mission, "starDifficulty", stars);
             Set(mission, "weight", 1);
             Set(mission, "percentageXP", 0.5f);
             Set(mission, "permanentModifiers", new System.Collections.Generic.List<AbstractNightMissionModifier> { ScriptableObject.CreateInstance<MissionDurationModifier>() });

@@ -71,15 +71,16 @@ public class DaysTests
 
     static void Press(string path) => World.Find(path).GetComponent<UnityEngine.UI.Button>().Press();
 
-    [Fact]
-    public void J29_NightMission()
+    /// <summary>A day won with two survivors; through the night-mission panels, Bob (level 0, 200 health) is sent on the
+    /// mission of these stars and comes back after two more days. Returns the survivor who stayed and Bob.</summary>
+    static (CharacterBehaviour home, CharacterBehaviour scout, string chance) SendScoutForTwoDays(int stars)
     {
         var home = World.EnterDay(9);
         new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(home.transform, false);
         var game = Game();
-        var scout = TeamSurvivor("Bob", 30);
+        var scout = TeamSurvivor("Bob", 200);
         var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
-        var sender = Host.Scenes.AddNightMissions(canvas);
+        var sender = Host.Scenes.AddNightMissions(canvas, stars);
         EngineLoop.Step(0.05f);
         game.WinWave();
 
@@ -93,12 +94,11 @@ public class DaysTests
         Assert.Equal(2, buttons.Length);
         buttons.Single(b => b.GetComponentInChildren<UnityEngine.UI.Image>().sprite?.name == "Bob")
             .GetComponentInChildren<UnityEngine.UI.Button>().Press();
-        Assert.Equal("100%", World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text);
+        var chance = World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text;
+        Random.InitState(1);
         Press("Canvas/NightMissions/Preparation/Send");
         Assert.True(sender.ActiveMission);
-        Assert.True(scout.Character.Stats.IsInMission);
 
-        // Two days away: back after the second day.
         for (int day = 2; day <= 3; day++)
         {
             Assert.True(scout.Character.Stats.IsInMission);
@@ -107,15 +107,40 @@ public class DaysTests
             game.WinWave();
         }
         Assert.False(scout.Character.Stats.IsInMission);
+        return (home, scout, chance);
+    }
+
+    static string Report() => World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text;
+
+    [Fact]
+    public void J29_NightMission()
+    {
+        var (home, scout, chance) = SendScoutForTwoDays(stars: 1);
+        Assert.Equal("100%", chance);
         Assert.Equal(10, scout.Character.Stats.Experience);
         Assert.Equal(0, home.Character.Stats.Experience);
-        Assert.Equal("night_missions/success", World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("night_missions/success", Report());
 
         float parts = GameBalance.Instance.PartsBalance.Amount;
         Press("Canvas/NightMissions/Notification/Collect");
         Assert.Equal(parts + 50, GameBalance.Instance.PartsBalance.Amount);
+        var sender = Object.FindObjectOfType<NightMissionSender>();
         Assert.False(sender.ActiveMission);
         Assert.Null(sender.SelectedMission);
+    }
+
+    [Fact]
+    public void NightMissionFailed_DamagesTheScoutAndPaysNothing()
+    {
+        var (_, scout, chance) = SendScoutForTwoDays(stars: 10);
+        Assert.Equal("2%", chance);
+        Assert.Equal("night_missions/failure", Report());
+        Assert.Equal(100f, scout.Character.Stats.CurrentHealth);
+        Assert.Equal(0, scout.Character.Stats.Experience);
+
+        float parts = GameBalance.Instance.PartsBalance.Amount;
+        Press("Canvas/NightMissions/Notification/Collect");
+        Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
     }
 
     static CharacterSkinDefinition Skin(string id)
