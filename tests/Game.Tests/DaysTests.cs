@@ -152,13 +152,13 @@ public class DaysTests
         return skin;
     }
 
-    [Fact]
-    public void J25_FeedTheSurvivors()
+    /// <summary>A run of this team (ten health each) with this much food in store, in the Game scene with the truck and
+    /// the base's feeding; its first map day started.</summary>
+    static (FoodResourceEffect feeding, SurvivorTruck truck) StartDayOfTeam(int members, float food)
     {
         World.Fresh();
         var skin = Skin("plain");
-        var team = new[] { new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin)),
-                           new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin)) };
+        var team = Enumerable.Range(0, members).Select(_ => new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin))).ToArray();
         var run = Host.Scenes.Set(new RunState(12), "characters", team);
         run.DistributedFood = true; // as a new run starts
         RunStateFactory.InjectInstance(run);
@@ -172,43 +172,70 @@ public class DaysTests
             go.AddComponent<FleeToBaseHandler>();
             Host.Scenes.AddEmotes(go.GetComponent<CharacterBehaviour>());
         }
-        var game = Game();
         var balance = GameBalance.Instance;
-        balance.FoodBalance.AddAmount(1 - balance.FoodBalance.Amount); // one food in store for two mouths
-        float parts = balance.PartsBalance.Amount;
-        bool? starving = null, died = null, over = null;
-        game.GameFinished += won => over = won;
-        feeding.OnFoodCalculated += s => starving = s;
-        feeding.OnFoodDistributed += d => died = d;
-
-        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        balance.FoodBalance.AddAmount(food - balance.FoodBalance.Amount);
+        Game().StartSpecificMission(Game().GetAvailableMissions()[0]);
         EngineLoop.Run(3f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        Assert.Null(died);
-        balance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 30, Food = 2 }; // the day's loot in the sacks
+        Assert.True(Game().WaveInfo.IsWaveRunning);
+        return (feeding, truck);
+    }
+
+    /// <summary>Recalls the survivors to the truck (the day won), then does what SurvivorTruckDispatcher.ReturnSurvivors
+    /// does behind its loading screen: the map day is finished, the truck arrives at the base and unloads, and the run's
+    /// loot is queued for transfer. Plays until the food is handed out.</summary>
+    static void BackToBase(SurvivorTruck truck, System.Action beforeArrival = null)
+    {
         truck.RecallSurvivors();
         EngineLoop.Run(3f);
-        Assert.False(game.WaveInfo.IsWaveRunning);
-        Assert.False(run.DistributedFood);
-
-        // Back at the base (what SurvivorTruckDispatcher.ReturnSurvivors does behind its loading screen): the map day
-        // is finished, the truck arrives and unloads, and the run's loot is queued for transfer.
-        game.MarkMissionFinished();
-        Assert.True(starving);
-        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
-        save.DeleteKey("sf_version");
+        Assert.False(Game().WaveInfo.IsWaveRunning);
+        Assert.False(RunStateFactory.Instance.DistributedFood);
+        Game().MarkMissionFinished();
+        beforeArrival?.Invoke();
         var transfer = Object.FindObjectOfType<GameBalanceTempToPermTransition>();
         truck.ArriveAtBase(() => truck.LoadOutCharacters(transfer.QueueTransfer));
         EngineLoop.Run(9f);
+    }
 
+    [Fact]
+    public void J25_FeedTheSurvivors()
+    {
+        var (feeding, truck) = StartDayOfTeam(members: 2, food: 1);
+        var team = RunStateFactory.Instance.Characters;
+        var balance = GameBalance.Instance;
+        float parts = balance.PartsBalance.Amount;
+        bool? starving = null, died = null, over = null;
+        Game().GameFinished += won => over = won;
+        feeding.OnFoodCalculated += s => starving = s;
+        feeding.OnFoodDistributed += d => died = d;
+        balance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 30, Food = 2 }; // the day's loot in the sacks
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+
+        BackToBase(truck, () =>
+        {
+            Assert.True(starving);
+            save.DeleteKey("sf_version");
+        });
         Assert.True(died);
         Assert.Equal(1, team.Count(c => c.Stats.IsDead));
         Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
         Assert.Equal(2f, balance.FoodBalance.Amount);
         Assert.Equal(parts + 30, balance.PartsBalance.Amount);
         Assert.Equal(0, balance.TemporaryBalance.Parts);
-        Assert.True(run.DistributedFood);
+        Assert.True(RunStateFactory.Instance.DistributedFood);
         Assert.True(save.KeyExists("sf_version"));
         Assert.Null(over);
+    }
+
+    [Fact]
+    public void NoFoodForAnyone_TheTeamStarvesAndTheRunIsLost()
+    {
+        var (_, truck) = StartDayOfTeam(members: 1, food: 0);
+        bool? over = null;
+        Game().GameFinished += won => over = won;
+        GameBalance.Instance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 10 };
+        BackToBase(truck);
+        Assert.True(RunStateFactory.Instance.Characters.Single().Stats.IsDead);
+        Assert.False(over);
+        Assert.False(RunStateFactory.Instance.DistributedFood);
     }
 }
