@@ -1,5 +1,5 @@
 // The "Game" scene's pieces for the base between days: the loading screen, the base's day-and-night overlay and the
-// weather, the day's event missions (a rest day), offered once a map piece has been found, and the night missions
+// weather, the day's event missions (a rest day and a training day), offered once a map piece has been found, and the night missions
 // with their panels.
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,20 +36,36 @@ namespace Host
         }
 
         /// <summary>Gives the game's mission manager its event missions of the first tier: a rest day that heals the
-        /// team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>.</summary>
-        public static RestMissionGenerator AddEventMissions(int maxHpBuff)
+        /// team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>, and a training day that raises
+        /// every ranked survivor by <paramref name="levels"/> levels (with the level-up feedback it shows).</summary>
+        public static void AddEventMissions(int maxHpBuff, int levels)
         {
             var rest = ScriptableObject.CreateInstance<RestMissionGenerator>();
             Set(rest, "missionId", "rest");
             Set(rest, "locaName", "Missions/Rest");
             Set(rest, "locaDescription", "Missions/RestDescription");
-            Set(rest, "chanceForMission", 1f);
-            Set(rest, "tier", 1);
             Set(rest, "maxHpBuff", maxHpBuff);
-            Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", new GenericEventMissionGenerator[] { rest });
-            return rest;
+            var training = ScriptableObject.CreateInstance<AllLevelUpMissionGenerator>();
+            Set(training, "missionId", "training");
+            Set(training, "locaName", "Missions/Training");
+            Set(training, "locaDescription", "Missions/TrainingDescription");
+            Set(training, "level", levels);
+            var generators = new GenericEventMissionGenerator[] { rest, training };
+            foreach (var generator in generators)
+            {
+                Set(generator, "chanceForMission", 1f);
+                Set(generator, "tier", 1);
+            }
+            Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", generators);
+
+            var prefab = EngineLoop.CreatePrefab("LevelUp");
+            prefab.AddComponent<CanvasGroup>();
+            var feedback = Make("LevelUpFeedback", null);
+            feedback.SetActive(false);
+            Set(feedback.AddComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", prefab.AddComponent<AddPointsWorldspaceEffectInstance>());
+            feedback.SetActive(true);
         }
-    
+
         /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
         /// level's XP, a bundle of 50 parts), its sender, and the panels with their buttons ("Night Missions" opens the
         /// choice, "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).

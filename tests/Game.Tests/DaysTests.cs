@@ -11,38 +11,67 @@ public class DaysTests
     static T Field<T>(object target, string name) => (T)target.GetType()
         .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 
+    /// <summary>A day won with one survivor in the team; a map piece found on it, so the next day offers the events of
+    /// the first tier (the builder's rest and training days) instead of the map. Returns the survivor.</summary>
+    static CharacterBehaviour WinDayWithMapPiece(out IMission[] events)
+    {
+        var survivor = World.EnterDay(8, withTruck: true);
+        Host.Scenes.AddBase();
+        Host.Scenes.AddEventMissions(maxHpBuff: 2, levels: 1);
+        var game = Game();
+        game.WinWave();
+        Assert.DoesNotContain(game.GetAvailableMissions(), m => m is GenericEventMission);
+        Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
+        RunStateFactory.Instance.HasEventChoice = true; // as the looted map piece does
+        events = game.GetAvailableMissions();
+        return survivor;
+    }
+
+    /// <summary>Starts the event and plays through its loading screen, sending the animation event that tells the
+    /// screen is covered. Returns how often the day's mission finished.</summary>
+    static int PlayEvent(IMission mission, System.Action whileCovered = null)
+    {
+        int finished = 0;
+        Game().MissionFinished += () => finished++;
+        Game().StartSpecificMission(mission);
+        EngineLoop.Run(1.5f);
+        whileCovered?.Invoke();
+        Object.FindObjectOfType<TransitionManager>().ScreenFinishedHiding();
+        EngineLoop.Run(4f);
+        return finished;
+    }
+
     [Fact]
     public void J28_BaseEventDay()
     {
-        var survivor = World.EnterDay(8, withTruck: true);
-        var transition = Host.Scenes.AddBase();
-        Host.Scenes.AddEventMissions(maxHpBuff: 2);
-        var game = Game();
+        var survivor = WinDayWithMapPiece(out var events);
+        Assert.Equal(2, events.Length);
         var stats = survivor.Character.Stats;
         stats.SetCurrentHealth(3f);
-        game.WinWave();
 
-        // A map piece found on the day: the next day offers the events of the first tier instead of the map.
-        var mission = game.GetAvailableMissions();
-        Assert.IsNotType<RestMission>(mission[0]);
-        Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
-        RunStateFactory.Instance.HasEventChoice = true;
-        mission = game.GetAvailableMissions();
-        var rest = Assert.IsType<RestMission>(Assert.Single(mission));
-
-        int finished = 0;
-        game.MissionFinished += () => finished++;
-        game.StartSpecificMission(rest);
-        EngineLoop.Run(1.5f);
-        Assert.Equal(3f, stats.CurrentHealth);
-        transition.ScreenFinishedHiding(); // the loading screen's animation event, once it covers the screen
-        EngineLoop.Run(3f);
-        Assert.Equal(1, finished);
+        Assert.Equal(1, PlayEvent(events.OfType<RestMission>().Single(), () => Assert.Equal(3f, stats.CurrentHealth)));
         Assert.Equal(12, stats.MaxHealth);
         Assert.Equal(12f, stats.CurrentHealth);
         Assert.False(RunStateFactory.Instance.HasEventChoice);
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
-        Assert.False(game.WaveInfo.IsWaveRunning);
+        Assert.False(Game().WaveInfo.IsWaveRunning);
+        Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is GenericEventMission);
+    }
+
+    [Fact]
+    public void TrainingDay_RaisesEveryRankedSurvivorAndFinishesAfterTheLast()
+    {
+        WinDayWithMapPiece(out var events);
+        var bob = TeamSurvivor("Bob", 30);
+        var cid = TeamSurvivor("Cid", 30);
+        int maxHealth = bob.Character.Stats.MaxHealth;
+
+        int finished = PlayEvent(events.OfType<AllLevelUpMission>().Single(), () => Assert.Equal(0, bob.Character.Stats.Level));
+        Assert.Equal(1, bob.Character.Stats.Level);
+        Assert.Equal(1, cid.Character.Stats.Level);
+        Assert.Equal(maxHealth + 5, bob.Character.Stats.MaxHealth);
+        Assert.Equal(1, finished);
+        Assert.False(RunStateFactory.Instance.HasEventChoice);
     }
 
     /// <summary>A survivor at the base as the character prefab holds it: its sprite, collider, and rank with the
@@ -65,6 +94,9 @@ public class DaysTests
         behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), new CharacterRepresentation(skin)));
         var rank = go.AddComponent<CharacterRank>();
         Host.Scenes.Set(rank, "skillIcon", new GameObject("Skill", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
+        Host.Scenes.Set(rank, "particle", go.AddComponent<ParticleSystem>());
+        Host.Scenes.Set(rank, "levelUpSound", Host.Scenes.Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips",
+            new[] { AudioClip.Create("levelup", 4410, 1, 44100, false) }));
         go.SetActive(true);
         return behaviour;
     }
