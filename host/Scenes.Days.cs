@@ -1,5 +1,5 @@
 // The "Game" scene's pieces for the base between days: the loading screen, the base's day-and-night overlay and the
-// weather, the day's event missions (a rest day), offered once a map piece has been found, and the night missions
+// weather, the day's event missions (a rest day and a training day), offered once a map piece has been found, and the night missions
 // with their panels.
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,25 +36,41 @@ namespace Host
         }
 
         /// <summary>Gives the game's mission manager its event missions of the first tier: a rest day that heals the
-        /// team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>.</summary>
-        public static RestMissionGenerator AddEventMissions(int maxHpBuff)
+        /// team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>, and a training day that raises
+        /// every ranked survivor by <paramref name="levels"/> levels (with the level-up feedback it shows).</summary>
+        public static void AddEventMissions(int maxHpBuff, int levels)
         {
             var rest = ScriptableObject.CreateInstance<RestMissionGenerator>();
             Set(rest, "missionId", "rest");
             Set(rest, "locaName", "Missions/Rest");
             Set(rest, "locaDescription", "Missions/RestDescription");
-            Set(rest, "chanceForMission", 1f);
-            Set(rest, "tier", 1);
             Set(rest, "maxHpBuff", maxHpBuff);
-            Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", new GenericEventMissionGenerator[] { rest });
-            return rest;
+            var training = ScriptableObject.CreateInstance<AllLevelUpMissionGenerator>();
+            Set(training, "missionId", "training");
+            Set(training, "locaName", "Missions/Training");
+            Set(training, "locaDescription", "Missions/TrainingDescription");
+            Set(training, "level", levels);
+            var generators = new GenericEventMissionGenerator[] { rest, training };
+            foreach (var generator in generators)
+            {
+                Set(generator, "chanceForMission", 1f);
+                Set(generator, "tier", 1);
+            }
+            Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", generators);
+
+            var prefab = EngineLoop.CreatePrefab("LevelUp");
+            prefab.AddComponent<CanvasGroup>();
+            var feedback = Make("LevelUpFeedback", null);
+            feedback.SetActive(false);
+            Set(feedback.AddComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", prefab.AddComponent<AddPointsWorldspaceEffectInstance>());
+            feedback.SetActive(true);
         }
-    
-        /// <summary>Adds the night missions under the canvas: one mission ("scouting": one star, two days away, half a
+
+        /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
         /// level's XP, a bundle of 50 parts), its sender, and the panels with their buttons ("Night Missions" opens the
         /// choice, "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
         /// The reward overlay comes from the meta panels.</summary>
-        public static NightMissionSender AddNightMissions(Transform canvas)
+        public static NightMissionSender AddNightMissions(Transform canvas, int stars = 1)
         {
             AddMetaPanels(canvas);
             var parts = ScriptableObject.CreateInstance<PartsRewardType>();
@@ -67,6 +83,7 @@ namespace Host
             var mission = ScriptableObject.CreateInstance<NightMission>();
             Set(mission, "missionName", "night_missions/scouting");
             Set(mission, "maxWave", 99);
+            Set(mission, "starDifficulty", stars);
             Set(mission, "weight", 1);
             Set(mission, "percentageXP", 0.5f);
             Set(mission, "permanentModifiers", new System.Collections.Generic.List<AbstractNightMissionModifier> { ScriptableObject.CreateInstance<MissionDurationModifier>() });
@@ -140,5 +157,77 @@ namespace Host
             Make("Button", prefab.transform, typeof(Button));
             return prefab;
         }
+
+        /// <summary>Adds what feeding the survivors at the base takes: the truck's engine sound and contact damage (before
+        /// the truck starts), the camera, the parts and food overviews, the food effect saving through the game's save manager
+        /// and tracking the day's survivors (skins looked up in <paramref name="skins"/>), the temporary-to-permanent
+        /// transfer with its proxies and sounds (it finds the food effect when it wakes), and the starved feedback.</summary>
+        public static FoodResourceEffect AddFeeding(SurvivorTruck truck, params CharacterSkinDefinition[] skins)
+        {
+            Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
+            Make("ContactDamage", truck.transform, typeof(BusContactDamage));
+            Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            Make("PartsOverview", null, typeof(GameBalanceOverview));
+            Make("FoodOverview", null, typeof(FoodBalanceOverview));
+
+            var game = RAGameManager.FindInstance();
+            var runPersistency = Set(ScriptableObject.CreateInstance<RunPersistencyManager>(), "_skins",
+                Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", (ScriptableObject[])skins));
+            var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", runPersistency);
+            Set(dayTracking, "missionManager", game.MissionManager);
+            var food = Make("FoodResourceEffect", null);
+            food.SetActive(false);
+            var effect = food.AddComponent<FoodResourceEffect>();
+            Set(effect, "saveManager", Get<SaveGameManager>(game, "saveGameManager"));
+            Set(effect, "dayTrackingPersistency", dayTracking);
+            food.SetActive(true);
+
+            var sound = Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new[] { AudioClip.Create("transfer", 22050, 1, 44100, false) });
+            var transfer = Make("BalanceTransition", null);
+            transfer.SetActive(false);
+            var transition = transfer.AddComponent<GameBalanceTempToPermTransition>();
+            Set(transition, "balanceOrigin", Make("BalanceOrigin", transfer.transform).transform);
+            Set(transition, "proxyPartPrefab", EngineLoop.CreatePrefab("ProxyPart").transform);
+            Set(transition, "proxyFoodPrefab", EngineLoop.CreatePrefab("ProxyFood").transform);
+            foreach (var field in new[] { "partsSoundLoop", "partsSoundEnd", "foodTransferSound", "itemSound" }) Set(transition, field, sound);
+            Set(transition, "transitionDuration", 1f);
+            Set(transition, "inventories", new Inventory[0]);
+            transfer.SetActive(true);
+
+            var starvedPrefab = EngineLoop.CreatePrefab("Starved");
+            starvedPrefab.AddComponent<CanvasGroup>();
+            var starved = Make("StarvedFeedback", null);
+            starved.SetActive(false);
+            Set(starved.AddComponent<StarvedWorldSpaceFeedback>(), "prefabToSpawn", starvedPrefab.AddComponent<AddPointsWorldspaceEffectInstance>());
+            starved.SetActive(true);
+
+            return effect;
+        }
+
+        /// <summary>Gives a survivor its emote controller, as the character prefab holds it: a bubble (its scale container
+        /// and emote image, no emote sprites) that follows the survivor, shown for two seconds, no cooldown.</summary>
+        public static EmoteController AddEmotes(CharacterBehaviour survivor)
+        {
+            var prefab = EngineLoop.CreatePrefab("EmoteBubble");
+            var bubble = prefab.AddComponent<EmoteBubble>();
+            var scale = new GameObject("Scale", typeof(RectTransform));
+            scale.transform.SetParent(prefab.transform, false);
+            Set(bubble, "scaleContainer", scale.GetComponent<RectTransform>());
+            Set(bubble, "emoteField", Make("Emote", prefab.transform, typeof(Image)).GetComponent<Image>());
+            Set(bubble, "emoteMappings", new EmoteMapping[0]);
+            var emotes = Make("Emotes", survivor.transform);
+            emotes.SetActive(false);
+            var controller = emotes.AddComponent<EmoteController>();
+            Set(controller, "emotePrefab", bubble);
+            Set(controller, "transToCopy", survivor.transform);
+            Set(controller, "defaultDisplayTime", 2f);
+            Set(controller, "globalSetting", new EmoteCalculationSetting());
+            emotes.SetActive(true);
+            return controller;
+        }
+
+        /// <summary>The value of a serialized field, as the scene's other objects hold the same asset.</summary>
+        static T Get<T>(object target, string field) => (T)target.GetType().GetField(field,
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
     }
 }

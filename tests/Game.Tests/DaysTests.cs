@@ -11,38 +11,67 @@ public class DaysTests
     static T Field<T>(object target, string name) => (T)target.GetType()
         .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 
+    /// <summary>A day won with one survivor in the team; a map piece found on it, so the next day offers the events of
+    /// the first tier (the builder's rest and training days) instead of the map. Returns the survivor.</summary>
+    static CharacterBehaviour WinDayWithMapPiece(out IMission[] events)
+    {
+        var survivor = World.EnterDay(8, withTruck: true);
+        Host.Scenes.AddBase();
+        Host.Scenes.AddEventMissions(maxHpBuff: 2, levels: 1);
+        var game = Game();
+        game.WinWave();
+        Assert.DoesNotContain(game.GetAvailableMissions(), m => m is GenericEventMission);
+        Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
+        RunStateFactory.Instance.HasEventChoice = true; // as the looted map piece does
+        events = game.GetAvailableMissions();
+        return survivor;
+    }
+
+    /// <summary>Starts the event and plays through its loading screen, sending the animation event that tells the
+    /// screen is covered. Returns how often the day's mission finished.</summary>
+    static int PlayEvent(IMission mission, System.Action whileCovered = null)
+    {
+        int finished = 0;
+        Game().MissionFinished += () => finished++;
+        Game().StartSpecificMission(mission);
+        EngineLoop.Run(1.5f);
+        whileCovered?.Invoke();
+        Object.FindObjectOfType<TransitionManager>().ScreenFinishedHiding();
+        EngineLoop.Run(4f);
+        return finished;
+    }
+
     [Fact]
     public void J28_BaseEventDay()
     {
-        var survivor = World.EnterDay(8, withTruck: true);
-        var transition = Host.Scenes.AddBase();
-        Host.Scenes.AddEventMissions(maxHpBuff: 2);
-        var game = Game();
+        var survivor = WinDayWithMapPiece(out var events);
+        Assert.Equal(2, events.Length);
         var stats = survivor.Character.Stats;
         stats.SetCurrentHealth(3f);
-        game.WinWave();
 
-        // A map piece found on the day: the next day offers the events of the first tier instead of the map.
-        var mission = game.GetAvailableMissions();
-        Assert.IsNotType<RestMission>(mission[0]);
-        Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
-        RunStateFactory.Instance.HasEventChoice = true;
-        mission = game.GetAvailableMissions();
-        var rest = Assert.IsType<RestMission>(Assert.Single(mission));
-
-        int finished = 0;
-        game.MissionFinished += () => finished++;
-        game.StartSpecificMission(rest);
-        EngineLoop.Run(1.5f);
-        Assert.Equal(3f, stats.CurrentHealth);
-        transition.ScreenFinishedHiding(); // the loading screen's animation event, once it covers the screen
-        EngineLoop.Run(3f);
-        Assert.Equal(1, finished);
+        Assert.Equal(1, PlayEvent(events.OfType<RestMission>().Single(), () => Assert.Equal(3f, stats.CurrentHealth)));
         Assert.Equal(12, stats.MaxHealth);
         Assert.Equal(12f, stats.CurrentHealth);
         Assert.False(RunStateFactory.Instance.HasEventChoice);
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
-        Assert.False(game.WaveInfo.IsWaveRunning);
+        Assert.False(Game().WaveInfo.IsWaveRunning);
+        Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is GenericEventMission);
+    }
+
+    [Fact]
+    public void TrainingDay_RaisesEveryRankedSurvivorAndFinishesAfterTheLast()
+    {
+        WinDayWithMapPiece(out var events);
+        var bob = TeamSurvivor("Bob", 30);
+        var cid = TeamSurvivor("Cid", 30);
+        int maxHealth = bob.Character.Stats.MaxHealth;
+
+        int finished = PlayEvent(events.OfType<AllLevelUpMission>().Single(), () => Assert.Equal(0, bob.Character.Stats.Level));
+        Assert.Equal(1, bob.Character.Stats.Level);
+        Assert.Equal(1, cid.Character.Stats.Level);
+        Assert.Equal(maxHealth + 5, bob.Character.Stats.MaxHealth);
+        Assert.Equal(1, finished);
+        Assert.False(RunStateFactory.Instance.HasEventChoice);
     }
 
     /// <summary>A survivor at the base as the character prefab holds it: its sprite, collider, and rank with the
@@ -65,21 +94,25 @@ public class DaysTests
         behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), new CharacterRepresentation(skin)));
         var rank = go.AddComponent<CharacterRank>();
         Host.Scenes.Set(rank, "skillIcon", new GameObject("Skill", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
+        Host.Scenes.Set(rank, "particle", go.AddComponent<ParticleSystem>());
+        Host.Scenes.Set(rank, "levelUpSound", Host.Scenes.Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips",
+            new[] { AudioClip.Create("levelup", 4410, 1, 44100, false) }));
         go.SetActive(true);
         return behaviour;
     }
 
     static void Press(string path) => World.Find(path).GetComponent<UnityEngine.UI.Button>().Press();
 
-    [Fact]
-    public void J29_NightMission()
+    /// <summary>A day won with two survivors; through the night-mission panels, Bob (level 0, 200 health) is sent on the
+    /// mission of these stars and comes back after two more days. Returns the survivor who stayed and Bob.</summary>
+    static (CharacterBehaviour home, CharacterBehaviour scout, string chance) SendScoutForTwoDays(int stars)
     {
         var home = World.EnterDay(9);
         new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(home.transform, false);
         var game = Game();
-        var scout = TeamSurvivor("Bob", 30);
+        var scout = TeamSurvivor("Bob", 200);
         var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
-        var sender = Host.Scenes.AddNightMissions(canvas);
+        var sender = Host.Scenes.AddNightMissions(canvas, stars);
         EngineLoop.Step(0.05f);
         game.WinWave();
 
@@ -93,12 +126,11 @@ public class DaysTests
         Assert.Equal(2, buttons.Length);
         buttons.Single(b => b.GetComponentInChildren<UnityEngine.UI.Image>().sprite?.name == "Bob")
             .GetComponentInChildren<UnityEngine.UI.Button>().Press();
-        Assert.Equal("100%", World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text);
+        var chance = World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text;
+        Random.InitState(1);
         Press("Canvas/NightMissions/Preparation/Send");
         Assert.True(sender.ActiveMission);
-        Assert.True(scout.Character.Stats.IsInMission);
 
-        // Two days away: back after the second day.
         for (int day = 2; day <= 3; day++)
         {
             Assert.True(scout.Character.Stats.IsInMission);
@@ -107,14 +139,135 @@ public class DaysTests
             game.WinWave();
         }
         Assert.False(scout.Character.Stats.IsInMission);
+        return (home, scout, chance);
+    }
+
+    static string Report() => World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text;
+
+    [Fact]
+    public void J29_NightMission()
+    {
+        var (home, scout, chance) = SendScoutForTwoDays(stars: 1);
+        Assert.Equal("100%", chance);
         Assert.Equal(10, scout.Character.Stats.Experience);
         Assert.Equal(0, home.Character.Stats.Experience);
-        Assert.Equal("night_missions/success", World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("night_missions/success", Report());
 
         float parts = GameBalance.Instance.PartsBalance.Amount;
         Press("Canvas/NightMissions/Notification/Collect");
         Assert.Equal(parts + 50, GameBalance.Instance.PartsBalance.Amount);
+        var sender = Object.FindObjectOfType<NightMissionSender>();
         Assert.False(sender.ActiveMission);
         Assert.Null(sender.SelectedMission);
+    }
+
+    [Fact]
+    public void NightMissionFailed_DamagesTheScoutAndPaysNothing()
+    {
+        var (_, scout, chance) = SendScoutForTwoDays(stars: 10);
+        Assert.Equal("2%", chance);
+        Assert.Equal("night_missions/failure", Report());
+        Assert.Equal(100f, scout.Character.Stats.CurrentHealth);
+        Assert.Equal(0, scout.Character.Stats.Experience);
+
+        float parts = GameBalance.Instance.PartsBalance.Amount;
+        Press("Canvas/NightMissions/Notification/Collect");
+        Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
+    }
+
+    static CharacterSkinDefinition Skin(string id)
+    {
+        var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>();
+        Host.Scenes.Set(skin, "skinId", id);
+        Host.Scenes.Set(skin, "OverrideFirstName", id);
+        Host.Scenes.Set(skin, "OverrideLastName", "Doe");
+        return skin;
+    }
+
+    /// <summary>A run of this team (ten health each) with this much food in store, in the Game scene with the truck and
+    /// the base's feeding; its first map day started.</summary>
+    static (FoodResourceEffect feeding, SurvivorTruck truck) StartDayOfTeam(int members, float food)
+    {
+        World.Fresh();
+        var skin = Skin("plain");
+        var team = Enumerable.Range(0, members).Select(_ => new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin))).ToArray();
+        var run = Host.Scenes.Set(new RunState(12), "characters", team);
+        run.DistributedFood = true; // as a new run starts
+        RunStateFactory.InjectInstance(run);
+        World.Load(Host.Scenes.Game);
+        var truck = Host.Scenes.AddTruck();
+        var feeding = Host.Scenes.AddFeeding(truck, skin);
+        foreach (var character in team)
+        {
+            var go = new GameObject("Survivor", typeof(AIPathDDFast));
+            go.AddComponent<CharacterBehaviour>().AssignCharacter(character);
+            go.AddComponent<FleeToBaseHandler>();
+            Host.Scenes.AddEmotes(go.GetComponent<CharacterBehaviour>());
+        }
+        var balance = GameBalance.Instance;
+        balance.FoodBalance.AddAmount(food - balance.FoodBalance.Amount);
+        Game().StartSpecificMission(Game().GetAvailableMissions()[0]);
+        EngineLoop.Run(3f);
+        Assert.True(Game().WaveInfo.IsWaveRunning);
+        return (feeding, truck);
+    }
+
+    /// <summary>Recalls the survivors to the truck (the day won), then does what SurvivorTruckDispatcher.ReturnSurvivors
+    /// does behind its loading screen: the map day is finished, the truck arrives at the base and unloads, and the run's
+    /// loot is queued for transfer. Plays until the food is handed out.</summary>
+    static void BackToBase(SurvivorTruck truck, System.Action beforeArrival = null)
+    {
+        truck.RecallSurvivors();
+        EngineLoop.Run(3f);
+        Assert.False(Game().WaveInfo.IsWaveRunning);
+        Assert.False(RunStateFactory.Instance.DistributedFood);
+        Game().MarkMissionFinished();
+        beforeArrival?.Invoke();
+        var transfer = Object.FindObjectOfType<GameBalanceTempToPermTransition>();
+        truck.ArriveAtBase(() => truck.LoadOutCharacters(transfer.QueueTransfer));
+        EngineLoop.Run(9f);
+    }
+
+    [Fact]
+    public void J25_FeedTheSurvivors()
+    {
+        var (feeding, truck) = StartDayOfTeam(members: 2, food: 1);
+        var team = RunStateFactory.Instance.Characters;
+        var balance = GameBalance.Instance;
+        float parts = balance.PartsBalance.Amount;
+        bool? starving = null, died = null, over = null;
+        Game().GameFinished += won => over = won;
+        feeding.OnFoodCalculated += s => starving = s;
+        feeding.OnFoodDistributed += d => died = d;
+        balance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 30, Food = 2 }; // the day's loot in the sacks
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+
+        BackToBase(truck, () =>
+        {
+            Assert.True(starving);
+            save.DeleteKey("sf_version");
+        });
+        Assert.True(died);
+        Assert.Equal(1, team.Count(c => c.Stats.IsDead));
+        Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
+        Assert.Equal(2f, balance.FoodBalance.Amount);
+        Assert.Equal(parts + 30, balance.PartsBalance.Amount);
+        Assert.Equal(0, balance.TemporaryBalance.Parts);
+        Assert.True(RunStateFactory.Instance.DistributedFood);
+        Assert.True(save.KeyExists("sf_version"));
+        Assert.Null(over);
+    }
+
+    [Fact]
+    public void NoFoodForAnyone_TheTeamStarvesAndTheRunIsLost()
+    {
+        var (_, truck) = StartDayOfTeam(members: 1, food: 0);
+        bool? over = null;
+        Game().GameFinished += won => over = won;
+        GameBalance.Instance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 10 };
+        BackToBase(truck);
+        Assert.True(RunStateFactory.Instance.Characters.Single().Stats.IsDead);
+        Assert.False(over);
+        Assert.False(RunStateFactory.Instance.DistributedFood);
     }
 }
