@@ -19,15 +19,57 @@ namespace Host
             Set(truck, "returnBoundRepresentation", Make("ReturnBound", root.transform).transform);
             Set(truck, "truckBaseStartPoint", Make("TruckBaseStart", null).transform);
             Set(truck, "doorCloseSound", Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new AudioClip[] { null }));
+            Set(truck, "audio", root.AddComponent<AudioSource>());
+            Make("Bumper", root.transform, typeof(BoxCollider2D), typeof(BusContactDamage)).GetComponent<BoxCollider2D>().isTrigger = true;
+            Set(truck, "drivingVector", Vector3.right);
+            Set(Set(truck, "baseMoveDistance", 6f), "mapMoveDistance", 6f);
+            Set(Set(truck, "baseTransitionTime", 1.5f), "mapTransitionTime", 1f);
+            Set(truck, "reverseDistanceFactor", 1f);
             Make("[Survivor Spawns]", root.transform);
             Make("Target", root.transform, typeof(BaseCharacterTarget));
+            root.AddComponent<SurvivorTruckDispatcher>();
             root.SetActive(true);
+            AddCamera();
+            var pause = Make("Pause Menu", null);
+            pause.SetActive(false);
+            var pauseMenu = pause.AddComponent<PauseMenu>();
+            Set(pauseMenu, "canvasGroup", pause.AddComponent<CanvasGroup>());
+            Set(pauseMenu, "background", Make("Background", pause.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+            Set(pauseMenu, "panel", Make("Panel", pause.transform).transform);
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            Set(pauseMenu, "tweenSetting", tween);
+            pause.SetActive(true);
+            Make("Weather", null, typeof(WeatherManager));
+            var overlay = Make("Base Overlay", null, typeof(Animator), typeof(BaseOverlayController));
+            Set(overlay.GetComponent<BaseOverlayController>(), "nightAnimator", overlay.GetComponent<Animator>());
+            Set(overlay.GetComponent<BaseOverlayController>(), "sunshafts", new SpriteRenderer[0]);
             Make("BackToTruckManager", null, typeof(BackToTruckManager));
             var button = Make("BackToTruckButton", null, typeof(CanvasGroup), typeof(Button), typeof(BackToTruckButton));
             Set(button.GetComponent<BackToTruckButton>(), "button", button.GetComponent<Button>());
             Set(button.GetComponent<BackToTruckButton>(), "canvasGroup", button.GetComponent<CanvasGroup>());
             button.GetComponent<Button>().onClick.AddListener(button.GetComponent<BackToTruckButton>().HandlePressFromSelf);
             return truck;
+        }
+
+        /// <summary>The main camera with its ProCamera2D target and ZoomToBase: the base view, the view that follows the
+        /// driving bus, and the map views.</summary>
+        static void AddCamera()
+        {
+            var camera = Make("Main Camera", null, typeof(Camera), typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D),
+                typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom));
+            camera.tag = "MainCamera";
+            var pro = camera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+            pro.AddCameraTarget(Make("Camera Target", null).transform);
+            var zoom = Make("ZoomToBase", null);
+            zoom.SetActive(false);
+            var toBase = zoom.AddComponent<ZoomToBase>();
+            Set(toBase, "cam", camera.GetComponent<Camera>());
+            Set(toBase, "camera2D", pro);
+            Set(toBase, "baseCam", new CamSetting { cameraTarget = Make("Base View", null).transform, camZoom = 5f, maxZoomin = 1f, maxZoomout = 1f });
+            Set(toBase, "busDrivingCam", new CamSetting { cameraTarget = Make("Bus View", null).transform, camZoom = 5f, maxZoomin = 1f, maxZoomout = 1f });
+            Set(toBase, "targetPointKeeper", Set(zoom.AddComponent<KeepTargetPointOnMap>(), "proCam2D", pro));
+            zoom.SetActive(true);
         }
     }
 }

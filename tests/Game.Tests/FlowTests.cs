@@ -55,4 +55,57 @@ public class FlowTests
         Assert.True(reset);
         Assert.False(TutorialManager.IsTutorialComplete);
     }
+    [Fact]
+    public void J12_DriveOutAndBack()
+    {
+        World.Fresh();
+        World.Load(Host.Scenes.Game);
+        EngineLoop.Run(0.5f);
+        var game = Game();
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        Assert.Equal(2, team.Length);
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
+        var dispatcher = truck.GetComponent<SurvivorTruckDispatcher>();
+        var camera = Object.FindObjectOfType<ZoomToBase>();
+        var start = Object.FindObjectOfType<StartButton>();
+        var map = Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>();
+        int dispatched = 0, arrived = 0, returned = 0;
+        dispatcher.OnFinishedDispatching += () => dispatched++;
+        dispatcher.OnFinishedReturning += () => returned++;
+        var mapStart = new GameObject("Truck Map Start").transform;
+        mapStart.position = new Vector3(40f, 0f);
+
+        // Out: the survivors jump in, the truck drives off, and under the loading screen the day's map is made.
+        var basePosition = truck.transform.position;
+        dispatcher.DispatchSurvivors(done =>
+        {
+            map.MapDoneLoading += () => done();
+            game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        }, () =>
+        {
+            truck.truckMapStartPoint = mapStart;
+            truck.SpawnOnMap();
+            truck.ArriveAtMap(() => arrived++);
+        });
+        EngineLoop.Run(1f);
+        Assert.All(team, s => Assert.False(s.IsVisible));
+        Assert.False(start.TruckIsInBase);
+        EngineLoop.Run(2f);
+        Assert.NotEqual(basePosition, truck.transform.position);
+        Assert.Equal("Bus View", camera.CurrentSetting.cameraTarget.name);
+        EngineLoop.Run(8f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        Assert.Equal(1, dispatched);
+        Assert.Equal(1, arrived);
+        Assert.All(team, s => Assert.True(s.IsVisible && s.transform.position.magnitude < 500f));
+
+        // Back: under the loading screen the truck is put at the base; it drives in and the survivors jump out.
+        dispatcher.ReturnSurvivors(done => { truck.SpawnInBase(); done(); }, null);
+        EngineLoop.Run(10f);
+        Assert.Equal(1, returned);
+        Assert.Equal("Base View", camera.CurrentSetting.cameraTarget.name);
+        Assert.True(start.TruckIsInBase);
+        Assert.All(team, s => Assert.True(s.IsVisible));
+        Assert.True(Vector3.Distance(truck.transform.position, basePosition) < 10f);
+    }
 }
