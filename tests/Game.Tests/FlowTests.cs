@@ -90,6 +90,8 @@ public class FlowTests
         EngineLoop.Run(1f);
         Assert.All(team, s => Assert.False(s.IsVisible));
         Assert.False(start.TruckIsInBase);
+        World.Find("Canvas/Base/Start").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
         EngineLoop.Run(2f);
         Assert.NotEqual(basePosition, truck.transform.position);
         Assert.Equal("Bus View", camera.CurrentSetting.cameraTarget.name);
