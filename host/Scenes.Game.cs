@@ -10,7 +10,8 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The game manager of the "Game" scene: its missions, saving, run rating and day length.</summary>
+        /// <summary>The "Game" scene: the starting team, the map, the truck, the base HUD and the game manager (its missions,
+        /// saving, run rating and day length).</summary>
         static void BuildGame()
         {
             Physics2D.gravity = Vector2.zero;
