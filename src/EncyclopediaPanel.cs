@@ -323,10 +323,10 @@ public class EncyclopediaPanel : AbstractFadingInventoryPanel
 		nextButton.SetActive(hasANextPage());
 		previousButton.SetActive(hasAPreviousPage());
 
-		// With pageStartingIndex 24 and a 24-slot spread, curPage is 2; maxPages is ceil(30 / 24)
-		// = 2, counted from Contents alone.
+		// With pageStartingIndex 24 and a 24-slot spread, curPage is 2; maxPages is ceil(31 / 24)
+		// = 2, counted with the add-skin-code slot.
 		var curPage = (pageStartingIndex / (pageSize * 2)) + 1;
-		var maxPages = Mathf.CeilToInt((float)contents.Length / (pageSize * 2));
+		var maxPages = Mathf.CeilToInt((float)totalAmount / (pageSize * 2));
 		subPageText.text = string.Format(Loca.Get("interface/page_x"), curPage + "/" + maxPages);
 
 		// Highlights the first icon 0.75 seconds later, after the new icons are placed.

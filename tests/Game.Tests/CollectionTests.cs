@@ -84,6 +84,7 @@ public class CollectionTests
         World.Find(book + "SubPages/Next").GetComponent<Button>().Press();
         EngineLoop.Run(0.5f);
         Assert.Equal(new[] { "Add Skin Code(Clone)" }, Page("leftPage"));
+        Assert.Contains("2/2", Text(book + "SubPages/Page")); // the add-code slot alone fills the last spread
         var codeButton = World.Find(book + "leftPage/Add Skin Code(Clone)");
         EventSystem.current.SetSelectedGameObject(codeButton);
         codeButton.GetComponent<Button>().Press();
