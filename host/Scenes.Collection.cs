@@ -97,10 +97,13 @@ namespace Host
 
             // The category tabs.
             var tabs = Ui("Tabs", book.transform, typeof(ToggleGroup), typeof(EncyclopediaTabGenerator)).GetComponent<EncyclopediaTabGenerator>();
-            var tab = Ui("Tab", null, typeof(Toggle), typeof(EncyclopediaCategoryTab), typeof(NewEncyclopediaEntryBubble));
+            var tab = Ui("Tab", null);
+            tab.SetActive(false);
+            foreach (var type in new[] { typeof(Toggle), typeof(EncyclopediaCategoryTab), typeof(NewEncyclopediaEntryBubble) }) tab.AddComponent(type);
             Set(tab.GetComponent<EncyclopediaCategoryTab>(), "imageField", Ui("Icon", tab.transform, typeof(Image)).GetComponent<Image>());
             Set(Set(tab.GetComponent<NewEncyclopediaEntryBubble>(), "persistency", persistency), "NewEntryBubble", Ui("New", tab.transform));
             tab.GetComponent<Toggle>().onValueChanged.AddListener(tab.GetComponent<EncyclopediaCategoryTab>().HandleToggle);
+            tab.SetActive(true);
             Set(Set(tabs, "content", Ui("Content", tabs.transform).transform), "toggleGroup", tabs.GetComponent<ToggleGroup>());
             Set(tabs, "tabPrefab", EngineLoop.MakePrefab(tab).GetComponent<EncyclopediaCategoryTab>());
 
@@ -167,8 +170,9 @@ namespace Host
         /// <summary>One day's card: its day, its mission's card, the parts held, the survivors and the things found.</summary>
         static DaySummary DaySummaryPrefab()
         {
-            var go = Ui("Day", null, typeof(CanvasGroup), typeof(DaySummary));
+            var go = Ui("Day", null, typeof(CanvasGroup), typeof(Button), typeof(DaySummary));
             var day = go.GetComponent<DaySummary>();
+            day.MyButton = go.GetComponent<Button>();
             Set(Set(day, "dayObjectCanvas", go.GetComponent<CanvasGroup>()), "dayField", Ui("Day", go.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Set(day, "missionCardContainer", Ui("Mission", go.transform).transform);
             Set(day, "missionCardPrefab", MissionCardPrefab());
