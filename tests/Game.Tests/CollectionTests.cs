@@ -12,19 +12,20 @@ public class CollectionTests
     public void J46_Prestige()
     {
         World.Fresh();
-        World.Load(Host.Scenes.MainMenu);
-        var prestige = Host.Scenes.AddPrestige(World.Find("Canvas").transform, 100);
+        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
+        World.Load(Host.Scenes.Game);
+        var prestige = Host.Scenes.AddPrestige(null, 100);
         EngineLoop.Step(0.05f);
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(300 - parts.Amount);
 
-        World.Find("Canvas/Prestige/Year Button").GetComponent<Button>().Press();
-        Assert.Equal("100", World.Find("Canvas/Prestige/Panel/Cost").GetComponent<Text>().text);
-        var upgrade = World.Find("Canvas/Prestige/Panel/Upgrade").GetComponent<Button>();
+        World.Find("Prestige/Year Button").GetComponent<Button>().Press();
+        Assert.Equal("100", World.Find("Prestige/Panel/Cost").GetComponent<Text>().text);
+        var upgrade = World.Find("Prestige/Panel/Upgrade").GetComponent<Button>();
         upgrade.Press();
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
         Assert.Equal(200, parts.Amount);
-        Assert.Equal("244", World.Find("Canvas/Prestige/Panel/Cost").GetComponent<Text>().text);
+        Assert.Equal("244", World.Find("Prestige/Panel/Cost").GetComponent<Text>().text);
         upgrade.Press(); // 200 parts do not pay for 244
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
         Assert.Equal(200, parts.Amount);
@@ -34,13 +35,17 @@ public class CollectionTests
         Assert.Equal(224, parts.Amount);
         Assert.Equal(12, PrestigeBasedDamageMultiplierFactory.Instance.IncreaseDamage(10));
 
-        // The year is kept in the save (written when the program ends).
-        EngineLoop.Reset();
-        World.Restart();
-        World.Load(Host.Scenes.MainMenu);
-        prestige = Host.Scenes.AddPrestige(World.Find("Canvas").transform, 100);
+        // The new year begins: its title, then the base reloads behind the loading screen, in year 1.
+        Assert.Equal("Year 1", World.Find("Prestige/Year Transition/Text").GetComponent<Text>().text);
+        EngineLoop.Run(3.1f);
+        GameObjectSingleton<TransitionManager>.Instance.ScreenFinishedHiding(); // the loading screen's animation event
+        EngineLoop.Run(1f);
+        Assert.Null(World.Find("Prestige"));
+        prestige = Host.Scenes.AddPrestige(null, 100);
         EngineLoop.Step(0.05f);
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
+        World.Find("Prestige/Year Button").GetComponent<Button>().Press();
+        Assert.Equal("244", World.Find("Prestige/Panel/Cost").GetComponent<Text>().text);
     }
 
     static string Text(string path) => World.Find(path).GetComponent<TextMeshProUGUI>().text;
