@@ -133,6 +133,8 @@ namespace Host
 
         /// <summary>The item inventory the run's day tracker watches (the base items found).</summary>
         public static Inventory FoundItems { get; private set; }
+        /// <summary>The days' store (a sub-persister of the run's save; FoodResourceEffect adds each day's survivors to it).</summary>
+        public static DayTrackingPersistency DayTracking { get; private set; }
 
         /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the run's inventories and the
         /// game manager's missions), its store, and the summary panel (one card a day: mission, parts, survivors,
@@ -145,7 +147,7 @@ namespace Host
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             var run = ScriptableObject.CreateInstance<RunPersistencyManager>();
             run.InitializeSkinLookup(Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { Skin("survivor", "", false) }));
-            var tracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
+            var tracking = DayTracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
             Set(Set(Set(tracking, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
             Set(Set(tracking, "missionManager", missions), "persistencyManager", run);
 
