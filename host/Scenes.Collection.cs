@@ -10,13 +10,19 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The prestige panel: its manager (first year costs basePrice parts), the year button that shows
-        /// the panel, its cost text and upgrade button, and the year text.</summary>
+        /// <summary>The prestige panel of the base: its manager (first year costs basePrice parts), the year button
+        /// that shows the panel, its cost text and upgrade button, the year text, and the transition to the new year
+        /// (its text, then the "Game" scene reloaded behind the loading screen).</summary>
         public static PrestigeManager AddPrestige(Transform parent, long basePrice)
         {
             var holder = Make("Prestige", parent);
             holder.SetActive(false);
-            var manager = Set(holder.AddComponent<PrestigeManager>(), "basePartPriceForPrestige", basePrice);
+            var transition = Make("Year Transition", holder.transform, typeof(Animator), typeof(PrestigeTransition)).GetComponent<PrestigeTransition>();
+            Set(transition, "text", Make("Text", transition.transform, typeof(Text)).GetComponent<Text>());
+            var sound = ScriptableObject.CreateInstance<VariableSound>();
+            Set(transition, "transitionSound", Set(sound, "sourceClips", new[] { AudioClip.Create("new year", 44100, 1, 44100, false) }));
+            // After the transition, which takes the year loaded at start as its first year.
+            var manager = Set(Make("Manager", holder.transform, typeof(PrestigeManager)).GetComponent<PrestigeManager>(), "basePartPriceForPrestige", basePrice);
             var panel = Make("Panel", holder.transform, typeof(Animator), typeof(PrestigePanel)).GetComponent<PrestigePanel>();
             Set(panel, "animator", panel.GetComponent<Animator>());
             Set(panel, "costText", Make("Cost", panel.transform, typeof(Text)).GetComponent<Text>());
@@ -97,10 +103,13 @@ namespace Host
 
             // The category tabs.
             var tabs = Ui("Tabs", book.transform, typeof(ToggleGroup), typeof(EncyclopediaTabGenerator)).GetComponent<EncyclopediaTabGenerator>();
-            var tab = Ui("Tab", null, typeof(Toggle), typeof(EncyclopediaCategoryTab), typeof(NewEncyclopediaEntryBubble));
+            var tab = Ui("Tab", null);
+            tab.SetActive(false);
+            foreach (var type in new[] { typeof(Toggle), typeof(EncyclopediaCategoryTab), typeof(NewEncyclopediaEntryBubble) }) tab.AddComponent(type);
             Set(tab.GetComponent<EncyclopediaCategoryTab>(), "imageField", Ui("Icon", tab.transform, typeof(Image)).GetComponent<Image>());
             Set(Set(tab.GetComponent<NewEncyclopediaEntryBubble>(), "persistency", persistency), "NewEntryBubble", Ui("New", tab.transform));
             tab.GetComponent<Toggle>().onValueChanged.AddListener(tab.GetComponent<EncyclopediaCategoryTab>().HandleToggle);
+            tab.SetActive(true);
             Set(Set(tabs, "content", Ui("Content", tabs.transform).transform), "toggleGroup", tabs.GetComponent<ToggleGroup>());
             Set(tabs, "tabPrefab", EngineLoop.MakePrefab(tab).GetComponent<EncyclopediaCategoryTab>());
 
@@ -124,6 +133,8 @@ namespace Host
 
         /// <summary>The item inventory the run's day tracker watches (the base items found).</summary>
         public static Inventory FoundItems { get; private set; }
+        /// <summary>The days' store (a sub-persister of the run's save; FoodResourceEffect adds each day's survivors to it).</summary>
+        public static DayTrackingPersistency DayTracking { get; private set; }
 
         /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the run's inventories and the
         /// game manager's missions), its store, and the summary panel (one card a day: mission, parts, survivors,
@@ -136,7 +147,7 @@ namespace Host
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             var run = ScriptableObject.CreateInstance<RunPersistencyManager>();
             run.InitializeSkinLookup(Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { Skin("survivor", "", false) }));
-            var tracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
+            var tracking = DayTracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
             Set(Set(Set(tracking, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
             Set(Set(tracking, "missionManager", missions), "persistencyManager", run);
 
@@ -167,8 +178,9 @@ namespace Host
         /// <summary>One day's card: its day, its mission's card, the parts held, the survivors and the things found.</summary>
         static DaySummary DaySummaryPrefab()
         {
-            var go = Ui("Day", null, typeof(CanvasGroup), typeof(DaySummary));
+            var go = Ui("Day", null, typeof(CanvasGroup), typeof(Button), typeof(DaySummary));
             var day = go.GetComponent<DaySummary>();
+            day.MyButton = go.GetComponent<Button>();
             Set(Set(day, "dayObjectCanvas", go.GetComponent<CanvasGroup>()), "dayField", Ui("Day", go.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
             Set(day, "missionCardContainer", Ui("Mission", go.transform).transform);
             Set(day, "missionCardPrefab", RecapMissionCardPrefab());
