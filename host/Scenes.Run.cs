@@ -59,6 +59,7 @@ namespace Host
             var camera = Make("Main Camera", null, typeof(Camera), typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D),
                 typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom));
             camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0f, 0f, -10f);
             var pro = camera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
             pro.AddCameraTarget(Make("Camera Target", null).transform);
             var zoom = Make("ZoomToBase", null);
