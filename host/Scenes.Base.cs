@@ -85,7 +85,6 @@ namespace Host
             Set(run, "characters", team);
             run.DistributedFood = true;
             var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
-            if (Get(manager, "characterPrefab") == null) Set(manager, "characterPrefab", SurvivorPrefab());
             manager.SpawnSurvivors();
         }
 
@@ -119,14 +118,9 @@ namespace Host
             return null;
         }
 
-        /// <summary>The survivor prefab: its character behaviour, its rank (level-ups, the skin's skill) and its emotes.</summary>
-        static GameObject SurvivorPrefab()
+        /// <summary>Adds a survivor's rank (level-ups, the skin's skill) and its emotes to the character prefab.</summary>
+        static void AddRankAndEmotes(GameObject prefab)
         {
-            var prefab = EngineLoop.CreatePrefab("Survivor");
-            prefab.AddComponent<CircleCollider2D>();
-            prefab.AddComponent<AIPathDDFast>();
-            prefab.AddComponent<CharacterBehaviour>();
-            prefab.AddComponent<FleeToBaseHandler>();
             var rank = Make("Rank", prefab.transform, typeof(CharacterRank)).GetComponent<CharacterRank>();
             Set(rank, "particle", Make("LevelUp", rank.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
             Set(rank, "skillIcon", Ui<Image>("SkillIcon", rank.transform));
@@ -136,7 +130,6 @@ namespace Host
             var emotes = Make("Emotes", prefab.transform, typeof(EmoteController)).GetComponent<EmoteController>();
             Set(Set(emotes, "emotePrefab", bubble), "transToCopy", emotes.transform);
             Set(emotes, "globalSetting", new EmoteCalculationSetting());
-            return prefab;
         }
 
         static VariableSound Sound(string name) =>
@@ -354,7 +347,8 @@ namespace Host
                 Set(slot.AddComponent<SpecialPowerSlotProxy>(), "energyType", energy);
                 Set(slot.AddComponent<EnergyRefiller>(), "RefreshesPerDay", 1);
             }
-            var manager = Make("SpecialPowerSlotManager", root, typeof(SpecialPowerSlotManager)).GetComponent<SpecialPowerSlotManager>();
+            // The scene's slot manager finds these slots as it would have on waking with them.
+            var manager = Set(UnityEngine.Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null);
             Set(Make("SpecialSlotUnlocker", root, typeof(SpecialSlotUnlocker)).GetComponent<SpecialSlotUnlocker>(), "unlockSound", Sound("unlock"));
             Fill(Ui("SpecialPowerInfoBubble", canvas, typeof(CanvasGroup), typeof(SpecialPowerInfoBubble)).GetComponent<SpecialPowerInfoBubble>());
 

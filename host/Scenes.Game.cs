@@ -56,8 +56,8 @@ namespace Host
             manager.SetActive(true);
         }
 
-        /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler
-        /// and attack executer.</summary>
+        /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,
+        /// attack executer, rank and emotes.</summary>
         static GameObject CharacterPrefab()
         {
             var prefab = EngineLoop.CreatePrefab("Character");
@@ -67,18 +67,23 @@ namespace Host
             var muzzle = Make("Muzzle", prefab.transform, typeof(ParticleSystem));
             Set(prefab.AddComponent<AttackExecuter>(), "muzzleFlash", muzzle.GetComponent<ParticleSystem>());
             prefab.AddComponent<CharacterBehaviour>();
+            AddRankAndEmotes(prefab);
             return prefab;
         }
 
-        /// <summary>The starting team: InitialSurvivorSpawner with four plain skins (the first for the tutorial), two
+        /// <summary>The starting team: InitialSurvivorSpawner with four plain skins of one skill (the first for the tutorial), two
         /// survivors, and a pistol for each from the start weapon list.</summary>
         static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
         {
             var names = Set(ScriptableObject.CreateInstance<NameGenerator>(), "possibleNames", new[] { "Alex", "Sam", "Kim", "Robin" });
+            var skill = ScriptableObject.CreateInstance<WeaponDamageSkill>();
+            skill.SkillId = skill.SkillName = "gunner";
+            skill.SkillBaseValue = skill.SkillPerLevelValue = 0.05f;
+            skill.StaticSkillDescription = skill.DynamicSkillDescription = "survivor_skills/gunner";
             var skins = new ScriptableObject[4];
             for (int i = 0; i < skins.Length; i++)
             {
-                var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i);
+                var skin = Set(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i), "skill", skill);
                 skins[i] = Set(Set(skin, "forenameGenerator", names), "surnameGenerator", names);
             }
             var skinList = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", skins);

@@ -124,7 +124,7 @@ namespace Host
             Set(heal, "stopEvent", onStop);
             usableObject.SetActive(true);
 
-            Make("SpecialPowerSlotManager", null, typeof(SpecialPowerSlotManager));
+            Set(Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null); // found as on waking with the slot
             return power;
         }
 
