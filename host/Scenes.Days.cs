@@ -204,28 +204,6 @@ namespace Host
             return effect;
         }
 
-        /// <summary>Gives a survivor its emote controller, as the character prefab holds it: a bubble (its scale container
-        /// and emote image, no emote sprites) that follows the survivor, shown for two seconds, no cooldown.</summary>
-        public static EmoteController AddEmotes(CharacterBehaviour survivor)
-        {
-            var prefab = EngineLoop.CreatePrefab("EmoteBubble");
-            var bubble = prefab.AddComponent<EmoteBubble>();
-            var scale = new GameObject("Scale", typeof(RectTransform));
-            scale.transform.SetParent(prefab.transform, false);
-            Set(bubble, "scaleContainer", scale.GetComponent<RectTransform>());
-            Set(bubble, "emoteField", Make("Emote", prefab.transform, typeof(Image)).GetComponent<Image>());
-            Set(bubble, "emoteMappings", new EmoteMapping[0]);
-            var emotes = Make("Emotes", survivor.transform);
-            emotes.SetActive(false);
-            var controller = emotes.AddComponent<EmoteController>();
-            Set(controller, "emotePrefab", bubble);
-            Set(controller, "transToCopy", survivor.transform);
-            Set(controller, "defaultDisplayTime", 2f);
-            Set(controller, "globalSetting", new EmoteCalculationSetting());
-            emotes.SetActive(true);
-            return controller;
-        }
-
         /// <summary>The value of a serialized field, as the scene's other objects hold the same asset.</summary>
         static T Get<T>(object target, string field) => (T)target.GetType().GetField(field,
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);

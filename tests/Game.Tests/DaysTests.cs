@@ -197,13 +197,6 @@ public class DaysTests
         World.Load(Host.Scenes.Game);
         var truck = Host.Scenes.AddTruck();
         var feeding = Host.Scenes.AddFeeding(truck, skin);
-        foreach (var character in team)
-        {
-            var go = new GameObject("Survivor", typeof(AIPathDDFast));
-            go.AddComponent<CharacterBehaviour>().AssignCharacter(character);
-            go.AddComponent<FleeToBaseHandler>();
-            Host.Scenes.AddEmotes(go.GetComponent<CharacterBehaviour>());
-        }
         var balance = GameBalance.Instance;
         balance.FoodBalance.AddAmount(food - balance.FoodBalance.Amount);
         Game().StartSpecificMission(Game().GetAvailableMissions()[0]);
