@@ -35,7 +35,7 @@ namespace Host
 
             BuildMap();
 
-            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[0]);
+            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[] { RunPersistency() });
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             AddStartingTeam(save, survivors, weapons);
             AddTruck();
@@ -46,7 +46,7 @@ namespace Host
             var game = manager.AddComponent<RAGameManager>();
             Set(game, "missionManager", Missions());
             Set(game, "saveGameManager", save);
-            Set(game, "runPersistency", ScriptableObject.CreateInstance<RunPersistencyManager>());
+            Set(game, "runPersistency", RunPersistency());
             var runRater = ScriptableObject.CreateInstance<RunRater>();
             Set(runRater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[0]));
             Set(runRater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", new ScriptableObject[0]));
@@ -70,18 +70,12 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>The starting team: InitialSurvivorSpawner with four plain skins (the first for the tutorial), two
+        /// <summary>The starting team: InitialSurvivorSpawner with the run persister's four plain skins (the first for the tutorial), two
         /// survivors, and a pistol for each from the start weapon list.</summary>
         static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
         {
-            var names = Set(ScriptableObject.CreateInstance<NameGenerator>(), "possibleNames", new[] { "Alex", "Sam", "Kim", "Robin" });
-            var skins = new ScriptableObject[4];
-            for (int i = 0; i < skins.Length; i++)
-            {
-                var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i);
-                skins[i] = Set(Set(skin, "forenameGenerator", names), "surnameGenerator", names);
-            }
-            var skinList = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", skins);
+            var skinList = RunPersistency().Skins;
+            var skins = skinList.Objects<CharacterSkinDefinition>();
             var unlocks = Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save);
             Set(unlocks, "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
@@ -107,7 +101,7 @@ namespace Host
             Set(initial, "weaponInventory", weapons);
             Set(initial, "survivorManager", survivors);
             Set(initial, "skinUnlockPersistency", unlocks);
-            Set(initial, "tutorialSkins", new[] { (CharacterSkinDefinition)skins[0] });
+            Set(initial, "tutorialSkins", new[] { skins[0] });
             spawner.SetActive(true);
         }
 
@@ -211,7 +205,7 @@ namespace Host
             Set(missions, "eventMissionGenerators", new GenericEventMissionGenerator[0]);
             Set(missions, "firstTutorialMissionGenerators", new[] { firstTutorial });
             Set(missions, "secondTutorialMissionGenerators", new[] { secondTutorial });
-            Set(missions, "mapPieceManager", Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]));
+            Set(missions, "mapPieceManager", RunMapPieces());
             return missions;
         }
 

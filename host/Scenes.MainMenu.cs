@@ -34,8 +34,7 @@ namespace Host
 
             // The menu: the save with the run persister as its sub-persister, Continue, the tutorial check (no run
             // specializations: none has a level, so the difficulty choice is skipped).
-            var persistency = ScriptableObject.CreateInstance<RunPersistencyManager>();
-            Set(persistency, "mapPieceManager", ScriptableObject.CreateInstance<MapPieceManager>());
+            var persistency = RunPersistency();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
             Set(save, "subPersisterProviders", new ScriptableObject[] { persistency });
             var continueButton = Make("Continue", canvas.transform, typeof(Button));
@@ -80,12 +79,58 @@ namespace Host
             Set(controller, "diffUi", difficulty.GetComponent<DifficultyUI>());
             var newRun = Make("New Run", canvas.transform, typeof(Button));
             newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
+            continueButton.GetComponent<Button>().onClick.AddListener(controller.StartGame);
             menu.SetActive(true);
 
             AddLoadingScreen();
             AddControllerMenu();
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
+        }
+
+        static RunPersistencyManager runPersistency;
+        static GameObject runSpecialization;
+        static MapPieceManager runMapPieces;
+
+        /// <summary>The run's map pieces, which the run persister saves.</summary>
+        public static MapPieceManager RunMapPieces()
+        {
+            RunPersistency();
+            return runMapPieces;
+        }
+
+        /// <summary>The run persister both the menu's and the Game scene's save hold, made once a session (the
+        /// session's end takes the run specialization holder with it): the survivors' skins, the difficulties and run
+        /// specializations a saved run names, the run's map pieces; and the run specialization chosen (the standard
+        /// one until the player picks another), kept across scenes.</summary>
+        public static RunPersistencyManager RunPersistency()
+        {
+            if (runSpecialization != null) return runPersistency;
+            var standard = Set(ScriptableObject.CreateInstance<RunSpecialization>(), "specializationId", "standard");
+            foreach (var field in new[] { "initials", "unlockables", "signatures" })
+                Set(standard, field, new ScriptableObject[0]);
+            runSpecialization = new GameObject("RunSpecializationSelection");
+            runSpecialization.SetActive(false);
+            Set(runSpecialization.AddComponent<RunSpecializationSelection>(), "runSpecialization", standard);
+            runSpecialization.SetActive(true);
+
+            var names = Set(ScriptableObject.CreateInstance<NameGenerator>(), "possibleNames", new[] { "Alex", "Sam", "Kim", "Robin" });
+            var skins = new ScriptableObject[4];
+            for (int i = 0; i < skins.Length; i++)
+            {
+                var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i);
+                skins[i] = Set(Set(skin, "forenameGenerator", names), "surnameGenerator", names);
+            }
+            var difficulty = Set(ScriptableObject.CreateInstance<Difficulty>(), "difficultyId", "normal");
+            Set(Set(difficulty, "enemyDMGMultiplier", 1f), "enemyHealthMultiplier", 1f);
+
+            runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>();
+            Set(runPersistency, "_skins", Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", skins));
+            Set(runPersistency, "difficultyList", Set(ScriptableObject.CreateInstance<DifficultyList>(), "objects", new ScriptableObject[] { difficulty }));
+            Set(runPersistency, "runSpecializationList", Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[] { standard }));
+            runMapPieces = Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
+            Set(runPersistency, "mapPieceManager", runMapPieces);
+            return runPersistency;
         }
 
         static HolidayObject Holiday(string name, int startDay, int startMonth, int durationInDays)

@@ -1,8 +1,11 @@
 /*
- * The number of the current day (wave) and whether it is running on the map.
+ * The number of the current day (wave), kept in the run state, and whether it is running on the map.
  */
 public class WaveInfo {
-    public int WaveNumber { get; set; }
+    public int WaveNumber {
+        get => RunStateFactory.Instance.CurrentDay;
+        set => RunStateFactory.Instance.CurrentDay = value;
+    }
 
     public bool IsWaveRunning { get; private set; }
 

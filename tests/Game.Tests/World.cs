@@ -21,21 +21,34 @@ static class World
         DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = DataPath;
         Restart();
-        RunStateFactory.ResetInstance();
         Host.Scenes.RegisterAll();
     }
 
-    /// <summary>Forgets the save files the game holds in memory, as a new run of the program would.</summary>
+    /// <summary>Forgets the save files and the run state the game holds in memory, as a new run of the program would.</summary>
     public static void Restart()
     {
         foreach (var name in new[] { "_saveFile", "_cryptedSaveFile" })
             typeof(ZENRIVAN.SaveX.SaveFactory).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        RunStateFactory.ResetInstance();
+        freshRun = RunStateFactory.Instance;
     }
 
+    static RunState freshRun;
+
+    /// <summary>Loads the scene. A run state a test injected stands in for a saved run: it is put back once the scene's
+    /// save has loaded (finding no run, the save starts a new one).</summary>
     public static void Load(string scene)
     {
+        var injected = RunStateFactory.Instance;
+        if (injected != freshRun)
+        {
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> reinject = null;
+            reinject = (loaded, mode) => { SceneManager.sceneLoaded -= reinject; RunStateFactory.InjectInstance(injected); };
+            SceneManager.sceneLoaded += reinject;
+        }
         SceneManager.LoadScene(scene);
         EngineLoop.Step(1f / 60f);
+        freshRun = RunStateFactory.Instance;
     }
 
     public static GameObject Find(string path) => Host.Commands.Find(path);

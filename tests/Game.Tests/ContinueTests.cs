@@ -1,0 +1,71 @@
+// Job J03: continue a saved run from the main menu.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using ZENRIVAN.SaveX;
+
+public class ContinueTests
+{
+    [Fact]
+    public void J03_ContinueASavedRun()
+    {
+        World.Fresh();
+        var errors = MenuTestsErrors.Collect();
+
+        // A run played: a new run from the menu, its starting team, a day on the map won, finds kept, the next day
+        // prepared (which saves).
+        SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+        SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
+        World.Load(Host.Scenes.MainMenu);
+        World.Find("Canvas/New Run").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(0.5f);
+        World.Find("Canvas/Meta Tree/confirmButton").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(2f);
+        var game = RAGameManager.FindInstance();
+        bool ready = false;
+        Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().MapResized += b => ready = true;
+        game.StartSpecificMission(game.GetAvailableMissions()[0]);
+        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        game.WinWave();
+        GameBalance.Instance.PartsBalance.AddAmount(12);
+        GameBalance.Instance.FoodBalance.AddAmount(-3);
+        Host.Scenes.RunMapPieces().AddPiece();
+        GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel = 5;
+        game.StartNextWave();
+        var saved = RunStateFactory.Instance;
+        var team = saved.Characters.Select(c => (c.GUID, c.Name, c.Representation.SkinId)).ToArray();
+        Assert.Equal(2, team.Length);
+        Assert.Equal(1, saved.CurrentDay);
+
+        // The program starts again: the menu offers Continue, and Continue takes the saved run into the Game scene.
+        World.Restart();
+        GameBalance.Instance.PartsBalance.AddAmount(-GameBalance.Instance.PartsBalance.Amount);
+        Host.Scenes.RunMapPieces().CurrentPieces = 0;
+        World.Load(Host.Scenes.MainMenu);
+        var continueButton = World.Find("Canvas/Continue");
+        Assert.True(continueButton.activeSelf);
+        string loaded = null;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
+        continueButton.GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(2f);
+
+        Assert.Equal(Host.Scenes.Game, loaded);
+        var run = RunStateFactory.Instance;
+        Assert.NotSame(saved, run);
+        Assert.Equal(team, run.Characters.Select(c => (c.GUID, c.Name, c.Representation.SkinId)).ToArray());
+        Assert.All(run.Characters, c => Assert.NotNull(c.Representation.Skin));
+        Assert.Equal(2, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Length);
+        Assert.Equal(1, RAGameManager.FindInstance().WaveInfo.WaveNumber);
+        Assert.Equal(saved.Parts, run.Parts);
+        Assert.Equal(12, (int)GameBalance.Instance.PartsBalance.Amount);
+        Assert.Equal(7, (int)GameBalance.Instance.FoodBalance.Amount);
+        Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);
+        Assert.Equal(5, GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel);
+        Assert.Equal("normal", GameObjectSingleton<DifficultySelectionState>.Instance.CurrentDifficulty.DifficultyId);
+        Assert.Equal("standard", GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.SpecializationId);
+        Assert.NotNull(run.RandomGeneratorForRun);
+        Assert.Equal(saved.RandomGeneratorForRun.Seed, run.RandomGeneratorForRun.Seed);
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
+}
