@@ -32,7 +32,7 @@ namespace Host
             // The daily mode, asking the daily server at DailyInfoProvider.
             AddDailyMode(DailyInfoProvider);
 
-            // The menu: the save with the run persister as its sub-persister, Continue, the tutorial check (no run
+            // The menu: the save with the run persister as its sub-persister, Continue (the saved run), the tutorial check (no run
             // specializations: none has a level, so the difficulty choice is skipped).
             var persistency = RunPersistency();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
@@ -110,6 +110,7 @@ namespace Host
             foreach (var field in new[] { "initials", "unlockables", "signatures" })
                 Set(standard, field, new ScriptableObject[0]);
             runSpecialization = new GameObject("RunSpecializationSelection");
+            UnityEngine.Object.DontDestroyOnLoad(runSpecialization);
             runSpecialization.SetActive(false);
             Set(runSpecialization.AddComponent<RunSpecializationSelection>(), "runSpecialization", standard);
             runSpecialization.SetActive(true);
