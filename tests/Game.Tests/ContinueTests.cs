@@ -41,6 +41,7 @@ public class ContinueTests
         // The program starts again: the menu offers Continue, and Continue takes the saved run into the Game scene.
         World.Restart();
         GameBalance.Instance.PartsBalance.AddAmount(-GameBalance.Instance.PartsBalance.Amount);
+        GameBalance.Instance.FoodBalance.AddAmount(-GameBalance.Instance.FoodBalance.Amount);
         Host.Scenes.RunMapPieces().CurrentPieces = 0;
         World.Load(Host.Scenes.MainMenu);
         var continueButton = World.Find("Canvas/Continue");
@@ -64,7 +65,6 @@ public class ContinueTests
         Assert.Equal(5, GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel);
         Assert.Equal("normal", GameObjectSingleton<DifficultySelectionState>.Instance.CurrentDifficulty.DifficultyId);
         Assert.Equal("standard", GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.SpecializationId);
-        Assert.NotNull(run.RandomGeneratorForRun);
         Assert.Equal(saved.RandomGeneratorForRun.Seed, run.RandomGeneratorForRun.Seed);
         Assert.True(errors.Count == 0, string.Join("\n", errors));
     }
