@@ -86,6 +86,10 @@ namespace Host
             AddControllerMenu();
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
+
+            // The encyclopedia (skins, zombies, skin codes) and the meta objective slots.
+            AddEncyclopedia(canvas.transform);
+            AddObjectiveSystem(canvas.transform);
         }
 
         static RunPersistencyManager runPersistency;

@@ -58,7 +58,7 @@ public class CollectionTests
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
-        var panel = Host.Scenes.AddEncyclopedia(World.Find("Canvas").transform);
+        var panel = Object.FindObjectOfType<EncyclopediaPanel>();
         EngineLoop.Step(0.05f);
         var skins = panel.Categories[0];
         var persistency = Host.Scenes.EncyclopediaStates;
@@ -120,7 +120,7 @@ public class CollectionTests
         EngineLoop.Reset();
         World.Restart();
         World.Load(Host.Scenes.MainMenu);
-        panel = Host.Scenes.AddEncyclopedia(World.Find("Canvas").transform);
+        panel = Object.FindObjectOfType<EncyclopediaPanel>();
         Host.Scenes.CollectionSave.Load();
         Assert.Equal("ghost", Host.Scenes.SkinUnlocks.StartSkinId);
         Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);

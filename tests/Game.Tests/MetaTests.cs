@@ -97,7 +97,7 @@ public class MetaTests
         World.Load(Host.Scenes.MainMenu);
         var balance = GameBalance.Instance.PartsBalance;
         balance.AddAmount(-balance.Amount);
-        var system = Host.Scenes.AddObjectiveSystem(World.Find("Canvas").transform);
+        var system = Object.FindObjectOfType<ObjectiveSystem>();
         var slot = system.CurrentObjectiveSlots.Single();
         var objective = slot.CurrentObjective;
         Assert.Equal("own_parts_100", objective.ID);
@@ -124,7 +124,7 @@ public class MetaTests
         EngineLoop.Reset();
         World.Restart();
         World.Load(Host.Scenes.MainMenu);
-        slot = Host.Scenes.AddObjectiveSystem(World.Find("Canvas").transform).CurrentObjectiveSlots.Single();
+        slot = Object.FindObjectOfType<ObjectiveSystem>().CurrentObjectiveSlots.Single();
         Assert.Equal("own_parts_200", slot.CurrentObjective.ID);
     }
 
