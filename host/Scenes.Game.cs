@@ -54,6 +54,10 @@ namespace Host
             Set(game, "timeUntilNight", 60f);
             Set(game, "nightWaveTickInterval", 10f);
             manager.SetActive(true);
+
+            // The base's prestige (first year 100 parts) and the run's day summary (it watches the game manager's missions).
+            AddPrestige(null, 100);
+            AddDaySummary(null);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

@@ -14,7 +14,7 @@ public class CollectionTests
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
-        var prestige = Host.Scenes.AddPrestige(null, 100);
+        var prestige = Object.FindObjectOfType<PrestigeManager>();
         EngineLoop.Step(0.05f);
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(300 - parts.Amount);
@@ -40,8 +40,8 @@ public class CollectionTests
         EngineLoop.Run(3.1f);
         GameObjectSingleton<TransitionManager>.Instance.ScreenFinishedHiding(); // the loading screen's animation event
         EngineLoop.Run(1f);
-        Assert.Null(World.Find("Prestige"));
-        prestige = Host.Scenes.AddPrestige(null, 100);
+        Assert.True(prestige == null); // the reloaded base holds a new prestige panel
+        prestige = Object.FindObjectOfType<PrestigeManager>();
         EngineLoop.Step(0.05f);
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
         World.Find("Prestige/Year Button").GetComponent<Button>().Press();
@@ -134,7 +134,7 @@ public class CollectionTests
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(2), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
-        var panel = Host.Scenes.AddDaySummary(null);
+        var panel = Object.FindObjectOfType<DaySummaryPanel>();
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
         survivor.gameObject.AddComponent<FleeToBaseHandler>();
         survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation()));
