@@ -45,7 +45,7 @@ namespace Host
         /// and the zombies ("walker"); the open button, its info bubble and the skin-code entry panel.</summary>
         public static EncyclopediaPanel AddEncyclopedia(Transform canvas)
         {
-            if (EventSystem.current == null) Make("EventSystem", null, typeof(EventSystem));
+            if (Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", null, typeof(EventSystem));
             var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
             tween.ExpandingDuration = tween.ShrinkingDuration = 0.1f;
             var persistency = ScriptableObject.CreateInstance<EncyclopediaPersistency>();
