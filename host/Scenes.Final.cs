@@ -34,7 +34,7 @@ namespace Host
             Make("TutorialManager", null, typeof(TutorialManager));
             Make("ZombieThreatManager", null, typeof(ZombieThreatManager));
             Make("EnemySpawnObserver", null, typeof(EnemySpawnObserver));
-            Make("GameEventManager", null, typeof(GameEventManager));
+            if (GameObject.FindObjectOfType<GameEventManager>() == null) Make("GameEventManager", null, typeof(GameEventManager));
             Set(Make("LurkingSpawnpoint", null, typeof(InitialLurkingZombieSpawnpoint)).GetComponent<InitialLurkingZombieSpawnpoint>(), "spawnRadius", 1f);
 
             TieredAvailableZombies Tier(ZombieType type) =>

@@ -58,6 +58,8 @@ namespace Host
             // The base's prestige (first year 100 parts) and the run's day summary (it watches the game manager's missions).
             AddPrestige(null, 100);
             AddDaySummary(null);
+            // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
+            AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

@@ -239,7 +239,7 @@ namespace Host
         /// its reels are the given ones, of weight 1 each.</summary>
         public static ModifierSlotMachine AddSlotMachine(params AbstractGameEvent[] events)
         {
-            Make("GameEventManager", null, typeof(GameEventManager));
+            if (Object.FindObjectOfType<GameEventManager>() == null) Make("GameEventManager", null, typeof(GameEventManager));
             var reels = ScriptableObject.CreateInstance<GameEventProgression>();
             Set(reels, "progressionIndependentEvents", Array.ConvertAll(events, e => new GameEventProgression.WeightedEvent { Event = e, weight = 1 }));
             var machineObject = Make("SlotMachine", null);

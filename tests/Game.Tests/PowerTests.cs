@@ -214,12 +214,12 @@ public class PowerTests
     public void J21_SlotMachineOfDayEvents()
     {
         var parts = GameBalance.Instance.PartsBalance;
-        var blank = Host.Scenes.Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank");
         ModifierSlotMachine slots = null;
-        AbstractGameEvent started = null;
+        AbstractGameEvent blank = null, started = null;
         Enter(8, _ =>
         {
-            slots = Host.Scenes.AddSlotMachine(blank);
+            slots = Object.FindObjectOfType<ModifierSlotMachine>();
+            blank = slots.PossibleEvents.AvailableEvents(0f).Single(); // the scene's blank event
             var button = World.Find("SlotMachineButton").GetComponent<Button>();
             int refused = 0;
             slots.NotEnoughParts += () => refused++;
