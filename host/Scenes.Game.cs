@@ -60,6 +60,8 @@ namespace Host
             AddDaySummary(null);
             // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
+            // The day's objective system (the day's objectives come with the missions).
+            AddDayObjectiveSystem();
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

@@ -132,14 +132,20 @@ namespace Host
         /// zombies of this type" of this scope; the map's markers add to its target. Returns the objective.</summary>
         public static KillObjectiveDefinition AddDayObjectives(GameObjectiveScope scope, ZombieType zombieType)
         {
-            Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten));
-            Make("GameObjectiveScopeEnforcer", null, typeof(GameObjectiveScopeEnforcer));
+            AddDayObjectiveSystem();
             Object.FindObjectOfType<SurvivorTruck>().truckMapStartPoint = Make("TruckMapStart", null).transform;
             var objective = Set(ScriptableObject.CreateInstance<KillObjectiveDefinition>(), "_id", "kill_walkers");
             Set(objective, "formattedDescriptionKey", "objectives/kill");
             Set(objective, "enemyType", new[] { zombieType });
             Set(objective, "scope", scope);
             return objective;
+        }
+
+        /// <summary>The day's objective system and its scope enforcer (both find the game manager on waking), where missing.</summary>
+        public static void AddDayObjectiveSystem()
+        {
+            if (Object.FindObjectOfType<MissionBasedObjectiveSysten>() == null) Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten));
+            if (Object.FindObjectOfType<GameObjectiveScopeEnforcer>() == null) Make("GameObjectiveScopeEnforcer", null, typeof(GameObjectiveScopeEnforcer));
         }
 
         /// <summary>A marker of a placed map piece that adds one to the objective's target.</summary>
