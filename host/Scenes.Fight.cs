@@ -25,6 +25,16 @@ namespace Host
             return zombie;
         }
 
+        /// <summary>A gun's weapon information: these stats, firing plain bullets.</summary>
+        public static WeaponInformation GunInformation(BaseWeaponStats stats)
+        {
+            var bullet = EngineLoop.CreatePrefab("Bullet");
+            bullet.AddComponent<Rigidbody2D>();
+            bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
+            bullet.AddComponent<Bullet>();
+            return Set(Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", bullet), "baseStats", stats);
+        }
+
         /// <summary>A survivor on the map at the position: a character of this health with its collider and path;
         /// with a gun (its attack executer, muzzle and a weapon shooting plain bullets) when damage is given.</summary>
         public static CharacterBehaviour Survivor(Vector3 position, int health, float gunDamage = 0f)
@@ -38,13 +48,7 @@ namespace Host
             {
                 var muzzle = Make("Muzzle", go.transform, typeof(ParticleSystem));
                 Set(go.AddComponent<AttackExecuter>(), "muzzleFlash", muzzle.GetComponent<ParticleSystem>());
-                var bullet = EngineLoop.CreatePrefab("Bullet");
-                bullet.AddComponent<Rigidbody2D>();
-                bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
-                bullet.AddComponent<Bullet>();
-                var info = ScriptableObject.CreateInstance<WeaponInformation>();
-                Set(info, "bulletPrefab", bullet);
-                Set(info, "baseStats", new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,
+                var info = GunInformation(new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,
                     _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
                 var weapon = new WeaponInstance { WeaponType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info) };
                 weapon.Equip(survivor);

@@ -88,12 +88,7 @@ namespace Host
             var unlocks = Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save);
             Set(unlocks, "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
-            var bullet = EngineLoop.CreatePrefab("Bullet");
-            bullet.AddComponent<Rigidbody2D>();
-            bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
-            bullet.AddComponent<Bullet>();
-            var pistol = Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", bullet);
-            Set(pistol, "baseStats", new BaseWeaponStats { _damage = 5f, _range = 6f, _attacksPerSeconds = 2f,
+            var pistol = GunInformation(new BaseWeaponStats { _damage = 5f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
             var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
             Set(pistolType, "rarity", ScriptableObject.CreateInstance<Rarity>());

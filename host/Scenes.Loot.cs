@@ -177,15 +177,9 @@ namespace Host
         /// <summary>A kind of weapon of common rarity, a plain gun with no mods.</summary>
         public static WeaponTypeSpecification LootWeaponType(string name, float damage = 5f)
         {
-            var bullet = EngineLoop.CreatePrefab("Bullet");
-            bullet.AddComponent<Rigidbody2D>();
-            bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
-            bullet.AddComponent<Bullet>();
-            var info = ScriptableObject.CreateInstance<WeaponInformation>();
-            info.name = name;
-            Set(info, "bulletPrefab", bullet);
-            Set(info, "baseStats", new BaseWeaponStats { _damage = damage, _range = 8f, _attacksPerSeconds = 1f,
+            var info = GunInformation(new BaseWeaponStats { _damage = damage, _range = 8f, _attacksPerSeconds = 1f,
                 _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
+            info.name = name;
             var rarity = Set(Set(ScriptableObject.CreateInstance<Rarity>(), "rarityName", "common"), "relativeChance", 1f);
             Set(rarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
             var type = ScriptableObject.CreateInstance<WeaponTypeSpecification>();

@@ -65,12 +65,7 @@ namespace Host
             survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
             if (gunDamage > 0f)
             {
-                var bullet = EngineLoop.CreatePrefab("Bullet");
-                bullet.AddComponent<Rigidbody2D>();
-                bullet.AddComponent<CircleCollider2D>().radius = 0.05f;
-                bullet.AddComponent<Bullet>();
-                var info = Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", bullet);
-                Set(info, "baseStats", new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,
+                var info = GunInformation(new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,
                     _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
                 new WeaponInstance { WeaponType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info) }.Equip(survivor);
             }
