@@ -6,10 +6,16 @@
  * the first-pass tiles the mission requires (IFirstTileRequirementProvider) are placed first, and the tile map
  * settings or tiles forced for this mission (ForceTileMapSettings, OverrideFirstPassTile) apply to this one
  * map. When the map is done loading, the wave starts.
+ * It also drives the day's truck (SurvivorTruckDispatcher): the survivors board and the truck leaves the base, the
+ * map is generated under the loading screen and the truck put at the map's survivor spawn point; when the screen
+ * uncovers, the truck drives in and unloads the survivors onto the freely navigable map. When the day is won (the
+ * survivors are back in the truck), the truck drives off the map, and under the loading screen the map is cleared,
+ * the truck put at the base and the mission finished (the GUI returns to the base); then it arrives and unloads.
  * The day's events require and override first-pass tiles 0.2 s after the mission started, so the generation
  * waits a little longer than that.
  */
 using System.Collections;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using MapGeneration;
@@ -21,6 +27,10 @@ public class AdjustMapToMission : MonoBehaviour {
 
     private RAGameManager gameManager;
     private MapGenerationCoordinator mapGen;
+    private SurvivorTruck truck;
+    private SurvivorTruckDispatcher dispatcher;
+    private ZoomToBase cam;
+    private Action loadingScreenDone;
     private MapGenerationSettings baseSettings;
     private TileMapGenSetting forcedTileMapSettings;
     private Vector2Int forcedSize;
@@ -36,12 +46,17 @@ public class AdjustMapToMission : MonoBehaviour {
     private void Start() {
         gameManager = RAGameManager.FindInstance();
         mapGen = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MapGenerationCoordinator>();
+        truck = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
+        dispatcher = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruckDispatcher>();
+        cam = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<ZoomToBase>();
         gameManager.BeginPrepareWave += OnBeginPrepareWave;
+        gameManager.WaveWon += OnWaveWon;
     }
 
     private void OnDestroy() {
         if (gameManager != null) {
             gameManager.BeginPrepareWave -= OnBeginPrepareWave;
+            gameManager.WaveWon -= OnWaveWon;
         }
         if (mapGen != null) {
             mapGen.MapDoneLoading -= OnMapDoneLoading;
@@ -65,7 +80,19 @@ public class AdjustMapToMission : MonoBehaviour {
             return;
         }
         preparedWave = waveNum;
-        StartCoroutine(generateMap(mission));
+        dispatcher.DispatchSurvivors(done => {
+            loadingScreenDone = done;
+            StartCoroutine(generateMap(mission));
+        }, () => truck.ArriveAtMap(cam.SetFreeMap));
+    }
+
+    private void OnWaveWon(int waveNum) {
+        truck.StartMovingToBase(() => dispatcher.ReturnSurvivors(done => {
+            gameManager.WaveCleanup.CleanupEnemiesAndItems(0f, new List<Type>());
+            truck.SpawnInBase();
+            gameManager.MarkMissionFinished();
+            done();
+        }, null));
     }
 
     private IEnumerator generateMap(IMapMission mission) {
@@ -82,7 +109,10 @@ public class AdjustMapToMission : MonoBehaviour {
 
     private void OnMapDoneLoading() {
         mapGen.MapDoneLoading -= OnMapDoneLoading;
+        truck.truckMapStartPoint = mapGen.SurvivorSpawnPoint;
+        truck.SpawnOnMap();
         gameManager.StartWave(preparedWave);
+        loadingScreenDone();
     }
 
     private void applyMission(IMapMission mission) {

@@ -197,28 +197,31 @@ public class DaysTests
         World.Load(Host.Scenes.Game);
         var truck = Host.Scenes.AddTruck();
         var feeding = Host.Scenes.AddFeeding(truck, skin);
+        // The Game scene holds no transfer yet, so the truck's dispatcher found none when the scene started: hand it this one.
+        Host.Scenes.Set(truck.GetComponent<SurvivorTruckDispatcher>(), "gameBalanceTempToPermTransition",
+            Object.FindObjectOfType<GameBalanceTempToPermTransition>());
         var balance = GameBalance.Instance;
         balance.FoodBalance.AddAmount(food - balance.FoodBalance.Amount);
+        EngineLoop.Run(0.5f);
         Game().StartSpecificMission(Game().GetAvailableMissions()[0]);
-        EngineLoop.Run(3f);
+        var survivors = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        // The truck drives out; it has unloaded them on the map.
+        for (int i = 0; i < 600 && !(Game().WaveInfo.IsWaveRunning && survivors.All(c => c.IsVisible)); i++) EngineLoop.Step(1f / 60f);
         Assert.True(Game().WaveInfo.IsWaveRunning);
         return (feeding, truck);
     }
 
-    /// <summary>Recalls the survivors to the truck (the day won), then does what SurvivorTruckDispatcher.ReturnSurvivors
-    /// does behind its loading screen: the map day is finished, the truck arrives at the base and unloads, and the run's
-    /// loot is queued for transfer. Plays until the food is handed out.</summary>
+    /// <summary>Recalls the survivors to the truck: the day is won, the truck drives back (behind the loading screen the
+    /// map day is finished) and arrives at the base, where the survivors are fed and the run's loot becomes permanent.
+    /// <paramref name="beforeArrival"/> runs as the loading screen uncovers the base. Plays until the food is handed out.</summary>
     static void BackToBase(SurvivorTruck truck, System.Action beforeArrival = null)
     {
-        truck.RecallSurvivors();
-        EngineLoop.Run(3f);
-        Assert.False(Game().WaveInfo.IsWaveRunning);
+        if (beforeArrival != null) truck.GetComponent<SurvivorTruckDispatcher>().OnFinishedReturning += beforeArrival;
+        truck.RecallSurvivors(autoReturn: true);
+        for (int i = 0; i < 600 && Game().WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
         Assert.False(RunStateFactory.Instance.DistributedFood);
-        Game().MarkMissionFinished();
-        beforeArrival?.Invoke();
-        var transfer = Object.FindObjectOfType<GameBalanceTempToPermTransition>();
-        truck.ArriveAtBase(() => truck.LoadOutCharacters(transfer.QueueTransfer));
-        EngineLoop.Run(9f);
+        EngineLoop.Run(12f);
+        Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
     }
 
     [Fact]

@@ -69,45 +69,44 @@ public class FlowTests
         var camera = Object.FindObjectOfType<ZoomToBase>();
         var start = Object.FindObjectOfType<StartButton>();
         var map = Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>();
-        int dispatched = 0, arrived = 0, returned = 0;
+        var gui = GameObjectSingleton<GUIStateManager>.Instance;
+        int dispatched = 0, returned = 0;
         dispatcher.OnFinishedDispatching += () => dispatched++;
         dispatcher.OnFinishedReturning += () => returned++;
-        var mapStart = new GameObject("Truck Map Start").transform;
-        mapStart.position = new Vector3(40f, 0f);
-
-        // Out: the survivors jump in, the truck drives off, and under the loading screen the day's map is made.
         var basePosition = truck.transform.position;
-        dispatcher.DispatchSurvivors(done =>
-        {
-            map.MapDoneLoading += () => done();
-            game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        }, () =>
-        {
-            truck.truckMapStartPoint = mapStart;
-            truck.SpawnOnMap();
-            truck.ArriveAtMap(() => arrived++);
-        });
-        EngineLoop.Run(1f);
+
+        // Out: the mission chosen, the survivors jump in, the truck drives off, and under the loading screen the map is made.
+        ChooseFirstMission();
+        EngineLoop.Run(1.5f);
         Assert.All(team, s => Assert.False(s.IsVisible));
         Assert.False(start.TruckIsInBase);
-        World.Find("Canvas/Base/Start").GetComponent<UnityEngine.UI.Button>().Press();
-        Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
-        EngineLoop.Run(2f);
         Assert.NotEqual(basePosition, truck.transform.position);
+        EngineLoop.Run(1f);
         Assert.Equal("Bus View", camera.CurrentSetting.cameraTarget.name);
-        EngineLoop.Run(8f);
+        for (int i = 0; i < 600 && !team.All(s => s.IsVisible); i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
+        Assert.Equal(GUIState.Game, gui.CurrentState);
         Assert.Equal(1, dispatched);
-        Assert.Equal(1, arrived);
-        Assert.All(team, s => Assert.True(s.IsVisible && s.transform.position.magnitude < 500f));
+        Assert.Same(map.SurvivorSpawnPoint, truck.TruckMapStartPoint);
+        Assert.True(Vector3.Distance(truck.transform.position, map.SurvivorSpawnPoint.position) <= truck.MapMoveDistance + 0.01f);
+        Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
+        Assert.True(camera.CurrentSetting.allowPanAfter);
+        var arrivedAt = truck.transform.position;
 
-        // Back: under the loading screen the truck is put at the base; it drives in and the survivors jump out.
-        dispatcher.ReturnSurvivors(done => { truck.SpawnInBase(); done(); }, null);
-        EngineLoop.Run(10f);
+        // Back: recalled to the truck, the day is won; the truck leaves the map, and after the loading screen it arrives at
+        // the base.
+        truck.RecallSurvivors(autoReturn: true);
+        for (int i = 0; i < 600 && game.WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
+        EngineLoop.Run(0.5f);
+        Assert.False(game.WaveInfo.IsWaveRunning);
+        Assert.All(team, s => Assert.False(s.IsVisible));
+        Assert.NotEqual(arrivedAt, truck.transform.position);
+        EngineLoop.Run(6f);
         Assert.Equal(1, returned);
+        Assert.Equal(GUIState.Base, gui.CurrentState);
         Assert.Equal("Base View", camera.CurrentSetting.cameraTarget.name);
         Assert.True(start.TruckIsInBase);
-        Assert.All(team, s => Assert.True(s.IsVisible));
+        Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 10f));
         Assert.True(Vector3.Distance(truck.transform.position, basePosition) < 10f);
     }
 }
