@@ -14,8 +14,8 @@
  * The day's events require and override first-pass tiles 0.2 s after the mission started, so the generation
  * waits a little longer than that.
  */
-using System.Collections;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using MapGeneration;
