@@ -2,7 +2,7 @@
  * Walks its object along a path to destination at MaxSpeed while CanMove is set. Paths come from
  * the Seeker every RepathRate seconds (at once after ForceRepath); without an AstarPath in the
  * scene it walks straight. ReachedEndOfPath is true within endReachedDistance of the path's end,
- * measured in 2D.
+ * measured in 2D. As A*'s AIBase, it starts with no destination (positive infinity) and stays put until given one.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,14 +30,13 @@ namespace Pathfinding
 
         public float RepathRate { get => repathRate; set => repathRate = value; }
 
-        public Vector3 destination { get; set; }
+        public Vector3 destination { get; set; } = Vector3.positiveInfinity;
 
         public bool ReachedEndOfPath { get; private set; }
 
         protected override void Awake()
         {
             base.Awake();
-            destination = tr.position;
             seeker = GetComponent<Seeker>();
             if (seeker == null)
             {
@@ -77,6 +76,12 @@ namespace Pathfinding
 
         public override void OnUpdate()
         {
+            if (float.IsPositiveInfinity(destination.x))
+            {
+                ReachedEndOfPath = false;
+                return;
+            }
+
             if (Time.time - lastRepath >= repathRate)
             {
                 searchPath();

@@ -17,20 +17,34 @@ public class LootTests
         return (truck, Host.Scenes.AddMapLoot(partsPerDay));
     }
 
-    /// <summary>Starts the mission (the first of the day's), plays until its map is done, then lets the truck unload the team.</summary>
+    /// <summary>Starts the mission (the first of the day's): the day driver sends the truck out, makes the map under the
+    /// loading screen and starts the wave; the truck then drives in and, unless <paramref name="unload"/> is false, the test
+    /// waits until it has unloaded the team (see <see cref="Unload"/>).</summary>
     static void StartDay(SurvivorTruck truck, IMission mission = null, bool unload = true)
     {
         var game = RAGameManager.FindInstance();
-        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
-        bool ready = false;
-        map.MapResized += b => ready = true;
+        EngineLoop.Step(1f / 60f);
         game.StartSpecificMission(mission ?? game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        for (int i = 0; i < 600 && !game.WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
-        if (!unload) return;
-        truck.LoadOutCharacters(); // the truck has arrived on the map
-        EngineLoop.Run(1f);
+        if (unload) Unload(truck);
     }
+
+    /// <summary>Plays until the truck, driven in by the day driver, has unloaded the team and the survivors have landed.</summary>
+    static void Unload(SurvivorTruck truck)
+    {
+        bool unloading = false;
+        truck.OnStartedUnloadingCharacters += () => unloading = true;
+        var team = Object.FindObjectOfType<SurvivorManager>();
+        for (int i = 0; i < 600 && !(unloading && team.AliveSurvivorsInTeam.All(s => s.IsVisible)); i++) EngineLoop.Step(1f / 60f);
+        Assert.True(unloading);
+        Assert.All(team.AliveSurvivorsInTeam, s => Assert.True(s.IsVisible));
+        EngineLoop.Run(1f); // the survivors jump out and land by the truck
+    }
+
+    /// <summary>Where the truck stops on the map: its map start point (the map's survivor spawn), driven in by its map move distance.</summary>
+    static Vector3 TruckStop(SurvivorTruck truck) =>
+        truck.TruckMapStartPoint.position + truck.TruckMapStartPoint.up * truck.MapMoveDistance;
 
     /// <summary>A left click (press and release) on the world position.</summary>
     static void Click(Vector3 world)
@@ -51,11 +65,13 @@ public class LootTests
         StartDay(truck, unload: false);
         Assert.Equal(3, bin.ContainedPrefabs.Length);
         long before = GameBalance.Instance.TemporaryBalance.Parts;
+        bin.transform.position = TruckStop(truck) + new Vector3(3f, 2f, 0f); // by the truck, which is driving in
         Click(bin.transform.position); // not yet: the team is still in the truck
+        Assert.False(survivor.IsVisible);
         Assert.Null(bin.CurrentLooter);
-        truck.LoadOutCharacters();
-        EngineLoop.Run(1f);
+        Unload(truck);
 
+        bin.transform.position = survivor.Position + new Vector3(3f, 2f, 0f); // where the survivor landed
         Click(bin.transform.position);
         Assert.Same(survivor, bin.CurrentLooter);
         Assert.Same(bin, survivor.CurrentTarget);
