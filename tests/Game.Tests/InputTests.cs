@@ -7,7 +7,7 @@ using Xunit;
 public class InputTests
 {
     /// <summary>A fresh session in the Game scene with the truck and the squad controls, one squad survivor in the run's team,
-    /// and the first mission's day running.</summary>
+    /// and the first mission's day running: the day driver has driven the truck in and unloaded the survivor by it.</summary>
     static (ShootAtPlayerTarget control, CharacterBehaviour survivor) EnterSquadDay(int seed, float gunDamage = 0f)
     {
         World.Fresh();
@@ -16,13 +16,16 @@ public class InputTests
         Host.Scenes.AddTruck();
         var control = Host.Scenes.AddSquadControl();
         var survivor = Host.Scenes.SquadSurvivor(10, gunDamage);
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
         var game = RAGameManager.FindInstance();
-        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
-        bool ready = false;
-        map.MapResized += b => ready = true;
+        bool unloading = false;
+        truck.OnStartedUnloadingCharacters += () => unloading = true;
+        EngineLoop.Step(1f / 60f);
         game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        for (int i = 0; i < 600 && !(game.WaveInfo.IsWaveRunning && unloading && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
+        Assert.True(survivor.IsVisible);
+        EngineLoop.Run(1f); // the survivor jumps out and lands by the truck
         return (control, survivor);
     }
 
