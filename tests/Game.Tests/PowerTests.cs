@@ -17,7 +17,7 @@ public class PowerTests
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
         var zombie = Host.Scenes.Fight();
-        var truck = Host.Scenes.AddTruck();
+        Host.Scenes.AddTruck();
         airstrike = Host.Scenes.AddBasicPowers();
         beforeDay?.Invoke(zombie);
         var survivorObject = new GameObject("Survivor");
@@ -28,15 +28,15 @@ public class PowerTests
         survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
         survivorObject.SetActive(true);
 
+        // The day's driver dispatches the truck: the survivor boards, the map is generated under the loading screen (what
+        // the map holds is added then, before the truck appears on it), the wave starts, the truck drives in and unloads.
         var game = RAGameManager.FindInstance();
-        bool ready = false;
-        Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().MapResized += b => ready = true;
+        Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().MapResized += b => onMap?.Invoke();
+        EngineLoop.Step(1f / 60f);
         game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        for (int i = 0; i < 600 && !(game.WaveInfo.IsWaveRunning && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
-        onMap?.Invoke();
-        truck.SpawnOnMap(); // as the truck does on arriving at the map
-        truck.LoadOutCharacters();
+        Assert.True(survivor.IsVisible);
         EngineLoop.Run(1f);
         return (survivor, zombie);
     }
