@@ -28,16 +28,37 @@ public class WaveTests
         return behaviour;
     }
 
-    /// <summary>Starts the mission and plays until its map is done and the day runs.</summary>
-    static void Play(IMission mission)
+    /// <summary>Chooses the mission and plays until the day runs: the day's driver dispatches the truck, the map is
+    /// generated under the loading screen, the wave starts and the truck drives in and unloads the survivor.
+    /// <paramref name="atStart"/> runs one frame after the wave started. Returns the seconds played since the wave started.</summary>
+    static float Play(IMission mission, CharacterBehaviour survivor, System.Action atStart = null)
     {
-        var map = Object.FindObjectOfType<MapGenerationCoordinator>();
-        bool ready = false;
-        map.MapResized += b => ready = true;
-        Game().StartSpecificMission(mission);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
         EngineLoop.Step(1f / 60f);
+        Game().StartSpecificMission(mission);
+        for (int i = 0; i < 600 && !Game().WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
         Assert.True(Game().WaveInfo.IsWaveRunning);
+        float started = Time.time;
+        EngineLoop.Step(1f / 60f);
+        atStart?.Invoke();
+        for (int i = 0; i < 600 && !survivor.IsVisible; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(Game().WaveInfo.IsWaveRunning);
+        Assert.True(survivor.IsVisible);
+        return Time.time - started;
+    }
+
+    /// <summary>Wins the day and plays until the truck has driven back to the base and unloaded the survivor there.</summary>
+    static void WinAndReturn(CharacterBehaviour survivor)
+    {
+        bool returned = false;
+        System.Action onReturned = () => returned = true;
+        var dispatcher = Object.FindObjectOfType<SurvivorTruckDispatcher>();
+        dispatcher.OnFinishedReturning += onReturned;
+        Game().WinWave();
+        for (int i = 0; i < 1200 && !(returned && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
+        dispatcher.OnFinishedReturning -= onReturned;
+        Assert.True(returned);
+        Assert.True(survivor.IsVisible);
+        Assert.False(Game().WaveInfo.IsWaveRunning);
     }
 
     static StupidEnemy[] Zombies() => Object.FindObjectsOfType<StupidEnemy>().Where(z => z.gameObject.activeInHierarchy).ToArray();
@@ -45,7 +66,7 @@ public class WaveTests
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
-        Enter(8);
+        var survivor = Enter(8);
         Random.InitState(8);
         var walker = Host.Scenes.Fight();
         var spawner = Host.Scenes.Zombies(walker, Host.Scenes.Runner(), initial: 6, lurking: 3);
@@ -54,12 +75,14 @@ public class WaveTests
         string Seen(int level) => string.Join(",", Zombies().Where(z => z.Level == level).GroupBy(z => z.TypeStats.Id).OrderBy(g => g.Key).Select(g => g.Key + "x" + g.Count()));
 
         // Day 1 at threat 0 on a normal map: 5 initial, 3 spawned, then 2 lurking walkers at level 1, and the day event's runner.
-        Play(Game().GetAvailableMissions()[0]);
-        Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
-        Assert.Equal("runnerx1,walkerx8", Seen(1));
-        EngineLoop.Run(0.2f);
-        Assert.Equal("runnerx1,walkerx10", Seen(1));
-        EngineLoop.Run(7.5f);
+        float played = Play(Game().GetAvailableMissions()[0], survivor, () =>
+        {
+            Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
+            Assert.Equal("runnerx1,walkerx8", Seen(1));
+            EngineLoop.Run(0.2f);
+            Assert.Equal("runnerx1,walkerx10", Seen(1));
+        });
+        EngineLoop.Run(7.7f - played); // 7.5 s after the 0.2 s above, counted from the wave's start
         Assert.Equal("runnerx1,walkerx13", Seen(1));
         // A night tick strengthens the next spawn: one level up, one zombie more.
         Game().ForceNightDifficultyIncrease();
@@ -69,8 +92,8 @@ public class WaveTests
         // The threat reaches its next iteration: the runner joins the kinds, and day 2's zombies come at level 6.
         GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel = 5;
         Assert.Equal(new[] { "walker", "runner" }, available.SelectedZombieTypes.Select(t => t.ZombieType.Id));
-        Game().WinWave();
-        Play(Game().GetAvailableMissions()[0]);
+        WinAndReturn(survivor);
+        Play(Game().GetAvailableMissions()[0], survivor);
         EngineLoop.Run(0.2f);
         var day2 = Zombies().Where(z => z.Level == 6).ToArray();
         Assert.Equal(11, day2.Length);
@@ -84,7 +107,9 @@ public class WaveTests
         var survivor = Enter(9, health: 100000);
         Random.InitState(9);
         Host.Scenes.Zombies(Host.Scenes.Fight(), Host.Scenes.Runner(), initial: 0, lurking: 0);
-        var rooms = Host.Scenes.Factory(new Vector3(2f, -2f, 0f), new Vector3(12f, -2f, 0f));
+        // The first room is the one nearest the truck when the wave starts: the truck stands at this map's survivor spawn
+        // point (about (10, -4) for this seed), so the first room is put beside it and the second further off.
+        var rooms = Host.Scenes.Factory(new Vector3(12f, -2f, 0f), new Vector3(2f, -2f, 0f));
         EngineLoop.Step(1f / 60f);
         var game = Game();
         var final = Object.FindObjectOfType<FinalWaveController>();
@@ -97,7 +122,7 @@ public class WaveTests
         var pieces = (MapPieceManager)typeof(MissionSelectionManager).GetField("mapPieceManager",
             System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.MissionManager);
         for (int i = 0; i < 4; i++) pieces.AddPiece();
-        Play(game.GetAvailableMissions().OfType<FinalWaveMission>().Single());
+        Play(game.GetAvailableMissions().OfType<FinalWaveMission>().Single(), survivor);
         Assert.True(final.FinalWaveActivated);
         Assert.Equal(0, final.RoomIndex);
         Assert.Equal(0f, game.DayProgress.Progress);
