@@ -143,9 +143,11 @@ public class CollectionTests
         // The scene's map missions have no threat range yet (0, below the lowest threat): give them the lowest.
         foreach (var generator in game.MissionManager.GetAllGenerators.OfType<MapMissionGenerator>())
             Host.Scenes.Set(Host.Scenes.Set(generator, "minThreatLevel", MapThreatLevel.BABY), "maxThreatLevel", MapThreatLevel.BABY);
+        EngineLoop.Step(1f / 60f);
         var mission = game.GetAvailableMissions()[0];
         game.StartSpecificMission(mission);
-        EngineLoop.Run(3f);
+        // The truck drives out, the map is generated under the loading screen, the day begins and the survivor is unloaded.
+        for (int i = 0; i < 900 && !(game.WaveInfo.IsWaveRunning && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(75 - parts.Amount);

@@ -22,12 +22,16 @@ public class ContinueTests
         World.Find("Canvas/Meta Tree/confirmButton").GetComponent<UnityEngine.UI.Button>().Press();
         EngineLoop.Run(2f);
         var game = RAGameManager.FindInstance();
-        bool ready = false;
-        Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().MapResized += b => ready = true;
         game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
+        // The truck drives the team out; the day begins on the generated map.
+        for (int i = 0; i < 900 && !game.WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
         Assert.True(game.WaveInfo.IsWaveRunning);
+        EngineLoop.Run(2f); // the truck drives in and unloads the team
+        // The day is won; the truck drives back and the map day is finished behind the loading screen.
         game.WinWave();
+        for (int i = 0; i < 1200 && GameObjectSingleton<GUIStateManager>.Instance.CurrentState != GUIState.Base; i++) EngineLoop.Step(1f / 60f);
+        Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
+        EngineLoop.Run(3f); // the truck arrives at the base and unloads the team
         GameBalance.Instance.PartsBalance.AddAmount(12);
         GameBalance.Instance.FoodBalance.AddAmount(-3);
         Host.Scenes.RunMapPieces().AddPiece();

@@ -16,16 +16,26 @@ public class DayTests
         World.Load(Host.Scenes.Game);
     }
 
-    /// <summary>Starts the first of the day's missions and plays until its map is done.</summary>
+    /// <summary>Plays while the truck drives the team out and the map is generated under the loading screen, until the
+    /// day's wave has started on the map.</summary>
+    static void PlayUntilTheDayBegins()
+    {
+        for (int i = 0; i < 900 && !Game().WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(Game().WaveInfo.IsWaveRunning);
+    }
+
+    /// <summary>Starts the first of the day's missions (once the scene has played its first frame) and plays until its
+    /// map is done and the day has begun.</summary>
     static (MapMission mission, Bounds bounds, string[] tiles) PlayFirstMission()
     {
         var game = Game();
         var map = Object.FindObjectOfType<MapGenerationCoordinator>();
         Bounds? bounds = null;
         map.MapResized += b => bounds = b;
+        EngineLoop.Step(1f / 60f);
         var mission = (MapMission)game.GetAvailableMissions()[0];
         game.StartSpecificMission(mission);
-        for (int i = 0; i < 600 && bounds == null; i++) EngineLoop.Step(1f / 60f);
+        PlayUntilTheDayBegins();
         Assert.NotNull(bounds);
         var tileMap = Object.FindObjectOfType<TileMapGenerator>();
         Assert.Equal(mission.MapSettings.sizeVector.x * mission.MapSettings.sizeVector.y, tileMap.PlayableTiles.Count);
@@ -52,9 +62,9 @@ public class DayTests
     public void J13_DayTurnsToNight()
     {
         Enter(3);
-        // A survivor waiting to be put on the map: the survivor manager takes it into the team when the day begins.
-        var survivor = new GameObject("Survivor");
-        survivor.SetActive(false);
+        // A survivor at the base: the survivor manager takes it into the team when the day begins, and the truck drives
+        // it to the map.
+        var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
         survivor.AddComponent<CharacterBehaviour>();
         var game = Game();
         int dusks = 0, ticks = 0;
@@ -91,11 +101,12 @@ public class DayTests
         Assert.NotEqual(Seeds(missions), Seeds(game.GetAvailableMissions()));
         game.WaveInfo.WaveNumber = 0;
 
+        EngineLoop.Step(1f / 60f);
         missions = game.GetAvailableMissions();
         game.StartSpecificMission(missions[1]);
         Assert.Same(missions[1], game.MissionManager.SelectedMission);
         Assert.Equal(1, game.MissionManager.SelectedMissionIndex);
-        EngineLoop.Run(3f);
+        PlayUntilTheDayBegins();
         var size = ((MapMission)missions[1]).MapSettings.sizeVector;
         Assert.Equal(size.x * size.y, Object.FindObjectOfType<TileMapGenerator>().PlayableTiles.Count);
     }

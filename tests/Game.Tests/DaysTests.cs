@@ -19,7 +19,19 @@ public class DaysTests
         Host.Scenes.AddBase();
         Host.Scenes.AddEventMissions(maxHpBuff: 2, levels: 1);
         var game = Game();
+        // The truck drives in and unloads the survivor on the map.
+        for (int i = 0; i < 600 && !survivor.IsVisible; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(survivor.IsVisible);
+        // The day is won: the truck drives back; behind the loading screen the map day is finished (the GUI returns to
+        // the base), then the truck arrives at the base.
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
+        bool arrived = false;
+        truck.OnArrivedAtBase += () => arrived = true;
         game.WinWave();
+        for (int i = 0; i < 1200 && !(arrived && GameObjectSingleton<GUIStateManager>.Instance.CurrentState == GUIState.Base); i++)
+            EngineLoop.Step(1f / 60f);
+        Assert.True(arrived);
+        Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
         Assert.DoesNotContain(game.GetAvailableMissions(), m => m is GenericEventMission);
         Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
         RunStateFactory.Instance.HasEventChoice = true; // as the looted map piece does
