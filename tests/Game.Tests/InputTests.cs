@@ -40,9 +40,9 @@ public class InputTests
         control.ForcedMovementEnded += () => ended++;
         var start = survivor.Position;
 
-        // Hold the left mouse button up and right of the screen's centre: the camera pans that way, the squad follows the point.
+        // Hold the left mouse button at the right edge of the screen: the camera pans that way, the squad follows the point.
         Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
-        Input.SetMousePosition(new Vector3(1440, 810, 0));
+        Input.SetMousePosition(new Vector3(1900, 540, 0));
         Input.SetMouseButton(0, true);
         EngineLoop.Run(12f);
         var held = clicker.FindWorldPositionAtScreenTarget(Input.mousePosition);
