@@ -41,6 +41,10 @@ namespace Host
             AddTruck();
             AddBaseHud(weapons);
 
+            // The squad's hold-to-direct control and the basic powers (the airstrike), on the scene's camera and input.
+            AddSquadControl();
+            AddBasicPowers();
+
             var manager = Make("GameManager", null);
             manager.SetActive(false);
             var game = manager.AddComponent<RAGameManager>();

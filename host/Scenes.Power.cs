@@ -26,7 +26,7 @@ namespace Host
                 camera.GetComponent<Camera>().orthographicSize = 5f;
                 camera.transform.position = new Vector3(0f, 0f, -10f);
             }
-            Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
+            if (Object.FindObjectOfType<WorldMouseClicker>() == null) Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
             Make("UsableManager", null, typeof(UsableManager));
             var group = Make("UsablesToggleGroup", null, typeof(ToggleGroup), typeof(UsablesToggleGroup));
             group.GetComponent<ToggleGroup>().allowSwitchOff = true;

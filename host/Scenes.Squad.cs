@@ -18,18 +18,25 @@ namespace Host
         /// the squad's hold-to-direct control. Returns that control.</summary>
         public static ShootAtPlayerTarget AddSquadControl()
         {
-            var camera = Make("Main Camera", null, typeof(Camera));
-            camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            var proCam = camera.AddComponent<ProCamera2D>();
-            proCam.CameraTargets.Add(new CameraTarget { TargetTransform = Make("Camera Target", null).transform });
-            var keeper = Make("KeepTargetPointOnMap", null);
-            keeper.SetActive(false);
-            Set(keeper.AddComponent<KeepTargetPointOnMap>(), "proCam2D", proCam);
-            keeper.SetActive(true);
-
-            Make("InputInformation", null, typeof(InputInformation));
-            Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
+            // The scene's camera, map-bounds keeper, input information and world mouse clicker, made where missing.
+            var proCam = Camera.main != null ? Camera.main.GetComponent<ProCamera2D>() : null;
+            if (proCam == null)
+            {
+                var camera = Make("Main Camera", null, typeof(Camera));
+                camera.tag = "MainCamera";
+                camera.transform.position = new Vector3(0f, 0f, -10f);
+                proCam = camera.AddComponent<ProCamera2D>();
+                proCam.CameraTargets.Add(new CameraTarget { TargetTransform = Make("Camera Target", null).transform });
+            }
+            if (Object.FindObjectOfType<KeepTargetPointOnMap>() == null)
+            {
+                var keeper = Make("KeepTargetPointOnMap", null);
+                keeper.SetActive(false);
+                Set(keeper.AddComponent<KeepTargetPointOnMap>(), "proCam2D", proCam);
+                keeper.SetActive(true);
+            }
+            if (Object.FindObjectOfType<InputInformation>() == null) Make("InputInformation", null, typeof(InputInformation));
+            if (Object.FindObjectOfType<WorldMouseClicker>() == null) Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
             var token = Make("Regroup Token", null, typeof(CircleCollider2D), typeof(SquadRegroupToken));
             token.layer = SquadTokenLayer;
             token.GetComponent<CircleCollider2D>().isTrigger = true;

@@ -13,8 +13,7 @@ public class InputTests
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
-        Host.Scenes.AddTruck();
-        var control = Host.Scenes.AddSquadControl();
+        var control = Object.FindObjectOfType<ShootAtPlayerTarget>();
         var survivor = Host.Scenes.SquadSurvivor(10, gunDamage);
         var truck = Object.FindObjectOfType<SurvivorTruck>();
         var game = RAGameManager.FindInstance();

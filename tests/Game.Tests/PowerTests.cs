@@ -17,8 +17,7 @@ public class PowerTests
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
         var zombie = Host.Scenes.Fight();
-        Host.Scenes.AddTruck();
-        airstrike = Host.Scenes.AddBasicPowers();
+        airstrike = Object.FindObjectOfType<ClickerUsable>(true); // inactive until selected
         beforeDay?.Invoke(zombie);
         var survivorObject = new GameObject("Survivor");
         survivorObject.SetActive(false);
