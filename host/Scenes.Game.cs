@@ -44,6 +44,8 @@ namespace Host
             // The squad's hold-to-direct control and the basic powers (the airstrike), on the scene's camera and input.
             AddSquadControl();
             AddBasicPowers();
+            // The Twitch chat client and the viewers' vote over the mission selection panel.
+            AddTwitchVoting(GameObject.Find("Canvas").transform);
 
             var manager = Make("GameManager", null);
             manager.SetActive(false);

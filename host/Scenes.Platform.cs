@@ -97,6 +97,12 @@ namespace Host
             var irc = twitch.GetComponent<TwitchIRC>();
             Set(twitch.GetComponent<VotingManager>(), "irc", irc);
             Set(twitch.GetComponent<CommandParser>(), "irc", irc);
+            var existing = UnityEngine.Object.FindObjectOfType<MissionsPanel>(true); // the scene's mission selection panel
+            if (existing != null)
+            {
+                Set(Make("MissionVoting", twitch.transform, typeof(MissionVotingEvent)).GetComponent<MissionVotingEvent>(), "missionsPanel", existing);
+                return;
+            }
             var panel = Make("Missions", canvas, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup));
             panel.SetActive(false);
             panel.AddComponent<MissionsPanel>();

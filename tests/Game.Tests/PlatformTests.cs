@@ -166,8 +166,9 @@ public class PlatformTests
             Object.Destroy(irc.gameObject);
 
             // in the game: the chat client connects at start, the mission vote runs over the cards
-            Host.Scenes.AddTwitchVoting(World.Find("Canvas").transform);
-            World.Find("TwitchChat").GetComponent<TwitchIRC>().port = server.Port;
+            Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", server.Port.ToString()); // the chat server's setting
+            RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
+            World.Load(Host.Scenes.Game);
             var panel = Object.FindObjectOfType<MissionsPanel>();
             var cards = new MissionCard[2];
             for (int i = 0; i < cards.Length; i++)
@@ -198,6 +199,7 @@ public class PlatformTests
         finally
         {
             ViewerNamePuller.ChattersUrl = chattersUrl;
+            Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", null);
         }
     }
 
