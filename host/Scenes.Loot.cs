@@ -19,7 +19,7 @@ namespace Host
                 camera.tag = "MainCamera";
                 camera.transform.position = new Vector3(0f, 0f, -10f);
             }
-            Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
+            if (UnityEngine.Object.FindObjectOfType<WorldMouseClicker>() == null) Make("WorldMouseClicker", null, typeof(WorldMouseClicker));
             var looter = Make("CurrencyLooter", null, typeof(CurrencyLooter)).GetComponent<CurrencyLooter>();
             Set(looter, "normalLootMask", (LayerMask)~0);
             Set(looter, "prioritizedLootMask", (LayerMask)~0);
@@ -47,8 +47,11 @@ namespace Host
             Set(distribution, "randomSpawner", spawner);
             Set(distribution, "sizeBonusMappings", new MapLootDistributionManager.SizeBonusMapping[0]);
             Set(distribution, "lootBonusMappings", new MapLootDistributionManager.LootBonusMapping[0]);
-            return scrap;
+            return MapLootParts = scrap;
         }
+
+        /// <summary>The parts prefab of the scene's map loot (AddMapLoot).</summary>
+        public static ScrapItem MapLootParts { get; private set; }
 
         /// <summary>A searchable container (a bin) on the map at the position, searched in this many seconds.</summary>
         public static SearchableContainer LootContainer(Vector3 position, float seconds)

@@ -13,8 +13,12 @@ public class LootTests
         World.Fresh();
         RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
         World.Load(Host.Scenes.Game);
-        var truck = Host.Scenes.AddTruck();
-        return (truck, Host.Scenes.AddMapLoot(partsPerDay));
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
+        // The scene's map loot hands out this many parts a day.
+        var progression = (ItemWaveProgression)typeof(MapLootDistributionManager).GetField("progression", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .GetValue(Object.FindObjectOfType<MapLootDistributionManager>());
+        progression.progressionInfo[0].availableAmount = partsPerDay;
+        return (truck, Host.Scenes.MapLootParts);
     }
 
     /// <summary>Starts the mission (the first of the day's): the day driver sends the truck out, makes the map under the
