@@ -70,6 +70,8 @@ namespace Host
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objective system (the day's objectives come with the missions).
             AddDayObjectiveSystem();
+            // The airdrop days' crate drops: crates of three of the map loot's parts, on the map's crate spawn points.
+            AddCrateDrops(MapLootParts.gameObject);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

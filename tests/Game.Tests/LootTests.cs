@@ -205,7 +205,8 @@ public class LootTests
     public void AirdropDay_CrateLandsOnASpawnPointAwayFromTheTruck()
     {
         var (truck, parts) = Enter(13, partsPerDay: 0);
-        Host.Scenes.AddCrateDrops(parts.gameObject, new Vector3(3f, -1f, 0f), new Vector3(5f, -4f, 0f), new Vector3(14f, -2f, 0f), new Vector3(8f, -2f, 0f));
+        foreach (var point in new[] { new Vector3(3f, -1f, 0f), new Vector3(5f, -4f, 0f), new Vector3(14f, -2f, 0f), new Vector3(8f, -2f, 0f) })
+            Host.Scenes.Make("CrateSpawnPoint", null, typeof(CrateSpawnPoint)).transform.position = point; // the map's crate spawn points
         var game = RAGameManager.FindInstance();
         var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
         StartDay(truck, new MapMission("Missions/Airdrop", settings, null, null, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>(), null));
