@@ -41,11 +41,11 @@ namespace Host
             // All of the base wakes at once, as a loaded scene does: each part finds the others in its Awake.
             var root = Make("Base", null).transform;
             root.gameObject.SetActive(false);
-            Make("EventSystem", root, typeof(EventSystem));
+            if (UnityEngine.Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", root, typeof(EventSystem));
             Make("GUIStateManager", root, typeof(GUIStateManager));
             Make("InputInformation", root, typeof(InputInformation));
             var canvas = Ui("Canvas", root, typeof(Canvas), typeof(CanvasScaler)).transform;
-            AddPopup(canvas);
+            if (UnityEngine.Object.FindObjectOfType<Popup>() == null) AddPopup(canvas); // the scene's merchant brings one
 
             Set(Make("LeaderManager", root, typeof(LeaderManager)).GetComponent<LeaderManager>(), "filteredBuffList",
                 Set(ScriptableObject.CreateInstance<LeaderBoostEffectList>(), "objects", (ScriptableObject[])leaderBuffs));
@@ -57,9 +57,13 @@ namespace Host
             Fill(bubble.AddComponent<PopupWeaponDisplay>());
             Fill(bubble.AddComponent<WeaponStatComparer>());
             Fill(bubble.AddComponent<CharacterInfoBubble>());
-            Set(Make("MerchantShop", root, typeof(MerchantShop)).GetComponent<MerchantShop>(), "weaponInventory", WeaponInventory);
-            var merchant = Fill(Ui("MerchantPanel", canvas, typeof(MerchantPanel)).GetComponent<MerchantPanel>());
-            Set(merchant, "pointer", Fill(Ui<MissionPointer>("Pointer", canvas)));
+            var shop = UnityEngine.Object.FindObjectOfType<MerchantShop>();
+            Set(shop != null ? shop : Make("MerchantShop", root, typeof(MerchantShop)).GetComponent<MerchantShop>(), "weaponInventory", WeaponInventory);
+            if (UnityEngine.Object.FindObjectOfType<MerchantPanel>(true) == null)
+            {
+                var merchant = Fill(Ui("MerchantPanel", canvas, typeof(MerchantPanel)).GetComponent<MerchantPanel>());
+                Set(merchant, "pointer", Fill(Ui<MissionPointer>("Pointer", canvas)));
+            }
             Fill(Ui("TeacherBubble", canvas, typeof(CanvasGroup), typeof(TeacherBubble)).GetComponent<TeacherBubble>());
             Fill(Ui("FoodBalance", canvas, typeof(FoodBalanceOverview)).GetComponent<FoodBalanceOverview>());
             Fill(Ui("PartsBalance", canvas, typeof(GameBalanceOverview)).GetComponent<GameBalanceOverview>());

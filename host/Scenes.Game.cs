@@ -46,6 +46,8 @@ namespace Host
             AddBasicPowers();
             // The Twitch chat client and the viewers' vote over the mission selection panel.
             AddTwitchVoting(GameObject.Find("Canvas").transform);
+            // The merchant's shop, panel and purchase prompt (the vending machines' stock).
+            AddMerchant();
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
 

@@ -164,15 +164,18 @@ namespace Host
         /// one power and one base item on offer, each of a rarity of base price 100.</summary>
         public static ShopItemsDefinition AddMerchant()
         {
-            if (EventSystem.current == null) Make("EventSystem", null, typeof(EventSystem));
+            if (Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", null, typeof(EventSystem));
             var camera = Camera.main != null ? Camera.main.gameObject : Make("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
             if (camera.GetComponent<ProCamera2D>() == null) camera.AddComponent<ProCamera2D>();
             if (camera.GetComponent<ProCamera2DPanAndZoom>() == null) camera.AddComponent<ProCamera2DPanAndZoom>();
-            var zoom = Make("ZoomToBase", null);
-            zoom.SetActive(false);
-            Set(Set(zoom.AddComponent<ZoomToBase>(), "cam", camera.GetComponent<Camera>()), "camera2D", camera.GetComponent<ProCamera2D>());
-            zoom.SetActive(true);
+            if (Object.FindObjectOfType<ZoomToBase>() == null)
+            {
+                var zoom = Make("ZoomToBase", null);
+                zoom.SetActive(false);
+                Set(Set(zoom.AddComponent<ZoomToBase>(), "cam", camera.GetComponent<Camera>()), "camera2D", camera.GetComponent<ProCamera2D>());
+                zoom.SetActive(true);
+            }
 
             var rarity = Set(Set(ScriptableObject.CreateInstance<Rarity>(), "basePrice", 100f), "rarityName", "common");
             Inventory weapons = ScriptableObject.CreateInstance<Inventory>(), powers = ScriptableObject.CreateInstance<Inventory>(),
@@ -222,8 +225,11 @@ namespace Host
             Set(stock, "itemList", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[] { item }));
             Set(stock, "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { power }));
             Set(stock, "weaponLists", new AbstractScriptableObjectList[] { Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { weapon }) });
-            return stock;
+            return MerchantStock = stock;
         }
+
+        /// <summary>The stock definition of the vending machines of the scene's merchant (AddMerchant).</summary>
+        public static ShopItemsDefinition MerchantStock { get; private set; }
 
         /// <summary>A vending machine on the map at the position, selling the stock for parts, opened in 3 seconds; and the
         /// looter that sends a survivor to what the player clicks.</summary>

@@ -172,7 +172,7 @@ public class PowerTests
     {
         ShopItemsDefinition stock = null;
         VendingMachine machine = null;
-        Enter(7, _ => machine = Host.Scenes.AddVendingMachine(stock = Host.Scenes.AddMerchant(), new Vector3(2f, 2f, 0f)));
+        Enter(7, _ => machine = Host.Scenes.AddVendingMachine(stock = Host.Scenes.MerchantStock, new Vector3(2f, 2f, 0f)));
         Assert.Equal(5, machine.CurrentStock.Count);
         Assert.All(machine.CurrentStock, offer => Assert.InRange(offer.price, 0.7f * offer.sellable.PriceToPurchase - 1, 1.3f * offer.sellable.PriceToPurchase));
         var parts = GameBalance.Instance.PartsBalance;
