@@ -72,7 +72,8 @@ namespace Host
             Set(transition, "foodTransferSound", Sound("food"));
             Set(transition, "inventories", new Inventory[0]);
             var levelUp = EngineLoop.CreatePrefab("LevelUpPoints").AddComponent<AddPointsWorldspaceEffectInstance>();
-            Set(Make("LevelUpFeedback", root, typeof(LevelUpWorldSpaceFeedback)).GetComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", Fill(levelUp));
+            if (UnityEngine.Object.FindObjectOfType<LevelUpWorldSpaceFeedback>() == null) // the scene's event missions bring one
+                Set(Make("LevelUpFeedback", root, typeof(LevelUpWorldSpaceFeedback)).GetComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", Fill(levelUp));
             Make("SurvivorUpgrader", root, typeof(SurvivorUpgrader));
             Make("FoodResourceEffect", root, typeof(FoodResourceEffect));
             Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);

@@ -58,6 +58,7 @@ namespace Host
             }
             Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", generators);
 
+            if (UnityEngine.Object.FindObjectOfType<LevelUpWorldSpaceFeedback>() != null) return;
             var prefab = EngineLoop.CreatePrefab("LevelUp");
             prefab.AddComponent<CanvasGroup>();
             var feedback = Make("LevelUpFeedback", null);

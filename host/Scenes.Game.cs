@@ -72,6 +72,8 @@ namespace Host
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objective system (the day's objectives come with the missions).
             AddDayObjectiveSystem();
+            // The event missions of the first tier: a rest day (+2 maximum health) and a training day (+1 level).
+            AddEventMissions(maxHpBuff: 2, levels: 1);
             // The airdrop days' crate drops: crates of three of the map loot's parts, on the map's crate spawn points.
             AddCrateDrops(MapLootParts.gameObject);
         }

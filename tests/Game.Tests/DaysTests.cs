@@ -17,7 +17,6 @@ public class DaysTests
     {
         var survivor = World.EnterDay(8, withTruck: true);
         Host.Scenes.AddBase();
-        Host.Scenes.AddEventMissions(maxHpBuff: 2, levels: 1);
         var game = Game();
         // The truck drives in and unloads the survivor on the map.
         for (int i = 0; i < 600 && !survivor.IsVisible; i++) EngineLoop.Step(1f / 60f);
