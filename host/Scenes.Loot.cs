@@ -8,7 +8,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Adds the map loot: the main camera, the world mouse clicker and currency looter (a click on a lootable sends
+        /// <summary>Adds the map loot: the main camera and the world mouse clicker (where missing), the currency looter (a click on a lootable sends
         /// the nearest survivor), the parts and food feedback, and the map loot distribution that puts this many parts a day into the
         /// map's searchable containers. Returns the parts prefab (worth the given parts).</summary>
         public static ScrapItem AddMapLoot(int partsPerDay, long partsEach = 5)

@@ -13,9 +13,9 @@ namespace Host
         /// <summary>The layer of the squad's regroup token, the one the squad's survivors look for targets on.</summary>
         public const int SquadTokenLayer = 8;
 
-        /// <summary>Adds to the loaded "Game" scene (which holds the truck) the main camera with its follow camera and target,
-        /// the input information, the world mouse clicker, the map-bounds keeper, the regroup tactic with its token, and
-        /// the squad's hold-to-direct control. Returns that control.</summary>
+        /// <summary>Adds to the "Game" scene (after its truck) the main camera with its follow camera and target, the input
+        /// information, the world mouse clicker and the map-bounds keeper (each where the scene has none), the regroup tactic
+        /// with its token, and the squad's hold-to-direct control. Returns that control.</summary>
         public static ShootAtPlayerTarget AddSquadControl()
         {
             // The scene's camera, map-bounds keeper, input information and world mouse clicker, made where missing.
