@@ -76,6 +76,8 @@ namespace Host
             AddEventMissions(maxHpBuff: 2, levels: 1);
             // The airdrop days' crate drops: crates of three of the map loot's parts, on the map's crate spawn points.
             AddCrateDrops(MapLootParts.gameObject);
+            // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.
+            AddNightMissions(GameObject.Find("Canvas").transform);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

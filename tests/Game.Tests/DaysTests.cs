@@ -122,8 +122,8 @@ public class DaysTests
         new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(home.transform, false);
         var game = Game();
         var scout = TeamSurvivor("Bob", 200);
-        var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
-        var sender = Host.Scenes.AddNightMissions(canvas, stars);
+        var sender = Object.FindObjectOfType<NightMissionSender>();
+        Host.Scenes.Set(Field<NightMission[]>(sender, "possibleMissions")[0], "starDifficulty", stars); // the mission of these stars
         EngineLoop.Step(0.05f);
         game.WinWave();
 
