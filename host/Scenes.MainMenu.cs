@@ -89,6 +89,8 @@ namespace Host
 
             // The encyclopedia (skins, zombies, skin codes) and the meta objective slots.
             AddEncyclopedia(canvas.transform);
+            // The achievements unlock their entries in the encyclopedia's states.
+            Set(UnityEngine.Object.FindObjectOfType<StockpileScrapAchievement>(), "persistency", EncyclopediaStates);
             AddObjectiveSystem(canvas.transform);
         }
 

@@ -79,7 +79,7 @@ public class MetaTests
         LoadMenuWithMetaPanels();
         var achievement = World.Find("Canvas/Achievements").GetComponent<StockpileScrapAchievement>();
         var data = achievement.Data;
-        var encyclopedia = Resources.FindObjectsOfTypeAll<EncyclopediaPersistency>()[0];
+        var encyclopedia = Host.Scenes.EncyclopediaStates;
         Assert.False(encyclopedia.IsUnlocked(data));
 
         GameBalance.Instance.AddAmount(new GameBalance.GameEconomyAmount { Parts = 1000 });
