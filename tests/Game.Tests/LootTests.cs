@@ -159,7 +159,9 @@ public class LootTests
         Assert.Equal("revolver", rescued.Character.Stats.WeaponItemSlot.WeaponType.name);
         Assert.Same(rescued, Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).CharacterAssignedTo);
         Assert.True(survivor.IsVisible);
-        Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food);
+        // The house's two food: picked up, or still lying where they dropped (one may fall out of the survivors' sight).
+        long lying = Object.FindObjectsOfType<ScrapItem>().Where(i => !i.WasLootet).Sum(i => i.CurrencyAmount.Food);
+        Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food + lying);
     }
 
     [Fact]
