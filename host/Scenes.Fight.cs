@@ -6,9 +6,15 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>Sets up the arena in the loaded "Game" scene: the path executer, the pool, the kill observer, plain difficulty
-        /// multipliers, and a common kind of zombie with one level-0 prefab. Returns the zombie prefab.</summary>
+        /// multipliers, and a common kind of zombie with one level-0 prefab. Returns the zombie prefab. The "Game" scene holds
+        /// them already (with its day's zombies): then its walker prefab is returned.</summary>
         public static StupidEnemy Fight()
         {
+            var existing = Object.FindObjectOfType<AvailableZombieManager>();
+            if (existing != null)
+                return ((TieredAvailableZombies[])typeof(AvailableZombieManager).GetField("tiers",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(existing))[0]
+                    .AvailableZombies[0].ZombieType.LeveledPrefabs[0];
             Physics2D.gravity = Vector2.zero;
             Make("AIPathDDExecuter", null, typeof(AIPathDDExecuter));
             Make("DDPoolFactory", null, typeof(DDPoolFactory));

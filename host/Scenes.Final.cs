@@ -26,8 +26,32 @@ namespace Host
         /// day-event manager, and the map's zombie spawner with the kinds a run meets by threat iteration (tier 0 the walker,
         /// tier 1 the runner), its initial zombies on the map and lurking zombies at a lurking spawn point. The difficulty
         /// spawns at a plain rate; the day's missions are of normal threat, each with a day event (GameEventManager) that
-        /// sends one runner onto the map.</summary>
+        /// sends one runner onto the map. The "Game" scene holds the spawner already: then its amounts are set (two zombies
+        /// a spawn, these initial and lurking ones) and it is returned.</summary>
         public static ProgressBasedZombieSpawner Zombies(StupidEnemy walker, ZombieType runner, int initial, int lurking)
+        {
+            var spawner = Object.FindObjectOfType<InitialZombieSpawner>()?.GetComponent<ProgressBasedZombieSpawner>();
+            if (spawner != null)
+            {
+                spawner.Amount = 2;
+                Set(spawner.GetComponent<InitialZombieSpawner>(), "numberOfZombies", initial);
+                Set(spawner.GetComponent<InitialLurkingZombieSpawner>(), "numberOfZombies", lurking);
+            }
+            else spawner = DayZombies(walker, runner, initial, lurking, 2);
+
+            // The day's map missions: of normal threat, each with a day event that sends one runner onto the map.
+            var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators;
+            var dayEvent = Set(ScriptableObject.CreateInstance<GenericGroupEnemySpawnEvent>(), "enemysToSpawn", new[] { runner.LeveledPrefabs[0].gameObject });
+            Set(dayEvent, "_id", "runner_group");
+            var events = Set(ScriptableObject.CreateInstance<GameEventProgression>(), "eventProbability", 1f);
+            Set(events, "progressionIndependentEvents", new[] { new GameEventProgression.WeightedEvent { Event = dayEvent, weight = 1 } });
+            foreach (var generator in missions)
+                Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.NORMAL), "gameEventProgression", events);
+            return spawner;
+        }
+
+        /// <summary>The day's zombies without their day events (see Zombies): the spawner spawns this amount at a time.</summary>
+        static ProgressBasedZombieSpawner DayZombies(StupidEnemy walker, ZombieType runner, int initial, int lurking, int amount)
         {
             var difficulty = GameObject.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
             Set(Set(difficulty, "spawnAmountModifier", 1f), "spawnFrequencyModifier", 1f);
@@ -43,7 +67,7 @@ namespace Host
             root.SetActive(false);
             var available = Set(root.AddComponent<AvailableZombieManager>(), "tiers", new[] { Tier(walker.TypeStats), Tier(runner) });
             var spawner = root.AddComponent<ProgressBasedZombieSpawner>();
-            Set(spawner, "amount", 2);
+            Set(spawner, "amount", amount);
             Set(spawner, "maxEnemies", 30);
             Set(spawner, "minSpawnFrequency", 5f);
             Set(spawner, "maxSpawnFrequency", 10f);
@@ -58,14 +82,6 @@ namespace Host
             Set(lurkingSpawner, "spawner", spawner);
             root.SetActive(true);
 
-            // The day's map missions: of normal threat, each with a day event that sends one runner onto the map.
-            var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators;
-            var dayEvent = Set(ScriptableObject.CreateInstance<GenericGroupEnemySpawnEvent>(), "enemysToSpawn", new[] { runner.LeveledPrefabs[0].gameObject });
-            Set(dayEvent, "_id", "runner_group");
-            var events = Set(ScriptableObject.CreateInstance<GameEventProgression>(), "eventProbability", 1f);
-            Set(events, "progressionIndependentEvents", new[] { new GameEventProgression.WeightedEvent { Event = dayEvent, weight = 1 } });
-            foreach (var generator in missions)
-                Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.NORMAL), "gameEventProgression", events);
             return spawner;
         }
 

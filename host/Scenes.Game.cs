@@ -78,6 +78,9 @@ namespace Host
             AddCrateDrops(MapLootParts.gameObject);
             // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.
             AddNightMissions(GameObject.Find("Canvas").transform);
+            // J14, J15, J16: the arena and the day's zombie spawner (walkers, runners by threat), quiet: no zombies spawn
+            // until a test sets its amounts (Zombies).
+            DayZombies(Fight(), Runner(), initial: 0, lurking: 0, amount: 0);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,
