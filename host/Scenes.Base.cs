@@ -28,22 +28,23 @@ namespace Host
 
         static T Ui<T>(string name, Transform parent) where T : Component => Ui(name, parent, typeof(T)).GetComponent<T>();
 
-        /// <summary>Adds the base to the loaded "Game" scene with the survivor truck (the food effect waits for it),
-        /// leader buffs as given, and the team of these characters spawned at the base as InitialSurvivorSpawner does.
-        /// Further parts of the base (base items, power slots) are added under the canvas by the given builders.</summary>
-        public static void AddBase(AbstractCharacterBoostEffect[] leaderBuffs, Character[] team, params Action<Transform>[] parts)
+        /// <summary>Adds the base to the "Game" scene over the scene's own team (the one the InitialSurvivorSpawner and the
+        /// SurvivorManager spawn from the run state), with leader buffs as given; it reuses the scene's pieces (its weapon
+        /// inventory, event system, prompt, merchant, level-up feedback) and adds those missing. Further parts of the base
+        /// (base items, power slots) are added under the canvas by the given builders.</summary>
+        public static void AddBase(AbstractCharacterBoostEffect[] leaderBuffs, params Action<Transform>[] parts)
         {
             panelTween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            WeaponInventory = ScriptableObject.CreateInstance<Inventory>();
+            var spawner = UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true);
+            WeaponInventory = spawner != null ? (Inventory)Get(spawner, "weaponInventory") : ScriptableObject.CreateInstance<Inventory>();
             if (UnityEngine.Object.FindObjectOfType<SurvivorTruck>() == null) AddTruck();
             if (Camera.main == null) Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
             if (UnityEngine.Object.FindObjectOfType<DDPoolFactory>() == null) Make("DDPoolFactory", null, typeof(DDPoolFactory));
-            // All of the base wakes at once, as a loaded scene does: each part finds the others in its Awake.
-            var root = Make("Base", null).transform;
+            var root = Make("BaseUI", null).transform;
             root.gameObject.SetActive(false);
             if (UnityEngine.Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", root, typeof(EventSystem));
-            Make("GUIStateManager", root, typeof(GUIStateManager));
-            Make("InputInformation", root, typeof(InputInformation));
+            if (UnityEngine.Object.FindObjectOfType<GUIStateManager>() == null) Make("GUIStateManager", root, typeof(GUIStateManager));
+            if (UnityEngine.Object.FindObjectOfType<InputInformation>() == null) Make("InputInformation", root, typeof(InputInformation));
             var canvas = Ui("Canvas", root, typeof(Canvas), typeof(CanvasScaler)).transform;
             if (UnityEngine.Object.FindObjectOfType<Popup>() == null) AddPopup(canvas); // the scene's merchant brings one
 
@@ -85,12 +86,6 @@ namespace Host
             foreach (var part in parts) part(canvas);
 
             root.gameObject.SetActive(true);
-
-            var run = RunStateFactory.Instance;
-            Set(run, "characters", team);
-            run.DistributedFood = true;
-            var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
-            manager.SpawnSurvivors();
         }
 
         /// <summary>Gives each empty serialized UI field of the component (objects, transforms, images, texts, canvas
@@ -277,7 +272,8 @@ namespace Host
         /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item info bubble, and each item's equip effect.</summary>
         public static Action<Transform> BaseItems(params BaseItemDefinition[] items) => canvas =>
         {
-            BaseItemInventory = ScriptableObject.CreateInstance<Inventory>();
+            var shop = UnityEngine.Object.FindObjectOfType<MerchantShop>();
+            BaseItemInventory = (shop != null ? (Inventory)Get(shop, "itemsInventory") : null) ?? ScriptableObject.CreateInstance<Inventory>();
             var slots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
             var root = canvas.parent;
             var unlocker = Make("BaseSlotUnlocker", root, typeof(BaseSlotUnlocker)).GetComponent<BaseSlotUnlocker>();
@@ -341,7 +337,8 @@ namespace Host
         /// the power info bubble, and the dice that takes the day's power (chosen among these powers) when the truck leaves.</summary>
         public static Action<Transform> PowerSlots(int slotCount, SpecialPowerDefinition dice, params SpecialPowerDefinition[] powersOfTheDay) => canvas =>
         {
-            PowerInventory = ScriptableObject.CreateInstance<Inventory>();
+            var shop = UnityEngine.Object.FindObjectOfType<MerchantShop>();
+            PowerInventory = (shop != null ? (Inventory)Get(shop, "powersInventory") : null) ?? ScriptableObject.CreateInstance<Inventory>();
             var root = canvas.parent;
             var slots = Make("PowerSlots", root).transform;
             for (int i = 0; i < slotCount; i++)

@@ -6,13 +6,17 @@ using Xunit;
 
 public class BaseTests
 {
-    /// <summary>A fresh session in the Game scene at the base, with a team of these characters and the leader buffs.</summary>
+    /// <summary>A fresh session in the Game scene at the base, the run's team these characters (the scene spawns them),
+    /// with the leader buffs; the base's panels see the team as the survivor manager spawns it anew.</summary>
     static CharacterBehaviour[] AtBase(AbstractCharacterBoostEffect[] leaderBuffs, Character[] team, params System.Action<Transform>[] parts)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(5), "characters", new Character[0]));
+        var run = Host.Scenes.Set(new RunState(5), "characters", team);
+        run.DistributedFood = true;
+        RunStateFactory.InjectInstance(run);
         World.Load(Host.Scenes.Game);
-        Host.Scenes.AddBase(leaderBuffs, team, parts);
+        Host.Scenes.AddBase(leaderBuffs, parts);
+        Object.FindObjectOfType<SurvivorManager>().SpawnSurvivors();
         EngineLoop.Run(1f);
         return team.Select(c => Object.FindObjectOfType<SurvivorManager>().BehaviourForCharacter(c)).ToArray();
     }
