@@ -159,20 +159,23 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>Adds what feeding the survivors at the base takes: the truck's engine sound and contact damage (before
-        /// the truck starts), the camera, the parts and food overviews, the food effect saving through the game's save manager
-        /// and tracking the day's survivors (skins looked up in <paramref name="skins"/>), the temporary-to-permanent
-        /// transfer with its proxies and sounds (it finds the food effect when it wakes), and the starved feedback.</summary>
+        /// <summary>Adds what feeding the survivors at the base takes (or returns the scene's food effect): the truck's engine
+        /// sound and contact damage and the camera where missing, the parts and food overviews where the HUD has none, the food
+        /// effect saving through the game's save manager and tracking the day's survivors (skins looked up in
+        /// <paramref name="skins"/>, else in the run persister's), the temporary-to-permanent transfer with its proxies and sounds
+        /// (it finds the food effect when it wakes), and the starved feedback.</summary>
         public static FoodResourceEffect AddFeeding(SurvivorTruck truck, params CharacterSkinDefinition[] skins)
         {
-            Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
-            Make("ContactDamage", truck.transform, typeof(BusContactDamage));
-            Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-            Make("PartsOverview", null, typeof(GameBalanceOverview));
-            Make("FoodOverview", null, typeof(FoodBalanceOverview));
+            var existing = Object.FindObjectOfType<FoodResourceEffect>();
+            if (existing != null) return existing;
+            if (truck.GetComponent<AudioSource>() == null) Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
+            if (truck.GetComponentInChildren<BusContactDamage>(true) == null) Make("ContactDamage", truck.transform, typeof(BusContactDamage));
+            if (Camera.main == null) Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            if (Object.FindObjectOfType<GameBalanceOverview>() == null) Make("PartsOverview", null, typeof(GameBalanceOverview));
+            if (Object.FindObjectOfType<FoodBalanceOverview>() == null) Make("FoodOverview", null, typeof(FoodBalanceOverview));
 
             var game = RAGameManager.FindInstance();
-            var runPersistency = Set(ScriptableObject.CreateInstance<RunPersistencyManager>(), "_skins",
+            var runPersistency = skins.Length == 0 ? RunPersistency() : Set(ScriptableObject.CreateInstance<RunPersistencyManager>(), "_skins",
                 Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", (ScriptableObject[])skins));
             var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", runPersistency);
             Set(dayTracking, "missionManager", game.MissionManager);
