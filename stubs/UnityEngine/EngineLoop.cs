@@ -114,12 +114,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            for (int round = 0; round < 5; round++)   // OnDestroy may make new objects (singletons): end those too
-            {
-                var roots = GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded).ToList();
-                if (roots.Count == 0) break;
-                foreach (var go in roots) Object.DestroyImmediate(go);
-            }
+            DestroyRoots(() => GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded));
             destroyQueue.Clear();
             foreach (var c in coroutines) c.done = true;
             coroutines.Clear();
@@ -133,6 +128,17 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             PlayerPrefs.Unload();
             QuitRequested = false;
+        }
+
+        /// <summary>Destroys the root objects the query finds, and again those an OnDestroy made (singletons), up to five rounds.</summary>
+        internal static void DestroyRoots(Func<IEnumerable<GameObject>> query)
+        {
+            for (int round = 0; round < 5; round++)
+            {
+                var roots = query().ToList();
+                if (roots.Count == 0) break;
+                foreach (var go in roots) Object.DestroyImmediate(go);
+            }
         }
 
         public static GameObject CreatePrefab(string name) => new GameObject(name, SceneData.Assets, false);

@@ -130,12 +130,7 @@ namespace UnityEngine.SceneManagement
         static void Unload(SceneData d)
         {
             // Objects an OnDestroy makes in the closing scene are not left behind: they are ended too, as the engine does.
-            for (int round = 0; round < 5; round++)
-            {
-                var roots = new Scene(d).GetRootGameObjects();
-                if (roots.Length == 0) break;
-                foreach (var go in roots) Object.DestroyImmediate(go);
-            }
+            EngineLoop.DestroyRoots(() => new Scene(d).GetRootGameObjects());
             d.loaded = false;
             scenes.Remove(d);
             sceneUnloaded?.Invoke(new Scene(d));
