@@ -31,10 +31,6 @@ static class World
             typeof(ZENRIVAN.SaveX.SaveFactory).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         RunStateFactory.ResetInstance();
         freshRun = RunStateFactory.Instance;
-        // The map generators still at work when the last session ended, and their completion listeners.
-        var progress = typeof(MapGenerationCoordinator).Assembly.GetType("MapGeneration.SubGenerationProgressStatus");
-        ((System.Collections.IList)progress.GetField("generators", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        progress.GetField("GenerationCompleted", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     static RunState freshRun;
