@@ -37,7 +37,6 @@ namespace Host
             panelTween = ScriptableObject.CreateInstance<PanelTweenSetting>();
             var spawner = UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true);
             WeaponInventory = spawner != null ? (Inventory)Get(spawner, "weaponInventory") : ScriptableObject.CreateInstance<Inventory>();
-            if (UnityEngine.Object.FindObjectOfType<SurvivorTruck>() == null) AddTruck();
             if (Camera.main == null) Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
             if (UnityEngine.Object.FindObjectOfType<DDPoolFactory>() == null) Make("DDPoolFactory", null, typeof(DDPoolFactory));
             var root = Make("BaseUI", null).transform;
@@ -68,15 +67,11 @@ namespace Host
             Fill(Ui("TeacherBubble", canvas, typeof(CanvasGroup), typeof(TeacherBubble)).GetComponent<TeacherBubble>());
             Fill(Ui("FoodBalance", canvas, typeof(FoodBalanceOverview)).GetComponent<FoodBalanceOverview>());
             Fill(Ui("PartsBalance", canvas, typeof(GameBalanceOverview)).GetComponent<GameBalanceOverview>());
-            var transition = Make("GameBalanceTempToPermTransition", root, typeof(GameBalanceTempToPermTransition)).GetComponent<GameBalanceTempToPermTransition>();
-            Set(transition, "proxyFoodPrefab", EngineLoop.CreatePrefab("Food").transform);
-            Set(transition, "foodTransferSound", Sound("food"));
-            Set(transition, "inventories", new Inventory[0]);
             var levelUp = EngineLoop.CreatePrefab("LevelUpPoints").AddComponent<AddPointsWorldspaceEffectInstance>();
             if (UnityEngine.Object.FindObjectOfType<LevelUpWorldSpaceFeedback>() == null) // the scene's event missions bring one
                 Set(Make("LevelUpFeedback", root, typeof(LevelUpWorldSpaceFeedback)).GetComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", Fill(levelUp));
             Make("SurvivorUpgrader", root, typeof(SurvivorUpgrader));
-            Make("FoodResourceEffect", root, typeof(FoodResourceEffect));
+            AddFeeding(AddTruck()); // the food effect and the transfer of the run's loot at the base
             Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);
             Make("WeaponRepairer", root, typeof(WeaponRepairer));
             Make("UpgradeCostModifierProvider", root, typeof(UpgradeCostModifierProvider));
@@ -138,11 +133,17 @@ namespace Host
         /// <summary>A survivor of this health with a skin (its portrait shows the skin; its skill, if given, is the skin's).</summary>
         public static Character BaseCharacter(string skinId, int health, AbstractCharacterSkill skill = null)
         {
-            var skin = Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", skinId);
-            if (skill != null) Set(skin, "skill", skill);
-            var representation = new CharacterRepresentation();
-            representation.LoadSkin(skin);
+            var representation = Skinned(skinId);
+            if (skill != null) Set(representation.Skin, "skill", skill);
             return new Character(new CharacterStats(health, 1, 1, 1, 1), representation);
+        }
+
+        /// <summary>A survivor's looks: a plain skin of this id (the character panel draws every survivor's skin).</summary>
+        public static CharacterRepresentation Skinned(string skinId = "survivor")
+        {
+            var representation = new CharacterRepresentation();
+            representation.LoadSkin(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", skinId));
+            return representation;
         }
 
         /// <summary>The popup: texts, confirm and cancel buttons, cost panels.</summary>
@@ -341,14 +342,7 @@ namespace Host
             PowerInventory = (shop != null ? (Inventory)Get(shop, "powersInventory") : null) ?? ScriptableObject.CreateInstance<Inventory>();
             var root = canvas.parent;
             var slots = Make("PowerSlots", root).transform;
-            for (int i = 0; i < slotCount; i++)
-            {
-                var slot = Make("PowerSlot" + (i + 1), slots);
-                var energy = ScriptableObject.CreateInstance<EnergyType>();
-                energy.name = "SlotEnergy" + (i + 1);
-                Set(slot.AddComponent<SpecialPowerSlotProxy>(), "energyType", energy);
-                Set(slot.AddComponent<EnergyRefiller>(), "RefreshesPerDay", 1);
-            }
+            for (int i = 0; i < slotCount; i++) PowerSlot("PowerSlot" + (i + 1), slots);
             // The scene's slot manager finds these slots as it would have on waking with them.
             var manager = Set(UnityEngine.Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null);
             Set(Make("SpecialSlotUnlocker", root, typeof(SpecialSlotUnlocker)).GetComponent<SpecialSlotUnlocker>(), "unlockSound", Sound("unlock"));
@@ -375,11 +369,6 @@ namespace Host
             Set(Set(diceLogic, "slotManager", manager), "dicePowerDefinition", dice);
             Set(Set(diceLogic, "playerInventory", PowerInventory), "effectDelay", 0.5f);
             Set(diceLogic, "equippablesToChoseFrom", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", (ScriptableObject[])powersOfTheDay));
-
-            // The truck's engine parts that leaving the base runs (its engine sound, its contact damage).
-            var truck = UnityEngine.Object.FindObjectOfType<SurvivorTruck>();
-            if (Get(truck, "audio") == null) Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
-            if (truck.GetComponentInChildren<BusContactDamage>(true) == null) Make("ContactDamage", truck.transform, typeof(BusContactDamage));
         };
     }
 }

@@ -159,25 +159,17 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>Adds what feeding the survivors at the base takes (or returns the scene's food effect): the truck's engine
-        /// sound and contact damage and the camera where missing, the parts and food overviews where the HUD has none, the food
-        /// effect saving through the game's save manager and tracking the day's survivors (skins looked up in
-        /// <paramref name="skins"/>, else in the run persister's), the temporary-to-permanent transfer with its proxies and sounds
+        /// <summary>Adds (for the base, AddBase) what feeding the survivors at the base takes: the truck's engine sound and
+        /// contact damage where missing, the food effect saving through the game's save manager and tracking the day's
+        /// survivors (skins looked up in the run persister's), the temporary-to-permanent transfer with its proxies and sounds
         /// (it finds the food effect when it wakes), and the starved feedback.</summary>
-        public static FoodResourceEffect AddFeeding(SurvivorTruck truck, params CharacterSkinDefinition[] skins)
+        static void AddFeeding(SurvivorTruck truck)
         {
-            var existing = Object.FindObjectOfType<FoodResourceEffect>();
-            if (existing != null) return existing;
             if (truck.GetComponent<AudioSource>() == null) Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
             if (truck.GetComponentInChildren<BusContactDamage>(true) == null) Make("ContactDamage", truck.transform, typeof(BusContactDamage));
-            if (Camera.main == null) Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-            if (Object.FindObjectOfType<GameBalanceOverview>() == null) Make("PartsOverview", null, typeof(GameBalanceOverview));
-            if (Object.FindObjectOfType<FoodBalanceOverview>() == null) Make("FoodOverview", null, typeof(FoodBalanceOverview));
 
             var game = RAGameManager.FindInstance();
-            var runPersistency = skins.Length == 0 ? RunPersistency() : Set(ScriptableObject.CreateInstance<RunPersistencyManager>(), "_skins",
-                Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", (ScriptableObject[])skins));
-            var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", runPersistency);
+            var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", RunPersistency());
             Set(dayTracking, "missionManager", game.MissionManager);
             var food = Make("FoodResourceEffect", null);
             food.SetActive(false);
@@ -204,8 +196,6 @@ namespace Host
             starved.SetActive(false);
             Set(starved.AddComponent<StarvedWorldSpaceFeedback>(), "prefabToSpawn", starvedPrefab.AddComponent<AddPointsWorldspaceEffectInstance>());
             starved.SetActive(true);
-
-            return effect;
         }
 
         /// <summary>The value of a serialized field, as the scene's other objects hold the same asset.</summary>

@@ -49,7 +49,7 @@ namespace Host
             go.transform.position = position;
             go.SetActive(false);
             var survivor = go.AddComponent<CharacterBehaviour>();
-            survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), Skinned()));
             if (gunDamage > 0f)
             {
                 var muzzle = Make("Muzzle", go.transform, typeof(ParticleSystem));

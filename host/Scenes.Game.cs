@@ -81,6 +81,17 @@ namespace Host
             // J14, J15, J16: the arena and the day's zombie spawner (walkers, runners by threat), quiet: no zombies spawn
             // until a test sets its amounts (Zombies).
             DayZombies(Fight(), Runner(), initial: 0, lurking: 0, amount: 0);
+            // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
+            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
+            var medkitPlus = BaseItem("medkit_plus");
+            var medkit = BaseItem("medkit", medkitPlus);
+            var dice = Power("dice");
+            var heal = Power("heal");
+            var leaderHealth = Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
+            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, Power("airstrike"), heal));
+            BaseItemInventory.AddToInventory(medkit);
+            PowerInventory.AddToInventory(dice);
+            PowerInventory.AddToInventory(heal);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

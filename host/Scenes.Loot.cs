@@ -93,7 +93,7 @@ namespace Host
             go.SetActive(false);
             go.transform.position = position;
             var survivor = go.AddComponent<CharacterBehaviour>();
-            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), Skinned()));
             go.SetActive(true);
             return survivor;
         }

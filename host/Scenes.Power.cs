@@ -86,20 +86,11 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>Adds a special power slot (its energy starts full each day; one refill a day, of the whole slot) and the
-        /// usable of a special power, a heal of 5 a second to the team that takes 2 energy a second from a slot of 10, and
+        /// <summary>Adds a special power slot where the scene has none (PowerSlot) and the usable of a special power, a heal of 5 a second to the team that takes 2 energy a second from a slot of 10, and
         /// the slot manager. Returns the power; the base equips it into the slot.</summary>
         public static SpecialPowerDefinition AddPowerSlot()
         {
-            var energy = Set(ScriptableObject.CreateInstance<EnergyType>(), "startFull", true);
-            energy.name = "SlotEnergy";
-            var slot = Make("PowerSlot1", null);
-            slot.SetActive(false);
-            Set(slot.AddComponent<SpecialPowerSlotProxy>(), "energyType", energy);
-            Set(slot.AddComponent<EnergyResetter>(), "energyType", energy);
-            var refiller = Set(slot.AddComponent<EnergyRefiller>(), "RefreshesPerDay", 1);
-            refiller.RefillAmountInPercent = 1f;
-            slot.SetActive(true);
+            if (Object.FindObjectOfType<SpecialPowerSlotProxy>() == null) PowerSlot("PowerSlot1", null);
 
             var power = Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "megaheal"), "_name", "Mega Heal");
             var healer = Make("MegaHealer", null).AddComponent<MegaHealer>();
@@ -126,6 +117,20 @@ namespace Host
 
             Set(Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null); // found as on waking with the slot
             return power;
+        }
+
+        /// <summary>A special power slot: its energy starts full each day; one refill a day, of the whole slot.</summary>
+        static void PowerSlot(string name, Transform parent)
+        {
+            var energy = Set(ScriptableObject.CreateInstance<EnergyType>(), "startFull", true);
+            energy.name = name.Replace("PowerSlot", "SlotEnergy");
+            var slot = Make(name, parent);
+            slot.SetActive(false);
+            Set(slot.AddComponent<SpecialPowerSlotProxy>(), "energyType", energy);
+            Set(slot.AddComponent<EnergyResetter>(), "energyType", energy);
+            var refiller = Set(slot.AddComponent<EnergyRefiller>(), "RefreshesPerDay", 1);
+            refiller.RefillAmountInPercent = 1f;
+            slot.SetActive(true);
         }
 
         /// <summary>Adds the day's objective system and the truck's start point on the map, and makes the objective "kill

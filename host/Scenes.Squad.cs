@@ -69,7 +69,7 @@ namespace Host
             if (gunDamage > 0f)
                 Set(go.AddComponent<AttackExecuter>(), "muzzleFlash", Make("Flash", go.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
             go.SetActive(true);
-            survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), null));
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 0, 0, 0, 0), Skinned()));
             if (gunDamage > 0f)
             {
                 var info = GunInformation(new BaseWeaponStats { _damage = gunDamage, _range = 10f, _attacksPerSeconds = 1f,

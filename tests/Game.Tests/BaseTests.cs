@@ -6,17 +6,13 @@ using Xunit;
 
 public class BaseTests
 {
-    /// <summary>A fresh session in the Game scene at the base, the run's team these characters (the scene spawns them),
-    /// with the leader buffs; the base's panels see the team as the survivor manager spawns it anew.</summary>
-    static CharacterBehaviour[] AtBase(AbstractCharacterBoostEffect[] leaderBuffs, Character[] team, params System.Action<Transform>[] parts)
+    /// <summary>A fresh session in the Game scene at the base (its own panels, its leader's +10 maximum health), the run's
+    /// team these characters (the scene spawns them).</summary>
+    static CharacterBehaviour[] AtBase(Character[] team)
     {
         World.Fresh();
-        var run = Host.Scenes.Set(new RunState(5), "characters", team);
-        run.DistributedFood = true;
-        RunStateFactory.InjectInstance(run);
+        World.NewRun(5, team);
         World.Load(Host.Scenes.Game);
-        Host.Scenes.AddBase(leaderBuffs, parts);
-        Object.FindObjectOfType<SurvivorManager>().SpawnSurvivors();
         EngineLoop.Run(1f);
         return team.Select(c => Object.FindObjectOfType<SurvivorManager>().BehaviourForCharacter(c)).ToArray();
     }
@@ -71,7 +67,7 @@ public class BaseTests
     [Fact]
     public void J30_Weapons()
     {
-        var team = AtBase(new AbstractCharacterBoostEffect[0], new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()), Host.Scenes.BaseCharacter("ben", 10, Skill()) });
+        var team = AtBase(new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()), Host.Scenes.BaseCharacter("ben", 10, Skill()) });
         var rare = Host.Scenes.Set(Host.Scenes.Set(ScriptableObject.CreateInstance<Rarity>(), "index", 1), "weaponWorthMultiplier", 2f);
         var rifle = new InventoryWeapon(WeaponType("rifle", rare), 0);
         var pistol = new InventoryWeapon(WeaponType("pistol", rare), 0);
@@ -119,11 +115,10 @@ public class BaseTests
     [Fact]
     public void J33_UpgradeSurvivorWithFoodSkillsAndLeader()
     {
-        var leaderHealth = Host.Scenes.Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
         var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
         var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
         ben.Stats.Level = 1;
-        var team = AtBase(new AbstractCharacterBoostEffect[] { leaderHealth }, new[] { anna, ben });
+        var team = AtBase(new[] { anna, ben });
         var food = GameBalance.Instance.FoodBalance;
         food.AddAmount(1 - food.Amount);
 
@@ -153,11 +148,10 @@ public class BaseTests
     [Fact]
     public void J33_LeaderDiesTheNextLeads()
     {
-        var leaderHealth = Host.Scenes.Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
         var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
         var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
         ben.Stats.Level = 1;
-        var team = AtBase(new AbstractCharacterBoostEffect[] { leaderHealth }, new[] { anna, ben });
+        var team = AtBase(new[] { anna, ben });
         var leaders = new System.Collections.Generic.List<CharacterBehaviour>();
         Object.FindObjectOfType<LeaderManager>().NewLeaderAssigned += leaders.Add;
 
@@ -183,17 +177,20 @@ public class BaseTests
     [Fact]
     public void J31_BaseItems()
     {
-        var medkitPlus = Host.Scenes.BaseItem("medkit_plus");
-        var medkit = Host.Scenes.BaseItem("medkit", medkitPlus);
-        AtBase(new AbstractCharacterBoostEffect[0], new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) }, Host.Scenes.BaseItems(medkit, medkitPlus));
-        Host.Scenes.BaseItemInventory.AddToInventory(medkit);
+        AtBase(new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) });
+        var medkit = (BaseItemDefinition)Host.Scenes.BaseItemInventory.EquipablesInInventory.Single(); // the scene's medkit
+        var medkitPlus = (BaseItemDefinition)medkit.Upgrade;
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(100 - parts.Amount);
         var slotsPanel = Object.FindObjectOfType<BaseSlotsPanel>();
         BaseSlotPortrait Slot(int i) => slotsPanel.SpawnedItems.Cast<BaseSlotPortrait>().ElementAt(i);
 
-        // One slot open and the next one shown locked; the open slot takes the item, whose effect starts.
+        // One slot open and the next one shown locked; the scene's medkit was put in the open slot at the start: taken out
+        // (the empty card), the open slot takes the item again, whose effect starts.
         Assert.Equal(new[] { true, false }, slotsPanel.SpawnedItems.Cast<BaseSlotPortrait>().Select(p => p.Slot.IsUnlocked));
+        Assert.Same(medkit, Slot(0).Slot.EquippedContent);
+        Click(Slot(0));
+        Click(Resources.FindObjectsOfTypeAll<BaseItemInventoryPanel>().Single().SpawnedItems.Cast<BaseItemRepresentation>().Single());
         Click(Slot(0));
         var cards = Resources.FindObjectsOfTypeAll<BaseItemInventoryPanel>().Single().SpawnedItems.Cast<BaseItemRepresentation>().ToArray();
         Assert.Equal(new[] { null, medkit }, cards.Select(c => c.BaseItem));
@@ -222,13 +219,10 @@ public class BaseTests
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        var dice = Host.Scenes.Power("dice");
-        var heal = Host.Scenes.Power("heal");
-        var airstrike = Host.Scenes.Power("airstrike");
-        AtBase(new AbstractCharacterBoostEffect[0], new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) },
-            Host.Scenes.PowerSlots(2, dice, airstrike, heal));
-        Host.Scenes.PowerInventory.AddToInventory(dice);
-        Host.Scenes.PowerInventory.AddToInventory(heal);
+        AtBase(new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) });
+        // The scene's powers: the dice and the heal owned, the airstrike among the dice's powers of the day.
+        var dice = Host.Scenes.PowerInventory.EquipablesInInventory.Cast<SpecialPowerDefinition>().Single(p => p.Id == "dice");
+        var heal = Host.Scenes.PowerInventory.EquipablesInInventory.Cast<SpecialPowerDefinition>().Single(p => p.Id == "heal");
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(100 - parts.Amount);
         var panel = Object.FindObjectOfType<SpecialPowerSlotsPanel>();
@@ -252,7 +246,8 @@ public class BaseTests
 
         // Leaving the base, the dice becomes the power of the day (one the team does not own); back from the map, the dice again.
         var diceLogic = Object.FindObjectOfType<DicePowerLogic>();
-        Assert.Same(airstrike, diceLogic.ChosenPower);
+        var airstrike = diceLogic.ChosenPower;
+        Assert.Equal("airstrike", airstrike.Id);
         var truck = Object.FindObjectOfType<SurvivorTruck>();
         truck.StartMovingToMap();
         EngineLoop.Run(1f);

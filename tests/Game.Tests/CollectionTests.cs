@@ -12,7 +12,7 @@ public class CollectionTests
     public void J46_Prestige()
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
+        World.NewRun(1);
         World.Load(Host.Scenes.Game);
         var prestige = Object.FindObjectOfType<PrestigeManager>();
         EngineLoop.Step(0.05f);
@@ -132,12 +132,12 @@ public class CollectionTests
     {
         // A run in the Game scene with the day summary, one survivor, its first mission played.
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(2), "characters", new Character[0]));
+        World.NewRun(2);
         World.Load(Host.Scenes.Game);
         var panel = Object.FindObjectOfType<DaySummaryPanel>();
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
         survivor.gameObject.AddComponent<FleeToBaseHandler>();
-        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation()));
+        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
         RunStateFactory.Instance.AddCharacter(survivor.Character);
         var game = RAGameManager.FindInstance();
         // The scene's map missions have no threat range yet (0, below the lowest threat): give them the lowest.
@@ -155,7 +155,7 @@ public class CollectionTests
         // A base item is found, then the survivor dies and the run is lost.
         var item = ScriptableObject.CreateInstance<BaseItemDefinition>();
         Host.Scenes.FoundItems.AddToInventory(item);
-        survivor.DealDamage(new Damage { damage = 10, damageType = DamageType.Starvation });
+        survivor.DealDamage(new Damage { damage = survivor.Character.Stats.CurrentHealth, damageType = DamageType.Starvation });
         EngineLoop.Run(1f);
         Assert.False(game.WaveInfo.IsWaveRunning);
 

@@ -31,9 +31,13 @@ public class ContinueTests
         game.WinWave();
         for (int i = 0; i < 1200 && GameObjectSingleton<GUIStateManager>.Instance.CurrentState != GUIState.Base; i++) EngineLoop.Step(1f / 60f);
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
-        EngineLoop.Run(3f); // the truck arrives at the base and unloads the team
-        GameBalance.Instance.PartsBalance.AddAmount(12);
-        GameBalance.Instance.FoodBalance.AddAmount(-3);
+        // The truck arrives at the base and unloads the team, who are fed.
+        bool fed = false;
+        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
+        for (int i = 0; i < 600 && !fed; i++) EngineLoop.Step(1f / 60f);
+        Assert.True(fed);
+        GameBalance.Instance.PartsBalance.AddAmount(12 - GameBalance.Instance.PartsBalance.Amount);
+        GameBalance.Instance.FoodBalance.AddAmount(7 - GameBalance.Instance.FoodBalance.Amount);
         Host.Scenes.RunMapPieces().AddPiece();
         GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel = 5;
         game.StartNextWave();

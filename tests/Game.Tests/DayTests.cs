@@ -12,7 +12,7 @@ public class DayTests
     static void Enter(int seed)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.NewRun(seed);
         World.Load(Host.Scenes.Game);
     }
 
@@ -65,7 +65,7 @@ public class DayTests
         // A survivor at the base: the survivor manager takes it into the team when the day begins, and the truck drives
         // it to the map.
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
-        survivor.AddComponent<CharacterBehaviour>();
+        survivor.AddComponent<CharacterBehaviour>().AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
         var game = Game();
         int dusks = 0, ticks = 0;
         game.DangerTimeStarted += () => dusks++;

@@ -16,7 +16,6 @@ public class DaysTests
     static CharacterBehaviour WinDayWithMapPiece(out IMission[] events)
     {
         var survivor = World.EnterDay(8, withTruck: true);
-        Host.Scenes.AddBase();
         var game = Game();
         // The truck drives in and unloads the survivor on the map.
         for (int i = 0; i < 600 && !survivor.IsVisible; i++) EngineLoop.Step(1f / 60f);
@@ -58,11 +57,12 @@ public class DaysTests
         var survivor = WinDayWithMapPiece(out var events);
         Assert.Equal(2, events.Length);
         var stats = survivor.Character.Stats;
+        int maxHealth = stats.MaxHealth;
         stats.SetCurrentHealth(3f);
 
         Assert.Equal(1, PlayEvent(events.OfType<RestMission>().Single(), () => Assert.Equal(3f, stats.CurrentHealth)));
-        Assert.Equal(12, stats.MaxHealth);
-        Assert.Equal(12f, stats.CurrentHealth);
+        Assert.Equal(maxHealth + 2, stats.MaxHealth);
+        Assert.Equal(maxHealth + 2f, stats.CurrentHealth);
         Assert.False(RunStateFactory.Instance.HasEventChoice);
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
         Assert.False(Game().WaveInfo.IsWaveRunning);
@@ -202,15 +202,10 @@ public class DaysTests
         World.Fresh();
         var skin = Skin("plain");
         var team = Enumerable.Range(0, members).Select(_ => new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin))).ToArray();
-        var run = Host.Scenes.Set(new RunState(12), "characters", team);
-        run.DistributedFood = true; // as a new run starts
-        RunStateFactory.InjectInstance(run);
+        World.NewRun(12, team);
         World.Load(Host.Scenes.Game);
-        var truck = Host.Scenes.AddTruck();
-        var feeding = Host.Scenes.AddFeeding(truck, skin);
-        // The Game scene holds no transfer yet, so the truck's dispatcher found none when the scene started: hand it this one.
-        Host.Scenes.Set(truck.GetComponent<SurvivorTruckDispatcher>(), "gameBalanceTempToPermTransition",
-            Object.FindObjectOfType<GameBalanceTempToPermTransition>());
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
+        var feeding = Object.FindObjectOfType<FoodResourceEffect>();
         var balance = GameBalance.Instance;
         balance.FoodBalance.AddAmount(food - balance.FoodBalance.Amount);
         EngineLoop.Run(0.5f);

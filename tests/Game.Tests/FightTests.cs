@@ -8,7 +8,7 @@ public class FightTests
     static StupidEnemy Arena()
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
+        World.NewRun(1);
         World.Load(Host.Scenes.Game);
         return Host.Scenes.Fight();
     }

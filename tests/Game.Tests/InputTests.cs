@@ -11,7 +11,7 @@ public class InputTests
     static (ShootAtPlayerTarget control, CharacterBehaviour survivor) EnterSquadDay(int seed, float gunDamage = 0f)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.NewRun(seed);
         World.Load(Host.Scenes.Game);
         var control = Object.FindObjectOfType<ShootAtPlayerTarget>();
         var survivor = Host.Scenes.SquadSurvivor(10, gunDamage);

@@ -11,7 +11,7 @@ public class LootTests
     static (SurvivorTruck truck, ScrapItem parts) Enter(int seed, int partsPerDay)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.NewRun(seed);
         World.Load(Host.Scenes.Game);
         var truck = Object.FindObjectOfType<SurvivorTruck>();
         // The scene's map loot hands out this many parts a day.

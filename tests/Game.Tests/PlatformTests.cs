@@ -167,7 +167,7 @@ public class PlatformTests
 
             // in the game: the chat client connects at start, the mission vote runs over the cards
             Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", server.Port.ToString()); // the chat server's setting
-            RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(1), "characters", new Character[0]));
+            World.NewRun(1);
             World.Load(Host.Scenes.Game);
             var panel = Object.FindObjectOfType<MissionsPanel>();
             var cards = new MissionCard[2];

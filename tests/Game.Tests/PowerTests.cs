@@ -14,7 +14,7 @@ public class PowerTests
     static (CharacterBehaviour survivor, StupidEnemy zombie) Enter(int seed, System.Action<StupidEnemy> beforeDay = null, System.Action onMap = null)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.NewRun(seed);
         World.Load(Host.Scenes.Game);
         var zombie = Host.Scenes.Fight();
         airstrike = Object.FindObjectOfType<ClickerUsable>(true); // inactive until selected
@@ -24,7 +24,7 @@ public class PowerTests
         foreach (var part in new[] { typeof(AIPathDDFast), typeof(LootSack), typeof(LootableProgressLootBehaviour), typeof(FleeToBaseHandler) })
             survivorObject.AddComponent(part);
         var survivor = survivorObject.AddComponent<CharacterBehaviour>();
-        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
+        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
         survivorObject.SetActive(true);
 
         // The day's driver dispatches the truck: the survivor boards, the map is generated under the loading screen (what
@@ -87,7 +87,7 @@ public class PowerTests
         var (survivor, _) = Enter(3, _ =>
         {
             power = Host.Scenes.AddPowerSlot();
-            slot = GameObjectSingleton<SpecialPowerSlotManager>.Instance.Slots.Single();
+            slot = GameObjectSingleton<SpecialPowerSlotManager>.Instance.Slots.First(); // the scene's open slot
             slot.Equip(power); // as the base's power inventory does
         });
         var heal = (TickingAutoUsable)slot.MyUsable;

@@ -49,7 +49,7 @@ public class RunTests
         EngineLoop.Run(1f);
         Assert.Null(finished);
 
-        survivor.DealDamage(new Damage { damage = 6, damageType = DamageType.Starvation });
+        survivor.DealDamage(new Damage { damage = survivor.Character.Stats.CurrentHealth, damageType = DamageType.Starvation });
         EngineLoop.Run(1f);
         Assert.False(finished);
         Assert.False(game.WaveInfo.IsWaveRunning);

@@ -13,7 +13,7 @@ public class WaveTests
     static CharacterBehaviour Enter(int seed, int health = 10)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.NewRun(seed);
         World.Load(Host.Scenes.Game);
         var survivor = new GameObject("Survivor");
         survivor.SetActive(false);
@@ -23,7 +23,7 @@ public class WaveTests
         survivor.AddComponent<LootableProgressLootBehaviour>();
         survivor.AddComponent<LootSack>();
         var behaviour = survivor.AddComponent<CharacterBehaviour>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), null));
+        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), Host.Scenes.Skinned()));
         survivor.SetActive(true);
         return behaviour;
     }
@@ -107,9 +107,14 @@ public class WaveTests
         var survivor = Enter(9, health: 100000);
         Random.InitState(9);
         Host.Scenes.Zombies(Host.Scenes.Fight(), Host.Scenes.Runner(), initial: 0, lurking: 0);
-        // The first room is the one nearest the truck when the wave starts: the truck stands at this map's survivor spawn
-        // point (about (10, -4) for this seed), so the first room is put beside it and the second further off.
-        var rooms = Host.Scenes.Factory(new Vector3(12f, -2f, 0f), new Vector3(2f, -2f, 0f));
+        // The first room is the one nearest the truck when the wave starts: the truck stands at the map's survivor spawn
+        // point, so once the map is made the first room is put beside it and the second further off.
+        var rooms = Host.Scenes.Factory(Vector3.zero, Vector3.zero);
+        Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
+        {
+            rooms[0].transform.position = spawn.position + new Vector3(2f, 2f, 0f);
+            rooms[1].transform.position = spawn.position + new Vector3(-8f, 2f, 0f);
+        };
         EngineLoop.Step(1f / 60f);
         var game = Game();
         var final = Object.FindObjectOfType<FinalWaveController>();
@@ -143,7 +148,7 @@ public class WaveTests
 
         // The survivor opens the door and goes through: the second room, its spawn point, the key used up, the alarm off.
         door.Loot(sack);
-        for (int i = 0; i < 20 && final.RoomIndex == 0; i++) EngineLoop.Run(1f);
+        for (int i = 0; i < 1200 && final.RoomIndex == 0; i++) EngineLoop.Step(1f / 60f);
         Assert.Equal(1, final.RoomIndex);
         Assert.True(survivor.IsVisible);
         Assert.True(Vector2.Distance(survivor.Position, rooms[1].SpawnPosition) < 1.5f);

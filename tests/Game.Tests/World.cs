@@ -24,6 +24,15 @@ static class World
         Host.Scenes.RegisterAll();
     }
 
+    /// <summary>Injects a run of this seed and team as a new run starts (RunPersistencyManager: its food already handed out).</summary>
+    public static RunState NewRun(int seed, params Character[] team)
+    {
+        var run = Host.Scenes.Set(new RunState(seed), "characters", team);
+        run.DistributedFood = true;
+        RunStateFactory.InjectInstance(run);
+        return run;
+    }
+
     /// <summary>Forgets the save files and the run state the game holds in memory, as a new run of the program would.</summary>
     public static void Restart()
     {
@@ -57,13 +66,13 @@ static class World
     public static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
     {
         World.Fresh();
-        RunStateFactory.InjectInstance(Host.Scenes.Set(new RunState(seed), "characters", new Character[0]));
+        World.NewRun(seed);
         World.Load(Host.Scenes.Game);
         if (withTruck) Host.Scenes.AddTruck();
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
         var behaviour = survivor.AddComponent<CharacterBehaviour>();
         survivor.AddComponent<FleeToBaseHandler>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), null));
+        behaviour.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
 
         var game = RAGameManager.FindInstance();
         var map = UnityEngine.Object.FindObjectOfType<MapGenerationCoordinator>();
