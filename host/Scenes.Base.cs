@@ -166,7 +166,8 @@ namespace Host
             go.SetActive(true);
         }
 
-        /// <summary>The weapon inventory panel: a grid of weapon cards (prefab), new-item badge, sell-all button per rarity.</summary>
+        /// <summary>The weapon inventory panel: a grid of weapon cards (prefab), new-item badge, the sell-all button of the
+        /// starting weapons' rarity.</summary>
         static void AddWeaponPanel(Transform canvas)
         {
             var go = Ui("WeaponInventoryPanel", canvas);
@@ -184,7 +185,7 @@ namespace Host
             var badge = Ui("NewBadge", go.transform, typeof(NewItemBadge)).GetComponent<NewItemBadge>();
             Set(badge, "inventory", WeaponInventory);
             Set(panel, "newItemBadge", badge);
-            Set(panel, "sellAllButtons", new Button[0]);
+            AddSellAllButton(StarterRarity);
 
             var card = EngineLoop.CreatePrefab("WeaponCard");
             card.AddComponent<RectTransform>();
@@ -199,8 +200,8 @@ namespace Host
             go.SetActive(true);
         }
 
-        /// <summary>A sell-all button of the weapon panel for weapons of this rarity.</summary>
-        public static Button AddSellAllButton(Rarity rarity)
+        /// <summary>The weapon panel's sell-all button for weapons of this rarity.</summary>
+        static void AddSellAllButton(Rarity rarity)
         {
             var panel = weaponPanel;
             var go = Ui("SellAll " + rarity.name, panel.transform);
@@ -215,7 +216,6 @@ namespace Host
             button.onClick.AddListener(sell.HandleSell);
             Set(panel, "sellAllButtons", new[] { button });
             go.SetActive(true);
-            return button;
         }
 
         /// <summary>The survivors' panel: a portrait (prefab) per survivor, with its weapon.</summary>

@@ -109,6 +109,9 @@ namespace Host
             return prefab;
         }
 
+        /// <summary>The rarity of the starting team's pistols.</summary>
+        static Rarity StarterRarity;
+
         /// <summary>The starting team: InitialSurvivorSpawner with the run persister's four plain skins of one skill (the first for the tutorial), two
         /// survivors, and a pistol for each from the start weapon list.</summary>
         static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
@@ -121,7 +124,8 @@ namespace Host
             var pistol = GunInformation(new BaseWeaponStats { _damage = 5f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
             var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
-            Set(pistolType, "rarity", ScriptableObject.CreateInstance<Rarity>());
+            Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
+            StarterRarity.name = "Common";
             foreach (var field in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" })
                 Set(pistolType, field, new WeaponModifierDefinition[0]);
 

@@ -75,7 +75,8 @@ public class BaseTests
         rifle.Repair(true);
         var inventory = Host.Scenes.WeaponInventory;
         foreach (var weapon in new[] { rifle, pistol, knife }) inventory.AddToInventory(weapon);
-        var sellAll = Host.Scenes.AddSellAllButton(rare);
+        var sellAll = Object.FindObjectOfType<SellAllWeaponsButton>(true); // the scene's, set to this rarity
+        Host.Scenes.Set(sellAll, "targetRarity", rare);
         var parts = GameBalance.Instance.PartsBalance;
         parts.AddAmount(15 - parts.Amount);
 
@@ -106,7 +107,7 @@ public class BaseTests
         Confirm();
         Assert.Equal(5 + 13, parts.Amount);
         Assert.Equal(new[] { null, knife }, Cards().Select(c => c.Weapon));
-        sellAll.Press();
+        sellAll.GetComponent<UnityEngine.UI.Button>().Press();
         Confirm();
         Assert.Equal(new IEquipable[] { rifle }, inventory.EquipablesInInventory);
         Assert.Equal(5 + 13 + 8, parts.Amount);
