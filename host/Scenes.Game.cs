@@ -64,6 +64,7 @@ namespace Host
             Set(game, "timeUntilNight", 60f);
             Set(game, "nightWaveTickInterval", 10f);
             manager.SetActive(true);
+            AddDayHud();
 
             // The base's prestige (first year 100 parts) and the run's day summary (it watches the game manager's missions).
             AddPrestige(null, 100);
@@ -179,6 +180,27 @@ namespace Host
             Set(missions, "content", cards);
             Set(missions, "itemPrefab", MissionCardPrefab());
             panel.SetActive(true);
+        }
+
+        /// <summary>The day's HUD under the canvas: the time display (the day's remaining time, then the night's, and the sun
+        /// and moon bar), the day bar with its day numbers, and the base's gate (closed on the first night).</summary>
+        static void AddDayHud()
+        {
+            var canvas = GameObject.Find("Canvas").transform;
+            var time = Make("GameTime", canvas).AddComponent<GameTimeDisplay>();
+            Set(time, "waveTime", Make("WaveTime", time.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
+            Set(Set(time, "daytimeColor", Color.white), "nighttimeColor", Color.red);
+            Set(time, "sunMoonBar", Make("SunMoonBar", time.transform, typeof(RectTransform)).AddComponent<SunMoonBar>());
+            var dayBar = Make("DayBar", canvas, typeof(RectTransform));
+            dayBar.SetActive(false);
+            Set(dayBar.AddComponent<DayBar>(), "numberPrefab", EngineLoop.CreatePrefab("DayNumber").AddComponent<TMPro.TextMeshProUGUI>());
+            Set(Set(dayBar.GetComponent<DayBar>(), "content", Make("Numbers", dayBar.transform).transform), "numberWidth", 40f);
+            dayBar.SetActive(true);
+            var gate = Make("Gate", null).AddComponent<GateController>();
+            Set(gate, "gate", Make("Door", gate.transform).transform);
+            var open = Make("Open", gate.transform).transform;
+            open.localPosition = new Vector3(0f, 2f, 0f);
+            Set(Set(gate, "closedTarget", Make("Closed", gate.transform).transform), "openTarget", open);
         }
 
         /// <summary>A mission card: its button selects it; title, picture, stat bars, colours by threat, vote field.</summary>

@@ -79,9 +79,17 @@ public class DayTests
         EngineLoop.Run(game.TimeUntilNight - 1f);
         Assert.InRange(game.DayProgress.Progress, 0.9f, 0.999f);
         Assert.Equal(0, dusks);
+        // The day HUD: the day's time left and the sun's way across the bar.
+        var waveTime = World.Find("Canvas/GameTime/WaveTime").GetComponent<TMPro.TextMeshProUGUI>();
+        var sunMoon = Object.FindObjectOfType<SunMoonBar>();
+        Assert.Equal(Color.white, waveTime.color);
+        Assert.InRange(sunMoon.Percentage, 0.9f, 0.999f);
 
         EngineLoop.Run(2f);
         Assert.Equal(1, dusks);
+        Assert.Equal(Color.red, waveTime.color);
+        Assert.Equal(((TimeBasedWaveProgress)game.DayProgress).NightProgressRepresentation, waveTime.text);
+        Assert.Equal(1f, sunMoon.Percentage);
         EngineLoop.Run(25f);
         Assert.Equal(1, dusks);
         Assert.Equal(2, ticks);
