@@ -35,7 +35,7 @@ namespace Host
 
             BuildMap();
 
-            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[] { RunPersistency() });
+            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() });
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             AddStartingTeam(save, survivors, weapons);
             AddTruck();
@@ -57,9 +57,7 @@ namespace Host
             Set(game, "missionManager", Missions());
             Set(game, "saveGameManager", save);
             Set(game, "runPersistency", RunPersistency());
-            var runRater = ScriptableObject.CreateInstance<RunRater>();
-            Set(runRater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[0]));
-            Set(runRater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", new ScriptableObject[0]));
+            var runRater = RunRating(difficulty);
             Set(game, "runRater", runRater);
             Set(game, "timeUntilNight", 60f);
             Set(game, "nightWaveTickInterval", 10f);
@@ -93,6 +91,8 @@ namespace Host
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
             PowerInventory.AddToInventory(heal);
+            // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
+            AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

@@ -112,14 +112,14 @@ namespace Host
         }
 
         /// <summary>The run rating: chill points (5 a 10 chilled) and a difficulty bonus (+50% on the difficulty
-        /// given). The lead hands it to the game scene's RunRater fields (RatingPanel, RunSpecializationExperienceRewarder).</summary>
+        /// given), with the names the rating panel shows.</summary>
         public static RunRater RunRating(Difficulty bonusDifficulty)
         {
             var chill = ScriptableObject.CreateInstance<ChillRating>();
             Set(chill, "ratingInterval", 10);
-            Set(chill, "pointsPerInterval", 5f);
+            Set(Set(chill, "pointsPerInterval", 5f), "nameKey", "chill");
             var difficulty = ScriptableObject.CreateInstance<DifficultyRating>();
-            Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = bonusDifficulty, bonusMultiplier = 0.5f } });
+            Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = bonusDifficulty, bonusMultiplier = 0.5f, nameOverride = "difficulty" } });
             var rater = ScriptableObject.CreateInstance<RunRater>();
             Set(rater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", new ScriptableObject[] { chill }));
             return Set(rater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[] { difficulty }));

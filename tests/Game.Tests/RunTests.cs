@@ -1,5 +1,6 @@
 // Jobs J24, J26: the end of a day on the map — recalled and won, or the whole team dead and the run lost.
 using System.Linq;
+using System.Reflection;
 using MapGeneration;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,12 @@ public class RunTests
         Assert.Same(survivor, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Single());
         var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
         save.Save("runState", "a run in progress");
+        RunRatingStatsFactory.ResetInstance();
+        var rater = (RunRater)typeof(RAGameManager).GetField("runRater", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+        ((ChillRating)rater.OrderedRatables.Single()).Chill(120);
+        int score = rater.FinalScore;
+        var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
+        long experience = leveling.Experience;
         bool? finished = null;
         game.GameFinished += won => finished = won;
 
@@ -55,5 +62,20 @@ public class RunTests
         Assert.False(game.WaveInfo.IsWaveRunning);
         Assert.Null(game.MissionManager.SelectedMission);
         Assert.False(save.KeyExists("runState"));
+
+        // The end-game panel shows the defeat and the day, then the run's rating; the run specialization gained its score as XP.
+        EngineLoop.Run(8f);
+        Assert.True(World.Find("Canvas/EndGamePanel/defeatObject").activeSelf);
+        Assert.False(World.Find("Canvas/EndGamePanel/victoryObject").activeSelf);
+        Assert.Equal("DAY 1", World.Find("Canvas/EndGamePanel/currentDayField").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(90, score); // 60 chill points, +50% on the scene's difficulty
+        Assert.Equal("90", World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(score, leveling.Experience - experience);
+        Assert.True(save.KeyExists("runSpecializationProgress_standard"));
+
+        // Back to the menu.
+        World.Find("Canvas/EndGamePanel/BackToMenuButton").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(3f);
+        Assert.Equal(Host.Scenes.MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }
