@@ -92,6 +92,10 @@ namespace Host
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
             PowerInventory.AddToInventory(heal);
+            // J21, J23: the map's houses with the rescue of survivors (a weapon of the starting list into the base's weapons) and
+            // the vending machines of the merchant's stock, placed on the generated map by their spawners.
+            AddSurvivorHouses(weapons);
+            AddVendingMachines(MerchantStock);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

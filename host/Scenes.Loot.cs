@@ -1,6 +1,8 @@
 // The "Game" scene's loot pieces: the map loot handed out at the start of a day, the click that sends a survivor to
 // loot, and survivors who loot and pick up what falls out.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -115,66 +117,87 @@ namespace Host
             return go;
         }
 
-        /// <summary>The rescue of survivors: the lootable house spawner (its houses filled with a few food); the survivor loot
-        /// spawner (on a rescue mission to a map of the lowest loot level, a survivor of this skin waits in a house, found with
-        /// food and the starter weapon); one house on the map at the position, where a survivor can wait; and, when the scene
-        /// has none yet, the team's character prefab. Returns the inventory the starter weapon goes to.</summary>
-        public static Inventory AddSurvivorRescue(Vector3 housePosition, CharacterSkinDefinition skin, WeaponTypeSpecification starterWeapon)
+        /// <summary>The map's houses and the rescue of survivors: a house in each tile of the map's tile bank without a road (its
+        /// front, door, feedback and the place where a survivor can wait); the lootable house spawner, which makes lootable houses
+        /// (one of the map loot's parts in each) of the generated map's house fronts and may make a secret house of one more; and
+        /// the survivor loot spawner: on a rescue mission to a map of the lowest loot level, a survivor of the run's skins waits in
+        /// one of the houses far from the truck, found with two food and a weapon of the starting team's list, which goes to the
+        /// weapon inventory.</summary>
+        public static void AddSurvivorHouses(Inventory weapons)
         {
-            var manager = UnityEngine.Object.FindObjectOfType<SurvivorManager>();
-            if (typeof(SurvivorManager).GetField("characterPrefab", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager) == null)
-            {
-                var character = LooterBody(EngineLoop.CreatePrefab("Character"));
-                character.AddComponent<CharacterBehaviour>();
-                Set(manager, "characterPrefab", character);
-            }
+            foreach (var tile in MapTiles().Where(t => t.Connections.All(c => c.connectionType == ConnectionType.House)))
+                SurvivorHouse(tile.transform);
 
-            var food = EngineLoop.CreatePrefab("Food");
-            food.AddComponent<CircleCollider2D>().radius = 0.2f;
-            food.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Food = 1 };
-            var items = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = food, weight = 1 } });
+            var parts = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = MapLootParts.gameObject, weight = 1 } });
             var crate = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
-            Set(Set(Set(crate, "regularList", items), "minRandomItems", 1), "maxRandomItems", 1);
+            Set(Set(Set(crate, "regularList", parts), "minRandomItems", 1), "maxRandomItems", 1);
             Set(Set(Set(crate, "minRareItems", 0), "additionalRareItems", 0), "spawnChance", 1f);
             var house = EngineLoop.CreatePrefab("LootableHouse");
             house.AddComponent<LootableHouse>().TimeNeeded = 2f;
             var houses = Make("LootableHouseSpawner", null, typeof(LootableHouseSpawner)).GetComponent<LootableHouseSpawner>();
             Set(Set(houses, "lootableHousePrefab", house), "worldCrateTypes", new[] { crate });
+            Set(Set(houses, "secretLootableHousePrefab", SecretHouse()), "secretCrateSpecification", crate);
 
-            var skins = Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { skin });
-            var inventory = ScriptableObject.CreateInstance<Inventory>();
+            var food = EngineLoop.CreatePrefab("Food");
+            food.AddComponent<CircleCollider2D>().radius = 0.2f;
+            food.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Food = 1 };
+            var skins = RunPersistency().Skins;
             var rescued = EngineLoop.CreatePrefab("RescuedSurvivor");
             var spawnLoot = rescued.AddComponent<SurvivorSpawnLoot>();
             spawnLoot.AvailableSkins = skins;
-            Set(spawnLoot, "possibleInitialWeaponProviders", new AbstractScriptableObjectList[] {
-                Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { starterWeapon }) });
-            Set(spawnLoot, "weaponInventory", inventory);
+            Set(spawnLoot, "possibleInitialWeaponProviders", new[] { Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(), "startingWeaponList") });
+            Set(spawnLoot, "weaponInventory", weapons);
             var survivors = Make("SurvivorLootSpawner", null, typeof(SurvivorLootSpawner)).GetComponent<SurvivorLootSpawner>();
             Set(Set(survivors, "availableSkins", skins), "foodItem", food);
             Set(survivors, "survivorForLootLevels", new[] { new SurvivorForLootLevel {
                 lootLevel = MapLootNiveu.LOWEST, availableSkins = skins, SurvivorPrefab = rescued, numberOfFood = 2 } });
+        }
 
+        /// <summary>The tile prefabs of the map's tile bank.</summary>
+        static IEnumerable<TilePrefab> MapTiles() =>
+            UnityEngine.Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().Settings.priorityLevels
+                .SelectMany(l => l.generatorConfigurations).Select(c => c.generator).OfType<MapGeneration.TileMapGenSetting>()
+                .SelectMany(s => s.tileBank).SelectMany(g => g.Tiles);
+
+        /// <summary>A house of 2 by 2 in the middle of the tile: its front (the lootable house's place) with the door, its
+        /// feedback, and the place where a survivor waits (shown when the survivor loot spawner picks the house).</summary>
+        static void SurvivorHouse(Transform tile)
+        {
             var composite = new GameObject("SurvivorHouse", typeof(RectTransform));
-            composite.transform.position = housePosition;
-            ((RectTransform)composite.transform).sizeDelta = new Vector2(3f, 3f);
+            composite.transform.SetParent(tile, false);
+            composite.transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
+            ((RectTransform)composite.transform).sizeDelta = new Vector2(2f, 2f);
             composite.AddComponent<MapGeneration.CompositePrefab>();
             var front = new GameObject("Front", typeof(RectTransform));
             front.transform.SetParent(composite.transform, false);
-            front.transform.localPosition = new Vector3(0f, -1f, 0f);
-            ((RectTransform)front.transform).sizeDelta = new Vector2(3f, 1f);
+            front.transform.localPosition = new Vector3(0f, -0.75f, 0f);
+            ((RectTransform)front.transform).sizeDelta = new Vector2(2f, 0.5f);
             front.AddComponent<DestroyIfNotFrontFacing>();
-            Make("Door", front.transform, typeof(LootableHouseDoorTarget), typeof(SpriteRenderer)).transform.localPosition = new Vector3(0f, -0.5f, 0f);
+            Make("Door", front.transform, typeof(LootableHouseDoorTarget), typeof(SpriteRenderer)).transform.localPosition = new Vector3(0f, -0.25f, 0f);
             var feedback = Make("Feedback", composite.transform, typeof(LootableHouseFeedback)).GetComponent<LootableHouseFeedback>();
             Set(feedback, "helpBanner", Make("HelpBanner", feedback.transform));
             var waiting = Make("SurvivorWaiting", composite.transform);
-            waiting.SetActive(false);
             var representation = waiting.AddComponent<SurvivorHouseLootRepresentation>();
             Set(Set(representation, "character", Make("Skin", waiting.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()), "houseFeedback", feedback);
             var container = Make("Container", waiting.transform);
             container.SetActive(false);
             Set(Set(representation, "characterContainer", container), "ZombieSpawnsContainer", Make("ZombieSpawns", waiting.transform).transform);
-            waiting.SetActive(true);
-            return inventory;
+        }
+
+        /// <summary>A secret house: boarded up (one board, broken by one hit), a lootable house inside.</summary>
+        static GameObject SecretHouse()
+        {
+            var prefab = EngineLoop.CreatePrefab("SecretHouse");
+            var secret = prefab.AddComponent<SecretLootable>();
+            var sound = Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new AudioClip[] { null });
+            Set(Set(Set(secret, "neededHits", 1), "impactSound", sound), "secretFound", sound);
+            Set(secret, "doorBoards", Make("DoorBoards", prefab.transform));
+            Set(secret, "blockingboards", new[] { Make("Board", prefab.transform, typeof(SpriteRenderer), typeof(PerspectiveSortOrder)) });
+            var inside = Make("House", prefab.transform);
+            inside.SetActive(false);
+            inside.AddComponent<LootableHouse>().TimeNeeded = 2f;
+            Set(secret, "lootableHouse", inside);
+            return prefab;
         }
 
         /// <summary>A kind of weapon of common rarity, a plain gun with no mods.</summary>

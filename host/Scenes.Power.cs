@@ -2,6 +2,7 @@
 // airstrike (its energy, refill and toggle row), a special power slot holding a heal; the day's objective system; the
 // vending machine with its shop, panel and purchase prompt; the slot machine of day events.
 using System;
+using System.Linq;
 using System.Reflection;
 using Com.LuisPedroFonseca.ProCamera2D;
 using TMPro;
@@ -236,20 +237,22 @@ namespace Host
         /// <summary>The stock definition of the vending machines of the scene's merchant (AddMerchant).</summary>
         public static ShopItemsDefinition MerchantStock { get; private set; }
 
-        /// <summary>A vending machine on the map at the position, selling the stock for parts, opened in 3 seconds; and the
-        /// looter that sends a survivor to what the player clicks.</summary>
-        public static VendingMachine AddVendingMachine(ShopItemsDefinition stock, Vector3 position)
+        /// <summary>The vending machines: a spawn point in the middle of each tile of the map's tile bank without a house, and the
+        /// spawner that, once the map's houses are placed, puts a vending machine (selling the stock for parts, opened in 3
+        /// seconds) on one of the spawn points far from the truck (spawn chance 1). The scene's houses come first (AddSurvivorHouses).</summary>
+        public static VendingMachineSpawner AddVendingMachines(ShopItemsDefinition stock)
         {
-            if (Object.FindObjectOfType<CurrencyLooter>() == null)
-                Set(Make("CurrencyLooter", null).AddComponent<CurrencyLooter>(), "normalLootMask", (LayerMask)1);
-            var machine = Make("VendingMachine", null, typeof(BoxCollider2D));
-            machine.SetActive(false);
-            machine.transform.position = position;
-            var vending = Set(machine.AddComponent<VendingMachine>(), "shopItems", stock);
+            foreach (var tile in MapTiles().Where(t => t.Connections.All(c => c.connectionType == ConnectionType.Road)))
+                Make("VendingMachineSpawnPoint", tile.transform, typeof(VendingMachineSpawnPoint)).transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
+            var prefab = EngineLoop.CreatePrefab("VendingMachine");
+            prefab.AddComponent<BoxCollider2D>();
+            var vending = Set(prefab.AddComponent<VendingMachine>(), "shopItems", stock);
             Set(Set(vending, "canBuyFood", true), "containedPrefabs", new GameObject[0]);
             vending.TimeNeeded = 3f;
-            machine.SetActive(true);
-            return vending;
+            var spawner = Make("VendingMachineSpawner", null, typeof(VendingMachineSpawner)).GetComponent<VendingMachineSpawner>();
+            Set(spawner, "vendingPrefabs", new[] { vending });
+            spawner.BaseSpawnChance = 1f;
+            return spawner;
         }
 
         /// <summary>Adds the base's slot machine of day events (a spin costs 50 parts at first) and its button; the events on

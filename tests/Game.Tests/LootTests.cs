@@ -122,22 +122,28 @@ public class LootTests
         Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
     }
 
-    /// <summary>A rescue day of seed 13: a survivor of the team at the truck, the rescue pieces with a house far from the
-    /// truck where Rosa Diaz waits; the house is clicked once the day runs.</summary>
+    /// <summary>A rescue day of seed 13: a survivor of the team at the truck; the scene's survivor loot spawner lets Rosa Diaz
+    /// wait, with a revolver, in one of the generated map's houses far from the truck; the house is clicked once the day runs.</summary>
     static (CharacterBehaviour survivor, LootableHouse house, Inventory inventory, SurvivorManager team) RescueDay()
     {
         var (truck, _) = Enter(13, partsPerDay: 0);
         var skin = Host.Scenes.Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "OverrideFirstName", "Rosa");
         Host.Scenes.Set(skin, "OverrideLastName", "Diaz");
-        var inventory = Host.Scenes.AddSurvivorRescue(new Vector3(14f, -2f, 0f), skin, Host.Scenes.LootWeaponType("revolver"));
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        var rescue = (SurvivorForLootLevel[])typeof(SurvivorLootSpawner).GetField("survivorForLootLevels", flags).GetValue(Object.FindObjectOfType<SurvivorLootSpawner>());
+        rescue[0].availableSkins = Host.Scenes.Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { skin });
+        var spawnLoot = rescue[0].SurvivorPrefab.GetComponent<SurvivorSpawnLoot>();
+        Host.Scenes.Set(spawnLoot, "possibleInitialWeaponProviders", new AbstractScriptableObjectList[] {
+            Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { Host.Scenes.LootWeaponType("revolver") }) });
+        var inventory = (Inventory)typeof(SurvivorSpawnLoot).GetField("weaponInventory", flags).GetValue(spawnLoot);
         var survivor = Host.Scenes.Looter(Vector3.zero);
         var game = RAGameManager.FindInstance();
         var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
         settings.lootNiveu = MapLootNiveu.LOWEST;
         StartDay(truck, new MapMission("Missions/Rescue", settings, null, null, "rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>(), null));
-        var house = Object.FindObjectOfType<LootableHouse>();
+        var house = (LootableHouse)Assert.Single(ScriptableObject.CreateInstance<SurvivorHouseDefiner>().GetProgressLootables(Object.FindObjectsOfType<ProgressLootable>()));
         Assert.Equal(2, house.ContainedPrefabs.Length);
-        Assert.True(World.Find("SurvivorHouse/SurvivorWaiting/Container").activeSelf);
+        Assert.True(house.GetComponentInParent<CompositePrefab>().transform.Find("SurvivorWaiting/Container").gameObject.activeSelf);
         var team = Object.FindObjectOfType<SurvivorManager>();
         Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
         return (survivor, house, inventory, team);

@@ -170,9 +170,9 @@ public class PowerTests
     [Fact]
     public void J21_VendingMachine()
     {
-        ShopItemsDefinition stock = null;
-        VendingMachine machine = null;
-        Enter(7, _ => machine = Host.Scenes.AddVendingMachine(stock = Host.Scenes.MerchantStock, new Vector3(2f, 2f, 0f)));
+        Enter(14);
+        var stock = Host.Scenes.MerchantStock;
+        var machine = Object.FindObjectOfType<VendingMachine>(); // put on the generated map by the scene's spawner
         Assert.Equal(5, machine.CurrentStock.Count);
         Assert.All(machine.CurrentStock, offer => Assert.InRange(offer.price, 0.7f * offer.sellable.PriceToPurchase - 1, 1.3f * offer.sellable.PriceToPurchase));
         var parts = GameBalance.Instance.PartsBalance;
@@ -183,7 +183,7 @@ public class PowerTests
         EngineLoop.Run(1f);
         Assert.NotNull(machine.CurrentLooter);
         Assert.False(panel.IsExpanded);
-        EngineLoop.Run(5f); // the survivor has walked up to the machine and worked it open
+        for (int i = 0; i < 30 && !panel.IsExpanded; i++) EngineLoop.Run(0.5f); // the survivor walks up to the machine (far from the truck) and works it open
         Assert.True(panel.IsExpanded);
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
         Assert.Equal(5, panel.SpawnedItems.Count);
