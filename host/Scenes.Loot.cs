@@ -103,10 +103,16 @@ namespace Host
         /// <summary>Adds a looting survivor's components (all but the character) to the object.</summary>
         static GameObject LooterBody(GameObject go)
         {
-            foreach (var type in new[] { typeof(CircleCollider2D), typeof(Pathfinding.AIPathDD), typeof(LootSack), typeof(CharacterLoot),
-                typeof(LootableProgressLootBehaviour), typeof(PickUpInRadius), typeof(CurrencyLootBehaviour) })
+            go.AddComponent<CircleCollider2D>().radius = 0.3f;
+            go.AddComponent<Pathfinding.AIPathDD>();
+            return LootParts(go);
+        }
+
+        /// <summary>Adds a survivor's loot parts to the object: the loot sack, the looting of lootables and the pick-up of loot nearby.</summary>
+        static GameObject LootParts(GameObject go)
+        {
+            foreach (var type in new[] { typeof(LootSack), typeof(CharacterLoot), typeof(LootableProgressLootBehaviour), typeof(PickUpInRadius), typeof(CurrencyLootBehaviour) })
                 go.AddComponent(type);
-            go.GetComponent<CircleCollider2D>().radius = 0.3f;
             Set(go.GetComponent<CharacterLoot>(), "lootSack", go.GetComponent<LootSack>());
             var pickUp = go.GetComponent<PickUpInRadius>();
             Set(pickUp, "radius", 4f);
@@ -122,11 +128,19 @@ namespace Host
         /// (one of the map loot's parts in each) of the generated map's house fronts and may make a secret house of one more; and
         /// the survivor loot spawner: on a rescue mission to a map of the lowest loot level, a survivor of the run's skins waits in
         /// one of the houses far from the truck, found with two food and a weapon of the starting team's list, which goes to the
-        /// weapon inventory.</summary>
+        /// weapon inventory; the tutorial's first map is such a rescue mission (in the tutorial, houses stand only where marked:
+        /// here, all of them). The team's characters get the loot parts (sack, looting, pick-up) to loot what they are sent to.</summary>
         public static void AddSurvivorHouses(Inventory weapons)
         {
+            var skins = RunPersistency().Skins;
             foreach (var tile in MapTiles().Where(t => t.Connections.All(c => c.connectionType == ConnectionType.House)))
-                SurvivorHouse(tile.transform);
+                SurvivorHouse(tile.transform, skins.Objects<CharacterSkinDefinition>().Last());
+            // The team's characters loot what they are sent to (a house, a machine, a container).
+            var character = Get<GameObject>(UnityEngine.Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
+            if (character.GetComponent<LootSack>() == null) LootParts(character);
+            // The tutorial's first map is a rescue mission (its houses are the marked ones).
+            foreach (var generator in Get<MapMissionGenerator[]>(RAGameManager.FindInstance().MissionManager, "firstTutorialMissionGenerators"))
+                Set(Get<AbstractMissionAdjuster>(generator, "beforeStartModifier"), "forceASurvivorMission", true);
 
             var parts = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = MapLootParts.gameObject, weight = 1 } });
             var crate = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
@@ -141,7 +155,6 @@ namespace Host
             var food = EngineLoop.CreatePrefab("Food");
             food.AddComponent<CircleCollider2D>().radius = 0.2f;
             food.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Food = 1 };
-            var skins = RunPersistency().Skins;
             var rescued = EngineLoop.CreatePrefab("RescuedSurvivor");
             var spawnLoot = rescued.AddComponent<SurvivorSpawnLoot>();
             spawnLoot.AvailableSkins = skins;
@@ -160,14 +173,17 @@ namespace Host
                 .SelectMany(s => s.tileBank).SelectMany(g => g.Tiles);
 
         /// <summary>A house of 2 by 2 in the middle of the tile: its front (the lootable house's place) with the door, its
-        /// feedback, and the place where a survivor waits (shown when the survivor loot spawner picks the house).</summary>
-        static void SurvivorHouse(Transform tile)
+        /// feedback, and the place where a survivor waits (shown when the survivor loot spawner picks the house); marked for the
+        /// tutorial as a house where a survivor of this skin may wait, holding one of the map loot's parts.</summary>
+        static void SurvivorHouse(Transform tile, CharacterSkinDefinition tutorialSkin)
         {
             var composite = new GameObject("SurvivorHouse", typeof(RectTransform));
             composite.transform.SetParent(tile, false);
             composite.transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
             ((RectTransform)composite.transform).sizeDelta = new Vector2(2f, 2f);
             composite.AddComponent<MapGeneration.CompositePrefab>();
+            var marker = Set(Set(composite.AddComponent<TutorialHouseSpawnMarker>(), "treatAsSurvivorHouse", true), "characterSkin", tutorialSkin);
+            Set(marker, "forcedPrefabs", new[] { MapLootParts.gameObject });
             var front = new GameObject("Front", typeof(RectTransform));
             front.transform.SetParent(composite.transform, false);
             front.transform.localPosition = new Vector3(0f, -0.75f, 0f);

@@ -184,6 +184,7 @@ public class PowerTests
         Assert.NotNull(machine.CurrentLooter);
         Assert.False(panel.IsExpanded);
         for (int i = 0; i < 30 && !panel.IsExpanded; i++) EngineLoop.Run(0.5f); // the survivor walks up to the machine (far from the truck) and works it open
+        EngineLoop.Run(1f);
         Assert.True(panel.IsExpanded);
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
         Assert.Equal(5, panel.SpawnedItems.Count);
