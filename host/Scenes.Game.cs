@@ -93,6 +93,10 @@ namespace Host
             PowerInventory.AddToInventory(heal);
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
+            // J21, J23: the map's houses with the rescue of survivors (a weapon of the starting list into the base's weapons) and
+            // the vending machines of the merchant's stock, placed on the generated map by their spawners.
+            AddSurvivorHouses(weapons);
+            AddVendingMachines(MerchantStock);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,
