@@ -6,7 +6,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>Sets up the arena in the loaded "Game" scene: the path executer, the pool, the kill observer, plain difficulty
-        /// multipliers, and a common kind of zombie with one level-0 prefab. Returns the zombie prefab. The "Game" scene holds
+        /// multipliers, and a common kind of zombie with one level-0 prefab (back to the pool when the day is won). Returns the zombie prefab. The "Game" scene holds
         /// them already (with its day's zombies): then its walker prefab is returned.</summary>
         public static StupidEnemy Fight()
         {
@@ -26,6 +26,7 @@ namespace Host
             var prefab = EngineLoop.CreatePrefab("Zombie");
             prefab.AddComponent<CircleCollider2D>();
             prefab.AddComponent<Pathfinding.AIPathDD>();
+            prefab.AddComponent<RemoveOnWaveWon>();
             var zombie = Set(prefab.AddComponent<StupidEnemy>(), "typeStats", type);
             Set(type, "leveledPrefabs", new[] { zombie });
             return zombie;

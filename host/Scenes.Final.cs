@@ -9,7 +9,7 @@ namespace Host
         /// <summary>A second kind of zombie, "runner", with one level-0 prefab.</summary>
         public static ZombieType Runner() => Kind("runner", 2, 100f);
 
-        /// <summary>A kind of zombie with one level-0 prefab.</summary>
+        /// <summary>A kind of zombie with one level-0 prefab (back to the pool when the day is won).</summary>
         static ZombieType Kind(string id, int rewardPoints, float maxHealth)
         {
             var type = ScriptableObject.CreateInstance<ZombieType>();
@@ -18,6 +18,7 @@ namespace Host
             var prefab = EngineLoop.CreatePrefab(id);
             prefab.AddComponent<CircleCollider2D>();
             prefab.AddComponent<Pathfinding.AIPathDD>();
+            prefab.AddComponent<RemoveOnWaveWon>();
             Set(type, "leveledPrefabs", new[] { Set(prefab.AddComponent<StupidEnemy>(), "typeStats", type) });
             return type;
         }
@@ -42,12 +43,24 @@ namespace Host
             // The day's map missions: of normal threat, each with a day event that sends one runner onto the map.
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators;
             var dayEvent = Set(ScriptableObject.CreateInstance<GenericGroupEnemySpawnEvent>(), "enemysToSpawn", new[] { runner.LeveledPrefabs[0].gameObject });
-            Set(dayEvent, "_id", "runner_group");
+            Set(Set(Set(dayEvent, "_id", "runner_group"), "_eventName", "Events/RunnerGroup"), "_eventDescription", "Events/RunnerGroup/Description");
             var events = Set(ScriptableObject.CreateInstance<GameEventProgression>(), "eventProbability", 1f);
             Set(events, "progressionIndependentEvents", new[] { new GameEventProgression.WeightedEvent { Event = dayEvent, weight = 1 } });
             foreach (var generator in missions)
                 Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.NORMAL), "gameEventProgression", events);
             return spawner;
+        }
+
+        /// <summary>Makes the scene's days quiet: its zombie spawner spawns none (no initial, lurking or spawned zombies) and
+        /// the day's map missions send no day event.</summary>
+        public static void Quiet()
+        {
+            var spawner = Object.FindObjectOfType<InitialZombieSpawner>().GetComponent<ProgressBasedZombieSpawner>();
+            spawner.Amount = 0;
+            Set(spawner.GetComponent<InitialZombieSpawner>(), "numberOfZombies", 0);
+            Set(spawner.GetComponent<InitialLurkingZombieSpawner>(), "numberOfZombies", 0);
+            foreach (var generator in GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators)
+                Set(generator, "gameEventProgression", (GameEventProgression)null);
         }
 
         /// <summary>The day's zombies without their day events (see Zombies): the spawner spawns this amount at a time.</summary>
@@ -85,12 +98,14 @@ namespace Host
             return spawner;
         }
 
-        /// <summary>Adds the final wave to the day (after Fight and Zombies): the final-wave mission among the day's missions
+        /// <summary>Adds the final wave to the day (after the day's zombies): the final-wave mission among the day's missions
         /// (offered once the run holds all four map pieces), and a factory of two rooms that the FinalWaveController runs.
         /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second
         /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door. Each room has a zombie spawner, an
-        /// alarm after a few seconds and a locked door next to its spawn point. Returns the rooms, first and second.</summary>
-        public static FactoryRoom[] Factory(Vector3 first, Vector3 second)
+        /// alarm after a few seconds and a locked door next to its spawn point. Once the map is made, the rooms are put at
+        /// these offsets from the map's survivor spawn point (where the truck stands when the wave starts: the first room is
+        /// the one nearest it).</summary>
+        static void AddFactory(Vector3 first, Vector3 second)
         {
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager;
             var finalMission = Set(ScriptableObject.CreateInstance<FinalWaveMissionGenerator>(), "missionId", "final");
@@ -107,15 +122,23 @@ namespace Host
             Set(machineRoom, "timeUntilAlarm", 5f);
             Set(GameObject.FindObjectOfType<FinalWaveController>(), "rooms", new AbstractFactoryEventRoom[] { bossRoom, machineRoom });
 
-            var rooms = new[] { Room("BossRoom", first), Room("MachineRoom", second) };
+            var rooms = new[] { Room("BossRoom", Vector3.zero), Room("MachineRoom", Vector3.zero) };
             var machine = Make("Machine", rooms[1].transform, typeof(CircleCollider2D), typeof(GenericLootableMachine));
             machine.transform.localPosition = new Vector3(0f, 2f, 0f);
             Set(Set(machine.GetComponent<GenericLootableMachine>(), "timeNeeded", 1f), "containedPrefabs", new[] { key });
-            return rooms;
+            FactoryRooms = rooms;
+            GameObject.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
+            {
+                rooms[0].transform.position = spawn.position + first;
+                rooms[1].transform.position = spawn.position + second;
+            };
         }
 
-        /// <summary>A factory room at the position: its spawn point, a spawner (started by the room's event) with one zombie
-        /// spawn, an alarm over that spawner, and a locked door (a FactoryDoorLock showing the door only with a key).</summary>
+        /// <summary>The Game scene's factory rooms (AddFactory), first and second.</summary>
+        public static FactoryRoom[] FactoryRooms { get; private set; }
+
+        /// <summary>A factory room at the position: its spawn point, a spawner (started by the room's event; the day's kinds
+        /// of zombie) with one zombie spawn, an alarm over that spawner, and a locked door (a FactoryDoorLock showing the door only with a key).</summary>
         static FactoryRoom Room(string name, Vector3 position)
         {
             var room = Make(name, null);
@@ -129,6 +152,7 @@ namespace Host
             var spawner = Make("Spawner", room.transform, typeof(ProgressBasedZombieSpawner)).GetComponent<ProgressBasedZombieSpawner>();
             Set(Set(Set(spawner, "noAutoStart", true), "spawnPoints", new[] { zombieSpawn.transform }), "amount", 1);
             Set(Set(Set(spawner, "maxEnemies", 3), "minSpawnFrequency", 5f), "maxSpawnFrequency", 10f);
+            Set(spawner, "availableZombies", Object.FindObjectOfType<AvailableZombieManager>());
 
             var alarm = Make("Alarm", room.transform, typeof(AudioSource), typeof(FactoryAlarmSystem)).GetComponent<FactoryAlarmSystem>();
             Set(alarm, "alarmRepresentation", Make("AlarmLight", alarm.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());

@@ -78,9 +78,9 @@ namespace Host
             AddCrateDrops(MapLootParts.gameObject);
             // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.
             AddNightMissions(GameObject.Find("Canvas").transform);
-            // J14, J15, J16: the arena and the day's zombie spawner (walkers, runners by threat), quiet: no zombies spawn
-            // until a test sets its amounts (Zombies).
-            DayZombies(Fight(), Runner(), initial: 0, lurking: 0, amount: 0);
+            // J14, J15, J16: the arena and the day's zombie spawner (walkers, runners by threat): 3 initial and 2 lurking
+            // zombies, 2 a spawn; the day's map missions send a runner group as their day event.
+            Zombies(Fight(), Runner(), initial: 3, lurking: 2);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
             var medkitPlus = BaseItem("medkit_plus");
@@ -92,6 +92,9 @@ namespace Host
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
             PowerInventory.AddToInventory(heal);
+            // J27: the final wave: its mission (offered once the run holds four map pieces) and the factory's two rooms, put
+            // once the map is made beside the map's survivor spawn point (the first) and further off (the second).
+            AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

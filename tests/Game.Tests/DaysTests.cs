@@ -119,13 +119,16 @@ public class DaysTests
     static (CharacterBehaviour home, CharacterBehaviour scout, string chance) SendScoutForTwoDays(int stars)
     {
         var home = World.EnterDay(9);
+        Host.Scenes.Quiet(); // the following days' zombies would draw on the random numbers that decide the mission
         new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(home.transform, false);
         var game = Game();
-        var scout = TeamSurvivor("Bob", 200);
         var sender = Object.FindObjectOfType<NightMissionSender>();
         Host.Scenes.Set(Field<NightMission[]>(sender, "possibleMissions")[0], "starDifficulty", stars); // the mission of these stars
         EngineLoop.Step(0.05f);
+        EngineLoop.Step(0.05f); // the day event's runner, sent as the day began, goes when the day is won
         game.WinWave();
+        EngineLoop.Step(0.05f);
+        var scout = TeamSurvivor("Bob", 200); // at the base
 
         Press("Canvas/NightMissions/Night Missions");
         EngineLoop.Step(0.05f);
@@ -204,6 +207,7 @@ public class DaysTests
         var team = Enumerable.Range(0, members).Select(_ => new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin))).ToArray();
         World.NewRun(12, team);
         World.Load(Host.Scenes.Game);
+        Host.Scenes.Quiet();
         var truck = Object.FindObjectOfType<SurvivorTruck>();
         var feeding = Object.FindObjectOfType<FoodResourceEffect>();
         var balance = GameBalance.Instance;

@@ -13,6 +13,7 @@ public class InputTests
         World.Fresh();
         World.NewRun(seed);
         World.Load(Host.Scenes.Game);
+        Host.Scenes.Quiet();
         var control = Object.FindObjectOfType<ShootAtPlayerTarget>();
         var survivor = Host.Scenes.SquadSurvivor(10, gunDamage);
         var truck = Object.FindObjectOfType<SurvivorTruck>();

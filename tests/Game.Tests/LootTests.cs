@@ -13,6 +13,7 @@ public class LootTests
         World.Fresh();
         World.NewRun(seed);
         World.Load(Host.Scenes.Game);
+        Host.Scenes.Quiet();
         var truck = Object.FindObjectOfType<SurvivorTruck>();
         // The scene's map loot hands out this many parts a day.
         var progression = (ItemWaveProgression)typeof(MapLootDistributionManager).GetField("progression", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)

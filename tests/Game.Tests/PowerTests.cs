@@ -17,6 +17,7 @@ public class PowerTests
         World.NewRun(seed);
         World.Load(Host.Scenes.Game);
         var zombie = Host.Scenes.Fight();
+        Host.Scenes.Quiet();
         airstrike = Object.FindObjectOfType<ClickerUsable>(true); // inactive until selected
         beforeDay?.Invoke(zombie);
         var survivorObject = new GameObject("Survivor");

@@ -1,6 +1,5 @@
 // Jobs J14, J27: the zombies of a day, spawning and growing with the run's threat; the final wave through the factory.
 using System.Linq;
-using MapGeneration;
 using UnityEngine;
 using Xunit;
 
@@ -106,15 +105,8 @@ public class WaveTests
     {
         var survivor = Enter(9, health: 100000);
         Random.InitState(9);
-        Host.Scenes.Zombies(Host.Scenes.Fight(), Host.Scenes.Runner(), initial: 0, lurking: 0);
-        // The first room is the one nearest the truck when the wave starts: the truck stands at the map's survivor spawn
-        // point, so once the map is made the first room is put beside it and the second further off.
-        var rooms = Host.Scenes.Factory(Vector3.zero, Vector3.zero);
-        Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
-        {
-            rooms[0].transform.position = spawn.position + new Vector3(2f, 2f, 0f);
-            rooms[1].transform.position = spawn.position + new Vector3(-8f, 2f, 0f);
-        };
+        // The scene's factory: its first room beside the truck once the map is made, the second further off.
+        var rooms = Host.Scenes.FactoryRooms;
         EngineLoop.Step(1f / 60f);
         var game = Game();
         var final = Object.FindObjectOfType<FinalWaveController>();
