@@ -101,7 +101,7 @@ namespace Host
         /// <summary>Adds the final wave to the day (after the day's zombies): the final-wave mission among the day's missions
         /// (offered once the run holds all four map pieces), and a factory of two rooms that the FinalWaveController runs.
         /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second
-        /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door. Each room has a zombie spawner, an
+        /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door; the mission card shows the boss. Each room has a zombie spawner, an
         /// alarm after a few seconds and a locked door next to its spawn point. Once the map is made, the rooms are put at
         /// these offsets from the map's survivor spawn point (where the truck stands when the wave starts: the first room is
         /// the one nearest it).</summary>
@@ -117,6 +117,11 @@ namespace Host
 
             var bossRoom = ScriptableObject.CreateInstance<KillSpecificZombie>();
             var boss = Kind("boss", 10, 1000f).LeveledPrefabs[0];
+            // The mission card shows the final wave's boss (from a spawn event of it) in a picture of its own.
+            var card = (MissionCard)typeof(AbstractInventoryPanel).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Object.FindObjectOfType<MissionsPanel>(true));
+            Set(card, "bossReference", Set(ScriptableObject.CreateInstance<GenericSpawnEvent>(), "possibleEnemyToSpawn", new[] { boss.gameObject }));
+            Set(card, "bossField", Make("Boss", card.transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
             Set(Set(Set(bossRoom, "enemy", boss.gameObject), "keyPrefab", key), "timeUntilAlarm", 5f);
             var machineRoom = ScriptableObject.CreateInstance<FactoryEventRoomNormalSpawns>();
             Set(machineRoom, "timeUntilAlarm", 5f);
