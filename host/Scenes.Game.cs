@@ -100,6 +100,8 @@ namespace Host
             // J27: the final wave: its mission (offered once the run holds four map pieces) and the factory's two rooms, put
             // once the map is made beside the map's survivor spawn point (the first) and further off (the second).
             AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));
+            // J19: the map's houses may also drop a weapon of the starting list, a power of the merchant's, a map piece or energy.
+            AddHouseDrops(weapons);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

@@ -233,56 +233,73 @@ namespace Host
             return type;
         }
 
-        /// <summary>A weapon lying on the map, of one of these kinds (rolled by rarity), that survivors pick up into the inventory.</summary>
-        public static LootableWeapon WeaponPickup(Vector3 position, Inventory inventory, params WeaponTypeSpecification[] kinds)
+        /// <summary>The pickups the map's houses may drop besides parts (AddHouseDrops): a weapon, a power, a map piece, energy.</summary>
+        public static AbstractCurrencyLoot[] HouseDrops { get; private set; }
+
+        /// <summary>The map's houses (and the secret house) may also drop, as one rare item at a chance of 0.3 a house, one of
+        /// these pickups (prefabs, of one weight each): a weapon of the starting team's list into the base's weapons, a power of
+        /// the merchant's into the base's power inventory, a piece of the run's map, or 3 of the basic powers' energy.</summary>
+        public static void AddHouseDrops(Inventory weapons)
+        {
+            var kinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(), "startingWeaponList").Objects<WeaponTypeSpecification>();
+            if (Get<Rarity.LootNiveuRelativeChanceAdjustment[]>(kinds[0].Rarity, "lootNiveuAdjustments") == null) Set(kinds[0].Rarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
+            var energy = Get<EnergyType>(GameObject.Find("BasicEnergyResetter").GetComponent<EnergyResetter>(), "energyType");
+            HouseDrops = new AbstractCurrencyLoot[] { WeaponDrop(weapons, kinds), PowerDrop(PowerInventory, Get<AbstractScriptableObjectList>(MerchantStock, "powerList")),
+                MapPieceDrop(RunMapPieces()), EnergyDrop(energy, 3) };
+            var rare = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", HouseDrops.Select(d => new WeightedItem { itemPrefab = d.gameObject, weight = 1 }).ToArray());
+            var spec = Get<WorldLootCrateSpecification[]>(UnityEngine.Object.FindObjectOfType<LootableHouseSpawner>(), "worldCrateTypes")[0];
+            Set(Set(spec, "rareList", rare), "additionalRareItems", 1);
+        }
+
+        /// <summary>A weapon to pick up (a prefab), of one of these kinds (rolled by rarity), that survivors pick up into the inventory.</summary>
+        static LootableWeapon WeaponDrop(Inventory inventory, params WeaponTypeSpecification[] kinds)
         {
             var all = Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", (ScriptableObject[])kinds);
             var filter = Set(Set(ScriptableObject.CreateInstance<WeaponRarityFilter>(), "input", all), "rarityToSearch", kinds[0].Rarity);
             Set(filter, "exclude", new WeaponTypeSpecification[0]);
-            return LootPickup<LootableWeapon>("Weapon", position, (weapon, sprite) =>
+            return LootPrefab<LootableWeapon>("Weapon", (weapon, sprite) =>
             {
                 Set(Set(weapon, "weaponTypeLists", new AbstractScriptableObjectList[] { filter }), "targetInventory", inventory);
                 return Set(Set(weapon, "allowCharacterLoot", true), "weaponRenderer", new[] { sprite });
             });
         }
 
-        /// <summary>A special power lying on the map: one of these powers not yet in the inventory goes into it.</summary>
-        public static LootablePower PowerPickup(Vector3 position, Inventory inventory, params SpecialPowerDefinition[] powers) =>
-            LootPickup<LootablePower>("Power", position, (power, _) => Set(Set(power, "inventory", inventory),
-                "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", (ScriptableObject[])powers)));
+        /// <summary>A special power to pick up (a prefab): one of the list's powers not yet in the inventory goes into it.</summary>
+        static LootablePower PowerDrop(Inventory inventory, AbstractScriptableObjectList powers) =>
+            LootPrefab<LootablePower>("Power", (power, _) => Set(Set(power, "inventory", inventory), "powerList", powers));
 
-        /// <summary>A piece of the map to the factory, counted by the map piece manager when picked up.</summary>
-        public static LootableMapPiece MapPiecePickup(Vector3 position, MapPieceManager pieces) =>
-            LootPickup<LootableMapPiece>("MapPiece", position, (piece, sprite) => Set(Set(piece, "mapPieceManager", pieces), "mapPieceRenderer", sprite));
+        /// <summary>A piece of the map to the factory (a prefab), counted by the map piece manager when picked up.</summary>
+        static LootableMapPiece MapPieceDrop(MapPieceManager pieces) =>
+            LootPrefab<LootableMapPiece>("MapPiece", (piece, sprite) => Set(Set(piece, "mapPieceManager", pieces), "mapPieceRenderer", sprite));
 
-        /// <summary>An energy token worth this many tokens of the energy.</summary>
-        public static EnergyPickUp EnergyPickup(Vector3 position, EnergyType energy, int amount) =>
-            LootPickup<EnergyPickUp>("Energy", position, (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
+        /// <summary>An energy token (a prefab) worth this many tokens of the energy.</summary>
+        static EnergyPickUp EnergyDrop(EnergyType energy, int amount) =>
+            LootPrefab<EnergyPickUp>("Energy", (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
 
         /// <summary>A key to the factory's doors.</summary>
-        public static LootableFactoryKey KeyPickup(Vector3 position) => LootPickup<LootableFactoryKey>("FactoryKey", position, (key, _) => key);
+        public static LootableFactoryKey KeyPickup(Vector3 position) => Place(LootPrefab<LootableFactoryKey>("FactoryKey", (key, _) => key), position);
 
         /// <summary>A world reward (a tombstone) that opens by itself after this many seconds and drops the reward item beside it.</summary>
         public static TombstoneReward TombstonePickup(Vector3 position, GameObject reward, float seconds)
         {
             var drops = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = reward, weight = 1 } });
-            return LootPickup<TombstoneReward>("Tombstone", position, (tombstone, _) =>
+            return Place(LootPrefab<TombstoneReward>("Tombstone", (tombstone, _) =>
             {
                 Set(tombstone.gameObject.AddComponent<AutoLootAfterTime>(), "timeToLoot", seconds);
                 return Set(tombstone, "dropList", drops);
-            });
+            }), position);
         }
 
-        /// <summary>An item on the map: its collider, its sprite and its loot component, set up before it wakes.</summary>
-        static T LootPickup<T>(string name, Vector3 position, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
+        /// <summary>An item's prefab: its collider, its sprite and its loot component, set up.</summary>
+        static T LootPrefab<T>(string name, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
         {
-            var go = Make(name, null, typeof(CircleCollider2D), typeof(SpriteRenderer));
-            go.SetActive(false);
-            go.transform.position = position;
-            go.GetComponent<CircleCollider2D>().radius = 0.2f;
-            var item = setup(go.AddComponent<T>(), go.GetComponent<SpriteRenderer>());
-            go.SetActive(true);
-            return item;
+            var go = EngineLoop.CreatePrefab(name);
+            go.AddComponent<CircleCollider2D>().radius = 0.2f;
+            var sprite = go.AddComponent<SpriteRenderer>();
+            return setup(go.AddComponent<T>(), sprite);
         }
+
+        /// <summary>An instance of the item's prefab at the position.</summary>
+        static T Place<T>(T prefab, Vector3 position) where T : Component => UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
     }
 }

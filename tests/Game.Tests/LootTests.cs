@@ -98,26 +98,35 @@ public class LootTests
         var survivor = Host.Scenes.Looter(Vector3.zero);
         StartDay(truck);
         long scrap = GameBalance.Instance.TemporaryBalance.Parts;
-        var inventory = ScriptableObject.CreateInstance<Inventory>();
-        var pieces = Host.Scenes.Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
-        var energy = ScriptableObject.CreateInstance<EnergyType>();
-        energy.MaxAmount = 10;
-        var power = ScriptableObject.CreateInstance<SpecialPowerDefinition>();
-        var at = survivor.Position;
-        Host.Scenes.WeaponPickup(at + new Vector3(1.5f, 0f), inventory, Host.Scenes.LootWeaponType("pistol"));
-        Host.Scenes.PowerPickup(at + new Vector3(-1.5f, 0f), inventory, power);
-        Host.Scenes.MapPiecePickup(at + new Vector3(0f, 1.5f), pieces);
-        Host.Scenes.EnergyPickup(at + new Vector3(0f, -1.5f), energy, 3);
-        Host.Scenes.KeyPickup(at + new Vector3(2.5f, 2.5f));
-        var far = Host.Scenes.EnergyPickup(at + new Vector3(8f, 0f), energy, 3);
-        var tombstone = Host.Scenes.TombstonePickup(at + new Vector3(-1f, -1f), parts.gameObject, 1f);
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        var spawner = Object.FindObjectOfType<InitialSurvivorSpawner>();
+        var weapons = (Inventory)typeof(InitialSurvivorSpawner).GetField("weaponInventory", flags).GetValue(spawner);
+        var starter = ((AbstractScriptableObjectList)typeof(InitialSurvivorSpawner).GetField("startingWeaponList", flags).GetValue(spawner)).Objects<WeaponTypeSpecification>()[0];
+        var weaponsBefore = weapons.EquipablesInInventory.ToArray();
+        var powersBefore = Host.Scenes.PowerInventory.EquipablesInInventory.ToArray();
+        var pieces = Host.Scenes.RunMapPieces();
+        int piecesBefore = pieces.CurrentPieces;
+        var energy = (EnergyType)Object.FindObjectOfType<ClickerUsable>(true).TokenType; // the basic powers' energy
+        Host.Scenes.Set(Object.FindObjectOfType<EnergyGenerator>(), "amount", 0); // no refill meanwhile
+        energy.AvailableTokens = 0;
 
-        EngineLoop.Run(4f);
-        Assert.Equal(1, pieces.CurrentPieces);
+        // The house nearest the survivor holds one of each of the scene's house drops: a weapon, a power, a map piece, energy.
+        var house = Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, survivor.Position)).First();
+        house.ContainedPrefabs = Host.Scenes.HouseDrops.Select(d => d.gameObject).ToArray();
+        var entry = house.Position;
+        Host.Scenes.KeyPickup(entry + new Vector3(1.5f, -0.5f));
+        var far = Object.Instantiate(Host.Scenes.HouseDrops.OfType<EnergyPickUp>().Single(), entry + (entry - survivor.Position).normalized * 12f, Quaternion.identity);
+        var tombstone = Host.Scenes.TombstonePickup(entry + new Vector3(-1f, -1f), parts.gameObject, 1f);
+        Click(house.transform.position);
+        Assert.Same(survivor, house.CurrentLooter);
+
+        EngineLoop.Run(12f);
+        Assert.True(house == null);
+        Assert.Equal(piecesBefore + 1, pieces.CurrentPieces);
         Assert.Equal(3, energy.AvailableTokens);
         Assert.True(FinalWaveController.Instance.HasADoorKey);
-        Assert.Contains(power, inventory.EquipablesInInventory);
-        Assert.Equal("pistol", Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).BuildInformation.WeaponType.name);
+        Assert.Equal("airdrop", ((SpecialPowerDefinition)Assert.Single(Host.Scenes.PowerInventory.EquipablesInInventory.Except(powersBefore))).Id);
+        Assert.Same(starter, ((InventoryWeapon)Assert.Single(weapons.EquipablesInInventory.Except(weaponsBefore))).BuildInformation.WeaponType);
         Assert.False(far.WasLootet);
         Assert.True(tombstone.WasLootet);
         Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
