@@ -113,6 +113,7 @@ public class LootTests
         // The house nearest the survivor holds one of each of the scene's house drops: a weapon, a power, a map piece, energy.
         var house = Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, survivor.Position)).First();
         house.ContainedPrefabs = Host.Scenes.HouseDrops.Select(d => d.gameObject).ToArray();
+        Host.Scenes.Set(house, "lootDropRadius", 1.5f); // all within the survivor's reach where it leaves the house
         var entry = house.Position;
         Host.Scenes.KeyPickup(entry + new Vector3(1.5f, -0.5f));
         var far = Object.Instantiate(Host.Scenes.HouseDrops.OfType<EnergyPickUp>().Single(), entry + (entry - survivor.Position).normalized * 12f, Quaternion.identity);
