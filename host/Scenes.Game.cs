@@ -136,6 +136,7 @@ namespace Host
             var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
             StarterRarity.name = "Common";
+            Set(StarterRarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
             foreach (var field in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" })
                 Set(pistolType, field, new WeaponModifierDefinition[0]);
 

@@ -242,7 +242,6 @@ namespace Host
         public static void AddHouseDrops(Inventory weapons)
         {
             var kinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(), "startingWeaponList").Objects<WeaponTypeSpecification>();
-            if (Get<Rarity.LootNiveuRelativeChanceAdjustment[]>(kinds[0].Rarity, "lootNiveuAdjustments") == null) Set(kinds[0].Rarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
             var energy = Get<EnergyType>(GameObject.Find("BasicEnergyResetter").GetComponent<EnergyResetter>(), "energyType");
             HouseDrops = new AbstractCurrencyLoot[] { WeaponDrop(weapons, kinds), PowerDrop(PowerInventory, Get<AbstractScriptableObjectList>(MerchantStock, "powerList")),
                 MapPieceDrop(RunMapPieces()), EnergyDrop(energy, 3) };
