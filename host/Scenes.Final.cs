@@ -101,10 +101,10 @@ namespace Host
         /// <summary>Adds the final wave to the day (after the day's zombies): the final-wave mission among the day's missions
         /// (offered once the run holds all four map pieces), and a factory of two rooms that the FinalWaveController runs.
         /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second
-        /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door; the mission card shows the boss. Each room has a zombie spawner, an
-        /// alarm after a few seconds and a locked door next to its spawn point. Once the map is made, the rooms are put at
-        /// these offsets from the map's survivor spawn point (where the truck stands when the wave starts: the first room is
-        /// the one nearest it).</summary>
+        /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door; the mission card shows the boss. Each
+        /// room has a zombie spawner, an alarm after a few seconds and a locked door next to its spawn point. Once the map is
+        /// made, the rooms are put at these offsets from the map's survivor spawn point (where the truck stands when the wave
+        /// starts: the first room is the one nearest it).</summary>
         static void AddFactory(Vector3 first, Vector3 second)
         {
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager;

@@ -87,12 +87,10 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>Adds a special power slot where the scene has none (PowerSlot) and the usable of a special power, a heal of 5 a second to the team that takes 2 energy a second from a slot of 10, and
-        /// the slot manager. Returns the power; the base equips it into the slot.</summary>
+        /// <summary>Adds the usable of a special power for the scene's power slots (PowerSlots): a heal of 5 a second to the
+        /// team that takes 2 energy a second from a slot of 10. Returns the power; the base equips it into a slot.</summary>
         public static SpecialPowerDefinition AddPowerSlot()
         {
-            if (Object.FindObjectOfType<SpecialPowerSlotProxy>() == null) PowerSlot("PowerSlot1", null);
-
             var power = Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "megaheal"), "_name", "Mega Heal");
             var healer = Make("MegaHealer", null).AddComponent<MegaHealer>();
             healer.HealAmountPerSecond = 5;
@@ -115,8 +113,6 @@ namespace Host
             onStop.AddListener(healer.Stop);
             Set(heal, "stopEvent", onStop);
             usableObject.SetActive(true);
-
-            Set(Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null); // found as on waking with the slot
             return power;
         }
 
