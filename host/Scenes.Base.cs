@@ -1,10 +1,9 @@
 // The "Game" scene's base (jobs J30-J33): the survivors' panel with a portrait per survivor, the weapon inventory panel
-// (weapon cards, sell and repair), the info bubbles, the survivor and item upgraders, the leader manager, the popup that
-// asks before each payment; and as further parts the base item slots and panels, and the special power slots and panels
-// with the dice.
+// (weapon cards, sell and repair), the info bubbles, the survivor and item upgraders, the leader manager (the popup that
+// asks before each payment is the merchant's); and as further parts the base item slots and panels, and the special
+// power slots and panels with the dice.
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
 
@@ -29,23 +28,16 @@ namespace Host
         static T Ui<T>(string name, Transform parent) where T : Component => Ui(name, parent, typeof(T)).GetComponent<T>();
 
         /// <summary>Adds the base to the "Game" scene over the scene's own team (the one the InitialSurvivorSpawner and the
-        /// SurvivorManager spawn from the run state), with leader buffs as given; it reuses the scene's pieces (its weapon
-        /// inventory, event system, prompt, merchant, level-up feedback) and adds those missing. Further parts of the base
-        /// (base items, power slots) are added under the canvas by the given builders.</summary>
+        /// SurvivorManager spawn from the run state), with leader buffs as given; it uses the scene's pieces (its weapon
+        /// inventory, event system, prompt, merchant, level-up feedback). Further parts of the base (base items, power slots)
+        /// are added under the canvas by the given builders.</summary>
         public static void AddBase(AbstractCharacterBoostEffect[] leaderBuffs, params Action<Transform>[] parts)
         {
             panelTween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            var spawner = UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true);
-            WeaponInventory = spawner != null ? (Inventory)Get(spawner, "weaponInventory") : ScriptableObject.CreateInstance<Inventory>();
-            if (Camera.main == null) Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-            if (UnityEngine.Object.FindObjectOfType<DDPoolFactory>() == null) Make("DDPoolFactory", null, typeof(DDPoolFactory));
+            WeaponInventory = (Inventory)Get(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "weaponInventory");
             var root = Make("BaseUI", null).transform;
             root.gameObject.SetActive(false);
-            if (UnityEngine.Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", root, typeof(EventSystem));
-            if (UnityEngine.Object.FindObjectOfType<GUIStateManager>() == null) Make("GUIStateManager", root, typeof(GUIStateManager));
-            if (UnityEngine.Object.FindObjectOfType<InputInformation>() == null) Make("InputInformation", root, typeof(InputInformation));
             var canvas = Ui("Canvas", root, typeof(Canvas), typeof(CanvasScaler)).transform;
-            if (UnityEngine.Object.FindObjectOfType<Popup>() == null) AddPopup(canvas); // the scene's merchant brings one
 
             Set(Make("LeaderManager", root, typeof(LeaderManager)).GetComponent<LeaderManager>(), "filteredBuffList",
                 Set(ScriptableObject.CreateInstance<LeaderBoostEffectList>(), "objects", (ScriptableObject[])leaderBuffs));
@@ -57,21 +49,12 @@ namespace Host
             Fill(bubble.AddComponent<PopupWeaponDisplay>());
             Fill(bubble.AddComponent<WeaponStatComparer>());
             Fill(bubble.AddComponent<CharacterInfoBubble>());
-            var shop = UnityEngine.Object.FindObjectOfType<MerchantShop>();
-            Set(shop != null ? shop : Make("MerchantShop", root, typeof(MerchantShop)).GetComponent<MerchantShop>(), "weaponInventory", WeaponInventory);
-            if (UnityEngine.Object.FindObjectOfType<MerchantPanel>(true) == null)
-            {
-                var merchant = Fill(Ui("MerchantPanel", canvas, typeof(MerchantPanel)).GetComponent<MerchantPanel>());
-                Set(merchant, "pointer", Fill(Ui<MissionPointer>("Pointer", canvas)));
-            }
+            Set(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "weaponInventory", WeaponInventory);
             Fill(Ui("TeacherBubble", canvas, typeof(CanvasGroup), typeof(TeacherBubble)).GetComponent<TeacherBubble>());
             Fill(Ui("FoodBalance", canvas, typeof(FoodBalanceOverview)).GetComponent<FoodBalanceOverview>());
             Fill(Ui("PartsBalance", canvas, typeof(GameBalanceOverview)).GetComponent<GameBalanceOverview>());
-            var levelUp = EngineLoop.CreatePrefab("LevelUpPoints").AddComponent<AddPointsWorldspaceEffectInstance>();
-            if (UnityEngine.Object.FindObjectOfType<LevelUpWorldSpaceFeedback>() == null) // the scene's event missions bring one
-                Set(Make("LevelUpFeedback", root, typeof(LevelUpWorldSpaceFeedback)).GetComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", Fill(levelUp));
             Make("SurvivorUpgrader", root, typeof(SurvivorUpgrader));
-            AddFeeding(AddTruck()); // the food effect and the transfer of the run's loot at the base
+            AddFeeding(); // the food effect and the transfer of the run's loot at the base
             Set(Make("WeaponScrapper", root, typeof(WeaponScrapper)).GetComponent<WeaponScrapper>(), "weaponInventory", WeaponInventory);
             Make("WeaponRepairer", root, typeof(WeaponRepairer));
             Make("UpgradeCostModifierProvider", root, typeof(UpgradeCostModifierProvider));
@@ -144,26 +127,6 @@ namespace Host
             var representation = new CharacterRepresentation();
             representation.LoadSkin(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", skinId));
             return representation;
-        }
-
-        /// <summary>The popup: texts, confirm and cancel buttons, cost panels.</summary>
-        static void AddPopup(Transform canvas)
-        {
-            var go = Ui("Popup", canvas);
-            go.SetActive(false);
-            var popup = Set(go.AddComponent<Popup>(), "tweenSetting", panelTween);
-            Set(popup, "blackPanel", Ui<CanvasGroup>("Black", go.transform));
-            foreach (var text in new[] { "mainTextBox", "subTextBox", "confirmTextBox", "cancelTextBox", "costText", "threatCostText", "foodCostText" })
-                Set(popup, text, Ui<TextMeshProUGUI>(text, go.transform));
-            foreach (var panel in new[] { "costPanel", "threatCostPanel", "foodCostPanel" })
-                Set(popup, panel, Ui(panel, go.transform));
-            var confirm = Ui<Button>("Confirm", go.transform);
-            confirm.onClick.AddListener(popup.Confirm);
-            var cancel = Ui<Button>("Cancel", go.transform);
-            cancel.onClick.AddListener(popup.Cancel);
-            Set(popup, "confirmButton", confirm.gameObject);
-            Set(popup, "cancelButton", cancel.gameObject);
-            go.SetActive(true);
         }
 
         /// <summary>The weapon inventory panel: a grid of weapon cards (prefab), new-item badge, the sell-all button of the
@@ -273,8 +236,7 @@ namespace Host
         /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item info bubble, and each item's equip effect.</summary>
         public static Action<Transform> BaseItems(params BaseItemDefinition[] items) => canvas =>
         {
-            var shop = UnityEngine.Object.FindObjectOfType<MerchantShop>();
-            BaseItemInventory = (shop != null ? (Inventory)Get(shop, "itemsInventory") : null) ?? ScriptableObject.CreateInstance<Inventory>();
+            BaseItemInventory = (Inventory)Get(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "itemsInventory");
             var slots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
             var root = canvas.parent;
             var unlocker = Make("BaseSlotUnlocker", root, typeof(BaseSlotUnlocker)).GetComponent<BaseSlotUnlocker>();
@@ -338,8 +300,7 @@ namespace Host
         /// the power info bubble, and the dice that takes the day's power (chosen among these powers) when the truck leaves.</summary>
         public static Action<Transform> PowerSlots(int slotCount, SpecialPowerDefinition dice, params SpecialPowerDefinition[] powersOfTheDay) => canvas =>
         {
-            var shop = UnityEngine.Object.FindObjectOfType<MerchantShop>();
-            PowerInventory = (shop != null ? (Inventory)Get(shop, "powersInventory") : null) ?? ScriptableObject.CreateInstance<Inventory>();
+            PowerInventory = (Inventory)Get(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "powersInventory");
             var root = canvas.parent;
             var slots = Make("PowerSlots", root).transform;
             for (int i = 0; i < slotCount; i++) PowerSlot("PowerSlot" + (i + 1), slots);

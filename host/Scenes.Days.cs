@@ -159,15 +159,12 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>Adds (for the base, AddBase) what feeding the survivors at the base takes: the truck's engine sound and
-        /// contact damage where missing, the food effect saving through the game's save manager and tracking the day's
-        /// survivors (skins looked up in the run persister's), the temporary-to-permanent transfer with its proxies and sounds
-        /// (it finds the food effect when it wakes), and the starved feedback.</summary>
-        static void AddFeeding(SurvivorTruck truck)
+        /// <summary>Adds (for the base, AddBase) what feeding the survivors at the base takes: the food effect saving through
+        /// the game's save manager and tracking the day's survivors (skins looked up in the run persister's), the
+        /// temporary-to-permanent transfer with its proxies and sounds (it finds the food effect when it wakes), and the
+        /// starved feedback.</summary>
+        static void AddFeeding()
         {
-            if (truck.GetComponent<AudioSource>() == null) Set(truck, "audio", truck.gameObject.AddComponent<AudioSource>());
-            if (truck.GetComponentInChildren<BusContactDamage>(true) == null) Make("ContactDamage", truck.transform, typeof(BusContactDamage));
-
             var game = RAGameManager.FindInstance();
             var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", RunPersistency());
             Set(dayTracking, "missionManager", game.MissionManager);

@@ -105,7 +105,7 @@ namespace Host
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,
-        /// attack executer, rank and emotes.</summary>
+        /// attack executer, rank and emotes, and loot parts.</summary>
         static GameObject CharacterPrefab()
         {
             var prefab = EngineLoop.CreatePrefab("Character");
@@ -116,6 +116,7 @@ namespace Host
             Set(prefab.AddComponent<AttackExecuter>(), "muzzleFlash", muzzle.GetComponent<ParticleSystem>());
             prefab.AddComponent<CharacterBehaviour>();
             AddRankAndEmotes(prefab);
+            LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
             return prefab;
         }
 

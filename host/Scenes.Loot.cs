@@ -129,15 +129,12 @@ namespace Host
         /// the survivor loot spawner: on a rescue mission to a map of the lowest loot level, a survivor of the run's skins waits in
         /// one of the houses far from the truck, found with two food and a weapon of the starting team's list, which goes to the
         /// weapon inventory; the tutorial's first map is such a rescue mission (in the tutorial, houses stand only where marked:
-        /// here, all of them). The team's characters get the loot parts (sack, looting, pick-up) to loot what they are sent to.</summary>
+        /// here, all of them).</summary>
         public static void AddSurvivorHouses(Inventory weapons)
         {
             var skins = RunPersistency().Skins;
             foreach (var tile in MapTiles().Where(t => t.Connections.All(c => c.connectionType == ConnectionType.House)))
                 SurvivorHouse(tile.transform, skins.Objects<CharacterSkinDefinition>().Last());
-            // The team's characters loot what they are sent to (a house, a machine, a container).
-            var character = Get<GameObject>(UnityEngine.Object.FindObjectOfType<SurvivorManager>(), "characterPrefab");
-            if (character.GetComponent<LootSack>() == null) LootParts(character);
             // The tutorial's first map is a rescue mission (its houses are the marked ones).
             foreach (var generator in Get<MapMissionGenerator[]>(RAGameManager.FindInstance().MissionManager, "firstTutorialMissionGenerators"))
                 Set(Get<AbstractMissionAdjuster>(generator, "beforeStartModifier"), "forceASurvivorMission", true);
