@@ -62,6 +62,21 @@ static class World
 
     public static GameObject Find(string path) => Host.Commands.Find(path);
 
+    /// <summary>Types the lines into the start, one command each, as a player at its prompt would; returns what they printed.</summary>
+    public static string Type(params string[] lines)
+    {
+        var output = new StringWriter();
+        foreach (var line in lines) Host.Commands.Run(line, output);
+        return output.ToString();
+    }
+
+    /// <summary>The save of a returning player: the tutorial played and the intro cutscene seen.</summary>
+    public static void ReturningPlayer()
+    {
+        ZENRIVAN.SaveX.SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+        ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
+    }
+
     /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
     public static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
     {
