@@ -77,6 +77,28 @@ static class World
         ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
     }
 
+    /// <summary>A returning player's new run of that seed, from the menu to the base of the Game scene.</summary>
+    public static void StartRun(int seed)
+    {
+        Fresh();
+        ReturningPlayer();
+        Load(Host.Scenes.MainMenu);
+        UnityEngine.Random.InitState(seed);
+        Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+        Assert.Equal(Host.Scenes.Game, SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>At the base: Start and the first mission card; steps until the truck has driven the team onto the map.</summary>
+    public static RAGameManager StartDay()
+    {
+        Type("press Canvas/Base/Start", "step 1", "press Canvas/Missions/Cards/MissionCard(Clone)");
+        var game = RAGameManager.FindInstance();
+        for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) Type("step 0.5");
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        Type("step 3"); // the truck drives in and unloads the team
+        return game;
+    }
+
     /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
     public static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
     {
