@@ -6,49 +6,42 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>A second kind of zombie, "runner", with one level-0 prefab.</summary>
-        public static ZombieType Runner() => Kind("runner", 2, 100f);
-
-        /// <summary>A kind of zombie with one level-0 prefab (back to the pool when the day is won).</summary>
-        static ZombieType Kind(string id, int rewardPoints, float maxHealth)
+        /// <summary>A kind of zombie of these stats with one level-0 prefab of the enemy class T (back to the pool when the day
+        /// is won).</summary>
+        static ZombieType Kind<T>(string id, int rewardPoints, float maxHealth, float damage, float speed = 2f) where T : StupidEnemy
         {
             var type = ScriptableObject.CreateInstance<ZombieType>();
-            Set(Set(type, "id", id), "maxHealth", maxHealth);
+            Set(Set(Set(Set(type, "id", id), "maxHealth", maxHealth), "damage", damage), "movementSpeed", speed);
             Set(type, "rarity", Set(ScriptableObject.CreateInstance<Rarity>(), "enemyRewardPoints", rewardPoints));
             var prefab = EngineLoop.CreatePrefab(id);
             prefab.AddComponent<CircleCollider2D>();
             prefab.AddComponent<Pathfinding.AIPathDD>();
             prefab.AddComponent<RemoveOnWaveWon>();
-            Set(type, "leveledPrefabs", new[] { Set(prefab.AddComponent<StupidEnemy>(), "typeStats", type) });
+            Set(type, "leveledPrefabs", new StupidEnemy[] { Set(prefab.AddComponent<T>(), "typeStats", type) });
             return type;
         }
 
-        /// <summary>Adds the day's zombies to the arena (Fight): the tutorial manager (no tutorial), the threat manager, the
-        /// day-event manager, and the map's zombie spawner with the kinds a run meets by threat iteration (tier 0 the walker,
-        /// tier 1 the runner), its initial zombies on the map and lurking zombies at a lurking spawn point. The difficulty
-        /// spawns at a plain rate; the day's missions are of normal threat, each with a day event (GameEventManager) that
-        /// sends one runner onto the map. The "Game" scene holds the spawner already: then its amounts are set (two zombies
-        /// a spawn, these initial and lurking ones) and it is returned.</summary>
-        public static ProgressBasedZombieSpawner Zombies(StupidEnemy walker, ZombieType runner, int initial, int lurking)
+        /// <summary>The day's zombies (J14, J15, J16): the pieces units fight through, and the kinds a run meets by threat
+        /// iteration (tier 0 the walker, tier 1 the runner, then one special enemy an iteration) on the map's zombie spawner,
+        /// which spawns two zombies at a time after three initial ones on the map and two lurking ones; the day's missions are
+        /// of normal threat on the first day and up to hard after it, each with a day event (GameEventManager) that sends a
+        /// runner onto the map.</summary>
+        static void AddZombies()
         {
-            var spawner = Object.FindObjectOfType<InitialZombieSpawner>()?.GetComponent<ProgressBasedZombieSpawner>();
-            if (spawner != null)
-            {
-                spawner.Amount = 2;
-                Set(spawner.GetComponent<InitialZombieSpawner>(), "numberOfZombies", initial);
-                Set(spawner.GetComponent<InitialLurkingZombieSpawner>(), "numberOfZombies", lurking);
-            }
-            else spawner = DayZombies(walker, runner, initial, lurking, 2);
+            AddFightPieces();
+            var walker = Kind<StupidEnemy>("walker", 1, 40f, 5f);
+            var runner = Kind<StupidEnemy>("runner", 2, 30f, 5f, speed: 3f);
+            DayZombies(new[] { walker, runner }, initial: 3, lurking: 2, amount: 2);
 
-            // The day's map missions: of normal threat, each with a day event that sends one runner onto the map.
+            // The day's map missions: of normal threat on the first day, up to hard later, each with a day event that sends
+            // one runner onto the map.
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators;
             var dayEvent = Set(ScriptableObject.CreateInstance<GenericGroupEnemySpawnEvent>(), "enemysToSpawn", new[] { runner.LeveledPrefabs[0].gameObject });
             Set(Set(Set(dayEvent, "_id", "runner_group"), "_eventName", "Events/RunnerGroup"), "_eventDescription", "Events/RunnerGroup/Description");
             var events = Set(ScriptableObject.CreateInstance<GameEventProgression>(), "eventProbability", 1f);
             Set(events, "progressionIndependentEvents", new[] { new GameEventProgression.WeightedEvent { Event = dayEvent, weight = 1 } });
             foreach (var generator in missions)
-                Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.NORMAL), "gameEventProgression", events);
-            return spawner;
+                Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.HARD), "gameEventProgression", events);
         }
 
         /// <summary>Makes the scene's days quiet: its zombie spawner spawns none (no initial, lurking or spawned zombies) and
@@ -63,8 +56,9 @@ namespace Host
                 Set(generator, "gameEventProgression", (GameEventProgression)null);
         }
 
-        /// <summary>The day's zombies without their day events (see Zombies): the spawner spawns this amount at a time.</summary>
-        static ProgressBasedZombieSpawner DayZombies(StupidEnemy walker, ZombieType runner, int initial, int lurking, int amount)
+        /// <summary>The day's zombies without their day events (see AddZombies): a tier of each kind, the spawner spawns this
+        /// amount at a time.</summary>
+        static void DayZombies(ZombieType[] kinds, int initial, int lurking, int amount)
         {
             var difficulty = GameObject.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
             Set(Set(difficulty, "spawnAmountModifier", 1f), "spawnFrequencyModifier", 1f);
@@ -78,7 +72,7 @@ namespace Host
                 Set(ScriptableObject.CreateInstance<TieredAvailableZombies>(), "availableZombies", new[] { new ZombieSpawn { ZombieType = type, SpawnWeight = 1 } });
             var root = Make("ZombieSpawner", null);
             root.SetActive(false);
-            var available = Set(root.AddComponent<AvailableZombieManager>(), "tiers", new[] { Tier(walker.TypeStats), Tier(runner) });
+            var available = Set(root.AddComponent<AvailableZombieManager>(), "tiers", System.Array.ConvertAll(kinds, Tier));
             var spawner = root.AddComponent<ProgressBasedZombieSpawner>();
             Set(spawner, "amount", amount);
             Set(spawner, "maxEnemies", 30);
@@ -94,8 +88,6 @@ namespace Host
             Set(lurkingSpawner, "numberOfZombies", lurking);
             Set(lurkingSpawner, "spawner", spawner);
             root.SetActive(true);
-
-            return spawner;
         }
 
         /// <summary>Adds the final wave to the day (after the day's zombies): the final-wave mission among the day's missions
@@ -116,7 +108,7 @@ namespace Host
             key.AddComponent<LootableFactoryKey>();
 
             var bossRoom = ScriptableObject.CreateInstance<KillSpecificZombie>();
-            var boss = Kind("boss", 10, 1000f).LeveledPrefabs[0];
+            var boss = Boss();
             // The mission card shows the final wave's boss (from a spawn event of it) in a picture of its own.
             var card = (MissionCard)typeof(AbstractInventoryPanel).GetField("itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(Object.FindObjectOfType<MissionsPanel>(true));

@@ -38,8 +38,8 @@ namespace Host
             var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() });
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             AddStartingTeam(save, survivors, weapons);
-            AddTruck();
             AddBaseHud(weapons);
+            AddTruck();
 
             // The squad's hold-to-direct control and the basic powers (the airstrike), on the scene's camera and input.
             AddSquadControl();
@@ -77,9 +77,8 @@ namespace Host
             AddCrateDrops(MapLootParts.gameObject);
             // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.
             AddNightMissions(GameObject.Find("Canvas").transform);
-            // J14, J15, J16: the arena and the day's zombie spawner (walkers, runners by threat): 3 initial and 2 lurking
-            // zombies, 2 a spawn; the day's map missions send a runner group as their day event.
-            Zombies(Fight(), Runner(), initial: 3, lurking: 2);
+            // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
+            AddZombies();
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
             var medkitPlus = BaseItem("medkit_plus");
@@ -104,17 +103,24 @@ namespace Host
             AddHouseDrops(weapons);
         }
 
-        /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,
-        /// attack executer, rank and emotes, and loot parts.</summary>
+        /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
+        /// its targets (the truck to flee to, the squad's regroup token, the enemies it fights, looking for them on the scene's
+        /// layers), the auto-fight at enemies in reach, the line to its target, the attack executer, rank and emotes, and loot parts.</summary>
         static GameObject CharacterPrefab()
         {
             var prefab = EngineLoop.CreatePrefab("Character");
+            prefab.layer = SurvivorLayer; // out of the survivors' sight checks: a survivor does not block another's shots
             prefab.AddComponent<CircleCollider2D>().radius = 0.3f;
             prefab.AddComponent<Pathfinding.AIPathDD>();
             prefab.AddComponent<FleeToBaseHandler>();
+            prefab.AddComponent<SquadMovementHandler>();
             var muzzle = Make("Muzzle", prefab.transform, typeof(ParticleSystem));
+            Set(Set(prefab.AddComponent<FightHandler>(), "muzzleTransform", muzzle.transform), "sightCheckLayerMask", (LayerMask)1);
+            Set(prefab.AddComponent<AutoFightController>(), "targetLayer", (LayerMask)1);
+            var line = Make("Line", prefab.transform, typeof(LineRenderer));
+            Set(line.AddComponent<LineToTarget>(), "lineRenderer", line.GetComponent<LineRenderer>());
             Set(prefab.AddComponent<AttackExecuter>(), "muzzleFlash", muzzle.GetComponent<ParticleSystem>());
-            prefab.AddComponent<CharacterBehaviour>();
+            Set(prefab.AddComponent<CharacterBehaviour>(), "targetLayers", (LayerMask)(1 | 1 << SquadTokenLayer));
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
             return prefab;
@@ -132,7 +138,7 @@ namespace Host
             var unlocks = Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save);
             Set(unlocks, "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
-            var pistol = GunInformation(new BaseWeaponStats { _damage = 5f, _range = 6f, _attacksPerSeconds = 2f,
+            var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
             var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());

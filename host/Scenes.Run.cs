@@ -6,12 +6,11 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Adds the survivor truck (standing at the survivors' spawn point), its recall manager, the back-to-truck button
-        /// and the sound spawner; the "Game" scene holds them already, then they are returned as they are.</summary>
-        public static SurvivorTruck AddTruck()
+        /// <summary>Adds (after the HUD's canvas) the survivor truck (standing at the survivors' spawn point) with the target its
+        /// survivors board at (found by their target search on the Default layer), its recall manager, the back-to-truck button
+        /// on the canvas and the sound spawner.</summary>
+        static void AddTruck()
         {
-            var existing = Object.FindObjectOfType<SurvivorTruck>();
-            if (existing != null) return existing;
             Make("SoundSpawner", null, typeof(SoundSpawner));
             var root = Make("Truck", null);
             root.SetActive(false);
@@ -26,7 +25,7 @@ namespace Host
             Set(Set(truck, "baseTransitionTime", 1.5f), "mapTransitionTime", 1f);
             Set(truck, "reverseDistanceFactor", 1f);
             Make("[Survivor Spawns]", root.transform);
-            Make("Target", root.transform, typeof(BaseCharacterTarget));
+            Make("Target", root.transform, typeof(CircleCollider2D), typeof(BaseCharacterTarget)).GetComponent<CircleCollider2D>().isTrigger = true;
             root.AddComponent<SurvivorTruckDispatcher>();
             root.SetActive(true);
             AddCamera();
@@ -45,11 +44,10 @@ namespace Host
             Set(overlay.GetComponent<BaseOverlayController>(), "nightAnimator", overlay.GetComponent<Animator>());
             Set(overlay.GetComponent<BaseOverlayController>(), "sunshafts", new SpriteRenderer[0]);
             Make("BackToTruckManager", null, typeof(BackToTruckManager));
-            var button = Make("BackToTruckButton", null, typeof(CanvasGroup), typeof(Button), typeof(BackToTruckButton));
+            var button = Make("BackToTruckButton", GameObject.Find("Canvas").transform, typeof(CanvasGroup), typeof(Button), typeof(BackToTruckButton));
             Set(button.GetComponent<BackToTruckButton>(), "button", button.GetComponent<Button>());
             Set(button.GetComponent<BackToTruckButton>(), "canvasGroup", button.GetComponent<CanvasGroup>());
             button.GetComponent<Button>().onClick.AddListener(button.GetComponent<BackToTruckButton>().HandlePressFromSelf);
-            return truck;
         }
 
         /// <summary>The main camera with its ProCamera2D target and ZoomToBase: the base view, the view that follows the

@@ -279,6 +279,7 @@ public class ProgressBasedZombieSpawner : MonoBehaviour, IDamagableSpawnerEvent
 
         if (!noAutoStart) GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<MapGeneration.MapGenerationCoordinator>().ZombieSpawnsDetermined += points => spawnPoints = points;
         gameManager.WaveStarted += OnWaveStarted;
+        gameManager.WaveWon += OnWaveWon;
         gameManager.NightDifficultyIncrease += StrengthenWave;
 
         spawnObserver = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<EnemySpawnObserver>();
@@ -293,8 +294,14 @@ public class ProgressBasedZombieSpawner : MonoBehaviour, IDamagableSpawnerEvent
         if (gameManager != null)
         {
             gameManager.WaveStarted -= OnWaveStarted;
+            gameManager.WaveWon -= OnWaveWon;
             gameManager.NightDifficultyIncrease -= StrengthenWave;
         }
+    }
+
+    private void OnWaveWon(int wave)
+    {
+        StopSpawning();
     }
 
     private void OnWaveStarted(int wave)

@@ -189,76 +189,54 @@ public class DaysTests
         Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
     }
 
-    static CharacterSkinDefinition Skin(string id)
+    /// <summary>Plays the drive back after the day is won: the truck arrives at the base and unloads the team, which is fed.
+    /// <paramref name="beforeArrival"/> runs as the loading screen uncovers the base.</summary>
+    static void DriveBack(System.Action beforeArrival = null)
     {
-        var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>();
-        Host.Scenes.Set(skin, "skinId", id);
-        Host.Scenes.Set(skin, "OverrideFirstName", id);
-        Host.Scenes.Set(skin, "OverrideLastName", "Doe");
-        return skin;
-    }
-
-    /// <summary>A run of this team (ten health each) with this much food in store, in the Game scene with the truck and
-    /// the base's feeding; its first map day started.</summary>
-    static (FoodResourceEffect feeding, SurvivorTruck truck) StartDayOfTeam(int members, float food)
-    {
-        World.Fresh();
-        var skin = Skin("plain");
-        var team = Enumerable.Range(0, members).Select(_ => new Character(new CharacterStats(10, 1, 1, 1, 1), new CharacterRepresentation(skin))).ToArray();
-        World.NewRun(12, team);
-        World.Load(Host.Scenes.Game);
-        Host.Scenes.Quiet();
-        var truck = Object.FindObjectOfType<SurvivorTruck>();
-        var feeding = Object.FindObjectOfType<FoodResourceEffect>();
-        var balance = GameBalance.Instance;
-        balance.FoodBalance.AddAmount(food - balance.FoodBalance.Amount);
-        EngineLoop.Run(0.5f);
-        Game().StartSpecificMission(Game().GetAvailableMissions()[0]);
-        var survivors = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
-        // The truck drives out; it has unloaded them on the map.
-        for (int i = 0; i < 600 && !(Game().WaveInfo.IsWaveRunning && survivors.All(c => c.IsVisible)); i++) EngineLoop.Step(1f / 60f);
-        Assert.True(Game().WaveInfo.IsWaveRunning);
-        return (feeding, truck);
-    }
-
-    /// <summary>Recalls the survivors to the truck: the day is won, the truck drives back (behind the loading screen the
-    /// map day is finished) and arrives at the base, where the survivors are fed and the run's loot becomes permanent.
-    /// <paramref name="beforeArrival"/> runs as the loading screen uncovers the base. Plays until the food is handed out.</summary>
-    static void BackToBase(SurvivorTruck truck, System.Action beforeArrival = null)
-    {
-        if (beforeArrival != null) truck.GetComponent<SurvivorTruckDispatcher>().OnFinishedReturning += beforeArrival;
-        truck.RecallSurvivors(autoReturn: true);
-        for (int i = 0; i < 600 && Game().WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
+        if (beforeArrival != null) Object.FindObjectOfType<SurvivorTruckDispatcher>().OnFinishedReturning += beforeArrival;
         Assert.False(RunStateFactory.Instance.DistributedFood);
-        EngineLoop.Run(12f);
+        World.Type("step 12");
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
     }
 
     [Fact]
     public void J25_FeedTheSurvivors()
     {
-        var (feeding, truck) = StartDayOfTeam(members: 2, food: 1);
-        var team = RunStateFactory.Instance.Characters;
+        World.StartRun(5);
+        var feeding = Object.FindObjectOfType<FoodResourceEffect>();
         var balance = GameBalance.Instance;
-        float parts = balance.PartsBalance.Amount;
+        Assert.Equal(10f, balance.FoodBalance.Amount);
+        World.StartDay();
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         bool? starving = null, died = null, over = null;
         Game().GameFinished += won => over = won;
         feeding.OnFoodCalculated += s => starving = s;
         feeding.OnFoodDistributed += d => died = d;
-        balance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 30, Food = 2 }; // the day's loot in the sacks
         var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
 
-        BackToBase(truck, () =>
+        // The team loots the nearest house the player clicks: its parts go into the day's temporary balance.
+        var lootable = Object.FindObjectsOfType<LootableHouse>().OrderBy(l => Vector2.Distance(l.Position, team[0].Position)).First();
+        var screen = Camera.main.WorldToScreenPoint(lootable.transform.position);
+        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
+        for (int i = 0; i < 30 && !lootable.WasLootet; i++) World.Type("step 0.5");
+        Assert.True(lootable.WasLootet);
+        World.Type("step 2");
+        long parts = balance.TemporaryBalance.Parts;
+        Assert.True(parts > 0);
+        float stored = balance.PartsBalance.Amount;
+
+        // Back at the base each survivor eats one food, the day's loot becomes the run's, and the day is saved.
+        World.BackToTruck();
+        DriveBack(() =>
         {
-            Assert.True(starving);
+            Assert.False(starving);
             save.DeleteKey("sf_version");
         });
-        Assert.True(died);
-        Assert.Equal(1, team.Count(c => c.Stats.IsDead));
-        Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
-        Assert.Equal(2f, balance.FoodBalance.Amount);
-        Assert.Equal(parts + 30, balance.PartsBalance.Amount);
+        Assert.False(died);
+        Assert.Equal(8f, balance.FoodBalance.Amount);
+        Assert.Equal(team, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
         Assert.Equal(0, balance.TemporaryBalance.Parts);
+        Assert.Equal(stored + parts, balance.PartsBalance.Amount);
         Assert.True(RunStateFactory.Instance.DistributedFood);
         Assert.True(save.KeyExists("sf_version"));
         Assert.Null(over);
@@ -267,12 +245,18 @@ public class DaysTests
     [Fact]
     public void NoFoodForAnyone_TheTeamStarvesAndTheRunIsLost()
     {
-        var (_, truck) = StartDayOfTeam(members: 1, food: 0);
+        // A run saved on its way back to the base, its food gone: continued, the team is fed as it comes to the base.
+        World.StartRun(12);
         bool? over = null;
+        World.ContinueSavedRun(run =>
+        {
+            run.FoodAmount = 0;
+            run.DistributedFood = false;
+        });
         Game().GameFinished += won => over = won;
-        GameBalance.Instance.TemporaryBalance = new GameBalance.GameEconomyAmount { Parts = 10 };
-        BackToBase(truck);
-        Assert.True(RunStateFactory.Instance.Characters.Single().Stats.IsDead);
+        World.Type("step 3");
+        Assert.All(RunStateFactory.Instance.Characters, c => Assert.True(c.Stats.IsDead));
+        Assert.Empty(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
         Assert.False(over);
         Assert.False(RunStateFactory.Instance.DistributedFood);
     }

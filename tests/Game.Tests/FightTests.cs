@@ -1,55 +1,48 @@
-// Jobs J15, J16: fights on the map between zombies and survivors.
+// Jobs J15, J16: fights on the map between the starting team and the day's zombies.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class FightTests
 {
-    /// <summary>A fresh session in the Game scene with the arena set up; returns the zombie prefab.</summary>
-    static StupidEnemy Arena()
+    [Fact]
+    public void J15_SurvivorsFight()
     {
-        World.Fresh();
-        World.NewRun(1);
-        World.Load(Host.Scenes.Game);
-        return Host.Scenes.Fight();
+        World.StartRun(1);
+        World.StartDay();
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        var kills = new List<(StupidEnemy zombie, IDamageDealer killer)>();
+        KillObserver.Instance.DestroyedDamagable += (d, k) => kills.Add(((StupidEnemy)d, k));
+        var experience = team.Select(s => s.Character.Stats.Experience).ToArray();
+
+        // The team finds the zombies around the truck on its own, shoots at them and kills them; each kill is worth the
+        // zombie's reward points in experience to its killer.
+        World.Type("step 10");
+        Assert.True(kills.Count >= 3);
+        Assert.All(kills, k => Assert.Contains(k.killer, team));
+        for (int i = 0; i < team.Length; i++)
+            Assert.Equal(kills.Where(k => k.killer == (IDamageDealer)team[i]).Sum(k => (int)k.zombie.RewardPoints), team[i].Character.Stats.Experience - experience[i]);
+        Assert.All(team, s => Assert.True(s.Character.Stats.CurrentHealth > 100));
     }
 
     [Fact]
     public void J16_EnemiesAttack()
     {
-        var prefab = Arena();
-        var survivor = Host.Scenes.Survivor(Vector3.zero, 25);
-        var zombie = Object.Instantiate(prefab, new Vector3(3f, 0f, 0f), Quaternion.identity);
-        var hits = 0;
-        survivor.ReceivedDamage += (_, d) => { if (d.dealer == (IDamageDealer)zombie) hits++; };
+        World.StartRun(1);
+        World.StartDay();
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        var hits = new List<IDamageDealer>();
+        foreach (var survivor in team) survivor.ReceivedDamage += (_, d) => hits.Add(d.dealer);
 
-        EngineLoop.Run(1.5f);
-        Assert.Same(survivor, zombie.currentTarget);
-        EngineLoop.Run(10f);
-        Assert.Equal(3, hits);
-        Assert.True(survivor == null);
-        Assert.Null(zombie.currentTarget);
-    }
-
-    [Fact]
-    public void J15_SurvivorsFight()
-    {
-        var prefab = Arena();
-        var survivor = Host.Scenes.Survivor(Vector3.zero, 100, gunDamage: 150f);
-        var zombie = Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity);
-        var killObserver = KillObserver.Instance;
-        killObserver.Register(zombie);
-        IDamagable killed = null;
-        IDamageDealer killer = null;
-        killObserver.DestroyedDamagable += (d, k) => { killed = d; killer = k; };
-        EngineLoop.Run(1f); // the weapon is ready a full attack interval into the game
-
-        var weapon = survivor.Character.Stats.WeaponItemSlot;
-        weapon.ExecuteRangedAttack(survivor.Character, zombie.Position, 1f, 2f);
-        Assert.Equal(9, weapon.CurrentAmmoInClip);
-        EngineLoop.Run(0.5f);
-        Assert.True(zombie.IsCompletelyDamaged);
-        Assert.Same(zombie, killed);
-        Assert.Same(survivor, killer);
-        Assert.Empty(killObserver.AllStupidEnemies);
+        // The squad holds its fire on a far corner of the screen: the zombies close in on it and hit it until a survivor dies.
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 40 && team.All(s => s != null); i++) World.Type("step 0.5");
+        var dead = team.Single(s => s == null);
+        Assert.True(dead.Character.Stats.IsDead);
+        Assert.All(hits, h => Assert.IsAssignableFrom<StupidEnemy>(h));
+        Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.currentTarget == (IDamagable)team.Single(s => s != null));
     }
 }

@@ -58,9 +58,7 @@ public class FlowTests
     [Fact]
     public void J12_DriveOutAndBack()
     {
-        World.Fresh();
-        World.Load(Host.Scenes.Game);
-        EngineLoop.Run(0.5f);
+        World.StartRun(6);
         var game = Game();
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         Assert.Equal(2, team.Length);
@@ -93,20 +91,21 @@ public class FlowTests
         Assert.True(camera.CurrentSetting.allowPanAfter);
         var arrivedAt = truck.transform.position;
 
-        // Back: recalled to the truck, the day is won; the truck leaves the map, and after the loading screen it arrives at
-        // the base.
-        truck.RecallSurvivors(autoReturn: true);
-        for (int i = 0; i < 600 && game.WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
+        // Back: the team recalled to the truck with its button, the day is won; the truck leaves the map, and after the
+        // loading screen it arrives at the base and unloads the team there.
+        World.BackToTruck();
         EngineLoop.Run(0.5f);
-        Assert.False(game.WaveInfo.IsWaveRunning);
         Assert.All(team, s => Assert.False(s.IsVisible));
         Assert.NotEqual(arrivedAt, truck.transform.position);
-        EngineLoop.Run(6f);
+        bool unloaded = false;
+        truck.OnStartedUnloadingCharacters += () => unloaded = true;
+        for (int i = 0; i < 600 && !unloaded; i++) EngineLoop.Step(1f / 60f);
+        EngineLoop.Run(1f); // they jump out
         Assert.Equal(1, returned);
         Assert.Equal(GUIState.Base, gui.CurrentState);
         Assert.Equal("Base View", camera.CurrentSetting.cameraTarget.name);
         Assert.True(start.TruckIsInBase);
-        Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 10f));
+        Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
         Assert.True(Vector3.Distance(truck.transform.position, basePosition) < 10f);
     }
 }

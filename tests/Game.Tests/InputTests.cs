@@ -6,86 +6,66 @@ using Xunit;
 
 public class InputTests
 {
-    /// <summary>A fresh session in the Game scene with the truck and the squad controls, one squad survivor in the run's team,
-    /// and the first mission's day running: the day driver has driven the truck in and unloaded the survivor by it.</summary>
-    static (ShootAtPlayerTarget control, CharacterBehaviour survivor) EnterSquadDay(int seed, float gunDamage = 0f)
+    /// <summary>A returning player's first day of a new run, its team unloaded on the map; the mouse is the device in use.</summary>
+    static (ShootAtPlayerTarget control, CharacterBehaviour[] team) EnterSquadDay(int seed)
     {
-        World.Fresh();
-        World.NewRun(seed);
-        World.Load(Host.Scenes.Game);
-        Host.Scenes.Quiet();
-        var control = Object.FindObjectOfType<ShootAtPlayerTarget>();
-        var survivor = Host.Scenes.SquadSurvivor(10, gunDamage);
-        var truck = Object.FindObjectOfType<SurvivorTruck>();
-        var game = RAGameManager.FindInstance();
-        bool unloading = false;
-        truck.OnStartedUnloadingCharacters += () => unloading = true;
-        EngineLoop.Step(1f / 60f);
-        game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !(game.WaveInfo.IsWaveRunning && unloading && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        Assert.True(survivor.IsVisible);
-        EngineLoop.Run(1f); // the survivor jumps out and lands by the truck
-        return (control, survivor);
+        World.StartRun(seed);
+        World.StartDay();
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        return (Object.FindObjectOfType<ShootAtPlayerTarget>(), Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
     }
 
     [Fact]
     public void J17_DirectTheSquad()
     {
-        var (control, survivor) = EnterSquadDay(2);
+        var (control, team) = EnterSquadDay(2);
         var tactic = Object.FindObjectOfType<SquadRegroupTactic>();
         var clicker = Object.FindObjectOfType<WorldMouseClicker>();
         int started = 0, ended = 0;
         control.ForcedMovementStarted += () => started++;
         control.ForcedMovementEnded += () => ended++;
-        var start = survivor.Position;
+        var start = team[0].Position;
 
         // Hold the left mouse button at the right edge of the screen: the camera pans that way, the squad follows the point.
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
-        Input.SetMousePosition(new Vector3(1900, 540, 0));
-        Input.SetMouseButton(0, true);
-        EngineLoop.Run(12f);
+        World.Type("mouse 1900 540", "key Mouse0 down", "step 8");
         var held = clicker.FindWorldPositionAtScreenTarget(Input.mousePosition);
         Assert.Equal(1, started);
-        Assert.False(survivor.Autonomous);
+        Assert.All(team, s => Assert.False(s.Autonomous));
         Assert.True(Vector2.Distance(start, held) > 6f);
-        Assert.InRange(Vector2.Distance(survivor.Position, held), 0f, 1f);
+        Assert.All(team, s => Assert.InRange(Vector2.Distance(s.Position, held), 0f, 1.5f));
 
-        // Release: the squad regroups around the held point and stays there on its own.
-        Input.SetMouseButton(0, false);
-        EngineLoop.Run(5f);
+        // Release: the squad regroups around the held point and stays there on its own, but for a zombie drawing it into a fight.
+        World.Type("key Mouse0 up", "step 5");
         Assert.Equal(1, ended);
         Assert.True(tactic.Activated);
         Assert.Equal((Vector2)held, (Vector2)tactic.RegroupToken.Position);
-        Assert.True(survivor.Autonomous);
-        Assert.Same(tactic.RegroupToken, survivor.CurrentTarget);
-        Assert.InRange(Vector2.Distance(survivor.Position, held), 0f, tactic.RegroupToken.Radius);
+        Assert.All(team, s => Assert.True(s.Autonomous));
+        Assert.All(team, s => Assert.True(s.CurrentTarget is IEnemy || Vector2.Distance(s.Position, held) <= tactic.RegroupToken.Radius));
+        Assert.Contains(team, s => s.CurrentTarget == (ICharacterTarget)tactic.RegroupToken);
     }
 
     [Fact]
     public void HoldingAttackFiresAtThePointWithoutMoving()
     {
-        var (control, survivor) = EnterSquadDay(2, gunDamage: 5f);
+        var (control, team) = EnterSquadDay(2);
         var clicker = Object.FindObjectOfType<WorldMouseClicker>();
-        var weapon = survivor.Character.Stats.WeaponItemSlot;
         bool? shooting = null;
         control.OnShootingStateUpdated += s => shooting = s;
-        var start = survivor.Position;
 
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
-        Input.SetMousePosition(new Vector3(1440, 540, 0));
-        Rewired.HostInput.SetButton("AttackPosition", true);
-        EngineLoop.Run(3.5f);
+        World.Type("mouse 1440 540", "action AttackPosition down", "step 0.5");
+        var start = team.Select(s => s.Position).ToArray();
+        var shots = team.Select(s => 0).ToArray();
+        for (int i = 0; i < team.Length; i++) { int n = i; team[n].Character.Stats.WeaponItemSlot.HasShot += () => shots[n]++; }
+        World.Type("step 3");
         var point = clicker.FindWorldPositionAtScreenTarget(Input.mousePosition);
         Assert.True(shooting);
-        Assert.Equal((Vector2)start, (Vector2)survivor.Position);
-        Assert.Equal((Vector2)point, survivor.GetComponent<FightHandler>().LastFoughtPosition);
-        Assert.InRange(weapon.CurrentAmmoInClip, 6, 7);
+        Assert.Equal(start.Select(p => (Vector2)p), team.Select(s => (Vector2)s.Position));
+        Assert.All(team, s => Assert.Equal((Vector2)point, s.GetComponent<FightHandler>().LastFoughtPosition));
+        Assert.All(shots, n => Assert.InRange(n, 4, 6));
 
-        Rewired.HostInput.SetButton("AttackPosition", false);
-        EngineLoop.Run(1f);
+        World.Type("action AttackPosition up", "step 1");
         Assert.False(shooting);
-        Assert.True(survivor.Autonomous);
+        Assert.All(team, s => Assert.True(s.Autonomous));
     }
 
     static void Tap(string action)

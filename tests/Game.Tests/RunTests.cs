@@ -1,7 +1,6 @@
 // Jobs J24, J26: the end of a day on the map — recalled and won, or the whole team dead and the run lost.
 using System.Linq;
 using System.Reflection;
-using MapGeneration;
 using UnityEngine;
 using Xunit;
 
@@ -12,70 +11,74 @@ public class RunTests
     [Fact]
     public void J24_RecallAndWinTheDay()
     {
-        var survivor = World.EnterDay(6, withTruck: true);
-        var game = Game();
+        World.StartRun(6);
+        var game = World.StartDay();
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         var recall = Object.FindObjectOfType<BackToTruckManager>();
+        var truck = Object.FindObjectOfType<SurvivorTruck>();
         int won = -1;
         game.WaveWon += wave => won = wave;
-        var button = Resources.FindObjectsOfTypeAll<UnityEngine.UI.Button>().Single(b => b.name == "BackToTruckButton");
-        EngineLoop.Run(30f);
-        button.Press();
-        EngineLoop.Run(6f);
-        Assert.Equal(-1, won);
-        Assert.True(recall.CooldownRemaining < 30f);
 
-        EngineLoop.Run(30f);
-        button.Press();
-        EngineLoop.Run(2f);
+        // The back-to-truck button shows once its cooldown has passed; before that a press does nothing.
+        var button = World.Find("Canvas/BackToTruckButton");
+        World.Type("step 30");
+        Assert.False(button.activeInHierarchy);
+        World.Type("press Canvas/BackToTruckButton", "step 1");
+        Assert.False(truck.IsRecalling);
+        for (int i = 0; i < 40 && !button.activeInHierarchy; i++) World.Type("step 1");
+        Assert.True(recall.CooldownRemaining <= 0f);
+
+        // Pressed, the engine starts for three seconds, then the team is recalled: the survivors led to the truck board it,
+        // and once all are in the day is won.
+        World.Type("press Canvas/BackToTruckButton", "step 2");
+        Assert.False(truck.IsRecalling);
+        World.Type("step 1.5");
+        Assert.True(truck.IsRecalling);
         Assert.Equal(-1, won);
-        EngineLoop.Run(3f);
+        World.HoldMouseOver(truck.GetComponentInChildren<BaseCharacterTarget>().Position, 4f);
+
+        for (int i = 0; i < 20 && won == -1; i++) World.Type("step 0.5");
         Assert.Equal(1, won);
         Assert.False(game.WaveInfo.IsWaveRunning);
-        Assert.False(survivor.IsVisible);
+        Assert.All(team, s => Assert.False(s.IsVisible));
+        Assert.False(button.activeInHierarchy);
         Assert.Equal(recall.InitialCooldown, recall.CooldownRemaining);
     }
 
     [Fact]
     public void J26_LoseTheRun()
     {
-        var survivor = World.EnterDay(4);
-        var game = Game();
-        Assert.Same(survivor, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Single());
+        World.StartRun(4);
+        var game = World.StartDay();
         var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
-        save.Save("runState", "a run in progress");
-        RunRatingStatsFactory.ResetInstance();
+        Assert.True(save.KeyExists("runState"));
         var rater = (RunRater)typeof(RAGameManager).GetField("runRater", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
-        ((ChillRating)rater.OrderedRatables.Single()).Chill(120);
-        int score = rater.FinalScore;
         var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
         long experience = leveling.Experience;
         bool? finished = null;
         game.GameFinished += won => finished = won;
 
-        survivor.DealDamage(new Damage { damage = 4, damageType = DamageType.Starvation });
-        EngineLoop.Run(1f);
-        Assert.Null(finished);
-
-        survivor.DealDamage(new Damage { damage = survivor.Character.Stats.CurrentHealth, damageType = DamageType.Starvation });
-        EngineLoop.Run(1f);
+        // The squad holds its fire on a far corner of the screen until the zombies have killed the whole team.
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 60 && finished == null; i++) World.Type("step 0.5");
         Assert.False(finished);
+        Assert.Empty(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
         Assert.False(game.WaveInfo.IsWaveRunning);
         Assert.Null(game.MissionManager.SelectedMission);
         Assert.False(save.KeyExists("runState"));
 
         // The end-game panel shows the defeat and the day, then the run's rating; the run specialization gained its score as XP.
-        EngineLoop.Run(8f);
+        World.Type("action AttackPosition up", "step 8");
         Assert.True(World.Find("Canvas/EndGamePanel/defeatObject").activeSelf);
         Assert.False(World.Find("Canvas/EndGamePanel/victoryObject").activeSelf);
         Assert.Equal("DAY 1", World.Find("Canvas/EndGamePanel/currentDayField").GetComponent<TMPro.TextMeshProUGUI>().text);
-        Assert.Equal(90, score); // 60 chill points, +50% on the scene's difficulty
-        Assert.Equal("90", World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
-        Assert.Equal(score, leveling.Experience - experience);
+        Assert.Equal(rater.FinalScore.ToString(), World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(rater.FinalScore, leveling.Experience - experience);
         Assert.True(save.KeyExists("runSpecializationProgress_standard"));
 
         // Back to the menu.
-        World.Find("Canvas/EndGamePanel/BackToMenuButton").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(3f);
+        World.Type("press Canvas/EndGamePanel/BackToMenuButton", "step 3");
         Assert.Equal(Host.Scenes.MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

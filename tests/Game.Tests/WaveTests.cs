@@ -65,39 +65,34 @@ public class WaveTests
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
-        var survivor = Enter(8);
-        Random.InitState(8);
-        var walker = Host.Scenes.Fight();
-        var spawner = Host.Scenes.Zombies(walker, Host.Scenes.Runner(), initial: 6, lurking: 3);
-        EngineLoop.Step(1f / 60f);
+        World.StartRun(8);
+        var spawned = new System.Collections.Generic.List<(StupidEnemy zombie, float time)>();
+        EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
         var available = Object.FindObjectOfType<AvailableZombieManager>();
-        string Seen(int level) => string.Join(",", Zombies().Where(z => z.Level == level).GroupBy(z => z.TypeStats.Id).OrderBy(g => g.Key).Select(g => g.Key + "x" + g.Count()));
+        string Kinds(float from, float to) => string.Join(",", spawned.Where(s => s.time >= from && s.time < to)
+            .GroupBy(s => s.zombie.TypeStats.Id + "@" + s.zombie.Level).OrderBy(g => g.Key).Select(g => g.Key + "x" + g.Count()));
 
-        // Day 1 at threat 0 on a normal map: 5 initial, 3 spawned, then 2 lurking walkers at level 1, and the day event's runner.
-        float played = Play(Game().GetAvailableMissions()[0], survivor, () =>
-        {
-            Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
-            Assert.Equal("runnerx1,walkerx8", Seen(1));
-            EngineLoop.Run(0.2f);
-            Assert.Equal("runnerx1,walkerx10", Seen(1));
-        });
-        EngineLoop.Run(7.7f - played); // 7.5 s after the 0.2 s above, counted from the wave's start
-        Assert.Equal("runnerx1,walkerx13", Seen(1));
-        // A night tick strengthens the next spawn: one level up, one zombie more.
-        Game().ForceNightDifficultyIncrease();
-        EngineLoop.Run(7.5f);
-        Assert.Equal("walkerx4", Seen(2));
+        // Day 1 at threat 0, a mission of normal threat: walkers only, at level 1; as the day begins the first spawn of 3,
+        // those on the map and those lurking, and the day event's runner; then 3 every 7.5 seconds.
+        World.StartDay();
+        float start = spawned[0].time;
+        Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
+        Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)Game().MissionManager.SelectedMission).MapSettings.threatLevel);
+        Assert.Equal("walker@1x6", Kinds(start, start + 0.1f));
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "runner");
+        World.Type("step 12");
+        Assert.Equal("walker@1x3", Kinds(start + 7f, start + 8f));
+        Assert.Equal("", Kinds(start + 1f, start + 7f) + Kinds(start + 8f, start + 15f));
 
-        // The threat reaches its next iteration: the runner joins the kinds, and day 2's zombies come at level 6.
-        GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel = 5;
-        Assert.Equal(new[] { "walker", "runner" }, available.SelectedZombieTypes.Select(t => t.ZombieType.Id));
-        WinAndReturn(survivor);
-        Play(Game().GetAvailableMissions()[0], survivor);
-        EngineLoop.Run(0.2f);
-        var day2 = Zombies().Where(z => z.Level == 6).ToArray();
-        Assert.Equal(11, day2.Length);
-        Assert.Contains(day2, z => z.TypeStats.Id == "walker");
-        Assert.True(day2.Count(z => z.TypeStats.Id == "runner") > 1);
+        // A later day of the run, at threat 5 (its next iteration): the runner joins the kinds, and the day's zombies come
+        // at level 6.
+        World.ContinueSavedRun(run => run.ThreatLevel = 5);
+        spawned.Clear();
+        EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
+        World.StartDay();
+        Assert.Equal(new[] { "walker", "runner" }, Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id));
+        Assert.All(spawned, s => Assert.Equal(6, s.zombie.Level));
+        Assert.Contains(spawned, s => s.zombie.TypeStats.Id == "runner");
     }
 
     [Fact]

@@ -99,13 +99,53 @@ static class World
         return game;
     }
 
+    /// <summary>The program started again on a returning player's save whose run was saved, that run as the game would have
+    /// saved it on a later day (<paramref name="later"/> sets its threat, food...), continued from the menu.</summary>
+    public static void ContinueSavedRun(Action<RunState> later)
+    {
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+        var run = save.Load<RunState>("runState");
+        later(run);
+        save.Save("runState", run);
+        ZENRIVAN.SaveX.SaveFactory.SaveFile.Save();
+        Restart();
+        Load(Host.Scenes.MainMenu);
+        Type("press Canvas/Continue", "step 2");
+        Assert.Equal(Host.Scenes.Game, SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>Holds the left mouse button over the world position for these seconds, the pointer kept on it as the camera
+    /// follows (the squad walks to the point), then lets go: the squad regroups there.</summary>
+    public static void HoldMouseOver(Vector3 position, float seconds)
+    {
+        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
+        for (float held = 0f; held < seconds; held += 0.5f)
+        {
+            var screen = Camera.main.WorldToScreenPoint(position);
+            Type(FormattableString.Invariant($"mouse {screen.x} {screen.y}"), held == 0f ? "key Mouse0 down" : "", "step 0.5");
+        }
+        Type("key Mouse0 up");
+    }
+
+    /// <summary>On the map: plays until the back-to-truck button is ready, presses it and leads the team to the truck; plays
+    /// until the team has boarded and the day is won.</summary>
+    public static void BackToTruck()
+    {
+        var button = Find("Canvas/BackToTruckButton");
+        for (int i = 0; i < 90 && !(button.activeInHierarchy && button.GetComponent<CanvasGroup>().interactable); i++) Type("step 1");
+        Type("press Canvas/BackToTruckButton", "step 3.5"); // the engine starts
+        HoldMouseOver(UnityEngine.Object.FindObjectOfType<SurvivorTruck>().GetComponentInChildren<BaseCharacterTarget>().Position, 4f);
+        var game = RAGameManager.FindInstance();
+        for (int i = 0; i < 20 && game.WaveInfo.IsWaveRunning; i++) Type("step 0.5");
+        Assert.False(game.WaveInfo.IsWaveRunning);
+    }
+
     /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
     public static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
     {
         World.Fresh();
         World.NewRun(seed);
         World.Load(Host.Scenes.Game);
-        if (withTruck) Host.Scenes.AddTruck();
         var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
         var behaviour = survivor.AddComponent<CharacterBehaviour>();
         survivor.AddComponent<FleeToBaseHandler>();
