@@ -21,9 +21,6 @@ namespace Host
             Make("ExtraMissionManager", null, typeof(ExtraMissionManager));
             AddLoadingScreen();
 
-            var difficulty = Set(ScriptableObject.CreateInstance<Difficulty>(), "difficultyId", "normal");
-            Set(Set(difficulty, "enemyDMGMultiplier", 1f), "enemyHealthMultiplier", 1f);
-            Set(Make("Difficulty", null, typeof(DifficultySelectionState)).GetComponent<DifficultySelectionState>(), "currentDifficulty", difficulty);
             var survivorSpawn = Make("SurvivorSpawn", null).transform;
             var survivors = Make("SurvivorManager", null, typeof(SurvivorManager)).GetComponent<SurvivorManager>();
             Set(survivors, "spawnpoints", new[] { survivorSpawn });
@@ -57,7 +54,7 @@ namespace Host
             Set(game, "missionManager", Missions());
             Set(game, "saveGameManager", save);
             Set(game, "runPersistency", RunPersistency());
-            var runRater = RunRating(difficulty);
+            var runRater = RunRating(Difficulties.Objects<Difficulty>()[0]);
             Set(game, "runRater", runRater);
             Set(game, "timeUntilNight", 60f);
             Set(game, "nightWaveTickInterval", 10f);
@@ -102,6 +99,8 @@ namespace Host
             AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));
             // J19: the map's houses may also drop a weapon of the starting list, a power of the merchant's, a map piece or energy.
             AddHouseDrops(weapons);
+            // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
+            AddPause(GameObject.Find("Canvas").transform);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, flee handler,

@@ -32,51 +32,22 @@ namespace Host
             // The daily mode, asking the daily server at DailyInfoProvider.
             AddDailyMode(DailyInfoProvider);
 
-            // The menu: the save with the run persister as its sub-persister, Continue (the saved run), the tutorial check (no run
-            // specializations: none has a level, so the difficulty choice is skipped).
+            // The menu: the save with the run persister and the specializations' progress as its sub-persisters, Continue (the
+            // saved run), the tutorial check, and the run's choice of difficulty and specialization.
             var persistency = RunPersistency();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
-            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency });
+            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, SpecializationProgress() });
             var continueButton = Make("Continue", canvas.transform, typeof(Button));
-            var specializations = Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[0]);
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
             Set(Make("Cutscene Loader", null, typeof(CutsceneLoader)).GetComponent<CutsceneLoader>(), "toHide", new[] { canvas });
-            Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", specializations);
-
-            // The run's path (meta tree) and the difficulty panel in front of it.
-            var meta = Make("Meta Tree", canvas.transform);
-            meta.SetActive(false);
-            var metaPanel = meta.AddComponent<MetaTreePanel>();
-            Set(metaPanel, "canvasGroup", meta.AddComponent<CanvasGroup>());
-            Set(metaPanel, "tweenSetting", tween);
-            Set(metaPanel, "runSpecializationList", specializations);
-            Set(metaPanel, "background", Make("Background", meta.transform, typeof(Image)).GetComponent<Image>());
-            Set(metaPanel, "barBackground", Make("Bar", meta.transform, typeof(Image)).GetComponent<Image>());
-            Set(metaPanel, "content", Make("Content", meta.transform).transform);
-            Set(metaPanel, "toggleContainer", Make("Toggles", meta.transform).transform);
-            foreach (var name in new[] { "chaosDescriptionObject", "standardTitle", "summaryTitle", "confirmButton", "cancelButton", "changePagesContainer" })
-                Set(metaPanel, name, Make(name, meta.transform));
-            meta.transform.Find("confirmButton").gameObject.AddComponent<Button>().onClick.AddListener(metaPanel.HandleConfirmButton);
-            meta.SetActive(true);
-            var difficulty = Make("Difficulty", canvas.transform);
-            difficulty.SetActive(false);
-            var selector = Make("Normal", difficulty.transform, typeof(Button)).AddComponent<DifficultySelector>();
-            Set(selector, "runSpecializationList", specializations);
-            Set(selector, "lockState", Make("Lock", selector.transform));
-            Set(selector, "lockText", Make("LockText", selector.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
-            var difficultyUi = Set(Set(difficulty.AddComponent<DifficultyUI>(), "mustBeUnlockedToShow", selector), "tweenSetting", tween);
-            Set(difficultyUi, "canvasGroup", difficulty.AddComponent<CanvasGroup>());
-            Set(difficultyUi, "background", Make("Background", difficulty.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
-            Set(difficultyUi, "panel", Make("Panel", difficulty.transform).transform);
-            difficulty.SetActive(true);
+            Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", Specializations);
+            var difficultyUi = AddRunChoice(canvas.transform);
             var menu = Make("Main Menu Controller", null);
             menu.SetActive(false);
             var controller = menu.AddComponent<MainMenuController>();
             Set(controller, "saveGameManager", save);
             Set(controller, "persistency", persistency);
             Set(controller, "continueButton", continueButton);
-            Set(controller, "diffUi", difficulty.GetComponent<DifficultyUI>());
+            Set(controller, "diffUi", difficultyUi);
             var newRun = Make("New Run", canvas.transform, typeof(Button));
             newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
             continueButton.GetComponent<Button>().onClick.AddListener(controller.StartGame);
@@ -106,20 +77,12 @@ namespace Host
         }
 
         /// <summary>The run persister both the menu's and the Game scene's save hold, made once a session (the
-        /// session's end takes the run specialization holder with it): the survivors' skins, the difficulties and run
-        /// specializations a saved run names, the run's map pieces; and the run specialization chosen (the standard
-        /// one until the player picks another), kept across scenes.</summary>
+        /// session's end takes the holder of the run's choices with it): the survivors' skins, the difficulties and run
+        /// specializations a saved run names (RunChoices), the run's map pieces.</summary>
         public static RunPersistencyManager RunPersistency()
         {
             if (runSpecialization != null) return runPersistency;
-            var standard = Set(ScriptableObject.CreateInstance<RunSpecialization>(), "specializationId", "standard");
-            foreach (var field in new[] { "initials", "unlockables", "signatures" })
-                Set(standard, field, new ScriptableObject[0]);
-            runSpecialization = new GameObject("RunSpecializationSelection");
-            UnityEngine.Object.DontDestroyOnLoad(runSpecialization);
-            runSpecialization.SetActive(false);
-            Set(runSpecialization.AddComponent<RunSpecializationSelection>(), "runSpecialization", standard);
-            runSpecialization.SetActive(true);
+            runSpecialization = RunChoices();
 
             var names = Set(ScriptableObject.CreateInstance<NameGenerator>(), "possibleNames", new[] { "Alex", "Sam", "Kim", "Robin" });
             var skill = ScriptableObject.CreateInstance<WeaponDamageSkill>();
@@ -132,13 +95,9 @@ namespace Host
                 var skin = Set(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i), "skill", skill);
                 skins[i] = Set(Set(skin, "forenameGenerator", names), "surnameGenerator", names);
             }
-            var difficulty = Set(ScriptableObject.CreateInstance<Difficulty>(), "difficultyId", "normal");
-            Set(Set(difficulty, "enemyDMGMultiplier", 1f), "enemyHealthMultiplier", 1f);
-
             runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>();
             Set(runPersistency, "_skins", Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", skins));
-            Set(runPersistency, "difficultyList", Set(ScriptableObject.CreateInstance<DifficultyList>(), "objects", new ScriptableObject[] { difficulty }));
-            Set(runPersistency, "runSpecializationList", Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[] { standard }));
+            Set(Set(runPersistency, "difficultyList", Difficulties), "runSpecializationList", Specializations);
             runMapPieces = Set(ScriptableObject.CreateInstance<MapPieceManager>(), "pieceRepresentations", new Sprite[4]);
             Set(runPersistency, "mapPieceManager", runMapPieces);
             return runPersistency;
