@@ -30,16 +30,6 @@ namespace Host
             root.AddComponent<SurvivorTruckDispatcher>();
             root.SetActive(true);
             AddCamera();
-            var pause = Make("Pause Menu", null);
-            pause.SetActive(false);
-            var pauseMenu = pause.AddComponent<PauseMenu>();
-            Set(pauseMenu, "canvasGroup", pause.AddComponent<CanvasGroup>());
-            Set(pauseMenu, "background", Make("Background", pause.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
-            Set(pauseMenu, "panel", Make("Panel", pause.transform).transform);
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
-            Set(pauseMenu, "tweenSetting", tween);
-            pause.SetActive(true);
             Make("Weather", null, typeof(WeatherManager));
             var overlay = Make("Base Overlay", null, typeof(Animator), typeof(BaseOverlayController));
             Set(overlay.GetComponent<BaseOverlayController>(), "nightAnimator", overlay.GetComponent<Animator>());

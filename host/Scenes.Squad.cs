@@ -88,19 +88,7 @@ namespace Host
             Make("InputInformation", null, typeof(InputInformation));
             Make("DefaultControllerButtonSelector", null, typeof(DefaultControllerButtonSelector));
             var canvas = GameObject.Find("Canvas").transform;
-
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
-            var menu = Make("Settings Menu", canvas);
-            menu.SetActive(false);
-            var settings = Set(menu.AddComponent<SettingsMenu>(), "tweenSetting", tween);
-            Set(settings, "canvasGroup", menu.AddComponent<CanvasGroup>());
-            Set(settings, "background", Make("Background", menu.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
-            var panel = Make("Panel", menu.transform);
-            Set(settings, "panel", panel.transform);
-            Set(settings, "mainSettingsCanvases", new[] { Make("Main", panel.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>() });
-            Set(settings, "twitchSettingsCanvases", new CanvasGroup[0]);
-            menu.SetActive(true);
+            var settings = AddSettingsMenu(canvas);
 
             var button = Make("Settings Button", canvas, typeof(Button), typeof(DefaultControllerButton));
             button.SetActive(false);
@@ -109,6 +97,25 @@ namespace Host
             Set(button.AddComponent<ControllerTriggerPanelDependancy>(), "panelsMustBeClosed", new AbstractExpandablePanel[] { settings });
             Set(button.GetComponent<ControllerTriggerPanelDependancy>(), "panelsMustBeOpened", new AbstractExpandablePanel[0]);
             button.SetActive(true);
+        }
+
+        /// <summary>The settings panel under the canvas (the menu's, and the Game scene's that the pause menu opens); its
+        /// tweens run in real time, so that it opens while the game is paused.</summary>
+        static SettingsMenu AddSettingsMenu(Transform canvas)
+        {
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var menu = Make("Settings Menu", canvas);
+            menu.SetActive(false);
+            var settings = Set(Set(menu.AddComponent<SettingsMenu>(), "tweenSetting", tween), "ignoreTimeScale", true);
+            Set(settings, "canvasGroup", menu.AddComponent<CanvasGroup>());
+            Set(settings, "background", Make("Background", menu.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+            var panel = Make("Panel", menu.transform);
+            Set(settings, "panel", panel.transform);
+            Set(settings, "mainSettingsCanvases", new[] { Make("Main", panel.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>() });
+            Set(settings, "twitchSettingsCanvases", new CanvasGroup[0]);
+            menu.SetActive(true);
+            return settings;
         }
     }
 }
