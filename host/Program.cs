@@ -23,6 +23,7 @@ namespace Host
             {
                 if (!Commands.Run(line, Console.Out)) break;
             }
+            Application.Quit(); // the end of the input closes the game as its window would
             return 0;
         }
     }

@@ -52,13 +52,14 @@ namespace Host
             return truck;
         }
 
-        /// <summary>The main camera with its ProCamera2D target and ZoomToBase: the base view, the view that follows the
+        /// <summary>The main camera with its ProCamera2D target, its panning by the UI axes, and ZoomToBase: the base view, the view that follows the
         /// driving bus, and the map views.</summary>
         static void AddCamera()
         {
             var camera = Make("Main Camera", null, typeof(Camera), typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D),
                 typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom));
             camera.tag = "MainCamera";
+            camera.AddComponent<InputAxisCameraMovement>().Speed = 10f; // the player pans the view with the UI axes
             camera.transform.position = new Vector3(0f, 0f, -10f);
             var pro = camera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
             pro.AddCameraTarget(Make("Camera Target", null).transform);

@@ -44,8 +44,9 @@ namespace UnityEngine
         public static string lastOpenedURL { get; private set; }
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
 
-        /// <summary>Sends OnApplicationQuit to the running scripts, raises quitting and sets EngineLoop.QuitRequested;
-        /// the host ends the program.</summary>
+        /// <summary>Sends OnApplicationQuit to the running scripts, raises quitting and sets EngineLoop.QuitRequested,
+        /// then ends every object (OnDisable, OnDestroy), at once or, when called within a frame, at its end, and
+        /// writes PlayerPrefs; the host ends the program.</summary>
         public static void Quit() => Quit(0);
 
         public static void Quit(int exitCode)
@@ -54,7 +55,7 @@ namespace UnityEngine
             EngineLoop.QuitRequested = true;
             EngineLoop.Broadcast("OnApplicationQuit", null);
             quitting?.Invoke();
-            PlayerPrefs.Save();
+            if (EngineLoop.phase == EngineLoop.Phase.None) EngineLoop.EndSession();
         }
 
         public static event Action quitting;

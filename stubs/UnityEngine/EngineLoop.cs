@@ -20,7 +20,7 @@
 //       A prefab: an object outside every scene (gameObject.scene is invalid), whose scripts never run and which
 //       FindObjectOfType does not see; Instantiate it to get a live copy. Children parented under it follow it.
 //   UnityEngine.EngineLoop.SetApplicationPaused(bool) sends OnApplicationPause; Application.Quit() sends
-//       OnApplicationQuit and sets EngineLoop.QuitRequested.
+//       OnApplicationQuit, sets EngineLoop.QuitRequested and ends every object, as the engine's quit does.
 // Other entries of our own: SceneManager.RegisterSceneBuilder, Resources.Register, Input.SetKey and its kin.
 using System;
 using System.Collections;
@@ -99,6 +99,7 @@ namespace UnityEngine
             TickCoroutines(Phase.EndOfFrame);
             RunDueDestroys();
             phase = Phase.None;
+            if (QuitRequested && !ended) EndSession();
             Input.EndFrame();
 
             behaviours.RemoveAll(b => b.destroyed || b.ended);
@@ -112,9 +113,21 @@ namespace UnityEngine
             for (float t = 0; t < seconds - 1e-6f; t += deltaTime) Step(Math.Min(deltaTime, seconds - t));
         }
 
+        static bool ended;
+        static IEnumerable<GameObject> LoadedRoots() => GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded);
+
+        /// <summary>The end of the program, as the engine's quit: every object of the loaded scenes is destroyed
+        /// (DontDestroyOnLoad ones included) and PlayerPrefs are written.</summary>
+        internal static void EndSession()
+        {
+            ended = true;
+            DestroyRoots(LoadedRoots);
+            PlayerPrefs.Save();
+        }
+
         public static void Reset()
         {
-            DestroyRoots(() => GameObject.All().Where(g => g.transform.parent == null && g.scene.isLoaded));
+            DestroyRoots(LoadedRoots);
             destroyQueue.Clear();
             foreach (var c in coroutines) c.done = true;
             coroutines.Clear();
@@ -127,7 +140,7 @@ namespace UnityEngine
             Input.ResetState();
             SceneManager.ResetScenes();
             PlayerPrefs.Unload();
-            QuitRequested = false;
+            QuitRequested = ended = false;
         }
 
         /// <summary>Destroys the root objects the query finds, and again those an OnDestroy made (singletons), up to five rounds.</summary>

@@ -2,6 +2,7 @@
 // game's cached save files forgotten (as after a restart of the program).
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using MapGeneration;
@@ -61,6 +62,29 @@ static class World
     }
 
     public static GameObject Find(string path) => Host.Commands.Find(path);
+
+    /// <summary>The path the start's commands name the object by (Name#n for the n-th of same-named siblings).</summary>
+    public static string PathOf(GameObject go)
+    {
+        var t = go.transform;
+        var siblings = t.parent != null ? Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild) : go.scene.GetRootGameObjects().Select(r => r.transform);
+        var n = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name) + 1;
+        var step = n > 1 ? t.name + "#" + n : t.name;
+        return t.parent != null ? PathOf(t.parent.gameObject) + "/" + step : step;
+    }
+
+    /// <summary>Pans the view with the UI axes, as a player at the keys would, until the object shows well on screen.</summary>
+    public static void PanTo(GameObject target)
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            var place = Camera.main.WorldToScreenPoint(target.transform.position);
+            int x = place.x < 200 ? -1 : place.x > Screen.width - 200 ? 1 : 0, y = place.y < 200 ? -1 : place.y > Screen.height - 200 ? 1 : 0;
+            if (x == 0 && y == 0) break;
+            Type($"action UIHorizontal {x}", $"action UIVertical {y}", "step 0.1");
+        }
+        Type("action UIHorizontal 0", "action UIVertical 0", "step 0.5");
+    }
 
     /// <summary>Types the lines into the start, one command each, as a player at its prompt would; returns what they printed.</summary>
     public static string Type(params string[] lines)

@@ -1,0 +1,57 @@
+// The typed start (issue 28): what a player's hands and eyes do through host/Commands.cs.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CommandsTests
+{
+    [Fact]
+    public void TypedSession_PressHoverTypeClickShowQuit()
+    {
+        World.Fresh();
+        World.ReturningPlayer();
+        World.Load(Host.Scenes.MainMenu);
+
+        // A toggle flips, an input field takes what is typed, and the screen shows both.
+        var shown = World.Type("press Canvas/Settings/ScreenShake", "press Canvas/Twitch/Use", "type Canvas/Twitch/Options/UserName = viewer", "show Canvas");
+        Assert.Contains("ScreenShake [off]", shown);
+        Assert.Contains("UserName [field \"viewer\"]", shown);
+
+        // Pointing at an icon highlights it; pointing at another moves the highlight.
+        World.Type("press Canvas/Encyclopedia Button", "step 1");
+        const string page = "Canvas/Encyclopedia Holder/Encyclopedia/";
+        World.Type("hover " + page + "rightPage/Encyclopedia Icon(Clone)");
+        Assert.Contains("HighLightObject", World.Type("show " + page + "rightPage"));
+        World.Type("hover " + page + "leftPage/Encyclopedia Icon(Clone)");
+        Assert.DoesNotContain("HighLightObject", World.Type("show " + page + "rightPage"));
+        Assert.Contains("HighLightObject", World.Type("show " + page + "leftPage"));
+
+        // Quit ends the session as the engine does: the game saves, and the next start has the setting as left.
+        Assert.False(Host.Commands.Run("quit", System.IO.TextWriter.Null));
+        World.Restart();
+        EngineLoop.Reset();
+        World.Load(Host.Scenes.MainMenu);
+        Assert.Contains("ScreenShake [off]", World.Type("show Canvas/Settings"));
+    }
+
+    [Fact]
+    public void TypedDay_SecondCardAndClickOnTheMap()
+    {
+        World.StartRun(5);
+        var game = RAGameManager.FindInstance();
+        World.Type("press Canvas/Base/Start", "step 1");
+        var second = World.Find("Canvas/Missions/Cards/MissionCard(Clone)#2").GetComponent<MissionCard>().Mission;
+        Assert.NotSame(World.Find("Canvas/Missions/Cards/MissionCard(Clone)").GetComponent<MissionCard>().Mission, second);
+        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#2", "step 0.5");
+        Assert.Same(second, game.MissionManager.SelectedMission);
+        for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("step 3");
+
+        // A lootable out of view can't be clicked; the view pans to it, and a click on it sends a survivor to loot it.
+        var lootable = Object.FindObjectsOfType<ProgressLootable>().OrderByDescending(l => Vector2.Distance(l.transform.position, Camera.main.transform.position)).First();
+        Assert.StartsWith("error: ", World.Type("click " + World.PathOf(lootable.gameObject)));
+        World.PanTo(lootable.gameObject);
+        Assert.Equal("", World.Type("click " + World.PathOf(lootable.gameObject)));
+        Assert.NotNull(lootable.CurrentLooter);
+    }
+}
