@@ -1,6 +1,6 @@
 // The start: the short console program that plays the engine's part. It registers the scene builders, loads the
-// menu scene, steps the player loop and reads typed commands from standard input (see Commands.cs); the game's
-// log goes to standard error.
+// game's first scene (the intro movies, which go on to the menu), steps the player loop and reads typed commands from
+// standard input (see Commands.cs); the game's log goes to standard error.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,7 +15,7 @@ namespace Host
         {
             Scenes.DailyInfoProvider = DailyServer.Start(0);
             Scenes.RegisterAll();
-            SceneManager.LoadScene(Scenes.MainMenu);
+            SceneManager.LoadScene(Scenes.Intro);
             EngineLoop.Step(FrameTime);
             Console.WriteLine("ready; type 'help' for the commands");
             string line;

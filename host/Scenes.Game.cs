@@ -56,6 +56,7 @@ namespace Host
             Set(game, "runPersistency", RunPersistency());
             var runRater = RunRating(Difficulties.Objects<Difficulty>()[0]);
             Set(game, "runRater", runRater);
+            AddLeaderboardManager(runRater); // J05: the run's score to the day's board
             Set(game, "timeUntilNight", 60f);
             Set(game, "nightWaveTickInterval", 10f);
             manager.SetActive(true);

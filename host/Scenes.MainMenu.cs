@@ -26,11 +26,15 @@ namespace Host
             }
             Set(Make("Holiday Specials", null, typeof(HolidaySpecialManager)).GetComponent<HolidaySpecialManager>(), "holidaySpecifications", specials);
 
+            // First the pieces that others look up as they wake: the event system, input information, controller button
+            // selector and settings panel; the encyclopedia, whose info bubble the daily panel and the meta tree use.
+            AddControllerMenu();
             AddMetaPanels(canvas.transform);
             AddPlatformPanels(canvas.transform);
+            AddEncyclopedia(canvas.transform);
 
-            // The daily mode, asking the daily server at DailyInfoProvider.
-            AddDailyMode(DailyInfoProvider);
+            // The daily challenge (J05), asking the daily server at DailyInfoProvider.
+            AddDaily(canvas.transform);
 
             // The menu: the save with the run persister and the specializations' progress as its sub-persisters, Continue (the
             // saved run), the tutorial check, and the run's choice of difficulty and specialization.
@@ -54,15 +58,14 @@ namespace Host
             menu.SetActive(true);
 
             AddLoadingScreen();
-            AddControllerMenu();
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
 
-            // The encyclopedia (skins, zombies, skin codes) and the meta objective slots.
-            AddEncyclopedia(canvas.transform);
             // The achievements unlock their entries in the encyclopedia's states.
             Set(UnityEngine.Object.FindObjectOfType<StockpileScrapAchievement>(), "persistency", EncyclopediaStates);
+            // The meta objective slots, and the credits (J07).
             AddObjectiveSystem(canvas.transform);
+            AddCredits(canvas.transform);
         }
 
         static RunPersistencyManager runPersistency;

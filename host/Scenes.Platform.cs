@@ -49,45 +49,6 @@ namespace Host
         }
 
         /// <summary>
-        /// The daily challenge's controller: it asks the daily server at the URL for today's seed and picks the day's
-        /// item, power, two start skins and four leader buffs (one per tier) from its lists.
-        /// </summary>
-        public static DailyModeController AddDailyMode(string dailyInfoProvider)
-        {
-            var go = Make("DailyMode", null);
-            go.SetActive(false);
-            var controller = go.AddComponent<DailyModeController>();
-            Set(controller, "dailyInfoProvider", dailyInfoProvider);
-            Set(controller, "connectionTimeout", new TimeoutTimer());
-            Set(controller, "itemList", Database<BaseItemList, BaseItemDefinition>("Daily Item", 2));
-            Set(controller, "powerList", Database<SpecialPowerList, SpecialPowerDefinition>("Daily Power", 2));
-            Set(controller, "skinList", Database<AvailableCharacterSkins, CharacterSkinDefinition>("Daily Skin", 3));
-            var tiers = new LeaderBuffTier[4];
-            for (int i = 0; i < tiers.Length; i++)
-            {
-                var buff = ScriptableObject.CreateInstance<LeaderMaxHPModifier>();
-                buff.name = "Leader Buff " + i;
-                tiers[i].availableLeaderBuffs = new AbstractCharacterBoostEffect[] { buff };
-            }
-            Set(controller, "tieredLeaderBoosts", tiers);
-            Set(controller, "signatureFilters", new RunSpecializationSignatureFilter[0]);
-            Set(controller, "unlockedFilters", new UnlockedScriptableObjectFilter[0]);
-            go.SetActive(true);
-            return controller;
-        }
-
-        static TList Database<TList, TItem>(string name, int count) where TList : AbstractScriptableObjectDatabase where TItem : ScriptableObject
-        {
-            var objects = new ScriptableObject[count];
-            for (int i = 0; i < count; i++)
-            {
-                objects[i] = ScriptableObject.CreateInstance<TItem>();
-                objects[i].name = name + " " + i;
-            }
-            return Set(ScriptableObject.CreateInstance<TList>(), "objects", objects);
-        }
-
-        /// <summary>
         /// The Game scene's Twitch part: the chat client, the command parser, the voting manager and the mission vote
         /// over the mission selection panel.
         /// </summary>

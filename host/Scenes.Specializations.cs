@@ -83,6 +83,7 @@ namespace Host
             var difficulty = Make("Difficulty", canvas);
             difficulty.SetActive(false);
             var panel = Make("Panel", difficulty.transform);
+            panel.SetActive(false); // shown with the panel
             var normal = DifficultySelector("Normal", panel.transform, 0, 0);
             var hard = DifficultySelector("Hard", panel.transform, 1, 2);
             var difficultyUi = Set(Set(difficulty.AddComponent<DifficultyUI>(), "mustBeUnlockedToShow", hard), "tweenSetting", tween);
