@@ -1,4 +1,4 @@
-// Jobs J01, J02 and J06: boot to the main menu, start a new run, leave, quit and pause.
+// Jobs J01, J02 and J06: boot to the main menu, start a new run (difficulty and specialization), leave, quit and pause.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -12,90 +12,14 @@ public class MenuTests
         World.Fresh();
         var errors = MenuTestsErrors.Collect();
         World.Load(Host.Scenes.MainMenu);
-        Assert.False(World.Find("Canvas/Continue").activeSelf);
+        Assert.DoesNotContain("Continue", World.Type("show Canvas"));
 
-        // The run the game keeps in the save, written to disk; on the next boot Continue is offered.
-        var menu = Object.FindObjectOfType<MainMenuController>();
-        var save = (SaveGameManager)typeof(MainMenuController).GetField("saveGameManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
-        GameObjectSingleton<DifficultySelectionState>.Instance.ChangeDifficulty(ScriptableObject.CreateInstance<Difficulty>());
-        GameObjectSingleton<RunSpecializationSelection>.Instance.ChangeSpecilization(ScriptableObject.CreateInstance<RunSpecialization>());
-        save.Save();
-        save.Persist();
-        World.Restart();
+        // A run started and its first day prepared (which saves it); on the next boot Continue is offered.
+        World.StartRun(1);
+        World.Type("press Canvas/Base/Start", "step 1");
+        World.Reboot();
         World.Load(Host.Scenes.MainMenu);
-        Assert.True(World.Find("Canvas/Continue").activeSelf);
-        Assert.True(errors.Count == 0, string.Join("\n", errors));
-    }
-
-    [Fact]
-    public void J06_LeaveQuitAndPause()
-    {
-        World.Fresh();
-        var errors = MenuTestsErrors.Collect();
-        World.Load(Host.Scenes.MainMenu);
-
-        // Pause stops time; a slow-down request holds while paused and returns on resume.
-        var pause = GameObjectSingleton<PauseManager>.Instance;
-        var slow = GameObjectSingleton<TimeScaleManager>.Instance;
-        slow.SetTimeScaleRequest(this, 0.5f);
-        Assert.Equal(0.5f, Time.timeScale);
-        pause.SetPaused(true);
-        Assert.Equal(0f, Time.timeScale);
-        slow.SetTimeScaleRequest(this, 0.25f);
-        Assert.Equal(0f, Time.timeScale);
-        pause.SetPaused(false);
-        Assert.Equal(0.25f, Time.timeScale);
-        slow.RemoveTimeScaleRequest(this);
-        Assert.Equal(1f, Time.timeScale);
-
-        // The pause menu's button opens it (time stops) and closes it (time runs on).
-        var pauseObject = Host.Scenes.Make("Pause Menu", null);
-        pauseObject.SetActive(false);
-        var pauseMenu = pauseObject.AddComponent<PauseMenu>();
-        var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-        Host.Scenes.Set(Host.Scenes.Set(pauseMenu, "tweenSetting", tween), "canvasGroup", pauseObject.AddComponent<CanvasGroup>());
-        Host.Scenes.Set(pauseMenu, "background", Host.Scenes.Make("Background", pauseObject.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
-        Host.Scenes.Set(pauseMenu, "panel", Host.Scenes.Make("Panel", pauseObject.transform).transform);
-        pauseObject.SetActive(true);
-        EngineLoop.Step(1f / 60f);
-        pauseMenu.TryToPause();
-        Assert.True(pauseMenu.IsExpanded);
-        Assert.Equal(0f, Time.timeScale);
-        pauseMenu.TryToPause();
-        Assert.False(pauseMenu.IsExpanded);
-        Assert.Equal(1f, Time.timeScale);
-
-        // Speed-up toggles.
-        var camera = Host.Scenes.Make("Main Camera", null, typeof(Camera), typeof(CameraFilterPack_TV_VHS));
-        camera.tag = "MainCamera";
-        var speeds = Host.Scenes.Make("Speed", null);
-        speeds.SetActive(false);
-        var manipulator = speeds.AddComponent<TimeManipulator>();
-        foreach (var name in new[] { "speed1XToggle", "speed2XToggle", "speed4XToggle" })
-            Host.Scenes.Set(manipulator, name, Host.Scenes.Make(name, speeds.transform, typeof(UnityEngine.UI.Toggle)).GetComponent<UnityEngine.UI.Toggle>());
-        speeds.SetActive(true);
-        EngineLoop.Step(1f / 60f);
-        World.Find("Speed/speed4XToggle").GetComponent<UnityEngine.UI.Toggle>().Press();
-        Assert.Equal(4f, Time.timeScale);
-        Assert.True(camera.GetComponent<CameraFilterPack_TV_VHS>().enabled);
-        World.Find("Speed/speed1XToggle").GetComponent<UnityEngine.UI.Toggle>().Press();
-        Assert.Equal(1f, Time.timeScale);
-
-        // Back to the menu from a paused game: a fresh menu is loaded and the pause released.
-        var oldMenu = Object.FindObjectOfType<MainMenuController>();
-        pause.SetPaused(true);
-        var back = Host.Scenes.Make("Back", null, typeof(BackToMenuButton)).GetComponent<BackToMenuButton>();
-        back.OnPressed();
-        EngineLoop.Run(2f);
-        var newMenu = Object.FindObjectOfType<MainMenuController>();
-        Assert.NotNull(newMenu);
-        Assert.NotSame(oldMenu, newMenu);
-        Assert.False(pause.Paused);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.False(pause.DisabledPausing);
-
-        World.Find("Canvas/Quit").GetComponent<UnityEngine.UI.Button>().Press();
-        Assert.True(EngineLoop.QuitRequested);
+        Assert.Contains("Continue [button]", World.Type("show Canvas"));
         Assert.True(errors.Count == 0, string.Join("\n", errors));
     }
 
@@ -104,17 +28,88 @@ public class MenuTests
     {
         World.Fresh();
         var errors = MenuTestsErrors.Collect();
-        SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
-        SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
+        World.ReturningPlayer();
+        ((ES3SaveFile)SaveFactory.SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(2, 0)); // hard is open
+        SaveFactory.CryptedSaveFile.SetInt("totalWins", 1); // a run won: chaos is open
         World.Load(Host.Scenes.MainMenu);
-        string loaded = null;
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
 
-        World.Find("Canvas/New Run").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(0.5f);
-        World.Find("Canvas/Meta Tree/confirmButton").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(2f);
-        Assert.Equal(Host.Scenes.Game, loaded);
+        // Hard and chaos: the meta tree shows chaos's initial and unlockable; the run is saved as its first day is prepared.
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Hard", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5");
+        Assert.Equal(2, World.Find("Canvas/Meta Tree/Scroll/Viewport/Content").transform.childCount);
+        World.Type("press Canvas/Meta Tree/confirmButton", "step 2");
+        AssertRun("hard", "chaos");
+        World.Type("press Canvas/Base/Start", "step 1");
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/Continue", "step 2");
+        AssertRun("hard", "chaos");
+
+        // Back to the menu; normal and standard.
+        World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 2");
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)", "step 0.5");
+        Assert.Equal(4, World.Find("Canvas/Meta Tree/Scroll/Viewport/Content").transform.childCount);
+        World.Type("press Canvas/Meta Tree/confirmButton", "step 2");
+        AssertRun("normal", "standard");
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
+
+    static void AssertRun(string difficulty, string specialization)
+    {
+        Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(difficulty, GameObjectSingleton<DifficultySelectionState>.Instance.CurrentDifficulty.DifficultyId);
+        Assert.Equal(difficulty, RunStateFactory.Instance.DifficultyId);
+        Assert.Equal(specialization, GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.SpecializationId);
+    }
+
+    [Fact]
+    public void LockedChoicesAreSkippedOrRefused()
+    {
+        // A returning player at level 1 who has won nothing: no difficulty panel, chaos's toggle locked.
+        World.Fresh();
+        World.ReturningPlayer();
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/New Run", "step 0.5");
+        Assert.False(World.Find("Canvas/Difficulty/Panel").activeSelf);
+        World.Type("press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+        Assert.Equal("normal", RunStateFactory.Instance.DifficultyId);
+        Assert.Equal("standard", GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.SpecializationId);
+    }
+
+    [Fact]
+    public void J06_LeaveQuitAndPause()
+    {
+        World.StartRun(1);
+        var errors = MenuTestsErrors.Collect();
+        var game = World.StartDay();
+
+        // The pause menu stops the day's time and lets it run on; its settings and help pages open over it.
+        World.Type("action Menu");
+        var left = game.DayProgress.Progress;
+        World.Type("step 2");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(left, game.DayProgress.Progress);
+        Assert.Contains("[button]", World.Type("show Canvas/Pause Menu/Panel/Resume"));
+        World.Type("press Canvas/Pause Menu/Panel/Help", "step 0.5");
+        Assert.Equal(3, World.Find("Canvas/Help Pages/Scale/Content").transform.childCount);
+        World.Type("press Canvas/Help Pages/Close", "step 0.5", "press Canvas/Pause Menu/Panel/Resume", "step 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.NotEqual(left, game.DayProgress.Progress);
+
+        // The temporary pause of the day; the speed toggles.
+        World.Type("action TempPause", "step 0.5");
+        Assert.Equal(0f, Time.timeScale);
+        World.Type("action TempPause", "press Canvas/Speed/4x");
+        Assert.Equal(4f, Time.timeScale);
+        World.Type("press Canvas/Speed/1x");
+        Assert.Equal(1f, Time.timeScale);
+
+        // Back to the menu from the HUD's pause button; from the next run's pause menu, quit.
+        World.Type("press Canvas/Pause/Button", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 2");
+        Assert.Equal(Host.Scenes.MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2", "action Menu", "step 0.5");
+        World.Type("press Canvas/Pause Menu/Panel/Quit");
+        Assert.True(EngineLoop.QuitRequested);
         Assert.True(errors.Count == 0, string.Join("\n", errors));
     }
 }

@@ -1,4 +1,4 @@
-// Jobs J51–J53 and J05: rate-us prompt, ads and shop, Twitch, daily challenge.
+// Jobs J51–J53: rate-us prompt, ads and shop, Twitch.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -200,39 +200,6 @@ public class PlatformTests
         {
             ViewerNamePuller.ChattersUrl = chattersUrl;
             Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", null);
-        }
-    }
-
-    [Fact]
-    public void J05_DailyChallengeSeedFromServer()
-    {
-        var url = DailyServer.Start(0);
-        var noServer = Host.Scenes.DailyInfoProvider;
-        try
-        {
-            World.Fresh();
-            Host.Scenes.DailyInfoProvider = url;
-            World.Load(Host.Scenes.MainMenu);
-            var daily = UnityEngine.Object.FindObjectOfType<DailyModeController>();
-            DailyModeInformation received = null;
-            daily.DailyInformationReceived += d => received = d;
-            RunUntil(() => received != null);
-
-            var today = DateTime.UtcNow.Date;
-            Assert.Equal(today.Year * 10000 + today.Month * 100 + today.Day, received.seed);
-            Assert.Equal(today, received.StartTime.Date);
-            Assert.NotNull(received.Item);
-            Assert.NotNull(received.Power);
-            Assert.Equal(2, received.StartSkins.Length);
-            Assert.Equal(4, received.LeaderBuffs.Length);
-            var again = daily.ModeInformationForDay(received.seed, received.started, received.version);
-            Assert.Same(received.Item, again.Item);
-            Assert.Equal(received.StartSkins, again.StartSkins);
-        }
-        finally
-        {
-            DailyServer.Stop();
-            Host.Scenes.DailyInfoProvider = noServer;
         }
     }
 }

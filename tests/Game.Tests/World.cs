@@ -17,9 +17,15 @@ static class World
 
     public static void Fresh()
     {
+        DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Reboot();
+    }
+
+    /// <summary>The program ends (the session's objects end, so the game saves) and starts again on the same save.</summary>
+    public static void Reboot()
+    {
         EngineLoop.Reset();
         Rewired.HostInput.Reset();
-        DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = DataPath;
         Restart();
         Host.Scenes.RegisterAll();
@@ -34,11 +40,13 @@ static class World
         return run;
     }
 
-    /// <summary>Forgets the save files and the run state the game holds in memory, as a new run of the program would.</summary>
+    /// <summary>Forgets the save files, the run state and the social platform the game holds in memory, as a new run of the
+    /// program would.</summary>
     public static void Restart()
     {
         foreach (var name in new[] { "_saveFile", "_cryptedSaveFile" })
             typeof(ZENRIVAN.SaveX.SaveFactory).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(ZENRIVAN.Social.SocialPlatformFactory).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         RunStateFactory.ResetInstance();
         freshRun = RunStateFactory.Instance;
     }

@@ -1,0 +1,55 @@
+// Job J05: the daily challenge, from the daily server's seed to the day's board.
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class DailyTests
+{
+    [Fact]
+    public void J05_DailyChallenge()
+    {
+        var noServer = Host.Scenes.DailyInfoProvider;
+        Host.Scenes.DailyInfoProvider = DailyServer.Start(0);
+        try
+        {
+            World.Fresh();
+            var errors = MenuTestsErrors.Collect();
+            World.ReturningPlayer();
+            World.Load(Host.Scenes.MainMenu);
+
+            // The panel shows the day's item, power, survivors and leader buffs, once the server has answered.
+            for (int i = 0; i < 300 && DailyModeController.Instance.CurrentDailyModeInformation == null; i++)
+            {
+                Thread.Sleep(10);
+                World.Type("step 0.1");
+            }
+            var day = DailyModeController.Instance.CurrentDailyModeInformation;
+            var shown = World.Type("press Canvas/Daily", "step 1", "show Canvas/Daily Mode");
+            Assert.Equal(System.DateTime.UtcNow.Date, day.StartTime.Date);
+            foreach (var name in new[] { day.Item.Name, day.Power.Name }.Concat(day.StartSkins.Select(s => s.Name)).Concat(day.LeaderBuffs.Select(b => b.Name)))
+                Assert.Contains("Name \"" + name.ToUpper() + "\"", shown);
+
+            // The daily run: the day's seed and survivors; its score goes to the day's board as its first day starts.
+            World.Type("press Canvas/Daily Mode/Start", "step 2");
+            Assert.Equal(day.seed, RunStateFactory.Instance.RandomGeneratorForRun.Seed);
+            Assert.Equal(day.StartSkins.Select(s => s.Id), RunStateFactory.Instance.Characters.Select(c => c.Representation.SkinId));
+            World.StartDay();
+            World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
+
+            // A second start is warned of the score on the board; the day before has none.
+            shown = World.Type("press Canvas/Daily", "step 2", "show Canvas/Daily Mode");
+            Assert.Contains("Existing Score", shown);
+            Assert.Contains("Own Score(Clone)", shown);
+            shown = World.Type("press Canvas/Daily Mode/Board/Day/Previous", "step 1", "show Canvas/Daily Mode/Board");
+            Assert.Contains("No Scores(Clone)", shown);
+            Assert.Contains(day.StartTime.AddDays(-1).ToString("d", I2.Loc.LocalizationManager.CurrentCulture), shown);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+        finally
+        {
+            DailyServer.Stop();
+            Host.Scenes.DailyInfoProvider = noServer;
+        }
+    }
+}
