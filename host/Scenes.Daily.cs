@@ -56,13 +56,16 @@ namespace Host
             Make("Daily", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
         }
 
-        /// <summary>An icon of the daily panel: a picture and a name.</summary>
+        /// <summary>An icon of the daily panel: a picture and a name; pointing at it shows its entry in the info bubble.</summary>
         static GenericDisplayItem DailyIconPrefab(string name)
         {
             var prefab = EngineLoop.CreatePrefab(name);
             var icon = prefab.AddComponent<RectTransform>().gameObject.AddComponent<GenericDisplayItem>();
             Set(Set(icon, "iconField", Ui<Image>("Picture", prefab.transform)), "nameField", Ui<TextMeshProUGUI>("Name", prefab.transform));
-            prefab.AddComponent<DailyModeIcon>().MyButton = prefab.AddComponent<Button>();
+            var selectable = prefab.AddComponent<DailyModeIcon>();
+            selectable.MyButton = prefab.AddComponent<Button>();
+            selectable.bubbleAnchorPoint = prefab.transform;
+            Set(prefab.AddComponent<SelectableIconEvents>(), "selectableIcon", selectable); // pointing at it shows its entry in the info bubble
             return icon;
         }
 

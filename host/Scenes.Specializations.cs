@@ -116,16 +116,21 @@ namespace Host
             Set(Set(path, "rect", prefab.GetComponent<RectTransform>()), "colorableBaseImages", new Image[0]);
             Set(Set(path, "colorableDetailImages", new Image[0]), "colorableDetailTexts", new TextMeshProUGUI[0]);
             var bar = Fill(Ui<RunSpecializationProgressBar>("barContainer", prefab.transform));
-            Set(path, "barContainer", bar.gameObject);
+            var requirement = Ui("unlockRequirementObject", prefab.transform);
+            requirement.SetActive(false); // shown while locked
+            Set(Set(path, "barContainer", bar.gameObject), "unlockRequirementObject", requirement);
+            Set(path, "unlockRequirement", Ui<TextMeshProUGUI>("unlockRequirement", requirement.transform));
             toggle.onValueChanged.AddListener(path.ValueChanges);
             return Fill(path);
         }
 
-        /// <summary>A node of the meta tree: the initial or unlockable's picture, the level that opens it, its lock.</summary>
+        /// <summary>A node of the meta tree: the initial or unlockable's picture, the level that opens it, its lock; pointing at
+        /// it shows its entry in the info bubble.</summary>
         static MetaTreeNode MetaTreeNodePrefab()
         {
             var node = EngineLoop.CreatePrefab("Node").AddComponent<RectTransform>().gameObject.AddComponent<MetaTreeNode>();
             Set(node, "layout", node.gameObject.AddComponent<LayoutElement>());
+            Set(node.gameObject.AddComponent<SelectableIconEvents>(), "selectableIcon", node);
             return node;
         }
     }
