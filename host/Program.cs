@@ -1,6 +1,6 @@
 // The start: the short console program that plays the engine's part. It registers the scene builders, loads the
-// menu scene, steps the player loop and reads typed commands from standard input (see Commands.cs); the game's
-// log goes to standard error.
+// game's first scene (the intro movies, which go on to the menu), steps the player loop and reads typed commands from
+// standard input (see Commands.cs); the game's log goes to standard error.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,7 +15,7 @@ namespace Host
         {
             Scenes.DailyInfoProvider = DailyServer.Start(0);
             Scenes.RegisterAll();
-            SceneManager.LoadScene(Scenes.MainMenu);
+            SceneManager.LoadScene(Scenes.Intro);
             EngineLoop.Step(FrameTime);
             Console.WriteLine("ready; type 'help' for the commands");
             string line;
@@ -23,6 +23,7 @@ namespace Host
             {
                 if (!Commands.Run(line, Console.Out)) break;
             }
+            Application.Quit(); // the end of the input closes the game as its window would
             return 0;
         }
     }

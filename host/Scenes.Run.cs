@@ -29,16 +29,6 @@ namespace Host
             root.AddComponent<SurvivorTruckDispatcher>();
             root.SetActive(true);
             AddCamera();
-            var pause = Make("Pause Menu", null);
-            pause.SetActive(false);
-            var pauseMenu = pause.AddComponent<PauseMenu>();
-            Set(pauseMenu, "canvasGroup", pause.AddComponent<CanvasGroup>());
-            Set(pauseMenu, "background", Make("Background", pause.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
-            Set(pauseMenu, "panel", Make("Panel", pause.transform).transform);
-            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
-            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
-            Set(pauseMenu, "tweenSetting", tween);
-            pause.SetActive(true);
             Make("Weather", null, typeof(WeatherManager));
             var overlay = Make("Base Overlay", null, typeof(Animator), typeof(BaseOverlayController));
             Set(overlay.GetComponent<BaseOverlayController>(), "nightAnimator", overlay.GetComponent<Animator>());
@@ -50,13 +40,14 @@ namespace Host
             button.GetComponent<Button>().onClick.AddListener(button.GetComponent<BackToTruckButton>().HandlePressFromSelf);
         }
 
-        /// <summary>The main camera with its ProCamera2D target and ZoomToBase: the base view, the view that follows the
+        /// <summary>The main camera with its ProCamera2D target, its panning by the UI axes, and ZoomToBase: the base view, the view that follows the
         /// driving bus, and the map views.</summary>
         static void AddCamera()
         {
             var camera = Make("Main Camera", null, typeof(Camera), typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D),
                 typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom));
             camera.tag = "MainCamera";
+            camera.AddComponent<InputAxisCameraMovement>().Speed = 10f; // the player pans the view with the UI axes
             camera.transform.position = new Vector3(0f, 0f, -10f);
             var pro = camera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
             pro.AddCameraTarget(Make("Camera Target", null).transform);
