@@ -243,7 +243,9 @@ namespace Host
             foreach (var bar in new[] { "sizeBar", "lootBar", "difficultyBar" })
             {
                 var stat = Make(bar, prefab.transform).AddComponent<MissionCardStatBar>();
-                Set(stat, "DotFills", new[] { Make("Dot", stat.transform, typeof(Image)).GetComponent<Image>() });
+                var dots = new Image[5]; // a dot a level (of threat, loot, size)
+                for (int i = 0; i < dots.Length; i++) dots[i] = Make("Dot", stat.transform, typeof(Image)).GetComponent<Image>();
+                Set(stat, "DotFills", dots);
                 Set(card, bar, stat);
             }
             Set(card, "defaultColor", Color.white);

@@ -202,6 +202,7 @@ namespace Host
         {
             var prefab = EngineLoop.CreatePrefab("SecretHouse");
             var secret = prefab.AddComponent<SecretLootable>();
+            secret.onCompletelyDamaged = new UnityEngine.Events.UnityEvent(); // as the engine makes a serialized event; the team's shots break the boards
             var sound = Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new AudioClip[] { null });
             Set(Set(Set(secret, "neededHits", 1), "impactSound", sound), "secretFound", sound);
             Set(secret, "doorBoards", Make("DoorBoards", prefab.transform));

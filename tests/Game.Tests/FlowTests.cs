@@ -72,6 +72,7 @@ public class FlowTests
         dispatcher.OnFinishedDispatching += () => dispatched++;
         dispatcher.OnFinishedReturning += () => returned++;
         var basePosition = truck.transform.position;
+        Assert.All(game.GetAvailableMissions(), m => Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)m).MapSettings.threatLevel));
 
         // Out: the mission chosen, the survivors jump in, the truck drives off, and under the loading screen the map is made.
         ChooseFirstMission();
@@ -107,5 +108,12 @@ public class FlowTests
         Assert.True(start.TruckIsInBase);
         Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
         Assert.True(Vector3.Distance(truck.transform.position, basePosition) < 10f);
+
+        // The second day's cards offer missions of higher threat: their difficulty bar fills more dots.
+        World.Type("press Canvas/Base/Start", "step 1");
+        var hard = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>()
+            .Where(c => ((MapMission)c.Mission).MapSettings.threatLevel == MapThreatLevel.HARD).ToArray();
+        Assert.NotEmpty(hard);
+        Assert.All(hard, c => Assert.Equal(4, c.transform.Find("difficultyBar").GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.enabled)));
     }
 }
