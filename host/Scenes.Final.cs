@@ -22,7 +22,7 @@ namespace Host
         }
 
         /// <summary>The day's zombies (J14, J15, J16): the pieces units fight through, and the kinds a run meets by threat
-        /// iteration (tier 0 the walker, tier 1 the runner, then one special enemy an iteration) on the map's zombie spawner,
+        /// iteration (tier 0 the walker, tier 1 the runner, then one of the special enemies an iteration) on the map's zombie spawner,
         /// which spawns two zombies at a time after three initial ones on the map and two lurking ones; the day's missions are
         /// of normal threat on the first day and up to hard after it, each with a day event (GameEventManager) that sends a
         /// runner onto the map.</summary>
@@ -31,7 +31,7 @@ namespace Host
             AddFightPieces();
             var walker = Kind<StupidEnemy>("walker", 1, 40f, 5f);
             var runner = Kind<StupidEnemy>("runner", 2, 30f, 5f, speed: 3f);
-            DayZombies(new[] { walker, runner }, initial: 3, lurking: 2, amount: 2);
+            DayZombies(new[] { new[] { walker }, new[] { runner }, SpecialKinds() }, initial: 3, lurking: 2, amount: 2);
 
             // The day's map missions: of normal threat on the first day, up to hard later, each with a day event that sends
             // one runner onto the map.
@@ -56,9 +56,9 @@ namespace Host
                 Set(generator, "gameEventProgression", (GameEventProgression)null);
         }
 
-        /// <summary>The day's zombies without their day events (see AddZombies): a tier of each kind, the spawner spawns this
+        /// <summary>The day's zombies without their day events (see AddZombies): the kinds of each tier, the spawner spawns this
         /// amount at a time.</summary>
-        static void DayZombies(ZombieType[] kinds, int initial, int lurking, int amount)
+        static void DayZombies(ZombieType[][] tiers, int initial, int lurking, int amount)
         {
             var difficulty = GameObject.FindObjectOfType<DifficultySelectionState>().CurrentDifficulty;
             Set(Set(difficulty, "spawnAmountModifier", 1f), "spawnFrequencyModifier", 1f);
@@ -68,11 +68,11 @@ namespace Host
             if (GameObject.FindObjectOfType<GameEventManager>() == null) Make("GameEventManager", null, typeof(GameEventManager));
             Set(Make("LurkingSpawnpoint", null, typeof(InitialLurkingZombieSpawnpoint)).GetComponent<InitialLurkingZombieSpawnpoint>(), "spawnRadius", 1f);
 
-            TieredAvailableZombies Tier(ZombieType type) =>
-                Set(ScriptableObject.CreateInstance<TieredAvailableZombies>(), "availableZombies", new[] { new ZombieSpawn { ZombieType = type, SpawnWeight = 1 } });
+            TieredAvailableZombies Tier(ZombieType[] types) => Set(ScriptableObject.CreateInstance<TieredAvailableZombies>(), "availableZombies",
+                System.Array.ConvertAll(types, type => new ZombieSpawn { ZombieType = type, SpawnWeight = 1 }));
             var root = Make("ZombieSpawner", null);
             root.SetActive(false);
-            var available = Set(root.AddComponent<AvailableZombieManager>(), "tiers", System.Array.ConvertAll(kinds, Tier));
+            var available = Set(root.AddComponent<AvailableZombieManager>(), "tiers", System.Array.ConvertAll(tiers, Tier));
             var spawner = root.AddComponent<ProgressBasedZombieSpawner>();
             Set(spawner, "amount", amount);
             Set(spawner, "maxEnemies", 30);

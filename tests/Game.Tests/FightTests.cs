@@ -45,4 +45,23 @@ public class FightTests
         Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
         Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.currentTarget == (IDamagable)team.Single(s => s != null));
     }
+
+    [Fact]
+    public void SpecialEnemies_JoinTheRunAsItsThreatGrows()
+    {
+        // A later day of a run at threat 25: each threat iteration from the third on has added a special kind of zombie.
+        World.StartRun(1);
+        World.ContinueSavedRun(run => run.ThreatLevel = 25);
+        World.StartDay();
+        Assert.Equal(new[] { "walker", "runner", "gas", "jumper", "lightning", "thief" },
+            Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id).OrderBy(id => id == "walker" ? "0" : id == "runner" ? "1" : id));
+
+        // Among the hits the team takes: the jumper's landing on it.
+        var hits = new List<(string kind, Damage damage)>();
+        foreach (var survivor in Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam)
+            survivor.ReceivedDamage += (_, d) => hits.Add((((StupidEnemy)d.dealer).TypeStats.Id, d));
+        bool Landed() => hits.Any(h => h.kind == "jumper" && h.damage.damage == 20f);
+        for (int i = 0; i < 40 && !Landed(); i++) World.Type("step 0.5");
+        Assert.True(Landed());
+    }
 }
