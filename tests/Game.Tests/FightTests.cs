@@ -36,7 +36,6 @@ public class FightTests
         foreach (var survivor in team) survivor.ReceivedDamage += (_, d) => hits.Add(d.dealer);
 
         // The squad holds its fire on a far corner of the screen: the zombies close in on it and hit it until a survivor dies.
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
         World.Type("mouse 0 0", "action AttackPosition down");
         for (int i = 0; i < 40 && team.All(s => s != null); i++) World.Type("step 0.5");
         var dead = team.Single(s => s == null);

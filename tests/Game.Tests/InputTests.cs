@@ -6,12 +6,11 @@ using Xunit;
 
 public class InputTests
 {
-    /// <summary>A returning player's first day of a new run, its team unloaded on the map; the mouse is the device in use.</summary>
+    /// <summary>A returning player's first day of a new run, its team unloaded on the map.</summary>
     static (ShootAtPlayerTarget control, CharacterBehaviour[] team) EnterSquadDay(int seed)
     {
         World.StartRun(seed);
         World.StartDay();
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
         return (Object.FindObjectOfType<ShootAtPlayerTarget>(), Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
     }
 

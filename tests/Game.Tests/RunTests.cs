@@ -59,7 +59,6 @@ public class RunTests
         game.GameFinished += won => finished = won;
 
         // The squad holds its fire on a far corner of the screen until the zombies have killed the whole team.
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
         World.Type("mouse 0 0", "action AttackPosition down");
         for (int i = 0; i < 60 && finished == null; i++) World.Type("step 0.5");
         Assert.False(finished);

@@ -150,7 +150,6 @@ static class World
     /// follows (the squad walks to the point), then lets go: the squad regroups there.</summary>
     public static void HoldMouseOver(Vector3 position, float seconds)
     {
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Mouse);
         for (float held = 0f; held < seconds; held += 0.5f)
         {
             var screen = Camera.main.WorldToScreenPoint(position);
