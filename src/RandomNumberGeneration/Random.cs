@@ -28,7 +28,10 @@ namespace RandomNumberGeneration
         public Random(int seed)
         {
             this.seed = seed;
-            state = (uint)seed ^ 0x9E3779B9u;
+            // The seed is mixed (a multiply-xorshift hash), so that close seeds, such as consecutive days, start far apart.
+            state = (uint)seed * 0x9E3779B9u;
+            state = (state ^ (state >> 16)) * 0x85EBCA6Bu;
+            state ^= state >> 13;
             if (state == 0) state = 1;
         }
 

@@ -32,7 +32,7 @@ public class InputTests
     [Fact]
     public void J17_DirectTheSquad()
     {
-        var (control, survivor) = EnterSquadDay(2);
+        var (control, survivor) = EnterSquadDay(17);
         var tactic = Object.FindObjectOfType<SquadRegroupTactic>();
         var clicker = Object.FindObjectOfType<WorldMouseClicker>();
         int started = 0, ended = 0;

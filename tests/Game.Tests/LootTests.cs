@@ -94,7 +94,7 @@ public class LootTests
     [Fact]
     public void J19_PickUpItems()
     {
-        var (truck, parts) = Enter(9, partsPerDay: 0);
+        var (truck, parts) = Enter(10, partsPerDay: 0);
         var survivor = Host.Scenes.Looter(Vector3.zero);
         StartDay(truck);
         long scrap = GameBalance.Instance.TemporaryBalance.Parts;
@@ -205,7 +205,7 @@ public class LootTests
     [Fact]
     public void LooterKilled_DropsTheLootSack()
     {
-        var (truck, parts) = Enter(9, partsPerDay: 0);
+        var (truck, parts) = Enter(10, partsPerDay: 0);
         var survivor = Host.Scenes.Looter(Vector3.zero);
         StartDay(truck);
         long before = GameBalance.Instance.TemporaryBalance.Parts;

@@ -26,6 +26,7 @@ static class World
     {
         EngineLoop.Reset();
         Rewired.HostInput.Reset();
+        UnityEngine.Random.InitState(0); // each test's chances the same whatever ran before it
         Application.persistentDataPath = DataPath;
         Restart();
         Host.Scenes.RegisterAll();
