@@ -29,8 +29,8 @@ namespace Host
         static void AddZombies()
         {
             AddFightPieces();
-            var walker = Kind<StupidEnemy>("walker", 1, 40f, 5f);
-            var runner = Kind<StupidEnemy>("runner", 2, 30f, 5f, speed: 3f);
+            var walker = Kind<StupidEnemy>("walker", 1, 40f, 10f);
+            var runner = Kind<StupidEnemy>("runner", 2, 30f, 8f, speed: 3f);
             DayZombies(new[] { new[] { walker }, new[] { runner }, SpecialKinds() }, initial: 3, lurking: 2, amount: 2);
 
             // The day's map missions: of normal threat on the first day, up to hard later, each with a day event that sends

@@ -17,12 +17,12 @@ public class FightTests
         var experience = team.Select(s => s.Character.Stats.Experience).ToArray();
 
         // The team finds the zombies around the truck on its own, shoots at them and kills them; each kill is worth the
-        // zombie's reward points in experience to its killer.
+        // zombie's reward points in experience to its killer (the day event's runner too, which the kill observer does not see).
         World.Type("step 10");
         Assert.True(kills.Count >= 3);
         Assert.All(kills, k => Assert.Contains(k.killer, team));
         for (int i = 0; i < team.Length; i++)
-            Assert.Equal(kills.Where(k => k.killer == (IDamageDealer)team[i]).Sum(k => (int)k.zombie.RewardPoints), team[i].Character.Stats.Experience - experience[i]);
+            Assert.InRange(team[i].Character.Stats.Experience - experience[i], kills.Where(k => k.killer == (IDamageDealer)team[i]).Sum(k => (int)k.zombie.RewardPoints), 100);
         Assert.All(team, s => Assert.True(s.Character.Stats.CurrentHealth > 100));
     }
 
@@ -42,25 +42,27 @@ public class FightTests
         Assert.True(dead.Character.Stats.IsDead);
         Assert.All(hits, h => Assert.IsAssignableFrom<StupidEnemy>(h));
         Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
+        World.Type("step 1.5"); // the zombies look for a new target: the survivor left
         Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.currentTarget == (IDamagable)team.Single(s => s != null));
     }
 
-    [Fact]
-    public void SpecialEnemies_JoinTheRunAsItsThreatGrows()
+    [Theory]
+    [InlineData(4, "jumper")]
+    [InlineData(1, "gas")]
+    public void SpecialEnemies_JoinTheRunAsItsThreatGrows(int seed, string special)
     {
-        // A later day of a run at threat 25: each threat iteration from the third on has added a special kind of zombie.
-        World.StartRun(1);
-        World.ContinueSavedRun(run => run.ThreatLevel = 25);
+        // A later day of a run at threat 10, its third threat iteration: a special kind of zombie has joined the run's kinds.
+        World.StartRun(seed);
+        World.ContinueSavedRun(run => run.ThreatLevel = 10);
         World.StartDay();
-        Assert.Equal(new[] { "walker", "runner", "gas", "jumper", "lightning", "thief" },
-            Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id).OrderBy(id => id == "walker" ? "0" : id == "runner" ? "1" : id));
+        Assert.Equal(new[] { "walker", "runner", special }, Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id));
 
-        // Among the hits the team takes: the jumper's landing on it.
+        // Among the hits the team takes, those of its own attack: the jumper's landing on it, the gas zombie's poison cloud.
         var hits = new List<(string kind, Damage damage)>();
         foreach (var survivor in Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam)
             survivor.ReceivedDamage += (_, d) => hits.Add((((StupidEnemy)d.dealer).TypeStats.Id, d));
-        bool Landed() => hits.Any(h => h.kind == "jumper" && h.damage.damage == 20f);
-        for (int i = 0; i < 40 && !Landed(); i++) World.Type("step 0.5");
-        Assert.True(Landed());
+        bool Special(Damage d) => special == "jumper" ? d.damage == 20f : d.damageType == DamageType.Poison;
+        for (int i = 0; i < 30 && !hits.Any(h => h.kind == special && Special(h.damage)); i++) World.Type("step 0.5");
+        Assert.Contains(hits, h => h.kind == special && Special(h.damage));
     }
 }

@@ -26,6 +26,7 @@ static class World
     {
         EngineLoop.Reset();
         Rewired.HostInput.Reset();
+        UnityEngine.Random.InitState(0); // each test's chances the same whatever ran before it
         Application.persistentDataPath = DataPath;
         Restart();
         Host.Scenes.RegisterAll();
@@ -146,11 +147,11 @@ static class World
         Assert.Equal(Host.Scenes.Game, SceneManager.GetActiveScene().name);
     }
 
-    /// <summary>Holds the left mouse button over the world position for these seconds, the pointer kept on it as the camera
-    /// follows (the squad walks to the point), then lets go: the squad regroups there.</summary>
-    public static void HoldMouseOver(Vector3 position, float seconds)
+    /// <summary>Holds the left mouse button over the world position for these seconds (or until <paramref name="done"/>), the
+    /// pointer kept on it as the camera follows (the squad walks to the point), then lets go: the squad regroups there.</summary>
+    public static void HoldMouseOver(Vector3 position, float seconds, Func<bool> done = null)
     {
-        for (float held = 0f; held < seconds; held += 0.5f)
+        for (float held = 0f; held < seconds && !(done?.Invoke() ?? false); held += 0.5f)
         {
             var screen = Camera.main.WorldToScreenPoint(position);
             Type(FormattableString.Invariant($"mouse {screen.x} {screen.y}"), held == 0f ? "key Mouse0 down" : "", "step 0.5");
@@ -158,16 +159,16 @@ static class World
         Type("key Mouse0 up");
     }
 
-    /// <summary>On the map: plays until the back-to-truck button is ready, presses it and leads the team to the truck; plays
-    /// until the team has boarded and the day is won.</summary>
+    /// <summary>On the map: plays until the back-to-truck button is ready, presses it and leads the team to the truck until it
+    /// has boarded and the day is won.</summary>
     public static void BackToTruck()
     {
         var button = Find("Canvas/BackToTruckButton");
         for (int i = 0; i < 90 && !(button.activeInHierarchy && button.GetComponent<CanvasGroup>().interactable); i++) Type("step 1");
         Type("press Canvas/BackToTruckButton", "step 3.5"); // the engine starts
-        HoldMouseOver(UnityEngine.Object.FindObjectOfType<SurvivorTruck>().GetComponentInChildren<BaseCharacterTarget>().Position, 4f);
         var game = RAGameManager.FindInstance();
-        for (int i = 0; i < 20 && game.WaveInfo.IsWaveRunning; i++) Type("step 0.5");
+        HoldMouseOver(UnityEngine.Object.FindObjectOfType<SurvivorTruck>().GetComponentInChildren<BaseCharacterTarget>().Position, 10f,
+            () => !game.WaveInfo.IsWaveRunning);
         Assert.False(game.WaveInfo.IsWaveRunning);
     }
 
