@@ -54,7 +54,8 @@ public class RunTests
         Assert.True(save.KeyExists("runState"));
         var rater = (RunRater)typeof(RAGameManager).GetField("runRater", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
         var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
-        long experience = leveling.Experience;
+        long Total() => Enumerable.Range(1, leveling.Level - 1).Sum(l => leveling.expForLevel(l)) + leveling.Experience; // over its levels
+        long experience = Total();
         bool? finished = null;
         game.GameFinished += won => finished = won;
 
@@ -73,7 +74,7 @@ public class RunTests
         Assert.False(World.Find("Canvas/EndGamePanel/victoryObject").activeSelf);
         Assert.Equal("DAY 1", World.Find("Canvas/EndGamePanel/currentDayField").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.Equal(rater.FinalScore.ToString(), World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
-        Assert.Equal(rater.FinalScore, leveling.Experience - experience);
+        Assert.Equal(rater.FinalScore, Total() - experience);
         Assert.True(save.KeyExists("runSpecializationProgress_standard"));
 
         // Back to the menu.
