@@ -156,6 +156,7 @@ namespace Host
             representation.MyButton = card.AddComponent<Button>();
             representation.MyButton.onClick.AddListener(representation.TryToSelect);
             representation.bubbleAnchorPoint = card.transform;
+            Hoverable(representation);
             Set(representation, "imageField", Ui<Image>("Icon", card.transform));
             Set(representation, "brokenBadge", Ui("Broken", card.transform));
             Set(representation, "newIcon", Ui("New", card.transform));
@@ -200,6 +201,7 @@ namespace Host
             portrait.MyButton = prefab.AddComponent<Button>();
             portrait.MyButton.onClick.AddListener(portrait.TryToSelect);
             portrait.bubbleAnchorPoint = Ui("BubbleAnchor", prefab.transform).transform;
+            Hoverable(portrait);
             foreach (var image in new[] { "characterField", "characterExpBar", "HealthImageField", "characterLevelBadge", "weaponImageField", "weaponBackgroundField", "rarityIconFieldField" })
                 Set(portrait, image, Ui<Image>(image, prefab.transform));
             foreach (var part in new[] { "gameplayButton", "characterExpObject", "DeadOverlay" })
@@ -281,6 +283,13 @@ namespace Host
             icon.MyButton = prefab.AddComponent<Button>();
             Fill(icon);
             icon.MyButton.onClick.AddListener(icon.TryToSelect);
+            return Hoverable(icon);
+        }
+
+        /// <summary>The icon highlights while pointed at or selected (by a pad's navigation), as its prefab's events do.</summary>
+        static T Hoverable<T>(T icon) where T : AbstractSelectableIcon
+        {
+            Set(icon.gameObject.AddComponent<SelectableIconEvents>(), "selectableIcon", icon);
             return icon;
         }
     

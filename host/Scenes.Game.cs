@@ -83,7 +83,7 @@ namespace Host
             var medkit = BaseItem("medkit", medkitPlus);
             var dice = Power("dice");
             var heal = Power("heal");
-            var leaderHealth = Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
+            var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader_boosts/max_health");
             AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, Power("airstrike"), heal));
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);

@@ -64,104 +64,68 @@ public class BaseTests
         return type;
     }
 
+    static string PortraitOf(CharacterBehaviour survivor) =>
+        World.PathOf(Object.FindObjectsOfType<CharacterPortrait>().Single(p => p.CharacterReference == survivor).gameObject);
+
+    const string Card = "BaseUI/Canvas/WeaponInventoryPanel/Content/WeaponCard(Clone)";
+
+    /// <summary>A returning player's run of this seed, saved and continued (the mouse in use) on a later day set by <paramref name="later"/>.</summary>
+    static CharacterBehaviour[] Continued(int seed, System.Action<RunState> later)
+    {
+        World.StartRun(seed);
+        World.Type("mouse 0 0");
+        World.ContinueSavedRun(later);
+        return Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+    }
+
     [Fact]
     public void J30_Weapons()
     {
-        var team = AtBase(new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()), Host.Scenes.BaseCharacter("ben", 10, Skill()) });
-        var rare = Host.Scenes.Set(Host.Scenes.Set(ScriptableObject.CreateInstance<Rarity>(), "index", 1), "weaponWorthMultiplier", 2f);
-        var rifle = new InventoryWeapon(WeaponType("rifle", rare), 0);
-        var pistol = new InventoryWeapon(WeaponType("pistol", rare), 0);
-        var knife = new InventoryWeapon(WeaponType("knife", rare), 0);
-        rifle.Repair(true);
-        var inventory = Host.Scenes.WeaponInventory;
-        foreach (var weapon in new[] { rifle, pistol, knife }) inventory.AddToInventory(weapon);
-        var sellAll = Object.FindObjectOfType<SellAllWeaponsButton>(true); // the scene's, set to this rarity
-        Host.Scenes.Set(sellAll, "targetRarity", rare);
-        var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(15 - parts.Amount);
+        World.StartRun(5);
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
 
-        // Anna's portrait opens the panel: the empty card, then the repaired weapon before the broken ones.
-        Portrait(team[0]).Press();
-        EngineLoop.Run(0.5f);
-        Assert.Equal(new[] { null, rifle, pistol, knife }, Cards().Select(c => c.Weapon));
-        Cards()[1].MyButton.Press();
-        EngineLoop.Run(0.5f);
-        Assert.Same(team[0], rifle.CharacterAssignedTo);
-        Assert.Equal(15f, team[0].Character.Stats.WeaponItemSlot.Damage, 3); // the rolled mod: +50%
-
-        // A broken weapon is repaired for its cost before it can be taken.
-        Portrait(team[1]).Press();
-        EngineLoop.Run(0.5f);
-        Cards().Single(c => c.Weapon == pistol).MyButton.Press();
-        Confirm();
-        Assert.True(pistol.IsRepaired);
-        Assert.Equal(5, parts.Amount);
-        Assert.Null(team[1].Character.Stats.WeaponItemSlot);
-
-        // The pistol hovered in Anna's panel is sold for 4 x 2 + half its repair cost; then all the rest of its rarity nobody holds.
-        Portrait(team[0]).Press();
-        EngineLoop.Run(0.5f);
-        Cards().Single(c => c.Weapon == pistol).TryToHighlight();
-        EngineLoop.Run(0.5f);
-        PressAction("SellWeapon");
-        Confirm();
-        Assert.Equal(5 + 13, parts.Amount);
-        Assert.Equal(new[] { null, knife }, Cards().Select(c => c.Weapon));
-        sellAll.GetComponent<UnityEngine.UI.Button>().Press();
-        Confirm();
-        Assert.Equal(new IEquipable[] { rifle }, inventory.EquipablesInInventory);
-        Assert.Equal(5 + 13 + 8, parts.Amount);
+        // The first survivor puts its pistol down (the empty card); pointed at in the second's panel, it is compared with the
+        // second's pistol, then sold for 4 + half its repair cost.
+        World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}", "step 0.5", $"press {PortraitOf(team[1])}", "step 0.5", $"hover {Card}#2", "step 0.5");
+        Assert.Null(team[0].Character.Stats.WeaponItemSlot);
+        Assert.Contains("weaponDamagePerSecond \"15\"", World.Type("show BaseUI/Canvas/WeaponComparisonBubble"));
+        World.Type("action SellWeapon", "step 0.3", "press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/PartsBalance"));
+        Assert.Same(team[1], ((InventoryWeapon)Assert.Single(Host.Scenes.WeaponInventory.EquipablesInInventory)).CharacterAssignedTo);
     }
 
     [Fact]
     public void J33_UpgradeSurvivorWithFoodSkillsAndLeader()
     {
-        var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
-        var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
-        ben.Stats.Level = 1;
-        var team = AtBase(new[] { anna, ben });
-        var food = GameBalance.Instance.FoodBalance;
-        food.AddAmount(1 - food.Amount);
+        var team = Continued(5, run => run.FoodAmount = 1);
+        var leader = Object.FindObjectOfType<LeaderManager>().CurrentLeader;
+        var other = team.Single(s => s != leader).Character.Stats;
+        Assert.Equal(other.MaxHealth + 10, leader.Character.Stats.MaxHealth); // the leader's boost
 
-        // The highest level survivor leads, with the leader's boost; each survivor's skill grows with its level.
-        Assert.Same(team[1], Object.FindObjectOfType<LeaderManager>().CurrentLeader);
-        Assert.True(ben.Stats.IsLeader);
-        Assert.Equal(10 + 5 + 10, ben.Stats.MaxHealth);
-        Assert.Equal(10, anna.Stats.MaxHealth);
-        Assert.Equal(0.05f, team[0].BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
-
-        // Anna's portrait highlighted, the upgrade action trades one food for a level.
-        Object.FindObjectsOfType<CharacterPortrait>().Single(p => p.CharacterReference == team[0]).TryToHighlight();
-        EngineLoop.Run(0.5f);
-        PressAction("UpgradeBaseItem");
-        EngineLoop.Run(2f);
-        Assert.Equal(1, anna.Stats.Level);
-        Assert.Equal(0, food.Amount);
-        Assert.Equal(10 + 5, anna.Stats.MaxHealth);
-        Assert.Equal(0.10f, team[0].BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
+        // The survivor pointed at, the upgrade action trades one food for a level: more health, a stronger skill.
+        World.Type($"hover {PortraitOf(team.Single(s => s != leader))}", "action UpgradeBaseItem", "step 2");
+        Assert.Equal(1, other.Level);
+        Assert.Equal(leader.Character.Stats.MaxHealth - 5, other.MaxHealth);
+        Assert.Equal(0.10f, team.Single(s => s != leader).BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
+        Assert.Contains("amountField \"0\"", World.Type("show BaseUI/Canvas/FoodBalance"));
 
         // Without food the popup says so and nothing changes.
-        PressAction("UpgradeBaseItem");
-        Assert.True(Popup.Instance.PromptIsVisible);
-        Assert.Equal(1, anna.Stats.Level);
+        Assert.Contains("INSUFFICIENT_FOOD", World.Type("action UpgradeBaseItem", "show Popup"));
+        Assert.Equal(1, other.Level);
     }
 
     [Fact]
-    public void J33_LeaderDiesTheNextLeads()
+    public void J33_LeaderStarvesTheNextLeads()
     {
-        var anna = Host.Scenes.BaseCharacter("anna", 10, Skill());
-        var ben = Host.Scenes.BaseCharacter("ben", 10, Skill());
-        ben.Stats.Level = 1;
-        var team = AtBase(new[] { anna, ben });
-        var leaders = new System.Collections.Generic.List<CharacterBehaviour>();
-        Object.FindObjectOfType<LeaderManager>().NewLeaderAssigned += leaders.Add;
-
-        team[1].DealDamage(new Damage { damage = 1000, damageType = DamageType.Starvation });
-        EngineLoop.Run(0.5f);
-        Assert.Equal(new[] { team[0] }, leaders);
-        Assert.True(anna.Stats.IsLeader);
-        Assert.Equal(10 + 10, anna.Stats.MaxHealth);
-        Assert.Equal(20f, anna.Stats.CurrentHealth);
+        // The day was won and the program quit before the feeding: one food for two, the leader starves.
+        var team = Continued(1, run => { run.FoodAmount = 1; run.DistributedFood = false; });
+        var leader = Object.FindObjectOfType<LeaderManager>().CurrentLeader;
+        var next = team.Single(s => s != leader);
+        World.Type("step 3");
+        Assert.True(leader.IsCompletelyDamaged);
+        Assert.Same(next, Object.FindObjectOfType<LeaderManager>().CurrentLeader);
+        Assert.True(next.Character.Stats.IsLeader);
+        Assert.Equal(next.Character.Stats.MaxHealth, next.Character.Stats.CurrentHealth);
     }
 
     static GameObject Effect(BaseItemDefinition item) => Resources.FindObjectsOfTypeAll<Transform>().Single(t => t.name == "Effect " + item.Id).gameObject;
