@@ -83,7 +83,7 @@ namespace Host
             var medkit = BaseItem("medkit", medkitPlus);
             var dice = Power("dice");
             var heal = Power("heal");
-            var leaderHealth = Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
+            var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
             AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, Power("airstrike"), heal));
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
@@ -101,6 +101,8 @@ namespace Host
             AddHouseDrops(weapons);
             // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
             AddPause(GameObject.Find("Canvas").transform);
+            // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
+            AddTutorial();
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
@@ -171,7 +173,7 @@ namespace Host
 
             var startRoot = Make("Base", canvas.transform);
             startRoot.SetActive(false);
-            var content = Make("Start", startRoot.transform, typeof(Button));
+            var content = Make("Start", startRoot.transform, typeof(RectTransform), typeof(Button));
             var warning = startRoot.AddComponent<UnequippedWarning>();
             Set(warning, "weaponInventory", weapons);
             Set(warning, "baseItemInventory", ScriptableObject.CreateInstance<Inventory>());

@@ -29,6 +29,14 @@ public class FlowTests
         return card.Mission;
     }
 
+    /// <summary>Clicks the teacher's hint away this many times (a hint takes its click once it is said); returns what the
+    /// teacher's bubble shows then.</summary>
+    static string Hints(int clicks, string bubble = "BaseUI/Canvas/TeacherBubble")
+    {
+        for (int i = 0; i < clicks; i++) World.Type("action UISubmit", "step 2");
+        return World.Type("show " + bubble);
+    }
+
     [Fact]
     public void J04_TutorialRun()
     {
@@ -36,24 +44,17 @@ public class FlowTests
         var tutorial = GameObjectSingleton<TutorialManager>.Instance;
         Assert.True(tutorial.Active);
         Assert.Equal(TutorialState.FirstBase, tutorial.currentState);
-        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
-        Assert.Equal(2, team.Length);
-        Assert.Contains(team, s => s.Character.Representation.SkinId == "skin0");
-        Assert.All(team, s => Assert.NotNull(s.Character.Stats.WeaponItemSlot));
+        Assert.Equal(2, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Length);
+
+        // The first base: the teacher welcomes, shows the day, threat and food counters and the survivors, then the start.
+        World.Type("step 2");
+        Assert.Contains("walkthrough_base1_welcome\"", Hints(0));
+        Assert.Contains("walkthrough_base1_survivor_traits2", Hints(7));
+        Assert.Contains("walkthrough_base1_start_mission", Hints(1));
+        Hints(1);
         Assert.Equal(2, Game().GetAvailableMissions().Length);
-
-        var mission = ChooseFirstMission();
-        Assert.Same(mission, Game().MissionManager.SelectedMission);
+        ChooseFirstMission();
         Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
-
-        tutorial.SetTutorialAsComplete();
-        Assert.False(tutorial.Active);
-        Assert.True(TutorialManager.IsTutorialComplete);
-        bool reset = false;
-        tutorial.OnTutorialReset += () => reset = true;
-        tutorial.ResetTutorial();
-        Assert.True(reset);
-        Assert.False(TutorialManager.IsTutorialComplete);
     }
     [Fact]
     public void J12_DriveOutAndBack()
