@@ -69,7 +69,7 @@ namespace Host
 
         /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
         /// level's XP, a bundle of 50 parts), its sender, and the panels with their buttons ("Night Missions" opens the
-        /// choice, "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
+        /// choice, once a day has been won; "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
         /// The reward overlay comes from the meta panels.</summary>
         public static NightMissionSender AddNightMissions(Transform canvas, int stars = 1)
         {
@@ -119,6 +119,7 @@ namespace Host
             Set(gui, "nightMissionButtonPrefab", NightMissionButtonPrefab());
             Set(gui, "characterButtonPrefab", CharacterButtonPrefab());
             var open = Make("Night Missions", root.transform, typeof(Button));
+            Set(Set(open.AddComponent<ShowElementInCertainWaves>(), "minWaveVisible", 2), "maxWaveVisible", int.MaxValue); // from the first won day on
             root.SetActive(true);
 
             open.GetComponent<Button>().onClick.AddListener(gui.showNightMissionSelection);

@@ -114,6 +114,7 @@ namespace Host
             prefab.AddComponent<Pathfinding.AIPathDD>();
             prefab.AddComponent<FleeToBaseHandler>();
             prefab.AddComponent<SquadMovementHandler>();
+            Make("Sprite", prefab.transform, typeof(SpriteRenderer)); // the portrait the night missions' buttons show
             var muzzle = Make("Muzzle", prefab.transform, typeof(ParticleSystem));
             Set(Set(prefab.AddComponent<FightHandler>(), "muzzleTransform", muzzle.transform), "sightCheckLayerMask", (LayerMask)1);
             Set(prefab.AddComponent<AutoFightController>(), "targetLayer", (LayerMask)1);

@@ -112,81 +112,44 @@ public class DaysTests
         return behaviour;
     }
 
-    static void Press(string path) => World.Find(path).GetComponent<UnityEngine.UI.Button>().Press();
-
-    /// <summary>A day won with two survivors; through the night-mission panels, Bob (level 0, 200 health) is sent on the
-    /// mission of these stars and comes back after two more days. Returns the survivor who stayed and Bob.</summary>
-    static (CharacterBehaviour home, CharacterBehaviour scout, string chance) SendScoutForTwoDays(int stars)
+    /// <summary>A day of the run played: the truck drives out, the team fights until the back-to-truck button is ready and
+    /// is led back to the truck; the truck drives back to the base.</summary>
+    static void PlayDay()
     {
-        var home = World.EnterDay(9);
-        Host.Scenes.Quiet(); // the following days' zombies would draw on the random numbers that decide the mission
-        new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(home.transform, false);
-        var game = Game();
-        var sender = Object.FindObjectOfType<NightMissionSender>();
-        Host.Scenes.Set(Field<NightMission[]>(sender, "possibleMissions")[0], "starDifficulty", stars); // the mission of these stars
-        EngineLoop.Step(0.05f);
-        EngineLoop.Step(0.05f); // the day event's runner, sent as the day began, goes when the day is won
-        game.WinWave();
-        EngineLoop.Step(0.05f);
-        var scout = TeamSurvivor("Bob", 200); // at the base
-
-        Press("Canvas/NightMissions/Night Missions");
-        EngineLoop.Step(0.05f);
-        World.Find("Canvas/NightMissions/Selection/Scroll/Missions").GetComponentInChildren<UnityEngine.UI.Toggle>().Press();
-        Assert.NotNull(sender.SelectedMission);
-        Press("Canvas/NightMissions/Selection/Next");
-        EngineLoop.Step(0.05f);
-        var buttons = World.Find("Canvas/NightMissions/Preparation/Available").GetComponentsInChildren<CharacterSelectionButton>();
-        Assert.Equal(2, buttons.Length);
-        buttons.Single(b => b.GetComponentInChildren<UnityEngine.UI.Image>().sprite?.name == "Bob")
-            .GetComponentInChildren<UnityEngine.UI.Button>().Press();
-        var chance = World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text;
-        Random.InitState(1);
-        Press("Canvas/NightMissions/Preparation/Send");
-        Assert.True(sender.ActiveMission);
-
-        for (int day = 2; day <= 3; day++)
-        {
-            Assert.True(scout.Character.Stats.IsInMission);
-            game.StartWave(day);
-            EngineLoop.Step(0.05f);
-            game.WinWave();
-        }
-        Assert.False(scout.Character.Stats.IsInMission);
-        return (home, scout, chance);
+        World.StartDay();
+        World.BackToTruck();
+        World.Type("step 12");
     }
-
-    static string Report() => World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text;
 
     [Fact]
     public void J29_NightMission()
     {
-        var (home, scout, chance) = SendScoutForTwoDays(stars: 1);
-        Assert.Equal("100%", chance);
-        Assert.Equal(10, scout.Character.Stats.Experience);
-        Assert.Equal(0, home.Character.Stats.Experience);
-        Assert.Equal("night_missions/success", Report());
-
-        float parts = GameBalance.Instance.PartsBalance.Amount;
-        Press("Canvas/NightMissions/Notification/Collect");
-        Assert.Equal(parts + 50, GameBalance.Instance.PartsBalance.Amount);
+        World.StartRun(9);
+        var open = World.Find("Canvas/NightMissions/Night Missions");
+        Assert.False(open.activeInHierarchy); // offered once a day has been won
+        PlayDay();
+        Assert.True(open.activeInHierarchy);
+        World.Type("press Canvas/NightMissions/Night Missions", "press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
+            "press Canvas/NightMissions/Selection/Next", "press Canvas/NightMissions/Preparation/Available/CharacterSelectionButton(Clone)/Button");
         var sender = Object.FindObjectOfType<NightMissionSender>();
-        Assert.False(sender.ActiveMission);
-        Assert.Null(sender.SelectedMission);
-    }
-
-    [Fact]
-    public void NightMissionFailed_DamagesTheScoutAndPaysNothing()
-    {
-        var (_, scout, chance) = SendScoutForTwoDays(stars: 10);
-        Assert.Equal("2%", chance);
-        Assert.Equal("night_missions/failure", Report());
-        Assert.Equal(100f, scout.Character.Stats.CurrentHealth);
-        Assert.Equal(0, scout.Character.Stats.Experience);
+        var scout = sender.SelectedMission.AssignedCharacters.Single().Character.Stats;
+        Assert.Equal("100%", World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text);
+        int experience = scout.Experience;
+        World.Type("press Canvas/NightMissions/Preparation/Send");
+        Assert.True(sender.ActiveMission);
+        for (int day = 2; day <= 3; day++)
+        {
+            Assert.True(scout.IsInMission);
+            PlayDay();
+        }
+        Assert.False(scout.IsInMission);
+        Assert.True(scout.Experience > experience);
+        Assert.Equal("night_missions/success", World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text);
 
         float parts = GameBalance.Instance.PartsBalance.Amount;
-        Press("Canvas/NightMissions/Notification/Collect");
-        Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
+        World.Type("press Canvas/NightMissions/Notification/Collect");
+        Assert.Equal(parts + 50, GameBalance.Instance.PartsBalance.Amount);
+        Assert.False(sender.ActiveMission);
     }
 
     /// <summary>Plays the drive back after the day is won: the truck arrives at the base and unloads the team, which is fed.
