@@ -26,7 +26,7 @@ namespace Host
   step <seconds>             let that much game time pass
   scene                      print the loaded scene and its root objects
   show [path]                print what the screen shows under that object (or every root): active children, texts,
-                             toggles, sliders, bars, input fields and interactable buttons
+                             toggles, sliders, bars, input fields, interactable buttons, images not drawn
   quit                       end the program as the engine quits (the game saves on quit)";
 
         /// <summary>Runs one command; false when the program should end.</summary>
@@ -262,7 +262,8 @@ namespace Host
             var slider = t.GetComponent<Slider>();
             if (slider != null) shown += $" [{slider.value.ToString(CultureInfo.InvariantCulture)} of {slider.minValue.ToString(CultureInfo.InvariantCulture)}..{slider.maxValue.ToString(CultureInfo.InvariantCulture)}]";
             var image = t.GetComponent<Image>();
-            if (image != null && image.type == Image.Type.Filled) shown += $" [bar {image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)}]";
+            if (image != null && !image.enabled) shown += " (not drawn)";
+            else if (image != null && image.type == Image.Type.Filled) shown += $" [bar {image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)}]";
             var dropdown = t.GetComponent<TMPro.TMP_Dropdown>();
             if (dropdown != null && dropdown.value < dropdown.options.Count) shown += $" [choice {dropdown.value}: {dropdown.options[dropdown.value].text}]";
             var button = t.GetComponent<Button>();
