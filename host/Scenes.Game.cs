@@ -27,6 +27,7 @@ namespace Host
             Set(survivors, "characterPrefab", CharacterPrefab());
             Make("GUIStateManager", null, typeof(GUIStateManager));
             Make("InputInformation", null, typeof(InputInformation));
+            AddPadNavigation(); // J54: the event system's input module for a pad or the keys, the default-button selector
             Make("PauseManager", null, typeof(PauseManager));
             Make("SpecialPowerSlotManager", null, typeof(SpecialPowerSlotManager));
 

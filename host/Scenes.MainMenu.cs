@@ -1,4 +1,4 @@
-// The "Main Menu" scene: the menu, its settings and its holiday specials.
+// The "Main Menu" scene: the menu and its holiday specials.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,10 +12,6 @@ namespace Host
         {
             UnityEngine.Object.DontDestroyOnLoad(Make("SaveOnQuit", null, typeof(SaveAndCloseFileSystemOnDestroy)));
             var canvas = Make("Canvas", null, typeof(Canvas));
-            var settings = Make("Settings", canvas.transform);
-            Make("ScreenShake", settings.transform, typeof(Toggle), typeof(ScreenShakeSetting));
-            Make("TargetIndicators", settings.transform, typeof(Toggle), typeof(TargetIndicatorsSetting));
-            Make("ZoomInvert", settings.transform, typeof(Toggle), typeof(ZoomInvert));
 
             var specials = new HolidaySpec[Holidays.Length];
             for (int i = 0; i < Holidays.Length; i++)
@@ -66,6 +62,10 @@ namespace Host
             // The meta objective slots, and the credits (J07).
             AddObjectiveSystem(canvas.transform);
             AddCredits(canvas.transform);
+            // J54: the menu's buttons in a column for a pad, Continue (or else New Run) its default button.
+            Set(continueButton.AddComponent<DefaultControllerButton>(), "priority", 2);
+            Set(newRun.AddComponent<DefaultControllerButton>(), "priority", 1);
+            PlaceColumn(canvas.transform, "Continue", "New Run", "Daily", "Encyclopedia Button", "Settings Button", "Credits", "Quit");
         }
 
         static RunPersistencyManager runPersistency;

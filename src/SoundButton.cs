@@ -15,6 +15,7 @@ public class SoundButton : MonoBehaviour
         if (PlayerPrefs.HasKey("soundEnabled"))
         {
             soundEnabled = PlayerPrefs.GetInt("soundEnabled") == 1;
+            AudioListener.pause = !soundEnabled;
         }
 
         textField = GetComponentInChildren<Text>();

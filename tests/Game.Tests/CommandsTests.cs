@@ -13,8 +13,8 @@ public class CommandsTests
         World.Load(Host.Scenes.MainMenu);
 
         // A toggle flips, an input field takes what is typed, and the screen shows both.
-        var shown = World.Type("press Canvas/Settings/ScreenShake", "press Canvas/Twitch/Use", "type Canvas/Twitch/Options/UserName = viewer", "show Canvas");
-        Assert.Contains("ScreenShake [off]", shown);
+        var shown = World.Type("press Canvas/Settings Button", "step 0.5", "press Canvas/Settings Menu/Panel/Main/Screen Shake", "press Canvas/Twitch/Use", "type Canvas/Twitch/Options/UserName = viewer", "show Canvas");
+        Assert.Contains("Screen Shake [off]", shown);
         Assert.Contains("UserName [field \"viewer\"]", shown);
 
         // Pointing at an icon highlights it; pointing at another moves the highlight.
@@ -31,7 +31,7 @@ public class CommandsTests
         World.Restart();
         EngineLoop.Reset();
         World.Load(Host.Scenes.MainMenu);
-        Assert.Contains("ScreenShake [off]", World.Type("show Canvas/Settings"));
+        Assert.Contains("Screen Shake [off]", World.Type("press Canvas/Settings Button", "step 0.5", "show Canvas/Settings Menu"));
     }
 
     [Fact]

@@ -67,39 +67,29 @@ public class InputTests
         Assert.All(team, s => Assert.True(s.Autonomous));
     }
 
-    static void Tap(string action)
-    {
-        Rewired.HostInput.SetButton(action, true);
-        EngineLoop.Step(1f / 60f);
-        Rewired.HostInput.SetButton(action, false);
-        EngineLoop.Run(0.5f);
-    }
-
     [Fact]
     public void J54_ControllerInput()
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
+        var events = UnityEngine.EventSystems.EventSystem.current;
         var settings = Object.FindObjectOfType<SettingsMenu>();
-        var button = World.Find("Canvas/Settings Button");
-        EngineLoop.Run(0.5f);
-        Assert.Null(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        World.Type("mouse 10 10", "step 0.5");
+        Assert.Null(events.currentSelectedGameObject);
 
-        // A controller takes over: its default button is selected for navigation.
-        Rewired.HostInput.SetLastActiveController(Rewired.ControllerType.Joystick);
-        EngineLoop.Step(1f / 60f);
-        Assert.Same(button, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
-
-        // "Menu" presses the button, which opens the panel; pressed again while the panel is open, it is ignored.
-        Tap("Menu");
+        // A pad takes over: the menu's default button is selected; the pad moves down the column to Settings and presses it.
+        World.Type("pad UIVertical 0", "step 0.1");
+        Assert.Same(World.Find("Canvas/New Run"), events.currentSelectedGameObject);
+        for (int i = 0; i < 3; i++) World.Type("pad UIVertical -1", "pad UIVertical 0");
+        World.Type("pad UISubmit", "step 0.5");
         Assert.True(settings.IsExpanded);
-        Tap("Menu");
-        Assert.True(settings.IsExpanded);
+        Assert.Same(World.Find("Canvas/Settings Menu/Panel/Main/Music"), events.currentSelectedGameObject);
 
-        // "UICancel" closes the panel; "Menu" opens it again.
-        Tap("UICancel");
+        // Cancel closes the panel and selects its button again; "Menu" presses the button (but not while the panel is open).
+        World.Type("pad UICancel", "step 0.5");
         Assert.False(settings.IsExpanded);
-        Tap("Menu");
+        Assert.Same(World.Find("Canvas/Settings Button"), events.currentSelectedGameObject);
+        World.Type("pad Menu", "step 0.5", "pad Menu", "step 0.5");
         Assert.True(settings.IsExpanded);
     }
 }

@@ -5,21 +5,39 @@ using Xunit;
 
 public class SettingsTests
 {
+    const string Main = "Canvas/Settings Menu/Panel/Main/";
+
     [Fact]
     public void J50_Settings()
     {
         World.Fresh();
+        World.ReturningPlayer();
         World.Load(Host.Scenes.MainMenu);
-        var shake = World.Find("Canvas/Settings/ScreenShake").GetComponent<Toggle>();
-        Assert.True(shake.isOn);
-        Assert.True(ScreenShakeSetting.enableScreenShake);
+        try
+        {
+            // The music down a step with the pad, then on to the effects (the music's volume is saved as it is left).
+            World.Type("press Canvas/Settings Button", "step 0.5", "pad UIHorizontal -1", "pad UIHorizontal 0", "pad UIVertical -1", "pad UIVertical 0");
+            World.Type("press " + Main + "Sound", "choose " + Main + "Health Bars 0", "choose " + Main + "Language 1", "press " + Main + "Screen Shake",
+                "press " + Main + "Target Indicators", "press " + Main + "Zoom Invert", "step 0.5", "quit");
 
-        shake.isOn = false;
-        Assert.False(ScreenShakeSetting.enableScreenShake);
+            World.Reboot();
+            World.Load(Host.Scenes.MainMenu);
+            var shown = World.Type("press Canvas/Settings Button", "step 0.5", "show " + Main.TrimEnd('/'));
+            foreach (var line in new[] { "Music [7 of", "Effects [8 of", "\"sound off\"", "Health Bars [choice 0", "Language [choice 1: DEUTSCH]",
+                "Screen Shake [off]", "Target Indicators [off]", "Zoom Invert [on]" })
+                Assert.Contains(line, shown);
 
-        World.Load(Host.Scenes.MainMenu);
-        Assert.False(World.Find("Canvas/Settings/ScreenShake").GetComponent<Toggle>().isOn);
-        Assert.True(World.Find("Canvas/Settings/TargetIndicators").GetComponent<Toggle>().isOn);
+            // In play: the music's volume, the sound paused, the zoom inverted on the Game camera, no shake, no target lines.
+            World.Type("pad UICancel", "step 0.5", "press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+            Assert.Equal(0.7f, VolumeManager.Instance.MusicVolume, 3);
+            Assert.True(AudioListener.pause);
+            Assert.Equal(750f, Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom>().MouseZoomSpeed);
+        }
+        finally
+        {
+            I2.Loc.LocalizationManager.CurrentLanguage = "English";
+            AudioListener.pause = false;
+        }
     }
 }
 

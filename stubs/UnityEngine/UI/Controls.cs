@@ -168,6 +168,26 @@ namespace UnityEngine.UI
         }
 
         public void SetDirection(Direction direction, bool includeRectLayouts) => this.direction = direction;
+
+        /// <summary>A move along the slider's direction steps its value (a tenth of its range, or 1 for whole numbers) when
+        /// there is no selectable that way; any other move navigates.</summary>
+        public override void OnMove(AxisEventData eventData)
+        {
+            bool horizontal = direction == Direction.LeftToRight || direction == Direction.RightToLeft;
+            bool reverse = direction == Direction.RightToLeft || direction == Direction.TopToBottom;
+            float step = m_WholeNumbers ? 1f : (maxValue - minValue) * 0.1f;
+            int sign = eventData.moveDir switch
+            {
+                MoveDirection.Left when horizontal && FindSelectableOnLeft() == null => -1,
+                MoveDirection.Right when horizontal && FindSelectableOnRight() == null => 1,
+                MoveDirection.Down when !horizontal && FindSelectableOnDown() == null => -1,
+                MoveDirection.Up when !horizontal && FindSelectableOnUp() == null => 1,
+                _ => 0
+            };
+            if (sign == 0 || !IsActive() || !IsInteractable()) { base.OnMove(eventData); return; }
+            Set(value + (reverse ? -sign : sign) * step, true);
+        }
+
         public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) => eventData.useDragThreshold = false;
     }
