@@ -23,9 +23,6 @@ namespace Host
             // The first base: the day counter, the threat counter and the food bar it points at, and the survivor's class in
             // the character info bubble.
             Ui("ClassMarker", baseCanvas.Find("CharacterInfoBubble"), typeof(TutorialSurvivorClassMarker));
-            // A survivor's portrait shows the survivor in the info bubble when selected (the first base selects the first).
-            var portrait = (CharacterPortrait)Get(Object.FindObjectOfType<CharacterPanel>(true), "itemPrefab");
-            Set(portrait.gameObject.AddComponent<SelectableIconEvents>(), "selectableIcon", portrait);
             var threat = Fill(Ui("ThreatCounter", baseCanvas, typeof(ZombieThreatDisplay)).GetComponent<ZombieThreatDisplay>());
             var first = Make("FirstBaseTutorial", null, typeof(RectTransform), typeof(FirstBaseTutorial)).GetComponent<FirstBaseTutorial>();
             Set(first, "dayCounter", GameObject.Find("Canvas/DayBar").transform);
