@@ -96,7 +96,7 @@ namespace Host
         /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door; the mission card shows the boss. Each
         /// room has a zombie spawner, an alarm after a few seconds and a locked door next to its spawn point. Once the map is
         /// made, the rooms are put at these offsets from the map's survivor spawn point (where the truck stands when the wave
-        /// starts: the first room is the one nearest it).</summary>
+        /// starts: the first room is the one nearest it); they stand on the final wave's map only.</summary>
         static void AddFactory(Vector3 first, Vector3 second)
         {
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager;
@@ -124,6 +124,11 @@ namespace Host
             machine.transform.localPosition = new Vector3(0f, 2f, 0f);
             Set(Set(machine.GetComponent<GenericLootableMachine>(), "timeNeeded", 1f), "containedPrefabs", new[] { key });
             FactoryRooms = rooms;
+            // The survivors follow the team to an opened factory door.
+            Get<GameObject>(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab").AddComponent<GroupToFactoryDoorHandler>();
+            foreach (var room in rooms) room.gameObject.SetActive(false);
+            var game = GameObject.FindObjectOfType<RAGameManager>();
+            game.OnMissionSelected += () => { foreach (var room in rooms) room.gameObject.SetActive(game.MissionManager.SelectedMission is FinalWaveMission); };
             GameObject.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
             {
                 rooms[0].transform.position = spawn.position + first;

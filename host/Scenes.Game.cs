@@ -99,6 +99,8 @@ namespace Host
             AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));
             // J19: the map's houses may also drop a weapon of the starting list, a power of the merchant's, a map piece or energy.
             AddHouseDrops(weapons);
+            // J18, J19, J23: the map's bins, crate spawn points, billboards, trees and graves, the rescue and airdrop missions, the zombies' drops.
+            AddMapLootPlaces();
             // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
             AddPause(GameObject.Find("Canvas").transform);
         }

@@ -163,6 +163,64 @@ namespace Host
                 lootLevel = MapLootNiveu.LOWEST, availableSkins = skins, SurvivorPrefab = rescued, numberOfFood = 2 } });
         }
 
+        /// <summary>What a map day holds besides the houses (J18, J19, J23): on each tile with a road, a bin in one corner (a searchable
+        /// container the map loot fills), a crate spawn point (an airdrop day's crate lands on one), a spot for a billboard, and a
+        /// tree with an apple (one food) or, on the crossing, a grave (one part); the billboard spawner puts a sign on one of the spots
+        /// on half the days, and the sign offers the airdrop mission on the next day. The rescue and the airdrop missions join the
+        /// day's missions (copies of the map mission), and the zombies drop a medkit (heals 5) or a tombstone (its reward: parts) at
+        /// a chance.</summary>
+        public static void AddMapLootPlaces()
+        {
+            var missions = RAGameManager.FindInstance().MissionManager;
+            MapMissionGenerator Mission(string id, string name, AbstractMissionAdjuster adjuster) =>
+                Set(Set(Set(UnityEngine.Object.Instantiate(missions.DefaultMissionGenerators[0]), "missionId", id), "nameKey", name), "beforeStartModifier", adjuster);
+            var airdrop = Mission("airdrop", "Missions/Airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>());
+            Set(missions, "regularMissionGenerators", missions.RegularMissionGenerators
+                .Concat(new[] { Mission("rescue", "Missions/Rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>()), airdrop }).ToArray());
+
+            var food = Get<GameObject>(UnityEngine.Object.FindObjectOfType<SurvivorLootSpawner>(), "foodItem");
+            foreach (var tile in MapTiles().Where(t => t.Connections.Any(c => c.connectionType == ConnectionType.Road)).ToArray())
+            {
+                Lootable<SearchableContainer>(Make("Bin", tile.transform), new Vector3(0.4f, 0.4f, 0f));
+                Make("CrateSpawnPoint", tile.transform, typeof(CrateSpawnPoint)).transform.localPosition = new Vector3(2.16f, 2.16f, 0f);
+                Make("BillBoardSpawnPoint", tile.transform, typeof(BillBoardSpawnPoint)).transform.localPosition = new Vector3(2.16f, 0.4f, 0f);
+                var corner = new Vector3(0.4f, 2.16f, 0f);
+                if (tile.Connections.All(c => c.connectionType == ConnectionType.Road))
+                    Lootable<LootableGrave>(Make("Grave", tile.transform), corner, MapLootParts.gameObject);
+                else
+                {
+                    var tree = Lootable<LootableTree>(Make("Tree", tile.transform), corner, food);
+                    Set(Set(tree, "visualLootHolder", Make("Apple", tree.transform)), "destroyable", Make("Trunk", tree.transform));
+                    tree.transform.Find("Trunk").gameObject.SetActive(false);
+                }
+            }
+            var sign = Lootable<LootableSign>(EngineLoop.CreatePrefab("Sign"), Vector3.zero);
+            sign.ExtraMission = airdrop;
+            var billboards = Make("BillBoardSpawner", null, typeof(BillBoardSpawner)).GetComponent<BillBoardSpawner>();
+            Set(Set(Set(billboards, "lootableSigns", new[] { sign }), "mapTopPadding", 1f), "spawnChance", 0.5f);
+
+            var medkit = LootPrefab<HealLoot>("Medkit", (heal, _) => { heal.Amount = 5; return heal; });
+            var reward = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = MapLootParts.gameObject, weight = 1 } });
+            var tombstone = LootPrefab<TombstoneReward>("Tombstone", (stone, _) => Set(stone, "dropList", reward));
+            foreach (var (drop, chance) in new[] { (medkit.gameObject, 0.1f), (tombstone.gameObject, 0.05f) })
+                Set(Set(Set(Make("ZombieDrop", null, typeof(ZombieDropOnDeathManager)).GetComponent<ZombieDropOnDeathManager>(), "prefab", drop), "dropChance", chance), "probabilityString", drop.name);
+        }
+
+        /// <summary>Makes the object a lootable of the kind (looted in two seconds) at the position, holding the items: its sprite, and
+        /// a trigger the clicks find.</summary>
+        static T Lootable<T>(GameObject go, Vector3 position, params GameObject[] items) where T : ProgressLootable
+        {
+            go.transform.localPosition = position;
+            var box = go.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(0.5f, 0.5f);
+            go.AddComponent<SpriteRenderer>();
+            var lootable = go.AddComponent<T>();
+            lootable.TimeNeeded = 2f;
+            lootable.ContainedPrefabs = items;
+            return lootable is LootableGrave ? Set(lootable, "mySpriteRenderer", go.GetComponent<SpriteRenderer>()) : lootable;
+        }
+
         /// <summary>The tile prefabs of the map's tile bank.</summary>
         static IEnumerable<TilePrefab> MapTiles() =>
             UnityEngine.Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().Settings.priorityLevels

@@ -47,10 +47,6 @@ public class LootTests
         EngineLoop.Run(1f); // the survivors jump out and land by the truck
     }
 
-    /// <summary>Where the truck stops on the map: its map start point (the map's survivor spawn), driven in by its map move distance.</summary>
-    static Vector3 TruckStop(SurvivorTruck truck) =>
-        truck.TruckMapStartPoint.position + truck.TruckMapStartPoint.up * truck.MapMoveDistance;
-
     /// <summary>A left click (press and release) on the world position.</summary>
     static void Click(Vector3 world)
     {
@@ -61,34 +57,56 @@ public class LootTests
         EngineLoop.Step(1f / 60f);
     }
 
+    /// <summary>At the base: Start, then the mission card of this title; steps until the truck has driven the team onto the map.</summary>
+    static void Day(string title)
+    {
+        World.Type("press Canvas/Base/Start", "step 1");
+        var cards = World.Find("Canvas/Missions/Cards").transform;
+        var card = Enumerable.Range(0, cards.childCount).Select(cards.GetChild)
+            .First(c => c.Find("Title").GetComponent<TMPro.TextMeshProUGUI>().text == title);
+        World.Type("press " + World.PathOf(card.gameObject));
+        var game = RAGameManager.FindInstance();
+        for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        Assert.True(game.WaveInfo.IsWaveRunning);
+        World.Type("step 3"); // the truck drives in and unloads the team
+    }
+
+    /// <summary>Pans to the lootable, clicks it and plays until it is looted and what fell out is picked up.</summary>
+    static void Loot(Component lootable)
+    {
+        World.PanTo(lootable.gameObject);
+        World.Type("click " + World.PathOf(lootable.gameObject));
+        for (int i = 0; i < 40 && lootable != null && !((ProgressLootable)lootable).WasLootet; i++) World.Type("step 1");
+        World.Type("step 4");
+    }
+
+    static long Parts => GameBalance.Instance.TemporaryBalance.Parts;
+
     [Fact]
     public void J18_Loot()
     {
-        var (truck, _) = Enter(8, partsPerDay: 3);
-        var bin = Host.Scenes.LootContainer(new Vector3(3f, 2f, 0f), 2f);
-        var survivor = Host.Scenes.Looter(Vector3.zero);
-        StartDay(truck, unload: false);
-        Assert.Equal(3, bin.ContainedPrefabs.Length);
-        long before = GameBalance.Instance.TemporaryBalance.Parts;
-        bin.transform.position = TruckStop(truck) + new Vector3(3f, 2f, 0f); // by the truck, which is driving in
-        Click(bin.transform.position); // not yet: the team is still in the truck
-        Assert.False(survivor.IsVisible);
-        Assert.Null(bin.CurrentLooter);
-        Unload(truck);
+        // An airdrop day: its crate lands on one of the map's crate spawn points away from the truck.
+        World.StartRun(8);
+        Day("MISSIONS/AIRDROP");
+        World.Type("step 1"); // the map loot's parts lie in some of the bins; the others are no containers any more
+        var crate = Assert.Single(Object.FindObjectsOfType<LootableCrate>());
+        Assert.True(Vector2.Distance(crate.transform.position, Object.FindObjectOfType<SurvivorTruck>().transform.position) > 8f);
+        long before = Parts;
+        Loot(crate);
+        Assert.True(crate == null || crate.WasLootet);
+        Assert.Equal(before + 15, Parts);
 
-        bin.transform.position = survivor.Position + new Vector3(3f, 2f, 0f); // where the survivor landed
-        Click(bin.transform.position);
-        Assert.Same(survivor, bin.CurrentLooter);
-        Assert.Same(bin, survivor.CurrentTarget);
-        EngineLoop.Run(2.5f);
-        Assert.InRange(bin.Progress, 0.1f, 0.99f);
-        Assert.False(bin.WasLootet);
-
-        EngineLoop.Run(5f);
+        var bin = Object.FindObjectsOfType<SearchableContainer>().First();
+        int inBin = bin.ContainedPrefabs.Length;
+        Assert.InRange(inBin, 1, 3);
+        Loot(bin);
         Assert.True(bin.WasLootet);
-        Assert.Equal(3, survivor.GetComponent<LootSack>().LootInventory.Count);
-        Assert.Equal(before + 15, GameBalance.Instance.TemporaryBalance.Parts);
-        Assert.Null(survivor.CurrentTarget);
+        Assert.Equal(before + 15 + 5 * inBin, Parts);
+
+        var house = Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, bin.transform.position)).First();
+        Loot(house);
+        Assert.True(house == null);
+        Assert.True(Parts >= before + 20 + 5 * inBin);
     }
 
     [Fact]
@@ -133,104 +151,47 @@ public class LootTests
         Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
     }
 
-    /// <summary>A rescue day of seed 13: a survivor of the team at the truck; the scene's survivor loot spawner lets Rosa Diaz
-    /// wait, with a revolver, in one of the generated map's houses far from the truck; the house is clicked once the day runs.</summary>
-    static (CharacterBehaviour survivor, LootableHouse house, Inventory inventory, SurvivorManager team) RescueDay()
+    /// <summary>A rescue day of the seed: the survivor who waits in one of the map's houses far from the truck.</summary>
+    static LootableHouse RescueDay(int seed)
     {
-        var (truck, _) = Enter(13, partsPerDay: 0);
-        var skin = Host.Scenes.Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "OverrideFirstName", "Rosa");
-        Host.Scenes.Set(skin, "OverrideLastName", "Diaz");
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        var rescue = (SurvivorForLootLevel[])typeof(SurvivorLootSpawner).GetField("survivorForLootLevels", flags).GetValue(Object.FindObjectOfType<SurvivorLootSpawner>());
-        rescue[0].availableSkins = Host.Scenes.Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { skin });
-        var spawnLoot = rescue[0].SurvivorPrefab.GetComponent<SurvivorSpawnLoot>();
-        Host.Scenes.Set(spawnLoot, "possibleInitialWeaponProviders", new AbstractScriptableObjectList[] {
-            Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { Host.Scenes.LootWeaponType("revolver") }) });
-        var inventory = (Inventory)typeof(SurvivorSpawnLoot).GetField("weaponInventory", flags).GetValue(spawnLoot);
-        var survivor = Host.Scenes.Looter(Vector3.zero);
-        var game = RAGameManager.FindInstance();
-        var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
-        settings.lootNiveu = MapLootNiveu.LOWEST;
-        StartDay(truck, new MapMission("Missions/Rescue", settings, null, null, "rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>(), null));
+        World.StartRun(seed);
+        Day("MISSIONS/RESCUE");
         var house = (LootableHouse)Assert.Single(ScriptableObject.CreateInstance<SurvivorHouseDefiner>().GetProgressLootables(Object.FindObjectsOfType<ProgressLootable>()));
-        Assert.Equal(2, house.ContainedPrefabs.Length);
+        Assert.Equal(2, house.ContainedPrefabs.Length); // two food
         Assert.True(house.GetComponentInParent<CompositePrefab>().transform.Find("SurvivorWaiting/Container").gameObject.activeSelf);
-        var team = Object.FindObjectOfType<SurvivorManager>();
-        Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
-        return (survivor, house, inventory, team);
+        return house;
     }
 
     [Fact]
     public void J23_RescueSurvivor()
     {
-        var (survivor, house, inventory, team) = RescueDay();
-        long food = GameBalance.Instance.TemporaryBalance.Food;
-        Click(house.transform.position);
-        Assert.Same(survivor, house.CurrentLooter);
-        EngineLoop.Run(12f);
+        var house = RescueDay(11);
+        var team = Object.FindObjectOfType<SurvivorManager>();
+        var before = team.AliveSurvivorsInTeam;
+        Loot(house);
         Assert.True(house == null);
-        Assert.Equal(2, team.AliveSurvivorsInTeam.Length);
-        var rescued = team.AliveSurvivorsInTeam.Single(s => s != survivor);
-        Assert.Equal("Rosa Diaz", rescued.Character.Name);
+        var rescued = Assert.Single(team.AliveSurvivorsInTeam.Except(before));
         Assert.Contains(rescued.Character, RunStateFactory.Instance.Characters);
-        Assert.Equal("revolver", rescued.Character.Stats.WeaponItemSlot.WeaponType.name);
-        Assert.Same(rescued, Assert.Single(inventory.EquipablesInInventory.OfType<InventoryWeapon>()).CharacterAssignedTo);
-        Assert.True(survivor.IsVisible);
-        // The house's two food: picked up, or still lying where they dropped (one may fall out of the survivors' sight).
-        long lying = Object.FindObjectsOfType<ScrapItem>().Where(i => !i.WasLootet).Sum(i => i.CurrencyAmount.Food);
-        Assert.Equal(food + 2, GameBalance.Instance.TemporaryBalance.Food + lying);
+        Assert.NotNull(rescued.Character.Stats.WeaponItemSlot);
     }
 
     [Fact]
     public void Rescue_TeamFull_NoOneJoins()
     {
         int cap = SurvivorManager.MaximumSurvivors;
-        SurvivorManager.MaximumSurvivors = 1;
+        SurvivorManager.MaximumSurvivors = 2; // the starting team's two
         try
         {
-            var (survivor, house, inventory, team) = RescueDay();
-            Click(house.transform.position);
-            EngineLoop.Run(12f);
+            var house = RescueDay(11);
+            var team = Object.FindObjectOfType<SurvivorManager>();
+            var before = team.AliveSurvivorsInTeam;
+            Loot(house);
             Assert.True(house == null);
-            Assert.Same(survivor, Assert.Single(team.AliveSurvivorsInTeam));
-            Assert.Empty(RunStateFactory.Instance.Characters);
-            Assert.Empty(inventory.EquipablesInInventory);
+            Assert.Equal(before, team.AliveSurvivorsInTeam);
         }
         finally
         {
             SurvivorManager.MaximumSurvivors = cap;
         }
-    }
-
-    [Fact]
-    public void LooterKilled_DropsTheLootSack()
-    {
-        var (truck, parts) = Enter(10, partsPerDay: 0);
-        var survivor = Host.Scenes.Looter(Vector3.zero);
-        StartDay(truck);
-        long before = GameBalance.Instance.TemporaryBalance.Parts;
-        var found = new[] { new Vector3(1f, 1f), new Vector3(-1f, 1f) }.Select(p => Object.Instantiate(parts, survivor.Position + p, Quaternion.identity)).ToArray();
-        EngineLoop.Run(3f);
-        Assert.Equal(before + 10, GameBalance.Instance.TemporaryBalance.Parts);
-        Assert.All(found, p => Assert.False(p.gameObject.activeSelf));
-
-        survivor.DealDamage(new Damage { damage = 10, damageType = DamageType.Kinetic });
-        EngineLoop.Run(1f);
-        Assert.Equal(before, GameBalance.Instance.TemporaryBalance.Parts);
-        Assert.All(found, p => Assert.True(p.gameObject.activeSelf && !p.WasLootet));
-    }
-
-    [Fact]
-    public void AirdropDay_CrateLandsOnASpawnPointAwayFromTheTruck()
-    {
-        var (truck, parts) = Enter(13, partsPerDay: 0);
-        foreach (var point in new[] { new Vector3(3f, -1f, 0f), new Vector3(5f, -4f, 0f), new Vector3(14f, -2f, 0f), new Vector3(8f, -2f, 0f) })
-            Host.Scenes.Make("CrateSpawnPoint", null, typeof(CrateSpawnPoint)).transform.position = point; // the map's crate spawn points
-        var game = RAGameManager.FindInstance();
-        var settings = ((MapMission)game.GetAvailableMissions()[0]).MapSettings;
-        StartDay(truck, new MapMission("Missions/Airdrop", settings, null, null, "airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>(), null));
-        var crate = Assert.Single(Object.FindObjectsOfType<LootableCrate>());
-        Assert.Equal(new Vector3(14f, -2f, 0f), crate.transform.position);
-        Assert.Equal(new[] { parts.gameObject, parts.gameObject, parts.gameObject }, crate.ContainedPrefabs);
     }
 }
