@@ -3,6 +3,7 @@
 // asks before each payment is the merchant's); and as further parts the base item slots and panels, and the special
 // power slots and panels with the dice.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -112,14 +113,6 @@ namespace Host
 
         static VariableSound Sound(string name) =>
             Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new[] { AudioClip.Create(name, 4410, 1, 44100, false) });
-
-        /// <summary>A survivor of this health with a skin (its portrait shows the skin; its skill, if given, is the skin's).</summary>
-        public static Character BaseCharacter(string skinId, int health, AbstractCharacterSkill skill = null)
-        {
-            var representation = Skinned(skinId);
-            if (skill != null) Set(representation.Skin, "skill", skill);
-            return new Character(new CharacterStats(health, 1, 1, 1, 1), representation);
-        }
 
         /// <summary>A survivor's looks: a plain skin of this id (the character panel draws every survivor's skin).</summary>
         public static CharacterRepresentation Skinned(string skinId = "survivor")
@@ -334,6 +327,20 @@ namespace Host
             Set(Set(Set(inventoryPanel, "inventory", PowerInventory), "collums", 2), "maxRows", 3);
             Set(inventoryPanel, "newItemBadge", Set(Ui("NewBadge", inventoryPanel.transform, typeof(NewItemBadge)).GetComponent<NewItemBadge>(), "inventory", PowerInventory));
             Set(inventoryPanel, "itemPrefab", ItemIcon<SpecialPowerRepresentation>("PowerCard"));
+
+            // The airstrike among the dice's powers is used as the basic one is (a click on the map launches the scene's
+            // planes), for 10 of its slot's energy.
+            foreach (var power in powersOfTheDay.Where(p => p.Id == "airstrike"))
+            {
+                var usable = Make("Airstrike (power)", UnityEngine.Object.FindObjectOfType<UsableManager>().transform);
+                usable.SetActive(false);
+                var clicker = Set(Set(usable.AddComponent<ClickerUsable>(), "requiredAmountOfTokens", 10), "tokenTypeProvider", power);
+                clicker.Meta = new UsableMeta { id = power.Id, name = "Airstrike" };
+                var onClick = new Vector3UnityEvent();
+                onClick.AddListener(UnityEngine.Object.FindObjectOfType<AirstrikeLauncher>().LaunchAirStrike);
+                Set(clicker, "eventOnMousePosition", onClick);
+                usable.SetActive(true);
+            }
 
             var diceLogic = Make("Dice", root, typeof(DicePowerLogic)).GetComponent<DicePowerLogic>();
             Set(Set(diceLogic, "slotManager", manager), "dicePowerDefinition", dice);

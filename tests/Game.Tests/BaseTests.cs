@@ -6,64 +6,6 @@ using Xunit;
 
 public class BaseTests
 {
-    /// <summary>A fresh session in the Game scene at the base (its own panels, its leader's +10 maximum health), the run's
-    /// team these characters (the scene spawns them).</summary>
-    static CharacterBehaviour[] AtBase(Character[] team)
-    {
-        World.Fresh();
-        World.NewRun(5, team);
-        World.Load(Host.Scenes.Game);
-        EngineLoop.Run(1f);
-        return team.Select(c => Object.FindObjectOfType<SurvivorManager>().BehaviourForCharacter(c)).ToArray();
-    }
-
-    static Button Portrait(CharacterBehaviour survivor) =>
-        Object.FindObjectsOfType<CharacterPortrait>().Single(p => p.CharacterReference == survivor).MyButton;
-
-    static InventoryWeaponRepresentation[] Cards() =>
-        Resources.FindObjectsOfTypeAll<WeaponInventoryPanel>().Single().SpawnedItems.Cast<InventoryWeaponRepresentation>().ToArray();
-
-    static void Confirm()
-    {
-        Assert.True(Popup.Instance.PromptIsVisible);
-        Resources.FindObjectsOfTypeAll<Button>().Single(b => b.name == "Confirm").Press();
-        EngineLoop.Run(0.5f);
-    }
-
-    /// <summary>The weapon damage skill: +5% and 5% more a level.</summary>
-    static AbstractCharacterSkill Skill()
-    {
-        var skill = ScriptableObject.CreateInstance<WeaponDamageSkill>();
-        skill.SkillId = skill.SkillName = "gunner";
-        skill.SkillBaseValue = skill.SkillPerLevelValue = 0.05f;
-        skill.StaticSkillDescription = skill.DynamicSkillDescription = "survivor_skills/gunner";
-        return skill;
-    }
-
-    static void PressAction(string action)
-    {
-        Rewired.HostInput.SetButton(action, true);
-        EngineLoop.Step(1f / 60f);
-        Rewired.HostInput.SetButton(action, false);
-        EngineLoop.Step(1f / 60f);
-    }
-
-    /// <summary>A weapon type of this rarity with a damage mod rolled at +50%.</summary>
-    static WeaponTypeSpecification WeaponType(string id, Rarity rarity)
-    {
-        var info = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponInformation>(), "id", id);
-        Host.Scenes.Set(info, "baseStats", new BaseWeaponStats { _damage = 10f, _range = 5f, _attacksPerSeconds = 1f, _ammoInClip = 5f, _reloadDuration = 1f, _bulletSpeed = 10f });
-        var mod = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponStatsModifierFactory>(), "buff", WeaponBuffs.Damage);
-        Host.Scenes.Set(mod, "modParameters", new[] { new WeaponModParameter { name = "amount", minValue = 0.5f, maxValue = 0.5f } });
-        var type = Host.Scenes.Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", info);
-        Host.Scenes.Set(type, "rarity", rarity);
-        Host.Scenes.Set(type, "numOfModifiers", 1);
-        Host.Scenes.Set(type, "availableStatModifiers", new[] { new WeaponModifierDefinition { modFactory = mod } });
-        Host.Scenes.Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
-        Host.Scenes.Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
-        return type;
-    }
-
     static string PortraitOf(CharacterBehaviour survivor) =>
         World.PathOf(Object.FindObjectsOfType<CharacterPortrait>().Single(p => p.CharacterReference == survivor).gameObject);
 
@@ -128,98 +70,61 @@ public class BaseTests
         Assert.Equal(next.Character.Stats.MaxHealth, next.Character.Stats.CurrentHealth);
     }
 
-    static GameObject Effect(BaseItemDefinition item) => Resources.FindObjectsOfTypeAll<Transform>().Single(t => t.name == "Effect " + item.Id).gameObject;
+    /// <summary>Points at the object, then clicks it, as the mouse does.</summary>
+    static string Click(string path) => World.Type($"hover {path}", "step 0.3", $"press {path}", "step 0.5");
 
-    /// <summary>Hovers the icon, then clicks it, as the mouse does.</summary>
-    static void Click(AbstractSelectableIcon icon)
-    {
-        icon.TryToHighlight();
-        EngineLoop.Run(0.3f);
-        icon.MyButton.Press();
-        EngineLoop.Run(0.5f);
-    }
+    static string Parts() => World.Type("show BaseUI/Canvas/PartsBalance");
 
     [Fact]
     public void J31_BaseItems()
     {
-        AtBase(new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) });
-        var medkit = (BaseItemDefinition)Host.Scenes.BaseItemInventory.EquipablesInInventory.Single(); // the scene's medkit
-        var medkitPlus = (BaseItemDefinition)medkit.Upgrade;
-        var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(100 - parts.Amount);
-        var slotsPanel = Object.FindObjectOfType<BaseSlotsPanel>();
-        BaseSlotPortrait Slot(int i) => slotsPanel.SpawnedItems.Cast<BaseSlotPortrait>().ElementAt(i);
-
-        // One slot open and the next one shown locked; the scene's medkit was put in the open slot at the start: taken out
-        // (the empty card), the open slot takes the item again, whose effect starts.
-        Assert.Equal(new[] { true, false }, slotsPanel.SpawnedItems.Cast<BaseSlotPortrait>().Select(p => p.Slot.IsUnlocked));
-        Assert.Same(medkit, Slot(0).Slot.EquippedContent);
-        Click(Slot(0));
-        Click(Resources.FindObjectsOfTypeAll<BaseItemInventoryPanel>().Single().SpawnedItems.Cast<BaseItemRepresentation>().Single());
-        Click(Slot(0));
-        var cards = Resources.FindObjectsOfTypeAll<BaseItemInventoryPanel>().Single().SpawnedItems.Cast<BaseItemRepresentation>().ToArray();
-        Assert.Equal(new[] { null, medkit }, cards.Select(c => c.BaseItem));
-        Assert.False(Effect(medkit).activeSelf);
-        Click(cards[1]);
-        Assert.Same(medkit, Slot(0).Slot.EquippedContent);
-        Assert.True(Effect(medkit).activeSelf);
+        Continued(5, run => run.Parts = 100);
+        const string Slot = "BaseUI/Canvas/BaseSlotsPanel/content/BaseSlot(Clone)", Card = "BaseUI/Canvas/BaseItemInventoryPanel/content/BaseItemCard(Clone)";
+        // The scene's medkit sits in the open slot, the next slot shown locked: taken out (the empty card), the medkit's
+        // effect stops; put back, it starts again.
+        Assert.True(World.Find("BaseUI/Effect medkit").activeSelf);
+        Click(Slot);
+        Click(Card);
+        Assert.False(World.Find("BaseUI/Effect medkit").activeSelf);
+        Click(Slot);
+        Click(Card + "#2");
+        Assert.True(World.Find("BaseUI/Effect medkit").activeSelf);
 
         // The locked slot is bought for parts.
-        Click(Slot(1));
-        Confirm();
-        Assert.Equal(60, parts.Amount);
-        Assert.True(Slot(1).Slot.IsUnlocked);
-        Assert.Equal(3, slotsPanel.SpawnedItems.Count);
+        Click(Slot + "#2");
+        World.Type("press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"60\"", Parts());
+        Assert.NotNull(World.Find(Slot + "#3")); // the two open ones and the next locked one
 
-        // The equipped item upgraded: its upgraded form's effect joins in.
-        Slot(0).TryToHighlight();
-        EngineLoop.Run(0.3f);
-        PressAction("UpgradeBaseItem");
-        Confirm();
-        Assert.True(medkit.IsUpgraded);
-        Assert.True(Effect(medkitPlus).activeSelf);
-        Assert.Equal(10, parts.Amount);
+        // The equipped item pointed at, the upgrade action upgrades it: its upgraded form's effect joins in.
+        World.Type($"hover {Slot}", "step 0.3", "action UpgradeBaseItem", "step 0.3", "press Popup/Confirm", "step 0.5");
+        Assert.True(World.Find("BaseUI/Effect medkit_plus").activeSelf);
+        Assert.Contains("amountField \"10\"", Parts());
     }
 
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        AtBase(new[] { Host.Scenes.BaseCharacter("anna", 10, Skill()) });
-        // The scene's powers: the dice and the heal owned, the airstrike among the dice's powers of the day.
-        var dice = Host.Scenes.PowerInventory.EquipablesInInventory.Cast<SpecialPowerDefinition>().Single(p => p.Id == "dice");
-        var heal = Host.Scenes.PowerInventory.EquipablesInInventory.Cast<SpecialPowerDefinition>().Single(p => p.Id == "heal");
-        var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(100 - parts.Amount);
-        var panel = Object.FindObjectOfType<SpecialPowerSlotsPanel>();
-        SpecialPowerPortrait Slot(int i) => panel.SpawnedItems.Cast<SpecialPowerPortrait>().ElementAt(i);
+        Continued(5, run => run.Parts = 100);
+        const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
+        // Pressed without pointing at it first, the locked slot asks nothing; pointed at, it is bought for parts.
+        World.Type($"press {Slot}", "step 0.5");
+        Assert.False(Popup.Instance.PromptIsVisible);
+        Click(Slot);
+        World.Type("press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"60\"", Parts());
 
-        // The first slot is bought for parts; the next one shows locked.
-        Assert.False(Assert.Single(panel.SpawnedItems.Cast<SpecialPowerPortrait>()).Slot.IsUnlocked);
-        Click(Slot(0));
-        Confirm();
-        Assert.Equal(60, parts.Amount);
-        Assert.Equal(new[] { true, false }, panel.SpawnedItems.Cast<SpecialPowerPortrait>().Select(p => p.Slot.IsUnlocked));
+        // The open slot takes the dice (the empty card, the dice, the heal).
+        Click(Slot);
+        Click("BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#2");
+        var slot = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0];
+        Assert.Equal("dice", slot.EquippedContent.Id);
 
-        // The slot takes the dice from the power inventory.
-        Click(Slot(0));
-        var cards = Resources.FindObjectsOfTypeAll<SpecialPowerInventoryPanel>().Single().SpawnedItems.Cast<SpecialPowerRepresentation>().ToArray();
-        Assert.Equal(new[] { null, dice, heal }, cards.Select(c => c.SpecialPower));
-        Click(cards[1]);
-        var slot = Slot(0).Slot;
-        Assert.Same(dice, slot.EquippedContent);
-        Assert.True(dice.IsEquipped);
-
-        // Leaving the base, the dice becomes the power of the day (one the team does not own); back from the map, the dice again.
-        var diceLogic = Object.FindObjectOfType<DicePowerLogic>();
-        var airstrike = diceLogic.ChosenPower;
-        Assert.Equal("airstrike", airstrike.Id);
-        var truck = Object.FindObjectOfType<SurvivorTruck>();
-        truck.StartMovingToMap();
-        EngineLoop.Run(1f);
-        Assert.Same(airstrike, slot.EquippedContent);
-        truck.StartMovingToBase();
-        EngineLoop.Run(1f);
-        Assert.Same(dice, slot.EquippedContent);
-        Assert.False(airstrike.IsEquipped);
+        // On the map the dice is the day's power, the airstrike: selected, a right click launches it for the slot's energy.
+        World.StartDay();
+        Assert.Equal("airstrike", slot.EquippedContent.Id);
+        World.Type("action UseSpecialPower1", "mouse 400 300", "key Mouse1", "step 1");
+        Assert.True(World.Find("AirstrikeLauncher/Plane").activeSelf);
+        Assert.Contains("textField \"x1\"", World.Type($"show {Slot}/Refreshes")); // its energy spent, one refill of two left
     }
 }
