@@ -57,6 +57,17 @@ public class BaseTests
     }
 
     [Fact]
+    public void J33_UpgradeSurvivorWithAPad()
+    {
+        World.StartRun(5);
+        // The pad's panel shortcut selects the first survivor, down is the second, whose upgrade takes one of the ten food.
+        World.Type("pad SelectPanelModifier down", "pad SelectCharacterPanel", "pad SelectPanelModifier up", "step 1",
+            "pad UIVertical -1", "pad UIVertical 0", "pad UpgradeBaseItem", "step 2");
+        Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel/CharacterPortrait(Clone)#2"));
+        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/FoodBalance"));
+    }
+
+    [Fact]
     public void J33_LeaderStarvesTheNextLeads()
     {
         // The day was won and the program quit before the feeding: one food for two, the leader starves.
