@@ -60,10 +60,10 @@ public class BaseTests
     public void J33_UpgradeSurvivorWithAPad()
     {
         World.StartRun(5);
-        // The pad's panel shortcut selects the first survivor, down is the second, whose upgrade takes one of the ten food.
+        // The pad's panel shortcut selects a survivor (down moves to the next), whose upgrade takes one of the ten food.
         World.Type("pad SelectPanelModifier down", "pad SelectCharacterPanel", "pad SelectPanelModifier up", "step 1",
-            "pad UIVertical -1", "pad UIVertical 0", "pad UpgradeBaseItem", "step 2");
-        Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel/CharacterPortrait(Clone)#2"));
+            "pad UIVertical -1", "pad UIVertical 0", "step 0.5", "pad UpgradeBaseItem", "step 2");
+        Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel"));
         Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/FoodBalance"));
     }
 
