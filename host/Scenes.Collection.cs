@@ -131,30 +131,22 @@ namespace Host
             return panel;
         }
 
-        /// <summary>The item inventory the run's day tracker watches (the base items found).</summary>
-        public static Inventory FoundItems { get; private set; }
-        /// <summary>The days' store (a sub-persister of the run's save; FoodResourceEffect adds each day's survivors to it).</summary>
-        public static DayTrackingPersistency DayTracking { get; private set; }
-
-        /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the run's inventories and the
-        /// game manager's missions), its store, and the summary panel (one card a day: mission, parts, survivors,
-        /// finds) opened by its button.</summary>
-        public static DaySummaryPanel AddDaySummary(Transform parent)
+        /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the scene's base items, powers and
+        /// weapons and the game manager's missions), the run's days' store, and the summary panel (one card a day: mission,
+        /// parts, survivors, finds) opened by its button.</summary>
+        public static DaySummaryPanel AddDaySummary(Transform parent, Inventory weapons)
         {
             var missions = RAGameManager.FindInstance().MissionManager;
-            FoundItems = ScriptableObject.CreateInstance<Inventory>();
-            var powers = ScriptableObject.CreateInstance<Inventory>();
-            var weapons = ScriptableObject.CreateInstance<Inventory>();
-            var run = ScriptableObject.CreateInstance<RunPersistencyManager>();
-            run.InitializeSkinLookup(Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { Skin("survivor", "", false) }));
-            var tracking = DayTracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
-            Set(Set(Set(tracking, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
-            Set(Set(tracking, "missionManager", missions), "persistencyManager", run);
+            var shop = Object.FindObjectOfType<MerchantShop>();
+            Inventory items = Get<Inventory>(shop, "itemsInventory"), powers = Get<Inventory>(shop, "powersInventory");
+            var tracking = DayTracking;
+            Set(Set(Set(tracking, "itemInventory", items), "powerInventory", powers), "weaponInventory", weapons);
+            Set(tracking, "missionManager", missions);
 
             var holder = Ui("Day Summary Holder", parent);
             holder.SetActive(false);
             var tracker = holder.AddComponent<DayTracker>();
-            Set(Set(Set(tracker, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
+            Set(Set(Set(tracker, "itemInventory", items), "powerInventory", powers), "weaponInventory", weapons);
             Set(Set(Set(tracker, "missionManager", missions), "trackingPersistency", tracking), "weaponsToIgnore", new WeaponTypeSpecification[0]);
 
             var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();

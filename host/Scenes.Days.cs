@@ -166,8 +166,7 @@ namespace Host
         static void AddFeeding()
         {
             var game = RAGameManager.FindInstance();
-            var dayTracking = Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "persistencyManager", RunPersistency());
-            Set(dayTracking, "missionManager", game.MissionManager);
+            var dayTracking = DayTracking; // the run's days' store, which the day summary shows
             var food = Make("FoodResourceEffect", null);
             food.SetActive(false);
             var effect = food.AddComponent<FoodResourceEffect>();

@@ -1,6 +1,7 @@
 // The "Game" scene: the base and the map of a run.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MapGeneration;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,7 +33,7 @@ namespace Host
 
             BuildMap();
 
-            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() });
+            var save = ScriptableObject.CreateInstance<SaveGameManager>(); // its sub-persisters joined below, with the run's parts
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             AddStartingTeam(save, survivors, weapons);
             AddBaseHud(weapons);
@@ -47,6 +48,21 @@ namespace Host
             AddMerchant();
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
+
+            // The run's parts of the save (its weapons of the starting and the merchant's kinds, the days' store of the base
+            // items and powers a run finds), joined before the game manager wakes and loads the save.
+            var medkitPlus = BaseItem("medkit_plus");
+            var medkit = BaseItem("medkit", medkitPlus);
+            var dice = Power("dice");
+            var heal = Power("heal");
+            var airstrike = Power("airstrike");
+            var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
+            ScriptableObject[] Stock(string list) => Get<AbstractScriptableObjectList>(MerchantStock, list).Objects<ScriptableObject>();
+            var saved = RunSaves(weapons, startingKinds.Objects<ScriptableObject>().Concat(Get<AbstractScriptableObjectList[]>(MerchantStock, "weaponLists")[0].Objects<ScriptableObject>()).ToArray(),
+                Stock("itemList").Concat(new[] { medkit, medkitPlus }).ToArray(),
+                Stock("powerList").Concat(new[] { dice, heal, airstrike }.SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
+
+            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).ToArray());
 
             var manager = Make("GameManager", null);
             manager.SetActive(false);
@@ -64,7 +80,7 @@ namespace Host
 
             // The base's prestige (first year 100 parts) and the run's day summary (it watches the game manager's missions).
             AddPrestige(null, 100);
-            AddDaySummary(null);
+            AddDaySummary(null, weapons);
             // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objective system (the day's objectives come with the missions).
@@ -79,12 +95,8 @@ namespace Host
             AddZombies();
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
-            var medkitPlus = BaseItem("medkit_plus");
-            var medkit = BaseItem("medkit", medkitPlus);
-            var dice = Power("dice");
-            var heal = Power("heal");
             var leaderHealth = Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
-            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, Power("airstrike"), heal));
+            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
             PowerInventory.AddToInventory(heal);
@@ -135,12 +147,13 @@ namespace Host
         {
             var skinList = RunPersistency().Skins;
             var skins = skinList.Objects<CharacterSkinDefinition>();
-            var unlocks = Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save);
-            Set(unlocks, "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
+            var unlocks = SkinUnlocks; // the start skin chosen in the menu's encyclopedia (a scene loaded without the menu: none)
+            if (unlocks == null) unlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save), "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
             var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
             var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
+            pistolType.__SetGUID("pistol");
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
             StarterRarity.name = "Common";
             Set(StarterRarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);

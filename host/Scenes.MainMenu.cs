@@ -36,11 +36,12 @@ namespace Host
             // The daily challenge (J05), asking the daily server at DailyInfoProvider.
             AddDaily(canvas.transform);
 
-            // The menu: the save with the run persister and the specializations' progress as its sub-persisters, Continue (the
+            // The menu: the save with the run persister, the specializations' progress, the encyclopedia's and skins' states as its sub-persisters, Continue (the
             // saved run), the tutorial check, and the run's choice of difficulty and specialization.
             var persistency = RunPersistency();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
-            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, SpecializationProgress() });
+            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, SpecializationProgress(), EncyclopediaStates, SkinUnlocks });
+            RunParts(null);
             var continueButton = Make("Continue", canvas.transform, typeof(Button));
             Set(Make("Cutscene Loader", null, typeof(CutsceneLoader)).GetComponent<CutsceneLoader>(), "toHide", new[] { canvas });
             Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", Specializations);
@@ -56,6 +57,7 @@ namespace Host
             newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
             continueButton.GetComponent<Button>().onClick.AddListener(controller.StartGame);
             menu.SetActive(true);
+            RunParts(MainMenu);
 
             AddLoadingScreen();
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));

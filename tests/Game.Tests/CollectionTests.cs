@@ -117,11 +117,9 @@ public class CollectionTests
         // What was seen and chosen is kept in the save.
         panel.HandleCancelButton();
         EngineLoop.Run(0.5f);
-        EngineLoop.Reset();
-        World.Restart();
+        World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         panel = Object.FindObjectOfType<EncyclopediaPanel>();
-        Host.Scenes.CollectionSave.Load();
         Assert.Equal("ghost", Host.Scenes.SkinUnlocks.StartSkinId);
         Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);
         Assert.Equal(EncyclopediaUnlockState.Seen, Host.Scenes.EncyclopediaStates.GetUnlockedState(panel.Categories[0].Contents[0]));
@@ -130,46 +128,27 @@ public class CollectionTests
     [Fact]
     public void J48_DaySummary()
     {
-        // A run in the Game scene with the day summary, one survivor, its first mission played.
-        World.Fresh();
-        World.NewRun(2);
-        World.Load(Host.Scenes.Game);
-        var panel = Object.FindObjectOfType<DaySummaryPanel>();
-        var survivor = new GameObject("Survivor", typeof(AIPathDDFast)).AddComponent<CharacterBehaviour>();
-        survivor.gameObject.AddComponent<FleeToBaseHandler>();
-        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
-        RunStateFactory.Instance.AddCharacter(survivor.Character);
-        var game = RAGameManager.FindInstance();
-        // The scene's map missions have no threat range yet (0, below the lowest threat): give them the lowest.
-        foreach (var generator in game.MissionManager.GetAllGenerators.OfType<MapMissionGenerator>())
-            Host.Scenes.Set(Host.Scenes.Set(generator, "minThreatLevel", MapThreatLevel.BABY), "maxThreatLevel", MapThreatLevel.BABY);
-        EngineLoop.Step(1f / 60f);
-        var mission = game.GetAvailableMissions()[0];
-        game.StartSpecificMission(mission);
-        // The truck drives out, the map is generated under the loading screen, the day begins and the survivor is unloaded.
-        for (int i = 0; i < 900 && !(game.WaveInfo.IsWaveRunning && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(75 - parts.Amount);
+        // A run's first day: the squad holds its fire on a far corner until the zombies have killed the whole team.
+        World.StartRun(4);
+        var game = World.StartDay();
+        var mission = game.MissionManager.SelectedMission;
+        var parts = ((int)GameBalance.Instance.PartsBalance.Amount).ToString();
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("action AttackPosition up", "step 8");
 
-        // A base item is found, then the survivor dies and the run is lost.
-        var item = ScriptableObject.CreateInstance<BaseItemDefinition>();
-        Host.Scenes.FoundItems.AddToInventory(item);
-        survivor.DealDamage(new Damage { damage = survivor.Character.Stats.CurrentHealth, damageType = DamageType.Starvation });
-        EngineLoop.Run(1f);
-        Assert.False(game.WaveInfo.IsWaveRunning);
-
-        World.Find("Day Summary Button").GetComponent<Button>().Press();
-        EngineLoop.Run(1f);
-        var day = World.Find("Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)");
-        Assert.Single(World.Find("Day Summary Holder/Day Summary/Scroll/Content").GetComponentsInChildren<DaySummary>());
-        Assert.Equal("DAY 1", day.transform.Find("Day").GetComponent<TextMeshProUGUI>().text);
+        // The recap: day 1 with its mission, the parts held, the two survivors dead, and the defeat.
+        World.Type("press Day Summary Button", "step 1");
+        const string content = "Day Summary Holder/Day Summary/Scroll/Content/";
+        var day = World.Find(content + "Day(Clone)");
+        Assert.Single(World.Find(content.TrimEnd('/')).GetComponentsInChildren<DaySummary>());
+        Assert.Equal("DAY 1", Text(content + "Day(Clone)/Day"));
         Assert.Equal(mission.Name.ToUpper(), day.GetComponentInChildren<MissionCardWithStatBars>().transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal("75", day.transform.Find("Parts").GetComponent<TextMeshProUGUI>().text);
-        var recapSurvivor = day.transform.Find("Survivors").GetComponentsInChildren<DaySummarySurvivor>().Single();
-        Assert.True(recapSurvivor.transform.Find("Dead").gameObject.activeSelf);
-        Assert.Single(day.transform.Find("Found").GetComponentsInChildren<DaySummaryFoundItem>());
-        Assert.True(World.Find("Day Summary Holder/Day Summary/Scroll/Content/Final Banner/Defeat").activeSelf);
-        Assert.False(World.Find("Day Summary Holder/Day Summary/Scroll/Content/Final Banner/Victory").activeSelf);
+        Assert.Equal(parts, Text(content + "Day(Clone)/Parts"));
+        var survivors = day.transform.Find("Survivors").GetComponentsInChildren<DaySummarySurvivor>();
+        Assert.Equal(2, survivors.Length);
+        Assert.All(survivors, s => Assert.True(s.transform.Find("Dead").gameObject.activeSelf));
+        Assert.True(World.Find(content + "Final Banner/Defeat").activeSelf);
+        Assert.False(World.Find(content + "Final Banner/Victory").activeSelf);
     }
 }

@@ -1,5 +1,6 @@
 // Jobs J40–J48: progress kept between runs.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZENRIVAN.SaveX;
@@ -9,21 +10,27 @@ public class ProgressTests
     [Fact]
     public void J40_SaveAndLoad()
     {
-        World.Fresh();
-        SaveFactory.SaveFile.SetInt("plain", 7);
-        SaveFactory.CryptedSaveFile.SetString("secret", "treasure");
-        SaveFactory.SaveFile.Save();
-        SaveFactory.SaveFile.Save();
-
+        // A day played and won; back at the base the team is fed, which saves the run: encrypted, with a backup.
+        World.StartRun(5);
+        World.StartDay();
+        World.BackToTruck();
+        bool fed = false;
+        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
+        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
         var path = Path.Combine(World.DataPath, "ddsave");
-        var onDisk = File.ReadAllText(path);
-        Assert.StartsWith("--c|--", onDisk);
-        Assert.DoesNotContain("treasure", onDisk);
+        Assert.StartsWith("--c|--", File.ReadAllText(path));
         Assert.True(File.Exists(path + ".back"));
 
-        World.Restart();
-        Assert.Equal(7, SaveFactory.SaveFile.GetInt("plain"));
-        Assert.Equal("treasure", SaveFactory.CryptedSaveFile.GetString("secret"));
+        // The program starts again and the run is continued: the team holds its weapons, the day summary its first day.
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/Continue", "step 2");
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        Assert.Equal(2, team.Length);
+        Assert.All(team, s => Assert.NotNull(s.Character.Stats.WeaponItemSlot));
+        Assert.Equal(2, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
+        World.Type("press Day Summary Button", "step 1");
+        Assert.Contains("DAY 1", World.Type("show Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)/Day"));
     }
 
     [Fact]

@@ -1,0 +1,47 @@
+// The saves' parts (J40): the run's sub-persisters (the team's weapons, the run rating's counts, the days' store), made once
+// a session as the run persister is. The Game scene's save loads and saves them; its run persister clears the weapons with a
+// run over, while the rating and the days stay for the end of the run's panels. The menu clears them all with a run left or
+// ended for a new one.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static RunPersistencyManager runPartsOf;
+        static WeaponInventoryPersistency runWeapons;
+        static ScriptableObject runRating;
+
+        /// <summary>The days' store (a sub-persister of the run's save; FoodResourceEffect adds each day's survivors to it).</summary>
+        public static DayTrackingPersistency DayTracking { get; private set; }
+
+        /// <summary>The run persister's sub-persisters: in the menu none while its save loads (the menu holds none of their
+        /// parts), then all of them (cleared with the run as a new one starts); in the Game scene the weapons.</summary>
+        static ScriptableObject[] RunParts(string scene)
+        {
+            if (runPartsOf != RunPersistency())
+            {
+                runPartsOf = RunPersistency();
+                runWeapons = Set(ScriptableObject.CreateInstance<WeaponInventoryPersistency>(), "weaponInventory", ScriptableObject.CreateInstance<Inventory>());
+                DayTracking = Set(Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "weaponPersistency", runWeapons), "persistencyManager", runPartsOf);
+                runRating = ScriptableObject.CreateInstance<RunRatingStatsPersistency>();
+            }
+            var parts = scene == Game ? new ScriptableObject[] { runWeapons } : scene == MainMenu ? new[] { runWeapons, runRating, DayTracking } : null;
+            Set(Set(runPartsOf, "subPersisterProviders", parts), "subPersisters", null);
+            return new[] { runRating, DayTracking };
+        }
+
+        /// <summary>The Game scene's run parts over the scene's pieces (its weapons, the weapon kinds, base items and powers a run
+        /// may hold), joined before the game manager loads the save; returns the parts the scene's save holds itself.</summary>
+        static ScriptableObject[] RunSaves(Inventory weapons, ScriptableObject[] weaponKinds, ScriptableObject[] items, ScriptableObject[] powers)
+        {
+            var own = RunParts(Game);
+            Set(runWeapons, "weaponInventory", weapons);
+            Set(runWeapons, "weaponTypeList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", weaponKinds));
+            Set(runWeapons, "weaponModList", Set(ScriptableObject.CreateInstance<WeaponModList>(), "objects", new ScriptableObject[0]));
+            Set(DayTracking, "itemLookup", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", items));
+            Set(DayTracking, "powerLookup", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", powers));
+            return own;
+        }
+    }
+}
