@@ -28,6 +28,7 @@ namespace Host
             Set(survivors, "characterPrefab", CharacterPrefab());
             Make("GUIStateManager", null, typeof(GUIStateManager));
             Make("InputInformation", null, typeof(InputInformation));
+            AddPadNavigation(); // J54: the event system's input module for a pad or the keys, the default-button selector
             Make("PauseManager", null, typeof(PauseManager));
             Make("SpecialPowerSlotManager", null, typeof(SpecialPowerSlotManager));
 
@@ -95,7 +96,7 @@ namespace Host
             AddZombies();
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
-            var leaderHealth = Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10);
+            var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
             AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
@@ -113,6 +114,8 @@ namespace Host
             AddHouseDrops(weapons);
             // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
             AddPause(GameObject.Find("Canvas").transform);
+            // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
+            AddTutorial();
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
@@ -126,6 +129,7 @@ namespace Host
             prefab.AddComponent<Pathfinding.AIPathDD>();
             prefab.AddComponent<FleeToBaseHandler>();
             prefab.AddComponent<SquadMovementHandler>();
+            Make("Sprite", prefab.transform, typeof(SpriteRenderer)); // the portrait the night missions' buttons show
             var muzzle = Make("Muzzle", prefab.transform, typeof(ParticleSystem));
             Set(Set(prefab.AddComponent<FightHandler>(), "muzzleTransform", muzzle.transform), "sightCheckLayerMask", (LayerMask)1);
             Set(prefab.AddComponent<AutoFightController>(), "targetLayer", (LayerMask)1);
@@ -184,7 +188,7 @@ namespace Host
 
             var startRoot = Make("Base", canvas.transform);
             startRoot.SetActive(false);
-            var content = Make("Start", startRoot.transform, typeof(Button));
+            var content = Make("Start", startRoot.transform, typeof(RectTransform), typeof(Button));
             var warning = startRoot.AddComponent<UnequippedWarning>();
             Set(warning, "weaponInventory", weapons);
             Set(warning, "baseItemInventory", ScriptableObject.CreateInstance<Inventory>());
