@@ -60,7 +60,8 @@ namespace Host
             var shownSkins = Set(Set(ScriptableObject.CreateInstance<CharacterSkinCodeUnlockedFilter>(), "input", skins), "charSkinUnlockPersistency", skinUnlocks);
             var walker = Set(Set(ScriptableObject.CreateInstance<ZombieType>(), "id", "walker"), "nameKey", "zombies/walker");
             var zombies = Set(ScriptableObject.CreateInstance<ZombieTypeList>(), "objects", new ScriptableObject[] { walker });
-            var categories = new System.Collections.Generic.List<EncyclopediaCategory> { Category("encyclopedia/skins", shownSkins), Category("encyclopedia/zombies", zombies) };
+            var categories = new System.Collections.Generic.List<EncyclopediaCategory> { Category("encyclopedia/skins", shownSkins), Category("encyclopedia/zombies", zombies),
+                Category("encyclopedia/achievements", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", AchievementEntries())) };
 
             // The info bubble beside the highlighted icon.
             var holder = Ui("Encyclopedia Holder", canvas);
@@ -77,6 +78,7 @@ namespace Host
             var panel = book.AddComponent<EncyclopediaPanel>();
             Set(Set(Set(panel, "tweenSetting", tween), "canvasGroup", book.GetComponent<CanvasGroup>()), "animator", book.GetComponent<Animator>());
             Set(Set(Set(panel, "persistency", persistency), "saveGameManager", save), "categories", categories);
+            Set(panel, "achievementUnlockMappingList", Set(ScriptableObject.CreateInstance<AchievementUnlockMappingList>(), "mappings", new AchievementUnlockMapping[0]));
             Set(panel, "content", Ui("Content", book.transform).transform);
             foreach (var name in new[] { "TitleField", "unlockedAmountField" })
                 Set(panel, name, Ui(name, book.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
@@ -128,6 +130,9 @@ namespace Host
             holder.SetActive(true);
 
             Ui("Encyclopedia Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
+            // The scene's achievements (and the platform's, as the menu starts) unlock their entries in these states.
+            foreach (var piece in Object.FindObjectsOfType<AbstractAchievement>()) Set(piece, "persistency", persistency);
+            foreach (var piece in Object.FindObjectsOfType<SteamAchievementsToEncyclopedia>()) Set(piece, "persistency", persistency);
             return panel;
         }
 

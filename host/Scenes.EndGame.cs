@@ -31,6 +31,7 @@ namespace Host
             Set(Set(ratingPanel, "delayBetweenItems", 0.2f), "itemHeight", 40f);
             Fill(ratingPanel);
             rating.SetActive(true);
+            AddRunBoard(canvas, rating.transform.Find("highscoresButton").gameObject, tween); // J45
 
             var end = Ui("EndGamePanel", canvas, typeof(Animator));
             end.SetActive(false);

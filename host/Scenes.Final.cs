@@ -21,14 +21,13 @@ namespace Host
             return type;
         }
 
-        /// <summary>The day's zombies (J14, J15, J16): the pieces units fight through, and the kinds a run meets by threat
+        /// <summary>The day's zombies (J14, J15, J16): the kinds a run meets by threat
         /// iteration (tier 0 the walker, tier 1 the runner, then one of the special enemies an iteration) on the map's zombie spawner,
         /// which spawns two zombies at a time after three initial ones on the map and two lurking ones; the day's missions are
         /// of normal threat on the first day and up to hard after it, each with a day event (GameEventManager) that sends a
         /// runner onto the map.</summary>
         static void AddZombies()
         {
-            AddFightPieces();
             var walker = Kind<StupidEnemy>("walker", 1, 40f, 10f);
             var runner = Kind<StupidEnemy>("runner", 2, 30f, 8f, speed: 3f);
             DayZombies(new[] { new[] { walker }, new[] { runner }, SpecialKinds() }, initial: 3, lurking: 2, amount: 2);

@@ -63,15 +63,18 @@ namespace Host
                 Stock("itemList").Concat(new[] { medkit, medkitPlus }).ToArray(),
                 Stock("powerList").Concat(new[] { dice, heal, airstrike }.SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
 
-            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).ToArray());
+            // The encyclopedia's states (the achievements unlock their entries) and the skins' are the menu's.
+            var collection = EncyclopediaStates != null ? new ScriptableObject[] { EncyclopediaStates, SkinUnlocks } : new ScriptableObject[0];
+            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(collection).ToArray());
 
+            AddFightPieces(); // the kill observer, which the run rater's kills find as the game manager wakes
             var manager = Make("GameManager", null);
             manager.SetActive(false);
             var game = manager.AddComponent<RAGameManager>();
             Set(game, "missionManager", Missions());
             Set(game, "saveGameManager", save);
             Set(game, "runPersistency", RunPersistency());
-            var runRater = RunRating(Difficulties.Objects<Difficulty>()[0]);
+            var runRater = RunRating(Difficulties.Objects<Difficulty>()[1]);
             Set(game, "runRater", runRater);
             AddLeaderboardManager(runRater); // J05: the run's score to the day's board
             Set(game, "timeUntilNight", 60f);
@@ -79,13 +82,15 @@ namespace Host
             manager.SetActive(true);
             AddDayHud();
 
-            // The base's prestige (first year 100 parts) and the run's day summary (it watches the game manager's missions).
-            AddPrestige(null, 100);
+            // The base's prestige (first year 5 parts) and the run's day summary (it watches the game manager's missions).
+            AddPrestige(null, 5);
             AddDaySummary(null, weapons);
             // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objective system (the day's objectives come with the missions).
             AddDayObjectiveSystem();
+            // J47: the meta objective slots' compact status and overview.
+            AddObjectiveSystem(GameObject.Find("Canvas").transform);
             // The event missions of the first tier: a rest day (+2 maximum health) and a training day (+1 level).
             AddEventMissions(maxHpBuff: 2, levels: 1);
             // The airdrop days' crate drops: crates of three of the map loot's parts, on the map's crate spawn points.
@@ -94,6 +99,7 @@ namespace Host
             AddNightMissions(GameObject.Find("Canvas").transform);
             // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
             AddZombies();
+            CountKills(runRater);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");

@@ -56,11 +56,10 @@ namespace Host
             RunParts(MainMenu);
 
             AddLoadingScreen();
+            AddWinStreaks(canvas.transform, continueButton); // J45: the streak on Continue, the streaks' board
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
 
-            // The achievements unlock their entries in the encyclopedia's states.
-            Set(UnityEngine.Object.FindObjectOfType<StockpileScrapAchievement>(), "persistency", EncyclopediaStates);
             // The meta objective slots, and the credits (J07).
             AddObjectiveSystem(canvas.transform);
             AddCredits(canvas.transform);

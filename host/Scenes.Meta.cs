@@ -1,6 +1,7 @@
 // Meta panels of the "Main Menu" scene (progress kept between runs): the reward overlay that shows redeemed reward
 // bundles (RewardDisplayManager, RewardRedeemerController) and the loot-crate data (LootCrateManager and its
 // progression). The lead calls AddMetaPanels from BuildMainMenu.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZENRIVAN.Games.CrateSystem;
@@ -68,37 +69,108 @@ namespace Host
             return Set(manager, "crateProgression", progression);
         }
 
-        /// <summary>The achievements watched in the scene: "stockpile 1000 parts".</summary>
+        /// <summary>The achievements: "stockpile 1000 parts" (watched in the menu) and "3 zombies killed within 5 seconds"
+        /// (watched in a run), as the encyclopedia's achievements category lists them.</summary>
+        static AchievementData[] AchievementEntries() => new[] { Achievement("ach.STOCKPILE_SCRAP", "Scrap hoarder"), Achievement("ach.KILL_STREAK", "Zombie slayer") };
+
+        static AchievementData Achievement(string id, string title) =>
+            Set(Set(ScriptableObject.CreateInstance<AchievementData>(), "id", id), "title", title);
+
+        /// <summary>The achievements watched in the scene (in a run, or else in the menu with the button that opens the
+        /// platform's achievements), unlocking their entries in the encyclopedia's states.</summary>
         static void Achievements(Transform parent)
         {
-            var persistency = Resources.FindObjectsOfTypeAll<EncyclopediaPersistency>();
-            var data = Set(ScriptableObject.CreateInstance<AchievementData>(), "id", "ach.STOCKPILE_SCRAP");
-            Set(data, "title", "Scrap hoarder");
+            var persistency = EncyclopediaStates != null ? EncyclopediaStates : ScriptableObject.CreateInstance<EncyclopediaPersistency>();
             var holder = Make("Achievements", parent);
             holder.SetActive(false);
-            var scrap = holder.AddComponent<StockpileScrapAchievement>();
-            Set(scrap, "persistency", persistency.Length > 0 ? persistency[0] : ScriptableObject.CreateInstance<EncyclopediaPersistency>());
-            Set(scrap, "data", data);
-            Set(scrap, "scrapNeeded", 1000);
+            AbstractAchievement achievement;
+            if (RAGameManager.FindInstance() != null)
+                achievement = Set(Set(holder.AddComponent<KillsInTimeframeAchievement>(), "zombieKillsNeeded", 3), "timeFrame", 5f);
+            else
+            {
+                achievement = Set(holder.AddComponent<StockpileScrapAchievement>(), "scrapNeeded", 1000);
+                Ui("Achievements Button", parent, typeof(Button), typeof(AchievementButton)).GetComponent<Button>().onClick
+                    .AddListener(parent.Find("Achievements Button").GetComponent<AchievementButton>().ShowAchievements);
+                // The platform's achievements mark their entries in the encyclopedia as the menu starts.
+                var fromPlatform = Make("SteamAchievementsToEncyclopedia", parent, typeof(SteamAchievementsToEncyclopedia)).GetComponent<SteamAchievementsToEncyclopedia>();
+                Set(Set(fromPlatform, "achievementList", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", AchievementEntries())), "persistency", persistency);
+            }
+            Set(Set(achievement, "persistency", persistency), "data", AchievementEntries()[achievement is StockpileScrapAchievement ? 0 : 1]);
             holder.SetActive(true);
         }
 
-        /// <summary>The meta objective slots (ObjectiveSystem): one slot drawing from "own 100 parts", then
-        /// "own 200 parts". The lead calls it from the builder of the scene that holds the objectives overview.</summary>
+        /// <summary>The meta objective slots (ObjectiveSystem): one slot drawing from two sources, "own 10 parts" then
+        /// "own 100 parts", and "own 5 parts" (drawn when the first is skipped), with the objectives overview and its button
+        /// (and in a run the compact status).</summary>
         public static ObjectiveSystem AddObjectiveSystem(Transform parent)
         {
-            var own100 = OwnParts("own_parts_100", 100);
-            var own200 = OwnParts("own_parts_200", 200);
-            var simple = Set(ScriptableObject.CreateInstance<SimpleObjectiveSource>(), "objectiveDefinitions",
-                new AbstractObjectiveDefinition[] { own100, own200 });
+            SimpleObjectiveSource Source(params AbstractObjectiveDefinition[] objectives) =>
+                Set(ScriptableObject.CreateInstance<SimpleObjectiveSource>(), "objectiveDefinitions", objectives);
             var composite = ScriptableObject.CreateInstance<CompositeObjectiveSource>();
             composite.id = "main";
-            Set(composite, "subSources", new[] { simple });
+            Set(composite, "subSources", new[] { Source(OwnParts("own_parts_10", 10), OwnParts("own_parts_100", 100)), Source(OwnParts("own_parts_5", 5)) });
             var holder = Make("Objectives", parent);
             holder.SetActive(false);
             var system = Set(holder.AddComponent<ObjectiveSystem>(), "baseSources", new[] { composite });
             holder.SetActive(true);
+            var overview = ObjectiveOverview(parent, system);
+            // The menu's button opens the overview with its controls (collect, skip, new); in a run the compact status shows each
+            // slot's progress, and its button the overview to look at.
+            var inRun = RAGameManager.FindInstance() != null;
+            var button = Ui("Objectives Button", parent, typeof(Button)).GetComponent<Button>();
+            if (!inRun) button.onClick.AddListener(() =>
+            {
+                overview.SetVisiblity(true);
+                overview.Build();
+                overview.SetRewardCollectionEnabled(true);
+                overview.SetSkipEnabled(!system.SkipNotAvailable);
+                overview.SetNewEnabled(true);
+                overview.SetVisiblity(true);
+            });
+            else
+            {
+                var compact = Ui("Objectives Status", parent);
+                compact.SetActive(false);
+                var status = Set(Set(compact.AddComponent<CompactObjectiveStatusUI>(), "objectiveSystem", system), "overviewUI", overview);
+                Set(status, "prefab", ObjectiveProgressPrefab());
+                compact.SetActive(true);
+                button.onClick.AddListener(() => { status.ShowFullOverview(); overview.Build(); });
+            }
             return system;
+        }
+
+        /// <summary>The objectives overview: a line a slot (its description and progress; collect, new and skip buttons; the
+        /// "no more" overlay) and a gap after it, and the close button.</summary>
+        static ObjectiveOverViewUI ObjectiveOverview(Transform parent, ObjectiveSystem system)
+        {
+            var go = Ui("Objectives Overview", parent, typeof(Animator));
+            go.SetActive(false);
+            var overview = Set(go.AddComponent<ObjectiveOverViewUI>(), "objectiveSystem", system);
+            Set(Set(overview, "targetTransform", Ui("Slots", go.transform).transform), "gapPrefab", EngineLoop.CreatePrefab("Gap"));
+            var close = Ui("Close", go.transform, typeof(Button)).GetComponent<Button>();
+            Set(overview, "closeButton", close);
+            close.onClick.AddListener(() => overview.SetVisiblity(false));
+            var line = EngineLoop.CreatePrefab("Objective");
+            line.AddComponent<RectTransform>();
+            var instance = line.AddComponent<ObjectiveOverviewInstanceUI>();
+            Set(Set(instance, "background", line.AddComponent<Image>()), "description", Ui<Text>("Description", line.transform));
+            Set(instance, "progressInstance", ObjectiveProgressPrefab(line.transform));
+            foreach (var name in new[] { "collectButton", "newButton", "skipButton" })
+                Set(instance, name, Ui(name.Replace("Button", ""), line.transform, typeof(Button)).GetComponent<Button>());
+            Set(Set(instance, "finishedColor", Color.yellow), "noMoreOverlay", Ui("No More", line.transform));
+            Set(overview, "prefab", instance);
+            go.SetActive(true);
+            return overview;
+        }
+
+        /// <summary>A slot's progress: its fill and, once completed, its checkmark.</summary>
+        static ObjectiveProgressUIInstance ObjectiveProgressPrefab(Transform parent = null)
+        {
+            var go = parent != null ? Ui("Progress", parent) : EngineLoop.CreatePrefab("Progress");
+            if (parent == null) go.AddComponent<RectTransform>();
+            var progress = go.AddComponent<ObjectiveProgressUIInstance>();
+            Set(progress, "fillImage", Ui<Image>("Fill", go.transform));
+            return Set(progress, "checkmarkImage", Ui<Image>("Checkmark", go.transform));
         }
 
         static OwnPartsObjectiveDefinition OwnParts(string id, float quantity)
@@ -106,23 +178,39 @@ namespace Host
             var objective = ScriptableObject.CreateInstance<OwnPartsObjectiveDefinition>();
             objective.name = id;
             Set(objective, "_id", id);
-            Set(objective, "quantity", quantity);
+            Set(Set(objective, "quantity", quantity), "formattedDescriptionKey", "Own {{quantity}} parts");
             objective.Quantity = 1;
             return objective;
         }
 
-        /// <summary>The run rating: chill points (5 a 10 chilled) and a difficulty bonus (+50% on the difficulty
-        /// given), with the names the rating panel shows.</summary>
-        public static RunRater RunRating(Difficulty bonusDifficulty)
+        /// <summary>The run rating of the points play feeds, with the names the rating panel shows: 5 a kill (of the kinds
+        /// CountKills names), 5 a 10 parts found, 10 a night tick survived, and for a won run 500 and 100 a day survived and
+        /// 50 a survivor alive; a difficulty bonus of +50% on the harder difficulty given.</summary>
+        public static RunRater RunRating(Difficulty harder)
         {
-            var chill = ScriptableObject.CreateInstance<ChillRating>();
-            Set(chill, "ratingInterval", 10);
-            Set(Set(chill, "pointsPerInterval", 5f), "nameKey", "chill");
+            var kills = Set(Set(ScriptableObject.CreateInstance<KillRatingPoints>(), "ratingInterval", 1), "pointsPerInterval", 5f);
+            Set(Set(kills, "persistencyId", "zombies"), "raritiesToCount", new Rarity[0]);
+            var parts = Set(Set(ScriptableObject.CreateInstance<FoundPartsRatingPoints>(), "interval", 10), "perIntervalPoints", 5);
+            var nights = Set(Set(ScriptableObject.CreateInstance<NightSurvivalRating>(), "ratingInterval", 1), "pointsPerInterval", 10f);
+            var won = Set(ScriptableObject.CreateInstance<WinRatingPoints>(), "pointsForWin", 500);
+            var days = Set(Set(ScriptableObject.CreateInstance<SurvivedDaysRatingPoints>(), "iswon", won), "pointsPerDay", 100);
+            var alive = Set(ScriptableObject.CreateInstance<AliveSurvivorsRatingPoints>(), "pointsPerSurvivor", 50);
+            var ratables = new ScriptableObject[] { kills, parts, nights, won, days, alive };
+            var names = new[] { "kills", "parts", "nights", "won", "days", "survivors" };
+            for (int i = 0; i < ratables.Length; i++) Set(ratables[i], "nameKey", names[i]);
             var difficulty = ScriptableObject.CreateInstance<DifficultyRating>();
-            Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = bonusDifficulty, bonusMultiplier = 0.5f, nameOverride = "difficulty" } });
+            Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = harder, bonusMultiplier = 0.5f, nameOverride = "difficulty" } });
             var rater = ScriptableObject.CreateInstance<RunRater>();
-            Set(rater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", new ScriptableObject[] { chill }));
+            Set(rater, "ratableList", Set(ScriptableObject.CreateInstance<RunRatableList>(), "objects", ratables));
             return Set(rater, "multiplierList", Set(ScriptableObject.CreateInstance<RunMultiplierList>(), "objects", new ScriptableObject[] { difficulty }));
+        }
+
+        /// <summary>The rating's kills count the zombies of the kinds a run meets (the scene's zombie manager's tiers).</summary>
+        static void CountKills(RunRater rater)
+        {
+            var tiers = Get<TieredAvailableZombies[]>(Object.FindObjectOfType<AvailableZombieManager>(), "tiers");
+            Set(rater.OrderedRatables.OfType<KillRatingPoints>().Single(), "raritiesToCount",
+                tiers.SelectMany(t => t.AvailableZombies).Select(z => z.ZombieType.Rarity).Distinct().ToArray());
         }
 
         static RewardDisplayGraphic RewardGraphic(string name, Transform parent)

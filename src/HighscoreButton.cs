@@ -7,6 +7,6 @@ public class HighscoreButton : MonoBehaviour
 {
     public void ShowLeaderboard()
     {
-        SocialAccess.Instance.ShowLeaderboard("games.zaltavik.deadlydays.lead");
+        SocialAccess.Instance.ShowLeaderboard(LeaderboardManager.leaderboardId);
     }
 }

@@ -11,41 +11,40 @@ public class CollectionTests
     [Fact]
     public void J46_Prestige()
     {
-        World.Fresh();
-        World.NewRun(1);
-        World.Load(Host.Scenes.Game);
+        // At the base of a new run the first year costs 5 parts: with none, paying is refused.
+        World.StartRun(5);
         var prestige = Object.FindObjectOfType<PrestigeManager>();
-        EngineLoop.Step(0.05f);
+        Assert.Contains("\"5\"", World.Type("press Prestige/Year Button", "step 0.5", "show Prestige/Panel/Cost"));
+        World.Type("press Prestige/Panel/Upgrade", "step 0.5");
+        Assert.Equal(0, prestige.CurrentPrestigeLevel);
+
+        // A day's loot (a house looted, the day won, the team fed) pays for it; the next year costs more.
+        World.StartDay();
+        var house = Object.FindObjectsOfType<LootableHouse>().First();
+        var screen = Camera.main.WorldToScreenPoint(house.transform.position);
+        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
+        for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
+        World.BackToTruck();
+        bool fed = false;
+        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
+        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
         var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(300 - parts.Amount);
-
-        World.Find("Prestige/Year Button").GetComponent<Button>().Press();
-        Assert.Equal("100", World.Find("Prestige/Panel/Cost").GetComponent<Text>().text);
-        var upgrade = World.Find("Prestige/Panel/Upgrade").GetComponent<Button>();
-        upgrade.Press();
+        Assert.Equal(5, parts.Amount);
+        World.Type("press Prestige/Year Button", "step 0.5", "press Prestige/Panel/Upgrade");
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
-        Assert.Equal(200, parts.Amount);
-        Assert.Equal("244", World.Find("Prestige/Panel/Cost").GetComponent<Text>().text);
-        upgrade.Press(); // 200 parts do not pay for 244
-        Assert.Equal(1, prestige.CurrentPrestigeLevel);
-        Assert.Equal(200, parts.Amount);
+        Assert.Equal(0, parts.Amount);
+        Assert.Contains("\"13\"", World.Type("show Prestige/Panel/Cost"));
 
-        // The year's multipliers: found parts ×2.44, damage +15%.
-        PrestigeGameAmountMultiplicatorFactory.Instance.AddAmount(new GameBalance.GameEconomyAmount { Parts = 10 });
-        Assert.Equal(224, parts.Amount);
-        Assert.Equal(12, PrestigeBasedDamageMultiplierFactory.Instance.IncreaseDamage(10));
-
-        // The new year begins: its title, then the base reloads behind the loading screen, in year 1.
-        Assert.Equal("Year 1", World.Find("Prestige/Year Transition/Text").GetComponent<Text>().text);
+        // The new year begins: its title, then the base reloads behind the loading screen, in year 1, whose damage is +15%.
+        Assert.Contains("Year 1", World.Type("show Prestige/Year Transition/Text"));
         EngineLoop.Run(3.1f);
         GameObjectSingleton<TransitionManager>.Instance.ScreenFinishedHiding(); // the loading screen's animation event
         EngineLoop.Run(1f);
         Assert.True(prestige == null); // the reloaded base holds a new prestige panel
-        prestige = Object.FindObjectOfType<PrestigeManager>();
-        EngineLoop.Step(0.05f);
-        Assert.Equal(1, prestige.CurrentPrestigeLevel);
-        World.Find("Prestige/Year Button").GetComponent<Button>().Press();
-        Assert.Equal("244", World.Find("Prestige/Panel/Cost").GetComponent<Text>().text);
+        World.Type("step 0.5");
+        Assert.Equal(1, Object.FindObjectOfType<PrestigeManager>().CurrentPrestigeLevel);
+        Assert.Contains("\"13\"", World.Type("press Prestige/Year Button", "step 0.5", "show Prestige/Panel/Cost"));
+        Assert.Equal(12, PrestigeBasedDamageMultiplierFactory.Instance.IncreaseDamage(10));
     }
 
     static string Text(string path) => World.Find(path).GetComponent<TextMeshProUGUI>().text;

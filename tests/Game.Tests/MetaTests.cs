@@ -75,83 +75,81 @@ public class MetaTests
     [Fact]
     public void J43_Achievements()
     {
-        var steam = new Facepunch.Steamworks.Client(0); // a fresh offline Steam client: no achievement yet
-        LoadMenuWithMetaPanels();
-        var achievement = World.Find("Canvas/Achievements").GetComponent<StockpileScrapAchievement>();
-        var data = achievement.Data;
-        var encyclopedia = Host.Scenes.EncyclopediaStates;
-        Assert.False(encyclopedia.IsUnlocked(data));
+        // A fresh offline Steam client: no achievement yet. In a run's first day the team kills three zombies within five seconds.
+        var steam = new Facepunch.Steamworks.Client(0);
+        World.StartRun(4);
+        World.StartDay();
+        Assert.Null(steam.Achievements.Find("ach.KILL_STREAK"));
+        World.Type("step 20");
+        Assert.True(steam.Achievements.Find("ach.KILL_STREAK").State);
+        World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
 
-        GameBalance.Instance.AddAmount(new GameBalance.GameEconomyAmount { Parts = 1000 });
-        EngineLoop.Step(0.05f);
-
-        Assert.True(encyclopedia.IsUnlocked(data));
-        Assert.True(steam.Achievements.Find("ach.STOCKPILE_SCRAP").State);
-        Assert.Null(World.Find("Canvas/Achievements").GetComponent<StockpileScrapAchievement>());
+        // After a restart the encyclopedia's achievements show it unlocked, the stockpile one locked.
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        const string book = "Canvas/Encyclopedia Holder/Encyclopedia/";
+        World.Type("press Canvas/Encyclopedia Button", "step 1", $"press {book}Tabs/Content/Tab(Clone)#3", "step 1");
+        Assert.Contains("1/2", World.Type($"show {book}unlockedAmountField"));
     }
 
     [Fact]
     public void J47_MetaObjectiveSlots()
     {
-        World.Fresh();
+        // A day of a run: a house looted, the day won and its loot kept; then back to the menu.
+        World.StartRun(5);
+        World.StartDay();
+        var house = Object.FindObjectsOfType<LootableHouse>().First();
+        var screen = Camera.main.WorldToScreenPoint(house.transform.position);
+        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
+        for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
+        World.BackToTruck();
+        bool fed = false;
+        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
+        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
+        World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
+        Assert.Equal(5, GameBalance.Instance.PartsBalance.Amount);
+
+        // The overview: "own 10 parts" is not done: skipped, the other source's "own 5 parts" is drawn, done: collected, then a
+        // new objective is drawn, "own 10 parts" again. The collected one stays done after a restart.
+        const string line = "Canvas/Objectives Overview/Slots/Objective(Clone)";
+        var shown = World.Type("press Canvas/Objectives Button", "step 1", "show " + line);
+        Assert.Contains("Description \"Own 10 parts\"", shown);
+        Assert.DoesNotContain("collect", shown);
+        shown = World.Type($"press {line}/skip", "step 1", "show " + line);
+        Assert.Contains("Description \"Own 5 parts\"", shown);
+        Assert.DoesNotContain("skip", shown);
+        shown = World.Type($"press {line}/collect", "step 1", "show " + line);
+        Assert.DoesNotContain("collect", shown);
+        shown = World.Type($"press {line}/new", "step 1", "show " + line);
+        Assert.Contains("Description \"Own 10 parts\"", shown);
+        Assert.Contains("skip", shown);
+        World.Reboot();
         World.Load(Host.Scenes.MainMenu);
-        var balance = GameBalance.Instance.PartsBalance;
-        balance.AddAmount(-balance.Amount);
-        var system = Object.FindObjectOfType<ObjectiveSystem>();
-        var slot = system.CurrentObjectiveSlots.Single();
-        var objective = slot.CurrentObjective;
-        Assert.Equal("own_parts_100", objective.ID);
-
-        objective.Start();
-        balance.AddAmount(40);
-        Assert.False(slot.IsLootable);
-        balance.AddAmount(60);
-        Assert.True(objective.Completed);
-        slot.SaveCompletionStatus();
-        Assert.True(slot.IsLootable);
-        slot.FinishObjective(); // collect
-        Assert.True(slot.IsLooted);
-
-        slot.New();
-        Assert.Equal("own_parts_200", slot.CurrentObjective.ID);
-        slot.Skip();
-        Assert.True(system.SkipNotAvailable);
-        Assert.Null(slot.CurrentObjective); // both drawn: nothing left in the source
-        slot.Skip();
-
-        // The collected objective stays done after a restart; the slot draws the next one.
-        EngineLoop.SetApplicationPaused(true);
-        EngineLoop.Reset();
-        World.Restart();
-        World.Load(Host.Scenes.MainMenu);
-        slot = Object.FindObjectOfType<ObjectiveSystem>().CurrentObjectiveSlots.Single();
-        Assert.Equal("own_parts_200", slot.CurrentObjective.ID);
+        Assert.Contains("Own 10 parts", World.Type("press Canvas/Objectives Button", "step 1", "show " + line));
+        Assert.Contains("own_parts_5", Object.FindObjectOfType<ObjectiveSystem>().ObjectiveState.CompletedObjectiveIds);
     }
 
     [Fact]
     public void J41_RunRating()
     {
-        World.Fresh();
-        World.Load(Host.Scenes.MainMenu);
-        RunRatingStatsFactory.ResetInstance();
-        var hard = ScriptableObject.CreateInstance<Difficulty>();
-        GameObjectSingleton<DifficultySelectionState>.Instance.ChangeDifficulty(hard);
-        var rater = Host.Scenes.RunRating(hard);
-        rater.StartTracking();
+        // A run's first day: the team fights for a while, then holds its fire on a far corner until the zombies have killed it.
+        World.StartRun(4);
+        var game = World.StartDay();
+        var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
+        long Total() => Enumerable.Range(1, leveling.Level - 1).Sum(l => leveling.expForLevel(l)) + leveling.Experience;
+        long experience = Total();
+        World.Type("step 20");
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("action AttackPosition up", "step 8");
 
-        var chill = (ChillRating)rater.OrderedRatables.Single();
-        chill.Chill(120);
-        chill.Chill(80);
-        Assert.Equal(2, chill.Count);
-        Assert.Equal(100, rater.PointsScore);
-        Assert.Equal(150, rater.FinalScore);
-
-        var leveling = new Leveling(); // the specialization's XP, as RunSpecializationExperienceRewarder adds it
-        leveling.AddExperience(rater.FinalScore); // 125 to level 2
-        Assert.Equal(2, leveling.Level);
-        Assert.Equal(25, leveling.Experience);
-
-        rater.StopTracking();
-        Assert.Equal(100, rater.FinalScore); // no difficulty once the run is over
+        // The rating panel shows the kills (5 points each) and no difficulty bonus on normal; the score is the XP gained.
+        var kills = World.Type("show Canvas/RatingPanel/content/RatingText(Clone)");
+        Assert.Matches("KILLS.* x(\\d+)", kills);
+        int count = int.Parse(System.Text.RegularExpressions.Regex.Match(kills, " x(\\d+)").Groups[1].Value);
+        Assert.Contains($"scoreTextField \"{count * 5}\"", kills);
+        Assert.False(World.Find("Canvas/RatingPanel/hiddenContent/multipliersDivider") == null);
+        Assert.Contains($"\"{count * 5}\"", World.Type("show Canvas/RatingPanel/content/FinalScore/scoreTextField"));
+        Assert.Equal(count * 5, Total() - experience);
     }
 }

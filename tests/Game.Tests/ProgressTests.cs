@@ -49,18 +49,34 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J45_WinStreak()
+    public void J45_LeaderboardsAndWinStreak()
     {
-        World.Fresh();
-        var wins = GameObjectSingleton<WinsTracker>.Instance;
-        wins.RegisterGameWin();
-        wins.RegisterGameWin();
-        wins.EndWinStreak();
-        wins.RegisterGameWin();
+        // A returning player with two runs won in a row starts a new run (saved as it starts); the program starts again.
+        World.StartRun(4);
+        SaveFactory.CryptedSaveFile.SetInt("currentStreakWins", 2);
+        SaveFactory.CryptedSaveFile.SetInt("highestStreakWins", 2);
+        World.Type("step 1");
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        Assert.Contains(": 2\"", World.Type("show Canvas/Continue/Win Streak"));
 
-        World.Restart();
-        Assert.Equal(3, wins.TotalGamesWon);
-        Assert.Equal(1, wins.CurrentWonGamesStreak);
-        Assert.Equal(2, wins.HighestWonGamesStreak);
+        // The run continued is lost: the streak ends; the rating's highscores button shows the score on the run's board.
+        World.Type("press Canvas/Continue", "step 2");
+        var game = World.StartDay();
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("action AttackPosition up", "step 8");
+        var score = World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text;
+        var shown = World.Type("press Canvas/RatingPanel/content/highscoresButton", "step 1", "show Canvas/Board");
+        Assert.Contains("Own Score(Clone)", shown);
+        Assert.Contains($"\"{score}\"", shown);
+
+        // Back in the menu: no streak on show; the win streaks' board holds the best streak, 2.
+        World.Type("press Canvas/EndGamePanel/BackToMenuButton", "step 3", "press Canvas/Win Streaks Button", "step 1");
+        Assert.False(World.Find("Canvas/Continue").activeSelf);
+        Assert.Equal(0, GameObjectSingleton<WinsTracker>.Instance.CurrentWonGamesStreak);
+        shown = World.Type("show Canvas/Win Streaks/Board");
+        Assert.DoesNotContain("hidden", shown);
+        Assert.Contains("Value \"2\"", shown);
     }
 }
