@@ -37,7 +37,7 @@ namespace Host
             var persistency = RunPersistency();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
             Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, SpecializationProgress(), EncyclopediaStates, SkinUnlocks });
-            RunParts(null);
+            MenuRunParts();
             var continueButton = Make("Continue", canvas.transform, typeof(Button));
             Set(Make("Cutscene Loader", null, typeof(CutsceneLoader)).GetComponent<CutsceneLoader>(), "toHide", new[] { canvas });
             Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", Specializations);
@@ -53,7 +53,6 @@ namespace Host
             newRun.GetComponent<Button>().onClick.AddListener(controller.StartNewRun);
             continueButton.GetComponent<Button>().onClick.AddListener(controller.StartGame);
             menu.SetActive(true);
-            RunParts(MainMenu);
 
             AddLoadingScreen();
             AddWinStreaks(canvas.transform, continueButton); // J45: the streak on Continue, the streaks' board

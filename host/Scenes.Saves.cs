@@ -2,6 +2,7 @@
 // a session as the run persister is. The Game scene's save loads and saves them; its run persister clears the weapons with a
 // run over, while the rating and the days stay for the end of the run's panels. The menu clears them all with a run left or
 // ended for a new one.
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -16,7 +17,8 @@ namespace Host
         public static DayTrackingPersistency DayTracking { get; private set; }
 
         /// <summary>The run persister's sub-persisters: in the menu none while its save loads (the menu holds none of their
-        /// parts), then all of them (cleared with the run as a new one starts); in the Game scene the weapons.</summary>
+        /// parts), then all of them (cleared with the run as a new one starts); in the Game scene the weapons. Returns the
+        /// run's parts that the Game scene's save holds itself.</summary>
         static ScriptableObject[] RunParts(string scene)
         {
             if (runPartsOf != RunPersistency())
@@ -27,8 +29,18 @@ namespace Host
                 runRating = ScriptableObject.CreateInstance<RunRatingStatsPersistency>();
             }
             var parts = scene == Game ? new ScriptableObject[] { runWeapons } : scene == MainMenu ? new[] { runWeapons, runRating, DayTracking } : null;
-            Set(Set(runPartsOf, "subPersisterProviders", parts), "subPersisters", null);
+            // As the persister resolves its providers (its Clear uses them resolved).
+            Set(Set(runPartsOf, "subPersisterProviders", parts), "subPersisters", parts?.Cast<ISubPersistencyModule>().ToArray());
             return new[] { runRating, DayTracking };
+        }
+
+        /// <summary>The menu's: none while the menu's save loads, then all of them, once the scene has woken (and loaded).</summary>
+        static void MenuRunParts()
+        {
+            RunParts(null);
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> join = null;
+            join = (scene, mode) => { UnityEngine.SceneManagement.SceneManager.sceneLoaded -= join; RunParts(MainMenu); };
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += join;
         }
 
         /// <summary>The Game scene's run parts over the scene's pieces (its weapons, the weapon kinds, base items and powers a run

@@ -68,8 +68,8 @@ public class ProgressTests
         World.Type("action AttackPosition up", "step 8");
         var score = World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text;
         var shown = World.Type("press Canvas/RatingPanel/content/highscoresButton", "step 1", "show Canvas/Board");
-        Assert.Contains("Own Score(Clone)", shown);
-        Assert.Contains($"\"{score}\"", shown);
+        var own = System.Text.RegularExpressions.Regex.Match(shown, "Own Score\\(Clone\\)\n.*\n\\s*Value \"(\\d+)\"");
+        Assert.True(own.Success && int.Parse(own.Groups[1].Value) >= int.Parse(score), shown); // the best score the platform holds
 
         // Back in the menu: no streak on show; the win streaks' board holds the best streak, 2.
         World.Type("press Canvas/EndGamePanel/BackToMenuButton", "step 3", "press Canvas/Win Streaks Button", "step 1");
