@@ -44,6 +44,8 @@ namespace Host
             AddBasicPowers();
             // The Twitch chat client and the viewers' vote over the mission selection panel.
             AddTwitchVoting(GameObject.Find("Canvas").transform);
+            // J52, J53: the base's TV (once a day) and the rate-us prompt.
+            AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.

@@ -1,5 +1,6 @@
-// Platform parts of the menu: the rate-us prompt (the game's RatingPopupManager and TimePlayedManager, the rate-us
-// plug-in's window buttons). The lead calls AddPlatformPanels from BuildMainMenu.
+// Platform parts: the menu's ads, shop, TV and Twitch settings (the lead calls AddPlatformPanels from BuildMainMenu); the
+// Game scene's TV, rate-us prompt (the game's RatingPopupManager and TimePlayedManager, the rate-us plug-in's window
+// buttons) and Twitch chat.
 using System;
 using TalroDor.VSRATE;
 using UnityEngine;
@@ -12,7 +13,7 @@ namespace Host
     {
         public static void AddPlatformPanels(Transform canvas)
         {
-            AddRatePrompt(canvas);
+            Make("TimePlayed", null, typeof(TimePlayedManager));
             AddAdsAndShop(canvas);
             AddTwitchSettings(canvas);
         }
@@ -81,12 +82,11 @@ namespace Host
             Set(Make("MissionVoting", twitch.transform, typeof(MissionVotingEvent)).GetComponent<MissionVotingEvent>(), "missionsPanel", panel.GetComponent<MissionsPanel>());
         }
 
-        /// <summary>
-        /// The ad networks (Chartboost and AdMob through the game's AdController), the interstitial pacing, the TV
-        /// watcher that pays parts for a rewarded video, and the in-app shop: a part pack whose button asks the store.
-        /// </summary>
-        static void AddAdsAndShop(Transform canvas)
+        /// <summary>The ad networks (Chartboost and AdMob through the game's AdController, which keeps the first across scenes),
+        /// the interstitial pacing and the TV watcher that pays parts for a rewarded video; made when the session has none.</summary>
+        static void AddAds()
         {
+            if (UnityEngine.Object.FindObjectOfType<ZENRIVAN.Ads.AdController>() != null) return;
             var ads = Make("Ads", null, typeof(ZENRIVAN.Ads.AdController), typeof(ZENRIVAN.Ads.ManagedInterstitialAdController),
                 typeof(TVWatcher), typeof(PartsAndScrapTvWatcher));
             var chartboost = ScriptableObject.CreateInstance<ZENRIVAN.Ads.AdPlatforms.ChartboostPlatform>();
@@ -95,39 +95,83 @@ namespace Host
             Set(admob, "testDevices", new string[0]);
             Set(ads.GetComponent<ZENRIVAN.Ads.AdController>(), "adPlatforms", new ZENRIVAN.Ads.AdPlatforms.AbstractAdPlatform[] { chartboost, admob });
             Set(ads.GetComponent<PartsAndScrapTvWatcher>(), "tvWatcher", ads.GetComponent<TVWatcher>());
-
-            var rewarder = Make("Shop", canvas, typeof(InAppRewarder)).GetComponent<InAppRewarder>();
-            var buy = Make("parts_tier_1", rewarder.transform, typeof(Button)).AddComponent<IAPButton>();
-            buy.productId = "parts_tier_1";
-            buy.onPurchaseComplete.AddListener(_ => rewarder.GivePartTier(1));
-            buy.onPurchaseFailed.AddListener(rewarder.PurchaseFailed);
-            Make("Tv", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(() =>
-                ads.GetComponent<PartsAndScrapTvWatcher>().StartWatchTV("menu", null));
         }
 
         /// <summary>
-        /// The rate-us window: Rate (store page), Feedback (mail), Close, Later (play time counted anew) and Never (stop
-        /// asking). RatingPopupManager's Start hooks the Game scene's RAGameManager, GameEventManager and
-        /// LootCrateManager, which no builder holds yet: it stays disabled here, its buttons work all the same.
+        /// The ads, the in-app shop (a part pack whose button asks the store; the shop's loading sign shows until the store
+        /// answers) and the menu's TV button.
+        /// </summary>
+        static void AddAdsAndShop(Transform canvas)
+        {
+            AddAds();
+            var shop = Make("Shop", canvas, typeof(InAppRewarder), typeof(ScrollRect));
+            shop.SetActive(false);
+            var rewarder = shop.GetComponent<InAppRewarder>();
+            var ui = Set(Set(shop.AddComponent<ShopUI>(), "rewarder", rewarder), "scrollRect", shop.GetComponent<ScrollRect>());
+            Set(ui, "loading", Make("Loading", shop.transform));
+            var buy = Make("parts_tier_1", rewarder.transform, typeof(Button)).AddComponent<IAPButton>();
+            buy.productId = "parts_tier_1";
+            buy.GetComponent<Button>().onClick.AddListener(ui.ShowLoading);
+            buy.onPurchaseComplete.AddListener(_ => rewarder.GivePartTier(1));
+            buy.onPurchaseFailed.AddListener(rewarder.PurchaseFailed);
+            Make("Close", shop.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(ui.CloseShop);
+            shop.SetActive(true);
+            Make("Open Shop", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(ui.OpenShop);
+
+            // The TV that pays parts for a rewarded video once every five minutes.
+            var tv = TvButton<TimeBasedWatcherButton>(canvas, "Tv");
+            Set(tv, "coolDownTime", Make("Cooldown", tv.transform, typeof(Text)).GetComponent<Text>());
+            Set(tv, "timeSpan", Set(ScriptableObject.CreateInstance<ScriptableDuration>(), "durationInSeconds", 300L));
+            Set(tv, "additionalObjectsToActivateWhenAvailable", new GameObject[0]);
+            tv.gameObject.SetActive(true);
+        }
+
+        /// <summary>A TV watcher button (still inactive, for the caller to finish): its Watch button, the reward's amount and
+        /// icons under the part it hides once watched.</summary>
+        static T TvButton<T>(Transform parent, string name) where T : AbstractTvWatcherButton
+        {
+            var tv = Make(name, parent);
+            tv.SetActive(false);
+            var shown = Make("Shown", tv.transform);
+            Make("Watch", shown.transform, typeof(Button));
+            var button = Set(tv.AddComponent<T>(), "representationToActivate", shown);
+            Set(button, "amountText", Make("Amount", shown.transform, typeof(Text)).GetComponent<Text>());
+            Set(button, "partsIcon", Make("Parts", shown.transform, typeof(Image)).GetComponent<Image>());
+            return Set(button, "scrapIcon", Make("Scrap", shown.transform, typeof(Image)).GetComponent<Image>());
+        }
+
+        /// <summary>The Game scene's platform parts: the TV at the base that pays once a day, and the rate-us prompt.</summary>
+        public static void AddGamePlatform(Transform canvas)
+        {
+            AddAds();
+            TvButton<WaveBasedTVWatcherButton>(canvas, "Tv").gameObject.SetActive(true);
+            AddRatePrompt(canvas);
+        }
+
+        /// <summary>
+        /// The rate-us window, hidden until the plug-in shows it: Rate (store page), Feedback (mail), Close, Later (play time
+        /// counted anew) and Never (stop asking), each closing it. The game's RatingPopupManager shows it as a day is won, by its rule: parts
+        /// gained with a day event and a crate found that day, or a first bank of 5000 parts.
         /// </summary>
         static void AddRatePrompt(Transform canvas)
         {
-            Make("TimePlayed", null, typeof(TimePlayedManager));
+            if (UnityEngine.Object.FindObjectOfType<TimePlayedManager>() == null) Make("TimePlayed", null, typeof(TimePlayedManager));
             var window = Make("RateUs", canvas);
-            var popup = Make("RatingPopup", window.transform, typeof(RatingPopupManager)).GetComponent<RatingPopupManager>();
-            popup.enabled = false;
+            var popup = Make("RatingPopup", null).AddComponent<RatingPopupManager>();
+            Set(popup, "lootCrateManager", LootCrates ?? CrateData());
             RateButton(window, "Rate", typeof(ButtonRateUs), c => ((ButtonRateUs)c).OnClikedRateUs());
             RateButton(window, "Feedback", typeof(ButtonSendEmail), c => ((ButtonSendEmail)c).OnClikedSendEmail());
             RateButton(window, "Close", typeof(ButtonClose), c => ((ButtonClose)c).OnClickedClose());
-            RateButton(window, "Later", null, _ => popup.AskLater());
-            RateButton(window, "Never", null, _ => popup.StopAsking());
+            RateButton(window, "Later", typeof(ButtonClose), c => { popup.AskLater(); ((ButtonClose)c).OnClickedClose(); });
+            RateButton(window, "Never", typeof(ButtonClose), c => { popup.StopAsking(); ((ButtonClose)c).OnClickedClose(); });
+            RateUsManager.Window = window;
+            window.SetActive(RateUsManager.RateUsIsVisible());
         }
 
         static void RateButton(GameObject window, string name, Type handler, Action<Component> click)
         {
-            var go = Make(name, window.transform, typeof(Button));
-            var component = handler == null ? null : go.AddComponent(handler);
-            go.GetComponent<Button>().onClick.AddListener(() => click(component));
+            var go = Make(name, window.transform, typeof(Button), handler);
+            go.GetComponent<Button>().onClick.AddListener(() => click(go.GetComponent(handler)));
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for TalroDor.VSRATE.RateUsManager, the rate-us plug-in's controller: it keeps whether the rating window is
-// shown and opens the store page or a mail to the developers through Application.OpenURL.
+// shown (and shows or hides the window the scene holds), and opens the store page or a mail to the developers through
+// Application.OpenURL.
 using System;
 using UnityEngine;
 
@@ -18,7 +19,14 @@ namespace TalroDor.VSRATE
 
         public static bool RateUsIsVisible() => visible;
 
-        public static void ShowRateUs(bool show) => visible = show;
+        /// <summary>The plug-in's window that the scene holds (the host sets it): shown and hidden with the flag.</summary>
+        public static GameObject Window;
+
+        public static void ShowRateUs(bool show)
+        {
+            visible = show;
+            if (Window != null) Window.SetActive(show);
+        }
 
         public static void ShowRateUsWindows() => ShowRateUs(true);
 

@@ -41,13 +41,14 @@ static class World
         return run;
     }
 
-    /// <summary>Forgets the save files, the run state and the social platform the game holds in memory, as a new run of the
+    /// <summary>Forgets the save files, the run state, the social platform and the ad controller the game holds in memory, as a new run of the
     /// program would.</summary>
     public static void Restart()
     {
         foreach (var name in new[] { "_saveFile", "_cryptedSaveFile" })
             typeof(ZENRIVAN.SaveX.SaveFactory).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(ZENRIVAN.Social.SocialPlatformFactory).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(ZENRIVAN.Ads.AdController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         RunStateFactory.ResetInstance();
         freshRun = RunStateFactory.Instance;
     }
