@@ -20,12 +20,14 @@ namespace Host
 
         /// <summary>
         /// The Twitch settings: the integration toggle (it shows the options), user name, key, mission voting toggle,
-        /// voting time, and the credential check button. The chat client logs in with the user name and key set here.
+        /// viewers' names for new survivors, voting time, and the credential check button. The chat client logs in with the user name and key set here.
         /// </summary>
         static void AddTwitchSettings(Transform canvas)
         {
             TwitchIRC.DefaultNickName = () => TwitchUserNameSetting.UserId;
             TwitchIRC.DefaultOAuth = () => TwitchKeySetting.Key;
+            // The chatters list the viewers' names come from: this machine's stand-in of the Twitch chat, as the chat server.
+            ViewerNamePuller.ChattersUrl = Environment.GetEnvironmentVariable("TWITCH_CHATTERS_URL") ?? "http://127.0.0.1:6680/group/user/{0}/chatters";
             var twitch = Make("Twitch", canvas);
             var options = Make("Options", twitch.transform, typeof(CanvasGroup));
             var use = Make("Use", twitch.transform, typeof(Toggle));
@@ -35,6 +37,7 @@ namespace Host
             var user = Make("UserName", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchUserNameSetting));
             var key = Make("Key", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchKeySetting));
             Make("MissionVoting", options.transform, typeof(Toggle), typeof(TwitchUseMissionVotingSetting));
+            Make("ViewerNames", options.transform, typeof(Toggle), typeof(TwitchUseViewerNamesSetting));
             Make("VotingTime", options.transform, typeof(TMPro.TMP_InputField), typeof(TwitchVotingTimeSetting));
             var check = Make("Check", options.transform, typeof(Button), typeof(Image), typeof(TwitchCredentialChecker));
             var label = Make("Label", check.transform, typeof(TMPro.TextMeshProUGUI));
@@ -146,6 +149,33 @@ namespace Host
             AddAds();
             TvButton<WaveBasedTVWatcherButton>(canvas, "Tv").gameObject.SetActive(true);
             AddRatePrompt(canvas);
+            AddHolidayEvents();
+        }
+
+        /// <summary>The holidays' event on the map (J55): in a holiday's range, the game's GenericHolidayEvent shows its gift,
+        /// which stands a walk away from the survivors' spawn once the day's map is made; looted, three packs of 10 parts lie
+        /// around it.</summary>
+        static void AddHolidayEvents()
+        {
+            var parts = EngineLoop.CreatePrefab("Gift Parts");
+            parts.AddComponent<CircleCollider2D>().radius = 0.2f;
+            parts.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Parts = 10 };
+            foreach (var holiday in Holidays)
+            {
+                var place = Make(holiday.name + " Special", null);
+                place.SetActive(false);
+                var gift = Make("Gift", place.transform, typeof(CircleCollider2D), typeof(SpriteRenderer));
+                gift.SetActive(false);
+                UnityEngine.Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
+                {
+                    place.transform.position = spawn.position + new Vector3(8f, 0f, 0f);
+                    place.SetActive(true);
+                };
+                Set(gift.AddComponent<ChristmasGift>(), "possibleContent", new[] { new LootContent { amount = 3, loot = parts } });
+                var special = Make(holiday.name + " Event", null).AddComponent<GenericHolidayEvent>();
+                Set(special, "holiday", holiday).onHolidayValid = new UnityEngine.Events.UnityEvent();
+                special.onHolidayValid.AddListener(() => gift.SetActive(true));
+            }
         }
 
         /// <summary>

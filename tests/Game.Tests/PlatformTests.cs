@@ -108,68 +108,83 @@ public class PlatformTests
         Assert.True(done());
     }
 
+    /// <summary>This machine's stand-in of Twitch's chatters list: every request is answered with the broadcaster and viewers.</summary>
+    sealed class ChattersServer : IDisposable
+    {
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+        public ChattersServer(string json)
+        {
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                        using (var client = listener.AcceptTcpClient())
+                        {
+                            var stream = client.GetStream();
+                            var reader = new StreamReader(stream);
+                            while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                            var writer = new StreamWriter(stream) { NewLine = "\r\n" };
+                            writer.Write("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + json.Length + "\r\nConnection: close\r\n\r\n" + json);
+                            writer.Flush();
+                        }
+                }
+                catch (SocketException) { }
+            }) { IsBackground = true }.Start();
+        }
+
+        public string Url => "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/group/user/{0}/chatters";
+
+        public void Dispose() => listener.Stop();
+    }
+
     [Fact]
-    public void J51_TwitchChatVotesOnMission()
+    public void J51_Twitch()
     {
         using var server = new IrcServer();
-        var chattersUrl = ViewerNamePuller.ChattersUrl;
-        ViewerNamePuller.ChattersUrl = "http://127.0.0.1:1/{0}";
+        using var chatters = new ChattersServer("{\"chatters\":{\"broadcaster\":[\"streamer\"],\"viewers\":[\"viewer1\"]}}");
+        Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", server.Port.ToString()); // the chat server's setting
+        Environment.SetEnvironmentVariable("TWITCH_CHATTERS_URL", chatters.Url);
         try
         {
+            // The settings: Twitch on, mission voting and viewers' names on; the credential check logs in to the chat server.
             World.Fresh();
+            World.ReturningPlayer();
             World.Load(Host.Scenes.MainMenu);
-                EngineLoop.Step(1f / 60f);
-            World.Find("Canvas/Twitch/Use").GetComponent<Toggle>().Press();
-            World.Find("Canvas/Twitch/Options/MissionVoting").GetComponent<Toggle>().Press();
-            World.Find("Canvas/Twitch/Options/UserName").GetComponent<TMPro.TMP_InputField>().text = "Streamer";
-            // the input field saves on end of editing
-            World.Find("Canvas/Twitch/Options/UserName").GetComponent<TMPro.TMP_InputField>().onEndEdit.Invoke("Streamer");
-            World.Find("Canvas/Twitch/Options/VotingTime").GetComponent<TMPro.TMP_InputField>().onEndEdit.Invoke("30");
-            Assert.True(TwitchSetting.Active && TwitchUseMissionVotingSetting.Active);
-
-            // the credential check logs in to the chat server and compares the accepted nickname
-            var irc = new GameObject("irc").AddComponent<TwitchIRC>();
-            irc.port = server.Port;
-            World.Find("Canvas/Twitch/Options/Check").GetComponent<Button>().Press();
-            var image = World.Find("Canvas/Twitch/Options/Check").GetComponent<Image>();
+            const string options = "Canvas/Twitch/Options/";
+            World.Type("press Canvas/Twitch/Use", "press " + options + "MissionVoting", "press " + options + "ViewerNames",
+                "type " + options + "UserName = Streamer", "type " + options + "VotingTime = 20", "press " + options + "Check");
+            var image = World.Find(options + "Check").GetComponent<Image>();
             RunUntil(() => image.color == Color.green);
-            Object.Destroy(irc.gameObject);
 
-            // in the game: the chat client connects at start, the mission vote runs over the cards
-            Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", server.Port.ToString()); // the chat server's setting
-            World.NewRun(1);
-            World.Load(Host.Scenes.Game);
-            var panel = Object.FindObjectOfType<MissionsPanel>();
-            var cards = new MissionCard[2];
-            for (int i = 0; i < cards.Length; i++)
-            {
-                var go = Host.Scenes.Make("Card" + i, panel.transform, typeof(RectTransform), typeof(MissionCard));
-                cards[i] = go.GetComponent<MissionCard>();
-                Host.Scenes.Set(cards[i], "voteField", Host.Scenes.Make("Votes", go.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
-                Host.Scenes.Set(cards[i], "voteObject", World.Find("Canvas/Missions/Card" + i + "/Votes"));
-                cards[i].Mission = new FinalWaveMission(1, i, null, "mission" + i);
-                panel.SpawnedItems.Add(cards[i]);
-            }
-            var chat = World.Find("TwitchChat").GetComponent<TwitchIRC>();
-            RunUntil(() => chat.Connected);
-            var voting = Object.FindObjectOfType<VotingManager>();
-            var vote = Object.FindObjectOfType<MissionVotingEvent>();
-            Assert.True(voting.StartVoting(vote));
-            RunUntil(() => server.Received.ToArray().Length > 0 && Array.Exists(server.Received.ToArray(), l => l.StartsWith("PRIVMSG #streamer :Type !vote")));
+            // A new run: its survivors are named after the channel's viewers.
+            World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+            Assert.All(RunStateFactory.Instance.Characters, c => Assert.Equal("viewer1", c.Representation.FirstName));
 
+            // The day's mission: the chat votes over the cards; the most voted card is taken when the time is up.
+            World.Type("press Canvas/Base/Start", "step 1");
+            var cards = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>();
+            RunUntil(() => Array.Exists(server.Received.ToArray(), l => l.StartsWith("PRIVMSG #streamer :Type !vote")));
             server.Say("viewer1", "streamer", "!vote 2");
             server.Say("viewer1", "streamer", "!vote 1");
             server.Say("viewer2", "streamer", "!vote 9");
             server.Say("viewer3", "streamer", "!vote 2");
             RunUntil(() => cards[1].Votes == 2);
-            EngineLoop.Run(0.2f);
             Assert.Equal(0, cards[0].Votes);
-            Assert.Equal(30f, vote.RemainingVoteTime, 0);
+            var game = RAGameManager.FindInstance();
+            IMission chosen = null;
+            game.OnMissionSelected += () => chosen = game.MissionManager.SelectedMission;
+            World.Type("step 15");
+            Assert.Null(chosen);
+            World.Type("step 6");
+            Assert.Same(cards[1].Mission, chosen);
         }
         finally
         {
-            ViewerNamePuller.ChattersUrl = chattersUrl;
             Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", null);
+            Environment.SetEnvironmentVariable("TWITCH_CHATTERS_URL", null);
         }
     }
 }

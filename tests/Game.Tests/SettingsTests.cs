@@ -1,4 +1,5 @@
 // Jobs J50–J55: settings and platform.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -58,6 +59,29 @@ public class HolidayTests
         Assert.False(World.Find("Christmas Decoration").activeSelf);
         Assert.Null(Object.FindObjectOfType<HolidaySpecialManager>());
         Assert.NotNull(World.Find("Holiday Specials"));
+    }
+
+    [Fact]
+    public void J55_HolidayEventOnTheMap()
+    {
+        // Christmas covers today: its gift is shown, and stands near the team on the day's
+        // map; the squad led to it loots it, and parts lie around it.
+        World.Fresh();
+        World.ReturningPlayer();
+        var today = System.DateTime.UtcNow;
+        Host.Scenes.Set(Host.Scenes.Holidays[0], "startMonth", today.Month);
+        Host.Scenes.Set(Host.Scenes.Holidays[0], "startDay", today.Day);
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+        var gift = World.Find("Christmas Special/Gift").GetComponent<ChristmasGift>();
+        Assert.True(gift.gameObject.activeSelf);
+        Assert.False(World.Find("Halloween Special/Gift").activeSelf);
+        World.StartDay();
+        World.Type("step 5");
+        Assert.False(gift.WasLootet);
+        World.HoldMouseOver(gift.transform.position, 15f, () => gift.WasLootet);
+        Assert.True(gift.WasLootet);
+        Assert.Equal(3, Object.FindObjectsOfType<ScrapItem>().Count(p => p.name == "Gift Parts(Clone)"));
     }
 
     [Fact]
