@@ -42,6 +42,7 @@ namespace Host
             // The squad's hold-to-direct control and the basic powers (the airstrike), on the scene's camera and input.
             AddSquadControl();
             AddBasicPowers();
+            AddExplosionShake(); // J50: the airstrike's explosions shake the camera while screen shake is on
             // The Twitch chat client and the viewers' vote over the mission selection panel.
             AddTwitchVoting(GameObject.Find("Canvas").transform);
             // J52, J53: the base's TV (once a day) and the rate-us prompt.
@@ -129,6 +130,7 @@ namespace Host
             Set(prefab.AddComponent<CharacterBehaviour>(), "targetLayers", (LayerMask)(1 | 1 << SquadTokenLayer));
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
+            AddHealthBar(prefab); // J50: sized by the health-bar display setting
             return prefab;
         }
 

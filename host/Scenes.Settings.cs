@@ -1,6 +1,7 @@
 // The settings panel (the menu's, and the Game scene's that the pause menu opens) with its controls: music and effects
-// volume, sound on/off, health-bar display, language, screen shake, target indicators and zoom invert; and the pieces a
-// pad needs (J54): the event systems' input module, the default-button selector, the menu's buttons in a column.
+// volume, sound on/off, health-bar display, language, screen shake, target indicators and zoom invert, and what they act on
+// in the Game scene (the survivors' health bars, the explosions' shake); and the pieces a pad needs (J54): the event
+// systems' input module, the default-button selector, the menu's buttons in a column.
 using Rewired.Integration.UnityUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -18,6 +19,34 @@ namespace Host
             if (events.GetComponent<RewiredStandaloneInputModule>() == null) events.AddComponent<RewiredStandaloneInputModule>();
             if (Object.FindObjectOfType<DefaultControllerButtonSelector>() == null)
                 Make("DefaultControllerButtonSelector", null, typeof(DefaultControllerButtonSelector));
+        }
+
+        /// <summary>A survivor's health bar (on the character prefab): the game's SurvivorHealthBar sizes it, and shows its
+        /// text, by the health-bar display setting.</summary>
+        static void AddHealthBar(GameObject character)
+        {
+            var bar = Make("Health Bar", character.transform, typeof(RectTransform));
+            bar.SetActive(false);
+            var health = Set(bar.AddComponent<SurvivorHealthBar>(), "textObject", Make("Text", bar.transform, typeof(Text)));
+            Set(Set(health, "tweenDuration", 0.2f), "playerLayerMask", (LayerMask)(1 << SurvivorLayer));
+            bar.SetActive(true);
+        }
+
+        /// <summary>The Game scene's explosion shake: the camera's shake, and the game's ExplosionShakeManager that the
+        /// airstrike's explosions ask (it shakes only while the screen-shake setting is on, less the further off they are).</summary>
+        static void AddExplosionShake()
+        {
+            var camera = Camera.main.gameObject;
+            if (camera.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake>() == null) camera.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake>();
+            var manager = Make("ExplosionShakeManager", null);
+            manager.SetActive(false);
+            var shake = Set(manager.AddComponent<ExplosionShakeManager>(), "preset", ScriptableObject.CreateInstance<Com.LuisPedroFonseca.ProCamera2D.ShakePreset>());
+            Set(shake, "cameraDistanceProxy", camera.transform);
+            manager.SetActive(true);
+            var explosion = EngineLoop.CreatePrefab("Explosion");
+            explosion.AddComponent<TriggerExplosionShake>();
+            var bomb = Get<GameObject>(Object.FindObjectOfType<AirstrikeLauncher>().AirstrikePrefab.GetComponent<Airstrike>(), "bombPrefab");
+            Set(bomb.GetComponent<Explodable>(), "explosion", explosion);
         }
 
         /// <summary>Links the controls in a column, top to bottom, as the scene's explicit navigation does: a pad moves up

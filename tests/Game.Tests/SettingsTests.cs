@@ -28,11 +28,14 @@ public class SettingsTests
                 "Screen Shake [off]", "Target Indicators [off]", "Zoom Invert [on]" })
                 Assert.Contains(line, shown);
 
-            // In play: the music's volume, the sound paused, the zoom inverted on the Game camera, no shake, no target lines.
+            // In play: the music's volume, the sound paused, the zoom inverted on the Game camera, the survivors' bars compact.
             World.Type("pad UICancel", "step 0.5", "press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
             Assert.Equal(0.7f, VolumeManager.Instance.MusicVolume, 3);
             Assert.True(AudioListener.pause);
             Assert.Equal(750f, Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom>().MouseZoomSpeed);
+            var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+            Assert.NotEmpty(team);
+            Assert.All(team, s => Assert.Equal("Health Bar", World.Type("show " + World.PathOf(s.gameObject) + "/Health Bar").Trim()));
         }
         finally
         {
