@@ -43,8 +43,11 @@ namespace Host
             // The squad's hold-to-direct control and the basic powers (the airstrike), on the scene's camera and input.
             AddSquadControl();
             AddBasicPowers();
+            AddExplosionShake(); // J50: the airstrike's explosions shake the camera while screen shake is on
             // The Twitch chat client and the viewers' vote over the mission selection panel.
             AddTwitchVoting(GameObject.Find("Canvas").transform);
+            // J52, J53: the base's TV (once a day) and the rate-us prompt.
+            AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
@@ -118,6 +121,8 @@ namespace Host
             AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));
             // J19: the map's houses may also drop a weapon of the starting list, a power of the merchant's, a map piece or energy.
             AddHouseDrops(weapons);
+            // J18, J19, J23: the map's bins, crate spawn points, billboards, trees and graves, the rescue and airdrop missions, the zombies' drops.
+            AddMapLootPlaces();
             // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
@@ -145,6 +150,7 @@ namespace Host
             Set(prefab.AddComponent<CharacterBehaviour>(), "targetLayers", (LayerMask)(1 | 1 << SquadTokenLayer));
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
+            AddHealthBar(prefab); // J50: sized by the health-bar display setting
             return prefab;
         }
 
