@@ -60,7 +60,8 @@ namespace Host
             var shownSkins = Set(Set(ScriptableObject.CreateInstance<CharacterSkinCodeUnlockedFilter>(), "input", skins), "charSkinUnlockPersistency", skinUnlocks);
             var walker = Set(Set(ScriptableObject.CreateInstance<ZombieType>(), "id", "walker"), "nameKey", "zombies/walker");
             var zombies = Set(ScriptableObject.CreateInstance<ZombieTypeList>(), "objects", new ScriptableObject[] { walker });
-            var categories = new System.Collections.Generic.List<EncyclopediaCategory> { Category("encyclopedia/skins", shownSkins), Category("encyclopedia/zombies", zombies) };
+            var categories = new System.Collections.Generic.List<EncyclopediaCategory> { Category("encyclopedia/skins", shownSkins), Category("encyclopedia/zombies", zombies),
+                Category("encyclopedia/achievements", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", AchievementEntries())) };
 
             // The info bubble beside the highlighted icon.
             var holder = Ui("Encyclopedia Holder", canvas);
@@ -77,6 +78,7 @@ namespace Host
             var panel = book.AddComponent<EncyclopediaPanel>();
             Set(Set(Set(panel, "tweenSetting", tween), "canvasGroup", book.GetComponent<CanvasGroup>()), "animator", book.GetComponent<Animator>());
             Set(Set(Set(panel, "persistency", persistency), "saveGameManager", save), "categories", categories);
+            Set(panel, "achievementUnlockMappingList", Set(ScriptableObject.CreateInstance<AchievementUnlockMappingList>(), "mappings", new AchievementUnlockMapping[0]));
             Set(panel, "content", Ui("Content", book.transform).transform);
             foreach (var name in new[] { "TitleField", "unlockedAmountField" })
                 Set(panel, name, Ui(name, book.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
@@ -128,33 +130,28 @@ namespace Host
             holder.SetActive(true);
 
             Ui("Encyclopedia Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
+            // The scene's achievements (and the platform's, as the menu starts) unlock their entries in these states.
+            foreach (var piece in Object.FindObjectsOfType<AbstractAchievement>()) Set(piece, "persistency", persistency);
+            foreach (var piece in Object.FindObjectsOfType<SteamAchievementsToEncyclopedia>()) Set(piece, "persistency", persistency);
             return panel;
         }
 
-        /// <summary>The item inventory the run's day tracker watches (the base items found).</summary>
-        public static Inventory FoundItems { get; private set; }
-        /// <summary>The days' store (a sub-persister of the run's save; FoodResourceEffect adds each day's survivors to it).</summary>
-        public static DayTrackingPersistency DayTracking { get; private set; }
-
-        /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the run's inventories and the
-        /// game manager's missions), its store, and the summary panel (one card a day: mission, parts, survivors,
-        /// finds) opened by its button.</summary>
-        public static DaySummaryPanel AddDaySummary(Transform parent)
+        /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the scene's base items, powers and
+        /// weapons and the game manager's missions), the run's days' store, and the summary panel (one card a day: mission,
+        /// parts, survivors, finds) opened by its button.</summary>
+        public static DaySummaryPanel AddDaySummary(Transform parent, Inventory weapons)
         {
             var missions = RAGameManager.FindInstance().MissionManager;
-            FoundItems = ScriptableObject.CreateInstance<Inventory>();
-            var powers = ScriptableObject.CreateInstance<Inventory>();
-            var weapons = ScriptableObject.CreateInstance<Inventory>();
-            var run = ScriptableObject.CreateInstance<RunPersistencyManager>();
-            run.InitializeSkinLookup(Set(ScriptableObject.CreateInstance<AvailableCharacterSkins>(), "objects", new ScriptableObject[] { Skin("survivor", "", false) }));
-            var tracking = DayTracking = ScriptableObject.CreateInstance<DayTrackingPersistency>();
-            Set(Set(Set(tracking, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
-            Set(Set(tracking, "missionManager", missions), "persistencyManager", run);
+            var shop = Object.FindObjectOfType<MerchantShop>();
+            Inventory items = Get<Inventory>(shop, "itemsInventory"), powers = Get<Inventory>(shop, "powersInventory");
+            var tracking = DayTracking;
+            Set(Set(Set(tracking, "itemInventory", items), "powerInventory", powers), "weaponInventory", weapons);
+            Set(tracking, "missionManager", missions);
 
             var holder = Ui("Day Summary Holder", parent);
             holder.SetActive(false);
             var tracker = holder.AddComponent<DayTracker>();
-            Set(Set(Set(tracker, "itemInventory", FoundItems), "powerInventory", powers), "weaponInventory", weapons);
+            Set(Set(Set(tracker, "itemInventory", items), "powerInventory", powers), "weaponInventory", weapons);
             Set(Set(Set(tracker, "missionManager", missions), "trackingPersistency", tracking), "weaponsToIgnore", new WeaponTypeSpecification[0]);
 
             var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();

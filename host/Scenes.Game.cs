@@ -1,6 +1,7 @@
 // The "Game" scene: the base and the map of a run.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MapGeneration;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,7 +34,7 @@ namespace Host
 
             BuildMap();
 
-            var save = Set(ScriptableObject.CreateInstance<SaveGameManager>(), "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() });
+            var save = ScriptableObject.CreateInstance<SaveGameManager>(); // its sub-persisters joined below, with the run's parts
             var weapons = ScriptableObject.CreateInstance<Inventory>();
             AddStartingTeam(save, survivors, weapons);
             AddBaseHud(weapons);
@@ -42,20 +43,41 @@ namespace Host
             // The squad's hold-to-direct control and the basic powers (the airstrike), on the scene's camera and input.
             AddSquadControl();
             AddBasicPowers();
+            AddExplosionShake(); // J50: the airstrike's explosions shake the camera while screen shake is on
             // The Twitch chat client and the viewers' vote over the mission selection panel.
             AddTwitchVoting(GameObject.Find("Canvas").transform);
+            // J52, J53: the base's TV (once a day) and the rate-us prompt.
+            AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
 
+            // The run's parts of the save (its weapons of the starting and the merchant's kinds, the days' store of the base
+            // items and powers a run finds), joined before the game manager wakes and loads the save.
+            var medkitPlus = BaseItem("medkit_plus");
+            var medkit = BaseItem("medkit", medkitPlus);
+            var dice = Power("dice");
+            var heal = Power("heal");
+            var airstrike = Power("airstrike");
+            var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
+            ScriptableObject[] Stock(string list) => Get<AbstractScriptableObjectList>(MerchantStock, list).Objects<ScriptableObject>();
+            var saved = RunSaves(weapons, startingKinds.Objects<ScriptableObject>().Concat(Get<AbstractScriptableObjectList[]>(MerchantStock, "weaponLists")[0].Objects<ScriptableObject>()).ToArray(),
+                Stock("itemList").Concat(new[] { medkit, medkitPlus }).ToArray(),
+                Stock("powerList").Concat(new[] { dice, heal, airstrike }.SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
+
+            // The encyclopedia's states (the achievements unlock their entries) and the skins' are the menu's.
+            var collection = EncyclopediaStates != null ? new ScriptableObject[] { EncyclopediaStates, SkinUnlocks } : new ScriptableObject[0];
+            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(collection).ToArray());
+
+            AddFightPieces(); // the kill observer, which the run rater's kills find as the game manager wakes
             var manager = Make("GameManager", null);
             manager.SetActive(false);
             var game = manager.AddComponent<RAGameManager>();
             Set(game, "missionManager", Missions());
             Set(game, "saveGameManager", save);
             Set(game, "runPersistency", RunPersistency());
-            var runRater = RunRating(Difficulties.Objects<Difficulty>()[0]);
+            var runRater = RunRating(Difficulties.Objects<Difficulty>()[1]);
             Set(game, "runRater", runRater);
             AddLeaderboardManager(runRater); // J05: the run's score to the day's board
             Set(game, "timeUntilNight", 60f);
@@ -63,13 +85,15 @@ namespace Host
             manager.SetActive(true);
             AddDayHud();
 
-            // The base's prestige (first year 100 parts) and the run's day summary (it watches the game manager's missions).
-            AddPrestige(null, 100);
-            AddDaySummary(null);
+            // The base's prestige (first year 5 parts) and the run's day summary (it watches the game manager's missions).
+            AddPrestige(null, 5);
+            AddDaySummary(null, weapons);
             // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objective system (the day's objectives come with the missions).
             AddDayObjectiveSystem();
+            // J47: the meta objective slots' compact status and overview.
+            AddObjectiveSystem(GameObject.Find("Canvas").transform);
             // The event missions of the first tier: a rest day (+2 maximum health) and a training day (+1 level).
             AddEventMissions(maxHpBuff: 2, levels: 1);
             // The airdrop days' crate drops: crates of three of the map loot's parts, on the map's crate spawn points.
@@ -78,14 +102,11 @@ namespace Host
             AddNightMissions(GameObject.Find("Canvas").transform);
             // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
             AddZombies();
+            CountKills(runRater);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
-            var medkitPlus = BaseItem("medkit_plus");
-            var medkit = BaseItem("medkit", medkitPlus);
-            var dice = Power("dice");
-            var heal = Power("heal");
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
-            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, Power("airstrike"), heal));
+            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
             BaseItemInventory.AddToInventory(medkit);
             PowerInventory.AddToInventory(dice);
             PowerInventory.AddToInventory(heal);
@@ -129,6 +150,7 @@ namespace Host
             Set(prefab.AddComponent<CharacterBehaviour>(), "targetLayers", (LayerMask)(1 | 1 << SquadTokenLayer));
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
+            AddHealthBar(prefab); // J50: sized by the health-bar display setting
             return prefab;
         }
 
@@ -141,12 +163,13 @@ namespace Host
         {
             var skinList = RunPersistency().Skins;
             var skins = skinList.Objects<CharacterSkinDefinition>();
-            var unlocks = Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save);
-            Set(unlocks, "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
+            var unlocks = SkinUnlocks; // the start skin chosen in the menu's encyclopedia (a scene loaded without the menu: none)
+            if (unlocks == null) unlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save), "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
             var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
             var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
+            pistolType.__SetGUID("pistol");
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
             StarterRarity.name = "Common";
             Set(StarterRarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);

@@ -1,5 +1,6 @@
 // Jobs J40–J48: progress kept between runs.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZENRIVAN.SaveX;
@@ -9,21 +10,27 @@ public class ProgressTests
     [Fact]
     public void J40_SaveAndLoad()
     {
-        World.Fresh();
-        SaveFactory.SaveFile.SetInt("plain", 7);
-        SaveFactory.CryptedSaveFile.SetString("secret", "treasure");
-        SaveFactory.SaveFile.Save();
-        SaveFactory.SaveFile.Save();
-
+        // A day played and won; back at the base the team is fed, which saves the run: encrypted, with a backup.
+        World.StartRun(5);
+        World.StartDay();
+        World.BackToTruck();
+        bool fed = false;
+        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
+        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
         var path = Path.Combine(World.DataPath, "ddsave");
-        var onDisk = File.ReadAllText(path);
-        Assert.StartsWith("--c|--", onDisk);
-        Assert.DoesNotContain("treasure", onDisk);
+        Assert.StartsWith("--c|--", File.ReadAllText(path));
         Assert.True(File.Exists(path + ".back"));
 
-        World.Restart();
-        Assert.Equal(7, SaveFactory.SaveFile.GetInt("plain"));
-        Assert.Equal("treasure", SaveFactory.CryptedSaveFile.GetString("secret"));
+        // The program starts again and the run is continued: the team holds its weapons, the day summary its first day.
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/Continue", "step 2");
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        Assert.Equal(2, team.Length);
+        Assert.All(team, s => Assert.NotNull(s.Character.Stats.WeaponItemSlot));
+        Assert.Equal(2, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
+        World.Type("press Day Summary Button", "step 1");
+        Assert.Contains("DAY 1", World.Type("show Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)/Day"));
     }
 
     [Fact]
@@ -42,18 +49,34 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J45_WinStreak()
+    public void J45_LeaderboardsAndWinStreak()
     {
-        World.Fresh();
-        var wins = GameObjectSingleton<WinsTracker>.Instance;
-        wins.RegisterGameWin();
-        wins.RegisterGameWin();
-        wins.EndWinStreak();
-        wins.RegisterGameWin();
+        // A returning player with two runs won in a row starts a new run (saved as it starts); the program starts again.
+        World.StartRun(4);
+        SaveFactory.CryptedSaveFile.SetInt("currentStreakWins", 2);
+        SaveFactory.CryptedSaveFile.SetInt("highestStreakWins", 2);
+        World.Type("step 1");
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        Assert.Contains(": 2\"", World.Type("show Canvas/Continue/Win Streak"));
 
-        World.Restart();
-        Assert.Equal(3, wins.TotalGamesWon);
-        Assert.Equal(1, wins.CurrentWonGamesStreak);
-        Assert.Equal(2, wins.HighestWonGamesStreak);
+        // The run continued is lost: the streak ends; the rating's highscores button shows the score on the run's board.
+        World.Type("press Canvas/Continue", "step 2");
+        var game = World.StartDay();
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("action AttackPosition up", "step 8");
+        var score = World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text;
+        var shown = World.Type("press Canvas/RatingPanel/content/highscoresButton", "step 1", "show Canvas/Board");
+        var own = System.Text.RegularExpressions.Regex.Match(shown, "Own Score\\(Clone\\)\n.*\n\\s*Value \"(\\d+)\"");
+        Assert.True(own.Success && int.Parse(own.Groups[1].Value) >= int.Parse(score), shown); // the best score the platform holds
+
+        // Back in the menu: no streak on show; the win streaks' board holds the best streak, 2.
+        World.Type("press Canvas/EndGamePanel/BackToMenuButton", "step 3", "press Canvas/Win Streaks Button", "step 1");
+        Assert.False(World.Find("Canvas/Continue").activeSelf);
+        Assert.Equal(0, GameObjectSingleton<WinsTracker>.Instance.CurrentWonGamesStreak);
+        shown = World.Type("show Canvas/Win Streaks/Board");
+        Assert.DoesNotContain("hidden", shown);
+        Assert.Contains("Value \"2\"", shown);
     }
 }

@@ -1,4 +1,5 @@
 // Jobs J50–J55: settings and platform.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,11 +28,14 @@ public class SettingsTests
                 "Screen Shake [off]", "Target Indicators [off]", "Zoom Invert [on]" })
                 Assert.Contains(line, shown);
 
-            // In play: the music's volume, the sound paused, the zoom inverted on the Game camera, no shake, no target lines.
+            // In play: the music's volume, the sound paused, the zoom inverted on the Game camera, the survivors' bars compact.
             World.Type("pad UICancel", "step 0.5", "press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
             Assert.Equal(0.7f, VolumeManager.Instance.MusicVolume, 3);
             Assert.True(AudioListener.pause);
             Assert.Equal(750f, Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DPanAndZoom>().MouseZoomSpeed);
+            var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+            Assert.NotEmpty(team);
+            Assert.All(team, s => Assert.Equal("Health Bar", World.Type("show " + World.PathOf(s.gameObject) + "/Health Bar").Trim()));
         }
         finally
         {
@@ -58,6 +62,29 @@ public class HolidayTests
         Assert.False(World.Find("Christmas Decoration").activeSelf);
         Assert.Null(Object.FindObjectOfType<HolidaySpecialManager>());
         Assert.NotNull(World.Find("Holiday Specials"));
+    }
+
+    [Fact]
+    public void J55_HolidayEventOnTheMap()
+    {
+        // Christmas covers today: its gift is shown, and stands near the team on the day's
+        // map; the squad led to it loots it, and parts lie around it.
+        World.Fresh();
+        World.ReturningPlayer();
+        var today = System.DateTime.UtcNow;
+        Host.Scenes.Set(Host.Scenes.Holidays[0], "startMonth", today.Month);
+        Host.Scenes.Set(Host.Scenes.Holidays[0], "startDay", today.Day);
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+        var gift = World.Find("Christmas Special/Gift").GetComponent<ChristmasGift>();
+        Assert.True(gift.gameObject.activeSelf);
+        Assert.False(World.Find("Halloween Special/Gift").activeSelf);
+        World.StartDay();
+        World.Type("step 5");
+        Assert.False(gift.WasLootet);
+        World.HoldMouseOver(gift.transform.position, 15f, () => gift.WasLootet);
+        Assert.True(gift.WasLootet);
+        Assert.Equal(3, Object.FindObjectsOfType<ScrapItem>().Count(p => p.name == "Gift Parts(Clone)"));
     }
 
     [Fact]
