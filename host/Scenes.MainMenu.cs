@@ -32,11 +32,12 @@ namespace Host
             // The daily challenge (J05), asking the daily server at DailyInfoProvider.
             AddDaily(canvas.transform);
 
-            // The menu: the save with the run persister and the specializations' progress as its sub-persisters, Continue (the
+            // The menu: the save with the run persister, the specializations' progress, the encyclopedia's and skins' states as its sub-persisters, Continue (the
             // saved run), the tutorial check, and the run's choice of difficulty and specialization.
             var persistency = RunPersistency();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
-            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, SpecializationProgress() });
+            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, SpecializationProgress(), EncyclopediaStates, SkinUnlocks });
+            MenuRunParts();
             var continueButton = Make("Continue", canvas.transform, typeof(Button));
             Set(Make("Cutscene Loader", null, typeof(CutsceneLoader)).GetComponent<CutsceneLoader>(), "toHide", new[] { canvas });
             Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", Specializations);
@@ -54,11 +55,10 @@ namespace Host
             menu.SetActive(true);
 
             AddLoadingScreen();
+            AddWinStreaks(canvas.transform, continueButton); // J45: the streak on Continue, the streaks' board
             var quit = Make("Quit", canvas.transform, typeof(Button), typeof(QuitApplication));
             quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitApplication>().QuitApp);
 
-            // The achievements unlock their entries in the encyclopedia's states.
-            Set(UnityEngine.Object.FindObjectOfType<StockpileScrapAchievement>(), "persistency", EncyclopediaStates);
             // The meta objective slots, and the credits (J07).
             AddObjectiveSystem(canvas.transform);
             AddCredits(canvas.transform);
