@@ -13,7 +13,7 @@ using Xunit;
 
 public class PlatformTests
 {
-    [Fact(Skip = "a continued run's team has no weapons until the Game save holds the weapon inventory (issue 34)")]
+    [Fact]
     public void J53_RateUsPrompt()
     {
         // A returning player's saved run with a bank of 5000 parts: the day won, the game asks for a rating.
