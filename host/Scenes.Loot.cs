@@ -55,6 +55,18 @@ namespace Host
         /// <summary>The parts prefab of the scene's map loot (AddMapLoot).</summary>
         public static ScrapItem MapLootParts { get; private set; }
 
+        /// <summary>A searchable container (a bin) on the map at the position, searched in this many seconds.</summary>
+        public static SearchableContainer LootContainer(Vector3 position, float seconds)
+        {
+            var go = Make("Bin", null, typeof(BoxCollider2D));
+            go.transform.position = position;
+            go.GetComponent<BoxCollider2D>().isTrigger = true;
+            var container = go.AddComponent<SearchableContainer>();
+            container.TimeNeeded = seconds;
+            container.ContainedPrefabs = new GameObject[0];
+            return container;
+        }
+
         /// <summary>Crate drops: the loot crate spawner, whose crates (searched in two seconds) hold three of the item, and crate spawn
         /// points on the map at the positions.</summary>
         public static LootCrateSpawner AddCrateDrops(GameObject item, params Vector3[] spawnPoints)
@@ -73,6 +85,27 @@ namespace Host
             foreach (var position in spawnPoints)
                 Make("CrateSpawnPoint", null, typeof(CrateSpawnPoint)).transform.position = position;
             return spawner;
+        }
+
+        /// <summary>A survivor who loots, at the position: a character with its path, collider, loot sack (its finds counted into
+        /// the temporary balance), the handler that walks to a lootable and loots it, and the pick-up of loot nearby.</summary>
+        public static CharacterBehaviour Looter(Vector3 position, int health = 10)
+        {
+            var go = LooterBody(Make("Survivor", null));
+            go.SetActive(false);
+            go.transform.position = position;
+            var survivor = go.AddComponent<CharacterBehaviour>();
+            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), Skinned()));
+            go.SetActive(true);
+            return survivor;
+        }
+
+        /// <summary>Adds a looting survivor's components (all but the character) to the object.</summary>
+        static GameObject LooterBody(GameObject go)
+        {
+            go.AddComponent<CircleCollider2D>().radius = 0.3f;
+            go.AddComponent<Pathfinding.AIPathDD>();
+            return LootParts(go);
         }
 
         /// <summary>Adds a survivor's loot parts to the object: the loot sack, the looting of lootables and the pick-up of loot nearby.</summary>
@@ -134,8 +167,8 @@ namespace Host
         /// container the map loot fills), a crate spawn point (an airdrop day's crate lands on one), a spot for a billboard, and a
         /// tree with an apple (one food) or, on the crossing, a grave (one part); the billboard spawner puts a sign on one of the spots
         /// on half the days, and the sign offers the airdrop mission on the next day. The rescue and the airdrop missions join the
-        /// day's missions (copies of the map mission), and the zombies drop a medkit (heals 5) or a tombstone (opening after three seconds:
-        /// its reward, parts) at a chance.</summary>
+        /// day's missions (copies of the map mission), and the zombies drop a medkit (heals 5) or a tombstone (its reward: parts) at
+        /// a chance.</summary>
         public static void AddMapLootPlaces()
         {
             var missions = RAGameManager.FindInstance().MissionManager;
@@ -169,7 +202,6 @@ namespace Host
             var medkit = LootPrefab<HealLoot>("Medkit", (heal, _) => { heal.Amount = 5; return heal; });
             var reward = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = MapLootParts.gameObject, weight = 1 } });
             var tombstone = LootPrefab<TombstoneReward>("Tombstone", (stone, _) => Set(stone, "dropList", reward));
-            Set(tombstone.gameObject.AddComponent<AutoLootAfterTime>(), "timeToLoot", 3f); // it opens by itself
             foreach (var (drop, chance) in new[] { (medkit.gameObject, 0.1f), (tombstone.gameObject, 0.05f) })
                 Set(Set(Set(Make("ZombieDrop", null, typeof(ZombieDropOnDeathManager)).GetComponent<ZombieDropOnDeathManager>(), "prefab", drop), "dropChance", chance), "probabilityString", drop.name);
         }
@@ -299,6 +331,20 @@ namespace Host
         static EnergyPickUp EnergyDrop(EnergyType energy, int amount) =>
             LootPrefab<EnergyPickUp>("Energy", (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
 
+        /// <summary>A key to the factory's doors.</summary>
+        public static LootableFactoryKey KeyPickup(Vector3 position) => Place(LootPrefab<LootableFactoryKey>("FactoryKey", (key, _) => key), position);
+
+        /// <summary>A world reward (a tombstone) that opens by itself after this many seconds and drops the reward item beside it.</summary>
+        public static TombstoneReward TombstonePickup(Vector3 position, GameObject reward, float seconds)
+        {
+            var drops = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = reward, weight = 1 } });
+            return Place(LootPrefab<TombstoneReward>("Tombstone", (tombstone, _) =>
+            {
+                Set(tombstone.gameObject.AddComponent<AutoLootAfterTime>(), "timeToLoot", seconds);
+                return Set(tombstone, "dropList", drops);
+            }), position);
+        }
+
         /// <summary>An item's prefab: its collider, its sprite and its loot component, set up.</summary>
         static T LootPrefab<T>(string name, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
         {
@@ -307,5 +353,8 @@ namespace Host
             var sprite = go.AddComponent<SpriteRenderer>();
             return setup(go.AddComponent<T>(), sprite);
         }
+
+        /// <summary>An instance of the item's prefab at the position.</summary>
+        static T Place<T>(T prefab, Vector3 position) where T : Component => UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
     }
 }
