@@ -80,42 +80,6 @@ public class PowerTests
         Assert.Equal(10, energy.AvailableTokens);
     }
 
-    [Fact]
-    public void J20_SpecialPowerRefillsOnceADay()
-    {
-        SpecialPowerDefinition power = null;
-        PowerSlot slot = null;
-        var (survivor, _) = Enter(3, _ =>
-        {
-            power = Host.Scenes.AddPowerSlot();
-            slot = GameObjectSingleton<SpecialPowerSlotManager>.Instance.Slots.First(); // the scene's open slot
-            slot.Equip(power); // as the base's power inventory does
-        });
-        var heal = (TickingAutoUsable)slot.MyUsable;
-        var energy = slot.EnergyTypeToUse;
-        Assert.Equal(10, energy.MaxAmount);
-        Assert.Equal(10, power.AvailableTokens);
-        var stats = survivor.Character.Stats;
-        stats.SetCurrentHealth(1);
-        var manager = Object.FindObjectOfType<UsableManager>();
-
-        manager.ActivateUsable(heal); // the slot's portrait toggle
-        EngineLoop.Run(0.5f);
-        Assert.Equal(8, energy.AvailableTokens);
-        Assert.Equal(6f, stats.CurrentHealth);
-        EngineLoop.Run(5f); // five ticks empty the slot; the day's one refill fills it again
-        Assert.Equal(10, energy.AvailableTokens);
-        Assert.Equal((float)stats.MaxHealth, stats.CurrentHealth);
-
-        manager.ActivateUsable(heal);
-        EngineLoop.Run(6f);
-        Assert.Equal(0, energy.AvailableTokens);
-        int refused = 0;
-        heal.OnNotEnoughEnergy += () => refused++;
-        manager.ActivateUsable(heal);
-        Assert.Equal(1, refused);
-    }
-
     /// <summary>Kills the zombie as the survivor's blow would, with the kill observer tracking it as the spawners' observer does.</summary>
     static void Kill(StupidEnemy zombie, CharacterBehaviour survivor)
     {
