@@ -20,14 +20,7 @@ public class CollectionTests
 
         // A day's loot (a house looted, the day won, the team fed) pays for it; the next year costs more.
         World.StartDay();
-        var house = Object.FindObjectsOfType<LootableHouse>().First();
-        var screen = Camera.main.WorldToScreenPoint(house.transform.position);
-        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
-        for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
-        World.BackToTruck();
-        bool fed = false;
-        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
-        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
+        World.LootAHouseAndDriveBack();
         var parts = GameBalance.Instance.PartsBalance;
         Assert.Equal(5, parts.Amount);
         World.Type("press Prestige/Year Button", "step 0.5", "press Prestige/Panel/Upgrade");

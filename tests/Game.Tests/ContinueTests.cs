@@ -13,14 +13,7 @@ public class ContinueTests
         World.StartRun(5);
         var errors = MenuTestsErrors.Collect();
         World.StartDay();
-        var house = Object.FindObjectsOfType<LootableHouse>().First();
-        var screen = Camera.main.WorldToScreenPoint(house.transform.position);
-        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
-        for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
-        World.BackToTruck();
-        bool fed = false;
-        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
-        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
+        bool fed = World.LootAHouseAndDriveBack();
         Assert.True(fed);
         var saved = RunStateFactory.Instance;
         var team = saved.Characters.Select(c => (c.GUID, c.Name, c.Representation.SkinId)).ToArray();

@@ -98,14 +98,7 @@ public class MetaTests
         // A day of a run: a house looted, the day won and its loot kept; then back to the menu.
         World.StartRun(5);
         World.StartDay();
-        var house = Object.FindObjectsOfType<LootableHouse>().First();
-        var screen = Camera.main.WorldToScreenPoint(house.transform.position);
-        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
-        for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
-        World.BackToTruck();
-        bool fed = false;
-        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
-        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
+        World.LootAHouseAndDriveBack();
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
         Assert.Equal(5, GameBalance.Instance.PartsBalance.Amount);
 

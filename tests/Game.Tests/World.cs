@@ -194,4 +194,19 @@ static class World
         Assert.True(game.WaveInfo.IsWaveRunning);
         return behaviour;
     }
+
+    /// <summary>On the map: clicks the first house until a survivor has looted it, leads the team back to the truck and
+    /// steps until the base has fed it; whether it was fed.</summary>
+    public static bool LootAHouseAndDriveBack()
+    {
+        var house = UnityEngine.Object.FindObjectsOfType<LootableHouse>().First();
+        var screen = Camera.main.WorldToScreenPoint(house.transform.position);
+        Type(FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse0");
+        for (int i = 0; i < 30 && !house.WasLootet; i++) Type("step 0.5");
+        BackToTruck();
+        bool fed = false;
+        UnityEngine.Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
+        for (int i = 0; i < 30 && !fed; i++) Type("step 0.5");
+        return fed;
+    }
 }
