@@ -1,5 +1,6 @@
 // The "Main Menu" scene: the menu and its holiday specials.
 using System;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using ZENRIVAN.SaveX;
@@ -42,6 +43,7 @@ namespace Host
             Set(Make("Cutscene Loader", null, typeof(CutsceneLoader)).GetComponent<CutsceneLoader>(), "toHide", new[] { canvas });
             Set(Make("Tutorial Checker", null, typeof(TutorialCompletedChecker)).GetComponent<TutorialCompletedChecker>(), "runSpecializations", Specializations);
             var difficultyUi = AddRunChoice(canvas.transform);
+            AddMenuTutorial(canvas.transform);
             var menu = Make("Main Menu Controller", null);
             menu.SetActive(false);
             var controller = menu.AddComponent<MainMenuController>();
@@ -66,6 +68,28 @@ namespace Host
             Set(continueButton.AddComponent<DefaultControllerButton>(), "priority", 2);
             Set(newRun.AddComponent<DefaultControllerButton>(), "priority", 1);
             PlaceColumn(canvas.transform, "Continue", "New Run", "Daily", "Encyclopedia Button", "Settings Button", "Credits", "Quit");
+        }
+
+        /// <summary>The menu's tutorial parts: the teacher's bubble (its speech bubbles on the left, right and center) and its
+        /// hints on the meta tree's first opening after the tutorial (SpecializationTutorial); the prompt that the settings'
+        /// Reset Tutorial asks with.</summary>
+        static void AddMenuTutorial(Transform canvas)
+        {
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var teacherObject = Ui("TeacherBubble", canvas, typeof(CanvasGroup));
+            teacherObject.SetActive(false);
+            var teacher = Set(teacherObject.AddComponent<TeacherBubble>(), "tweenSetting", tween);
+            foreach (var side in new[] { "left", "right", "center" })
+            {
+                var bubble = Ui(side + "SpeechBubble", teacher.transform, typeof(CanvasGroup), typeof(TeacherSpeechBubble)).GetComponent<TeacherSpeechBubble>();
+                Set(Set(Set(bubble, "tweenSetting", tween), "speechSound", Sound("speech")), "textField", Ui<TextMeshProUGUI>("Text", bubble.transform));
+                Set(teacher, side + "SpeechBubble", bubble);
+            }
+            Fill(teacher);
+            teacherObject.SetActive(true);
+            Make("SpecializationTutorial", null, typeof(SpecializationTutorial));
+            AddPopup(tween);
         }
 
         static RunPersistencyManager runPersistency;

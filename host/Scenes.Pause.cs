@@ -54,11 +54,12 @@ namespace Host
         }
 
         /// <summary>The help pages: the tutorial index (a bubble for each page of its list: the squad, looting, the base)
-        /// with its close button; and the help button on the HUD, which has the old tutorial manager show its page (the
-        /// squad's) in the tutorial bubble, the game paused until Next, after which the button is gone.</summary>
+        /// with its close button; and the help button on the HUD, which has the old tutorial manager show its pages (the
+        /// squad's two) in the tutorial bubble, the game paused until Next has turned the last, after which the button is gone.</summary>
         static TutorialIndexPanel AddHelpPages(Transform canvas, PanelTweenSetting tween)
         {
-            var squad = TutorialPage("tutorials/squad", "tutorials/squad_move", "tutorials/squad_regroup");
+            var squad = TutorialPage("tutorials/squad", "tutorials/squad_move");
+            squad.followingTutorial = TutorialPage("tutorials/squad_regroup", "tutorials/squad_regroup_hold"); // its second page
             var pages = new ScriptableObject[] { squad, TutorialPage("tutorials/loot", "tutorials/loot_houses"), TutorialPage("tutorials/base", "tutorials/base_food") };
 
             var index = Make("Help Pages", canvas, typeof(RectTransform), typeof(CanvasGroup));

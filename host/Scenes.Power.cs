@@ -206,17 +206,7 @@ namespace Host
             Set(panel, "itemPrefab", WithUi(itemButton));
             panelObject.SetActive(true);
 
-            var popupObject = Make("Popup", null);
-            popupObject.SetActive(false);
-            var popup = popupObject.AddComponent<Popup>();
-            Set(Set(popup, "tweenSetting", tween), "ignoreTimeScale", true);
-            var confirm = Make("Confirm", popupObject.transform, typeof(Button));
-            confirm.GetComponent<Button>().onClick.AddListener(popup.Confirm);
-            var cancel = Make("Cancel", popupObject.transform, typeof(Button));
-            cancel.GetComponent<Button>().onClick.AddListener(popup.Cancel);
-            Set(Set(popup, "confirmButton", confirm), "cancelButton", cancel);
-            WithUi(popup);
-            popupObject.SetActive(true);
+            AddPopup(tween);
 
             var weapon = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", ScriptableObject.CreateInstance<WeaponInformation>());
             foreach (var mods in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" }) Set(weapon, mods, new WeaponModifierDefinition[0]);
@@ -228,6 +218,22 @@ namespace Host
             Set(stock, "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { power }));
             Set(stock, "weaponLists", new AbstractScriptableObjectList[] { Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { weapon }) });
             return MerchantStock = stock;
+        }
+
+        /// <summary>The scene's prompt (Popup) with its Confirm and Cancel buttons, its tweens in real time.</summary>
+        static void AddPopup(PanelTweenSetting tween)
+        {
+            var popupObject = Make("Popup", null);
+            popupObject.SetActive(false);
+            var popup = popupObject.AddComponent<Popup>();
+            Set(Set(popup, "tweenSetting", tween), "ignoreTimeScale", true);
+            var confirm = Make("Confirm", popupObject.transform, typeof(Button));
+            confirm.GetComponent<Button>().onClick.AddListener(popup.Confirm);
+            var cancel = Make("Cancel", popupObject.transform, typeof(Button));
+            cancel.GetComponent<Button>().onClick.AddListener(popup.Cancel);
+            Set(Set(popup, "confirmButton", confirm), "cancelButton", cancel);
+            WithUi(popup);
+            popupObject.SetActive(true);
         }
 
         /// <summary>The stock definition of the vending machines of the scene's merchant (AddMerchant).</summary>

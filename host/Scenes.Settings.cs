@@ -114,7 +114,9 @@ namespace Host
             Make("Target Indicators", main.transform, typeof(Toggle), typeof(TargetIndicatorsSetting));
             Make("Zoom Invert", main.transform, typeof(Toggle), typeof(ZoomInvert));
             Make("Back", main.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(settings.HandleBackButton);
-            PlaceColumn(main.transform, "Music", "Effects", "Sound", "Health Bars", "Language", "Screen Shake", "Target Indicators", "Zoom Invert", "Back");
+            var reset = Make("Reset Tutorial", main.transform, typeof(Button)).AddComponent<ResetTutorial>(); // hidden outside the menu
+            reset.GetComponent<Button>().onClick.AddListener(reset.TryToResetTutorial);
+            PlaceColumn(main.transform, "Music", "Effects", "Sound", "Health Bars", "Language", "Screen Shake", "Target Indicators", "Zoom Invert", "Back", "Reset Tutorial");
             // With a pad, opening the panel selects the music volume; closing it, the button that opened it.
             var select = menu.AddComponent<SelectButtonOnPanelChange>();
             Set(select, "buttonsOnOpen", new[] { music.AddComponent<DefaultControllerButton>() });
