@@ -38,6 +38,7 @@ public class MenuFlowTests
         // A player just past the tutorial: New Run opens the meta tree, where the teacher explains the specializations.
         World.Fresh();
         World.ReturningPlayer();
+        ZENRIVAN.SaveX.SaveFactory.SaveFile.SetInt(TutorialManager.SpecSaveKey, 0); // the meta tree's hints not seen yet
         var errors = MenuTestsErrors.Collect();
         World.Load(Host.Scenes.MainMenu);
         World.Type("press Canvas/New Run", "step 3");

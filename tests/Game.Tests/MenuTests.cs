@@ -31,7 +31,6 @@ public class MenuTests
         World.ReturningPlayer();
         ((ES3SaveFile)SaveFactory.SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(2, 0)); // hard is open
         SaveFactory.CryptedSaveFile.SetInt("totalWins", 1); // a run won: chaos is open
-        SaveFactory.SaveFile.SetInt(TutorialManager.SpecSaveKey, 1); // the meta tree's hints seen: it snaps to the highest unlock
         World.Load(Host.Scenes.MainMenu);
 
         // Hard and chaos: the meta tree shows chaos's initial and unlockable; the run is saved as its first day is prepared.

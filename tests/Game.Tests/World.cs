@@ -105,10 +105,11 @@ static class World
         return output.ToString();
     }
 
-    /// <summary>The save of a returning player: the tutorial played and the intro cutscene seen.</summary>
+    /// <summary>The save of a returning player: the tutorial played (and the meta tree's hints seen) and the intro cutscene seen.</summary>
     public static void ReturningPlayer()
     {
         ZENRIVAN.SaveX.SaveFactory.SaveFile.SetInt(TutorialManager.SaveKey, 1);
+        ZENRIVAN.SaveX.SaveFactory.SaveFile.SetInt(TutorialManager.SpecSaveKey, 1);
         ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile.SetInt("introCutscenePlayed", 1);
     }
 
