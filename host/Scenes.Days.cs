@@ -1,6 +1,5 @@
-// The "Game" scene's pieces for the base between days: the loading screen, the base's day-and-night overlay and the
-// weather, the day's event missions (a rest day and a training day), offered once a map piece has been found, and the night missions
-// with their panels.
+// The "Game" scene's pieces for the base between days: the day's event missions (of the tier the found map pieces give),
+// offered the day after a map piece has been found, the night missions with their panels, and the feeding at the base.
 using UnityEngine;
 using UnityEngine.UI;
 using ZENRIVAN.Games.CrateSystem;
@@ -9,52 +8,33 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Adds the base's loading screen (TransitionManager, no animator: its animation events are sent by the
-        /// caller), the base overlay with its night animator and no sun shafts, and a weather manager without weathers.</summary>
-        public static TransitionManager AddBase()
-        {
-            var transition = Make("TransitionManager", null);
-            transition.SetActive(false);
-            var manager = transition.AddComponent<TransitionManager>();
-            Set(manager, "bubbleClosedTime", 0.5f);
-            Set(manager, "minStandardLoadTime", 0.5f);
-            Set(manager, "minBubbleFocusTime", 0.5f);
-            transition.SetActive(true);
-
-            var weather = Make("WeatherManager", null);
-            weather.SetActive(false);
-            Set(weather.AddComponent<WeatherManager>(), "weatherObjects", new WeatherManager.WeatherObject[0]);
-            weather.SetActive(true);
-
-            var overlay = Make("BaseOverlay", null, typeof(Animator));
-            overlay.SetActive(false);
-            var controller = overlay.AddComponent<BaseOverlayController>();
-            Set(controller, "sunshafts", new SpriteRenderer[0]);
-            Set(controller, "nightAnimator", overlay.GetComponent<Animator>());
-            overlay.SetActive(true);
-            return manager;
-        }
-
-        /// <summary>Gives the game's mission manager its event missions of the first tier: a rest day that heals the
-        /// team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>, and a training day that raises
-        /// every ranked survivor by <paramref name="levels"/> levels (with the level-up feedback it shows).</summary>
-        public static void AddEventMissions(int maxHpBuff, int levels)
+        /// <summary>Gives the game's mission manager its event missions. The first tier (one map piece found): a rest day that
+        /// heals the team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>, and a training day that
+        /// raises every ranked survivor by <paramref name="levels"/> levels (with the level-up feedback it shows); the second
+        /// (two or three): a repair day for the weapons and an upgrade day for the base items; the third (all four): a weapon
+        /// upgrade day and a day that trains the lowest-ranked survivor to the top.</summary>
+        public static void AddEventMissions(int maxHpBuff, int levels, Inventory weapons)
         {
             var rest = ScriptableObject.CreateInstance<RestMissionGenerator>();
-            Set(rest, "missionId", "rest");
             Set(rest, "locaName", "Missions/Rest");
             Set(rest, "locaDescription", "Missions/RestDescription");
             Set(rest, "maxHpBuff", maxHpBuff);
             var training = ScriptableObject.CreateInstance<AllLevelUpMissionGenerator>();
-            Set(training, "missionId", "training");
             Set(training, "locaName", "Missions/Training");
             Set(training, "locaDescription", "Missions/TrainingDescription");
             Set(training, "level", levels);
-            var generators = new GenericEventMissionGenerator[] { rest, training };
-            foreach (var generator in generators)
+            var repair = Set(ScriptableObject.CreateInstance<RepairMissionGenerator>(), "weaponInventory", weapons);
+            var upgrade = Set(ScriptableObject.CreateInstance<UpgraderEventGenerator>(), "inventory", Get<Inventory>(Object.FindObjectOfType<MerchantShop>(), "itemsInventory"));
+            Set(Set(upgrade, "locaName", "Missions/Upgrade"), "locaDescription", "Missions/UpgradeDescription");
+            var weaponUpgrade = Set(Set(ScriptableObject.CreateInstance<WeaponUpgraderEventGenerator>(), "inventory", weapons), "possibleMods", new WeaponStatsModifierFactory[0]);
+            Set(Set(weaponUpgrade, "locaName", "Missions/WeaponUpgrade"), "locaDescription", "Missions/WeaponUpgradeDescription");
+            var generators = new GenericEventMissionGenerator[] { rest, training, repair, upgrade, weaponUpgrade, ScriptableObject.CreateInstance<LevelUpEventMissionGenerator>() };
+            var ids = new[] { "rest", "training", "repair", "upgrade", "weapon_upgrade", "top_training" };
+            for (int i = 0; i < generators.Length; i++)
             {
-                Set(generator, "chanceForMission", 1f);
-                Set(generator, "tier", 1);
+                Set(generators[i], "missionId", ids[i]);
+                Set(generators[i], "chanceForMission", 1f);
+                Set(generators[i], "tier", 1 + i / 2);
             }
             Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", generators);
 

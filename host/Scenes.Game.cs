@@ -94,8 +94,9 @@ namespace Host
             AddDayObjectiveSystem();
             // J47: the meta objective slots' compact status and overview.
             AddObjectiveSystem(GameObject.Find("Canvas").transform);
-            // The event missions of the first tier: a rest day (+2 maximum health) and a training day (+1 level).
-            AddEventMissions(maxHpBuff: 2, levels: 1);
+            // The event missions of the three tiers: a rest day (+2 maximum health) and a training day (+1 level), repair and
+            // upgrade days, a weapon upgrade and a training day to the top rank.
+            AddEventMissions(maxHpBuff: 2, levels: 1, weapons);
             // The airdrop days' crate drops: crates of three of the map loot's parts, on the map's crate spawn points.
             AddCrateDrops(MapLootParts.gameObject);
             // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.

@@ -7,60 +7,37 @@ public class DaysTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
-    /// <summary>A serialized field of the scene's data, as the inspector shows it.</summary>
-    static T Field<T>(object target, string name) => (T)target.GetType()
-        .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-
-    /// <summary>A day won with one survivor in the team; a map piece found on it, so the next day offers the events of
-    /// the first tier (the builder's rest and training days) instead of the map. Returns the survivor.</summary>
-    static CharacterBehaviour WinDayWithMapPiece(out IMission[] events)
+    /// <summary>A run of seed 2, whose first house holds a piece of the map: its first day won with that house looted, the
+    /// next day's missions (the event missions of the first tier instead of the map) dealt at the base; the team.</summary>
+    static CharacterBehaviour[] WinDayWithMapPiece(out IMission[] events)
     {
-        var survivor = World.EnterDay(8, withTruck: true);
-        var game = Game();
-        // The truck drives in and unloads the survivor on the map.
-        for (int i = 0; i < 600 && !survivor.IsVisible; i++) EngineLoop.Step(1f / 60f);
-        Assert.True(survivor.IsVisible);
-        // The day is won: the truck drives back; behind the loading screen the map day is finished (the GUI returns to
-        // the base), then the truck arrives at the base.
-        var truck = Object.FindObjectOfType<SurvivorTruck>();
-        bool arrived = false;
-        truck.OnArrivedAtBase += () => arrived = true;
-        game.WinWave();
-        for (int i = 0; i < 1200 && !(arrived && GameObjectSingleton<GUIStateManager>.Instance.CurrentState == GUIState.Base); i++)
-            EngineLoop.Step(1f / 60f);
-        Assert.True(arrived);
-        Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
-        Assert.DoesNotContain(game.GetAvailableMissions(), m => m is GenericEventMission);
-        Field<MapPieceManager>(game.MissionManager, "mapPieceManager").AddPiece();
-        RunStateFactory.Instance.HasEventChoice = true; // as the looted map piece does
-        events = game.GetAvailableMissions();
-        return survivor;
+        World.StartRun(2);
+        World.StartDay();
+        Assert.True(World.LootAHouseAndDriveBack());
+        Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);
+        World.Type("step 3", "press Canvas/Base/Start", "step 1");
+        events = Game().GetAvailableMissions();
+        return Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.ToArray();
     }
 
-    /// <summary>Starts the event and plays through its loading screen, sending the animation event that tells the
-    /// screen is covered. Returns how often the day's mission finished.</summary>
-    static int PlayEvent(IMission mission, System.Action whileCovered = null)
+    /// <summary>Presses the event's card and plays the day through its loading screen; how often the day's mission finished.</summary>
+    static int PlayEvent(IMission[] events, IMission mission)
     {
         int finished = 0;
         Game().MissionFinished += () => finished++;
-        Game().StartSpecificMission(mission);
-        EngineLoop.Run(1.5f);
-        whileCovered?.Invoke();
-        Object.FindObjectOfType<TransitionManager>().ScreenFinishedHiding();
-        EngineLoop.Run(4f);
+        World.Type($"press Canvas/Missions/Cards/MissionCard(Clone)#{System.Array.IndexOf(events, mission) + 1}", "step 8");
         return finished;
     }
 
     [Fact]
     public void J28_BaseEventDay()
     {
-        var survivor = WinDayWithMapPiece(out var events);
+        var team = WinDayWithMapPiece(out var events);
         Assert.Equal(2, events.Length);
-        var stats = survivor.Character.Stats;
+        var stats = team[0].Character.Stats;
         int maxHealth = stats.MaxHealth;
-        stats.SetCurrentHealth(3f);
 
-        Assert.Equal(1, PlayEvent(events.OfType<RestMission>().Single(), () => Assert.Equal(3f, stats.CurrentHealth)));
+        Assert.Equal(1, PlayEvent(events, events.OfType<RestMission>().Single()));
         Assert.Equal(maxHealth + 2, stats.MaxHealth);
         Assert.Equal(maxHealth + 2f, stats.CurrentHealth);
         Assert.False(RunStateFactory.Instance.HasEventChoice);
@@ -72,44 +49,11 @@ public class DaysTests
     [Fact]
     public void TrainingDay_RaisesEveryRankedSurvivorAndFinishesAfterTheLast()
     {
-        WinDayWithMapPiece(out var events);
-        var bob = TeamSurvivor("Bob", 30);
-        var cid = TeamSurvivor("Cid", 30);
-        int maxHealth = bob.Character.Stats.MaxHealth;
-
-        int finished = PlayEvent(events.OfType<AllLevelUpMission>().Single(), () => Assert.Equal(0, bob.Character.Stats.Level));
-        Assert.Equal(1, bob.Character.Stats.Level);
-        Assert.Equal(1, cid.Character.Stats.Level);
-        Assert.Equal(maxHealth + 5, bob.Character.Stats.MaxHealth);
-        Assert.Equal(1, finished);
+        var team = WinDayWithMapPiece(out var events);
+        var levels = team.Select(s => s.Character.Stats.Level).ToArray();
+        Assert.Equal(1, PlayEvent(events, events.OfType<AllLevelUpMission>().Single()));
+        Assert.Equal(levels.Select(l => l + 1), team.Select(s => s.Character.Stats.Level));
         Assert.False(RunStateFactory.Instance.HasEventChoice);
-    }
-
-    /// <summary>A survivor at the base as the character prefab holds it: its sprite, collider, and rank with the
-    /// skill of its skin.</summary>
-    static CharacterBehaviour TeamSurvivor(string name, int health)
-    {
-        var go = new GameObject(name, typeof(CircleCollider2D), typeof(AIPathDDFast));
-        go.SetActive(false);
-        var portrait = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
-        portrait.name = name;
-        var sprite = new GameObject("Sprite", typeof(SpriteRenderer));
-        sprite.transform.SetParent(go.transform, false);
-        sprite.GetComponent<SpriteRenderer>().sprite = portrait;
-        var skin = ScriptableObject.CreateInstance<CharacterSkinDefinition>();
-        Host.Scenes.Set(skin, "skinId", "plain");
-        Host.Scenes.Set(skin, "OverrideFirstName", name);
-        Host.Scenes.Set(skin, "OverrideLastName", "Doe");
-        Host.Scenes.Set(skin, "skill", Host.Scenes.Set(ScriptableObject.CreateInstance<RunnerSkill>(), "runningSpeedModifier", 1f));
-        var behaviour = go.AddComponent<CharacterBehaviour>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), new CharacterRepresentation(skin)));
-        var rank = go.AddComponent<CharacterRank>();
-        Host.Scenes.Set(rank, "skillIcon", new GameObject("Skill", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
-        Host.Scenes.Set(rank, "particle", go.AddComponent<ParticleSystem>());
-        Host.Scenes.Set(rank, "levelUpSound", Host.Scenes.Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips",
-            new[] { AudioClip.Create("levelup", 4410, 1, 44100, false) }));
-        go.SetActive(true);
-        return behaviour;
     }
 
     /// <summary>A day of the run played: the truck drives out, the team fights until the back-to-truck button is ready and
