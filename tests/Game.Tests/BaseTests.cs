@@ -118,12 +118,13 @@ public class BaseTests
     {
         Continued(5, run => run.Parts = 100);
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
-        // Pressed without pointing at it first, the locked slot asks nothing; pointed at, it is bought for parts.
-        World.Type($"press {Slot}", "step 0.5");
+        // A new run's first slot is open. Pressed without pointing at it first, the locked second asks nothing; pointed at,
+        // it is bought for parts.
+        World.Type($"press {Slot}#2", "step 0.5");
         Assert.False(Popup.Instance.PromptIsVisible);
-        Click(Slot);
+        Click(Slot + "#2");
         World.Type("press Popup/Confirm", "step 0.5");
-        Assert.Contains("amountField \"60\"", Parts());
+        Assert.Contains("amountField \"10\"", Parts());
 
         // The open slot takes the dice (the empty card, the dice, the heal).
         Click(Slot);

@@ -10,25 +10,37 @@ public class ProgressTests
     [Fact]
     public void J40_SaveAndLoad()
     {
-        // A day played and won; back at the base the team is fed, which saves the run: encrypted, with a backup.
+        // A returning player's run with 100 parts: at the base the second item slot is bought and the dice goes into the open
+        // power slot; a day is played and won; back at the base the team is fed, which saves the run: encrypted, with a backup.
         World.StartRun(5);
+        World.Type("mouse 0 0");
+        World.ContinueSavedRun(run => run.Parts = 100);
+        const string ui = "BaseUI/Canvas/", item = ui + "BaseSlotsPanel/content/BaseSlot(Clone)", power = ui + "SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
+        foreach (var press in new[] { item + "#2", "Popup/Confirm", power, ui + "SpecialPowerInventoryPanel/content/PowerCard(Clone)#2" })
+            World.Type($"hover {press}", "step 0.3", $"press {press}", "step 0.5");
         World.StartDay();
-        World.BackToTruck();
-        bool fed = false;
-        Object.FindObjectOfType<FoodResourceEffect>().OnFoodDistributed += _ => fed = true;
-        for (int i = 0; i < 30 && !fed; i++) World.Type("step 0.5");
+        Assert.True(World.LootAHouseAndDriveBack());
         var path = Path.Combine(World.DataPath, "ddsave");
         Assert.StartsWith("--c|--", File.ReadAllText(path));
         Assert.True(File.Exists(path + ".back"));
 
-        // The program starts again and the run is continued: the team holds its weapons, the day summary its first day.
+        // The program starts again: in the menu's encyclopedia a skin code is entered. It starts once more: the skin is
+        // there, and the run continued holds its team's weapons, its item slots and powers, and the day summary its day.
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
+        const string book = "Canvas/Encyclopedia Holder/";
+        World.Type("press Canvas/Encyclopedia Button", "step 1", $"press {book}Encyclopedia/SubPages/Next", "step 0.5",
+            $"press {book}Encyclopedia/leftPage/Add Skin Code(Clone)", "step 0.5", $"type {book}Code Entry/Panel/Input = brains", $"press {book}Code Entry/Panel/Confirm", "step 1");
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);
         World.Type("press Canvas/Continue", "step 2");
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         Assert.Equal(2, team.Length);
         Assert.All(team, s => Assert.NotNull(s.Character.Stats.WeaponItemSlot));
         Assert.Equal(2, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
+        Assert.Equal(2, Host.Scenes.BaseItemSlots.UnlockedSlotCount);
+        Assert.Equal("dice", Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].EquippedContent.Id);
         World.Type("press Day Summary Button", "step 1");
         Assert.Contains("DAY 1", World.Type("show Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)/Day"));
     }
