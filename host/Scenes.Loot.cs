@@ -55,21 +55,8 @@ namespace Host
         /// <summary>The parts prefab of the scene's map loot (AddMapLoot).</summary>
         public static ScrapItem MapLootParts { get; private set; }
 
-        /// <summary>A searchable container (a bin) on the map at the position, searched in this many seconds.</summary>
-        public static SearchableContainer LootContainer(Vector3 position, float seconds)
-        {
-            var go = Make("Bin", null, typeof(BoxCollider2D));
-            go.transform.position = position;
-            go.GetComponent<BoxCollider2D>().isTrigger = true;
-            var container = go.AddComponent<SearchableContainer>();
-            container.TimeNeeded = seconds;
-            container.ContainedPrefabs = new GameObject[0];
-            return container;
-        }
-
-        /// <summary>Crate drops: the loot crate spawner, whose crates (searched in two seconds) hold three of the item, and crate spawn
-        /// points on the map at the positions.</summary>
-        public static LootCrateSpawner AddCrateDrops(GameObject item, params Vector3[] spawnPoints)
+        /// <summary>Crate drops: the loot crate spawner, whose crates (searched in two seconds) hold three of the item.</summary>
+        public static LootCrateSpawner AddCrateDrops(GameObject item)
         {
             var items = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = item, weight = 1 } });
             var spec = ScriptableObject.CreateInstance<WorldLootCrateSpecification>();
@@ -82,30 +69,7 @@ namespace Host
             Set(crate, "mySpriteRenderer", prefab.AddComponent<SpriteRenderer>());
             var spawner = Make("LootCrateSpawner", null, typeof(LootCrateSpawner)).GetComponent<LootCrateSpawner>();
             Set(Set(spawner, "cratePrefab", crate), "worldCrateTypes", new[] { spec });
-            foreach (var position in spawnPoints)
-                Make("CrateSpawnPoint", null, typeof(CrateSpawnPoint)).transform.position = position;
             return spawner;
-        }
-
-        /// <summary>A survivor who loots, at the position: a character with its path, collider, loot sack (its finds counted into
-        /// the temporary balance), the handler that walks to a lootable and loots it, and the pick-up of loot nearby.</summary>
-        public static CharacterBehaviour Looter(Vector3 position, int health = 10)
-        {
-            var go = LooterBody(Make("Survivor", null));
-            go.SetActive(false);
-            go.transform.position = position;
-            var survivor = go.AddComponent<CharacterBehaviour>();
-            survivor.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), Skinned()));
-            go.SetActive(true);
-            return survivor;
-        }
-
-        /// <summary>Adds a looting survivor's components (all but the character) to the object.</summary>
-        static GameObject LooterBody(GameObject go)
-        {
-            go.AddComponent<CircleCollider2D>().radius = 0.3f;
-            go.AddComponent<Pathfinding.AIPathDD>();
-            return LootParts(go);
         }
 
         /// <summary>Adds a survivor's loot parts to the object: the loot sack, the looting of lootables and the pick-up of loot nearby.</summary>
@@ -166,17 +130,17 @@ namespace Host
         /// <summary>What a map day holds besides the houses (J18, J19, J23): on each tile with a road, a bin in one corner (a searchable
         /// container the map loot fills), a crate spawn point (an airdrop day's crate lands on one), a spot for a billboard, and a
         /// tree with an apple (one food) or, on the crossing, a grave (one part); the billboard spawner puts a sign on one of the spots
-        /// on half the days, and the sign offers the airdrop mission on the next day. The rescue and the airdrop missions join the
-        /// day's missions (copies of the map mission), and the zombies drop a medkit (heals 5) or a tombstone (its reward: parts) at
-        /// a chance.</summary>
+        /// on half the days, and the sign offers the airdrop mission on the next day. The rescue (while the team is not full) and the
+        /// airdrop missions join the day's missions (copies of the map mission), and the zombies drop a medkit (heals 5) or a
+        /// tombstone (its reward: parts) at a chance.</summary>
         public static void AddMapLootPlaces()
         {
             var missions = RAGameManager.FindInstance().MissionManager;
             MapMissionGenerator Mission(string id, string name, AbstractMissionAdjuster adjuster) =>
                 Set(Set(Set(UnityEngine.Object.Instantiate(missions.DefaultMissionGenerators[0]), "missionId", id), "nameKey", name), "beforeStartModifier", adjuster);
             var airdrop = Mission("airdrop", "Missions/Airdrop", ScriptableObject.CreateInstance<AirdropMissionAdjuster>());
-            Set(missions, "regularMissionGenerators", missions.RegularMissionGenerators
-                .Concat(new[] { Mission("rescue", "Missions/Rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>()), airdrop }).ToArray());
+            var rescue = Set(Mission("rescue", "Missions/Rescue", ScriptableObject.CreateInstance<RescueMissionAdjuster>()), "availabilityChecker", ScriptableObject.CreateInstance<AvailableUntilMaxSurvivors>());
+            Set(missions, "regularMissionGenerators", missions.RegularMissionGenerators.Concat(new[] { rescue, airdrop }).ToArray());
 
             var food = Get<GameObject>(UnityEngine.Object.FindObjectOfType<SurvivorLootSpawner>(), "foodItem");
             foreach (var tile in MapTiles().Where(t => t.Connections.Any(c => c.connectionType == ConnectionType.Road)).ToArray())
@@ -289,9 +253,6 @@ namespace Host
             return type;
         }
 
-        /// <summary>The pickups the map's houses may drop besides parts (AddHouseDrops): a weapon, a power, a map piece, energy.</summary>
-        public static AbstractCurrencyLoot[] HouseDrops { get; private set; }
-
         /// <summary>The map's houses (and the secret house) may also drop, as one rare item at a chance of 0.3 a house, one of
         /// these pickups (prefabs, of one weight each): a weapon of the starting team's list into the base's weapons, a power of
         /// the merchant's into the base's power inventory, a piece of the run's map, or 3 of the basic powers' energy.</summary>
@@ -299,9 +260,9 @@ namespace Host
         {
             var kinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(), "startingWeaponList").Objects<WeaponTypeSpecification>();
             var energy = Get<EnergyType>(GameObject.Find("BasicEnergyResetter").GetComponent<EnergyResetter>(), "energyType");
-            HouseDrops = new AbstractCurrencyLoot[] { WeaponDrop(weapons, kinds), PowerDrop(PowerInventory, Get<AbstractScriptableObjectList>(MerchantStock, "powerList")),
+            var drops = new AbstractCurrencyLoot[] { WeaponDrop(weapons, kinds), PowerDrop(PowerInventory, Get<AbstractScriptableObjectList>(MerchantStock, "powerList")),
                 MapPieceDrop(RunMapPieces()), EnergyDrop(energy, 3) };
-            var rare = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", HouseDrops.Select(d => new WeightedItem { itemPrefab = d.gameObject, weight = 1 }).ToArray());
+            var rare = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", drops.Select(d => new WeightedItem { itemPrefab = d.gameObject, weight = 1 }).ToArray());
             var spec = Get<WorldLootCrateSpecification[]>(UnityEngine.Object.FindObjectOfType<LootableHouseSpawner>(), "worldCrateTypes")[0];
             Set(Set(spec, "rareList", rare), "additionalRareItems", 1);
         }
@@ -331,20 +292,6 @@ namespace Host
         static EnergyPickUp EnergyDrop(EnergyType energy, int amount) =>
             LootPrefab<EnergyPickUp>("Energy", (token, _) => Set(Set(token, "energyType", energy), "amount", amount));
 
-        /// <summary>A key to the factory's doors.</summary>
-        public static LootableFactoryKey KeyPickup(Vector3 position) => Place(LootPrefab<LootableFactoryKey>("FactoryKey", (key, _) => key), position);
-
-        /// <summary>A world reward (a tombstone) that opens by itself after this many seconds and drops the reward item beside it.</summary>
-        public static TombstoneReward TombstonePickup(Vector3 position, GameObject reward, float seconds)
-        {
-            var drops = Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = reward, weight = 1 } });
-            return Place(LootPrefab<TombstoneReward>("Tombstone", (tombstone, _) =>
-            {
-                Set(tombstone.gameObject.AddComponent<AutoLootAfterTime>(), "timeToLoot", seconds);
-                return Set(tombstone, "dropList", drops);
-            }), position);
-        }
-
         /// <summary>An item's prefab: its collider, its sprite and its loot component, set up.</summary>
         static T LootPrefab<T>(string name, Func<T, SpriteRenderer, T> setup) where T : AbstractCurrencyLoot
         {
@@ -353,8 +300,5 @@ namespace Host
             var sprite = go.AddComponent<SpriteRenderer>();
             return setup(go.AddComponent<T>(), sprite);
         }
-
-        /// <summary>An instance of the item's prefab at the position.</summary>
-        static T Place<T>(T prefab, Vector3 position) where T : Component => UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
     }
 }

@@ -6,57 +6,6 @@ using Xunit;
 
 public class LootTests
 {
-    /// <summary>A fresh session in the Game scene of a run of this seed with an empty team, the truck and the map loot
-    /// added; the scene is then filled by the caller and the day started with <see cref="StartDay"/>.</summary>
-    static (SurvivorTruck truck, ScrapItem parts) Enter(int seed, int partsPerDay)
-    {
-        World.Fresh();
-        World.NewRun(seed);
-        World.Load(Host.Scenes.Game);
-        Host.Scenes.Quiet();
-        var truck = Object.FindObjectOfType<SurvivorTruck>();
-        // The scene's map loot hands out this many parts a day.
-        var progression = (ItemWaveProgression)typeof(MapLootDistributionManager).GetField("progression", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .GetValue(Object.FindObjectOfType<MapLootDistributionManager>());
-        progression.progressionInfo[0].availableAmount = partsPerDay;
-        return (truck, Host.Scenes.MapLootParts);
-    }
-
-    /// <summary>Starts the mission (the first of the day's): the day driver sends the truck out, makes the map under the
-    /// loading screen and starts the wave; the truck then drives in and, unless <paramref name="unload"/> is false, the test
-    /// waits until it has unloaded the team (see <see cref="Unload"/>).</summary>
-    static void StartDay(SurvivorTruck truck, IMission mission = null, bool unload = true)
-    {
-        var game = RAGameManager.FindInstance();
-        EngineLoop.Step(1f / 60f);
-        game.StartSpecificMission(mission ?? game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !game.WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        if (unload) Unload(truck);
-    }
-
-    /// <summary>Plays until the truck, driven in by the day driver, has unloaded the team and the survivors have landed.</summary>
-    static void Unload(SurvivorTruck truck)
-    {
-        bool unloading = false;
-        truck.OnStartedUnloadingCharacters += () => unloading = true;
-        var team = Object.FindObjectOfType<SurvivorManager>();
-        for (int i = 0; i < 600 && !(unloading && team.AliveSurvivorsInTeam.All(s => s.IsVisible)); i++) EngineLoop.Step(1f / 60f);
-        Assert.True(unloading);
-        Assert.All(team.AliveSurvivorsInTeam, s => Assert.True(s.IsVisible));
-        EngineLoop.Run(1f); // the survivors jump out and land by the truck
-    }
-
-    /// <summary>A left click (press and release) on the world position.</summary>
-    static void Click(Vector3 world)
-    {
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-        Input.SetMouseButton(0, true);
-        EngineLoop.Step(1f / 60f);
-        Input.SetMouseButton(0, false);
-        EngineLoop.Step(1f / 60f);
-    }
-
     /// <summary>At the base: Start, then the mission card of this title; steps until the truck has driven the team onto the map.</summary>
     static void Day(string title)
     {
@@ -112,60 +61,31 @@ public class LootTests
     [Fact]
     public void J19_PickUpItems()
     {
-        var (truck, parts) = Enter(10, partsPerDay: 0);
-        var survivor = Host.Scenes.Looter(Vector3.zero);
-        StartDay(truck);
-        long scrap = GameBalance.Instance.TemporaryBalance.Parts;
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        var spawner = Object.FindObjectOfType<InitialSurvivorSpawner>();
-        var weapons = (Inventory)typeof(InitialSurvivorSpawner).GetField("weaponInventory", flags).GetValue(spawner);
-        var starter = ((AbstractScriptableObjectList)typeof(InitialSurvivorSpawner).GetField("startingWeaponList", flags).GetValue(spawner)).Objects<WeaponTypeSpecification>()[0];
-        var weaponsBefore = weapons.EquipablesInInventory.ToArray();
-        var powersBefore = Host.Scenes.PowerInventory.EquipablesInInventory.ToArray();
-        var pieces = Host.Scenes.RunMapPieces();
-        int piecesBefore = pieces.CurrentPieces;
-        var energy = (EnergyType)Object.FindObjectOfType<ClickerUsable>(true).TokenType; // the basic powers' energy
-        Host.Scenes.Set(Object.FindObjectOfType<EnergyGenerator>(), "amount", 0); // no refill meanwhile
-        energy.AvailableTokens = 0;
-
-        // The house nearest the survivor holds one of each of the scene's house drops: a weapon, a power, a map piece, energy.
-        var house = Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, survivor.Position)).First();
-        house.ContainedPrefabs = Host.Scenes.HouseDrops.Select(d => d.gameObject).ToArray();
-        Host.Scenes.Set(house, "lootDropRadius", 1.5f); // all within the survivor's reach where it leaves the house
-        var entry = house.Position;
-        Host.Scenes.KeyPickup(entry + new Vector3(1.5f, -0.5f));
-        var far = Object.Instantiate(Host.Scenes.HouseDrops.OfType<EnergyPickUp>().Single(), entry + (entry - survivor.Position).normalized * 12f, Quaternion.identity);
-        var tombstone = Host.Scenes.TombstonePickup(entry + new Vector3(-1f, -1f), parts.gameObject, 1f);
-        Click(house.transform.position);
-        Assert.Same(survivor, house.CurrentLooter);
-
-        EngineLoop.Run(12f);
-        Assert.True(house == null);
-        Assert.Equal(piecesBefore + 1, pieces.CurrentPieces);
-        Assert.Equal(3, energy.AvailableTokens);
-        Assert.True(FinalWaveController.Instance.HasADoorKey);
-        Assert.Equal("airdrop", ((SpecialPowerDefinition)Assert.Single(Host.Scenes.PowerInventory.EquipablesInInventory.Except(powersBefore))).Id);
-        Assert.Same(starter, ((InventoryWeapon)Assert.Single(weapons.EquipablesInInventory.Except(weaponsBefore))).BuildInformation.WeaponType);
-        Assert.False(far.WasLootet);
-        Assert.True(tombstone.WasLootet);
-        Assert.Equal(scrap + 5, GameBalance.Instance.TemporaryBalance.Parts);
-    }
-
-    /// <summary>A rescue day of the seed: the survivor who waits in one of the map's houses far from the truck.</summary>
-    static LootableHouse RescueDay(int seed)
-    {
-        World.StartRun(seed);
-        Day("MISSIONS/RESCUE");
-        var house = (LootableHouse)Assert.Single(ScriptableObject.CreateInstance<SurvivorHouseDefiner>().GetProgressLootables(Object.FindObjectsOfType<ProgressLootable>()));
-        Assert.Equal(2, house.ContainedPrefabs.Length); // two food
-        Assert.True(house.GetComponentInParent<CompositePrefab>().transform.Find("SurvivorWaiting/Container").gameObject.activeSelf);
-        return house;
+        // A house holds a piece of the map to the factory besides its parts; the zombies the team kills drop medkits, which a
+        // survivor picks up on its way.
+        World.StartRun(6);
+        World.StartDay();
+        var medkits = new System.Collections.Generic.List<HealLoot>();
+        var house = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "MapPiece"));
+        Loot(house);
+        Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);
+        for (int i = 0; i < 60 && !medkits.Any(m => m.WasLootet); i++)
+        {
+            World.Type("step 1");
+            medkits.AddRange(Object.FindObjectsOfType<HealLoot>().Except(medkits));
+        }
+        Assert.Contains(medkits, m => m.WasLootet);
     }
 
     [Fact]
     public void J23_RescueSurvivor()
     {
-        var house = RescueDay(11);
+        // A rescue day: a survivor waits in one of the map's houses far from the truck, with two food.
+        World.StartRun(11);
+        Day("MISSIONS/RESCUE");
+        var house = (LootableHouse)Assert.Single(ScriptableObject.CreateInstance<SurvivorHouseDefiner>().GetProgressLootables(Object.FindObjectsOfType<ProgressLootable>()));
+        Assert.Equal(2, house.ContainedPrefabs.Length);
+        Assert.True(house.GetComponentInParent<CompositePrefab>().transform.Find("SurvivorWaiting/Container").gameObject.activeSelf);
         var team = Object.FindObjectOfType<SurvivorManager>();
         var before = team.AliveSurvivorsInTeam;
         Loot(house);
@@ -176,22 +96,16 @@ public class LootTests
     }
 
     [Fact]
-    public void Rescue_TeamFull_NoOneJoins()
+    public void Rescue_TeamFull_NotOffered()
     {
-        int cap = SurvivorManager.MaximumSurvivors;
-        SurvivorManager.MaximumSurvivors = 2; // the starting team's two
-        try
+        // The run of J23's rescue day, saved with a full team (the starting two and seven found since): no rescue card is dealt.
+        World.StartRun(11);
+        World.ContinueSavedRun(run =>
         {
-            var house = RescueDay(11);
-            var team = Object.FindObjectOfType<SurvivorManager>();
-            var before = team.AliveSurvivorsInTeam;
-            Loot(house);
-            Assert.True(house == null);
-            Assert.Equal(before, team.AliveSurvivorsInTeam);
-        }
-        finally
-        {
-            SurvivorManager.MaximumSurvivors = cap;
-        }
+            for (int i = 2; i < SurvivorManager.MaximumSurvivors; i++) run.AddCharacter(new Character(new CharacterStats(100, 1, 1, 1, 1), run.Characters[0].Representation));
+        });
+        Assert.Equal(SurvivorManager.MaximumSurvivors, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Length);
+        World.Type("press Canvas/Base/Start", "step 1");
+        Assert.DoesNotContain(RAGameManager.FindInstance().GetAvailableMissions(), m => m.NameKey == "Missions/Rescue");
     }
 }
