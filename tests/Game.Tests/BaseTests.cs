@@ -23,17 +23,30 @@ public class BaseTests
     [Fact]
     public void J30_Weapons()
     {
+        // A returning player's run with a part and a broken pistol found earlier in its inventory.
         World.StartRun(5);
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+        var weapons = save.Load<InventoryWeaponSerialization[]>("weaponInventory");
+        var broken = new InventoryWeaponSerialization { weaponId = weapons[0].weaponId, characterId = "" };
+        save.Save("weaponInventory", weapons.Append(broken).ToArray());
+        World.Type("mouse 0 0");
+        World.ContinueSavedRun(run => run.Parts = 1);
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
 
         // The first survivor puts its pistol down (the empty card); pointed at in the second's panel, it is compared with the
-        // second's pistol, then sold for 4 + half its repair cost.
+        // second's pistol. The broken one pressed asks 10 parts for its repair: refused with one part.
         World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}", "step 0.5", $"press {PortraitOf(team[1])}", "step 0.5", $"hover {Card}#2", "step 0.5");
         Assert.Null(team[0].Character.Stats.WeaponItemSlot);
         Assert.Contains("weaponDamagePerSecond \"15\"", World.Type("show BaseUI/Canvas/WeaponComparisonBubble"));
-        World.Type("action SellWeapon", "step 0.3", "press Popup/Confirm", "step 0.5");
-        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/PartsBalance"));
-        Assert.Same(team[1], ((InventoryWeapon)Assert.Single(Host.Scenes.WeaponInventory.EquipablesInInventory)).CharacterAssignedTo);
+        Assert.Contains("INSUFFICIENT_SCRAP", World.Type($"press {Card}#3", "step 0.5", "show Popup"));
+        World.Type("press Popup/Cancel", "step 0.5");
+
+        // The pistol put down is sold for 4 + half its repair cost; with the ten parts the broken one is repaired.
+        World.Type($"hover {Card}#2", "step 0.3", "action SellWeapon", "step 0.3", "press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"10\"", World.Type("show BaseUI/Canvas/PartsBalance"));
+        World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}#2", "step 0.5", "press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"0\"", World.Type("show BaseUI/Canvas/PartsBalance"));
+        Assert.All(Host.Scenes.WeaponInventory.EquipablesInInventory, w => Assert.True(((InventoryWeapon)w).IsRepaired));
     }
 
     [Fact]
