@@ -51,32 +51,39 @@ public class PowerTests
         EngineLoop.Step(1f / 60f);
     }
 
+    /// <summary>Moves the mouse onto the world position and clicks there with the right button.</summary>
+    static void RightClickOn(Vector3 world)
+    {
+        var screen = Camera.main.WorldToScreenPoint(world);
+        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse1");
+    }
+
     [Fact]
     public void J20_UseAPower()
     {
-        var (_, prefab) = Enter(2);
+        World.StartRun(1);
+        World.StartDay();
+        var airstrike = Object.FindObjectOfType<ClickerUsable>(true);
         var energy = (EnergyType)airstrike.TokenType;
-        Assert.Equal(10, energy.AvailableTokens);
-        var zombie = Object.Instantiate(prefab, new Vector3(3f, 2f, 0f), Quaternion.identity);
-        EngineLoop.Step(1f / 60f);
-
-        ClickAt(zombie.Position); // no power selected: the click does nothing
+        Assert.Equal(10, energy.AvailableTokens); // full at the day's start
+        var zombie = Object.FindObjectsOfType<StupidEnemy>().OrderBy(z => z.Position.magnitude).First();
+        RightClickOn(zombie.Position); // no power selected: the click does nothing
         Assert.Equal(10, energy.AvailableTokens);
 
-        Object.FindObjectOfType<UsableToggleGenerator>().GetComponentInChildren<Toggle>().Press();
+        World.Type("press BasicPowers/UsableToggle(Clone)");
         Assert.Same(airstrike, Object.FindObjectOfType<UsableManager>().CurrentActiveUsable);
-        ClickAt(zombie.Position);
+        RightClickOn(zombie.Position);
         Assert.Equal(0, energy.AvailableTokens);
-        EngineLoop.Run(1f);
+        World.Type("step 1");
         Assert.True(zombie.IsCompletelyDamaged);
 
-        EngineLoop.Run(2f);
+        World.Type("step 2");
         Assert.InRange(energy.AvailableTokens, 2, 3);
         int refused = 0;
         airstrike.OnNotEnoughEnergy += () => refused++;
-        ClickAt(Vector3.zero);
+        RightClickOn(Vector3.zero);
         Assert.Equal(1, refused);
-        EngineLoop.Run(10f);
+        World.Type("step 10");
         Assert.Equal(10, energy.AvailableTokens);
     }
 
