@@ -227,7 +227,7 @@ namespace Host
             return item;
         }
 
-        /// <summary>The base item parts: the slots (the save's, the first one open in a new run), the slots panel with its
+        /// <summary>The base item parts: the slots (the save's, the first one open in a new run), the slot filler, the slots panel with its
         /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item info bubble, and each item's equip effect.</summary>
         public static Action<Transform> BaseItems(params BaseItemDefinition[] items) => canvas =>
         {
@@ -249,6 +249,9 @@ namespace Host
             Set(inventoryPanel, "newItemBadge", Set(badge, "inventory", BaseItemInventory));
             Set(inventoryPanel, "itemPrefab", ItemIcon<BaseItemRepresentation>("BaseItemCard"));
 
+            var filler = Make("BaseSlotFiller", root, typeof(BaseSlotFiller)).GetComponent<BaseSlotFiller>();
+            Set(Set(filler, "baseItemInventory", BaseItemInventory), "baseItemSlotManager", slots);
+            Set(Set(filler, "startingUnlockedSlots", 0), "itemsToSpawn", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[0]));
 
             foreach (var item in items)
             {
@@ -294,14 +297,17 @@ namespace Host
             return upgradable ? Set(power, "upgrade", Power(id + "_plus", false)) : power;
         }
 
-        /// <summary>The special power parts: the slot unlocker (the slots, each with its energy and refiller, are the save's), the
+        /// <summary>The special power parts: slots (each with its energy and refiller), the slot manager and unlocker, the
         /// slots panel with its portraits and ready overlays (prefabs), the power inventory panel with its cards (prefab),
         /// the power info bubble, and the dice that takes the day's power (chosen among these powers) when the truck leaves.</summary>
-        public static Action<Transform> PowerSlots(SpecialPowerDefinition dice, params SpecialPowerDefinition[] powersOfTheDay) => canvas =>
+        public static Action<Transform> PowerSlots(int slotCount, SpecialPowerDefinition dice, params SpecialPowerDefinition[] powersOfTheDay) => canvas =>
         {
             PowerInventory = (Inventory)Get(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "powersInventory");
             var root = canvas.parent;
-            var manager = UnityEngine.Object.FindObjectOfType<SpecialPowerSlotManager>(); // its slots made with the save's parts
+            var slots = Make("PowerSlots", root).transform;
+            for (int i = 0; i < slotCount; i++) PowerSlot("PowerSlot" + (i + 1), slots);
+            // The scene's slot manager finds these slots as it would have on waking with them.
+            var manager = Set(UnityEngine.Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null);
             Set(Make("SpecialSlotUnlocker", root, typeof(SpecialSlotUnlocker)).GetComponent<SpecialSlotUnlocker>(), "unlockSound", Sound("unlock"));
             Fill(Ui("SpecialPowerInfoBubble", canvas, typeof(CanvasGroup), typeof(SpecialPowerInfoBubble)).GetComponent<SpecialPowerInfoBubble>());
 

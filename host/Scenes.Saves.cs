@@ -47,7 +47,7 @@ namespace Host
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += join;
         }
 
-        /// <summary>A new run's base items (the first in the open slot) and powers, given once the scene's save has loaded and
+        /// <summary>A new run's base items and powers, given once the scene's save has loaded and
         /// found none (a continued run's come from the save).</summary>
         static void NewRunKit(BaseItemDefinition[] items, params SpecialPowerDefinition[] powers)
         {
@@ -58,7 +58,6 @@ namespace Host
                 if (PowerInventory.EquipablesInInventory.Any()) return;
                 foreach (var item in items) BaseItemInventory.AddToInventory(item);
                 foreach (var power in powers) PowerInventory.AddToInventory(power);
-                BaseItemSlots.Slots[0].Equip(items[0]);
             };
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += give;
         }
@@ -67,9 +66,9 @@ namespace Host
         public static BaseItemSlotManager BaseItemSlots { get; private set; }
 
         /// <summary>The Game scene's run parts over the scene's pieces (its weapons, the weapon kinds, base items and powers a run
-        /// may hold, the merchant's item and power inventories, the item slots and the power slots, made here), joined before
+        /// may hold, the merchant's item and power inventories, the item slots, made here), joined before
         /// the game manager loads the save; returns the parts the scene's save holds itself.</summary>
-        static ScriptableObject[] RunSaves(Inventory weapons, ScriptableObject[] weaponKinds, ScriptableObject[] items, ScriptableObject[] powers, int powerSlots)
+        static ScriptableObject[] RunSaves(Inventory weapons, ScriptableObject[] weaponKinds, ScriptableObject[] items, ScriptableObject[] powers)
         {
             var own = RunParts(Game);
             Set(runWeapons, "weaponInventory", weapons);
@@ -82,10 +81,6 @@ namespace Host
             BaseItemSlots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
             Set(Set(Set(runItems, "equipableInventory", Get(merchant, "itemsInventory")), "itemTypeList", itemList), "baseItemSlotManager", BaseItemSlots);
             Set(Set(runPowers, "equipableInventory", Get(merchant, "powersInventory")), "itemTypeList", powerList);
-            // The power slots, which the scene's slot manager finds as it would have on waking with them.
-            var slots = Make("PowerSlots", null).transform;
-            for (int i = 0; i < powerSlots; i++) PowerSlot("PowerSlot" + (i + 1), slots);
-            Set(Object.FindObjectOfType<SpecialPowerSlotManager>(), "_slots", null);
             return own;
         }
     }

@@ -62,6 +62,7 @@ public class FightTests
         foreach (var survivor in Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam)
             survivor.ReceivedDamage += (_, d) => hits.Add((((StupidEnemy)d.dealer).TypeStats.Id, d));
         bool Special(Damage d) => special == "jumper" ? d.damage == 20f : d.damageType == DamageType.Poison;
+        World.Type("mouse 0 0", "action AttackPosition down"); // the squad holds its fire on a far corner: the zombies close in
         for (int i = 0; i < 30 && !hits.Any(h => h.kind == special && Special(h.damage)); i++) World.Type("step 0.5");
         Assert.Contains(hits, h => h.kind == special && Special(h.damage));
     }
