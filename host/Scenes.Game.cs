@@ -90,7 +90,7 @@ namespace Host
             AddDaySummary(null, weapons);
             // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
-            // The day's objective system (the day's objectives come with the missions).
+            // The day's objective system and its panel (the day's objectives come with the map's houses).
             AddDayObjectiveSystem();
             // J47: the meta objective slots' compact status and overview.
             AddObjectiveSystem(GameObject.Find("Canvas").transform);
@@ -117,6 +117,7 @@ namespace Host
             // the vending machines of the merchant's stock, placed on the generated map by their spawners.
             AddSurvivorHouses(weapons);
             AddVendingMachines(MerchantStock);
+            AddHouseObjectives(); // J22: the day's objectives of looting the map's houses and rescuing survivors
             // J27: the final wave: its mission (offered once the run holds four map pieces) and the factory's two rooms, put
             // once the map is made beside the map's survivor spawn point (the first) and further off (the second).
             AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));

@@ -130,35 +130,28 @@ namespace Host
             slot.SetActive(true);
         }
 
-        /// <summary>Adds the day's objective system and the truck's start point on the map, and makes the objective "kill
-        /// zombies of this type" of this scope; the map's markers add to its target. Returns the objective.</summary>
-        public static KillObjectiveDefinition AddDayObjectives(GameObjectiveScope scope, ZombieType zombieType)
-        {
-            AddDayObjectiveSystem();
-            Object.FindObjectOfType<SurvivorTruck>().truckMapStartPoint = Make("TruckMapStart", null).transform;
-            var objective = Set(ScriptableObject.CreateInstance<KillObjectiveDefinition>(), "_id", "kill_walkers");
-            Set(objective, "formattedDescriptionKey", "objectives/kill");
-            Set(objective, "enemyType", new[] { zombieType });
-            Set(objective, "scope", scope);
-            return objective;
-        }
-
-        /// <summary>The day's objective system and its scope enforcer (both find the game manager on waking), where missing.</summary>
+        /// <summary>The day's objective system and its scope enforcer (both find the game manager on waking), and the panel
+        /// under the canvas that shows the day's objectives (each a line and its count) once the truck is on the map.</summary>
         public static void AddDayObjectiveSystem()
         {
-            if (Object.FindObjectOfType<MissionBasedObjectiveSysten>() == null) Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten));
-            if (Object.FindObjectOfType<GameObjectiveScopeEnforcer>() == null) Make("GameObjectiveScopeEnforcer", null, typeof(GameObjectiveScopeEnforcer));
+            Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten));
+            Make("GameObjectiveScopeEnforcer", null, typeof(GameObjectiveScopeEnforcer));
+            var panel = Ui<TutorialObjectivePanel>("DayObjectives", GameObject.Find("Canvas").transform);
+            var shown = Ui("Panel", panel.transform);
+            Set(Set(panel, "parent", shown), "content", Ui("Content", shown.transform).transform);
+            Set(panel, "objectivePrefab", Fill(EngineLoop.CreatePrefab("Objective").AddComponent<ObjectiveRepresentation>()));
+            Fill(panel);
         }
 
-        /// <summary>A marker of a placed map piece that adds one to the objective's target.</summary>
-        public static DynamicObjectiveMarker AddObjectiveMarker(AbstractObjectiveDefinition objective, Vector3 position)
+        /// <summary>The day's objectives on the map: each lootable house that the houses' spawner (AddSurvivorHouses) puts on
+        /// the map adds one to the day's objective of looting houses, or to that of rescuing survivors where a survivor waits.</summary>
+        public static void AddHouseObjectives()
         {
-            var marker = Make("ObjectiveMarker", null);
-            marker.SetActive(false);
-            marker.transform.position = position;
-            var component = Set(marker.AddComponent<DynamicObjectiveMarker>(), "targetObjective", objective);
-            marker.SetActive(true);
-            return component;
+            ProgressLootableObjective Objective(string id, AbstractProgressLootableDefiner definer) =>
+                Set(Set(Set(ScriptableObject.CreateInstance<ProgressLootableObjective>(), "_id", id), "formattedDescriptionKey", "objectives/" + id), "definer", definer);
+            var house = Get<GameObject>(Object.FindObjectOfType<LootableHouseSpawner>(), "lootableHousePrefab");
+            Set(house.AddComponent<HouseObjectiveMarker>(), "houseObjective", Objective("loot_houses", ScriptableObject.CreateInstance<LootableHouseDefiner>()));
+            Set(house.GetComponent<HouseObjectiveMarker>(), "survivorObjective", Objective("rescue_survivors", ScriptableObject.CreateInstance<SurvivorHouseDefiner>()));
         }
 
         /// <summary>Adds the merchant's shop (its inventories of weapons, powers and items), its panel and the purchase prompt,

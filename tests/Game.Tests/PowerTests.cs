@@ -87,56 +87,30 @@ public class PowerTests
         Assert.Equal(10, energy.AvailableTokens);
     }
 
-    /// <summary>Kills the zombie as the survivor's blow would, with the kill observer tracking it as the spawners' observer does.</summary>
-    static void Kill(StupidEnemy zombie, CharacterBehaviour survivor)
-    {
-        KillObserver.Instance.Register(zombie);
-        zombie.DealDamage(new Damage { damage = 1000, dealer = survivor });
-        EngineLoop.Run(0.1f);
-    }
-
-    static (CharacterBehaviour survivor, StupidEnemy zombie, AbstractObjectiveDefinition objective) EnterWithObjective(ScopeType scope, float duration)
-    {
-        KillObjectiveDefinition objective = null;
-        var (survivor, prefab) = Enter(5,
-            zombie => objective = Host.Scenes.AddDayObjectives(new GameObjectiveScope { scopeType = scope, duration = duration }, zombie.TypeStats),
-            () => { Host.Scenes.AddObjectiveMarker(objective, new Vector3(2f, 0f, 0f)); Host.Scenes.AddObjectiveMarker(objective, new Vector3(-2f, 0f, 0f)); });
-        EngineLoop.Run(2f);
-        var current = Object.FindObjectOfType<MissionBasedObjectiveSysten>().CurrentObjectives.Single();
-        Assert.Equal(objective.ID, current.ID);
-        return (survivor, prefab, current);
-    }
-
     [Fact]
     public void J22_DayObjectives()
     {
-        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Days, 1f);
+        World.StartRun(2);
+        World.StartDay();
         var system = Object.FindObjectOfType<MissionBasedObjectiveSysten>();
+        var houses = Object.FindObjectsOfType<LootableHouse>();
+        var objective = system.CurrentObjectives.Single(); // no survivor waits on this map: only the houses to loot
+        Assert.Equal(new[] { 2, 2 }, new[] { houses.Length, objective.Quantity });
+        Assert.Contains("\"• objectives/loot_houses\"", World.Type("show Canvas/DayObjectives"));
         int completions = 0;
         system.OnAllObjectivesComplete += () => completions++;
-        Assert.Equal(2, objective.Quantity);
-        Assert.Equal(0f, objective.Progress);
 
-        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
-        Assert.Equal(0.5f, objective.Progress);
-        Assert.Equal(0, completions);
-        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
+        foreach (var (house, shown) in houses.Zip(new[] { "\"1/2\"", "objectives/loot_houses" }))
+        {
+            World.PanTo(house.gameObject);
+            World.Type($"click {World.PathOf(house.gameObject)}");
+            for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
+            Assert.Contains(shown, World.Type("show Canvas/DayObjectives"));
+        }
         Assert.True(objective.Completed);
         Assert.Equal(1, completions);
         Assert.Empty(system.CurrentObjectives);
-    }
-
-    [Fact]
-    public void J22_ObjectiveProgressLapsesWithItsScope()
-    {
-        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Seconds, 5f);
-        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
-        Assert.Equal(0.5f, objective.Progress);
-        EngineLoop.Run(6f);
-        Assert.Equal(0f, objective.Progress);
-        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
-        Assert.Equal(0.5f, objective.Progress);
-        Assert.False(objective.Completed);
+        Assert.DoesNotContain("/2", World.Type("show Canvas/DayObjectives")); // its count goes once it is complete
     }
 
     [Fact]
