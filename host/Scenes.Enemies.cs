@@ -57,7 +57,8 @@ namespace Host
             return new[] { jumper, lightning, gas, thief };
         }
 
-        /// <summary>The final wave's boss: a kind of zombie of its own whose prefab is the boss class.</summary>
-        static StupidEnemy Boss() => Kind<ZombieBoss>("boss", 10, 1000f, 20f).LeveledPrefabs[0];
+        /// <summary>The final wave's boss: a kind of zombie of its own (as strong as a few walkers: a team of two brings it down)
+        /// whose prefab is the boss class.</summary>
+        static StupidEnemy Boss() => Kind<ZombieBoss>("boss", 10, 300f, 10f).LeveledPrefabs[0];
     }
 }

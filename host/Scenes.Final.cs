@@ -122,7 +122,6 @@ namespace Host
             var machine = Make("Machine", rooms[1].transform, typeof(CircleCollider2D), typeof(GenericLootableMachine));
             machine.transform.localPosition = new Vector3(0f, 2f, 0f);
             Set(Set(machine.GetComponent<GenericLootableMachine>(), "timeNeeded", 1f), "containedPrefabs", new[] { key });
-            FactoryRooms = rooms;
             // The survivors follow the team to an opened factory door.
             Get<GameObject>(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab").AddComponent<GroupToFactoryDoorHandler>();
             foreach (var room in rooms) room.gameObject.SetActive(false);
@@ -134,9 +133,6 @@ namespace Host
                 rooms[1].transform.position = spawn.position + second;
             };
         }
-
-        /// <summary>The Game scene's factory rooms (AddFactory), first and second.</summary>
-        public static FactoryRoom[] FactoryRooms { get; private set; }
 
         /// <summary>A factory room at the position: its spawn point, a spawner (started by the room's event; the day's kinds
         /// of zombie) with one zombie spawn, an alarm over that spawner, and a locked door (a FactoryDoorLock showing the door only with a key).</summary>

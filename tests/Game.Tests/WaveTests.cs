@@ -7,61 +7,6 @@ public class WaveTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
-    /// <summary>A fresh session in the Game scene, in a run of this seed, with one survivor waiting to join the team: it can
-    /// loot and go through the factory's doors.</summary>
-    static CharacterBehaviour Enter(int seed, int health = 10)
-    {
-        World.Fresh();
-        World.NewRun(seed);
-        World.Load(Host.Scenes.Game);
-        var survivor = new GameObject("Survivor");
-        survivor.SetActive(false);
-        survivor.AddComponent<AIPathDDFast>();
-        survivor.AddComponent<FleeToBaseHandler>();
-        survivor.AddComponent<GroupToFactoryDoorHandler>();
-        survivor.AddComponent<LootableProgressLootBehaviour>();
-        survivor.AddComponent<LootSack>();
-        var behaviour = survivor.AddComponent<CharacterBehaviour>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(health, 1, 1, 1, 1), Host.Scenes.Skinned()));
-        survivor.SetActive(true);
-        return behaviour;
-    }
-
-    /// <summary>Chooses the mission and plays until the day runs: the day's driver dispatches the truck, the map is
-    /// generated under the loading screen, the wave starts and the truck drives in and unloads the survivor.
-    /// <paramref name="atStart"/> runs one frame after the wave started. Returns the seconds played since the wave started.</summary>
-    static float Play(IMission mission, CharacterBehaviour survivor, System.Action atStart = null)
-    {
-        EngineLoop.Step(1f / 60f);
-        Game().StartSpecificMission(mission);
-        for (int i = 0; i < 600 && !Game().WaveInfo.IsWaveRunning; i++) EngineLoop.Step(1f / 60f);
-        Assert.True(Game().WaveInfo.IsWaveRunning);
-        float started = Time.time;
-        EngineLoop.Step(1f / 60f);
-        atStart?.Invoke();
-        for (int i = 0; i < 600 && !survivor.IsVisible; i++) EngineLoop.Step(1f / 60f);
-        Assert.True(Game().WaveInfo.IsWaveRunning);
-        Assert.True(survivor.IsVisible);
-        return Time.time - started;
-    }
-
-    /// <summary>Wins the day and plays until the truck has driven back to the base and unloaded the survivor there.</summary>
-    static void WinAndReturn(CharacterBehaviour survivor)
-    {
-        bool returned = false;
-        System.Action onReturned = () => returned = true;
-        var dispatcher = Object.FindObjectOfType<SurvivorTruckDispatcher>();
-        dispatcher.OnFinishedReturning += onReturned;
-        Game().WinWave();
-        for (int i = 0; i < 1200 && !(returned && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
-        dispatcher.OnFinishedReturning -= onReturned;
-        Assert.True(returned);
-        Assert.True(survivor.IsVisible);
-        Assert.False(Game().WaveInfo.IsWaveRunning);
-    }
-
-    static StupidEnemy[] Zombies() => Object.FindObjectsOfType<StupidEnemy>().Where(z => z.gameObject.activeInHierarchy).ToArray();
-
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
@@ -98,60 +43,48 @@ public class WaveTests
     [Fact]
     public void J27_FinalWave()
     {
-        var survivor = Enter(9, health: 100000);
-        Random.InitState(9);
-        // The scene's factory: its first room beside the truck once the map is made, the second further off.
-        var rooms = Host.Scenes.FactoryRooms;
-        EngineLoop.Step(1f / 60f);
-        var game = Game();
+        // A returning player's run, its save holding the three map pieces found on earlier days: the day's first house
+        // holds the fourth. The next day's cards are event days; after one, the final wave is dealt beside the maps.
+        World.StartRun(2);
+        World.ContinueSavedRun(run => run.FoundMapPieces = 3);
+        World.StartDay();
+        Assert.True(World.LootAHouseAndDriveBack());
+        Assert.Equal(4, Host.Scenes.RunMapPieces().CurrentPieces);
+        World.Type("step 3", "press Canvas/Base/Start", "step 1");
+        Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is FinalWaveMission);
+        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)", "step 8", "press Canvas/Base/Start", "step 1");
+        Assert.IsType<FinalWaveMission>(Game().GetAvailableMissions()[3]);
         var final = Object.FindObjectOfType<FinalWaveController>();
-        var sack = survivor.GetComponent<LootSack>();
         bool? finished = null;
-        game.GameFinished += won => finished = won;
-
-        // All four map pieces found: the final wave is among the day's missions.
-        Assert.DoesNotContain(game.GetAvailableMissions(), m => m is FinalWaveMission);
-        var pieces = (MapPieceManager)typeof(MissionSelectionManager).GetField("mapPieceManager",
-            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.MissionManager);
-        for (int i = 0; i < 4; i++) pieces.AddPiece();
-        Play(game.GetAvailableMissions().OfType<FinalWaveMission>().Single(), survivor);
+        Game().GameFinished += won => finished = won;
+        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#4", "step 8");
         Assert.True(final.FinalWaveActivated);
-        Assert.Equal(0, final.RoomIndex);
-        Assert.Equal(0f, game.DayProgress.Progress);
+        void StepUntil(System.Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) World.Type("step 0.5"); }
 
-        // The first room: its alarm goes off; its boss dies and drops the key, which unlocks the door.
-        EngineLoop.Run(6f);
-        Assert.True(rooms[0].GetComponentInChildren<FactoryAlarmSystem>().AlarmOn);
-        Assert.Equal(1f, game.DayProgress.Progress);
-        var door = rooms[0].GetComponentInChildren<FactoryDoor>(true);
-        Assert.False(door.gameObject.activeInHierarchy);
-        var boss = Object.FindObjectsOfType<StupidEnemy>().Single(z => z.TypeStats.Id == "boss");
-        Assert.True(Vector2.Distance(rooms[0].transform.Find("ZombieSpawn").position, boss.Position) < 2f); // in its room
-        boss.DealDamage(new Damage { damage = 1000000, damageType = DamageType.Kinetic });
-        EngineLoop.Run(1f);
-        Object.FindObjectOfType<LootableFactoryKey>().Loot(sack);
-        Assert.True(final.HasADoorKey);
-        Assert.True(door.gameObject.activeInHierarchy);
-
-        // The survivor opens the door and goes through: the second room, its spawn point, the key used up, the alarm off.
-        door.Loot(sack);
-        for (int i = 0; i < 1200 && final.RoomIndex == 0; i++) EngineLoop.Step(1f / 60f);
+        // The first room beside the truck: its alarm goes off; the team kills its boss, whose key it picks up; the door
+        // shows and, clicked, is opened: the team goes through into the second room, the key used up, the alarm off.
+        var alarm = World.Find("BossRoom/Alarm").GetComponent<FactoryAlarmSystem>();
+        Assert.False(World.Find("BossRoom/Door/Lootable").activeInHierarchy);
+        StepUntil(() => Object.FindObjectOfType<LootableFactoryKey>() != null);
+        World.HoldMouseOver(Object.FindObjectOfType<LootableFactoryKey>().Position, 10f, () => final.HasADoorKey);
+        Assert.True(alarm.AlarmOn);
+        Assert.DoesNotContain(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "boss");
+        World.Type("click BossRoom/Door/Lootable");
+        StepUntil(() => final.RoomIndex == 1);
         Assert.Equal(1, final.RoomIndex);
-        Assert.True(survivor.IsVisible);
-        Assert.True(Vector2.Distance(survivor.Position, rooms[1].SpawnPosition) < 1.5f);
         Assert.False(final.HasADoorKey);
-        Assert.False(rooms[0].GetComponentInChildren<FactoryAlarmSystem>().AlarmOn);
-        Assert.Null(finished);
+        Assert.False(alarm.AlarmOn);
 
-        // The second room: the machine holds the key of the last door; through it the run is won.
-        rooms[1].GetComponentInChildren<GenericLootableMachine>().Loot(sack);
-        for (int i = 0; i < 20 && Object.FindObjectOfType<LootableFactoryKey>() == null; i++) EngineLoop.Run(1f);
-        Object.FindObjectOfType<LootableFactoryKey>().Loot(sack);
-        EngineLoop.Step(1f / 60f);
-        rooms[1].GetComponentInChildren<FactoryDoor>().Loot(sack);
-        for (int i = 0; i < 20 && finished == null; i++) EngineLoop.Run(1f);
+        // The second room: the machine clicked holds the key of the last door; through it the run is won.
+        World.PanTo(World.Find("MachineRoom/Machine"));
+        World.Type("click MachineRoom/Machine");
+        StepUntil(() => Object.FindObjectOfType<LootableFactoryKey>() != null);
+        World.HoldMouseOver(Object.FindObjectOfType<LootableFactoryKey>().Position, 10f, () => final.HasADoorKey);
+        World.Type("click MachineRoom/Door/Lootable");
+        StepUntil(() => finished != null);
         Assert.True(finished);
         Assert.True(final.IsFinaLWaveWon());
-        Assert.False(game.WaveInfo.IsWaveRunning);
+        World.Type("step 8");
+        Assert.True(World.Find("Canvas/EndGamePanel/victoryObject").activeSelf);
     }
 }
