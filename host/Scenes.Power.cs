@@ -232,12 +232,13 @@ namespace Host
         /// <summary>The stock definition of the vending machines of the scene's merchant (AddMerchant).</summary>
         public static ShopItemsDefinition MerchantStock { get; private set; }
 
-        /// <summary>The vending machines: a spawn point in the middle of each tile of the map's tile bank without a house, and the
-        /// spawner that, once the map's houses are placed, puts a vending machine (selling the stock for parts, opened in 3
-        /// seconds) on one of the spawn points far from the truck (spawn chance 1). The scene's houses come first (AddSurvivorHouses).</summary>
+        /// <summary>The vending machines: a spawn point in the middle of each tile of the map's tile bank with a road (on the
+        /// crossings alone, a small map seldom had one more than 10 units from the truck), and the spawner that, once the map's
+        /// houses are placed, puts a vending machine (selling the stock for parts, opened in 3 seconds) on one of the spawn
+        /// points far from the truck (spawn chance 1). The scene's houses come first (AddSurvivorHouses).</summary>
         public static VendingMachineSpawner AddVendingMachines(ShopItemsDefinition stock)
         {
-            foreach (var tile in MapTiles().Where(t => t.Connections.All(c => c.connectionType == ConnectionType.Road)))
+            foreach (var tile in MapTiles().Where(t => t.Connections.Any(c => c.connectionType == ConnectionType.Road)))
                 Make("VendingMachineSpawnPoint", tile.transform, typeof(VendingMachineSpawnPoint)).transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
             var prefab = EngineLoop.CreatePrefab("VendingMachine");
             prefab.AddComponent<BoxCollider2D>();

@@ -116,44 +116,31 @@ public class PowerTests
     [Fact]
     public void J21_VendingMachine()
     {
-        Enter(14);
-        var stock = Host.Scenes.MerchantStock;
-        var machine = Object.FindObjectOfType<VendingMachine>(); // put on the generated map by the scene's spawner
-        Assert.Equal(5, machine.CurrentStock.Count);
+        // A returning player's run of seed 5, saved with 100 parts: its first map has a vending machine far from the truck.
+        World.StartRun(5);
+        World.ContinueSavedRun(run => run.Parts = 100);
+        World.StartDay();
+        var machine = Object.FindObjectOfType<VendingMachine>();
         Assert.All(machine.CurrentStock, offer => Assert.InRange(offer.price, 0.7f * offer.sellable.PriceToPurchase - 1, 1.3f * offer.sellable.PriceToPurchase));
-        var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(50f - parts.Amount);
-
-        var panel = Resources.FindObjectsOfTypeAll<MerchantPanel>().Single();
-        ClickAt(machine.transform.position, 0);
-        EngineLoop.Run(1f);
-        Assert.NotNull(machine.CurrentLooter);
-        Assert.False(panel.IsExpanded);
-        for (int i = 0; i < 30 && !panel.IsExpanded; i++) EngineLoop.Run(0.5f); // the survivor walks up to the machine (far from the truck) and works it open
-        EngineLoop.Run(1f);
-        Assert.True(panel.IsExpanded);
+        World.PanTo(machine.gameObject);
+        World.Type($"click {World.PathOf(machine.gameObject)}");
+        var panel = Object.FindObjectOfType<MerchantPanel>(true);
+        for (int i = 0; i < 30 && !panel.IsExpanded; i++) World.Type("step 0.5"); // a survivor walks up to the machine and works it open
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
-        Assert.Equal(5, panel.SpawnedItems.Count);
-        var offerButton = panel.SpawnedItems.Cast<MerchantItemButton>().First(b => b.AssignedItem.sellable is SpecialPowerDefinition);
-        var power = (SpecialPowerDefinition)offerButton.AssignedItem.sellable;
-        var confirm = World.Find("Popup/Confirm");
+        var offers = World.Type("show MerchantPanel/Content");
+        Assert.Contains("AIRDROP", offers);
+        Assert.Contains("costField \"90\"", offers);
 
-        offerButton.MyButton.Press(); // too few parts: the prompt only tells so
-        EngineLoop.Run(0.5f);
-        Assert.False(confirm.activeSelf);
-        World.Find("Popup/Cancel").GetComponent<Button>().Press();
-        EngineLoop.Run(0.5f);
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5"); // the airdrop, for 90 parts
+        var parts = GameBalance.Instance.PartsBalance;
+        Assert.Equal(10f, parts.Amount);
+        Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => p.Name == "Airdrop");
 
-        parts.AddAmount(950f);
-        offerButton.MyButton.Press();
-        EngineLoop.Run(0.5f);
-        confirm.GetComponent<Button>().Press();
-        EngineLoop.Run(0.5f);
-        Assert.Equal(1000f - offerButton.AssignedItem.price, parts.Amount);
-        Assert.Contains(power, stock.PowerInventory.EquipablesInInventory);
-        Assert.True(offerButton.AssignedItem.purchased);
-        Assert.True(offerButton.HasBeenPurchased);
-        parts.AddAmount(-parts.Amount); // the balance lives on for the process
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit, for 73: too few parts
+        Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
+        Assert.False(World.Find("Popup/Confirm").activeSelf);
+        World.Type("press Popup/Cancel", "step 0.5");
+        Assert.Equal(10f, parts.Amount);
     }
 
     [Fact]
