@@ -1,5 +1,7 @@
 // The tutorial's own parts in the "Game" scene (job J04): the teacher's speech bubbles, and the base tutorials, which the
 // teacher's hints drive while the tutorial runs.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using TMPro;
 
@@ -27,6 +29,73 @@ namespace Host
             var first = Make("FirstBaseTutorial", null, typeof(RectTransform), typeof(FirstBaseTutorial)).GetComponent<FirstBaseTutorial>();
             Set(first, "dayCounter", GameObject.Find("Canvas/DayBar").transform);
             Set(Set(first, "threatCounter", threat.transform), "foodBar", baseCanvas.Find("FoodBalance"));
+            AddFirstDayTutorial();
+        }
+
+        /// <summary>The first tutorial day: its objectives (walk to the marked place, loot the first house) on the first tutorial
+        /// mission's adjuster, with its map: five tiles by three, one of them the tutorial's own (the truck's spawn point, the
+        /// target place, a house that is no survivor's, standing there from the start for the objective to find, and the
+        /// airstrike's tree, a hint at the house's door: the last two lift the fog when the teacher points at them), a house of a
+        /// survivor further off, and streets between; FirstDayTutorial, the day's objective panel, and a back-to-truck button on
+        /// the truck, which the tutorial frees once the objectives are done.</summary>
+        static void AddFirstDayTutorial()
+        {
+            var move = Set(Set(ScriptableObject.CreateInstance<MoveToAreaObjective>(), "_id", "tutorial_move"), "formattedDescriptionKey", "objectives/tutorial_move");
+            var loot = Set(Set(ScriptableObject.CreateInstance<ProgressLootableObjective>(), "_id", "tutorial_loot"), "formattedDescriptionKey", "objectives/tutorial_loot_house");
+            Set(loot, "definer", ScriptableObject.CreateInstance<LootableHouseDefiner>());
+            move.Quantity = loot.Quantity = 1;
+            var day = Make("FirstDayTutorial", null, typeof(FirstDayTutorial)).GetComponent<FirstDayTutorial>();
+            Set(Set(day, "moveToPositionObjective", move), "lootFirstHouseObjective", loot);
+
+            var tile = Tile("TutorialHouse", ConnectionType.House, ConnectionType.House);
+            SurvivorHouse(tile.transform, null);
+            Set(tile.GetComponentInChildren<TutorialHouseSpawnMarker>(), "treatAsSurvivorHouse", false);
+            var front = tile.GetComponentInChildren<DestroyIfNotFrontFacing>().transform;
+            Object.DestroyImmediate(front.GetComponent<DestroyIfNotFrontFacing>()); // no house spawner's place
+            Make("LootableHouse", front, typeof(LootableHouse)).GetComponent<LootableHouse>().ContainedPrefabs = new[] { MapLootParts.gameObject };
+            Set(Make("TruckSpawn", tile.transform, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
+            var area = Place(Make("TargetArea", tile.transform, typeof(TargetArea), typeof(RemoveFog)), new Vector3(6.4f, 1.28f, 0f));
+            var tree = Place(Make("AirstrikeTree", tile.transform, typeof(TutorialAirstrikeTreeMarker), typeof(RemoveFog)), new Vector3(3.84f, 0.2f, 0f));
+            foreach (var fog in new[] { area, tree }) fog.GetComponent<RemoveFog>().enabled = false;
+            Set(Place(Make("AirstrikeTrigger", tile.transform, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.AirstrikeTrees);
+            TutorialMap("firstTutorialMissionGenerators", new Vector2Int(5, 3), tile, new AbstractObjectiveDefinition[] { move, loot });
+
+            var panel = Ui("ObjectivePanel", GameObject.Find("Canvas").transform, typeof(TutorialObjectivePanel)).GetComponent<TutorialObjectivePanel>();
+            var shown = Ui("Objectives", panel.transform);
+            Set(Set(panel, "parent", shown), "content", Ui("List", shown.transform).transform);
+            Set(Fill(panel), "objectivePrefab", Fill(EngineLoop.CreatePrefab("Objective").AddComponent<RectTransform>().gameObject.AddComponent<ObjectiveRepresentation>()));
+            var truck = Object.FindObjectOfType<SurvivorTruck>().transform;
+            var button = Make("BackToTruckButton", truck, typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(BackToTruckButton)).GetComponent<BackToTruckButton>();
+            Set(Set(button, "button", button.GetComponent<UnityEngine.UI.Button>()), "canvasGroup", button.GetComponent<CanvasGroup>());
+            button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(button.HandlePressFromSelf);
+        }
+
+        /// <summary>A trigger (a kinematic body, so that the team walking in is reported) at the position, under the tile.</summary>
+        static GameObject Place(GameObject go, Vector3 position)
+        {
+            go.transform.localPosition = position;
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            return go;
+        }
+
+        /// <summary>A tutorial mission's map, set on its adjuster: of this size, the tutorial tile at the left end of the middle row
+        /// (its truck's spawn point the map's first) and a survivor's house (the scene's house tile) at the right end, streets of the
+        /// scene's other tiles around; and the day's objectives.</summary>
+        static void TutorialMap(string generators, Vector2Int size, TilePrefab tile, AbstractObjectiveDefinition[] objectives)
+        {
+            var scene = MapTiles().ToArray();
+            var tiles = Object.Instantiate(Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().Settings.priorityLevels[0].generatorConfigurations[0].generator as MapGeneration.TileMapGenSetting);
+            tiles.tileBank = new List<TilePrefabGroup> { new TilePrefabGroup { Tiles = scene.Where(t => t.name != "Block").ToList() } };
+            ForcedTile Forced(TilePrefab prefab, Vector2 origin) => new ForcedTile { origin = origin, tilePrefab = Set(ScriptableObject.CreateInstance<FirstPassTile>(), "SubTiles",
+                new List<FirstPassSubTile> { new FirstPassSubTile { tilePrefab = prefab } }) };
+            tiles.forcedTiles = new[] { Forced(tile, new Vector2(0f, 1f)), Forced(scene.First(t => t.name == "Block"), new Vector2(size.x - 1, 1f)) };
+            foreach (var generator in Get<MapMissionGenerator[]>(RAGameManager.FindInstance().MissionManager, generators))
+            {
+                var adjuster = Get<TutorialMissionAdjuster>(generator, "beforeStartModifier");
+                Set(Set(adjuster, "mapGenSettings", tiles), "missionSize", size);
+                Set(adjuster, "Objectives", Set(ScriptableObject.CreateInstance<ObjectiveList>(), "objectives", objectives));
+            }
         }
     }
 }

@@ -37,6 +37,14 @@ public class FlowTests
         return World.Type("show " + bubble);
     }
 
+    /// <summary>Waits until the teacher has said the hint of this key, then clicks it away.</summary>
+    static void Hint(string key)
+    {
+        for (int i = 0; i < 30 && !Hints(0).Contains(key + "\""); i++) World.Type("step 0.5");
+        Assert.Contains(key + "\"", Hints(0));
+        Hints(1);
+    }
+
     [Fact]
     public void J04_TutorialRun()
     {
@@ -55,6 +63,22 @@ public class FlowTests
         Assert.Equal(2, Game().GetAvailableMissions().Length);
         ChooseFirstMission();
         Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
+
+        // The first day: the teacher shows the camera and the place to walk to; the team walks there, the teacher shows the
+        // house; a survivor loots it (the teacher shows the airstrike's tree at its door), the objectives are done, and the
+        // truck's button takes the team back.
+        Hint("game1_camera");
+        Hint("game1_movement");
+        World.HoldMouseOver(Object.FindObjectOfType<TargetArea>().transform.position, 10f, () => Object.FindObjectOfType<TargetArea>() == null);
+        Hint("game1_looting_objects");
+        var house = Object.FindObjectsOfType<LootableHouse>().First(h => !h.GetComponentInParent<TutorialHouseSpawnMarker>().TreatAsSurvivorHouse);
+        World.PanTo(house.gameObject);
+        World.Type("click " + World.PathOf(house.gameObject));
+        Hint("game1_airstrike");
+        Hint("game1_objectives");
+        World.BackToTruck("Truck/BackToTruckButton");
+        for (int i = 0; i < 20 && GameObjectSingleton<GUIStateManager>.Instance.CurrentState != GUIState.Outpost; i++) World.Type("step 0.5");
+        Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
     }
     [Fact]
     public void J12_DriveOutAndBack()

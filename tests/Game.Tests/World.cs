@@ -164,11 +164,11 @@ static class World
 
     /// <summary>On the map: plays until the back-to-truck button is ready, presses it and leads the team to the truck until it
     /// has boarded and the day is won.</summary>
-    public static void BackToTruck()
+    public static void BackToTruck(string path = "Canvas/BackToTruckButton")
     {
-        var button = Find("Canvas/BackToTruckButton");
+        var button = Find(path);
         for (int i = 0; i < 90 && !(button.activeInHierarchy && button.GetComponent<CanvasGroup>().interactable); i++) Type("step 1");
-        Type("press Canvas/BackToTruckButton", "step 3.5"); // the engine starts
+        Type("press " + path, "step 3.5"); // the engine starts
         var game = RAGameManager.FindInstance();
         HoldMouseOver(UnityEngine.Object.FindObjectOfType<SurvivorTruck>().GetComponentInChildren<BaseCharacterTarget>().Position, 10f,
             () => !game.WaveInfo.IsWaveRunning);
