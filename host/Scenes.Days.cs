@@ -48,7 +48,7 @@ namespace Host
         }
 
         /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
-        /// level's XP, a bundle of 50 parts), its sender, and the panels with their buttons ("Night Missions" opens the
+        /// level's XP, a bundle of 50 parts and a loot crate), its sender, and the panels with their buttons ("Night Missions" opens the
         /// choice, once a day has been won; "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
         /// The reward overlay comes from the meta panels.</summary>
         public static NightMissionSender AddNightMissions(Transform canvas, int stars = 1)
@@ -57,10 +57,13 @@ namespace Host
             var parts = ScriptableObject.CreateInstance<PartsRewardType>();
             Set(parts, "rewardName", "Part");
             Set(parts, "rewardNamePlural", "Parts");
-            var bundle = ScriptableObject.CreateInstance<RewardBundleDefinition>();
+            var crate = Set(Set(Set(ScriptableObject.CreateInstance<CrateRewardType>(), "crateManager", LootCrates), "rewardName", "Crate"), "rewardNamePlural", "Crates");
+            var bundle = Set(ScriptableObject.CreateInstance<RewardBundleDefinition>(), "forceAll", true);
             bundle.NumOfRewards = 1;
-            Set(bundle, "_weightedRewards", new[] { new RewardBundleDefinition.WeightedRewardDefinition {
-                RewardDefinition = new RewardDefinition { RewardType = parts, Arguments = new RewardArguments { Amount = 50 } }, Weight = 1 } });
+            Set(bundle, "_weightedRewards", new[] {
+                new RewardBundleDefinition.WeightedRewardDefinition { RewardDefinition = new RewardDefinition { RewardType = parts, Arguments = new RewardArguments { Amount = 50 } } },
+                new RewardBundleDefinition.WeightedRewardDefinition { RewardDefinition = new RewardDefinition { RewardType = crate,
+                    Arguments = new RewardArguments { Amount = 1, ObjectArg = Get<LootCrateProgression>(LootCrates, "crateProgression").AvailableCrateTypes(1)[0] } } } });
             var mission = ScriptableObject.CreateInstance<NightMission>();
             Set(mission, "missionName", "night_missions/scouting");
             Set(mission, "maxWave", 99);

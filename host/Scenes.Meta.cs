@@ -14,12 +14,14 @@ namespace Host
         {
             var overlay = Make("Reward Overlay", canvas);
             overlay.SetActive(false);
-            overlay.AddComponent<Animator>();
+            // The overlay's and the summary's showing clips end in FinishOpening, as their animation events do.
+            overlay.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController().AddState("visible", 1, Clip("Show", "FinishOpening"));
             var single = Make("Single Reward", overlay.transform);
             RewardGraphic("Reward", single.transform);
             var close = Make("Close", single.transform, typeof(Button));
             var next = Make("Next", overlay.transform, typeof(Button));
             var summary = Make("Summary", overlay.transform, typeof(Animator), typeof(CanvasGroup), typeof(RewardSummary));
+            summary.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController().AddState("visible", 1, Clip("Open", "FinishOpening"));
             Set(summary.GetComponent<RewardSummary>(), "endButton", Make("End", summary.transform, typeof(Button)));
             var content = Make("Content", Make("Scroll", summary.transform, typeof(ScrollRect)).transform);
             var prefab = EngineLoop.MakePrefab(RewardGraphic("Summary Reward", null).gameObject);
@@ -38,12 +40,14 @@ namespace Host
             next.GetComponent<Button>().onClick.AddListener(manager.NextReward);
             close.GetComponent<Button>().onClick.AddListener(manager.NextReward);
             summary.transform.Find("End").GetComponent<Button>().onClick.AddListener(manager.ClosePopup);
-            LootCrates = CrateData();
+            if (RAGameManager.FindInstance() != null) AddCrates(canvas);
             Achievements(canvas);
         }
 
-        /// <summary>The loot-crate store of the menu scene's panels.</summary>
-        public static LootCrateManager LootCrates { get; private set; }
+        static LootCrateManager lootCrates;
+
+        /// <summary>The loot-crate store, made once (the game finds it as the one LootCrateManager asset).</summary>
+        public static LootCrateManager LootCrates => lootCrates != null ? lootCrates : lootCrates = CrateData();
 
         /// <summary>One kind of crate ("wooden": unlocks in an hour, holds 50 parts twice), found from day 1.</summary>
         static LootCrateManager CrateData()

@@ -188,7 +188,7 @@ namespace Host
             if (UnityEngine.Object.FindObjectOfType<TimePlayedManager>() == null) Make("TimePlayed", null, typeof(TimePlayedManager));
             var window = Make("RateUs", canvas);
             var popup = Make("RatingPopup", null).AddComponent<RatingPopupManager>();
-            Set(popup, "lootCrateManager", LootCrates ?? CrateData());
+            Set(popup, "lootCrateManager", LootCrates);
             RateButton(window, "Rate", typeof(ButtonRateUs), c => ((ButtonRateUs)c).OnClikedRateUs());
             RateButton(window, "Feedback", typeof(ButtonSendEmail), c => ((ButtonSendEmail)c).OnClikedSendEmail());
             RateButton(window, "Close", typeof(ButtonClose), c => ((ButtonClose)c).OnClickedClose());

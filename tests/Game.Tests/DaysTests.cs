@@ -93,6 +93,7 @@ public class DaysTests
         float parts = GameBalance.Instance.PartsBalance.Amount;
         World.Type("press Canvas/NightMissions/Notification/Collect");
         Assert.Equal(parts + 50, GameBalance.Instance.PartsBalance.Amount);
+        Assert.Contains("\"1 unopened\"", World.Type("show Canvas/Crates/Count")); // and a loot crate (J42)
         Assert.False(sender.ActiveMission);
     }
 

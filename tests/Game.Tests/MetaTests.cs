@@ -7,69 +7,35 @@ using ZENRIVAN.Games.CrateSystem;
 
 public class MetaTests
 {
-    static void LoadMenuWithMetaPanels()
-    {
-        World.Fresh();
-        World.Load(Host.Scenes.MainMenu);
-        EngineLoop.Step(1f / 60f);
-    }
-
-    static void Run(float seconds)
-    {
-        for (float t = 0; t < seconds; t += 0.05f) EngineLoop.Step(0.05f);
-    }
-
     [Fact]
     public void J42_LootCrates()
     {
-        LoadMenuWithMetaPanels();
-        var crates = LootCrateManager.FindInstance();
-        var crateType = Resources.FindObjectsOfTypeAll<LootCrateProgression>()[0].AvailableCrateTypes(1)[0];
-        var earn = ScriptableObject.CreateInstance<CrateRewardType>();
-        Host.Scenes.Set(earn, "crateManager", crates);
-        earn.ProvideReward(new RewardArguments { ObjectArg = crateType });
+        // A returning player's run whose save holds a crate from a night mission (J29 earns one), continued.
+        World.StartRun(5);
+        ZENRIVAN.SaveX.IPlayerPrefs save() => ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile;
+        save().SetString("lootcrates", "{\"LootCrates\":[{\"crateTypeId\":\"wooden\",\"startOpenTime\":0,\"payload\":\"\"}]}");
+        World.ContinueSavedRun(run => { });
+        Assert.Contains("\"1 unopened\"", World.Type("show Canvas/Crates/Count"));
 
-        var crate = crates.LootCrates.Single();
-        Assert.True(crate.IsLocked);
-        crate.StartUnlock();
-        Assert.True(crate.IsUnlocking);
-        Assert.InRange(crate.RemainingSeconds, 3590, 3600);
-        crate.ReduceRemainingTime(3600);
+        // The crate pressed starts unlocking: an hour. The program starts again an hour later: the crate is unlocked.
+        const string crate = "Canvas/Crates/List/Crate(Clone)";
+        Assert.Contains("\"locked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
+        Assert.Contains("State \"00:59:", World.Type($"press {crate}", "show " + crate));
+        var saved = JsonUtility.FromJson<LootCrateSerializationContainer>(save().GetString("lootcrates"));
+        saved.LootCrates[0].startOpenTime -= System.TimeSpan.TicksPerHour;
+        save().SetString("lootcrates", JsonUtility.ToJson(saved));
+        World.ContinueSavedRun(run => { });
+        Assert.Contains("\"unlocked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
 
-        EngineLoop.SetApplicationPaused(true);
-        World.Restart();
-        crates.Load();
-        crate = crates.LootCrates.Single();
-        Assert.True(crate.IsUnlocked);
-
-        float partsBefore = GameBalance.Instance.PartsBalance.Amount;
-        var reward = crate.Open();
-        crates.RemoveCrate(crate);
-        bool closed = false;
-        RewardRedeemerController.Instance.RedeemBundle(reward, b => closed = true);
-        Assert.Equal(partsBefore + 100, GameBalance.Instance.PartsBalance.Amount);
-        Assert.Null(crate.Open());
-
-        var display = GameObjectSingleton<RewardDisplayManager>.Instance;
-        EngineLoop.Step(0.05f);
-        display.FinishOpening(); // the overlay animation's event, once it has shown
-        EngineLoop.Step(0.05f);
-        var name = World.Find("Canvas/Reward Overlay/Single Reward/Reward/Name").GetComponent<Text>();
-        Assert.Equal("Parts", name.text);
-        for (int i = 0; i < 2; i++)
-        {
-            World.Find("Canvas/Reward Overlay/Next").GetComponent<Button>().Press();
-            Run(1f);
-        }
+        // Opened in the crate window: its bundle, twice 50 parts, shown one by one, then summed up.
+        float parts = GameBalance.Instance.PartsBalance.Amount;
+        World.Type($"press {crate}", "step 2.5", "press Canvas/CrateOpenWindow/Button", "step 3");
+        Assert.Contains("Name \"Parts\"", World.Type("show Canvas/Reward Overlay/Single Reward"));
+        World.Type("press Canvas/Reward Overlay/Next", "step 1", "press Canvas/Reward Overlay/Next", "step 1.5");
         Assert.Equal(2, World.Find("Canvas/Reward Overlay/Summary/Scroll/Content").transform.childCount);
-        World.Find("Canvas/Reward Overlay/Summary").GetComponent<RewardSummary>().FinishOpening(); // its animation's event
-        World.Find("Canvas/Reward Overlay/Summary/End").GetComponent<Button>().Press();
-        Assert.True(closed);
-
-        EngineLoop.SetApplicationPaused(true);
-        World.Restart();
-        crates.Load();
-        Assert.Empty(crates.LootCrates);
+        World.Type("press Canvas/Reward Overlay/Summary/End", "step 1");
+        Assert.Equal(parts + 100, GameBalance.Instance.PartsBalance.Amount);
+        Assert.Contains("\"0 unopened\"", World.Type("show Canvas/Crates/Count"));
     }
 
     [Fact]
