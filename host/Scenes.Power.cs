@@ -241,6 +241,7 @@ namespace Host
             foreach (var tile in MapTiles().Where(t => t.Connections.Any(c => c.connectionType == ConnectionType.Road)))
                 Make("VendingMachineSpawnPoint", tile.transform, typeof(VendingMachineSpawnPoint)).transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
             var prefab = EngineLoop.CreatePrefab("VendingMachine");
+            prefab.layer = 2; // out of the survivors' sight checks (on the Default layer it hid the zombies beside it from their shots)
             prefab.AddComponent<BoxCollider2D>();
             var vending = Set(prefab.AddComponent<VendingMachine>(), "shopItems", stock);
             Set(Set(vending, "canBuyFood", true), "containedPrefabs", new GameObject[0]);
