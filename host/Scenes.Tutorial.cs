@@ -30,6 +30,25 @@ namespace Host
             Set(first, "dayCounter", GameObject.Find("Canvas/DayBar").transform);
             Set(Set(first, "threatCounter", threat.transform), "foodBar", baseCanvas.Find("FoodBalance"));
             AddFirstDayTutorial();
+            AddSecondBaseTutorial(baseCanvas);
+        }
+
+        /// <summary>The second base: SecondBaseTutorial over the food and parts bars and the base items' slots, and the base's
+        /// navigation between its panels (ControllerBaseNavigation: the default view or the panels' view), which the tutorial
+        /// sets back to the default view at each hint.</summary>
+        static void AddSecondBaseTutorial(Transform baseCanvas)
+        {
+            var second = Make("SecondBaseTutorial", null, typeof(SecondBaseTutorial)).GetComponent<SecondBaseTutorial>();
+            Set(Set(second, "foodBar", baseCanvas.Find("FoodBalance")), "partsBar", baseCanvas.Find("PartsBalance"));
+            Set(second, "baseSlotManager", Get<BaseItemSlotManager>(Object.FindObjectOfType<BaseSlotsPanel>(), "baseItemSlotManager"));
+            var navigation = Make("ControllerBaseNavigation", baseCanvas.parent);
+            navigation.SetActive(false);
+            var panels = navigation.AddComponent<ControllerBaseNavigation>();
+            Set(Set(panels, "HideOnVieingPanels", Ui("DefaultView", baseCanvas)), "ShowOnVieingPanels", Ui("PanelsView", baseCanvas));
+            Set(Set(panels, "navigationGlyphs", new GameObject[0]), "subPanels", new AbstractInventoryPanel[] { Object.FindObjectOfType<WeaponInventoryPanel>(),
+                Object.FindObjectOfType<BaseItemInventoryPanel>(), Object.FindObjectOfType<SpecialPowerInventoryPanel>() });
+            Set(panels, "panels", new AbstractInventoryPanel[] { Object.FindObjectOfType<SpecialPowerSlotsPanel>(), Object.FindObjectOfType<BaseSlotsPanel>(), Object.FindObjectOfType<CharacterPanel>() });
+            navigation.SetActive(true);
         }
 
         /// <summary>The first tutorial day: its objectives (walk to the marked place, loot the first house) on the first tutorial

@@ -77,9 +77,37 @@ public class FlowTests
         Hint("game1_airstrike");
         Hint("game1_objectives");
         World.BackToTruck("Truck/BackToTruckButton");
-        for (int i = 0; i < 20 && GameObjectSingleton<GUIStateManager>.Instance.CurrentState != GUIState.Outpost; i++) World.Type("step 0.5");
         Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
+
+        // The second base: the teacher shows the feeding, the levels, the parts (and gives 200), then the powers: a slot is
+        // bought and the dice equipped; the items: the medkit put back in its slot; the weapons: a survivor's pistol put back.
+        Hint("base2_feeding");
+        Hint("base2_food_levelup");
+        Hint("base2_scrap");
+        Hint("base2_scrap_give");
+        Hint("base2_powers");
+        Hint("base2_power_equip");
+        const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)", Item = "BaseUI/Canvas/BaseSlotsPanel/content/BaseSlot(Clone)";
+        const string Portrait = "BaseUI/Canvas/CharacterPanel/CharacterPortrait(Clone)", Weapon = "BaseUI/Canvas/WeaponInventoryPanel/Content/WeaponCard(Clone)";
+        Click(Slot);
+        World.Type("press Popup/Confirm", "step 0.5");
+        Click(Slot);
+        Click("BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#2");
+        Hint("base2_extraslots");
+        Hint("base2_items");
+        Hint("base2_item_equip");
+        Click(Item);
+        Click("BaseUI/Canvas/BaseItemInventoryPanel/content/BaseItemCard(Clone)");
+        Click(Item);
+        Click("BaseUI/Canvas/BaseItemInventoryPanel/content/BaseItemCard(Clone)#2");
+        Hint("base2_upgrade");
+        Hint("base2_weapons");
+        World.Type($"press {Portrait}", "step 0.5", $"press {Weapon}", "step 0.5", $"press {Portrait}", "step 0.5", $"press {Weapon}#2", "step 0.5");
+        Hint("base2_next_mission");
     }
+
+    /// <summary>Points at the object, then clicks it, as the mouse does.</summary>
+    static void Click(string path) => World.Type($"hover {path}", "step 0.3", $"press {path}", "step 0.5");
     [Fact]
     public void J12_DriveOutAndBack()
     {
