@@ -73,33 +73,59 @@ namespace Host
             return Set(manager, "crateProgression", progression);
         }
 
-        /// <summary>The achievements: "stockpile 1000 parts" (watched in the menu) and "3 zombies killed within 5 seconds"
-        /// (watched in a run), as the encyclopedia's achievements category lists them.</summary>
-        static AchievementData[] AchievementEntries() => new[] { Achievement("ach.STOCKPILE_SCRAP", "Scrap hoarder"), Achievement("ach.KILL_STREAK", "Zombie slayer") };
+        /// <summary>The achievements as the encyclopedia's achievements category lists them: "stockpile 1000 parts" (watched in
+        /// the menu), and those watched in a run: 3 zombies killed within 5 seconds, every house of a day's map searched, the
+        /// four map pieces, 50 food, threat 10, 2 minutes of a night survived, something bought at the merchant, 50 parts spent
+        /// at vending machines, a run won, won with melee weapons only, won with 2000 points.</summary>
+        static AchievementData[] AchievementEntries() => new[] { ("STOCKPILE_SCRAP", "Scrap hoarder"), ("KILL_STREAK", "Zombie slayer"),
+            ("SEARCH_HOUSES", "House searcher"), ("MAP_PIECES", "Cartographer"), ("STOCKPILE_FOOD", "Full pantry"), ("THREAT_LEVEL", "Hunted"),
+            ("SURVIVE_NIGHT", "Night owl"), ("BUY_SOMETHING", "Customer"), ("VENDING", "Snack addict"), ("WIN_RUN", "Survivor"),
+            ("WIN_MELEE", "Close quarters"), ("WIN_POINTS", "High scorer") }.Select(a => Achievement("ach." + a.Item1, a.Item2)).ToArray();
 
         static AchievementData Achievement(string id, string title) =>
             Set(Set(ScriptableObject.CreateInstance<AchievementData>(), "id", id), "title", title);
 
         /// <summary>The achievements watched in the scene (in a run, or else in the menu with the button that opens the
-        /// platform's achievements), unlocking their entries in the encyclopedia's states.</summary>
+        /// platform's achievements), unlocking their entries in the encyclopedia's states. A run's are made as the scene has
+        /// loaded (they watch the merchant's inventories, the threat's manager and the rater the scene builds after them).</summary>
         static void Achievements(Transform parent)
         {
             var persistency = EncyclopediaStates != null ? EncyclopediaStates : ScriptableObject.CreateInstance<EncyclopediaPersistency>();
             var holder = Make("Achievements", parent);
             holder.SetActive(false);
-            AbstractAchievement achievement;
-            if (RAGameManager.FindInstance() != null)
-                achievement = Set(Set(holder.AddComponent<KillsInTimeframeAchievement>(), "zombieKillsNeeded", 3), "timeFrame", 5f);
-            else
+            var entries = AchievementEntries();
+            int n = 0;
+            T Add<T>() where T : AbstractAchievement => Set(Set(holder.AddComponent<T>(), "persistency", persistency), "data", entries[n++]);
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> wake = null;
+            wake = (scene, mode) =>
             {
-                achievement = Set(holder.AddComponent<StockpileScrapAchievement>(), "scrapNeeded", 1000);
-                Ui("Achievements Button", parent, typeof(Button), typeof(AchievementButton)).GetComponent<Button>().onClick
-                    .AddListener(parent.Find("Achievements Button").GetComponent<AchievementButton>().ShowAchievements);
-                // The platform's achievements mark their entries in the encyclopedia as the menu starts.
-                var fromPlatform = Make("SteamAchievementsToEncyclopedia", parent, typeof(SteamAchievementsToEncyclopedia)).GetComponent<SteamAchievementsToEncyclopedia>();
-                Set(Set(fromPlatform, "achievementList", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", AchievementEntries())), "persistency", persistency);
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= wake;
+                n = 1;
+                Set(Set(Add<KillsInTimeframeAchievement>(), "zombieKillsNeeded", 3), "timeFrame", 5f);
+                Add<SearchHousesAchievement>();
+                Set(Set(Add<MapPiecesAchievement>(), "manager", RunMapPieces()), "needed", 4);
+                Set(Add<StockpileFoodAchievement>(), "foodNeeded", 50);
+                Set(Add<ThreatLevelAchievement>(), "needed", 10);
+                Set(Add<SurviveNightTimeAchievement>(), "timeNeeded", 120f);
+                var merchant = Object.FindObjectOfType<MerchantShop>(true);
+                Set(Add<BuySomethingAchievement>(), "inventories", new[] { "weaponInventory", "itemsInventory", "powersInventory" }.Select(f => Get<Inventory>(merchant, f)).ToArray());
+                Set(Set(Add<UseVendingMachineAchievement>(), "spentMoneyNeeded", 50), "persistencySuffix", "vending");
+                Add<WinFinalWaveAchievement>();
+                Add<WinRunWithMeleeOnlyAchievement>();
+                Set(Set(Add<WinRunWithPointsAchievement>(), "runRater", Get<RunRater>(RAGameManager.FindInstance(), "runRater")), "pointsNeeded", 2000);
+                holder.SetActive(true);
+            };
+            if (RAGameManager.FindInstance() != null)
+            {
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded += wake;
+                return;
             }
-            Set(Set(achievement, "persistency", persistency), "data", AchievementEntries()[achievement is StockpileScrapAchievement ? 0 : 1]);
+            Set(Add<StockpileScrapAchievement>(), "scrapNeeded", 1000);
+            Ui("Achievements Button", parent, typeof(Button), typeof(AchievementButton)).GetComponent<Button>().onClick
+                .AddListener(parent.Find("Achievements Button").GetComponent<AchievementButton>().ShowAchievements);
+            // The platform's achievements mark their entries in the encyclopedia as the menu starts.
+            var fromPlatform = Make("SteamAchievementsToEncyclopedia", parent, typeof(SteamAchievementsToEncyclopedia)).GetComponent<SteamAchievementsToEncyclopedia>();
+            Set(Set(fromPlatform, "achievementList", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", entries)), "persistency", persistency);
             holder.SetActive(true);
         }
 

@@ -50,12 +50,12 @@ public class MetaTests
         Assert.True(steam.Achievements.Find("ach.KILL_STREAK").State);
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
 
-        // After a restart the encyclopedia's achievements show it unlocked, the stockpile one locked.
+        // After a restart the encyclopedia's achievements show it unlocked, the others locked.
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         const string book = "Canvas/Encyclopedia Holder/Encyclopedia/";
         World.Type("press Canvas/Encyclopedia Button", "step 1", $"press {book}Tabs/Content/Tab(Clone)#3", "step 1");
-        Assert.Contains("1/2", World.Type($"show {book}unlockedAmountField"));
+        Assert.Contains("1/12", World.Type($"show {book}unlockedAmountField"));
     }
 
     [Fact]
