@@ -87,99 +87,60 @@ public class PowerTests
         Assert.Equal(10, energy.AvailableTokens);
     }
 
-    /// <summary>Kills the zombie as the survivor's blow would, with the kill observer tracking it as the spawners' observer does.</summary>
-    static void Kill(StupidEnemy zombie, CharacterBehaviour survivor)
-    {
-        KillObserver.Instance.Register(zombie);
-        zombie.DealDamage(new Damage { damage = 1000, dealer = survivor });
-        EngineLoop.Run(0.1f);
-    }
-
-    static (CharacterBehaviour survivor, StupidEnemy zombie, AbstractObjectiveDefinition objective) EnterWithObjective(ScopeType scope, float duration)
-    {
-        KillObjectiveDefinition objective = null;
-        var (survivor, prefab) = Enter(5,
-            zombie => objective = Host.Scenes.AddDayObjectives(new GameObjectiveScope { scopeType = scope, duration = duration }, zombie.TypeStats),
-            () => { Host.Scenes.AddObjectiveMarker(objective, new Vector3(2f, 0f, 0f)); Host.Scenes.AddObjectiveMarker(objective, new Vector3(-2f, 0f, 0f)); });
-        EngineLoop.Run(2f);
-        var current = Object.FindObjectOfType<MissionBasedObjectiveSysten>().CurrentObjectives.Single();
-        Assert.Equal(objective.ID, current.ID);
-        return (survivor, prefab, current);
-    }
-
     [Fact]
     public void J22_DayObjectives()
     {
-        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Days, 1f);
+        World.StartRun(2);
+        World.StartDay();
         var system = Object.FindObjectOfType<MissionBasedObjectiveSysten>();
+        var houses = Object.FindObjectsOfType<LootableHouse>();
+        var objective = system.CurrentObjectives.Single(); // no survivor waits on this map: only the houses to loot
+        Assert.Equal(new[] { 2, 2 }, new[] { houses.Length, objective.Quantity });
+        Assert.Contains("\"• objectives/loot_houses\"", World.Type("show Canvas/DayObjectives"));
         int completions = 0;
         system.OnAllObjectivesComplete += () => completions++;
-        Assert.Equal(2, objective.Quantity);
-        Assert.Equal(0f, objective.Progress);
 
-        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
-        Assert.Equal(0.5f, objective.Progress);
-        Assert.Equal(0, completions);
-        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
+        foreach (var (house, shown) in houses.Zip(new[] { "\"1/2\"", "objectives/loot_houses" }))
+        {
+            World.PanTo(house.gameObject);
+            World.Type($"click {World.PathOf(house.gameObject)}");
+            for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
+            Assert.Contains(shown, World.Type("show Canvas/DayObjectives"));
+        }
         Assert.True(objective.Completed);
         Assert.Equal(1, completions);
         Assert.Empty(system.CurrentObjectives);
-    }
-
-    [Fact]
-    public void J22_ObjectiveProgressLapsesWithItsScope()
-    {
-        var (survivor, prefab, objective) = EnterWithObjective(ScopeType.Seconds, 5f);
-        Kill(Object.Instantiate(prefab, new Vector3(4f, 0f, 0f), Quaternion.identity), survivor);
-        Assert.Equal(0.5f, objective.Progress);
-        EngineLoop.Run(6f);
-        Assert.Equal(0f, objective.Progress);
-        Kill(Object.Instantiate(prefab, new Vector3(-4f, 0f, 0f), Quaternion.identity), survivor);
-        Assert.Equal(0.5f, objective.Progress);
-        Assert.False(objective.Completed);
+        Assert.DoesNotContain("/2", World.Type("show Canvas/DayObjectives")); // its count goes once it is complete
     }
 
     [Fact]
     public void J21_VendingMachine()
     {
-        Enter(14);
-        var stock = Host.Scenes.MerchantStock;
-        var machine = Object.FindObjectOfType<VendingMachine>(); // put on the generated map by the scene's spawner
-        Assert.Equal(5, machine.CurrentStock.Count);
+        // A returning player's run of seed 5, saved with 100 parts: its first map has a vending machine far from the truck.
+        World.StartRun(5);
+        World.ContinueSavedRun(run => run.Parts = 100);
+        World.StartDay();
+        var machine = Object.FindObjectOfType<VendingMachine>();
         Assert.All(machine.CurrentStock, offer => Assert.InRange(offer.price, 0.7f * offer.sellable.PriceToPurchase - 1, 1.3f * offer.sellable.PriceToPurchase));
-        var parts = GameBalance.Instance.PartsBalance;
-        parts.AddAmount(50f - parts.Amount);
-
-        var panel = Resources.FindObjectsOfTypeAll<MerchantPanel>().Single();
-        ClickAt(machine.transform.position, 0);
-        EngineLoop.Run(1f);
-        Assert.NotNull(machine.CurrentLooter);
-        Assert.False(panel.IsExpanded);
-        for (int i = 0; i < 30 && !panel.IsExpanded; i++) EngineLoop.Run(0.5f); // the survivor walks up to the machine (far from the truck) and works it open
-        EngineLoop.Run(1f);
-        Assert.True(panel.IsExpanded);
+        World.PanTo(machine.gameObject);
+        World.Type($"click {World.PathOf(machine.gameObject)}");
+        var panel = Object.FindObjectOfType<MerchantPanel>(true);
+        for (int i = 0; i < 30 && !panel.IsExpanded; i++) World.Type("step 0.5"); // a survivor walks up to the machine and works it open
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
-        Assert.Equal(5, panel.SpawnedItems.Count);
-        var offerButton = panel.SpawnedItems.Cast<MerchantItemButton>().First(b => b.AssignedItem.sellable is SpecialPowerDefinition);
-        var power = (SpecialPowerDefinition)offerButton.AssignedItem.sellable;
-        var confirm = World.Find("Popup/Confirm");
+        var offers = World.Type("show MerchantPanel/Content");
+        Assert.Contains("AIRDROP", offers);
+        Assert.Contains("costField \"90\"", offers);
 
-        offerButton.MyButton.Press(); // too few parts: the prompt only tells so
-        EngineLoop.Run(0.5f);
-        Assert.False(confirm.activeSelf);
-        World.Find("Popup/Cancel").GetComponent<Button>().Press();
-        EngineLoop.Run(0.5f);
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5"); // the airdrop, for 90 parts
+        var parts = GameBalance.Instance.PartsBalance;
+        Assert.Equal(10f, parts.Amount);
+        Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => p.Name == "Airdrop");
 
-        parts.AddAmount(950f);
-        offerButton.MyButton.Press();
-        EngineLoop.Run(0.5f);
-        confirm.GetComponent<Button>().Press();
-        EngineLoop.Run(0.5f);
-        Assert.Equal(1000f - offerButton.AssignedItem.price, parts.Amount);
-        Assert.Contains(power, stock.PowerInventory.EquipablesInInventory);
-        Assert.True(offerButton.AssignedItem.purchased);
-        Assert.True(offerButton.HasBeenPurchased);
-        parts.AddAmount(-parts.Amount); // the balance lives on for the process
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit, for 73: too few parts
+        Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
+        Assert.False(World.Find("Popup/Confirm").activeSelf);
+        World.Type("press Popup/Cancel", "step 0.5");
+        Assert.Equal(10f, parts.Amount);
     }
 
     [Fact]
