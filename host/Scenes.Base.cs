@@ -114,14 +114,6 @@ namespace Host
         static VariableSound Sound(string name) =>
             Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new[] { AudioClip.Create(name, 4410, 1, 44100, false) });
 
-        /// <summary>A survivor's looks: a plain skin of this id (the character panel draws every survivor's skin).</summary>
-        public static CharacterRepresentation Skinned(string skinId = "survivor")
-        {
-            var representation = new CharacterRepresentation();
-            representation.LoadSkin(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", skinId));
-            return representation;
-        }
-
         /// <summary>The weapon inventory panel: a grid of weapon cards (prefab), new-item badge, the sell-all button of the
         /// starting weapons' rarity.</summary>
         static void AddWeaponPanel(Transform canvas)

@@ -22,12 +22,6 @@ namespace Host
             Make("KillObserver", null, typeof(KillObserver));
         }
 
-        /// <summary>The "Game" scene's walker prefab, the first kind of zombie of its day (AddZombies).</summary>
-        public static StupidEnemy Fight() =>
-            ((TieredAvailableZombies[])typeof(AvailableZombieManager).GetField("tiers",
-                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Object.FindObjectOfType<AvailableZombieManager>()))[0]
-                .AvailableZombies[0].ZombieType.LeveledPrefabs[0];
-
         /// <summary>A gun's weapon information: these stats, firing plain bullets that leave a trail.</summary>
         static WeaponInformation GunInformation(BaseWeaponStats stats)
         {

@@ -43,18 +43,6 @@ namespace Host
                 Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.HARD), "gameEventProgression", events);
         }
 
-        /// <summary>Makes the scene's days quiet: its zombie spawner spawns none (no initial, lurking or spawned zombies) and
-        /// the day's map missions send no day event.</summary>
-        public static void Quiet()
-        {
-            var spawner = Object.FindObjectOfType<InitialZombieSpawner>().GetComponent<ProgressBasedZombieSpawner>();
-            spawner.Amount = 0;
-            Set(spawner.GetComponent<InitialZombieSpawner>(), "numberOfZombies", 0);
-            Set(spawner.GetComponent<InitialLurkingZombieSpawner>(), "numberOfZombies", 0);
-            foreach (var generator in GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators)
-                Set(generator, "gameEventProgression", (GameEventProgression)null);
-        }
-
         /// <summary>The day's zombies without their day events (see AddZombies): the kinds of each tier, the spawner spawns this
         /// amount at a time.</summary>
         static void DayZombies(ZombieType[][] tiers, int initial, int lurking, int amount)

@@ -1,56 +1,10 @@
 // Jobs J20, J21, J22: powers used on the map, the vending machine, the day's objectives.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PowerTests
 {
-    static ClickerUsable airstrike;
-
-    /// <summary>A fresh session in the Game scene with the arena, the truck, the basic powers and one survivor; its day
-    /// begun and the team let out of the truck. Before the day begins, <paramref name="beforeDay"/> adds its pieces (it is
-    /// given the arena's zombie prefab); <paramref name="onMap"/> adds what the generated map holds.</summary>
-    static (CharacterBehaviour survivor, StupidEnemy zombie) Enter(int seed, System.Action<StupidEnemy> beforeDay = null, System.Action onMap = null)
-    {
-        World.Fresh();
-        World.NewRun(seed);
-        World.Load(Host.Scenes.Game);
-        var zombie = Host.Scenes.Fight();
-        Host.Scenes.Quiet();
-        airstrike = Object.FindObjectOfType<ClickerUsable>(true); // inactive until selected
-        beforeDay?.Invoke(zombie);
-        var survivorObject = new GameObject("Survivor");
-        survivorObject.SetActive(false);
-        foreach (var part in new[] { typeof(AIPathDDFast), typeof(LootSack), typeof(LootableProgressLootBehaviour), typeof(FleeToBaseHandler) })
-            survivorObject.AddComponent(part);
-        var survivor = survivorObject.AddComponent<CharacterBehaviour>();
-        survivor.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
-        survivorObject.SetActive(true);
-
-        // The day's driver dispatches the truck: the survivor boards, the map is generated under the loading screen (what
-        // the map holds is added then, before the truck appears on it), the wave starts, the truck drives in and unloads.
-        var game = RAGameManager.FindInstance();
-        Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().MapResized += b => onMap?.Invoke();
-        EngineLoop.Step(1f / 60f);
-        game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !(game.WaveInfo.IsWaveRunning && survivor.IsVisible); i++) EngineLoop.Step(1f / 60f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        Assert.True(survivor.IsVisible);
-        EngineLoop.Run(1f);
-        return (survivor, zombie);
-    }
-
-    /// <summary>The player's click on the map at this world position: right (1) or left (0).</summary>
-    static void ClickAt(Vector3 world, int button = 1)
-    {
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-        Input.SetMouseButton(button, true);
-        EngineLoop.Step(1f / 60f);
-        Input.SetMouseButton(button, false);
-        EngineLoop.Step(1f / 60f);
-    }
-
     /// <summary>Moves the mouse onto the world position and clicks there with the right button.</summary>
     static void RightClickOn(Vector3 world)
     {
@@ -146,31 +100,29 @@ public class PowerTests
     [Fact]
     public void J21_SlotMachineOfDayEvents()
     {
+        // A returning player's run saved with 45 parts: at the base a spin of the slot machine of day events (50 parts) is refused.
+        World.StartRun(5);
+        World.ContinueSavedRun(run => run.Parts = 45);
+        var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;
-        ModifierSlotMachine slots = null;
-        AbstractGameEvent blank = null, started = null;
-        Enter(8, _ =>
-        {
-            slots = Object.FindObjectOfType<ModifierSlotMachine>();
-            blank = slots.PossibleEvents.AvailableEvents(0f).Single(); // the scene's blank event
-            var button = World.Find("SlotMachineButton").GetComponent<Button>();
-            int refused = 0;
-            slots.NotEnoughParts += () => refused++;
-            parts.AddAmount(30f - parts.Amount);
-            button.Press();
-            Assert.Equal(1, refused);
+        int refused = 0;
+        slots.NotEnoughParts += () => refused++;
+        World.Type("press SlotMachineButton");
+        Assert.Equal(new[] { 1f, 45f }, new[] { refused, parts.Amount });
 
-            parts.AddAmount(170f);
-            button.Press();
-            Assert.Equal(150f, parts.Amount);
-            Assert.Equal(100, slots.CurrentPrice);
-            button.Press(); // one spin at a time
-            Assert.Equal(150f, parts.Amount);
-            GameEventManager.Instance.EventStarted += e => started = e;
-        });
-        Assert.Same(blank, started);
-        RAGameManager.FindInstance().WinWave();
-        Assert.Equal(50, slots.CurrentPrice);
-        parts.AddAmount(-parts.Amount);
+        // A day's loot brought back makes enough: a spin takes 50 parts and doubles the price, one spin at a time; the event
+        // drawn (the scene's blank one) runs on the next day.
+        var started = new System.Collections.Generic.List<AbstractGameEvent>();
+        GameEventManager.Instance.EventStarted += started.Add;
+        World.StartDay();
+        Assert.True(World.LootAHouseAndDriveBack());
+        Assert.DoesNotContain(started, e => e is BlankEvent);
+        World.Type("step 3");
+        var before = parts.Amount;
+        Assert.True(before >= 50f);
+        World.Type("press SlotMachineButton", "press SlotMachineButton");
+        Assert.Equal(new[] { 1f, before - 50f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
+        World.StartDay();
+        Assert.Contains(started, e => e is BlankEvent); // beside the map mission's own event
     }
 }

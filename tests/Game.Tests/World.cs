@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using MapGeneration;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -30,15 +29,6 @@ static class World
         Application.persistentDataPath = DataPath;
         Restart();
         Host.Scenes.RegisterAll();
-    }
-
-    /// <summary>Injects a run of this seed and team as a new run starts (RunPersistencyManager: its food already handed out).</summary>
-    public static RunState NewRun(int seed, params Character[] team)
-    {
-        var run = Host.Scenes.Set(new RunState(seed), "characters", team);
-        run.DistributedFood = true;
-        RunStateFactory.InjectInstance(run);
-        return run;
     }
 
     /// <summary>Forgets the save files, the run state, the social platform, the ad controller and the forced chances
@@ -173,27 +163,6 @@ static class World
         HoldMouseOver(UnityEngine.Object.FindObjectOfType<SurvivorTruck>().GetComponentInChildren<BaseCharacterTarget>().Position, 10f,
             () => !game.WaveInfo.IsWaveRunning);
         Assert.False(game.WaveInfo.IsWaveRunning);
-    }
-
-    /// <summary>A fresh session in the Game scene, its run holding one survivor on the map, taken into the team when the day begins.</summary>
-    public static CharacterBehaviour EnterDay(int seed, bool withTruck = false)
-    {
-        World.Fresh();
-        World.NewRun(seed);
-        World.Load(Host.Scenes.Game);
-        var survivor = new GameObject("Survivor", typeof(AIPathDDFast));
-        var behaviour = survivor.AddComponent<CharacterBehaviour>();
-        survivor.AddComponent<FleeToBaseHandler>();
-        behaviour.AssignCharacter(new Character(new CharacterStats(10, 1, 1, 1, 1), Host.Scenes.Skinned()));
-
-        var game = RAGameManager.FindInstance();
-        var map = UnityEngine.Object.FindObjectOfType<MapGenerationCoordinator>();
-        bool ready = false;
-        map.MapResized += b => ready = true;
-        game.StartSpecificMission(game.GetAvailableMissions()[0]);
-        for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step(1f / 60f);
-        Assert.True(game.WaveInfo.IsWaveRunning);
-        return behaviour;
     }
 
     /// <summary>On the map: clicks the first house until a survivor has looted it, leads the team back to the truck and
