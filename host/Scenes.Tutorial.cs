@@ -31,6 +31,52 @@ namespace Host
             Set(Set(first, "threatCounter", threat.transform), "foodBar", baseCanvas.Find("FoodBalance"));
             AddFirstDayTutorial();
             AddSecondBaseTutorial(baseCanvas);
+            AddSecondDayTutorial();
+            Make("BusBreakdownTutorial", null, typeof(BusBreakdownTutorial));
+            Make("CooldownMarker", Object.FindObjectOfType<SurvivorTruck>().transform, typeof(ParticleSystem), typeof(TruckCooldownMarker));
+        }
+
+        /// <summary>The second tutorial day: its objectives (clear the car barricade, loot the burger building) on the second
+        /// tutorial mission's adjuster, with its map as the first's, its own tile holding the truck's spawn point, the pathfinding
+        /// graph the barricade updates, the barricade (shot away: the team's attack held on it), the burger building with its
+        /// hint at the door and its fog, and the zombies' spawn points; SecondDayTutorial (a pistol for a survivor without a
+        /// weapon), the reviver it sets on, and the day time's marker in the HUD.</summary>
+        static void AddSecondDayTutorial()
+        {
+            var barricades = Set(Set(ScriptableObject.CreateInstance<CarBarricadeObjective>(), "_id", "tutorial_barricade"), "formattedDescriptionKey", "objectives/tutorial_barricade");
+            var burger = Set(Set(ScriptableObject.CreateInstance<BurgerBuildingObjective>(), "_id", "tutorial_burger"), "formattedDescriptionKey", "objectives/tutorial_burger");
+            barricades.Quantity = burger.Quantity = 1;
+            var day = Make("SecondDayTutorial", null, typeof(SecondDayTutorial)).GetComponent<SecondDayTutorial>();
+            var pistol = Get<AbstractScriptableObjectList>(Object.FindObjectOfType<InitialSurvivorSpawner>(), "startingWeaponList").Objects<WeaponTypeSpecification>()[0];
+            Set(Set(day, "weaponInventory", WeaponInventory), "fallbackWeaponType", pistol);
+            Set(Make("Reviver", null, typeof(Reviver)).GetComponent<Reviver>(), "effectPrefab", EngineLoop.CreatePrefab("Revived"));
+            Ui("DayTimeMarker", GameObject.Find("Canvas/GameTime").transform, typeof(TutorialDayTimeMarker));
+
+            var tile = Tile("TutorialBurger", ConnectionType.House, ConnectionType.House);
+            Set(Make("TruckSpawn", tile.transform, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
+            var graph = Make("Pathfinding", tile.transform, typeof(AstarPath)).GetComponent<AstarPath>().data.AddGraph(typeof(Pathfinding.GridGraph)) as Pathfinding.GridGraph;
+            graph.center = new Vector3(6.4f, -3.84f, 0f);
+            graph.rotation = new Vector3(-90f, 0f, 0f); // the grid on the map's plane
+            graph.SetDimensions(40, 30, 0.5f);
+            var barricade = Make("CarBarricade", tile.transform, typeof(BoxCollider2D));
+            barricade.SetActive(false);
+            barricade.transform.localPosition = new Vector3(3.84f, 1.28f, 0f);
+            var car = barricade.AddComponent<CarBarricade>();
+            Set(Set(car, "graphBounds", barricade.GetComponent<BoxCollider2D>()), "obstacleHolder", Make("Obstacles", barricade.transform).transform);
+            var destroyable = Make("Car", barricade.transform, typeof(BoxCollider2D), typeof(DestroyableHouse)).GetComponent<DestroyableHouse>();
+            Set(destroyable, "damageImages", new Sprite[0]).onCompletelyDamaged = new UnityEngine.Events.UnityEvent();
+            destroyable.onCompletelyDamaged.AddListener(car.RemoveBarricade);
+            barricade.SetActive(true);
+            var composite = Make("Burger", tile.transform, typeof(RectTransform), typeof(MapGeneration.CompositePrefab));
+            composite.transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
+            var building = Ui("Burger Building", composite.transform, typeof(BurgerBuilding));
+            ((RectTransform)building.transform).sizeDelta = new Vector2(2f, 1f);
+            Make("LootableHouse", building.transform, typeof(LootableHouse)).GetComponent<LootableHouse>().ContainedPrefabs = new[] { MapLootParts.gameObject };
+            Make("Door", building.transform, typeof(LootableHouseDoorTarget)).transform.localPosition = new Vector3(0f, -0.9f, 0f);
+            Place(Make("Fog", composite.transform, typeof(RemoveFog)), Vector3.zero).SetActive(false);
+            Set(Place(Make("BurgerTrigger", tile.transform, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.BurgerBuilding);
+            foreach (var x in new[] { 8f, 10f }) Make("ZombieSpawn", tile.transform, typeof(TutorialZombieSpawnMarker)).transform.localPosition = new Vector3(x, 1.28f, 0f);
+            TutorialMap("secondTutorialMissionGenerators", new Vector2Int(5, 3), tile, new AbstractObjectiveDefinition[] { barricades, burger });
         }
 
         /// <summary>The second base: SecondBaseTutorial over the food and parts bars and the base items' slots, and the base's
@@ -55,7 +101,7 @@ namespace Host
         /// mission's adjuster, with its map: five tiles by three, one of them the tutorial's own (the truck's spawn point, the
         /// target place, a house that is no survivor's, standing there from the start for the objective to find, and the
         /// airstrike's tree, a hint at the house's door: the last two lift the fog when the teacher points at them), a house of a
-        /// survivor further off, and streets between; FirstDayTutorial, the day's objective panel, and a back-to-truck button on
+        /// survivor further off, and streets between; FirstDayTutorial and a back-to-truck button on
         /// the truck, which the tutorial frees once the objectives are done.</summary>
         static void AddFirstDayTutorial()
         {
@@ -79,10 +125,6 @@ namespace Host
             Set(Place(Make("AirstrikeTrigger", tile.transform, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.AirstrikeTrees);
             TutorialMap("firstTutorialMissionGenerators", new Vector2Int(5, 3), tile, new AbstractObjectiveDefinition[] { move, loot });
 
-            var panel = Ui("ObjectivePanel", GameObject.Find("Canvas").transform, typeof(TutorialObjectivePanel)).GetComponent<TutorialObjectivePanel>();
-            var shown = Ui("Objectives", panel.transform);
-            Set(Set(panel, "parent", shown), "content", Ui("List", shown.transform).transform);
-            Set(Fill(panel), "objectivePrefab", Fill(EngineLoop.CreatePrefab("Objective").AddComponent<RectTransform>().gameObject.AddComponent<ObjectiveRepresentation>()));
             var truck = Object.FindObjectOfType<SurvivorTruck>().transform;
             var button = Make("BackToTruckButton", truck, typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(BackToTruckButton)).GetComponent<BackToTruckButton>();
             Set(Set(button, "button", button.GetComponent<UnityEngine.UI.Button>()), "canvasGroup", button.GetComponent<CanvasGroup>());

@@ -104,10 +104,45 @@ public class FlowTests
         Hint("base2_weapons");
         World.Type($"press {Portrait}", "step 0.5", $"press {Weapon}", "step 0.5", $"press {Portrait}", "step 0.5", $"press {Weapon}#2", "step 0.5");
         Hint("base2_next_mission");
+
+        // The second day: the teacher shows the barricade; the team's attack held on it clears it; at the burger building's
+        // door the teacher shows it, a survivor loots it, and the objectives done, the truck's button takes the team back.
+        ChooseFirstMission();
+        Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
+        Hint("game2_barricade");
+        var car = Object.FindObjectOfType<CarBarricade>();
+        World.PanTo(car.gameObject);
+        var at = Camera.main.WorldToScreenPoint(car.transform.position);
+        World.Type(System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "action AttackPosition down");
+        for (int i = 0; i < 20 && car.transform.Find("Car").gameObject.activeSelf; i++) World.Type("step 0.5");
+        World.Type("action AttackPosition up");
+        var burger = GameObject.Find("Burger Building").GetComponentInChildren<LootableHouse>();
+        World.PanTo(burger.gameObject);
+        World.Type("click " + World.PathOf(burger.gameObject));
+        Hint("game2_burger");
+        Hint("game2_burger_location");
+        World.BackToTruck("Truck/BackToTruckButton");
+
+        // The third day, a normal mission: the bus breaks down, night falls at once and the teacher tells of it; the zombies
+        // grow until the team has fallen, and the tutorial is done.
+        World.Type("step 10");
+        ChooseFirstMission();
+        Hint("end_breakdown");
+        Hint("end_breakdown_2");
+        Hint("end_survivors_died");
+        Assert.True(TutorialManager.IsTutorialComplete);
+
+        // Back in the menu, New Run opens the meta tree with the teacher's hints on the specializations, then a normal run.
+        World.Type("step 8", "press Canvas/EndGamePanel/BackToMenuButton", "step 3", "press Canvas/New Run", "step 3");
+        Assert.Contains("walkthrough_specialization_start\"", World.Type("show Canvas/TeacherBubble"));
+        World.Type("key Mouse0", "step 3", "key Mouse0", "step 2", "press Canvas/Meta Tree/confirmButton", "step 2");
+        Assert.False(GameObjectSingleton<TutorialManager>.Instance.Active);
+        Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     /// <summary>Points at the object, then clicks it, as the mouse does.</summary>
     static void Click(string path) => World.Type($"hover {path}", "step 0.3", $"press {path}", "step 0.5");
+
     [Fact]
     public void J12_DriveOutAndBack()
     {
