@@ -91,8 +91,14 @@ public class MetaTests
     [Fact]
     public void J41_RunRating()
     {
-        // A run's first day: the team fights for a while, then holds its fire on a far corner until the zombies have killed it.
-        World.StartRun(4);
+        // A returning player, the standard specialization 25 XP short of level 2, starts a run. Its first day: the team fights
+        // for a while, then holds its fire on a far corner until the zombies have killed it.
+        World.Fresh();
+        World.ReturningPlayer();
+        (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(1, 100));
+        World.Load(Host.Scenes.MainMenu);
+        UnityEngine.Random.InitState(4);
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
         var game = World.StartDay();
         var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
         long Total() => Enumerable.Range(1, leveling.Level - 1).Sum(l => leveling.expForLevel(l)) + leveling.Experience;
@@ -110,5 +116,15 @@ public class MetaTests
         Assert.False(World.Find("Canvas/RatingPanel/hiddenContent/multipliersDivider") == null);
         Assert.Contains($"\"{count * 5}\"", World.Type("show Canvas/RatingPanel/content/FinalScore/scoreTextField"));
         Assert.Equal(count * 5, Total() - experience);
+
+        // The program starts again: the XP is kept, level 2 reached (New Run offers the hard difficulty); the meta tree shows
+        // it and its level-2 node open.
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
+        Assert.Equal(100 + count * 5, Total());
+        Assert.Contains("numberField \"1/2\"", World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "show Canvas/Meta Tree/Toggles/Path(Clone)"));
+        Assert.DoesNotContain("LockedOverlayField", World.Type("show Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#3"));
+        Assert.Contains("LockedOverlayField", World.Type("show Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#4"));
     }
 }
