@@ -215,7 +215,7 @@ namespace Host
 
         /// <summary>The run rating of the points play feeds, with the names the rating panel shows: 5 a kill (of the kinds
         /// CountKills names), 5 a 10 parts found, 10 a night tick survived, and for a won run 500 and 100 a day survived and
-        /// 50 a survivor alive; a difficulty bonus of +50% on the harder difficulty given.</summary>
+        /// 50 a survivor alive; 100 for a tutorial completed unskipped; a difficulty bonus of +50% on the harder difficulty given.</summary>
         public static RunRater RunRating(Difficulty harder)
         {
             var kills = Set(Set(ScriptableObject.CreateInstance<KillRatingPoints>(), "ratingInterval", 1), "pointsPerInterval", 5f);
@@ -225,8 +225,9 @@ namespace Host
             var won = Set(ScriptableObject.CreateInstance<WinRatingPoints>(), "pointsForWin", 500);
             var days = Set(Set(ScriptableObject.CreateInstance<SurvivedDaysRatingPoints>(), "iswon", won), "pointsPerDay", 100);
             var alive = Set(ScriptableObject.CreateInstance<AliveSurvivorsRatingPoints>(), "pointsPerSurvivor", 50);
-            var ratables = new ScriptableObject[] { kills, parts, nights, won, days, alive };
-            var names = new[] { "kills", "parts", "nights", "won", "days", "survivors" };
+            var tutorial = Set(ScriptableObject.CreateInstance<TutorialCompleteRatable>(), "pointsForComplete", 100);
+            var ratables = new ScriptableObject[] { kills, parts, nights, won, days, alive, tutorial };
+            var names = new[] { "kills", "parts", "nights", "won", "days", "survivors", "tutorial" };
             for (int i = 0; i < ratables.Length; i++) Set(ratables[i], "nameKey", names[i]);
             var difficulty = ScriptableObject.CreateInstance<DifficultyRating>();
             Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = harder, bonusMultiplier = 0.5f, nameOverride = "difficulty" } });

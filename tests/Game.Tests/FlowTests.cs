@@ -132,8 +132,9 @@ public class FlowTests
         Hint("end_survivors_died");
         Assert.True(TutorialManager.IsTutorialComplete);
 
-        // Back in the menu, New Run opens the meta tree with the teacher's hints on the specializations, then a normal run.
-        World.Type("step 8", "press Canvas/EndGamePanel/BackToMenuButton", "step 3", "press Canvas/New Run", "step 3");
+        // Back in the menu, New Run first offers the difficulties (the tutorial's 100 points lifted the specialization to
+        // level 2, which opens hard), then the meta tree with the teacher's hints on the specializations, then a normal run.
+        World.Type("step 8", "press Canvas/EndGamePanel/BackToMenuButton", "step 3", "press Canvas/New Run", "step 1", "press Canvas/Difficulty/Panel/Normal", "step 3");
         Assert.Contains("walkthrough_specialization_start\"", World.Type("show Canvas/TeacherBubble"));
         World.Type("key Mouse0", "step 3", "key Mouse0", "step 2", "press Canvas/Meta Tree/confirmButton", "step 2");
         Assert.False(GameObjectSingleton<TutorialManager>.Instance.Active);
