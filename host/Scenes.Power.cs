@@ -1,6 +1,7 @@
 // The "Game" scene's powers: the usable manager and the world mouse clicker, the basic powers' category with an
-// airstrike (its energy, refill and toggle row), a special power slot holding a heal; the day's objective system; the
-// vending machine with its shop, panel and purchase prompt; the slot machine of day events.
+// airstrike (its energy, refill and toggle row), the special power slots' energy; the day's objective system, its panel
+// and the houses' objective markers; the vending machine with its shop, panel and purchase prompt; the slot machine of
+// day events.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -85,35 +86,6 @@ namespace Host
             Set(instance, "background", Make("Background", prefab.transform, typeof(Image)).GetComponent<Image>());
             Set(instance, "toggleBackground", Make("Selection", prefab.transform, typeof(Image)).GetComponent<Image>());
             return prefab;
-        }
-
-        /// <summary>Adds the usable of a special power for the scene's power slots (PowerSlots): a heal of 5 a second to the
-        /// team that takes 2 energy a second from a slot of 10. Returns the power; the base equips it into a slot.</summary>
-        public static SpecialPowerDefinition AddPowerSlot()
-        {
-            var power = Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "megaheal"), "_name", "Mega Heal");
-            var healer = Make("MegaHealer", null).AddComponent<MegaHealer>();
-            healer.HealAmountPerSecond = 5;
-            Set(healer, "healSound", Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new AudioClip[] { null }));
-            var effect = Make("MegaHealEffect", healer.transform);
-            effect.SetActive(false);
-            Set(healer, "megaHeal", effect);
-
-            var usableObject = Make("MegaHeal", Object.FindObjectOfType<UsableManager>().transform);
-            usableObject.SetActive(false);
-            var heal = usableObject.AddComponent<TickingAutoUsable>();
-            Set(heal, "tokenTypeProvider", power);
-            Set(Set(heal, "_maxCapacityOfAssignedPowerSlot", 10), "perTickCost", 2);
-            heal.TickInterval = 1f;
-            heal.Meta = new UsableMeta { id = "megaheal", name = "Mega Heal" };
-            var onActivate = new Vector3UnityEvent();
-            onActivate.AddListener(_ => healer.Heal());
-            Set(heal, "eventOnActivate", onActivate);
-            var onStop = new UnityEngine.Events.UnityEvent();
-            onStop.AddListener(healer.Stop);
-            Set(heal, "stopEvent", onStop);
-            usableObject.SetActive(true);
-            return power;
         }
 
         /// <summary>A special power slot: its energy starts full each day; one refill a day, of the whole slot.</summary>
