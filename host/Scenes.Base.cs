@@ -213,7 +213,7 @@ namespace Host
         /// while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
         public static BaseItemDefinition BaseItem(string id, BaseItemDefinition upgrade = null)
         {
-            var item = Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id);
+            var item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id);
             Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
             if (upgrade != null) Set(item, "upgrade", upgrade);
             return item;
