@@ -114,14 +114,6 @@ namespace Host
         static VariableSound Sound(string name) =>
             Set(ScriptableObject.CreateInstance<VariableSound>(), "sourceClips", new[] { AudioClip.Create(name, 4410, 1, 44100, false) });
 
-        /// <summary>A survivor's looks: a plain skin of this id (the character panel draws every survivor's skin).</summary>
-        public static CharacterRepresentation Skinned(string skinId = "survivor")
-        {
-            var representation = new CharacterRepresentation();
-            representation.LoadSkin(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", skinId));
-            return representation;
-        }
-
         /// <summary>The weapon inventory panel: a grid of weapon cards (prefab), new-item badge, the sell-all button of the
         /// starting weapons' rarity.</summary>
         static void AddWeaponPanel(Transform canvas)
@@ -221,7 +213,7 @@ namespace Host
         /// while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
         public static BaseItemDefinition BaseItem(string id, BaseItemDefinition upgrade = null)
         {
-            var item = Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id);
+            var item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id);
             Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
             if (upgrade != null) Set(item, "upgrade", upgrade);
             return item;
