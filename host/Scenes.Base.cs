@@ -219,12 +219,12 @@ namespace Host
             return item;
         }
 
-        /// <summary>The base item parts: the slots (the first one unlocked by the slot filler), the slots panel with its
+        /// <summary>The base item parts: the slots (the save's, the first one open in a new run), the slot filler, the slots panel with its
         /// portraits (prefab), the item inventory panel with its cards (prefab), the slot unlocker, the item info bubble, and each item's equip effect.</summary>
         public static Action<Transform> BaseItems(params BaseItemDefinition[] items) => canvas =>
         {
             BaseItemInventory = (Inventory)Get(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "itemsInventory");
-            var slots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
+            var slots = BaseItemSlots;
             var root = canvas.parent;
             var unlocker = Make("BaseSlotUnlocker", root, typeof(BaseSlotUnlocker)).GetComponent<BaseSlotUnlocker>();
             Set(Set(unlocker, "baseItemSlotManager", slots), "unlockSound", Sound("unlock"));
@@ -243,7 +243,7 @@ namespace Host
 
             var filler = Make("BaseSlotFiller", root, typeof(BaseSlotFiller)).GetComponent<BaseSlotFiller>();
             Set(Set(filler, "baseItemInventory", BaseItemInventory), "baseItemSlotManager", slots);
-            Set(Set(filler, "startingUnlockedSlots", 1), "itemsToSpawn", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[0]));
+            Set(Set(filler, "startingUnlockedSlots", 0), "itemsToSpawn", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[0]));
 
             foreach (var item in items)
             {

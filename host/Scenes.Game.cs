@@ -108,8 +108,7 @@ namespace Host
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
             AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
-            BaseItemInventory.AddToInventory(medkit);
-            NewRunKit(dice, heal);
+            NewRunKit(new[] { medkit }, dice, heal);
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
             // J21, J23: the map's houses with the rescue of survivors (a weapon of the starting list into the base's weapons) and

@@ -176,7 +176,7 @@ namespace Host
             var weapon = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", ScriptableObject.CreateInstance<WeaponInformation>());
             foreach (var mods in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" }) Set(weapon, mods, new WeaponModifierDefinition[0]);
             var power = Set(Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "airdrop"), "_name", "Airdrop"), "rarity", rarity);
-            var item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", "medkit"), "name", "Medkit"), "rarity", rarity);
+            var item = Set(Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", "medkit"), "name", "Medkit"), "rarity", rarity), "guid", "shop_medkit");
             var stock = ScriptableObject.CreateInstance<ShopItemsDefinition>();
             Set(Set(stock, "itemInventory", items), "powerInventory", powers);
             Set(stock, "itemList", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[] { item }));

@@ -1,7 +1,7 @@
-// The saves' parts (J40): the run's sub-persisters (the team's weapons and powers, the run rating's counts, the days'
-// store), made once a session as the run persister is. The Game scene's save loads and saves them; its run persister
-// clears the weapons and powers with a run over, while the rating and the days stay for the end of the run's panels. The
-// menu clears them all with a run left or ended for a new one.
+// The saves' parts (J40): the run's sub-persisters (the team's weapons, base items and powers, the run rating's counts, the
+// days' store), made once a session as the run persister is. The Game scene's save loads and saves them; its run persister
+// clears the weapons, items and powers with a run over, while the rating and the days stay for the end of the run's panels.
+// The menu clears them all with a run left or ended for a new one.
 using System.Linq;
 using UnityEngine;
 
@@ -11,6 +11,7 @@ namespace Host
     {
         static RunPersistencyManager runPartsOf;
         static WeaponInventoryPersistency runWeapons;
+        static BaseItemInventoryPersistency runItems;
         static SpecialPowerPersistency runPowers;
         static ScriptableObject runRating;
 
@@ -18,8 +19,8 @@ namespace Host
         public static DayTrackingPersistency DayTracking { get; private set; }
 
         /// <summary>The run persister's sub-persisters: in the menu none while its save loads (the menu holds none of their
-        /// parts), then all of them (cleared with the run as a new one starts); in the Game scene the weapons and powers.
-        /// Returns the run's parts that the Game scene's save holds itself.</summary>
+        /// parts), then all of them (cleared with the run as a new one starts); in the Game scene the weapons, items and
+        /// powers. Returns the run's parts that the Game scene's save holds itself.</summary>
         static ScriptableObject[] RunParts(string scene)
         {
             if (runPartsOf != RunPersistency())
@@ -28,9 +29,10 @@ namespace Host
                 runWeapons = Set(ScriptableObject.CreateInstance<WeaponInventoryPersistency>(), "weaponInventory", ScriptableObject.CreateInstance<Inventory>());
                 DayTracking = Set(Set(ScriptableObject.CreateInstance<DayTrackingPersistency>(), "weaponPersistency", runWeapons), "persistencyManager", runPartsOf);
                 runRating = ScriptableObject.CreateInstance<RunRatingStatsPersistency>();
+                runItems = Set(ScriptableObject.CreateInstance<BaseItemInventoryPersistency>(), "equipableInventory", ScriptableObject.CreateInstance<Inventory>());
                 runPowers = Set(ScriptableObject.CreateInstance<SpecialPowerPersistency>(), "equipableInventory", ScriptableObject.CreateInstance<Inventory>());
             }
-            var parts = scene == Game ? new ScriptableObject[] { runWeapons, runPowers } : scene == MainMenu ? new[] { runWeapons, runPowers, runRating, DayTracking } : null;
+            var parts = scene == Game ? new ScriptableObject[] { runWeapons, runItems, runPowers } : scene == MainMenu ? new[] { runWeapons, runItems, runPowers, runRating, DayTracking } : null;
             // As the persister resolves its providers (its Clear uses them resolved).
             Set(Set(runPartsOf, "subPersisterProviders", parts), "subPersisters", parts?.Cast<ISubPersistencyModule>().ToArray());
             return new[] { runRating, DayTracking };
@@ -45,33 +47,41 @@ namespace Host
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += join;
         }
 
-        /// <summary>A new run's powers, given once the scene's save has loaded and found none (a continued run's come from
-        /// the save).</summary>
-        static void NewRunKit(params SpecialPowerDefinition[] powers)
+        /// <summary>A new run's base items and powers, given once the scene's save has loaded and found none (a continued
+        /// run's come from the save).</summary>
+        static void NewRunKit(BaseItemDefinition[] items, params SpecialPowerDefinition[] powers)
         {
             UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> give = null;
             give = (scene, mode) =>
             {
                 UnityEngine.SceneManagement.SceneManager.sceneLoaded -= give;
+                if (!BaseItemInventory.EquipablesInInventory.Any())
+                    foreach (var item in items) BaseItemInventory.AddToInventory(item);
                 if (!PowerInventory.EquipablesInInventory.Any())
                     foreach (var power in powers) PowerInventory.AddToInventory(power);
             };
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += give;
         }
 
+        /// <summary>The base items' slots (the slot manager the base's item panels share).</summary>
+        public static BaseItemSlotManager BaseItemSlots { get; private set; }
+
         /// <summary>The Game scene's run parts over the scene's pieces (its weapons, the weapon kinds, base items and powers a run
-        /// may hold, the merchant's power inventory), joined before the game manager loads the save; returns the parts the
-        /// scene's save holds itself.</summary>
+        /// may hold, the merchant's item and power inventories, the item slots, made here), joined before
+        /// the game manager loads the save; returns the parts the scene's save holds itself.</summary>
         static ScriptableObject[] RunSaves(Inventory weapons, ScriptableObject[] weaponKinds, ScriptableObject[] items, ScriptableObject[] powers)
         {
             var own = RunParts(Game);
             Set(runWeapons, "weaponInventory", weapons);
             Set(runWeapons, "weaponTypeList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", weaponKinds));
             Set(runWeapons, "weaponModList", Set(ScriptableObject.CreateInstance<WeaponModList>(), "objects", new ScriptableObject[0]));
-            Set(DayTracking, "itemLookup", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", items));
+            var itemList = Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", items);
             var powerList = Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", powers);
-            Set(DayTracking, "powerLookup", powerList);
-            Set(Set(runPowers, "equipableInventory", Get(Object.FindObjectOfType<MerchantShop>(), "powersInventory")), "itemTypeList", powerList);
+            Set(Set(DayTracking, "itemLookup", itemList), "powerLookup", powerList);
+            var merchant = Object.FindObjectOfType<MerchantShop>();
+            BaseItemSlots = ScriptableObject.CreateInstance<BaseItemSlotManager>();
+            Set(Set(Set(runItems, "equipableInventory", Get(merchant, "itemsInventory")), "itemTypeList", itemList), "baseItemSlotManager", BaseItemSlots);
+            Set(Set(runPowers, "equipableInventory", Get(merchant, "powersInventory")), "itemTypeList", powerList);
             return own;
         }
     }

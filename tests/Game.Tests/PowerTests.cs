@@ -80,6 +80,7 @@ public class PowerTests
         World.Type($"click {World.PathOf(machine.gameObject)}");
         var panel = Object.FindObjectOfType<MerchantPanel>(true);
         for (int i = 0; i < 30 && !panel.IsExpanded; i++) World.Type("step 0.5"); // a survivor walks up to the machine and works it open
+        World.Type("step 0.5"); // its opening ends
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
         var offers = World.Type("show MerchantPanel/Content");
         Assert.Contains("AIRDROP", offers);

@@ -10,13 +10,14 @@ public class ProgressTests
     [Fact]
     public void J40_SaveAndLoad()
     {
-        // A returning player's run with 100 parts: at the base the second power slot is bought and the dice goes into the
-        // first; a day is played and won; back at the base the team is fed, which saves the run: encrypted, with a backup.
+        // A returning player's run with 130 parts: at the base the second item and power slots are bought and the dice goes
+        // into the first power slot; a day is played and won; back at the base the team is fed, which saves the run:
+        // encrypted, with a backup.
         World.StartRun(5);
         World.Type("mouse 0 0");
-        World.ContinueSavedRun(run => run.Parts = 100);
-        const string ui = "BaseUI/Canvas/", power = ui + "SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
-        foreach (var press in new[] { power + "#2", "Popup/Confirm", power, ui + "SpecialPowerInventoryPanel/content/PowerCard(Clone)#2" })
+        World.ContinueSavedRun(run => run.Parts = 130);
+        const string ui = "BaseUI/Canvas/", item = ui + "BaseSlotsPanel/content/BaseSlot(Clone)", power = ui + "SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
+        foreach (var press in new[] { item + "#2", "Popup/Confirm", power + "#2", "Popup/Confirm", power, ui + "SpecialPowerInventoryPanel/content/PowerCard(Clone)#2" })
             World.Type($"hover {press}", "step 0.3", $"press {press}", "step 0.5");
         World.StartDay();
         Assert.True(World.LootAHouseAndDriveBack());
@@ -25,7 +26,8 @@ public class ProgressTests
         Assert.True(File.Exists(path + ".back"));
 
         // The program starts again: in the menu's encyclopedia a skin code is entered. It starts once more: the skin is
-        // there, and the run continued holds its team's weapons, its power slots and powers, and the day summary its day.
+        // there, and the run continued holds its team's weapons, its item and power slots with the medkit and dice, and the
+        // day summary its day.
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         const string book = "Canvas/Encyclopedia Holder/";
@@ -39,6 +41,7 @@ public class ProgressTests
         Assert.Equal(2, team.Length);
         Assert.All(team, s => Assert.NotNull(s.Character.Stats.WeaponItemSlot));
         Assert.Equal(2, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
+        Assert.Equal(new[] { "medkit", null }, Host.Scenes.BaseItemSlots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>();
         Assert.Equal(2, slots.UnlockedSlotCount);
         Assert.Equal("dice", slots.Slots[0].EquippedContent.Id);
