@@ -55,7 +55,8 @@ namespace Host
 
         /// <summary>The help pages: the tutorial index (a bubble for each page of its list: the squad, looting, the base)
         /// with its close button; and the help button on the HUD, which has the old tutorial manager show its pages (the
-        /// squad's two) in the tutorial bubble, the game paused until Next has turned the last, after which the button is gone.</summary>
+        /// squad's two) in the tutorial bubble, the game paused until Next has turned the last, after which the button is gone
+        /// (hidden during the tutorial).</summary>
         static TutorialIndexPanel AddHelpPages(Transform canvas, PanelTweenSetting tween)
         {
             var squad = TutorialPage("tutorials/squad", "tutorials/squad_move");
@@ -83,7 +84,7 @@ namespace Host
             Set(Set(old, "backgroundPanel", Make("Background", manager.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>()), "backgroundTween", tween);
             Set(old, "button", PauseButton("Next", info.transform, old.HandleNextButton).gameObject);
             manager.SetActive(true);
-            var help = Make("Help", canvas);
+            var help = Make("Help", canvas, typeof(HideIfTutorial)); // gone while the teacher's tutorial runs
             help.SetActive(false);
             var button = help.AddComponent<TutorialButton>();
             Set(Set(button, "tutorial", squad), "bubbleOrigin", help.transform);

@@ -53,6 +53,7 @@ public class FlowTests
         Assert.True(tutorial.Active);
         Assert.Equal(TutorialState.FirstBase, tutorial.currentState);
         Assert.Equal(2, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Length);
+        Assert.Null(Object.FindObjectOfType<TutorialButton>()); // the help button is hidden during the tutorial
 
         // The first base: the teacher welcomes, shows the day, threat and food counters and the survivors, then the start.
         World.Type("step 2");
