@@ -59,7 +59,20 @@ public class WaveTests
         Game().GameFinished += won => finished = won;
         World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#4", "step 8");
         Assert.True(final.FinalWaveActivated);
-        void StepUntil(System.Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) World.Type("step 0.5"); }
+        // The player keeps the horde off the team: the airstrike, each time its energy is full, on the thickest group of
+        // zombies clear of the team.
+        var airstrike = Object.FindObjectOfType<ClickerUsable>(true);
+        void Strike()
+        {
+            var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Select(s => (Vector2)s.transform.position).ToArray();
+            var zombies = Object.FindObjectsOfType<StupidEnemy>().Select(z => (Vector2)z.Position).Where(z => team.All(s => (s - z).magnitude > 3f)).ToArray();
+            if (((EnergyType)airstrike.TokenType).AvailableTokens < 10 || zombies.Length == 0) return;
+            var target = zombies.OrderByDescending(z => zombies.Count(o => (o - z).magnitude < 2f)).First();
+            if (Object.FindObjectOfType<UsableManager>().CurrentActiveUsable != airstrike) World.Type("press BasicPowers/UsableToggle(Clone)");
+            var screen = Camera.main.WorldToScreenPoint(target);
+            World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse1");
+        }
+        void StepUntil(System.Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) { Strike(); World.Type("step 0.5"); } }
 
         // The first room beside the truck: its alarm goes off; the team kills its boss, whose key it picks up; the door
         // shows and, clicked, is opened: the team goes through into the second room, the key used up, the alarm off.
