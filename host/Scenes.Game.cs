@@ -71,6 +71,7 @@ namespace Host
             Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(collection).ToArray());
 
             AddFightPieces(); // the kill observer, which the run rater's kills find as the game manager wakes
+            Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten)); // the day's objectives, which its objectives find
             var manager = Make("GameManager", null);
             manager.SetActive(false);
             var game = manager.AddComponent<RAGameManager>();
@@ -90,7 +91,7 @@ namespace Host
             AddDaySummary(null, weapons);
             // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
             AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
-            // The day's objective system and its panel (the day's objectives come with the map's houses).
+            // The day's objectives' panel (the day's objectives come with the map's houses).
             AddDayObjectiveSystem();
             // J47: the meta objective slots' compact status and overview.
             AddObjectiveSystem(GameObject.Find("Canvas").transform);

@@ -215,7 +215,8 @@ namespace Host
 
         /// <summary>The run rating of the points play feeds, with the names the rating panel shows: 5 a kill (of the kinds
         /// CountKills names), 5 a 10 parts found, 10 a night tick survived, and for a won run 500 and 100 a day survived and
-        /// 50 a survivor alive; 100 for a tutorial completed unskipped; a difficulty bonus of +50% on the harder difficulty given.</summary>
+        /// 50 a survivor alive; 100 for a tutorial completed unskipped; 20 a day's objective completed on a day whose
+        /// objectives were not all completed, 50 a day won with all of them completed; a difficulty bonus of +50% on the harder difficulty given.</summary>
         public static RunRater RunRating(Difficulty harder)
         {
             var kills = Set(Set(ScriptableObject.CreateInstance<KillRatingPoints>(), "ratingInterval", 1), "pointsPerInterval", 5f);
@@ -226,8 +227,10 @@ namespace Host
             var days = Set(Set(ScriptableObject.CreateInstance<SurvivedDaysRatingPoints>(), "iswon", won), "pointsPerDay", 100);
             var alive = Set(ScriptableObject.CreateInstance<AliveSurvivorsRatingPoints>(), "pointsPerSurvivor", 50);
             var tutorial = Set(ScriptableObject.CreateInstance<TutorialCompleteRatable>(), "pointsForComplete", 100);
-            var ratables = new ScriptableObject[] { kills, parts, nights, won, days, alive, tutorial };
-            var names = new[] { "kills", "parts", "nights", "won", "days", "survivors", "tutorial" };
+            var objectives = Set(ScriptableObject.CreateInstance<CompleteSingleObjectiveRatable>(), "pointsPerObjective", 20);
+            var objectiveDays = Set(ScriptableObject.CreateInstance<CompletedAllObjectivesRunRating>(), "pointsPerCompletedDay", 50);
+            var ratables = new ScriptableObject[] { kills, parts, nights, won, days, alive, tutorial, objectives, objectiveDays };
+            var names = new[] { "kills", "parts", "nights", "won", "days", "survivors", "tutorial", "objectives", "objective_days" };
             for (int i = 0; i < ratables.Length; i++) Set(ratables[i], "nameKey", names[i]);
             var difficulty = ScriptableObject.CreateInstance<DifficultyRating>();
             Set(difficulty, "_difficultyToMutliplier", new[] { new DifficultyToMutliplierMapping { diff = harder, bonusMultiplier = 0.5f, nameOverride = "difficulty" } });

@@ -102,11 +102,10 @@ namespace Host
             slot.SetActive(true);
         }
 
-        /// <summary>The day's objective system and its scope enforcer (both find the game manager on waking), and the panel
-        /// under the canvas that shows the day's objectives (each a line and its count) once the truck is on the map.</summary>
+        /// <summary>The day's objective scope enforcer (it finds the game manager on waking), and the panel under the canvas
+        /// that shows the day's objectives of the scene's objective system (each a line and its count) once the truck is on the map.</summary>
         public static void AddDayObjectiveSystem()
         {
-            Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten));
             Make("GameObjectiveScopeEnforcer", null, typeof(GameObjectiveScopeEnforcer));
             var panel = Ui<TutorialObjectivePanel>("DayObjectives", GameObject.Find("Canvas").transform);
             var shown = Ui("Panel", panel.transform);

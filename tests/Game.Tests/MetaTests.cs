@@ -91,38 +91,49 @@ public class MetaTests
     [Fact]
     public void J41_RunRating()
     {
-        // A returning player, the standard specialization 25 XP short of level 2, starts a run. Its first day: the team fights
-        // for a while, then holds its fire on a far corner until the zombies have killed it.
+        // A returning player, the standard specialization at level 1 without XP, starts a run. Its first day is won with its
+        // houses looted (the day's objectives all completed). On the next day the team holds its fire on a far corner until
+        // the zombies have killed it.
         World.Fresh();
         World.ReturningPlayer();
-        (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(1, 100));
+        (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(1, 0));
         World.Load(Host.Scenes.MainMenu);
         UnityEngine.Random.InitState(4);
         World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
-        var game = World.StartDay();
+        World.StartDay();
         var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
         long Total() => Enumerable.Range(1, leveling.Level - 1).Sum(l => leveling.expForLevel(l)) + leveling.Experience;
         long experience = Total();
-        World.Type("step 20");
+        foreach (var house in Object.FindObjectsOfType<LootableHouse>())
+        {
+            World.PanTo(house.gameObject);
+            World.Type($"click {World.PathOf(house.gameObject)}");
+            for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
+        }
+        World.BackToTruck();
+        World.Type("step 10"); // the truck drives back to the base
+        var game = World.StartDay();
         World.Type("mouse 0 0", "action AttackPosition down");
         for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
         World.Type("action AttackPosition up", "step 8");
 
-        // The rating panel shows the kills (5 points each) and no difficulty bonus on normal; the score is the XP gained.
-        var kills = World.Type("show Canvas/RatingPanel/content/RatingText(Clone)");
-        Assert.Matches("KILLS.* x(\\d+)", kills);
-        int count = int.Parse(System.Text.RegularExpressions.Regex.Match(kills, " x(\\d+)").Groups[1].Value);
-        Assert.Contains($"scoreTextField \"{count * 5}\"", kills);
+        // The rating panel shows the kills (5 points each) and the day with all its objectives (50), no difficulty bonus
+        // on normal; the score is the XP gained.
+        var shown = World.Type("show Canvas/RatingPanel/content");
+        Assert.Matches("KILLS.* x(\\d+)", shown);
+        int count = int.Parse(System.Text.RegularExpressions.Regex.Match(shown, "KILLS.* x(\\d+)").Groups[1].Value);
+        Assert.Contains($"scoreTextField \"{count * 5}\"", shown);
+        Assert.Matches("OBJECTIVE_DAYS.* x1.*\\n.*scoreTextField \"50\"", shown);
         Assert.False(World.Find("Canvas/RatingPanel/hiddenContent/multipliersDivider") == null);
-        Assert.Contains($"\"{count * 5}\"", World.Type("show Canvas/RatingPanel/content/FinalScore/scoreTextField"));
-        Assert.Equal(count * 5, Total() - experience);
+        int score = int.Parse(World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(score, Total() - experience);
 
         // The program starts again: the XP is kept, level 2 reached (New Run offers the hard difficulty); the meta tree shows
         // it and its level-2 node open.
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
-        Assert.Equal(100 + count * 5, Total());
+        Assert.Equal(score, Total());
         Assert.Contains("numberField \"1/2\"", World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "show Canvas/Meta Tree/Toggles/Path(Clone)"));
         Assert.DoesNotContain("LockedOverlayField", World.Type("show Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#3"));
         Assert.Contains("LockedOverlayField", World.Type("show Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#4"));
