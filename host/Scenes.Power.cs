@@ -223,7 +223,7 @@ namespace Host
             return spawner;
         }
 
-        /// <summary>Adds the base's slot machine of day events (a spin costs 50 parts at first) and its button; the events on
+        /// <summary>Adds the base's slot machine of day events (a spin costs 50 parts at first), its button and screen; the events on
         /// its reels are the given ones, of weight 1 each.</summary>
         public static ModifierSlotMachine AddSlotMachine(params AbstractGameEvent[] events)
         {
@@ -235,7 +235,16 @@ namespace Host
             var machine = Set(machineObject.AddComponent<ModifierSlotMachine>(), "possibleEvents", reels);
             Set(machine, "slotPrice", new GameBalance.GameEconomyAmount { Parts = 50 });
             machineObject.SetActive(true);
-            Make("SlotMachineButton", null, typeof(Button)).GetComponent<Button>().onClick.AddListener(machine.SelectRandomEvent);
+            var button = Make("SlotMachineButton", null, typeof(Button)).GetComponent<Button>();
+            button.onClick.AddListener(machine.SelectRandomEvent);
+            // Its screen: the spin shows the reels, then the event drawn, and the machine can be played again at its new price.
+            var screen = Make("SlotMachineUi", null);
+            screen.SetActive(false);
+            Make("Reels", screen.transform, typeof(Animator));
+            var ui = Set(Set(screen.AddComponent<SlotmachineUi>(), "slotmachineButton", button), "pricesTexts", new[] { Make("Price", screen.transform, typeof(Text)).GetComponent<Text>() });
+            Set(Set(Set(ui, "failSound", Sound("slot_fail")), "winSound", Sound("slot_win")), "spinSound", Sound("slot_spin"));
+            WithUi(ui);
+            screen.SetActive(true);
             return machine;
         }
 

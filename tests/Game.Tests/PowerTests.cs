@@ -123,6 +123,13 @@ public class PowerTests
         Assert.True(before >= 50f);
         World.Type("press SlotMachineButton", "press SlotMachineButton");
         Assert.Equal(new[] { 1f, before - 50f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
+        // Its screen spins the reels for some seconds, then shows the event drawn and the new price; played again, it refuses.
+        var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
+        Assert.False(button.interactable);
+        for (int i = 0; i < 60 && !button.interactable; i++) { System.Threading.Thread.Sleep(250); World.Type("step 0.25"); }
+        Assert.Contains("Price \"100\"", World.Type("step 1", "show SlotMachineUi"));
+        World.Type("press SlotMachineButton"); // for too few parts
+        Assert.Equal(2, refused);
         World.StartDay();
         Assert.Contains(started, e => e is BlankEvent); // beside the map mission's own event
     }
