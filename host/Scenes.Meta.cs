@@ -94,33 +94,28 @@ namespace Host
             var holder = Make("Achievements", parent);
             holder.SetActive(false);
             var entries = AchievementEntries();
-            int n = 0;
-            T Add<T>() where T : AbstractAchievement => Set(Set(holder.AddComponent<T>(), "persistency", persistency), "data", entries[n++]);
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> wake = null;
-            wake = (scene, mode) =>
-            {
-                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= wake;
-                n = 1;
-                Set(Set(Add<KillsInTimeframeAchievement>(), "zombieKillsNeeded", 3), "timeFrame", 5f);
-                Add<SearchHousesAchievement>();
-                Set(Set(Add<MapPiecesAchievement>(), "manager", RunMapPieces()), "needed", 4);
-                Set(Add<StockpileFoodAchievement>(), "foodNeeded", 50);
-                Set(Add<ThreatLevelAchievement>(), "needed", 10);
-                Set(Add<SurviveNightTimeAchievement>(), "timeNeeded", 120f);
-                var merchant = Object.FindObjectOfType<MerchantShop>(true);
-                Set(Add<BuySomethingAchievement>(), "inventories", new[] { "weaponInventory", "itemsInventory", "powersInventory" }.Select(f => Get<Inventory>(merchant, f)).ToArray());
-                Set(Set(Add<UseVendingMachineAchievement>(), "spentMoneyNeeded", 50), "persistencySuffix", "vending");
-                Add<WinFinalWaveAchievement>();
-                Add<WinRunWithMeleeOnlyAchievement>();
-                Set(Set(Add<WinRunWithPointsAchievement>(), "runRater", Get<RunRater>(RAGameManager.FindInstance(), "runRater")), "pointsNeeded", 2000);
-                holder.SetActive(true);
-            };
+            T Add<T>(string id) where T : AbstractAchievement => Set(Set(holder.AddComponent<T>(), "persistency", persistency), "data", entries.Single(e => e.Id == id));
             if (RAGameManager.FindInstance() != null)
             {
-                UnityEngine.SceneManagement.SceneManager.sceneLoaded += wake;
+                WhenLoaded(() =>
+                {
+                    Set(Set(Add<KillsInTimeframeAchievement>("KILL_STREAK"), "zombieKillsNeeded", 3), "timeFrame", 5f);
+                    Add<SearchHousesAchievement>("SEARCH_HOUSES");
+                    Set(Set(Add<MapPiecesAchievement>("MAP_PIECES"), "manager", RunMapPieces()), "needed", 4);
+                    Set(Add<StockpileFoodAchievement>("STOCKPILE_FOOD"), "foodNeeded", 50);
+                    Set(Add<ThreatLevelAchievement>("THREAT_LEVEL"), "needed", 10);
+                    Set(Add<SurviveNightTimeAchievement>("SURVIVE_NIGHT"), "timeNeeded", 120f);
+                    var merchant = Object.FindObjectOfType<MerchantShop>(true);
+                    Set(Add<BuySomethingAchievement>("BUY_SOMETHING"), "inventories", new[] { "weaponInventory", "itemsInventory", "powersInventory" }.Select(f => Get<Inventory>(merchant, f)).ToArray());
+                    Set(Set(Add<UseVendingMachineAchievement>("VENDING"), "spentMoneyNeeded", 50), "persistencySuffix", "vending");
+                    Add<WinFinalWaveAchievement>("WIN_RUN");
+                    Add<WinRunWithMeleeOnlyAchievement>("WIN_MELEE");
+                    Set(Set(Add<WinRunWithPointsAchievement>("WIN_POINTS"), "runRater", Get<RunRater>(RAGameManager.FindInstance(), "runRater")), "pointsNeeded", 2000);
+                    holder.SetActive(true);
+                });
                 return;
             }
-            Set(Add<StockpileScrapAchievement>(), "scrapNeeded", 1000);
+            Set(Add<StockpileScrapAchievement>("STOCKPILE_SCRAP"), "scrapNeeded", 1000);
             Ui("Achievements Button", parent, typeof(Button), typeof(AchievementButton)).GetComponent<Button>().onClick
                 .AddListener(parent.Find("Achievements Button").GetComponent<AchievementButton>().ShowAchievements);
             // The platform's achievements mark their entries in the encyclopedia as the menu starts.

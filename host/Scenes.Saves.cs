@@ -42,25 +42,28 @@ namespace Host
         static void MenuRunParts()
         {
             RunParts(null);
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> join = null;
-            join = (scene, mode) => { UnityEngine.SceneManagement.SceneManager.sceneLoaded -= join; RunParts(MainMenu); };
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += join;
+            WhenLoaded(() => RunParts(MainMenu));
+        }
+
+        /// <summary>Does this once, when the scene being built has woken and loaded.</summary>
+        static void WhenLoaded(System.Action act)
+        {
+            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> once = null;
+            once = (scene, mode) => { UnityEngine.SceneManagement.SceneManager.sceneLoaded -= once; act(); };
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += once;
         }
 
         /// <summary>A new run's base items and powers, given once the scene's save has loaded and found none (a continued
         /// run's come from the save).</summary>
         static void NewRunKit(BaseItemDefinition[] items, params SpecialPowerDefinition[] powers)
         {
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> give = null;
-            give = (scene, mode) =>
+            WhenLoaded(() =>
             {
-                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= give;
                 if (!BaseItemInventory.EquipablesInInventory.Any())
                     foreach (var item in items) BaseItemInventory.AddToInventory(item);
                 if (!PowerInventory.EquipablesInInventory.Any())
                     foreach (var power in powers) PowerInventory.AddToInventory(power);
-            };
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += give;
+            });
         }
 
         /// <summary>The base items' slots (the slot manager the base's item panels share).</summary>
