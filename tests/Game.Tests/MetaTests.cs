@@ -104,12 +104,7 @@ public class MetaTests
         var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
         long Total() => Enumerable.Range(1, leveling.Level - 1).Sum(l => leveling.expForLevel(l)) + leveling.Experience;
         long experience = Total();
-        foreach (var house in Object.FindObjectsOfType<LootableHouse>())
-        {
-            World.PanTo(house.gameObject);
-            World.Type($"click {World.PathOf(house.gameObject)}");
-            for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
-        }
+        foreach (var house in Object.FindObjectsOfType<LootableHouse>()) World.ClickAndLoot(house);
         World.BackToTruck();
         World.Type("step 10"); // the truck drives back to the base
         var game = World.StartDay();

@@ -5,13 +5,6 @@ using Xunit;
 
 public class PowerTests
 {
-    /// <summary>Moves the mouse onto the world position and clicks there with the right button.</summary>
-    static void RightClickOn(Vector3 world)
-    {
-        var screen = Camera.main.WorldToScreenPoint(world);
-        World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse1");
-    }
-
     [Fact]
     public void J20_UseAPower()
     {
@@ -21,12 +14,12 @@ public class PowerTests
         var energy = (EnergyType)airstrike.TokenType;
         Assert.Equal(10, energy.AvailableTokens); // full at the day's start
         var zombie = Object.FindObjectsOfType<StupidEnemy>().OrderBy(z => z.Position.magnitude).First();
-        RightClickOn(zombie.Position); // no power selected: the click does nothing
+        World.RightClickOn(zombie.Position); // no power selected: the click does nothing
         Assert.Equal(10, energy.AvailableTokens);
 
         World.Type("press BasicPowers/UsableToggle(Clone)");
         Assert.Same(airstrike, Object.FindObjectOfType<UsableManager>().CurrentActiveUsable);
-        RightClickOn(zombie.Position);
+        World.RightClickOn(zombie.Position);
         Assert.Equal(0, energy.AvailableTokens);
         World.Type("step 1");
         Assert.True(zombie.IsCompletelyDamaged);
@@ -35,7 +28,7 @@ public class PowerTests
         Assert.InRange(energy.AvailableTokens, 2, 3);
         int refused = 0;
         airstrike.OnNotEnoughEnergy += () => refused++;
-        RightClickOn(Vector3.zero);
+        World.RightClickOn(Vector3.zero);
         Assert.Equal(1, refused);
         World.Type("step 10");
         Assert.Equal(10, energy.AvailableTokens);
@@ -56,9 +49,7 @@ public class PowerTests
 
         foreach (var (house, shown) in houses.Zip(new[] { "\"1/2\"", "objectives/loot_houses" }))
         {
-            World.PanTo(house.gameObject);
-            World.Type($"click {World.PathOf(house.gameObject)}");
-            for (int i = 0; i < 30 && !house.WasLootet; i++) World.Type("step 0.5");
+            World.ClickAndLoot(house);
             Assert.Contains(shown, World.Type("show Canvas/DayObjectives"));
         }
         Assert.True(objective.Completed);

@@ -69,8 +69,7 @@ public class WaveTests
             if (((EnergyType)airstrike.TokenType).AvailableTokens < 10 || zombies.Length == 0) return;
             var target = zombies.OrderByDescending(z => zombies.Count(o => (o - z).magnitude < 2f)).First();
             if (Object.FindObjectOfType<UsableManager>().CurrentActiveUsable != airstrike) World.Type("press BasicPowers/UsableToggle(Clone)");
-            var screen = Camera.main.WorldToScreenPoint(target);
-            World.Type(System.FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse1");
+            World.RightClickOn(target);
         }
         void StepUntil(System.Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) { Strike(); World.Type("step 0.5"); } }
 

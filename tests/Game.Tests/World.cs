@@ -74,6 +74,21 @@ static class World
         return t.parent != null ? PathOf(t.parent.gameObject) + "/" + step : step;
     }
 
+    /// <summary>Moves the mouse onto the world position and clicks there with the right button.</summary>
+    public static void RightClickOn(Vector3 world)
+    {
+        var screen = Camera.main.WorldToScreenPoint(world);
+        Type(FormattableString.Invariant($"mouse {screen.x} {screen.y}"), "key Mouse1");
+    }
+
+    /// <summary>Pans to the house, clicks it and plays until a survivor has looted it.</summary>
+    public static void ClickAndLoot(LootableHouse house)
+    {
+        PanTo(house.gameObject);
+        Type($"click {PathOf(house.gameObject)}");
+        for (int i = 0; i < 30 && !house.WasLootet; i++) Type("step 0.5");
+    }
+
     /// <summary>Pans the view with the UI axes, as a player at the keys would, until the object shows well on screen.</summary>
     public static void PanTo(GameObject target)
     {
