@@ -82,8 +82,10 @@ namespace Host
         /// The first room's boss (KillSpecificZombie, a zombie kind of its own) drops the key of its door; in the second
         /// room (FactoryEventRoomNormalSpawns) a machine holds the key of the last door; the mission card shows the boss. Each
         /// room has a zombie spawner, an alarm after a few seconds and a locked door next to its spawn point. Once the map is
-        /// made, the rooms are put at these offsets from the map's survivor spawn point (where the truck stands when the wave
-        /// starts: the first room is the one nearest it); they stand on the final wave's map only.</summary>
+        /// made, the rooms are put at these offsets from the map's survivor spawn point and turned to its facing (y into the map,
+        /// where the truck drives in; the first room is the one nearest the spawn point, where the truck stands as the wave
+        /// starts): the first room's zombies come from the map's edge, the second's from further in. They stand on the final
+        /// wave's map only.</summary>
         static void AddFactory(Vector3 first, Vector3 second)
         {
             var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager;
@@ -106,9 +108,9 @@ namespace Host
             Set(machineRoom, "timeUntilAlarm", 5f);
             Set(GameObject.FindObjectOfType<FinalWaveController>(), "rooms", new AbstractFactoryEventRoom[] { bossRoom, machineRoom });
 
-            var rooms = new[] { Room("BossRoom", Vector3.zero), Room("MachineRoom", Vector3.zero) };
+            var rooms = new[] { Room("BossRoom", new Vector3(0f, -3f, 0f)), Room("MachineRoom", new Vector3(0f, 5f, 0f)) };
             var machine = Make("Machine", rooms[1].transform, typeof(CircleCollider2D), typeof(GenericLootableMachine));
-            machine.transform.localPosition = new Vector3(0f, 2f, 0f);
+            machine.transform.localPosition = new Vector3(0f, -1f, 0f);
             Set(Set(machine.GetComponent<GenericLootableMachine>(), "timeNeeded", 1f), "containedPrefabs", new[] { key });
             // The survivors follow the team to an opened factory door.
             Get<GameObject>(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab").AddComponent<GroupToFactoryDoorHandler>();
@@ -117,23 +119,23 @@ namespace Host
             game.OnMissionSelected += () => { foreach (var room in rooms) room.gameObject.SetActive(game.MissionManager.SelectedMission is FinalWaveMission); };
             GameObject.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
             {
-                rooms[0].transform.position = spawn.position + first;
-                rooms[1].transform.position = spawn.position + second;
+                rooms[0].transform.SetPositionAndRotation(spawn.TransformPoint(first), spawn.rotation);
+                rooms[1].transform.SetPositionAndRotation(spawn.TransformPoint(second), spawn.rotation);
             };
         }
 
-        /// <summary>A factory room at the position: its spawn point, a spawner (started by the room's event; the day's kinds
-        /// of zombie) with one zombie spawn, an alarm over that spawner, and a locked door (a FactoryDoorLock showing the door only with a key).</summary>
-        static FactoryRoom Room(string name, Vector3 position)
+        /// <summary>A factory room: its spawn point, a spawner (started by the room's event; the day's kinds of zombie) with one
+        /// zombie spawn at this offset from the spawn point, an alarm over that spawner, and a locked door beside the spawn point
+        /// (a FactoryDoorLock showing the door only with a key).</summary>
+        static FactoryRoom Room(string name, Vector3 zombieSpawnOffset)
         {
             var room = Make(name, null);
             room.SetActive(false);
-            room.transform.position = position;
             var spawnPoint = Make("SpawnPoint", room.transform);
             Set(room.AddComponent<FactoryRoom>(), "spawnPoint", spawnPoint.transform);
 
             var zombieSpawn = Make("ZombieSpawn", room.transform);
-            zombieSpawn.transform.localPosition = new Vector3(4f, 4f, 0f);
+            zombieSpawn.transform.localPosition = zombieSpawnOffset;
             var spawner = Make("Spawner", room.transform, typeof(ProgressBasedZombieSpawner)).GetComponent<ProgressBasedZombieSpawner>();
             Set(Set(Set(spawner, "noAutoStart", true), "spawnPoints", new[] { zombieSpawn.transform }), "amount", 1);
             Set(Set(Set(spawner, "maxEnemies", 3), "minSpawnFrequency", 5f), "maxSpawnFrequency", 10f);
@@ -145,7 +147,7 @@ namespace Host
             Set(alarm, "spawners", new[] { spawner });
 
             var door = Make("Door", room.transform);
-            door.transform.localPosition = new Vector3(2f, 0f, 0f);
+            door.transform.localPosition = new Vector3(1f, 0f, 0f);
             var open = Make("Lootable", door.transform, typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(FactoryDoor));
             Set(Set(open.GetComponent<FactoryDoor>(), "doorRenderer", open.GetComponent<SpriteRenderer>()), "timeNeeded", 1f);
             Set(open.GetComponent<FactoryDoor>(), "containedPrefabs", new GameObject[0]);

@@ -118,8 +118,8 @@ namespace Host
             AddVendingMachines(MerchantStock);
             AddHouseObjectives(); // J22: the day's objectives of looting the map's houses and rescuing survivors
             // J27: the final wave: its mission (offered once the run holds four map pieces) and the factory's two rooms, put
-            // once the map is made beside the map's survivor spawn point (the first) and further off (the second).
-            AddFactory(new Vector3(2f, 2f, 0f), new Vector3(-8f, 2f, 0f));
+            // once the map is made inside from the map's survivor spawn point: beside the truck (the first) and further in (the second).
+            AddFactory(new Vector3(0f, 3.5f, 0f), new Vector3(0f, 7f, 0f));
             // J19: the map's houses may also drop a weapon of the starting list, a power of the merchant's, a map piece or energy.
             AddHouseDrops(weapons);
             // J18, J19, J23: the map's bins, crate spawn points, billboards, trees and graves, the rescue and airdrop missions, the zombies' drops.
@@ -287,7 +287,8 @@ namespace Host
             return card;
         }
 
-        /// <summary>The day's missions: plain map missions of small maps.</summary>
+        /// <summary>The day's missions: plain map missions, their maps of normal size or bigger (on a smaller one no house or road
+        /// stands far enough from the truck for a rescued survivor or a vending machine).</summary>
         static MissionSelectionManager Missions()
         {
             var lootLevels = Set(ScriptableObject.CreateInstance<LootLevelProgression>(), "weightsForProgression", new[] {
@@ -296,7 +297,7 @@ namespace Host
             Set(generator, "missionId", "map");
             Set(generator, "nameKey", "Missions/Map");
             Set(generator, "potentialPictures", new Sprite[] { null });
-            Set(generator, "unsupportedMapSizes", new[] { MapSize.NORMAL });
+            Set(generator, "unsupportedMapSizes", new[] { MapSize.SMALLEST, MapSize.SMALL });
             Set(generator, "lootLevelProgression", lootLevels);
             Set(generator, "rareChance", 0f);
             Set(Set(generator, "minThreatLevel", MapThreatLevel.BABY), "maxThreatLevel", MapThreatLevel.BABY);
@@ -318,7 +319,10 @@ namespace Host
             return missions;
         }
 
-        /// <summary>The map: a coordinator with one tile map generator and a bank of four street tiles.</summary>
+        /// <summary>The map: a coordinator with one tile map generator and a bank of four street tiles, then (where none of them
+        /// fits between its neighbours) the street ends and corners: a tile of each other mix of road and house sides; four
+        /// blocks of houses are placed first, anywhere on the map. A mission of no size in tiles (the final wave) gets a map of
+        /// 5 by 5 tiles, deep enough from any edge for the factory's two rooms.</summary>
         static void BuildMap()
         {
             var tiles = new List<TilePrefab> {
@@ -327,16 +331,23 @@ namespace Host
                 Tile("Horiz", ConnectionType.House, ConnectionType.Road),
                 Tile("Block", ConnectionType.House, ConnectionType.House),
             };
+            var ends = new List<TilePrefab>();
+            ConnectionType Side(int mix, int side) => (mix >> side & 1) == 1 ? ConnectionType.Road : ConnectionType.House;
+            for (int mix = 0; mix < 16; mix++)
+                if (Side(mix, 0) != Side(mix, 1) || Side(mix, 2) != Side(mix, 3))
+                    ends.Add(Tile("End" + mix, Side(mix, 0), Side(mix, 1), Side(mix, 2), Side(mix, 3)));
             var tileMap = ScriptableObject.CreateInstance<TileMapGenSetting>();
             tileMap.forcedTiles = new ForcedTile[0];
-            tileMap.firstPasses = new FirstPassPackage[0];
-            tileMap.tileBank = new List<TilePrefabGroup> { new TilePrefabGroup { Tiles = tiles } };
+            var house = ScriptableObject.CreateInstance<FirstPassTile>();
+            house.SubTiles.Add(new FirstPassSubTile { tilePrefab = tiles[3] });
+            tileMap.firstPasses = new[] { new FirstPassPackage { GenerationCount = 4, possibleTiles = { house } } };
+            tileMap.tileBank = new List<TilePrefabGroup> { new TilePrefabGroup { Tiles = tiles }, new TilePrefabGroup { Tiles = ends } };
             tileMap.TileSize = new Vector2(2.56f, 2.56f);
             tileMap.finalScale = 1f;
             tileMap.GenerateEdgeTiles = true;
 
             var settings = ScriptableObject.CreateInstance<MapGenerationSettings>();
-            settings.minWidth = 4; settings.maxWidth = 6; settings.minHeight = 3; settings.maxHeight = 5;
+            settings.minWidth = settings.maxWidth = settings.minHeight = settings.maxHeight = 5;
             var level = new PriorityLevel();
             level.generatorConfigurations.Add(new PriorityLevel.GeneratorConfiguration { generator = tileMap, weight = 1 });
             settings.priorityLevels = new[] { level };
@@ -353,17 +364,25 @@ namespace Host
             Make("AdjustMapToMission", null, typeof(AdjustMapToMission));
         }
 
-        /// <summary>A tile prefab: up/down and left/right connections, a spawn point in the middle of each edge.</summary>
-        static TilePrefab Tile(string name, ConnectionType vertical, ConnectionType horizontal)
+        /// <summary>A tile prefab of these up/down and left/right connections (see the other overload).</summary>
+        static TilePrefab Tile(string name, ConnectionType vertical, ConnectionType horizontal) => Tile(name, vertical, vertical, horizontal, horizontal);
+
+        /// <summary>A tile prefab: its up, down, left and right connections, a spawn point in the middle of each edge, facing into
+        /// the tile (the truck drives in along it; a zombie spawn is pushed back out against it).</summary>
+        static TilePrefab Tile(string name, ConnectionType up, ConnectionType down, ConnectionType left, ConnectionType right)
         {
             var prefab = EngineLoop.CreatePrefab(name);
             var tile = prefab.AddComponent<TilePrefab>();
             tile.Connections = new List<ConnectionSpecification> {
-                new ConnectionSpecification(vertical, Direction.Up), new ConnectionSpecification(vertical, Direction.Down),
-                new ConnectionSpecification(horizontal, Direction.Left), new ConnectionSpecification(horizontal, Direction.Right) };
+                new ConnectionSpecification(up, Direction.Up), new ConnectionSpecification(down, Direction.Down),
+                new ConnectionSpecification(left, Direction.Left), new ConnectionSpecification(right, Direction.Right) };
             tile.joiners = new List<TileJoiner>();
-            foreach (var position in new[] { new Vector2(0f, 1.28f), new Vector2(2.56f, 1.28f), new Vector2(1.28f, 0f), new Vector2(1.28f, 2.56f) })
-                Make("SpawnPoint", prefab.transform, typeof(SpawnPoint)).transform.localPosition = position;
+            foreach (var (position, facing) in new[] { (new Vector2(0f, 1.28f), -90f), (new Vector2(2.56f, 1.28f), 90f), (new Vector2(1.28f, 0f), 0f), (new Vector2(1.28f, 2.56f), 180f) })
+            {
+                var point = Make("SpawnPoint", prefab.transform, typeof(SpawnPoint)).transform;
+                point.localPosition = position;
+                point.localRotation = Quaternion.Euler(0f, 0f, facing);
+            }
             return tile;
         }
     }

@@ -181,10 +181,25 @@ public class FlowTests
         Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
         Assert.True(camera.CurrentSetting.allowPanAfter);
         var arrivedAt = truck.transform.position;
+        bool OnScreen() { var p = Camera.main.WorldToScreenPoint(World.Find("Truck/Target").transform.position); return p.x > 0 && p.y > 0 && p.x < Screen.width && p.y < Screen.height; }
+        Assert.True(OnScreen()); // the map's view starts at the truck
 
-        // Back: the team recalled to the truck with its button, the day is won; the truck leaves the map, and after the
-        // loading screen it arrives at the base and unloads the team there.
-        World.BackToTruck();
+        // The player pans along the map away from the truck until it is out of view; the HUD's truck button brings it back.
+        string away = truck.transform.position.y > map.MapBounds.center.y ? "-1" : "1";
+        for (int i = 0; i < 20 && OnScreen(); i++) World.Type("action UIVertical " + away, "step 0.5");
+        World.Type("action UIVertical 0");
+        Assert.False(OnScreen());
+        World.Type("press Canvas/TruckViewButton", "step 1");
+        Assert.True(OnScreen());
+
+        // Back: once the recall button is ready it starts the engine; the team led to the truck (README's commands) boards
+        // it and the day is won; the truck leaves the map, and after the loading screen it arrives at the base and unloads
+        // the team there.
+        var recall = World.Find("Canvas/BackToTruckButton");
+        for (int i = 0; i < 90 && !(recall.activeInHierarchy && recall.GetComponent<CanvasGroup>().interactable); i++) World.Type("step 1");
+        World.Type("press Canvas/BackToTruckButton", "step 3.5", "click Truck/Target", "key Mouse0 down", "step 4", "key Mouse0 up");
+        for (int i = 0; i < 20 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        Assert.False(game.WaveInfo.IsWaveRunning);
         EngineLoop.Run(0.5f);
         Assert.All(team, s => Assert.False(s.IsVisible));
         Assert.NotEqual(arrivedAt, truck.transform.position);

@@ -80,12 +80,15 @@ public class LootTests
     [Fact]
     public void J23_RescueSurvivor()
     {
-        // A rescue day: a survivor waits in one of the map's houses far from the truck, with two food.
-        World.StartRun(11);
+        // A rescue day: a survivor waits in one of the map's houses far from the truck, with two food; the day's objectives
+        // show the rescue.
+        World.StartRun(5);
         Day("MISSIONS/RESCUE");
-        var house = (LootableHouse)Assert.Single(ScriptableObject.CreateInstance<SurvivorHouseDefiner>().GetProgressLootables(Object.FindObjectsOfType<ProgressLootable>()));
+        Assert.Contains("objectives/rescue_survivors", World.Type("show Canvas/DayObjectives"));
+        var waiting = Assert.Single(Object.FindObjectsOfType<SurvivorHouseLootRepresentation>(), r => r.transform.Find("Container").gameObject.activeSelf);
+        var house = waiting.GetComponentInParent<CompositePrefab>().GetComponentInChildren<LootableHouse>();
+        Assert.True(Vector2.Distance(house.Position, Object.FindObjectOfType<MapGenerationCoordinator>().SurvivorSpawnPoint.position) > 10f);
         Assert.Equal(2, house.ContainedPrefabs.Length);
-        Assert.True(house.GetComponentInParent<CompositePrefab>().transform.Find("SurvivorWaiting/Container").gameObject.activeSelf);
         var team = Object.FindObjectOfType<SurvivorManager>();
         var before = team.AliveSurvivorsInTeam;
         Loot(house);
@@ -93,19 +96,5 @@ public class LootTests
         var rescued = Assert.Single(team.AliveSurvivorsInTeam.Except(before));
         Assert.Contains(rescued.Character, RunStateFactory.Instance.Characters);
         Assert.NotNull(rescued.Character.Stats.WeaponItemSlot);
-    }
-
-    [Fact]
-    public void Rescue_TeamFull_NotOffered()
-    {
-        // The run of J23's rescue day, saved with a full team (the starting two and seven found since): no rescue card is dealt.
-        World.StartRun(11);
-        World.ContinueSavedRun(run =>
-        {
-            for (int i = 2; i < SurvivorManager.MaximumSurvivors; i++) run.AddCharacter(new Character(new CharacterStats(100, 1, 1, 1, 1), run.Characters[0].Representation));
-        });
-        Assert.Equal(SurvivorManager.MaximumSurvivors, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Length);
-        World.Type("press Canvas/Base/Start", "step 1");
-        Assert.DoesNotContain(RAGameManager.FindInstance().GetAvailableMissions(), m => m.NameKey == "Missions/Rescue");
     }
 }

@@ -75,18 +75,21 @@ public class PowerTests
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
         var offers = World.Type("show MerchantPanel/Content");
         Assert.Contains("AIRDROP", offers);
-        Assert.Contains("costField \"90\"", offers);
+        var airdrop = machine.CurrentStock.Single(o => o.sellable is SpecialPowerDefinition power && power.Name == "Airdrop");
+        Assert.Contains($"costField \"{airdrop.price}\"", offers);
+        Assert.Equal(1, machine.CurrentStock.IndexOf(airdrop));
 
-        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5"); // the airdrop, for 90 parts
+        // The airdrop bought (its button the second) leaves fewer parts than any other offer costs (at least 70).
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5");
         var parts = GameBalance.Instance.PartsBalance;
-        Assert.Equal(10f, parts.Amount);
+        Assert.Equal(100f - airdrop.price, parts.Amount);
         Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => p.Name == "Airdrop");
 
-        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit, for 73: too few parts
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit: too few parts
         Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
         Assert.False(World.Find("Popup/Confirm").activeSelf);
         World.Type("press Popup/Cancel", "step 0.5");
-        Assert.Equal(10f, parts.Amount);
+        Assert.Equal(100f - airdrop.price, parts.Amount);
     }
 
     [Fact]

@@ -21,11 +21,10 @@ public class RunTests
 
         // The back-to-truck button shows once its cooldown has passed; before that a press does nothing.
         var button = World.Find("Canvas/BackToTruckButton");
-        World.Type("step 30");
         Assert.False(button.activeInHierarchy);
         World.Type("press Canvas/BackToTruckButton", "step 1");
         Assert.False(truck.IsRecalling);
-        for (int i = 0; i < 40 && !button.activeInHierarchy; i++) World.Type("step 1");
+        for (int i = 0; i < 70 && !button.activeInHierarchy; i++) World.Type("step 1");
         Assert.True(recall.CooldownRemaining <= 0f);
 
         // Pressed, the engine starts for three seconds, then the team is recalled: the survivors led to the truck board it,

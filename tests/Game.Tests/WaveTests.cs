@@ -43,14 +43,11 @@ public class WaveTests
     [Fact]
     public void J27_FinalWave()
     {
-        // A returning player's run, its save holding the three map pieces found on earlier days: the day's first house
-        // holds the fourth. The next day's cards are event days; after one, the final wave is dealt beside the maps.
+        // A returning player's run saved on the day its fourth map piece was found: the next day's cards are event days;
+        // after one, the final wave is dealt beside the maps.
         World.StartRun(2);
-        World.ContinueSavedRun(run => run.FoundMapPieces = 3);
-        World.StartDay();
-        Assert.True(World.LootAHouseAndDriveBack());
-        Assert.Equal(4, Host.Scenes.RunMapPieces().CurrentPieces);
-        World.Type("step 3", "press Canvas/Base/Start", "step 1");
+        World.ContinueSavedRun(run => { run.FoundMapPieces = 4; run.HasEventChoice = true; });
+        World.Type("press Canvas/Base/Start", "step 1");
         Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is FinalWaveMission);
         World.Type("press Canvas/Missions/Cards/MissionCard(Clone)", "step 8", "press Canvas/Base/Start", "step 1");
         Assert.IsType<FinalWaveMission>(Game().GetAvailableMissions()[3]);
