@@ -209,11 +209,11 @@ namespace Host
         /// <summary>The base's item inventory (the asset the item panels and slot filler share).</summary>
         public static Inventory BaseItemInventory { get; private set; }
 
-        /// <summary>A base item: its name, its upgraded form if given, and its effect (an object of the scene that is active
-        /// while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
+        /// <summary>The program's base item of this id (one asset each): its name, its upgraded form if given, and its effect
+        /// (an object of the scene that is active while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
         public static BaseItemDefinition BaseItem(string id, BaseItemDefinition upgrade = null)
         {
-            var item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id);
+            var item = Asset(id, () => Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id));
             Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
             if (upgrade != null) Set(item, "upgrade", upgrade);
             return item;
@@ -281,10 +281,10 @@ namespace Host
         /// <summary>The base's power inventory (the asset the power panels and the dice share).</summary>
         public static Inventory PowerInventory { get; private set; }
 
-        /// <summary>A special power of this id, with its upgraded form.</summary>
+        /// <summary>The program's special power of this id (one asset each), with its upgraded form.</summary>
         public static SpecialPowerDefinition Power(string id, bool upgradable = true)
         {
-            var power = Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", id), "_name", "powers/" + id);
+            var power = Asset(id, () => Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", id), "_name", "powers/" + id));
             Set(Set(power, "description", "powers/" + id + "_description"), "flavourText", "");
             return upgradable ? Set(power, "upgrade", Power(id + "_plus", false)) : power;
         }

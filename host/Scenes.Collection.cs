@@ -10,9 +10,9 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The prestige panel of the base: its manager (first year costs basePrice parts), the year button
-        /// that shows the panel, its cost text and upgrade button, the year text, and the transition to the new year
-        /// (its text, then the "Game" scene reloaded behind the loading screen).</summary>
+        /// <summary>The prestige panel of the base: its manager (first year costs basePrice parts; a year paid is saved with
+        /// the run), the year button that shows the panel, its cost text and upgrade button, the year text, and the transition
+        /// to the new year (its text, then the "Game" scene reloaded behind the loading screen).</summary>
         public static PrestigeManager AddPrestige(Transform parent, long basePrice)
         {
             var holder = Make("Prestige", parent);
@@ -23,6 +23,7 @@ namespace Host
             Set(transition, "transitionSound", Set(sound, "sourceClips", new[] { AudioClip.Create("new year", 44100, 1, 44100, false) }));
             // After the transition, which takes the year loaded at start as its first year.
             var manager = Set(Make("Manager", holder.transform, typeof(PrestigeManager)).GetComponent<PrestigeManager>(), "basePartPriceForPrestige", basePrice);
+            Set(manager, "saveGameManager", Get(Object.FindObjectOfType<RAGameManager>(), "saveGameManager"));
             var panel = Make("Panel", holder.transform, typeof(Animator), typeof(PrestigePanel)).GetComponent<PrestigePanel>();
             Set(panel, "animator", panel.GetComponent<Animator>());
             Set(panel, "costText", Make("Cost", panel.transform, typeof(Text)).GetComponent<Text>());

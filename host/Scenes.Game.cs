@@ -106,10 +106,10 @@ namespace Host
             AddZombies();
             CountKills(runRater);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
+            // leader, +10 maximum health), the medkit's base item slots, and two power slots (the dice draws the airstrike or the heal).
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
             AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
-            NewRunKit(new[] { medkit }, dice, heal);
+            AddRunKit(save); // J02, J05: a new run's initial power and item (the specialization's or the day's), equipped
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
             // J21, J23: the map's houses with the rescue of survivors (a weapon of the starting list into the base's weapons) and

@@ -38,6 +38,17 @@ namespace Host
             return holder;
         }
 
+        /// <summary>The program's base items and powers by kind and id, each made once, as the game's assets are: the
+        /// specializations' initials and the day's item and power are the ones the Game scene's slots, lists and effects hold.</summary>
+        static readonly System.Collections.Generic.Dictionary<string, ScriptableObject> assets = new System.Collections.Generic.Dictionary<string, ScriptableObject>();
+
+        /// <summary>The program's asset of this kind and id (made by <paramref name="make"/> the first time).</summary>
+        static T Asset<T>(string id, System.Func<T> make) where T : ScriptableObject
+        {
+            if (!assets.TryGetValue(typeof(T).Name + "/" + id, out var asset)) assets[typeof(T).Name + "/" + id] = asset = make();
+            return (T)asset;
+        }
+
         static Difficulty Difficulty(string id, float enemyMultiplier)
         {
             var difficulty = Set(ScriptableObject.CreateInstance<Difficulty>(), "difficultyId", id);

@@ -52,6 +52,7 @@ public class EnergyRefiller : MonoBehaviour
     {
         SpecialPowerSlotProxy spsp = GetComponent<SpecialPowerSlotProxy>();
         slot = spsp.Slot;
+        currentRefreshesRemaining = RefreshesPerDay;
         setup(null, slot.MyUsable);
         slot.UsableChanged += setup;
         gameManager = RAGameManager.FindInstance();

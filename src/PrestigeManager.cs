@@ -6,6 +6,7 @@ public class PrestigeManager : MonoBehaviour, ICost, IPrestigeLevel {
     private const string prestigeLevelKey = "prestige_level";
     private int _currentPrestigeLevel;
     [SerializeField] private long basePartPriceForPrestige;
+    [SerializeField] private SaveGameManager saveGameManager;
     public int CurrentPrestigeLevel {
         get => _currentPrestigeLevel;
         private set {
@@ -26,6 +27,8 @@ public class PrestigeManager : MonoBehaviour, ICost, IPrestigeLevel {
         GameBalance.GameEconomyAmount amount = GameBalance.Instance.ReduceAmount(Cost);
         GameAnalyticsHelper.Resource(GAResourceFlowType.Sink, "parts", amount.Parts, "prestige", "button");
         ActivateNextPrestige();
+        saveGameManager.Save();
+        saveGameManager.Persist();
         return true;
     }
 

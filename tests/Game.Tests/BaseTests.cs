@@ -129,7 +129,14 @@ public class BaseTests
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        Continued(5, run => run.Parts = 100);
+        // A returning player who has won a run starts a chaos run (its dice in the first power slot), saved and continued.
+        World.Fresh();
+        World.ReturningPlayer();
+        ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile.SetInt("totalWins", 1);
+        World.Load(Host.Scenes.MainMenu);
+        UnityEngine.Random.InitState(5);
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2", "mouse 0 0");
+        World.ContinueSavedRun(run => run.Parts = 100);
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
         // A new run's first slot is open. Pressed without pointing at it first, the locked second asks nothing; pointed at,
         // it is bought for parts.
@@ -139,7 +146,10 @@ public class BaseTests
         World.Type("press Popup/Confirm", "step 0.5");
         Assert.Contains("amountField \"10\"", Parts());
 
-        // The open slot takes the dice (the empty card, the dice, the heal).
+        // The open slot's dice is taken out (the empty card) and put back (the dice).
+        Click(Slot);
+        Click("BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)");
+        Assert.Null(Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].EquippedContent);
         Click(Slot);
         Click("BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#2");
         var slot = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0];

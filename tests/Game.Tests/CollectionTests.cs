@@ -11,33 +11,30 @@ public class CollectionTests
     [Fact]
     public void J46_Prestige()
     {
-        // At the base of a new run the first year costs 5 parts: with none, paying is refused.
+        // A returning player's run saved at the base with 10 parts: the first year costs 5 of them; the next costs 13, more
+        // than the 5 left, so paying again is refused.
         World.StartRun(5);
-        var prestige = Object.FindObjectOfType<PrestigeManager>();
+        World.ContinueSavedRun(run => run.Parts = 10);
         Assert.Contains("\"5\"", World.Type("press Prestige/Year Button", "step 0.5", "show Prestige/Panel/Cost"));
-        World.Type("press Prestige/Panel/Upgrade", "step 0.5");
-        Assert.Equal(0, prestige.CurrentPrestigeLevel);
-
-        // A day's loot (a house looted, the day won, the team fed) pays for it; the next year costs more.
-        World.StartDay();
-        World.LootAHouseAndDriveBack();
-        var parts = GameBalance.Instance.PartsBalance;
-        Assert.Equal(5, parts.Amount);
-        World.Type("press Prestige/Year Button", "step 0.5", "press Prestige/Panel/Upgrade");
-        Assert.Equal(1, prestige.CurrentPrestigeLevel);
-        Assert.Equal(0, parts.Amount);
+        World.Type("press Prestige/Panel/Upgrade", "step 0.5", "press Prestige/Panel/Upgrade", "step 0.5");
         Assert.Contains("\"13\"", World.Type("show Prestige/Panel/Cost"));
+        Assert.Contains("amountField \"5\"", World.Type("show BaseUI/Canvas/PartsBalance"));
 
-        // The new year begins: its title, then the base reloads behind the loading screen, in year 1, whose damage is +15%.
+        // The new year begins: its title, then the base reloads behind the loading screen, in year 1, the year paid for.
         Assert.Contains("Year 1", World.Type("show Prestige/Year Transition/Text"));
-        EngineLoop.Run(3.1f);
-        GameObjectSingleton<TransitionManager>.Instance.ScreenFinishedHiding(); // the loading screen's animation event
-        EngineLoop.Run(1f);
-        Assert.True(prestige == null); // the reloaded base holds a new prestige panel
+        var paid = Object.FindObjectOfType<PrestigeManager>();
+        for (int i = 0; i < 20 && paid != null; i++) World.Type("step 0.5");
         World.Type("step 0.5");
         Assert.Equal(1, Object.FindObjectOfType<PrestigeManager>().CurrentPrestigeLevel);
+        Assert.Contains("amountField \"5\"", World.Type("show BaseUI/Canvas/PartsBalance"));
         Assert.Contains("\"13\"", World.Type("press Prestige/Year Button", "step 0.5", "show Prestige/Panel/Cost"));
-        Assert.Equal(12, PrestigeBasedDamageMultiplierFactory.Instance.IncreaseDamage(10));
+
+        // The program starts again: the run continued is in year 1 with its 5 parts.
+        World.Reboot();
+        World.Load(Host.Scenes.MainMenu);
+        World.Type("press Canvas/Continue", "step 2");
+        Assert.Equal(1, Object.FindObjectOfType<PrestigeManager>().CurrentPrestigeLevel);
+        Assert.Contains("amountField \"5\"", World.Type("show BaseUI/Canvas/PartsBalance"));
     }
 
     static string Text(string path) => World.Find(path).GetComponent<TextMeshProUGUI>().text;

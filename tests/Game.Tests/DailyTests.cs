@@ -1,6 +1,5 @@
 // Job J05: the daily challenge, from the daily server's seed to the day's board.
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -19,21 +18,19 @@ public class DailyTests
             World.Load(Host.Scenes.MainMenu);
 
             // The panel shows the day's item, power, survivors and leader buffs, once the server has answered.
-            for (int i = 0; i < 300 && DailyModeController.Instance.CurrentDailyModeInformation == null; i++)
-            {
-                Thread.Sleep(10);
-                World.Type("step 0.1");
-            }
+            for (int i = 0; i < 3000 && DailyModeController.Instance.CurrentDailyModeInformation == null; i++) World.Type("step 0.02");
             var day = DailyModeController.Instance.CurrentDailyModeInformation;
             var shown = World.Type("press Canvas/Daily", "step 1", "show Canvas/Daily Mode");
             Assert.Equal(System.DateTime.UtcNow.Date, day.StartTime.Date);
             foreach (var name in new[] { day.Item.Name, day.Power.Name }.Concat(day.StartSkins.Select(s => s.Name)).Concat(day.LeaderBuffs.Select(b => b.Name)))
                 Assert.Contains("Name \"" + name.ToUpper() + "\"", shown);
 
-            // The daily run: the day's seed and survivors; its score goes to the day's board as its first day starts.
+            // The daily run: the day's seed and survivors, the day's power and item in the first slots; its score goes to the
+            // day's board as its first day starts.
             World.Type("press Canvas/Daily Mode/Start", "step 2");
             Assert.Equal(day.seed, RunStateFactory.Instance.RandomGeneratorForRun.Seed);
             Assert.Equal(day.StartSkins.Select(s => s.Id), RunStateFactory.Instance.Characters.Select(c => c.Representation.SkinId));
+            Assert.Equal((day.Power.Name.ToUpper(), day.Item.Name.ToUpper()), MenuTests.FirstSlots());
             World.StartDay();
             World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
 

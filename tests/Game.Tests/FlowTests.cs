@@ -45,6 +45,9 @@ public class FlowTests
         Hints(1);
     }
 
+    /// <summary>The place of the tutorial's trigger of this name, where the team walking in makes the teacher show something.</summary>
+    static Vector3 Trigger(string name) => Object.FindObjectsOfType<TutorialAreaTrigger>().First(t => t.name == name).transform.position;
+
     [Fact]
     public void J04_TutorialRun()
     {
@@ -66,16 +69,17 @@ public class FlowTests
         Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
 
         // The first day: the teacher shows the camera and the place to walk to; the team walks there, the teacher shows the
-        // house; a survivor loots it (the teacher shows the airstrike's tree at its door), the objectives are done, and the
-        // truck's button takes the team back.
+        // house; led past the airstrike's tree at its door, the teacher shows the tree; a survivor loots the house (its parts,
+        // a power and an item), the objectives are done, and the truck's button takes the team back.
         Hint("game1_camera");
         Hint("game1_movement");
         World.HoldMouseOver(Object.FindObjectOfType<TargetArea>().transform.position, 10f, () => Object.FindObjectOfType<TargetArea>() == null);
         Hint("game1_looting_objects");
+        World.HoldMouseOver(Trigger("AirstrikeTrigger"), 10f, () => Hints(0).Contains("game1_airstrike"));
+        Hint("game1_airstrike");
         var house = Object.FindObjectsOfType<LootableHouse>().First(h => !h.GetComponentInParent<TutorialHouseSpawnMarker>().TreatAsSurvivorHouse);
         World.PanTo(house.gameObject);
         World.Type("click " + World.PathOf(house.gameObject));
-        Hint("game1_airstrike");
         Hint("game1_objectives");
         World.BackToTruck("Truck/BackToTruckButton");
         Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
@@ -106,8 +110,9 @@ public class FlowTests
         World.Type($"press {Portrait}", "step 0.5", $"press {Weapon}", "step 0.5", $"press {Portrait}", "step 0.5", $"press {Weapon}#2", "step 0.5");
         Hint("base2_next_mission");
 
-        // The second day: the teacher shows the barricade; the team's attack held on it clears it; at the burger building's
-        // door the teacher shows it, a survivor loots it, and the objectives done, the truck's button takes the team back.
+        // The second day: the teacher shows the barricade; the team's attack held on it clears it (a survivor hurt, the teacher
+        // shows the healing); led to the burger building's door, the teacher shows it, a survivor loots it, and the objectives
+        // done, the truck's button takes the team back.
         ChooseFirstMission();
         Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
         Hint("game2_barricade");
@@ -115,13 +120,17 @@ public class FlowTests
         World.PanTo(car.gameObject);
         var at = Camera.main.WorldToScreenPoint(car.transform.position);
         World.Type(System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "action AttackPosition down");
-        for (int i = 0; i < 20 && car.transform.Find("Car").gameObject.activeSelf; i++) World.Type("step 0.5");
+        for (int i = 0; i < 30 && car.transform.Find("Car").gameObject.activeSelf; i++)
+        {
+            if (Hints(0).Contains("game2_healing\"")) Hints(1); // a survivor hurt: the teacher shows the healing (the game paused)
+            World.Type("step 0.5");
+        }
         World.Type("action AttackPosition up");
-        var burger = GameObject.Find("Burger Building").GetComponentInChildren<LootableHouse>();
-        World.PanTo(burger.gameObject);
-        World.Type("click " + World.PathOf(burger.gameObject));
+        World.HoldMouseOver(Trigger("BurgerTrigger"), 10f, () => Hints(0).Contains("game2_burger"));
         Hint("game2_burger");
         Hint("game2_burger_location");
+        var burger = GameObject.Find("Burger Building").GetComponentInChildren<LootableHouse>();
+        World.ClickAndLoot(burger);
         World.BackToTruck("Truck/BackToTruckButton");
 
         // The third day, a normal mission: the bus breaks down, night falls at once and the teacher tells of it; the zombies
@@ -148,7 +157,7 @@ public class FlowTests
     [Fact]
     public void J12_DriveOutAndBack()
     {
-        World.StartRun(6);
+        World.StartRun(7);
         var game = Game();
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         Assert.Equal(2, team.Length);
