@@ -281,17 +281,10 @@ namespace Host
         /// <summary>The base's power inventory (the asset the power panels and the dice share).</summary>
         public static Inventory PowerInventory { get; private set; }
 
-        /// <summary>A special power of this id, with its upgraded form.</summary>
-        public static SpecialPowerDefinition Power(string id, bool upgradable = true)
-        {
-            var power = Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", id), "_name", "powers/" + id);
-            Set(Set(power, "description", "powers/" + id + "_description"), "flavourText", "");
-            return upgradable ? Set(power, "upgrade", Power(id + "_plus", false)) : power;
-        }
-
         /// <summary>The special power parts: slots (each with its energy and refiller), the slot manager and unlocker, the
-        /// slots panel with its portraits and ready overlays (prefabs), the power inventory panel with its cards (prefab),
-        /// the power info bubble, and the dice that takes the day's power (chosen among these powers) when the truck leaves.</summary>
+        /// slots panel with its portraits (their energy shown on the map) and ready overlays (prefabs), the power inventory
+        /// panel with its cards (prefab), the power info bubble, each power's usable on the map (AddPowerUsable), and the
+        /// dice that takes the day's power (chosen among these powers) when the truck leaves.</summary>
         public static Action<Transform> PowerSlots(int slotCount, SpecialPowerDefinition dice, params SpecialPowerDefinition[] powersOfTheDay) => canvas =>
         {
             PowerInventory = (Inventory)Get(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "powersInventory");
@@ -309,7 +302,14 @@ namespace Host
             var toggle = Fill(portrait.gameObject.AddComponent<ToggleInstanceForUsable>());
             Set(toggle, "toggle", portrait.gameObject.AddComponent<Toggle>());
             Set(Ui("Glyph", portrait.transform, typeof(SpecialPowerGlyph)).GetComponent<SpecialPowerGlyph>(), "mainGlyph", Fill(Ui<GlyphDisplay>("MainGlyph", portrait.transform)));
-            Fill(Ui<SpecialPowerRefreshCountDisplay>("Refreshes", portrait.transform));
+            var refreshes = Ui<SpecialPowerRefreshCountDisplay>("Refreshes", portrait.transform); // its count shown while one is left
+            var count = Ui("Count", refreshes.transform);
+            Set(Set(refreshes, "textObject", count), "textField", Ui<TextMeshProUGUI>("Text", count.transform));
+            // The slot's energy on the map: its amount and its bar (the portrait's gameplay view).
+            var gameplay = Get<GameObject>(portrait, "gameplayObject").transform;
+            var energyBar = Ui<Image>("EnergyBar", gameplay);
+            energyBar.type = Image.Type.Filled;
+            Set(Set(portrait.gameObject.AddComponent<EnergyRepresentation>(), "amountText", Ui<Text>("Energy", gameplay)), "fill", energyBar);
             Set(panel, "itemPrefab", portrait);
             var overlay = EngineLoop.CreatePrefab("PowerReady");
             overlay.AddComponent<RectTransform>();
@@ -320,19 +320,8 @@ namespace Host
             Set(inventoryPanel, "newItemBadge", Set(Ui("NewBadge", inventoryPanel.transform, typeof(NewItemBadge)).GetComponent<NewItemBadge>(), "inventory", PowerInventory));
             Set(inventoryPanel, "itemPrefab", ItemIcon<SpecialPowerRepresentation>("PowerCard"));
 
-            // The airstrike among the dice's powers is used as the basic one is (a click on the map launches the scene's
-            // planes), for 10 of its slot's energy.
-            foreach (var power in powersOfTheDay.Where(p => p.Id == "airstrike"))
-            {
-                var usable = Make("Airstrike (power)", UnityEngine.Object.FindObjectOfType<UsableManager>().transform);
-                usable.SetActive(false);
-                var clicker = Set(Set(usable.AddComponent<ClickerUsable>(), "requiredAmountOfTokens", 10), "tokenTypeProvider", power);
-                clicker.Meta = new UsableMeta { id = power.Id, name = "Airstrike" };
-                var onClick = new Vector3UnityEvent();
-                onClick.AddListener(UnityEngine.Object.FindObjectOfType<AirstrikeLauncher>().LaunchAirStrike);
-                Set(clicker, "eventOnMousePosition", onClick);
-                usable.SetActive(true);
-            }
+            // Each power's usable on the map, its effect joined, used for its slot's energy.
+            foreach (var power in powersOfTheDay) AddPowerUsable(power);
 
             var diceLogic = Make("Dice", root, typeof(DicePowerLogic)).GetComponent<DicePowerLogic>();
             Set(Set(diceLogic, "slotManager", manager), "dicePowerDefinition", dice);

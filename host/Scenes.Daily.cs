@@ -19,7 +19,7 @@ namespace Host
             var controller = go.AddComponent<DailyModeController>();
             Set(Set(controller, "dailyInfoProvider", DailyInfoProvider), "connectionTimeout", new TimeoutTimer());
             Set(controller, "itemList", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[] { BaseItem("medkit"), BaseItem("ammo_box") }));
-            Set(controller, "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { Power("airstrike", false), Power("heal", false) }));
+            Set(controller, "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { Power("airstrike"), Power("heal") }));
             Set(controller, "skinList", RunPersistency().Skins);
             var tiers = new LeaderBuffTier[4];
             for (int i = 0; i < tiers.Length; i++)

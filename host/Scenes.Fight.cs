@@ -23,7 +23,11 @@ namespace Host
         }
 
         /// <summary>A gun's weapon information: these stats, firing plain bullets that leave a trail.</summary>
-        static WeaponInformation GunInformation(BaseWeaponStats stats)
+        static WeaponInformation GunInformation(BaseWeaponStats stats) =>
+            Set(Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", BulletPrefab()), "baseStats", stats);
+
+        /// <summary>A plain bullet that leaves a trail.</summary>
+        static GameObject BulletPrefab()
         {
             var bullet = EngineLoop.CreatePrefab("Bullet");
             bullet.layer = BulletLayer; // out of the sight checks
@@ -32,7 +36,7 @@ namespace Host
             var trail = EngineLoop.CreatePrefab("Trail");
             trail.AddComponent<TrailRenderer>();
             Set(bullet.AddComponent<Bullet>(), "trailPrefab", trail.transform);
-            return Set(Set(ScriptableObject.CreateInstance<WeaponInformation>(), "bulletPrefab", bullet), "baseStats", stats);
+            return bullet;
         }
     }
 }

@@ -59,12 +59,12 @@ namespace Host
             var medkit = BaseItem("medkit", medkitPlus);
             var dice = Power("dice");
             var heal = Power("heal");
-            var airstrike = Power("airstrike");
+            var mapPowers = MapPowerIds.Select(Power).ToArray();
             var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
             ScriptableObject[] Stock(string list) => Get<AbstractScriptableObjectList>(MerchantStock, list).Objects<ScriptableObject>();
             var saved = RunSaves(weapons, startingKinds.Objects<ScriptableObject>().Concat(Get<AbstractScriptableObjectList[]>(MerchantStock, "weaponLists")[0].Objects<ScriptableObject>()).ToArray(),
                 Stock("itemList").Concat(new[] { medkit, medkitPlus }).ToArray(),
-                Stock("powerList").Concat(new[] { dice, heal, airstrike }.SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
+                Stock("powerList").Concat(mapPowers.Append(dice).SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
 
             // The encyclopedia's states (the achievements unlock their entries) and the skins' are the menu's.
             var collection = EncyclopediaStates != null ? new ScriptableObject[] { EncyclopediaStates, SkinUnlocks } : new ScriptableObject[0];
@@ -106,9 +106,10 @@ namespace Host
             AddZombies();
             CountKills(runRater);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
+            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a
+            // heal to equip (the dice drawing among the powers with an effect on the map).
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
-            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
+            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, mapPowers));
             NewRunKit(new[] { medkit }, dice, heal);
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);

@@ -1,5 +1,5 @@
 // The "Game" scene's powers: the usable manager and the world mouse clicker, the basic powers' category with an
-// airstrike (its energy, refill and toggle row), the special power slots' energy; the day's objective system, its panel
+// airstrike (its energy, refill and panel), the special power slots' energy; the day's objective system, its panel
 // and the houses' objective markers; the vending machine with its shop, panel and purchase prompt; the slot machine of
 // day events.
 using System;
@@ -18,7 +18,7 @@ namespace Host
     {
         /// <summary>Adds the camera (when the scene has none), the world mouse clicker, the usable manager with its toggle
         /// group, and the basic powers: an airstrike costing 10 of an energy that starts full each day and refills by 1 a
-        /// second, shown as a toggle in the basic powers' row. Returns the airstrike.</summary>
+        /// second, shown with its cooldown in the basic powers' panel. Returns the airstrike.</summary>
         public static ClickerUsable AddBasicPowers()
         {
             if (Camera.main == null)
@@ -42,16 +42,9 @@ namespace Host
             generator.Tickrate = 1f;
             resetter.SetActive(true);
 
-            var launcher = Make("AirstrikeLauncher", null).AddComponent<AirstrikeLauncher>();
-            var plane = Make("Plane", launcher.transform, typeof(PlaneMover));
-            plane.SetActive(false);
-            Set(launcher, "plane", plane.GetComponent<PlaneMover>());
             var bomb = EngineLoop.CreatePrefab("Bomb");
             Set(Set(bomb.AddComponent<Explodable>(), "layermask", (LayerMask)1), "defaultDamageType", DamageType.Explosive);
-            var strike = EngineLoop.CreatePrefab("Airstrike").AddComponent<Airstrike>();
-            Set(Set(Set(strike, "bombPrefab", bomb), "damage", 150), "numberOfBombs", 1);
-            Set(Set(strike, "explosionRadius", 2f), "timeBetweenBombs", 0.5f);
-            launcher.AirstrikePrefab = strike.gameObject;
+            var launcher = Launcher("AirstrikeLauncher", bomb);
 
             var category = Make("Basic", null);
             Set(category.AddComponent<UsableCategory>(), "id", "basic");
@@ -65,27 +58,33 @@ namespace Host
             Set(airstrike, "eventOnMousePosition", onClick);
             usableObject.SetActive(true);
 
-            var row = Make("BasicPowers", null);
-            row.SetActive(false);
-            var toggles = row.AddComponent<UsableToggleGenerator>();
-            Set(toggles, "category", category.GetComponent<UsableCategory>());
-            Set(toggles, "emptyPrefab", EngineLoop.CreatePrefab("EmptyTile"));
-            Set(toggles, "togglePrefab", UsableToggle());
-            Set(toggles, "autoSelectToggle", false);
-            row.SetActive(true);
+            // The basic powers' panel, open on the map: a portrait a category, its toggle selecting the category's first power,
+            // with the power's cooldown (the seconds until its energy is full again).
+            var tween = ScriptableObject.CreateInstance<PanelTweenSetting>();
+            tween.ExpandingDuration = tween.ShrinkingDuration = 0.2f;
+            var panelObject = Make("BasicPowers", null, typeof(RectTransform));
+            panelObject.SetActive(false);
+            var panel = panelObject.AddComponent<BasicPowersPanel>();
+            Set(Set(Set(panel, "categoryIds", new[] { "basic" }), "content", panelObject.transform), "tweenSetting", tween);
+            Set(Set(panel, "itemPrefab", BasicPowerPortrait()), "SelectFirstItemOnOpen", false);
+            panelObject.SetActive(true);
             return airstrike;
         }
 
-        /// <summary>A toggle of the powers' row: its background and selection images.</summary>
-        static GameObject UsableToggle()
+        /// <summary>A basic power's portrait: its toggle (selecting the power), its glyph and its cooldown, a number over a
+        /// filling bar.</summary>
+        static BasicPowerCategoryPortrait BasicPowerPortrait()
         {
             var prefab = EngineLoop.CreatePrefab("UsableToggle");
-            var toggle = prefab.AddComponent<Toggle>();
-            var instance = prefab.AddComponent<ToggleInstanceForUsable>();
-            Set(instance, "toggle", toggle);
-            Set(instance, "background", Make("Background", prefab.transform, typeof(Image)).GetComponent<Image>());
-            Set(instance, "toggleBackground", Make("Selection", prefab.transform, typeof(Image)).GetComponent<Image>());
-            return prefab;
+            prefab.AddComponent<RectTransform>();
+            var portrait = prefab.AddComponent<BasicPowerCategoryPortrait>();
+            portrait.toggle = prefab.AddComponent<Toggle>();
+            Set(Fill(prefab.AddComponent<ToggleInstanceForUsable>()), "toggle", portrait.toggle);
+            Fill(portrait);
+            Fill(Ui("Glyph", prefab.transform, typeof(GlyphDisplay), typeof(BasicAbilityGlyph)).GetComponent<GlyphDisplay>());
+            var cooldown = Fill(Ui<PowerCooldownRepresentation>("Cooldown", prefab.transform));
+            Get<Image>(cooldown, "fill").type = Image.Type.Filled;
+            return portrait;
         }
 
         /// <summary>A special power slot: its energy starts full each day; one refill a day, of the whole slot.</summary>
@@ -174,7 +173,7 @@ namespace Host
 
             var weapon = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", ScriptableObject.CreateInstance<WeaponInformation>());
             foreach (var mods in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" }) Set(weapon, mods, new WeaponModifierDefinition[0]);
-            var power = Set(Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "airdrop"), "_name", "Airdrop"), "rarity", rarity);
+            var power = Set(Power("airdrop"), "rarity", rarity);
             var item = Set(Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", "medkit"), "name", "Medkit"), "rarity", rarity), "guid", "shop_medkit");
             var stock = ScriptableObject.CreateInstance<ShopItemsDefinition>();
             Set(Set(stock, "itemInventory", items), "powerInventory", powers);

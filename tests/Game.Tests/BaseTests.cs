@@ -129,8 +129,9 @@ public class BaseTests
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        Continued(5, run => run.Parts = 100);
-        const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
+        // A returning player's run, its survivors back hurt from the last day.
+        var team = Continued(5, run => { run.Parts = 100; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
+        const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)", Card = "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)";
         // A new run's first slot is open. Pressed without pointing at it first, the locked second asks nothing; pointed at,
         // it is bought for parts.
         World.Type($"press {Slot}#2", "step 0.5");
@@ -139,17 +140,31 @@ public class BaseTests
         World.Type("press Popup/Confirm", "step 0.5");
         Assert.Contains("amountField \"10\"", Parts());
 
-        // The open slot takes the dice (the empty card, the dice, the heal).
+        // The slots take the heal and the dice (the cards: the empty one, the dice, the heal).
         Click(Slot);
-        Click("BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#2");
-        var slot = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0];
-        Assert.Equal("dice", slot.EquippedContent.Id);
+        Click(Card + "#3");
+        Click(Slot + "#2");
+        Click(Card + "#2");
+        var slots = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots;
+        Assert.Equal(new[] { "heal", "dice" }, slots.Select(s => s.EquippedContent.Id));
 
-        // On the map the dice is the day's power, the airstrike: selected, a right click launches it for the slot's energy.
+        // On the map the dice is the day's power, the airstrike. A portrait clicked selects its power, which a right click
+        // uses there for its slot's energy: the heal heals the team, the airstrike strikes a zombie.
         World.StartDay();
-        Assert.Equal("airstrike", slot.EquippedContent.Id);
-        World.Type("action UseSpecialPower1", "mouse 400 300", "key Mouse1", "step 1");
-        Assert.True(World.Find("AirstrikeLauncher/Plane").activeSelf);
-        Assert.Contains("textField \"x1\"", World.Type($"show {Slot}/Refreshes")); // its energy spent, one refill of two left
+        Assert.Equal("airstrike", slots[1].EquippedContent.Id);
+        Assert.Contains("Text \"x2\"", World.Type($"show {Slot}/Refreshes")); // two uses: the energy and a refill
+        var hurt = team.Select(s => s.Character.Stats.CurrentHealth).ToArray();
+        World.Type($"click {Slot}");
+        World.RightClickOn(team[0].Position);
+        World.Type("step 2"); // 50 a second around the place
+        Assert.All(team.Zip(hurt), s => Assert.True(s.First.Character.Stats.CurrentHealth >= s.Second + 75));
+        var zombie = Object.FindObjectsOfType<StupidEnemy>().OrderBy(z => z.Position.magnitude).First();
+        World.Type($"click {Slot}#2");
+        World.RightClickOn(zombie.Position);
+        World.Type("step 1");
+        Assert.True(zombie.IsCompletelyDamaged);
+        // Each slot's energy shows on its portrait, full again by the day's refill, none left to come.
+        Assert.Contains("Energy \"10\"", World.Type($"show {Slot}#2"));
+        Assert.DoesNotContain("Text", World.Type($"show {Slot}/Refreshes"));
     }
 }

@@ -10,7 +10,7 @@ public class PowerTests
     {
         World.StartRun(1);
         World.StartDay();
-        var airstrike = Object.FindObjectOfType<ClickerUsable>(true);
+        var airstrike = World.Find("Basic/Airstrike").GetComponent<ClickerUsable>();
         var energy = (EnergyType)airstrike.TokenType;
         Assert.Equal(10, energy.AvailableTokens); // full at the day's start
         var zombie = Object.FindObjectsOfType<StupidEnemy>().OrderBy(z => z.Position.magnitude).First();
@@ -21,6 +21,7 @@ public class PowerTests
         Assert.Same(airstrike, Object.FindObjectOfType<UsableManager>().CurrentActiveUsable);
         World.RightClickOn(zombie.Position);
         Assert.Equal(0, energy.AvailableTokens);
+        Assert.Contains("text \"10\"", World.Type("show BasicPowers/UsableToggle(Clone)/Cooldown")); // ten seconds to wait
         World.Type("step 1");
         Assert.True(zombie.IsCompletelyDamaged);
 
@@ -32,6 +33,26 @@ public class PowerTests
         Assert.Equal(1, refused);
         World.Type("step 10");
         Assert.Equal(10, energy.AvailableTokens);
+        Assert.Contains("fill (not drawn)", World.Type("show BasicPowers/UsableToggle(Clone)/Cooldown")); // ready
+    }
+
+    [Fact]
+    public void J20_SlotPowerRefusedWithItsEnergySpent()
+    {
+        // A new run's heal in its open power slot: on the map it heals twice a day (its energy, then the day's refill).
+        World.StartRun(5);
+        const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
+        foreach (var path in new[] { Slot, "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#3" })
+            World.Type($"hover {path}", "step 0.3", $"press {path}", "step 0.5");
+        World.StartDay();
+        var heal = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].MyUsable;
+        int used = 0, refused = 0;
+        heal.WasUsed += _ => used++;
+        heal.OnNotEnoughEnergy += () => refused++;
+        World.Type($"click {Slot}");
+        for (int i = 0; i < 3; i++) World.RightClickOn(Vector3.zero);
+        Assert.Equal(new[] { 2, 1 }, new[] { used, refused });
+        Assert.Contains("Energy \"0\"", World.Type($"show {Slot}"));
     }
 
     [Fact]
@@ -80,7 +101,7 @@ public class PowerTests
         World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5"); // the airdrop, for 90 parts
         var parts = GameBalance.Instance.PartsBalance;
         Assert.Equal(10f, parts.Amount);
-        Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => p.Name == "Airdrop");
+        Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => ((SpecialPowerDefinition)p).Id == "airdrop");
 
         World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit, for 73: too few parts
         Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
