@@ -34,8 +34,6 @@ namespace Host
             return manager;
         }
 
-        /// <summary>The save that holds the encyclopedia's and the skins' states (its sub-persisters), loaded at boot.</summary>
-        public static SaveGameManager CollectionSave { get; private set; }
         /// <summary>The encyclopedia's unlock states and the skins' unlocks and start skin, as the save holds them.</summary>
         public static EncyclopediaPersistency EncyclopediaStates { get; private set; }
         public static CharacterSkinUnlockPersistency SkinUnlocks { get; private set; }
@@ -51,7 +49,7 @@ namespace Host
             var persistency = ScriptableObject.CreateInstance<EncyclopediaPersistency>();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
             var skinUnlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "encyclopediaPersistency", persistency), "saveGameManager", save);
-            CollectionSave = Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, skinUnlocks });
+            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, skinUnlocks });
             EncyclopediaStates = persistency;
             SkinUnlocks = skinUnlocks;
 
@@ -130,9 +128,6 @@ namespace Host
             holder.SetActive(true);
 
             Ui("Encyclopedia Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
-            // The scene's achievements (and the platform's, as the menu starts) unlock their entries in these states.
-            foreach (var piece in Object.FindObjectsOfType<AbstractAchievement>()) Set(piece, "persistency", persistency);
-            foreach (var piece in Object.FindObjectsOfType<SteamAchievementsToEncyclopedia>()) Set(piece, "persistency", persistency);
             return panel;
         }
 

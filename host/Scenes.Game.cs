@@ -67,8 +67,7 @@ namespace Host
                 Stock("powerList").Concat(new[] { dice, heal, airstrike }.SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
 
             // The encyclopedia's states (the achievements unlock their entries) and the skins' are the menu's.
-            var collection = EncyclopediaStates != null ? new ScriptableObject[] { EncyclopediaStates, SkinUnlocks } : new ScriptableObject[0];
-            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(collection).ToArray());
+            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(new ScriptableObject[] { EncyclopediaStates, SkinUnlocks }).ToArray());
 
             AddFightPieces(); // the kill observer, which the run rater's kills find as the game manager wakes
             Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten)); // the day's objectives, which its objectives find
@@ -164,8 +163,6 @@ namespace Host
         {
             var skinList = RunPersistency().Skins;
             var skins = skinList.Objects<CharacterSkinDefinition>();
-            var unlocks = SkinUnlocks; // the start skin chosen in the menu's encyclopedia (a scene loaded without the menu: none)
-            if (unlocks == null) unlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save), "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
             var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
@@ -186,7 +183,7 @@ namespace Host
             Set(initial, "startingWeaponList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { pistolType }));
             Set(initial, "weaponInventory", weapons);
             Set(initial, "survivorManager", survivors);
-            Set(initial, "skinUnlockPersistency", unlocks);
+            Set(initial, "skinUnlockPersistency", SkinUnlocks); // the start skin chosen in the menu's encyclopedia
             Set(initial, "tutorialSkins", new[] { skins[0] });
             spawner.SetActive(true);
         }

@@ -24,11 +24,12 @@ namespace Host
             Set(Make("Holiday Specials", null, typeof(HolidaySpecialManager)).GetComponent<HolidaySpecialManager>(), "holidaySpecifications", specials);
 
             // First the pieces that others look up as they wake: the event system, input information, controller button
-            // selector and settings panel; the encyclopedia, whose info bubble the daily panel and the meta tree use.
+            // selector and settings panel; the encyclopedia, whose states the achievements unlock and whose info bubble the
+            // daily panel and the meta tree use.
             AddControllerMenu();
+            AddEncyclopedia(canvas.transform);
             AddMetaPanels(canvas.transform);
             AddPlatformPanels(canvas.transform);
-            AddEncyclopedia(canvas.transform);
 
             // The daily challenge (J05), asking the daily server at DailyInfoProvider.
             AddDaily(canvas.transform);

@@ -90,11 +90,10 @@ namespace Host
         /// loaded (they watch the merchant's inventories, the threat's manager and the rater the scene builds after them).</summary>
         static void Achievements(Transform parent)
         {
-            var persistency = EncyclopediaStates != null ? EncyclopediaStates : ScriptableObject.CreateInstance<EncyclopediaPersistency>();
             var holder = Make("Achievements", parent);
             holder.SetActive(false);
             var entries = AchievementEntries();
-            T Add<T>(string id) where T : AbstractAchievement => Set(Set(holder.AddComponent<T>(), "persistency", persistency), "data", entries.Single(e => e.Id == id));
+            T Add<T>(string id) where T : AbstractAchievement => Set(Set(holder.AddComponent<T>(), "persistency", EncyclopediaStates), "data", entries.Single(e => e.Id == id));
             if (RAGameManager.FindInstance() != null)
             {
                 WhenLoaded(() =>
@@ -120,7 +119,7 @@ namespace Host
                 .AddListener(parent.Find("Achievements Button").GetComponent<AchievementButton>().ShowAchievements);
             // The platform's achievements mark their entries in the encyclopedia as the menu starts.
             var fromPlatform = Make("SteamAchievementsToEncyclopedia", parent, typeof(SteamAchievementsToEncyclopedia)).GetComponent<SteamAchievementsToEncyclopedia>();
-            Set(Set(fromPlatform, "achievementList", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", entries)), "persistency", persistency);
+            Set(Set(fromPlatform, "achievementList", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", entries)), "persistency", EncyclopediaStates);
             holder.SetActive(true);
         }
 

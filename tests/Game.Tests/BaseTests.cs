@@ -70,17 +70,6 @@ public class BaseTests
     }
 
     [Fact]
-    public void J33_UpgradeSurvivorWithAPad()
-    {
-        World.StartRun(5);
-        // The pad's panel shortcut selects a survivor (down moves to the next), whose upgrade takes one of the ten food.
-        World.Type("pad SelectPanelModifier down", "pad SelectCharacterPanel", "pad SelectPanelModifier up", "step 1",
-            "pad UIVertical -1", "pad UIVertical 0", "step 0.5", "pad UpgradeBaseItem", "step 2");
-        Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel"));
-        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/FoodBalance"));
-    }
-
-    [Fact]
     public void J33_LeaderStarvesTheNextLeads()
     {
         // The day was won and the program quit before the feeding: one food for two, the leader starves.

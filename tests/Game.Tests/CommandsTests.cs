@@ -1,4 +1,4 @@
-// The typed start (issue 28): what a player's hands and eyes do through host/Commands.cs.
+// The typed start: what a player's hands and eyes do through host/Commands.cs (press, hover, type, show, quit).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,26 +32,5 @@ public class CommandsTests
         EngineLoop.Reset();
         World.Load(Host.Scenes.MainMenu);
         Assert.Contains("Screen Shake [off]", World.Type("press Canvas/Settings Button", "step 0.5", "show Canvas/Settings Menu"));
-    }
-
-    [Fact]
-    public void TypedDay_SecondCardAndClickOnTheMap()
-    {
-        World.StartRun(5);
-        var game = RAGameManager.FindInstance();
-        World.Type("press Canvas/Base/Start", "step 1");
-        var second = World.Find("Canvas/Missions/Cards/MissionCard(Clone)#2").GetComponent<MissionCard>().Mission;
-        Assert.NotSame(World.Find("Canvas/Missions/Cards/MissionCard(Clone)").GetComponent<MissionCard>().Mission, second);
-        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#2", "step 0.5");
-        Assert.Same(second, game.MissionManager.SelectedMission);
-        for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
-        World.Type("step 3");
-
-        // A lootable out of view can't be clicked; the view pans to it, and a click on it sends a survivor to loot it.
-        var lootable = Object.FindObjectsOfType<ProgressLootable>().OrderByDescending(l => Vector2.Distance(l.transform.position, Camera.main.transform.position)).First();
-        Assert.StartsWith("error: ", World.Type("click " + World.PathOf(lootable.gameObject)));
-        World.PanTo(lootable.gameObject);
-        Assert.Equal("", World.Type("click " + World.PathOf(lootable.gameObject)));
-        Assert.NotNull(lootable.CurrentLooter);
     }
 }

@@ -24,8 +24,6 @@ public class ContinueTests
 
         // The program starts again: the menu offers Continue, and Continue takes the saved run into the Game scene.
         World.Restart();
-        GameBalance.Instance.PartsBalance.AddAmount(-GameBalance.Instance.PartsBalance.Amount); // the balances the program held went with it
-        GameBalance.Instance.FoodBalance.AddAmount(-GameBalance.Instance.FoodBalance.Amount);
         World.Load(Host.Scenes.MainMenu);
         Assert.True(World.Find("Canvas/Continue").activeSelf);
         string loaded = null;

@@ -87,8 +87,7 @@ public class DayTests
         World.Type("press Canvas/Base/Start", "step 1");
         var cards = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>();
         Assert.Equal(Seeds(missions), Seeds(cards.Select(c => c.Mission).ToArray()));
-        cards[1].MyButton.Press();
-        World.Type("step 0.5");
+        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#2", "step 0.5");
         Assert.Same(cards[1].Mission, game.MissionManager.SelectedMission);
         Assert.Equal(1, game.MissionManager.SelectedMissionIndex);
         for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");

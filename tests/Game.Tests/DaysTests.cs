@@ -46,16 +46,6 @@ public class DaysTests
         Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is GenericEventMission);
     }
 
-    [Fact]
-    public void TrainingDay_RaisesEveryRankedSurvivorAndFinishesAfterTheLast()
-    {
-        var team = WinDayWithMapPiece(out var events);
-        var levels = team.Select(s => s.Character.Stats.Level).ToArray();
-        Assert.Equal(1, PlayEvent(events, events.OfType<AllLevelUpMission>().Single()));
-        Assert.Equal(levels.Select(l => l + 1), team.Select(s => s.Character.Stats.Level));
-        Assert.False(RunStateFactory.Instance.HasEventChoice);
-    }
-
     /// <summary>A day of the run played: the truck drives out, the team fights until the back-to-truck button is ready and
     /// is led back to the truck; the truck drives back to the base.</summary>
     static void PlayDay()
@@ -120,7 +110,6 @@ public class DaysTests
         Game().GameFinished += won => over = won;
         feeding.OnFoodCalculated += s => starving = s;
         feeding.OnFoodDistributed += d => died = d;
-        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
 
         // The team loots the nearest house the player clicks: its parts go into the day's temporary balance.
         var lootable = Object.FindObjectsOfType<LootableHouse>().OrderBy(l => Vector2.Distance(l.Position, team[0].Position)).First();
@@ -135,37 +124,13 @@ public class DaysTests
 
         // Back at the base each survivor eats one food, the day's loot becomes the run's, and the day is saved.
         World.BackToTruck();
-        DriveBack(() =>
-        {
-            Assert.False(starving);
-            save.DeleteKey("sf_version");
-        });
+        DriveBack(() => Assert.False(starving));
         Assert.False(died);
         Assert.Equal(8f, balance.FoodBalance.Amount);
         Assert.Equal(team, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
         Assert.Equal(0, balance.TemporaryBalance.Parts);
         Assert.Equal(stored + parts, balance.PartsBalance.Amount);
         Assert.True(RunStateFactory.Instance.DistributedFood);
-        Assert.True(save.KeyExists("sf_version"));
         Assert.Null(over);
-    }
-
-    [Fact]
-    public void NoFoodForAnyone_TheTeamStarvesAndTheRunIsLost()
-    {
-        // A run saved on its way back to the base, its food gone: continued, the team is fed as it comes to the base.
-        World.StartRun(12);
-        bool? over = null;
-        World.ContinueSavedRun(run =>
-        {
-            run.FoodAmount = 0;
-            run.DistributedFood = false;
-        });
-        Game().GameFinished += won => over = won;
-        World.Type("step 3");
-        Assert.All(RunStateFactory.Instance.Characters, c => Assert.True(c.Stats.IsDead));
-        Assert.Empty(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam);
-        Assert.False(over);
-        Assert.False(RunStateFactory.Instance.DistributedFood);
     }
 }

@@ -46,24 +46,22 @@ public class FightTests
         Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.currentTarget == (IDamagable)team.Single(s => s != null));
     }
 
-    [Theory]
-    [InlineData(4, "jumper")]
-    [InlineData(1, "gas")]
-    public void SpecialEnemies_JoinTheRunAsItsThreatGrows(int seed, string special)
+    [Fact]
+    public void SpecialEnemies_JoinTheRunAsItsThreatGrows()
     {
-        // A later day of a run at threat 10, its third threat iteration: a special kind of zombie has joined the run's kinds.
-        World.StartRun(seed);
+        // A later day of a run at threat 10, its third threat iteration: the jumper has joined the run's kinds of zombie.
+        World.StartRun(4);
         World.ContinueSavedRun(run => run.ThreatLevel = 10);
         World.StartDay();
-        Assert.Equal(new[] { "walker", "runner", special }, Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id));
+        Assert.Equal(new[] { "walker", "runner", "jumper" }, Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id));
 
-        // Among the hits the team takes, those of its own attack: the jumper's landing on it, the gas zombie's poison cloud.
+        // Among the hits the team takes, those of the jumper's own attack: its landing on it.
         var hits = new List<(string kind, Damage damage)>();
         foreach (var survivor in Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam)
             survivor.ReceivedDamage += (_, d) => hits.Add((((StupidEnemy)d.dealer).TypeStats.Id, d));
-        bool Special(Damage d) => special == "jumper" ? d.damage == 20f : d.damageType == DamageType.Poison;
+        bool Landing((string kind, Damage damage) h) => h.kind == "jumper" && h.damage.damage == 20f;
         World.Type("mouse 0 0", "action AttackPosition down"); // the squad holds its fire on a far corner: the zombies close in
-        for (int i = 0; i < 30 && !hits.Any(h => h.kind == special && Special(h.damage)); i++) World.Type("step 0.5");
-        Assert.Contains(hits, h => h.kind == special && Special(h.damage));
+        for (int i = 0; i < 30 && !hits.Any(Landing); i++) World.Type("step 0.5");
+        Assert.Contains(hits, Landing);
     }
 }

@@ -1,4 +1,4 @@
-// Jobs J03, J04, J12: continuing a saved run, the tutorial run, and the truck's drive out to the map and back.
+// Jobs J04, J12: the tutorial run, and the truck's drive out to the map and back.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,19 +13,16 @@ public class FlowTests
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
-        World.Find("Canvas/New Run").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(10f);
+        World.Type("press Canvas/New Run", "step 10");
         Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     /// <summary>At the base: the start button, then the first mission card; returns the mission chosen.</summary>
     static IMission ChooseFirstMission()
     {
-        World.Find("Canvas/Base/Start").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(1f);
+        World.Type("press Canvas/Base/Start", "step 1");
         var card = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>().First();
-        card.MyButton.Press();
-        EngineLoop.Run(0.5f);
+        World.Type("press " + World.PathOf(card.gameObject), "step 0.5");
         return card.Mission;
     }
 

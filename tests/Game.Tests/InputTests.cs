@@ -91,5 +91,13 @@ public class InputTests
         Assert.Same(World.Find("Canvas/Settings Button"), events.currentSelectedGameObject);
         World.Type("pad Menu", "step 0.5", "pad Menu", "step 0.5");
         Assert.True(settings.IsExpanded);
+
+        // At the base of a new run the pad's panel shortcut selects a survivor (down moves to the next), whose upgrade takes
+        // one of the ten food.
+        World.StartRun(5);
+        World.Type("pad SelectPanelModifier down", "pad SelectCharacterPanel", "pad SelectPanelModifier up", "step 1",
+            "pad UIVertical -1", "pad UIVertical 0", "step 0.5", "pad UpgradeBaseItem", "step 2");
+        Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel"));
+        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/FoodBalance"));
     }
 }

@@ -1,4 +1,4 @@
-// Jobs J41–J47 of the meta game: loot crates and their reward display.
+// Jobs J41, J42, J43, J47 of the meta game: the run's rating, loot crates, achievements, the meta objectives' slots.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,12 +41,12 @@ public class MetaTests
     [Fact]
     public void J43_Achievements()
     {
-        // A fresh offline Steam client: no achievement yet. In a run's first day the team kills three zombies within five seconds.
-        var steam = new Facepunch.Steamworks.Client(0);
+        // A new player's Steam: no achievement yet. In a run's first day the team kills three zombies within five seconds.
         World.StartRun(4);
         World.StartDay();
+        var steam = Facepunch.Steamworks.Client.Instance;
         Assert.Null(steam.Achievements.Find("ach.KILL_STREAK"));
-        World.Type("step 20");
+        for (int i = 0; i < 20 && steam.Achievements.Find("ach.KILL_STREAK") == null; i++) World.Type("step 1");
         Assert.True(steam.Achievements.Find("ach.KILL_STREAK").State);
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
 

@@ -1,4 +1,4 @@
-// Jobs J40–J48: progress kept between runs.
+// Jobs J40, J45: progress kept between runs — the save (and its backup), leaderboards and the win streak.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs J50–J55: settings and platform.
+// Jobs J50, J55: the settings, kept and in play; the holiday specials in their date range.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -14,8 +14,10 @@ static class World
 {
     public static string DataPath { get; private set; }
 
+    /// <summary>A new player's machine: an empty save folder, no Steam client signed in yet (the game starts one).</summary>
     public static void Fresh()
     {
+        Facepunch.Steamworks.Client.Instance?.Dispose();
         DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Reboot();
     }
@@ -31,35 +33,25 @@ static class World
         Host.Scenes.RegisterAll();
     }
 
-    /// <summary>Forgets the save files, the run state, the social platform, the ad controller and the forced chances
-    /// (ForcedProbabilityRandom) the game holds in memory, as a new run of the program would.</summary>
+    /// <summary>Forgets the save files, the run state, the balances, the social platform, the ad controller and the forced
+    /// chances (ForcedProbabilityRandom) the game holds in memory, as a new run of the program would.</summary>
     public static void Restart()
     {
         foreach (var name in new[] { "_saveFile", "_cryptedSaveFile" })
             typeof(ZENRIVAN.SaveX.SaveFactory).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(ZENRIVAN.Social.SocialPlatformFactory).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        Social.Active = null;
         typeof(ZENRIVAN.Ads.AdController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         RunStateFactory.ResetInstance();
+        typeof(GameBalance).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         ((System.Collections.IDictionary)typeof(ForcedProbabilityRandom).GetField("randomTable", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        freshRun = RunStateFactory.Instance;
     }
 
-    static RunState freshRun;
-
-    /// <summary>Loads the scene. A run state a test injected stands in for a saved run: it is put back once the scene's
-    /// save has loaded (finding no run, the save starts a new one).</summary>
+    /// <summary>Loads the scene.</summary>
     public static void Load(string scene)
     {
-        var injected = RunStateFactory.Instance;
-        if (injected != freshRun)
-        {
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> reinject = null;
-            reinject = (loaded, mode) => { SceneManager.sceneLoaded -= reinject; RunStateFactory.InjectInstance(injected); };
-            SceneManager.sceneLoaded += reinject;
-        }
         SceneManager.LoadScene(scene);
         EngineLoop.Step(1f / 60f);
-        freshRun = RunStateFactory.Instance;
     }
 
     public static GameObject Find(string path) => Host.Commands.Find(path);
