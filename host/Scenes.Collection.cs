@@ -40,7 +40,7 @@ namespace Host
 
         /// <summary>The encyclopedia book (page spreads of one icon per page) with two categories: the skins
         /// ("survivor"; "ranger", choosable as start skin; "ghost", shown only once its code "BRAINS" was entered)
-        /// and the zombies ("walker"); the open button, its info bubble and the skin-code entry panel.</summary>
+        /// and the zombies ("walker"); the open and close buttons, its info bubble and the skin-code entry panel.</summary>
         public static EncyclopediaPanel AddEncyclopedia(Transform canvas)
         {
             if (Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", null, typeof(EventSystem));
@@ -128,7 +128,15 @@ namespace Host
             holder.SetActive(true);
 
             Ui("Encyclopedia Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
+            Ui("Close", book.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.HandleCancelButton);
             return panel;
+        }
+
+        /// <summary>The run's kills unlock their kinds of zombie (no boss entries) in the encyclopedia's states.</summary>
+        static void AddZombieEntries()
+        {
+            var unlock = Make("UnlockZombieEncyclopediaEntry", null, typeof(UnlockZombieEncyclopediaEntry)).GetComponent<UnlockZombieEncyclopediaEntry>();
+            Set(Set(unlock, "persistency", EncyclopediaStates), "bossZombies", new UnlockZombieEncyclopediaEntry.SpecialZombieEntry[0]);
         }
 
         /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the scene's base items, powers and

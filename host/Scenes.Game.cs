@@ -104,6 +104,7 @@ namespace Host
             // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
             AddZombies();
             CountKills(runRater);
+            AddZombieEntries(); // J44: the kills unlock their kinds of zombie in the encyclopedia
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");

@@ -2,7 +2,6 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -48,73 +47,64 @@ public class CollectionTests
     [Fact]
     public void J44_EncyclopediaAndSkins()
     {
-        World.Fresh();
-        World.Load(Host.Scenes.MainMenu);
-        var panel = Object.FindObjectOfType<EncyclopediaPanel>();
-        EngineLoop.Step(0.05f);
-        var skins = panel.Categories[0];
-        var persistency = Host.Scenes.EncyclopediaStates;
-        persistency.SetUnlockState(skins.Contents[0], true); // a survivor with the "survivor" skin was met
+        // A returning player's first day of a run: the team kills a walker, then holds its fire on a far corner until the
+        // zombies have killed it; the run lost (which saves it), back to the menu.
+        World.StartRun(4);
+        var game = World.StartDay();
+        bool walkerKilled = false;
+        KillObserver.Instance.DestroyedDamagable += (d, k) => walkerKilled |= ((StupidEnemy)d).TypeStats.Id == "walker";
+        for (int i = 0; i < 20 && !walkerKilled; i++) World.Type("step 1");
+        World.Type("mouse 0 0", "action AttackPosition down");
+        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("action AttackPosition up", "step 8", "press Canvas/EndGamePanel/BackToMenuButton", "step 3");
 
-        World.Find("Canvas/Encyclopedia Button").GetComponent<Button>().Press();
-        EngineLoop.Run(1f);
-        const string book = "Canvas/Encyclopedia Holder/Encyclopedia/";
-        Assert.Contains("1/2", Text(book + "unlockedAmountField"));
+        // The encyclopedia opens on the skins, none met; the zombies' tab marks a new entry. Opened, the zombies' page holds
+        // the walker met; its icon, highlighted first (keyboard/controller), is marked seen and its bubble shows.
+        const string book = "Canvas/Encyclopedia Holder/Encyclopedia/", tab = book + "Tabs/Content/Tab(Clone)";
+        World.Type("press Canvas/Encyclopedia Button", "step 1");
+        Assert.Equal("ENCYCLOPEDIA/SKINS", Text(book + "TitleField"));
+        Assert.Contains("0/2", Text(book + "unlockedAmountField"));
         Assert.Equal(new[] { "survivor" }, Page("leftPage"));
         Assert.Equal(new[] { "ranger" }, Page("rightPage"));
-
-        // The first icon is highlighted on opening (keyboard/controller): the new entry is marked seen, its bubble shows.
-        var survivorIcon = World.Find(book + "leftPage").GetComponentInChildren<EncyclopediaIcon>();
-        Assert.Equal(EncyclopediaUnlockState.Seen, persistency.GetUnlockedState(survivorIcon.MyEntry));
+        Assert.True(World.Find(tab + "#2/New").activeSelf);
+        World.Type($"press {tab}#2", "step 1");
+        Assert.Equal("ENCYCLOPEDIA/ZOMBIES", Text(book + "TitleField"));
+        Assert.Contains("1/1", Text(book + "unlockedAmountField"));
+        Assert.Equal(new[] { "walker" }, Page("leftPage"));
         Assert.False(World.Find(book + "leftPage/Encyclopedia Icon(Clone)/NewEntryBubble").activeSelf);
-        Assert.Equal("SKINS/SURVIVOR", Text("Canvas/Encyclopedia Holder/Info Bubble/TitleField"));
+        Assert.False(World.Find(tab + "#2/New").activeSelf);
+        Assert.Equal("ZOMBIES/WALKER", Text("Canvas/Encyclopedia Holder/Info Bubble/TitleField"));
 
-        // Pressing a start skin chooses it.
-        var rangerIcon = World.Find(book + "rightPage").GetComponentInChildren<EncyclopediaIcon>();
-        EventSystem.current.SetSelectedGameObject(rangerIcon.gameObject);
-        rangerIcon.MyButton.Press();
+        // Back on the skins, a start skin clicked is chosen.
+        World.Type($"press {tab}", "step 1", $"hover {book}rightPage/Encyclopedia Icon(Clone)", $"press {book}rightPage/Encyclopedia Icon(Clone)", "step 0.5");
         var skinUnlocks = Host.Scenes.SkinUnlocks;
         Assert.Equal("ranger", skinUnlocks.StartSkinId);
         Assert.True(World.Find(book + "rightPage/Encyclopedia Icon(Clone)/selectedSkinObject").activeSelf);
 
         // The next spread holds the add-code slot; a wrong code is refused, the right one unlocks and starts with its skin.
-        World.Find(book + "SubPages/Next").GetComponent<Button>().Press();
-        EngineLoop.Run(0.5f);
+        World.Type($"press {book}SubPages/Next", "step 0.5");
         Assert.Equal(new[] { "Add Skin Code(Clone)" }, Page("leftPage"));
         Assert.Contains("2/2", Text(book + "SubPages/Page")); // the add-code slot alone fills the last spread
-        var codeButton = World.Find(book + "leftPage/Add Skin Code(Clone)");
-        EventSystem.current.SetSelectedGameObject(codeButton);
-        codeButton.GetComponent<Button>().Press();
-        EngineLoop.Run(0.5f);
-        var input = World.Find("Canvas/Encyclopedia Holder/Code Entry/Panel/Input").GetComponent<TMP_InputField>();
-        var confirm = World.Find("Canvas/Encyclopedia Holder/Code Entry/Panel/Confirm").GetComponent<Button>();
-        input.text = "zombies";
-        confirm.Press();
-        Assert.Equal(Color.red, World.Find("Canvas/Encyclopedia Holder/Code Entry/Panel/Context").GetComponent<TextMeshProUGUI>().color);
+        const string code = "Canvas/Encyclopedia Holder/Code Entry/Panel/";
+        World.Type($"hover {book}leftPage/Add Skin Code(Clone)", $"press {book}leftPage/Add Skin Code(Clone)", "step 0.5",
+            $"type {code}Input = zombies", $"press {code}Confirm");
+        Assert.Equal(Color.red, World.Find(code + "Context").GetComponent<TextMeshProUGUI>().color);
         Assert.Empty(skinUnlocks.UnlockedSkinIds);
-        input.text = "brains";
-        confirm.Press();
+        World.Type($"type {code}Input = brains", $"press {code}Confirm", "step 0.5");
         Assert.Equal(new[] { "ghost" }, skinUnlocks.UnlockedSkinIds);
         Assert.Equal("ghost", skinUnlocks.StartSkinId);
-        EngineLoop.Run(0.5f);
-        Assert.Contains("2/3", Text(book + "unlockedAmountField"));
+        Assert.Contains("1/3", Text(book + "unlockedAmountField"));
         Assert.Equal(new[] { "survivor" }, Page("leftPage"));
 
-        // The zombie tab shows its category.
-        var tabs = World.Find(book + "Tabs/Content").GetComponentsInChildren<Toggle>();
-        tabs[1].Press();
-        Assert.Equal("ENCYCLOPEDIA/ZOMBIES", Text(book + "TitleField"));
-        Assert.Equal(new[] { "walker" }, Page("leftPage"));
-
-        // What was seen and chosen is kept in the save.
-        panel.HandleCancelButton();
-        EngineLoop.Run(0.5f);
+        // Closed, what was seen and chosen is kept in the save.
+        World.Type($"press {book}Close", "step 0.5");
+        Assert.False(World.Find(book.TrimEnd('/')).activeSelf);
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
-        panel = Object.FindObjectOfType<EncyclopediaPanel>();
         Assert.Equal("ghost", Host.Scenes.SkinUnlocks.StartSkinId);
         Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);
-        Assert.Equal(EncyclopediaUnlockState.Seen, Host.Scenes.EncyclopediaStates.GetUnlockedState(panel.Categories[0].Contents[0]));
+        World.Type("press Canvas/Encyclopedia Button", "step 1");
+        Assert.False(World.Find(tab + "#2/New").activeSelf); // the walker seen
     }
 
     [Fact]
