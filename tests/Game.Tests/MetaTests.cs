@@ -10,20 +10,23 @@ public class MetaTests
     [Fact]
     public void J42_LootCrates()
     {
-        // A returning player's run whose save holds a crate from a night mission (J29 earns one), continued.
+        // A returning player's run whose save holds a crate from a night mission (J29 earns one: its reward adds the crate
+        // to the crate store, which saves it), continued.
         World.StartRun(5);
-        ZENRIVAN.SaveX.IPlayerPrefs save() => ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile;
-        save().SetString("lootcrates", "{\"LootCrates\":[{\"crateTypeId\":\"wooden\",\"startOpenTime\":0,\"payload\":\"\"}]}");
+        var wooden = Resources.FindObjectsOfTypeAll<LootCrateType>().Single(t => t.UniqueId == "wooden");
+        Host.Scenes.LootCrates.AddCrate(new LootCrateInstance(wooden), true);
         World.ContinueSavedRun(run => { });
         Assert.Contains("\"1 unopened\"", World.Type("show Canvas/Crates/Count"));
 
-        // The crate pressed starts unlocking: an hour. The program starts again an hour later: the crate is unlocked.
+        // The crate pressed starts unlocking: an hour. The program starts again an hour later (the crate's clock is the
+        // system's, DateTime.UtcNow: the unlock's saved start is an hour earlier): the crate is unlocked.
         const string crate = "Canvas/Crates/List/Crate(Clone)";
         Assert.Contains("\"locked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
         Assert.Contains("State \"00:59:", World.Type($"press {crate}", "show " + crate));
-        var saved = JsonUtility.FromJson<LootCrateSerializationContainer>(save().GetString("lootcrates"));
+        var save = ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile;
+        var saved = JsonUtility.FromJson<LootCrateSerializationContainer>(save.GetString("lootcrates"));
         saved.LootCrates[0].startOpenTime -= System.TimeSpan.TicksPerHour;
-        save().SetString("lootcrates", JsonUtility.ToJson(saved));
+        save.SetString("lootcrates", JsonUtility.ToJson(saved));
         World.ContinueSavedRun(run => { });
         Assert.Contains("\"unlocked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
 
