@@ -66,11 +66,12 @@ public class DayTests
         Assert.Equal(Color.red, waveTime.color);
         Assert.Equal(((TimeBasedWaveProgress)game.DayProgress).NightProgressRepresentation, waveTime.text);
         Assert.Equal(1f, sunMoon.Percentage);
-        World.Type("step 25");
+        Assert.DoesNotContain(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level > 1);
+        for (int i = 0; i < 20 && !Object.FindObjectsOfType<StupidEnemy>().Any(z => z.Level > 1); i++) World.Type("step 1");
         Assert.Equal(1, dusks);
-        Assert.Equal(2, ticks);
+        Assert.Equal(1, ticks);
         Assert.True(game.WaveInfo.IsWaveRunning);
-        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level == 3);
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level == 2);
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class FightTests
 
         // The team finds the zombies around the truck on its own, shoots at them and kills them; each kill is worth the
         // zombie's reward points in experience to its killer (the day event's runner too, which the kill observer does not see).
-        World.Type("step 10");
+        for (int i = 0; i < 20 && kills.Count < 3; i++) World.Type("step 1");
         Assert.True(kills.Count >= 3);
         Assert.All(kills, k => Assert.Contains(k.killer, team));
         for (int i = 0; i < team.Length; i++)

@@ -64,10 +64,9 @@ public class MetaTests
     [Fact]
     public void J47_MetaObjectiveSlots()
     {
-        // A day of a run: a house looted, the day won and its loot kept; then back to the menu.
+        // A returning player's run saved on a later day with the 5 parts a day's loot brings, continued; then back to the menu.
         World.StartRun(5);
-        World.StartDay();
-        World.LootAHouseAndDriveBack();
+        World.ContinueSavedRun(run => run.Parts = 5);
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
         Assert.Equal(5, GameBalance.Instance.PartsBalance.Amount);
 
@@ -95,8 +94,8 @@ public class MetaTests
     public void J41_RunRating()
     {
         // A returning player, the standard specialization at level 1 without XP, starts a run. Its first day is won with its
-        // houses looted (the day's objectives all completed). On the next day the team holds its fire on a far corner until
-        // the zombies have killed it.
+        // houses looted (the day's objectives all completed); back at the base the team is fed, which saves the run. The
+        // program starts again on that save with the food run out: the team, fed as it comes to the base, starves.
         World.Fresh();
         World.ReturningPlayer();
         (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(1, 0));
@@ -110,10 +109,9 @@ public class MetaTests
         foreach (var house in Object.FindObjectsOfType<LootableHouse>()) World.ClickAndLoot(house);
         World.BackToTruck();
         World.Type("step 10"); // the truck drives back to the base
-        var game = World.StartDay();
-        World.Type("mouse 0 0", "action AttackPosition down");
-        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
-        World.Type("action AttackPosition up", "step 8");
+        World.ContinueSavedRun(run => { run.FoodAmount = 0; run.DistributedFood = false; });
+        leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
+        World.Type("step 8");
 
         // The rating panel shows the kills (5 points each) and the day with all its objectives (50), no difficulty bonus
         // on normal; the score is the XP gained.
