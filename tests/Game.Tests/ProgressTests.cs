@@ -67,10 +67,10 @@ public class ProgressTests
     [Fact]
     public void J45_LeaderboardsAndWinStreak()
     {
-        // A returning player with two runs won in a row starts a new run (saved as it starts); the program starts again.
+        // A returning player with two runs won in a row (the wins tracker saved them as a run won tells it) starts a new run
+        // (saved as it starts); the program starts again.
         World.StartRun(4);
-        SaveFactory.CryptedSaveFile.SetInt("currentStreakWins", 2);
-        SaveFactory.CryptedSaveFile.SetInt("highestStreakWins", 2);
+        for (int won = 0; won < 2; won++) GameObjectSingleton<WinsTracker>.Instance.RegisterGameWin();
         World.Type("step 1");
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
