@@ -114,5 +114,12 @@ public class InputTests
         Assert.True(Object.FindObjectOfType<MetaTreePanel>().IsExpanded);
         World.Type("pad StartGame", "step 2");
         Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        // At the base of the run the pad's panel shortcut selects a survivor (down moves to the next), whose upgrade takes
+        // one of the ten food.
+        World.Type("pad SelectPanelModifier down", "pad SelectCharacterPanel", "pad SelectPanelModifier up", "step 1",
+            "pad UIVertical -1", "pad UIVertical 0", "step 0.5", "pad UpgradeBaseItem", "step 2");
+        Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel"));
+        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/FoodBalance"));
     }
 }
