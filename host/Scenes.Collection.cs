@@ -35,15 +35,13 @@ namespace Host
             return manager;
         }
 
-        /// <summary>The save that holds the encyclopedia's and the skins' states (its sub-persisters), loaded at boot.</summary>
-        public static SaveGameManager CollectionSave { get; private set; }
         /// <summary>The encyclopedia's unlock states and the skins' unlocks and start skin, as the save holds them.</summary>
         public static EncyclopediaPersistency EncyclopediaStates { get; private set; }
         public static CharacterSkinUnlockPersistency SkinUnlocks { get; private set; }
 
         /// <summary>The encyclopedia book (page spreads of one icon per page) with two categories: the skins
         /// ("survivor"; "ranger", choosable as start skin; "ghost", shown only once its code "BRAINS" was entered)
-        /// and the zombies ("walker"); the open button, its info bubble and the skin-code entry panel.</summary>
+        /// and the zombies ("walker"); the open and close buttons, its info bubble and the skin-code entry panel.</summary>
         public static EncyclopediaPanel AddEncyclopedia(Transform canvas)
         {
             if (Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", null, typeof(EventSystem));
@@ -52,7 +50,7 @@ namespace Host
             var persistency = ScriptableObject.CreateInstance<EncyclopediaPersistency>();
             var save = ScriptableObject.CreateInstance<SaveGameManager>();
             var skinUnlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "encyclopediaPersistency", persistency), "saveGameManager", save);
-            CollectionSave = Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, skinUnlocks });
+            Set(save, "subPersisterProviders", new ScriptableObject[] { persistency, skinUnlocks });
             EncyclopediaStates = persistency;
             SkinUnlocks = skinUnlocks;
 
@@ -131,10 +129,15 @@ namespace Host
             holder.SetActive(true);
 
             Ui("Encyclopedia Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
-            // The scene's achievements (and the platform's, as the menu starts) unlock their entries in these states.
-            foreach (var piece in Object.FindObjectsOfType<AbstractAchievement>()) Set(piece, "persistency", persistency);
-            foreach (var piece in Object.FindObjectsOfType<SteamAchievementsToEncyclopedia>()) Set(piece, "persistency", persistency);
+            Ui("Close", book.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.HandleCancelButton);
             return panel;
+        }
+
+        /// <summary>The run's kills unlock their kinds of zombie (no boss entries) in the encyclopedia's states.</summary>
+        static void AddZombieEntries()
+        {
+            var unlock = Make("UnlockZombieEncyclopediaEntry", null, typeof(UnlockZombieEncyclopediaEntry)).GetComponent<UnlockZombieEncyclopediaEntry>();
+            Set(Set(unlock, "persistency", EncyclopediaStates), "bossZombies", new UnlockZombieEncyclopediaEntry.SpecialZombieEntry[0]);
         }
 
         /// <summary>The day-by-day recap of the "Game" scene: the day tracker (watching the scene's base items, powers and

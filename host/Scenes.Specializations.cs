@@ -23,8 +23,8 @@ namespace Host
             Difficulties = Set(ScriptableObject.CreateInstance<DifficultyList>(), "objects",
                 new ScriptableObject[] { Difficulty("normal", 1f), Difficulty("hard", 1.5f) });
             var standard = Specialization<RunSpecialization>("standard", Color.white,
-                new ScriptableObject[] { Power("airstrike", false), BaseItem("medkit") }, Power("heal", false), BaseItem("medkit_plus"));
-            var chaos = Specialization<ChaosRunSpecialization>("chaos", Color.red, new ScriptableObject[] { Power("dice", false) }, Power("nuke", false));
+                new ScriptableObject[] { Power("airstrike"), BaseItem("medkit") }, Power("heal"), BaseItem("medkit_plus"));
+            var chaos = Specialization<ChaosRunSpecialization>("chaos", Color.red, new ScriptableObject[] { Power("dice") }, Power("nuke"));
             Set(chaos, "unlockRequirement", "specialization/chaos_requirement");
             Specializations = Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[] { standard, chaos });
             Set(chaos, "list", Specializations);
@@ -36,17 +36,6 @@ namespace Host
             Set(holder.AddComponent<DifficultySelectionState>(), "currentDifficulty", Difficulties.Objects<Difficulty>()[0]);
             holder.SetActive(true);
             return holder;
-        }
-
-        /// <summary>The program's base items and powers by kind and id, each made once, as the game's assets are: the
-        /// specializations' initials and the day's item and power are the ones the Game scene's slots, lists and effects hold.</summary>
-        static readonly System.Collections.Generic.Dictionary<string, ScriptableObject> assets = new System.Collections.Generic.Dictionary<string, ScriptableObject>();
-
-        /// <summary>The program's asset of this kind and id (made by <paramref name="make"/> the first time).</summary>
-        static T Asset<T>(string id, System.Func<T> make) where T : ScriptableObject
-        {
-            if (!assets.TryGetValue(typeof(T).Name + "/" + id, out var asset)) assets[typeof(T).Name + "/" + id] = asset = make();
-            return (T)asset;
         }
 
         static Difficulty Difficulty(string id, float enemyMultiplier)

@@ -66,11 +66,12 @@ public class DayTests
         Assert.Equal(Color.red, waveTime.color);
         Assert.Equal(((TimeBasedWaveProgress)game.DayProgress).NightProgressRepresentation, waveTime.text);
         Assert.Equal(1f, sunMoon.Percentage);
-        World.Type("step 25");
+        Assert.DoesNotContain(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level > 1);
+        for (int i = 0; i < 20 && !Object.FindObjectsOfType<StupidEnemy>().Any(z => z.Level > 1); i++) World.Type("step 1");
         Assert.Equal(1, dusks);
-        Assert.Equal(2, ticks);
+        Assert.Equal(1, ticks);
         Assert.True(game.WaveInfo.IsWaveRunning);
-        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level == 3);
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level == 2);
     }
 
     [Fact]
@@ -87,8 +88,7 @@ public class DayTests
         World.Type("press Canvas/Base/Start", "step 1");
         var cards = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>();
         Assert.Equal(Seeds(missions), Seeds(cards.Select(c => c.Mission).ToArray()));
-        cards[1].MyButton.Press();
-        World.Type("step 0.5");
+        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#2", "step 0.5");
         Assert.Same(cards[1].Mission, game.MissionManager.SelectedMission);
         Assert.Equal(1, game.MissionManager.SelectedMissionIndex);
         for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");

@@ -1,4 +1,4 @@
-// Jobs J03, J04, J12: continuing a saved run, the tutorial run, and the truck's drive out to the map and back.
+// Jobs J04, J12: the tutorial run, and the truck's drive out to the map and back.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,19 +13,16 @@ public class FlowTests
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
-        World.Find("Canvas/New Run").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(10f);
+        World.Type("press Canvas/New Run", "step 10");
         Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     /// <summary>At the base: the start button, then the first mission card; returns the mission chosen.</summary>
     static IMission ChooseFirstMission()
     {
-        World.Find("Canvas/Base/Start").GetComponent<UnityEngine.UI.Button>().Press();
-        EngineLoop.Run(1f);
+        World.Type("press Canvas/Base/Start", "step 1");
         var card = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>().First();
-        card.MyButton.Press();
-        EngineLoop.Run(0.5f);
+        World.Type("press " + World.PathOf(card.gameObject), "step 0.5");
         return card.Mission;
     }
 
@@ -44,9 +41,6 @@ public class FlowTests
         Assert.Contains(key + "\"", Hints(0));
         Hints(1);
     }
-
-    /// <summary>The place of the tutorial's trigger of this name, where the team walking in makes the teacher show something.</summary>
-    static Vector3 Trigger(string name) => Object.FindObjectsOfType<TutorialAreaTrigger>().First(t => t.name == name).transform.position;
 
     [Fact]
     public void J04_TutorialRun()
@@ -69,17 +63,16 @@ public class FlowTests
         Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
 
         // The first day: the teacher shows the camera and the place to walk to; the team walks there, the teacher shows the
-        // house; led past the airstrike's tree at its door, the teacher shows the tree; a survivor loots the house (its parts,
-        // a power and an item), the objectives are done, and the truck's button takes the team back.
+        // house; a survivor loots it (its parts, a power and an item; the teacher shows the airstrike's tree at its door), the
+        // objectives are done, and the truck's button takes the team back.
         Hint("game1_camera");
         Hint("game1_movement");
         World.HoldMouseOver(Object.FindObjectOfType<TargetArea>().transform.position, 10f, () => Object.FindObjectOfType<TargetArea>() == null);
         Hint("game1_looting_objects");
-        World.HoldMouseOver(Trigger("AirstrikeTrigger"), 10f, () => Hints(0).Contains("game1_airstrike"));
-        Hint("game1_airstrike");
         var house = Object.FindObjectsOfType<LootableHouse>().First(h => !h.GetComponentInParent<TutorialHouseSpawnMarker>().TreatAsSurvivorHouse);
         World.PanTo(house.gameObject);
         World.Type("click " + World.PathOf(house.gameObject));
+        Hint("game1_airstrike");
         Hint("game1_objectives");
         World.BackToTruck("Truck/BackToTruckButton");
         Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
@@ -111,7 +104,7 @@ public class FlowTests
         Hint("base2_next_mission");
 
         // The second day: the teacher shows the barricade; the team's attack held on it clears it (a survivor hurt, the teacher
-        // shows the healing); led to the burger building's door, the teacher shows it, a survivor loots it, and the objectives
+        // shows the healing); at the burger building's door the teacher shows it, a survivor loots it, and the objectives
         // done, the truck's button takes the team back.
         ChooseFirstMission();
         Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
@@ -126,11 +119,10 @@ public class FlowTests
             World.Type("step 0.5");
         }
         World.Type("action AttackPosition up");
-        World.HoldMouseOver(Trigger("BurgerTrigger"), 10f, () => Hints(0).Contains("game2_burger"));
-        Hint("game2_burger");
-        Hint("game2_burger_location");
         var burger = GameObject.Find("Burger Building").GetComponentInChildren<LootableHouse>();
         World.ClickAndLoot(burger);
+        Hint("game2_burger");
+        Hint("game2_burger_location");
         World.BackToTruck("Truck/BackToTruckButton");
 
         // The third day, a normal mission: the bus breaks down, night falls at once and the teacher tells of it; the zombies

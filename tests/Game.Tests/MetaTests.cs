@@ -1,4 +1,4 @@
-// Jobs J41–J47 of the meta game: loot crates and their reward display.
+// Jobs J41, J42, J43, J47 of the meta game: the run's rating, loot crates, achievements, the meta objectives' slots.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,20 +10,23 @@ public class MetaTests
     [Fact]
     public void J42_LootCrates()
     {
-        // A returning player's run whose save holds a crate from a night mission (J29 earns one), continued.
+        // A returning player's run whose save holds a crate from a night mission (J29 earns one: its reward adds the crate
+        // to the crate store, which saves it), continued.
         World.StartRun(5);
-        ZENRIVAN.SaveX.IPlayerPrefs save() => ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile;
-        save().SetString("lootcrates", "{\"LootCrates\":[{\"crateTypeId\":\"wooden\",\"startOpenTime\":0,\"payload\":\"\"}]}");
+        var wooden = Resources.FindObjectsOfTypeAll<LootCrateType>().Single(t => t.UniqueId == "wooden");
+        Host.Scenes.LootCrates.AddCrate(new LootCrateInstance(wooden), true);
         World.ContinueSavedRun(run => { });
         Assert.Contains("\"1 unopened\"", World.Type("show Canvas/Crates/Count"));
 
-        // The crate pressed starts unlocking: an hour. The program starts again an hour later: the crate is unlocked.
+        // The crate pressed starts unlocking: an hour. The program starts again an hour later (the crate's clock is the
+        // system's, DateTime.UtcNow: the unlock's saved start is an hour earlier): the crate is unlocked.
         const string crate = "Canvas/Crates/List/Crate(Clone)";
         Assert.Contains("\"locked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
         Assert.Contains("State \"00:59:", World.Type($"press {crate}", "show " + crate));
-        var saved = JsonUtility.FromJson<LootCrateSerializationContainer>(save().GetString("lootcrates"));
+        var save = ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile;
+        var saved = JsonUtility.FromJson<LootCrateSerializationContainer>(save.GetString("lootcrates"));
         saved.LootCrates[0].startOpenTime -= System.TimeSpan.TicksPerHour;
-        save().SetString("lootcrates", JsonUtility.ToJson(saved));
+        save.SetString("lootcrates", JsonUtility.ToJson(saved));
         World.ContinueSavedRun(run => { });
         Assert.Contains("\"unlocked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
 
@@ -41,12 +44,12 @@ public class MetaTests
     [Fact]
     public void J43_Achievements()
     {
-        // A fresh offline Steam client: no achievement yet. In a run's first day the team kills three zombies within five seconds.
-        var steam = new Facepunch.Steamworks.Client(0);
+        // A new player's Steam: no achievement yet. In a run's first day the team kills three zombies within five seconds.
         World.StartRun(4);
         World.StartDay();
+        var steam = Facepunch.Steamworks.Client.Instance;
         Assert.Null(steam.Achievements.Find("ach.KILL_STREAK"));
-        World.Type("step 20");
+        for (int i = 0; i < 20 && steam.Achievements.Find("ach.KILL_STREAK") == null; i++) World.Type("step 1");
         Assert.True(steam.Achievements.Find("ach.KILL_STREAK").State);
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
 
@@ -61,10 +64,9 @@ public class MetaTests
     [Fact]
     public void J47_MetaObjectiveSlots()
     {
-        // A day of a run: a house looted, the day won and its loot kept; then back to the menu.
+        // A returning player's run saved on a later day with the 5 parts a day's loot brings, continued; then back to the menu.
         World.StartRun(5);
-        World.StartDay();
-        World.LootAHouseAndDriveBack();
+        World.ContinueSavedRun(run => run.Parts = 5);
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
         Assert.Equal(5, GameBalance.Instance.PartsBalance.Amount);
 
@@ -92,8 +94,8 @@ public class MetaTests
     public void J41_RunRating()
     {
         // A returning player, the standard specialization at level 1 without XP, starts a run. Its first day is won with its
-        // houses looted (the day's objectives all completed). On the next day the team holds its fire on a far corner until
-        // the zombies have killed it.
+        // houses looted (the day's objectives all completed); back at the base the team is fed, which saves the run. The
+        // program starts again on that save with the food run out: the team, fed as it comes to the base, starves.
         World.Fresh();
         World.ReturningPlayer();
         (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(1, 0));
@@ -107,10 +109,9 @@ public class MetaTests
         foreach (var house in Object.FindObjectsOfType<LootableHouse>()) World.ClickAndLoot(house);
         World.BackToTruck();
         World.Type("step 10"); // the truck drives back to the base
-        var game = World.StartDay();
-        World.Type("mouse 0 0", "action AttackPosition down");
-        for (int i = 0; i < 60 && game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
-        World.Type("action AttackPosition up", "step 8");
+        World.ContinueSavedRun(run => { run.FoodAmount = 0; run.DistributedFood = false; });
+        leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
+        World.Type("step 8");
 
         // The rating panel shows the kills (5 points each) and the day with all its objectives (50), no difficulty bonus
         // on normal; the score is the XP gained.

@@ -1,4 +1,4 @@
-// Jobs J40–J48: progress kept between runs.
+// Jobs J40, J45: progress kept between runs — the save (and its backup), leaderboards and the win streak.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -19,7 +19,7 @@ public class ProgressTests
         const string ui = "BaseUI/Canvas/", item = ui + "BaseSlotsPanel/content/BaseSlot(Clone)", power = ui + "SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
         foreach (var press in new[] { item + "#2", "Popup/Confirm", power + "#2", "Popup/Confirm" })
             World.Type($"hover {press}", "step 0.3", $"press {press}", "step 0.5");
-        Assert.Contains("textField \"x2\"", World.Type($"show {power}/Refreshes"));
+        Assert.Contains("Text \"x2\"", World.Type($"show {power}/Refreshes"));
         World.Type("press Canvas/Base/Start", "step 1", "press Canvas/Missions/Cards/MissionCard(Clone)", "step 8");
         var path = Path.Combine(World.DataPath, "ddsave");
         Assert.StartsWith("--c|--", File.ReadAllText(path));
@@ -44,7 +44,7 @@ public class ProgressTests
         Assert.Equal(new[] { "medkit", null }, Host.Scenes.BaseItemSlots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>();
         Assert.Equal(new[] { "airstrike", null }, slots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
-        Assert.Contains("textField \"x2\"", World.Type($"show {power}/Refreshes"));
+        Assert.Contains("Text \"x2\"", World.Type($"show {power}/Refreshes"));
         World.Type("press Day Summary Button", "step 1");
         Assert.Contains("DAY 1", World.Type("show Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)/Day"));
     }
@@ -67,10 +67,10 @@ public class ProgressTests
     [Fact]
     public void J45_LeaderboardsAndWinStreak()
     {
-        // A returning player with two runs won in a row starts a new run (saved as it starts); the program starts again.
+        // A returning player with two runs won in a row (the wins tracker saved them as a run won tells it) starts a new run
+        // (saved as it starts); the program starts again.
         World.StartRun(4);
-        SaveFactory.CryptedSaveFile.SetInt("currentStreakWins", 2);
-        SaveFactory.CryptedSaveFile.SetInt("highestStreakWins", 2);
+        for (int won = 0; won < 2; won++) GameObjectSingleton<WinsTracker>.Instance.RegisterGameWin();
         World.Type("step 1");
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
