@@ -23,10 +23,11 @@ namespace Host
   pad <name> [down|up|<v>]   the same from a pad, which becomes the device in use (the keyboard and mouse do with their commands)
   key <KeyCode> [down|up]    feed a keyboard key or mouse button (e.g. Space, Escape, Mouse0)
   mouse <x> <y>              move the mouse to that screen position
+  wheel <notches>            turn the mouse wheel (positive: away from the player, negative: toward)
   step <seconds>             let that much game time pass
   scene                      print the loaded scene and its root objects
   show [path]                print what the screen shows under that object (or every root): active children, texts,
-                             toggles, sliders, bars, input fields, interactable buttons, images not drawn
+                             toggles, sliders, bars, input fields, interactable buttons, images not drawn, a camera's zoom
   quit                       end the program as the engine quits (the game saves on quit)";
 
         /// <summary>Runs one command; false when the program should end.</summary>
@@ -51,10 +52,12 @@ namespace Host
                     case "pad": Action(words, Rewired.ControllerType.Joystick); break;
                     case "key": Key(words); break;
                     case "mouse": Device(Rewired.ControllerType.Mouse); Input.SetMousePosition(new Vector3(Number(words, 1), Number(words, 2))); EngineLoop.Step(Program.FrameTime); break;
+                    case "wheel": Device(Rewired.ControllerType.Mouse); Input.SetMouseScrollDelta(new Vector2(0f, Number(words, 1))); EngineLoop.Step(Program.FrameTime); break;
                     case "scene": PrintScene(output); break;
                     case "show": Show(rest, output); break;
                     default: output.WriteLine($"unknown command '{words[0]}'; type 'help'"); break;
                 }
+                PointAgain();
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException)
             {
@@ -130,6 +133,7 @@ namespace Host
         public static void Press(string path)
         {
             var target = Find(path);
+            if (target != null && !Reachable(target)) throw new ArgumentException($"'{path}' is hidden: a player can't reach it");
             var button = target?.GetComponent<Button>();
             var toggle = target?.GetComponent<Toggle>();
             if (button != null) button.Press();
@@ -137,7 +141,23 @@ namespace Host
             else throw new ArgumentException($"no button or toggle at '{path}'");
         }
 
+        /// <summary>Whether a player can reach the object: it is active, on no panel that isn't shown (a canvas group faded
+        /// out, or set to take no interaction or no pointer), as far as a group that ignores its parents.</summary>
+        static bool Reachable(GameObject target)
+        {
+            if (!target.activeInHierarchy) return false;
+            for (var t = target.transform; t != null; t = t.parent)
+                foreach (var group in t.GetComponents<CanvasGroup>())
+                {
+                    if (!group.enabled) continue;
+                    if (group.alpha <= 0f || !group.interactable || !group.blocksRaycasts) return false;
+                    if (group.ignoreParentGroups) return true;
+                }
+            return true;
+        }
+
         static GameObject hovered;
+        static bool covered;
 
         /// <summary>Points at the object: the mouse moves to its place on screen, the object pointed at before gets
         /// pointer exit and this one (and its parents) pointer enter, as the event system's input module sends them
@@ -155,6 +175,25 @@ namespace Host
             for (var t = target.transform; t != null; t = t.parent)
                 if (!before.Contains(t.gameObject)) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
             hovered = target;
+            covered = false;
+            EngineLoop.Step(Program.FrameTime);
+        }
+
+        /// <summary>As the input module raycasts each frame: while a panel shown over the object pointed at takes the pointer
+        /// (the raycast at the mouse hits a graphic outside the object, such as a prompt's dimmer), the object gets pointer
+        /// exit; once nothing covers it, pointer enter again.</summary>
+        static void PointAgain()
+        {
+            if (hovered == null || EventSystem.current == null) return;
+            var hits = new System.Collections.Generic.List<RaycastResult>();
+            EventSystem.current.RaycastAll(Pointer(PointerEventData.InputButton.Left), hits);
+            bool now = hits.Count > 0 && !hits[0].gameObject.transform.IsChildOf(hovered.transform);
+            if (now == covered) return;
+            covered = now;
+            var data = Pointer(PointerEventData.InputButton.Left);
+            for (var t = hovered.transform; t != null; t = t.parent)
+                if (covered) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
+                else ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
             EngineLoop.Step(Program.FrameTime);
         }
 
@@ -263,7 +302,10 @@ namespace Host
             if (slider != null) shown += $" [{slider.value.ToString(CultureInfo.InvariantCulture)} of {slider.minValue.ToString(CultureInfo.InvariantCulture)}..{slider.maxValue.ToString(CultureInfo.InvariantCulture)}]";
             var image = t.GetComponent<Image>();
             if (image != null && !image.enabled) shown += " (not drawn)";
-            else if (image != null && image.type == Image.Type.Filled) shown += $" [bar {image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)}]";
+            // A bar: a filled image, or one whose fill the game moved (its image is a filled one in the engine's scene).
+            else if (image != null && (image.type == Image.Type.Filled || image.fillAmount < 1f)) shown += $" [bar {image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)}]";
+            var camera = t.GetComponent<Camera>();
+            if (camera != null) shown += $" [zoom {camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)}]";
             var dropdown = t.GetComponent<TMPro.TMP_Dropdown>();
             if (dropdown != null && dropdown.value < dropdown.options.Count) shown += $" [choice {dropdown.value}: {dropdown.options[dropdown.value].text}]";
             var button = t.GetComponent<Button>();

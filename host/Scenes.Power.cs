@@ -183,7 +183,7 @@ namespace Host
             return MerchantStock = stock;
         }
 
-        /// <summary>The scene's prompt (Popup) with its Confirm and Cancel buttons, its tweens in real time.</summary>
+        /// <summary>The scene's prompt (Popup) with its Confirm and Cancel buttons and its dimmer, its tweens in real time.</summary>
         static void AddPopup(PanelTweenSetting tween)
         {
             var popupObject = Make("Popup", null);
@@ -195,6 +195,9 @@ namespace Host
             var cancel = Make("Cancel", popupObject.transform, typeof(Button));
             cancel.GetComponent<Button>().onClick.AddListener(popup.Cancel);
             Set(Set(popup, "confirmButton", confirm), "cancelButton", cancel);
+            // Its dimmer is a canvas of its own over the screen: while shown it takes the pointer from what lies under it.
+            var dimmer = Make("blackPanel", popupObject.transform, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(CanvasGroup), typeof(Image));
+            Set(popup, "blackPanel", dimmer.GetComponent<CanvasGroup>());
             WithUi(popup);
             popupObject.SetActive(true);
         }

@@ -53,7 +53,7 @@ namespace Host
         }
 
         /// <summary>The menu's run choice under the canvas: the meta tree (a path toggle for each specialization, a node for
-        /// each of the chosen one's initials and unlockables, confirm and cancel) and, in front of it, the difficulty panel
+        /// each of the chosen one's initials and unlockables, confirm (also a pad's StartGame) and cancel) and, in front of it, the difficulty panel
         /// with a button for each difficulty (shown once hard is open). Returns the difficulty panel.</summary>
         static DifficultyUI AddRunChoice(Transform canvas)
         {
@@ -73,7 +73,11 @@ namespace Host
             var toggles = Make("Toggles", meta.transform, typeof(RectTransform), typeof(ToggleGroup));
             Set(Set(metaPanel, "toggleContainer", toggles.transform), "toggleGroup", toggles.GetComponent<ToggleGroup>());
             Set(Set(metaPanel, "togglePrefab", PathTogglePrefab(tween)), "itemPrefab", Fill(MetaTreeNodePrefab()));
-            Make("confirmButton", meta.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(metaPanel.HandleConfirmButton);
+            var confirm = Make("confirmButton", meta.transform, typeof(Button));
+            confirm.GetComponent<Button>().onClick.AddListener(metaPanel.HandleConfirmButton);
+            // A pad's StartGame presses it while the meta tree is shown.
+            Set(confirm.AddComponent<ControllerTriggeredButton>(), "buttonKey", RewiredButtonKey.StartGame);
+            Set(confirm.AddComponent<ControllerVisibleCanvasRestriction>(), "canvasGroup", meta.GetComponent<CanvasGroup>());
             Make("cancelButton", meta.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(metaPanel.HandleCancelButton);
             foreach (var name in new[] { "confirmButton", "cancelButton", "chaosDescriptionObject", "standardTitle", "summaryTitle", "changePagesContainer" })
                 Set(metaPanel, name, meta.transform.Find(name)?.gameObject ?? Make(name, meta.transform));

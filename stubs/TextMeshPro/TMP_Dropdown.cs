@@ -1,5 +1,7 @@
 // Stand-in for TMPro.TMP_Dropdown: holds its options and chosen index, shows the chosen option's text in its caption,
-// and raises onValueChanged when the index changes; the list itself is never drawn.
+// and raises onValueChanged when the index changes. Opened (a click or submit) it shows its list under it, "Dropdown
+// List", one item for each option ("Item 0: text", a toggle, on for the chosen one, which is selected); the UI's vertical
+// moves go through the items, submit (or a click) on one picks it and closes the list, cancel closes it. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,7 +44,7 @@ namespace TMPro
         [SerializeField] int m_Value;
         [SerializeField] OptionDataList m_Options = new OptionDataList();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
-        bool expanded;
+        GameObject list;
 
         public RectTransform template { get => m_Template; set => m_Template = value; }
         public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
@@ -53,7 +55,7 @@ namespace TMPro
         public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float alphaFadeSpeed { get; set; } = 0.15f;
-        public bool IsExpanded => expanded;
+        public bool IsExpanded => list != null;
 
         public int value { get => m_Value; set => SetValue(value, true); }
         public void SetValueWithoutNotify(int input) => SetValue(input, false);
@@ -80,10 +82,44 @@ namespace TMPro
         public void AddOptions(List<Sprite> options) { foreach (var o in options) this.options.Add(new OptionData(o)); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); m_Value = m_Placeholder != null ? -1 : 0; RefreshShownValue(); }
 
-        public void Show() { if (IsActive() && IsInteractable()) expanded = true; }
-        public void Hide() => expanded = false;
+        /// <summary>Opens the list: one item for each option, its navigation up and down the list, the chosen one selected.</summary>
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || list != null) return;
+            list = new GameObject("Dropdown List", typeof(RectTransform));
+            list.transform.SetParent(transform, false);
+            var items = new List<Toggle>();
+            for (int i = 0; i < options.Count; i++)
+            {
+                var item = new GameObject($"Item {i}: {options[i].text}", typeof(RectTransform), typeof(DropdownItem)).AddComponent<Toggle>();
+                item.transform.SetParent(list.transform, false);
+                item.SetIsOnWithoutNotify(i == m_Value);
+                int index = i;
+                item.onValueChanged.AddListener(_ => Choose(index));
+                items.Add(item);
+            }
+            for (int i = 0; i < items.Count; i++)
+                items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Count ? items[i + 1] : null };
+            if (m_Value >= 0 && m_Value < items.Count) items[m_Value].Select();
+        }
+
+        /// <summary>Closes the list and selects the dropdown again.</summary>
+        public void Hide()
+        {
+            if (list == null) return;
+            Destroy(list);
+            list = null;
+            if (IsActive()) Select();
+        }
+
         /// <summary>Picks an option from the open list as the player would, then closes the list.</summary>
         public void Choose(int index) { value = index; Hide(); }
+
+        /// <summary>An item of the open list: cancel on it closes the list.</summary>
+        class DropdownItem : MonoBehaviour, ICancelHandler
+        {
+            public void OnCancel(BaseEventData eventData) => GetComponentInParent<TMP_Dropdown>()?.Hide();
+        }
 
         public virtual void OnPointerClick(PointerEventData eventData) => Show();
         public virtual void OnSubmit(BaseEventData eventData) => Show();

@@ -33,4 +33,24 @@ public class CommandsTests
         World.Load(Host.Scenes.MainMenu);
         Assert.Contains("Screen Shake [off]", World.Type("press Canvas/Settings Button", "step 0.5", "show Canvas/Settings Menu"));
     }
+
+    [Fact]
+    public void TypedBase_HiddenButtonsPointingAgainWheelAndBars()
+    {
+        World.StartRun(5);
+        // A weapon card pointed at, its sale cancelled: once the prompt no longer covers it, the card is pointed at again
+        // and sold without pointing elsewhere first.
+        const string panel = "BaseUI/Canvas/CharacterPanel/CharacterPortrait(Clone)", card = "BaseUI/Canvas/WeaponInventoryPanel/Content/WeaponCard(Clone)";
+        World.Type($"press {panel}", "step 0.5", $"press {card}", "step 0.5", $"press {panel}#2", "step 0.5", $"hover {card}#2",
+            "action SellWeapon", "step 0.5", "press Popup/Cancel", "step 0.5", "action SellWeapon", "step 0.5", "press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/PartsBalance"));
+        Assert.Null(World.Find(card + "#2"));
+
+        // A button on a panel that isn't shown is refused, as a missing one is.
+        Assert.StartsWith("error: ", World.Type("press Canvas/Settings Menu/Panel/Main/Back"));
+        // The survivors' XP bars show their value; the wheel leaves the base's fixed view as it is.
+        Assert.Contains("characterExpBar [bar 0]", World.Type("show BaseUI/Canvas/CharacterPanel"));
+        Assert.Equal("Main Camera [zoom 5]", World.Type("wheel 1", "show Main Camera").Trim());
+    }
+
 }

@@ -71,6 +71,7 @@ public class InputTests
     public void J54_ControllerInput()
     {
         World.Fresh();
+        World.ReturningPlayer();
         World.Load(Host.Scenes.MainMenu);
         var events = UnityEngine.EventSystems.EventSystem.current;
         var settings = Object.FindObjectOfType<SettingsMenu>();
@@ -92,9 +93,30 @@ public class InputTests
         World.Type("pad Menu", "step 0.5", "pad Menu", "step 0.5");
         Assert.True(settings.IsExpanded);
 
-        // At the base of a new run the pad's panel shortcut selects a survivor (down moves to the next), whose upgrade takes
+        // The language's dropdown: submit opens its list on the chosen option, down moves to the next, submit picks it.
+        const string language = "Canvas/Settings Menu/Panel/Main/Language";
+        try
+        {
+            for (int i = 0; i < 4; i++) World.Type("pad UIVertical -1", "pad UIVertical 0");
+            Assert.Contains("Item 0: ENGLISH [on]", World.Type("pad UISubmit", "show " + language));
+            World.Type("pad UIVertical -1", "pad UIVertical 0", "pad UISubmit", "step 0.5");
+            Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+            Assert.Equal("Language [choice 1: DEUTSCH]", World.Type("show " + language).Trim()); // the list closed
+            Assert.Same(World.Find(language), events.currentSelectedGameObject);
+        }
+        finally { I2.Loc.LocalizationManager.CurrentLanguage = "English"; }
+
+        // Back in the menu, New Run opens the meta tree, and the pad's StartGame starts the run from it.
+        World.Type("pad UICancel", "step 0.5");
+        for (int i = 0; i < 3; i++) World.Type("pad UIVertical 1", "pad UIVertical 0");
+        Assert.Same(World.Find("Canvas/New Run"), events.currentSelectedGameObject);
+        World.Type("pad UISubmit", "step 1");
+        Assert.True(Object.FindObjectOfType<MetaTreePanel>().IsExpanded);
+        World.Type("pad StartGame", "step 2");
+        Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        // At the base of the run the pad's panel shortcut selects a survivor (down moves to the next), whose upgrade takes
         // one of the ten food.
-        World.StartRun(5);
         World.Type("pad SelectPanelModifier down", "pad SelectCharacterPanel", "pad SelectPanelModifier up", "step 1",
             "pad UIVertical -1", "pad UIVertical 0", "step 0.5", "pad UpgradeBaseItem", "step 2");
         Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel"));

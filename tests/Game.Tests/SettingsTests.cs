@@ -36,12 +36,28 @@ public class SettingsTests
             var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
             Assert.NotEmpty(team);
             Assert.All(team, s => Assert.Equal("Health Bar", World.Type("show " + World.PathOf(s.gameObject) + "/Health Bar").Trim()));
+
+            // On the map the wheel turned away zooms in while the zoom is inverted; flipped back in the pause menu's settings, out.
+            World.StartDay();
+            var start = Zoom();
+            World.Type("wheel 1");
+            Assert.True(Zoom() < start);
+            World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Settings", "step 0.5", "press " + Main + "Zoom Invert",
+                "pad UICancel", "step 0.5", "press Canvas/Pause Menu/Panel/Resume", "step 0.5", "wheel 1");
+            Assert.True(Zoom() > start);
         }
         finally
         {
             I2.Loc.LocalizationManager.CurrentLanguage = "English";
             AudioListener.pause = false;
         }
+    }
+
+    /// <summary>The main camera's zoom, as `show` prints it.</summary>
+    static float Zoom()
+    {
+        var shown = World.Type("show Main Camera");
+        return float.Parse(shown.Substring(shown.IndexOf("[zoom ") + 6).TrimEnd().TrimEnd(']'), System.Globalization.CultureInfo.InvariantCulture);
     }
 }
 
