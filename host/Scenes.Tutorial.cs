@@ -117,10 +117,7 @@ namespace Host
             Set(tile.GetComponentInChildren<TutorialHouseSpawnMarker>(), "treatAsSurvivorHouse", false);
             var front = tile.GetComponentInChildren<DestroyIfNotFrontFacing>().transform;
             Object.DestroyImmediate(front.GetComponent<DestroyIfNotFrontFacing>()); // no house spawner's place
-            // The house holds, besides parts, the run's first power and item (the second base has the player equip them).
-            var power = PowerDrop(PowerInventory, Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { Power("dice") }));
-            var item = LootPrefab<DropableRareItem>("Item", (drop, _) => Set(Set(drop, "inventory", BaseItemInventory), "forcedItems", new[] { BaseItem("medkit") }));
-            Make("LootableHouse", front, typeof(LootableHouse)).GetComponent<LootableHouse>().ContainedPrefabs = new[] { MapLootParts.gameObject, power.gameObject, item.gameObject };
+            Make("LootableHouse", front, typeof(LootableHouse)).GetComponent<LootableHouse>().ContainedPrefabs = new[] { MapLootParts.gameObject };
             Set(Make("TruckSpawn", tile.transform, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
             var area = Place(Make("TargetArea", tile.transform, typeof(TargetArea), typeof(RemoveFog)), new Vector3(6.4f, 1.28f, 0f));
             var tree = Place(Make("AirstrikeTree", tile.transform, typeof(TutorialAirstrikeTreeMarker), typeof(RemoveFog)), new Vector3(3.84f, 0.2f, 0f));

@@ -118,20 +118,9 @@ public class BaseTests
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        // A returning player who has won a run starts a chaos run (its dice in the first power slot); on an earlier day it
-        // found the heal; its survivors back hurt from the last day.
-        World.Fresh();
-        World.ReturningPlayer();
-        World.Load(Host.Scenes.MainMenu);
-        GameObjectSingleton<WinsTracker>.Instance.RegisterGameWin();
-        UnityEngine.Random.InitState(5);
-        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2", "mouse 0 0");
-        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
-        save.Save("powerInventory", save.Load<EquipableSerialization[]>("powerInventory").Append(new EquipableSerialization { equipableId = "heal" }).ToArray());
-        World.ContinueSavedRun(run => { run.Parts = 100; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
-        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        // A returning player's run, its survivors back hurt from the last day.
+        var team = Continued(5, run => { run.Parts = 100; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)", Card = "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)";
-
         // A new run's first slot is open. Pressed without pointing at it first, the locked second asks nothing; pointed at,
         // it is bought for parts.
         World.Type($"press {Slot}#2", "step 0.5");
@@ -140,9 +129,9 @@ public class BaseTests
         World.Type("press Popup/Confirm", "step 0.5");
         Assert.Contains("amountField \"10\"", Parts());
 
-        // The slots take the heal and the dice (the cards: the empty one, then the powers in no slot).
+        // The slots take the heal and the dice (the cards: the empty one, the dice, the heal).
         Click(Slot);
-        Click(Card + "#2");
+        Click(Card + "#3");
         Click(Slot + "#2");
         Click(Card + "#2");
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots;

@@ -63,8 +63,8 @@ public class FlowTests
         Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
 
         // The first day: the teacher shows the camera and the place to walk to; the team walks there, the teacher shows the
-        // house; a survivor loots it (its parts, a power and an item; the teacher shows the airstrike's tree at its door), the
-        // objectives are done, and the truck's button takes the team back.
+        // house; a survivor loots it (the teacher shows the airstrike's tree at its door), the objectives are done, and the
+        // truck's button takes the team back.
         Hint("game1_camera");
         Hint("game1_movement");
         World.HoldMouseOver(Object.FindObjectOfType<TargetArea>().transform.position, 10f, () => Object.FindObjectOfType<TargetArea>() == null);
@@ -103,9 +103,8 @@ public class FlowTests
         World.Type($"press {Portrait}", "step 0.5", $"press {Weapon}", "step 0.5", $"press {Portrait}", "step 0.5", $"press {Weapon}#2", "step 0.5");
         Hint("base2_next_mission");
 
-        // The second day: the teacher shows the barricade; the team's attack held on it clears it (a survivor hurt, the teacher
-        // shows the healing); at the burger building's door the teacher shows it, a survivor loots it, and the objectives
-        // done, the truck's button takes the team back.
+        // The second day: the teacher shows the barricade; the team's attack held on it clears it; at the burger building's
+        // door the teacher shows it, a survivor loots it, and the objectives done, the truck's button takes the team back.
         ChooseFirstMission();
         Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
         Hint("game2_barricade");
@@ -113,14 +112,11 @@ public class FlowTests
         World.PanTo(car.gameObject);
         var at = Camera.main.WorldToScreenPoint(car.transform.position);
         World.Type(System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "action AttackPosition down");
-        for (int i = 0; i < 30 && car.transform.Find("Car").gameObject.activeSelf; i++)
-        {
-            if (Hints(0).Contains("game2_healing\"")) Hints(1); // a survivor hurt: the teacher shows the healing (the game paused)
-            World.Type("step 0.5");
-        }
+        for (int i = 0; i < 20 && car.transform.Find("Car").gameObject.activeSelf; i++) World.Type("step 0.5");
         World.Type("action AttackPosition up");
         var burger = GameObject.Find("Burger Building").GetComponentInChildren<LootableHouse>();
-        World.ClickAndLoot(burger);
+        World.PanTo(burger.gameObject);
+        World.Type("click " + World.PathOf(burger.gameObject));
         Hint("game2_burger");
         Hint("game2_burger_location");
         World.BackToTruck("Truck/BackToTruckButton");
@@ -149,7 +145,7 @@ public class FlowTests
     [Fact]
     public void J12_DriveOutAndBack()
     {
-        World.StartRun(7);
+        World.StartRun(6);
         var game = Game();
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         Assert.Equal(2, team.Length);
