@@ -93,15 +93,10 @@ public class MetaTests
     [Fact]
     public void J41_RunRating()
     {
-        // A returning player, the standard specialization at level 1 without XP, starts a run. Its first day is won with its
-        // houses looted (the day's objectives all completed); back at the base the team is fed, which saves the run. The
-        // program starts again on that save with the food run out: the team, fed as it comes to the base, starves.
-        World.Fresh();
-        World.ReturningPlayer();
-        (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(1, 0));
-        World.Load(Host.Scenes.MainMenu);
-        UnityEngine.Random.InitState(4);
-        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2");
+        // A returning player's run (the standard specialization at level 1 without XP). Its first day is won with its houses
+        // looted (the day's objectives all completed); back at the base the team is fed, which saves the run. The program
+        // starts again on that save with the food run out: the team, fed as it comes to the base, starves.
+        World.StartRun(4);
         World.StartDay();
         var leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
         long Total() => Enumerable.Range(1, leveling.Level - 1).Sum(l => leveling.expForLevel(l)) + leveling.Experience;
