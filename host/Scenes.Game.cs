@@ -59,16 +59,15 @@ namespace Host
             var medkit = BaseItem("medkit", medkitPlus);
             var dice = Power("dice");
             var heal = Power("heal");
-            var airstrike = Power("airstrike");
+            var mapPowers = MapPowerIds.Select(Power).ToArray();
             var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
             ScriptableObject[] Stock(string list) => Get<AbstractScriptableObjectList>(MerchantStock, list).Objects<ScriptableObject>();
             var saved = RunSaves(weapons, startingKinds.Objects<ScriptableObject>().Concat(Get<AbstractScriptableObjectList[]>(MerchantStock, "weaponLists")[0].Objects<ScriptableObject>()).ToArray(),
                 Stock("itemList").Concat(new[] { medkit, medkitPlus }).ToArray(),
-                Stock("powerList").Concat(new[] { dice, heal, airstrike }.SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
+                Stock("powerList").Concat(mapPowers.Append(dice).SelectMany(p => new[] { p, (ScriptableObject)p.Upgrade })).ToArray());
 
             // The encyclopedia's states (the achievements unlock their entries) and the skins' are the menu's.
-            var collection = EncyclopediaStates != null ? new ScriptableObject[] { EncyclopediaStates, SkinUnlocks } : new ScriptableObject[0];
-            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(collection).ToArray());
+            Set(save, "subPersisterProviders", new ScriptableObject[] { RunPersistency(), SpecializationProgress() }.Concat(saved).Concat(new ScriptableObject[] { EncyclopediaStates, SkinUnlocks }).ToArray());
 
             AddFightPieces(); // the kill observer, which the run rater's kills find as the game manager wakes
             Make("MissionBasedObjectiveSysten", null, typeof(MissionBasedObjectiveSysten)); // the day's objectives, which its objectives find
@@ -105,10 +104,12 @@ namespace Host
             // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
             AddZombies();
             CountKills(runRater);
+            AddZombieEntries(); // J44: the kills unlock their kinds of zombie in the encyclopedia
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
+            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a
+            // heal to equip (the dice drawing among the powers with an effect on the map).
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
-            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
+            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, mapPowers));
             NewRunKit(new[] { medkit }, dice, heal);
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
@@ -164,8 +165,6 @@ namespace Host
         {
             var skinList = RunPersistency().Skins;
             var skins = skinList.Objects<CharacterSkinDefinition>();
-            var unlocks = SkinUnlocks; // the start skin chosen in the menu's encyclopedia (a scene loaded without the menu: none)
-            if (unlocks == null) unlocks = Set(Set(ScriptableObject.CreateInstance<CharacterSkinUnlockPersistency>(), "saveGameManager", save), "encyclopediaPersistency", ScriptableObject.CreateInstance<EncyclopediaPersistency>());
 
             var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
@@ -186,7 +185,7 @@ namespace Host
             Set(initial, "startingWeaponList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", new ScriptableObject[] { pistolType }));
             Set(initial, "weaponInventory", weapons);
             Set(initial, "survivorManager", survivors);
-            Set(initial, "skinUnlockPersistency", unlocks);
+            Set(initial, "skinUnlockPersistency", SkinUnlocks); // the start skin chosen in the menu's encyclopedia
             Set(initial, "tutorialSkins", new[] { skins[0] });
             spawner.SetActive(true);
         }

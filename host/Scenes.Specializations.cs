@@ -23,8 +23,8 @@ namespace Host
             Difficulties = Set(ScriptableObject.CreateInstance<DifficultyList>(), "objects",
                 new ScriptableObject[] { Difficulty("normal", 1f), Difficulty("hard", 1.5f) });
             var standard = Specialization<RunSpecialization>("standard", Color.white,
-                new ScriptableObject[] { Power("airstrike", false), BaseItem("medkit") }, Power("heal", false), BaseItem("medkit_plus"));
-            var chaos = Specialization<ChaosRunSpecialization>("chaos", Color.red, new ScriptableObject[] { Power("dice", false) }, Power("nuke", false));
+                new ScriptableObject[] { Power("airstrike"), BaseItem("medkit") }, Power("heal"), BaseItem("medkit_plus"));
+            var chaos = Specialization<ChaosRunSpecialization>("chaos", Color.red, new ScriptableObject[] { Power("dice") }, Power("nuke"));
             Set(chaos, "unlockRequirement", "specialization/chaos_requirement");
             Specializations = Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[] { standard, chaos });
             Set(chaos, "list", Specializations);
@@ -53,7 +53,7 @@ namespace Host
         }
 
         /// <summary>The menu's run choice under the canvas: the meta tree (a path toggle for each specialization, a node for
-        /// each of the chosen one's initials and unlockables, confirm and cancel) and, in front of it, the difficulty panel
+        /// each of the chosen one's initials and unlockables, confirm (also a pad's StartGame) and cancel) and, in front of it, the difficulty panel
         /// with a button for each difficulty (shown once hard is open). Returns the difficulty panel.</summary>
         static DifficultyUI AddRunChoice(Transform canvas)
         {
@@ -73,7 +73,11 @@ namespace Host
             var toggles = Make("Toggles", meta.transform, typeof(RectTransform), typeof(ToggleGroup));
             Set(Set(metaPanel, "toggleContainer", toggles.transform), "toggleGroup", toggles.GetComponent<ToggleGroup>());
             Set(Set(metaPanel, "togglePrefab", PathTogglePrefab(tween)), "itemPrefab", Fill(MetaTreeNodePrefab()));
-            Make("confirmButton", meta.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(metaPanel.HandleConfirmButton);
+            var confirm = Make("confirmButton", meta.transform, typeof(Button));
+            confirm.GetComponent<Button>().onClick.AddListener(metaPanel.HandleConfirmButton);
+            // A pad's StartGame presses it while the meta tree is shown.
+            Set(confirm.AddComponent<ControllerTriggeredButton>(), "buttonKey", RewiredButtonKey.StartGame);
+            Set(confirm.AddComponent<ControllerVisibleCanvasRestriction>(), "canvasGroup", meta.GetComponent<CanvasGroup>());
             Make("cancelButton", meta.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(metaPanel.HandleCancelButton);
             foreach (var name in new[] { "confirmButton", "cancelButton", "chaosDescriptionObject", "standardTitle", "summaryTitle", "changePagesContainer" })
                 Set(metaPanel, name, meta.transform.Find(name)?.gameObject ?? Make(name, meta.transform));
