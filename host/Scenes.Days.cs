@@ -1,5 +1,6 @@
 // The "Game" scene's pieces for the base between days: the day's event missions (of the tier the found map pieces give),
 // offered the day after a map piece has been found, the night missions with their panels, and the feeding at the base.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZENRIVAN.Games.CrateSystem;
@@ -26,7 +27,7 @@ namespace Host
             var repair = Set(ScriptableObject.CreateInstance<RepairMissionGenerator>(), "weaponInventory", weapons);
             var upgrade = Set(ScriptableObject.CreateInstance<UpgraderEventGenerator>(), "inventory", Get<Inventory>(Object.FindObjectOfType<MerchantShop>(), "itemsInventory"));
             Set(Set(upgrade, "locaName", "Missions/Upgrade"), "locaDescription", "Missions/UpgradeDescription");
-            var weaponUpgrade = Set(Set(ScriptableObject.CreateInstance<WeaponUpgraderEventGenerator>(), "inventory", weapons), "possibleMods", new WeaponStatsModifierFactory[0]);
+            var weaponUpgrade = Set(Set(ScriptableObject.CreateInstance<WeaponUpgraderEventGenerator>(), "inventory", weapons), "possibleMods", WeaponMods.OfType<WeaponStatsModifierFactory>().ToArray());
             Set(Set(weaponUpgrade, "locaName", "Missions/WeaponUpgrade"), "locaDescription", "Missions/WeaponUpgradeDescription");
             var generators = new GenericEventMissionGenerator[] { rest, training, repair, upgrade, weaponUpgrade, ScriptableObject.CreateInstance<LevelUpEventMissionGenerator>() };
             var ids = new[] { "rest", "training", "repair", "upgrade", "weapon_upgrade", "top_training" };

@@ -50,6 +50,7 @@ namespace Host
             AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
+            AddWeaponMods(); // J30: the mods the starting team's and the merchant's weapon kinds roll
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
 
@@ -159,7 +160,7 @@ namespace Host
         static Rarity StarterRarity;
 
         /// <summary>The starting team: InitialSurvivorSpawner with the run persister's four plain skins of one skill (the first for the tutorial), two
-        /// survivors, and a pistol for each from the start weapon list.</summary>
+        /// survivors, and a pistol for each from the start weapon list (a kind of one mod, AddWeaponMods).</summary>
         static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
         {
             var skinList = RunPersistency().Skins;
@@ -169,13 +170,12 @@ namespace Host
 
             var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
-            var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
+            Set(pistol, "id", "pistol"); // its name's term: weapons/pistol
+            var pistolType = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol), "numOfModifiers", 1);
             pistolType.__SetGUID("pistol");
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
             StarterRarity.name = "Common";
             Set(StarterRarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
-            foreach (var field in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" })
-                Set(pistolType, field, new WeaponModifierDefinition[0]);
 
             var spawner = Make("InitialSurvivorSpawner", null);
             spawner.SetActive(false);

@@ -236,23 +236,6 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>A kind of weapon of common rarity, a plain gun with no mods.</summary>
-        public static WeaponTypeSpecification LootWeaponType(string name, float damage = 5f)
-        {
-            var info = GunInformation(new BaseWeaponStats { _damage = damage, _range = 8f, _attacksPerSeconds = 1f,
-                _ammoInClip = 10f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 100f, _damageType = DamageType.Kinetic });
-            info.name = name;
-            var rarity = Set(Set(ScriptableObject.CreateInstance<Rarity>(), "rarityName", "common"), "relativeChance", 1f);
-            Set(rarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
-            var type = ScriptableObject.CreateInstance<WeaponTypeSpecification>();
-            type.name = name;
-            Set(Set(type, "weaponType", info), "rarity", rarity);
-            Set(type, "availableEffectModifiers", new WeaponModifierDefinition[0]);
-            Set(type, "availableStatModifiers", new WeaponModifierDefinition[0]);
-            Set(type, "forcedModifiers", new WeaponModifierDefinition[0]);
-            return type;
-        }
-
         /// <summary>The map's houses (and the secret house) may also drop, as one rare item at a chance of 0.3 a house, one of
         /// these pickups (prefabs, of one weight each): a weapon of the starting team's list into the base's weapons, a power of
         /// the merchant's into the base's power inventory, a piece of the run's map, or 3 of the basic powers' energy.</summary>

@@ -126,8 +126,8 @@ namespace Host
         }
 
         /// <summary>Adds the merchant's shop (its inventories of weapons, powers and items), its panel and the purchase prompt,
-        /// the event system and the camera's zoom, and returns the stock definition of a vending machine: one weapon type,
-        /// one power and one base item on offer, each of a rarity of base price 100.</summary>
+        /// the event system and the camera's zoom, and returns the stock definition of a vending machine: one weapon type (a
+        /// rifle of two mods, AddWeaponMods), one power and one base item on offer, each of a rarity of base price 100.</summary>
         public static ShopItemsDefinition AddMerchant()
         {
             if (Object.FindObjectOfType<EventSystem>() == null) Make("EventSystem", null, typeof(EventSystem));
@@ -172,8 +172,10 @@ namespace Host
 
             AddPopup(tween);
 
-            var weapon = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", ScriptableObject.CreateInstance<WeaponInformation>());
-            foreach (var mods in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" }) Set(weapon, mods, new WeaponModifierDefinition[0]);
+            var rifle = Set(GunInformation(new BaseWeaponStats { _damage = 20f, _range = 7f, _attacksPerSeconds = 1.5f, _ammoInClip = 6f,
+                _reloadDuration = 1.5f, _bulletSpeed = 20f, _precision = 95f, _damageType = DamageType.Kinetic }), "id", "rifle"); // named weapons/rifle
+            var weapon = Set(Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", rifle), "numOfModifiers", 2);
+            weapon.__SetGUID("rifle");
             var power = Set(Set(Set(ScriptableObject.CreateInstance<SpecialPowerDefinition>(), "id", "airdrop"), "_name", "Airdrop"), "rarity", rarity);
             var item = Set(Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", "medkit"), "name", "Medkit"), "rarity", rarity), "guid", "shop_medkit");
             var stock = ScriptableObject.CreateInstance<ShopItemsDefinition>();

@@ -69,7 +69,7 @@ namespace Host
         /// <summary>The base items' slots (the slot manager the base's item panels share).</summary>
         public static BaseItemSlotManager BaseItemSlots { get; private set; }
 
-        /// <summary>The Game scene's run parts over the scene's pieces (its weapons, the weapon kinds, base items and powers a run
+        /// <summary>The Game scene's run parts over the scene's pieces (its weapons, the weapon kinds and mods, base items and powers a run
         /// may hold, the merchant's item and power inventories, the item slots, made here), joined before
         /// the game manager loads the save; returns the parts the scene's save holds itself.</summary>
         static ScriptableObject[] RunSaves(Inventory weapons, ScriptableObject[] weaponKinds, ScriptableObject[] items, ScriptableObject[] powers)
@@ -77,7 +77,7 @@ namespace Host
             var own = RunParts(Game);
             Set(runWeapons, "weaponInventory", weapons);
             Set(runWeapons, "weaponTypeList", Set(ScriptableObject.CreateInstance<WeaponTypeList>(), "objects", weaponKinds));
-            Set(runWeapons, "weaponModList", Set(ScriptableObject.CreateInstance<WeaponModList>(), "objects", new ScriptableObject[0]));
+            Set(runWeapons, "weaponModList", Set(ScriptableObject.CreateInstance<WeaponModList>(), "objects", (ScriptableObject[])WeaponMods));
             var itemList = Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", items);
             var powerList = Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", powers);
             Set(Set(DayTracking, "itemLookup", itemList), "powerLookup", powerList);

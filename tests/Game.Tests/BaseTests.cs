@@ -27,7 +27,7 @@ public class BaseTests
         World.StartRun(5);
         var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
         var weapons = save.Load<InventoryWeaponSerialization[]>("weaponInventory");
-        var broken = new InventoryWeaponSerialization { weaponId = weapons[0].weaponId, characterId = "" };
+        var broken = new InventoryWeaponSerialization { weaponId = weapons[0].weaponId, characterId = "", modSpecs = weapons[0].modSpecs };
         save.Save("weaponInventory", weapons.Append(broken).ToArray());
         World.Type("mouse 0 0");
         World.ContinueSavedRun(run => run.Parts = 1);
@@ -37,7 +37,10 @@ public class BaseTests
         // second's pistol. The broken one pressed asks 10 parts for its repair: refused with one part.
         World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}", "step 0.5", $"press {PortraitOf(team[1])}", "step 0.5", $"hover {Card}#2", "step 0.5");
         Assert.Null(team[0].Character.Stats.WeaponItemSlot);
-        Assert.Contains("weaponDamagePerSecond \"15\"", World.Type("show BaseUI/Canvas/WeaponComparisonBubble"));
+        var compared = World.Type("show BaseUI/Canvas/WeaponComparisonBubble");
+        Assert.Contains("weaponDamagePerSecond \"15\"", compared);
+        Assert.Contains("weaponNameField \"WEAPONS/PISTOL\"", compared);
+        Assert.Matches("modificationsContent\\s+Mod\\(Clone\\) \"[^\"]+\"", compared); // the mod the pistol rolled
         Assert.Contains("INSUFFICIENT_SCRAP", World.Type($"press {Card}#3", "step 0.5", "show Popup"));
         World.Type("press Popup/Cancel", "step 0.5");
 
@@ -47,6 +50,28 @@ public class BaseTests
         World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}#2", "step 0.5", "press Popup/Confirm", "step 0.5");
         Assert.Contains("amountField \"0\"", World.Type("show BaseUI/Canvas/PartsBalance"));
         Assert.All(Host.Scenes.WeaponInventory.EquipablesInInventory, w => Assert.True(((InventoryWeapon)w).IsRepaired));
+    }
+
+    [Fact]
+    public void J30_AModActsInAFight()
+    {
+        // A run whose second survivor's pistol rolled a heal on each kill, continued with the team at half health.
+        World.StartRun(4);
+        var pistol = Host.Scenes.WeaponInventory.EquipablesInInventory.OfType<InventoryWeapon>().Single(w => !w.CharacterAssignedTo.Character.Stats.IsLeader);
+        var mod = pistol.BuildInformation.ModSpecifications.Single();
+        Assert.Equal("heal_on_kill", mod.ModFactory.GUID);
+        World.Type("mouse 0 0");
+        World.ContinueSavedRun(run => { foreach (var c in run.Characters) c.Stats.SetCurrentHealth(c.Stats.MaxHealth / 2); });
+        var survivor = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Single(s => !s.Character.Stats.IsLeader);
+
+        // On the map each of its kills heals it by the mod's amount.
+        World.StartDay();
+        var rises = new System.Collections.Generic.List<float>();
+        survivor.Character.Stats.HealthChanged += (was, now) => rises.Add(now - was);
+        int kills = 0;
+        KillObserver.Instance.DestroyedDamagable += (_, killer) => kills += killer == (IDamageDealer)survivor ? 1 : 0;
+        for (int i = 0; i < 40 && kills == 0; i++) World.Type("step 0.5");
+        Assert.Contains(rises, r => System.Math.Abs(r - mod.ModInputs[0].value) < 0.001f);
     }
 
     [Fact]
