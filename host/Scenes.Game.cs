@@ -107,9 +107,8 @@ namespace Host
             AddZombies();
             CountKills(runRater);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
-            var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
-            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
+            // leader and its boosts), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.
+            AddBase(LeaderBoosts(weapons), BaseItems(medkit, medkitPlus), PowerSlots(2, dice, airstrike, heal));
             NewRunKit(new[] { medkit }, dice, heal);
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
@@ -159,7 +158,7 @@ namespace Host
         /// <summary>The rarity of the starting team's pistols.</summary>
         static Rarity StarterRarity;
 
-        /// <summary>The starting team: InitialSurvivorSpawner with the run persister's four plain skins of one skill (the first for the tutorial), two
+        /// <summary>The starting team: InitialSurvivorSpawner with the run persister's skins of a skill each (the first for the tutorial), two
         /// survivors, and a pistol for each from the start weapon list (a kind of one mod, AddWeaponMods).</summary>
         static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
         {

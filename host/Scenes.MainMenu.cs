@@ -104,7 +104,7 @@ namespace Host
         }
 
         /// <summary>The run persister both the menu's and the Game scene's save hold, made once a session (the
-        /// session's end takes the holder of the run's choices with it): the survivors' skins, the difficulties and run
+        /// session's end takes the holder of the run's choices with it): the survivors' skins (one a skill, Skills()), the difficulties and run
         /// specializations a saved run names (RunChoices), the run's map pieces.</summary>
         public static RunPersistencyManager RunPersistency()
         {
@@ -112,14 +112,11 @@ namespace Host
             runSpecialization = RunChoices();
 
             var names = Set(ScriptableObject.CreateInstance<NameGenerator>(), "possibleNames", new[] { "Alex", "Sam", "Kim", "Robin" });
-            var skill = ScriptableObject.CreateInstance<WeaponDamageSkill>();
-            skill.SkillId = skill.SkillName = "gunner";
-            skill.SkillBaseValue = skill.SkillPerLevelValue = 0.05f;
-            skill.StaticSkillDescription = skill.DynamicSkillDescription = "survivor_skills/gunner";
-            var skins = new ScriptableObject[4];
+            var skills = Skills();
+            var skins = new ScriptableObject[skills.Length];
             for (int i = 0; i < skins.Length; i++)
             {
-                var skin = Set(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i), "skill", skill);
+                var skin = Set(Set(ScriptableObject.CreateInstance<CharacterSkinDefinition>(), "skinId", "skin" + i), "skill", skills[i]);
                 skins[i] = Set(Set(skin, "forenameGenerator", names), "surnameGenerator", names);
             }
             runPersistency = ScriptableObject.CreateInstance<RunPersistencyManager>();

@@ -27,20 +27,25 @@ public class BaseTests
         World.StartRun(5);
         var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
         var weapons = save.Load<InventoryWeaponSerialization[]>("weaponInventory");
-        var broken = new InventoryWeaponSerialization { weaponId = weapons[0].weaponId, characterId = "", modSpecs = weapons[0].modSpecs };
+        var pistol = weapons.First(w => w.weaponId == "pistol");
+        var broken = new InventoryWeaponSerialization { weaponId = pistol.weaponId, characterId = "", modSpecs = pistol.modSpecs };
         save.Save("weaponInventory", weapons.Append(broken).ToArray());
         World.Type("mouse 0 0");
         World.ContinueSavedRun(run => run.Parts = 1);
-        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.OrderBy(s => s.Character.Stats.IsLeader).ToArray();
 
-        // The first survivor puts its pistol down (the empty card); pointed at in the second's panel, it is compared with the
-        // second's pistol. The broken one pressed asks 10 parts for its repair: refused with one part.
+        // The survivor with a pistol (the leader started with the rifle) puts it down (the empty card); pointed at in the
+        // leader's panel, it shows its name, its mod and its damage with the mod, beside the leader's rifle and its two mods.
+        // The broken one pressed asks 10 parts for its repair: refused with one part.
         World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}", "step 0.5", $"press {PortraitOf(team[1])}", "step 0.5", $"hover {Card}#2", "step 0.5");
         Assert.Null(team[0].Character.Stats.WeaponItemSlot);
+        var pointed = World.Type("show BaseUI/Canvas/CharacterInfoBubble");
+        Assert.Contains("weaponNameField \"WEAPONS/PISTOL\"", pointed);
+        Assert.Matches("Mod\\(Clone\\) \"\\+<COLOR=#\\w+>12%</COLOR> DAMAGE\"", pointed);
+        Assert.Contains("weaponDamagePerSecond \"16.8\"", pointed); // 15, +12%
         var compared = World.Type("show BaseUI/Canvas/WeaponComparisonBubble");
-        Assert.Contains("weaponDamagePerSecond \"15\"", compared);
-        Assert.Contains("weaponNameField \"WEAPONS/PISTOL\"", compared);
-        Assert.Matches("modificationsContent\\s+Mod\\(Clone\\) \"[^\"]+\"", compared); // the mod the pistol rolled
+        Assert.Contains("weaponNameField \"WEAPONS/RIFLE\"", compared);
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(compared, "Mod\\(Clone\\)").Count);
         Assert.Contains("INSUFFICIENT_SCRAP", World.Type($"press {Card}#3", "step 0.5", "show Popup"));
         World.Type("press Popup/Cancel", "step 0.5");
 
@@ -56,7 +61,7 @@ public class BaseTests
     public void J30_AModActsInAFight()
     {
         // A run whose second survivor's pistol rolled a heal on each kill, continued with the team at half health.
-        World.StartRun(4);
+        World.StartRun(1);
         var pistol = Host.Scenes.WeaponInventory.EquipablesInInventory.OfType<InventoryWeapon>().Single(w => !w.CharacterAssignedTo.Character.Stats.IsLeader);
         var mod = pistol.BuildInformation.ModSpecifications.Single();
         Assert.Equal("heal_on_kill", mod.ModFactory.GUID);
@@ -77,16 +82,26 @@ public class BaseTests
     [Fact]
     public void J33_UpgradeSurvivorWithFoodSkillsAndLeader()
     {
-        var team = Continued(5, run => run.FoodAmount = 1);
+        var team = Continued(7, run => run.FoodAmount = 1);
         var leader = Object.FindObjectOfType<LeaderManager>().CurrentLeader;
-        var other = team.Single(s => s != leader).Character.Stats;
-        Assert.Equal(other.MaxHealth + 10, leader.Character.Stats.MaxHealth); // the leader's boost
+        var gunner = team.Single(s => s != leader);
+        var other = gunner.Character.Stats;
+        string Bubble(CharacterBehaviour s) => World.Type($"hover {PortraitOf(s)}", "step 0.5", "show BaseUI/Canvas/CharacterInfoBubble");
+
+        // Pointed at, each survivor shows its skill, the leader its boosts by name; they act: +10 maximum health, and the
+        // run begun with the rifle in the leader's hands.
+        var shown = Bubble(leader);
+        Assert.Contains("classNameField \"LEVEL 1 LOOTER\"", shown);
+        Assert.Contains("leader/max_hp:</color> +10 maximum health", shown);
+        Assert.Equal(other.MaxHealth + 10, leader.Character.Stats.MaxHealth);
+        Assert.Equal("rifle", leader.Character.Stats.WeaponItemSlot.WeaponType.GUID);
+        Assert.Contains("classNameField \"LEVEL 1 GUNNER\"", Bubble(gunner));
 
         // The survivor pointed at, the upgrade action trades one food for a level: more health, a stronger skill.
-        World.Type($"hover {PortraitOf(team.Single(s => s != leader))}", "action UpgradeBaseItem", "step 2");
+        World.Type("action UpgradeBaseItem", "step 2");
         Assert.Equal(1, other.Level);
         Assert.Equal(leader.Character.Stats.MaxHealth - 5, other.MaxHealth);
-        Assert.Equal(0.10f, team.Single(s => s != leader).BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
+        Assert.Equal(0.10f, gunner.BuffAccounting.ReadBuffSum(BuffType.WeaponDamage), 3);
         Assert.Contains("amountField \"0\"", World.Type("show BaseUI/Canvas/FoodBalance"));
 
         // Without food the popup says so and nothing changes.

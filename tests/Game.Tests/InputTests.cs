@@ -17,7 +17,7 @@ public class InputTests
     [Fact]
     public void J17_DirectTheSquad()
     {
-        var (control, team) = EnterSquadDay(2);
+        var (control, team) = EnterSquadDay(5);
         var tactic = Object.FindObjectOfType<SquadRegroupTactic>();
         var clicker = Object.FindObjectOfType<WorldMouseClicker>();
         int started = 0, ended = 0;
