@@ -17,6 +17,7 @@ namespace Host
             var mine = EngineLoop.CreatePrefab("Mine");
             mine.layer = 2; // out of the survivors' sight checks
             mine.AddComponent<CircleCollider2D>().isTrigger = true;
+            mine.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Set(Set(Set(mine.AddComponent<Mine>(), "damage", 40), "layermask", (LayerMask)1), "defaultDamageType", DamageType.Explosive);
             Set(Set(mine.GetComponent<Mine>(), "autoDetonation", 10f), "explosionRadius", 1.5f);
             return new AbstractCharacterSkill[] {
