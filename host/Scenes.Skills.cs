@@ -56,19 +56,21 @@ namespace Host
         }
 
         /// <summary>The leader's boosts, all of them the leader's: +10 maximum health, +10% damage, an energy token of the basic
-        /// powers dropped every 20 seconds of a day, 2 health a kill, 1 health a loot picked up, a loot of the map's parts carried
-        /// from the start of each day, and on a new run (no parts yet, each weapon held) the merchant's rifle.</summary>
+        /// powers dropped every 20 seconds of a day, 2 health a kill, 1 health a loot picked up, 5 parts carried from the start of
+        /// each day, and on a new run (no parts yet, each weapon held) the merchant's rifle.</summary>
         static AbstractCharacterBoostEffect[] LeaderBoosts(Inventory weapons)
         {
             var energy = Get<EnergyType>(GameObject.Find("BasicEnergyResetter").GetComponent<EnergyResetter>(), "energyType");
             var rifle = Get<AbstractScriptableObjectList[]>(MerchantStock, "weaponLists")[0].Objects<WeaponTypeSpecification>()[0];
+            var startParts = EngineLoop.CreatePrefab("StartParts"); // 5 parts, in the leader's sack alone (no collider: none picks it up)
+            startParts.AddComponent<ScrapItem>().CurrencyAmount = new GameBalance.GameEconomyAmount { Parts = 5 };
             return new AbstractCharacterBoostEffect[] {
                 Boost(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "max_hp"),
                 Boost(Set(ScriptableObject.CreateInstance<LeaderBuffBoostEffect>(), "buffs", new[] { new BuffDefinition { type = BuffType.Damage, amount = 0.1f } }), "damage"),
                 Boost(Set(Set(ScriptableObject.CreateInstance<LeaderDropEnergy>(), "prefab", new[] { EnergyDrop(energy, 1).gameObject }), "timeBetweenDrops", 20f), "drop_energy"),
                 Boost(Set(ScriptableObject.CreateInstance<LeaderHealOnKill>(), "amount", 2), "heal_on_kill"),
                 Boost(Set(ScriptableObject.CreateInstance<LeaderHealOnPartPickup>(), "amount", 1), "heal_on_pickup"),
-                Boost(Set(Set(ScriptableObject.CreateInstance<LeaderStartScrap>(), "amount", 1), "prefab", MapLootParts.gameObject), "start_scrap"),
+                Boost(Set(Set(ScriptableObject.CreateInstance<LeaderStartScrap>(), "amount", 1), "prefab", startParts), "start_scrap"),
                 Boost(Set(Set(ScriptableObject.CreateInstance<LeaderStartWeaponUpgrade>(), "weapon", rifle), "weaponInventory", weapons), "start_weapon"),
             };
         }

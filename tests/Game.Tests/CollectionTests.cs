@@ -17,14 +17,15 @@ public class CollectionTests
         World.Type("press Prestige/Panel/Upgrade", "step 0.5");
         Assert.Equal(0, prestige.CurrentPrestigeLevel);
 
-        // A day's loot (a house looted, the day won, the team fed) pays for it; the next year costs more.
+        // A day's loot (a house looted, the day won, the team fed; and the 5 parts the leader carries into each day) pays
+        // for it; the next year costs more.
         World.StartDay();
         World.LootAHouseAndDriveBack();
         var parts = GameBalance.Instance.PartsBalance;
-        Assert.Equal(5, parts.Amount);
+        Assert.Equal(10, parts.Amount);
         World.Type("press Prestige/Year Button", "step 0.5", "press Prestige/Panel/Upgrade");
         Assert.Equal(1, prestige.CurrentPrestigeLevel);
-        Assert.Equal(0, parts.Amount);
+        Assert.Equal(5, parts.Amount);
         Assert.Contains("\"13\"", World.Type("show Prestige/Panel/Cost"));
 
         // The new year begins: its title, then the base reloads behind the loading screen, in year 1, whose damage is +15%.
