@@ -68,7 +68,7 @@ public class DaysTests
         var sender = Object.FindObjectOfType<NightMissionSender>();
         var scout = sender.SelectedMission.AssignedCharacters.Single().Character.Stats;
         Assert.Equal("100%", World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text);
-        int experience = scout.Experience;
+        int level = scout.Level, experience = scout.Experience;
         World.Type("press Canvas/NightMissions/Preparation/Send");
         Assert.True(sender.ActiveMission);
         for (int day = 2; day <= 3; day++)
@@ -77,7 +77,7 @@ public class DaysTests
             PlayDay();
         }
         Assert.False(scout.IsInMission);
-        Assert.True(scout.Experience > experience);
+        Assert.True(scout.Level > level || scout.Experience > experience); // XP gained (a level reached counts from 0 again)
         Assert.Equal("night_missions/success", World.Find("Canvas/NightMissions/Notification/Status").GetComponent<UnityEngine.UI.Text>().text);
 
         float parts = GameBalance.Instance.PartsBalance.Amount;

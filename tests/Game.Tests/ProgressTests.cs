@@ -10,12 +10,13 @@ public class ProgressTests
     [Fact]
     public void J40_SaveAndLoad()
     {
-        // A returning player's run saved with 130 parts and a piece of the map found: at the base the second item and power
-        // slots are bought; the first shows its two uses (its energy and a refill). The event day the piece offers is played,
+        // A returning player's run saved with 140 parts and a piece of the map found: at the base the second item and power
+        // slots are bought (10 parts left: the leader's boost of a new run's rifle stays out); the first shows its two uses
+        // (its energy and a refill). The event day the piece offers is played,
         // which saves the run: encrypted, with a backup.
         World.StartRun(5);
         World.Type("mouse 0 0");
-        World.ContinueSavedRun(run => { run.Parts = 130; run.FoundMapPieces = 1; run.HasEventChoice = true; });
+        World.ContinueSavedRun(run => { run.Parts = 140; run.FoundMapPieces = 1; run.HasEventChoice = true; });
         const string ui = "BaseUI/Canvas/", item = ui + "BaseSlotsPanel/content/BaseSlot(Clone)", power = ui + "SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
         foreach (var press in new[] { item + "#2", "Popup/Confirm", power + "#2", "Popup/Confirm" })
             World.Type($"hover {press}", "step 0.3", $"press {press}", "step 0.5");
