@@ -50,6 +50,7 @@ namespace Host
             AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
+            AddWeaponMods(); // J30: the mods the starting team's and the merchant's weapon kinds roll
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
 
@@ -106,10 +107,9 @@ namespace Host
             CountKills(runRater);
             AddZombieEntries(); // J44: the kills unlock their kinds of zombie in the encyclopedia
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a
-            // heal to equip (the dice drawing among the powers with an effect on the map).
-            var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
-            AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, mapPowers));
+            // leader and its boosts), a medkit in the base items with its slot, and two power slots with the dice and a heal
+            // to equip (the dice drawing among the powers with an effect on the map).
+            AddBase(LeaderBoosts(weapons), BaseItems(medkit, medkitPlus), PowerSlots(2, dice, mapPowers));
             NewRunKit(new[] { medkit }, dice, heal);
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
@@ -159,8 +159,8 @@ namespace Host
         /// <summary>The rarity of the starting team's pistols.</summary>
         static Rarity StarterRarity;
 
-        /// <summary>The starting team: InitialSurvivorSpawner with the run persister's four plain skins of one skill (the first for the tutorial), two
-        /// survivors, and a pistol for each from the start weapon list.</summary>
+        /// <summary>The starting team: InitialSurvivorSpawner with the run persister's skins of a skill each (the first for the tutorial), two
+        /// survivors, and a pistol for each from the start weapon list (a kind of one mod, AddWeaponMods).</summary>
         static void AddStartingTeam(SaveGameManager save, SurvivorManager survivors, Inventory weapons)
         {
             var skinList = RunPersistency().Skins;
@@ -168,13 +168,12 @@ namespace Host
 
             var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
                 _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
-            var pistolType = Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol);
+            Set(pistol, "id", "pistol"); // its name's term: weapons/pistol
+            var pistolType = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol), "numOfModifiers", 1);
             pistolType.__SetGUID("pistol");
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
             StarterRarity.name = "Common";
             Set(StarterRarity, "lootNiveuAdjustments", new Rarity.LootNiveuRelativeChanceAdjustment[0]);
-            foreach (var field in new[] { "availableEffectModifiers", "availableStatModifiers", "forcedModifiers" })
-                Set(pistolType, field, new WeaponModifierDefinition[0]);
 
             var spawner = Make("InitialSurvivorSpawner", null);
             spawner.SetActive(false);
