@@ -31,6 +31,9 @@ static class World
         Application.persistentDataPath = DataPath;
         Restart();
         Host.Scenes.RegisterAll();
+        // No holiday covers a test's day unless the test sets one (J55): a holiday's gift on the map changes the runs.
+        foreach (var holiday in Host.Scenes.Holidays)
+            Host.Scenes.Set(holiday, "startMonth", DateTime.UtcNow.AddMonths(6).Month);
     }
 
     /// <summary>Forgets the save files, the run state, the balances, the social platform, the ad controller and the forced
