@@ -22,8 +22,7 @@ namespace Host
             Set(truck, "audio", root.AddComponent<AudioSource>());
             Make("Bumper", root.transform, typeof(BoxCollider2D), typeof(BusContactDamage)).GetComponent<BoxCollider2D>().isTrigger = true;
             Set(truck, "drivingVector", Vector3.right);
-            // On the map it stops 3 units in: inside the 7 units round its spawn point that the day's first zombies keep clear of.
-            Set(Set(truck, "baseMoveDistance", 6f), "mapMoveDistance", 3f);
+            Set(Set(truck, "baseMoveDistance", 6f), "mapMoveDistance", 6f);
             Set(Set(truck, "baseTransitionTime", 1.5f), "mapTransitionTime", 1f);
             Set(truck, "reverseDistanceFactor", 1f);
             Make("[Survivor Spawns]", root.transform);

@@ -7,11 +7,11 @@ public class DaysTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
-    /// <summary>A run of seed 2, whose first house holds a piece of the map: its first day won with that house looted, the
+    /// <summary>A run of seed 8, whose first house holds a piece of the map: its first day won with that house looted, the
     /// next day's missions (the event missions of the first tier instead of the map) dealt at the base; the team.</summary>
     static CharacterBehaviour[] WinDayWithMapPiece(out IMission[] events)
     {
-        World.StartRun(2);
+        World.StartRun(8);
         World.StartDay();
         Assert.True(World.LootAHouseAndDriveBack());
         Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);

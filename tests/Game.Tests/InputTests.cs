@@ -51,7 +51,13 @@ public class InputTests
         bool? shooting = null;
         control.OnShootingStateUpdated += s => shooting = s;
 
+        // The team may come off the truck fighting: held at the point, the attack goes on until every survivor has fired its
+        // clip empty and reloaded; then the shots of 3 seconds are counted.
         World.Type("mouse 1440 540", "action AttackPosition down", "step 0.5");
+        var reloaded = team.Select(s => false).ToArray();
+        for (int i = 0; i < team.Length; i++) { int n = i; team[n].Character.Stats.WeaponItemSlot.IsReloading += () => reloaded[n] = true; }
+        bool Ready(int n) { var weapon = team[n].Character.Stats.WeaponItemSlot; return reloaded[n] && weapon.CurrentAmmoInClip >= weapon.AmmoInClip - 1; }
+        for (int i = 0; i < 40 && !Enumerable.Range(0, team.Length).All(Ready); i++) World.Type("step 0.25");
         var start = team.Select(s => s.Position).ToArray();
         var shots = team.Select(s => 0).ToArray();
         for (int i = 0; i < team.Length; i++) { int n = i; team[n].Character.Stats.WeaponItemSlot.HasShot += () => shots[n]++; }

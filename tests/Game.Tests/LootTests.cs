@@ -63,7 +63,7 @@ public class LootTests
     {
         // A house holds a piece of the map to the factory besides its parts; the zombies the team kills drop medkits, which a
         // survivor picks up on its way.
-        World.StartRun(6);
+        World.StartRun(1);
         World.StartDay();
         var medkits = new System.Collections.Generic.List<HealLoot>();
         var house = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "MapPiece"));

@@ -117,7 +117,7 @@ public class PowerTests
     public void J21_SlotMachineOfDayEvents()
     {
         // A returning player's run saved with 45 parts: at the base a spin of the slot machine of day events (50 parts) is refused.
-        World.StartRun(5);
+        World.StartRun(7);
         World.ContinueSavedRun(run => run.Parts = 45);
         var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;

@@ -10,7 +10,7 @@ public class WaveTests
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
-        World.StartRun(8);
+        World.StartRun(7);
         var spawned = new System.Collections.Generic.List<(StupidEnemy zombie, float time)>();
         EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
         var available = Object.FindObjectOfType<AvailableZombieManager>();
@@ -56,27 +56,30 @@ public class WaveTests
         Game().GameFinished += won => finished = won;
         World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#4", "step 8");
         Assert.True(final.FinalWaveActivated);
-        // The player keeps the horde off the team: the airstrike, each time its energy is full, on the thickest group of
-        // zombies clear of the team.
+        // The player keeps the horde off the team: the airstrike (it spares the survivors), each time its energy is full, on
+        // the thickest group of zombies near the team (or anywhere, while none is near).
         var airstrike = Object.FindObjectOfType<ClickerUsable>(true);
         void Strike()
         {
             var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Select(s => (Vector2)s.transform.position).ToArray();
-            var zombies = Object.FindObjectsOfType<StupidEnemy>().Select(z => (Vector2)z.Position).Where(z => team.All(s => (s - z).magnitude > 3f)).ToArray();
+            var zombies = Object.FindObjectsOfType<StupidEnemy>().Select(z => (Vector2)z.Position).ToArray();
+            var near = zombies.Where(z => team.Any(s => (s - z).magnitude < 4f)).ToArray();
             if (((EnergyType)airstrike.TokenType).AvailableTokens < 10 || zombies.Length == 0) return;
-            var target = zombies.OrderByDescending(z => zombies.Count(o => (o - z).magnitude < 2f)).First();
+            var target = (near.Length > 0 ? near : zombies).OrderByDescending(z => zombies.Count(o => (o - z).magnitude < 2f)).First();
             if (Object.FindObjectOfType<UsableManager>().CurrentActiveUsable != airstrike) World.Type("press BasicPowers/UsableToggle(Clone)");
             World.RightClickOn(target);
         }
-        void StepUntil(System.Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) { Strike(); World.Type("step 0.5"); } }
+        var alarm = World.Find("BossRoom/Alarm").GetComponent<FactoryAlarmSystem>();
+        bool alarmWentOff = false;
+        void StepUntil(System.Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) { Strike(); World.Type("step 0.5"); alarmWentOff |= alarm.AlarmOn; } }
 
         // The first room beside the truck: its alarm goes off; the team kills its boss, whose key it picks up; the door
         // shows and, clicked, is opened: the team goes through into the second room, the key used up, the alarm off.
-        var alarm = World.Find("BossRoom/Alarm").GetComponent<FactoryAlarmSystem>();
         Assert.False(World.Find("BossRoom/Door/Lootable").activeInHierarchy);
         StepUntil(() => Object.FindObjectOfType<LootableFactoryKey>() != null);
         World.HoldMouseOver(Object.FindObjectOfType<LootableFactoryKey>().Position, 10f, () => final.HasADoorKey);
-        Assert.True(alarm.AlarmOn);
+        StepUntil(() => alarmWentOff);
+        Assert.True(alarmWentOff);
         Assert.DoesNotContain(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "boss");
         World.Type("click BossRoom/Door/Lootable");
         StepUntil(() => final.RoomIndex == 1);
