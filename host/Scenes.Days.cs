@@ -1,5 +1,6 @@
 // The "Game" scene's pieces for the base between days: the day's event missions (of the tier the found map pieces give),
 // offered the day after a map piece has been found, the night missions with their panels, and the feeding at the base.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZENRIVAN.Games.CrateSystem;
@@ -9,32 +10,43 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>Gives the game's mission manager its event missions. The first tier (one map piece found): a rest day that
-        /// heals the team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>, and a training day that
-        /// raises every ranked survivor by <paramref name="levels"/> levels (with the level-up feedback it shows); the second
-        /// (two or three): a repair day for the weapons and an upgrade day for the base items; the third (all four): a weapon
-        /// upgrade day and a day that trains the lowest-ranked survivor to the top.</summary>
+        /// heals the team and raises each survivor's maximum health by <paramref name="maxHpBuff"/>, a training day that
+        /// raises every ranked survivor by <paramref name="levels"/> levels (with the level-up feedback it shows), and a chill day
+        /// (100 to the run rating's "chill", 10 points a 100); the second (two or three): a repair day for the weapons, an upgrade
+        /// day for the base items, a clean-up day (5 food) and a day that gives a weapon of the starting team's kinds (of level 2);
+        /// the third (all four): a weapon upgrade day, a day that trains the lowest-ranked survivor to the top, and a day on which
+        /// a survivor (of level 2) runs in from the left of the base, through its gate, and joins the team.</summary>
         public static void AddEventMissions(int maxHpBuff, int levels, Inventory weapons)
         {
             var rest = ScriptableObject.CreateInstance<RestMissionGenerator>();
-            Set(rest, "locaName", "Missions/Rest");
-            Set(rest, "locaDescription", "Missions/RestDescription");
             Set(rest, "maxHpBuff", maxHpBuff);
             var training = ScriptableObject.CreateInstance<AllLevelUpMissionGenerator>();
-            Set(training, "locaName", "Missions/Training");
-            Set(training, "locaDescription", "Missions/TrainingDescription");
             Set(training, "level", levels);
+            var chillRating = Set(Set(Set(ScriptableObject.CreateInstance<ChillRating>(), "ratingInterval", 100), "pointsPerInterval", 10f), "nameKey", "chill");
+            var ratables = Get<RunRatableList>(Get<RunRater>(RAGameManager.FindInstance(), "runRater"), "ratableList");
+            Set(ratables, "objects", ratables.Objects<ScriptableObject>().Concat(new[] { chillRating }).ToArray());
+            var chill = Set(Set(ScriptableObject.CreateInstance<ChillMissionGenerator>(), "chillRating", chillRating), "chillAmount", 100);
             var repair = Set(ScriptableObject.CreateInstance<RepairMissionGenerator>(), "weaponInventory", weapons);
             var upgrade = Set(ScriptableObject.CreateInstance<UpgraderEventGenerator>(), "inventory", Get<Inventory>(Object.FindObjectOfType<MerchantShop>(), "itemsInventory"));
-            Set(Set(upgrade, "locaName", "Missions/Upgrade"), "locaDescription", "Missions/UpgradeDescription");
+            var cleanUp = Set(ScriptableObject.CreateInstance<CleanUpMissionGenerator>(), "amountToGive", 5);
+            var startingKinds = Get<AbstractScriptableObjectList>(Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
+            var giveWeapon = Set(ScriptableObject.CreateInstance<WeaponCraftingMissionGenerator>(), "possibleItems",
+                new[] { new AbstractScriptableListWithAmount { possibleItemList = startingKinds, inventory = weapons, amount = 1 } });
+            Set(giveWeapon, "level", 2);
             var weaponUpgrade = Set(Set(ScriptableObject.CreateInstance<WeaponUpgraderEventGenerator>(), "inventory", weapons), "possibleMods", new WeaponStatsModifierFactory[0]);
-            Set(Set(weaponUpgrade, "locaName", "Missions/WeaponUpgrade"), "locaDescription", "Missions/WeaponUpgradeDescription");
-            var generators = new GenericEventMissionGenerator[] { rest, training, repair, upgrade, weaponUpgrade, ScriptableObject.CreateInstance<LevelUpEventMissionGenerator>() };
-            var ids = new[] { "rest", "training", "repair", "upgrade", "weapon_upgrade", "top_training" };
+            var findSurvivor = Set(Set(ScriptableObject.CreateInstance<FindSurvivorGenerator>(), "survivorPrefab", FoundSurvivor(startingKinds, weapons)), "survivorLevel", 2);
+
+            var generators = new GenericEventMissionGenerator[] { rest, training, chill, repair, upgrade, cleanUp, giveWeapon,
+                weaponUpgrade, ScriptableObject.CreateInstance<LevelUpEventMissionGenerator>(), findSurvivor };
+            var names = new[] { "Rest", "Training", "Chill", "Repair", "Upgrade", "CleanUp", "GiveWeapon", "WeaponUpgrade", "TopTraining", "FindSurvivor" };
+            var ids = new[] { "rest", "training", "chill", "repair", "upgrade", "clean_up", "give_weapon", "weapon_upgrade", "top_training", "find_survivor" };
+            var tiers = new[] { 1, 1, 1, 2, 2, 2, 2, 3, 3, 3 };
             for (int i = 0; i < generators.Length; i++)
             {
                 Set(generators[i], "missionId", ids[i]);
+                Set(Set(generators[i], "locaName", "Missions/" + names[i]), "locaDescription", "Missions/" + names[i] + "Description");
                 Set(generators[i], "chanceForMission", 1f);
-                Set(generators[i], "tier", 1 + i / 2);
+                Set(generators[i], "tier", tiers[i]);
             }
             Set(RAGameManager.FindInstance().MissionManager, "eventMissionGenerators", generators);
 
@@ -45,6 +57,27 @@ namespace Host
             feedback.SetActive(false);
             Set(feedback.AddComponent<LevelUpWorldSpaceFeedback>(), "prefabToSpawn", prefab.AddComponent<AddPointsWorldspaceEffectInstance>());
             feedback.SetActive(true);
+        }
+
+        /// <summary>The survivor a find-survivor day sends to the base (a new survivor of the run's skins with a weapon of the
+        /// kinds, into the weapons), the place left of the base where it appears, the base's entrance it runs through, and the
+        /// base's two wander points that the survivors walk between while a day sets off from the base (an event day runs).</summary>
+        static GameObject FoundSurvivor(AbstractScriptableObjectList kinds, Inventory weapons)
+        {
+            Make("SurvivorSpawnEventLocation", null, typeof(SurvivorSpawnEventLocation)).transform.position = new Vector3(-8f, 0f, 0f);
+            Make("BaseEntrance", null, typeof(BaseEntrance)).transform.position = new Vector3(-2f, 0f, 0f);
+            Get<GameObject>(Object.FindObjectOfType<SurvivorManager>(), "characterPrefab").AddComponent<WanderHandler>();
+            var wander = Make("BaseWanderPoints", null);
+            wander.SetActive(false);
+            Set(wander.AddComponent<OnlyShowDuringGuiState>(), "statesToShow", new System.Collections.Generic.List<GUIState> { GUIState.GoingToGame });
+            foreach (var place in new[] { new Vector3(1f, 1f, 0f), new Vector3(1f, -1f, 0f) })
+                Make("WanderPoint", wander.transform, typeof(CircleCollider2D), typeof(WanderPoint)).transform.position = place;
+            wander.SetActive(true);
+            var prefab = EngineLoop.CreatePrefab("FoundSurvivor");
+            var spawn = prefab.AddComponent<SurvivorSpawnLoot>();
+            spawn.AvailableSkins = RunPersistency().Skins;
+            Set(Set(spawn, "possibleInitialWeaponProviders", new[] { kinds }), "weaponInventory", weapons);
+            return prefab;
         }
 
         /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
@@ -79,11 +112,11 @@ namespace Host
             Set(sender, "numberOfMissions", 1);
             Set(sender, "possibleMissions", new[] { mission });
             var gui = root.AddComponent<NightMissionGUI>();
-            var selection = Make("Selection", root.transform, typeof(Animator), typeof(ToggleGroup));
+            var selection = Panel("Selection", root.transform, typeof(ToggleGroup));
             var list = Make("Missions", Make("Scroll", selection.transform, typeof(ScrollRect)).transform);
             var next = Make("Next", selection.transform, typeof(Button));
-            var preparation = Make("Preparation", root.transform, typeof(Animator));
-            var notification = Make("Notification", root.transform, typeof(Animator));
+            var preparation = Panel("Preparation", root.transform);
+            var notification = Panel("Notification", root.transform);
             Set(gui, "missionSelection", selection.GetComponent<Animator>());
             Set(gui, "toggleGroup", selection.GetComponent<ToggleGroup>());
             Set(gui, "missionSelectionScrollRect", list.transform.parent.GetComponent<ScrollRect>());
@@ -113,6 +146,28 @@ namespace Host
             collect.GetComponent<Button>().onClick.AddListener(gui.HideNotification);
             collect.GetComponent<Button>().onClick.AddListener(sender.FinalizeMission);
             return sender;
+        }
+
+        /// <summary>A night missions' panel that its animator's "open" shows and hides: its canvas group fades in, taking presses,
+        /// or out, taking none; hidden at first.</summary>
+        static GameObject Panel(string name, Transform parent, params System.Type[] components)
+        {
+            var panel = Make(name, parent, typeof(Animator), typeof(CanvasGroup));
+            foreach (var type in components) panel.AddComponent(type);
+            var group = panel.GetComponent<CanvasGroup>();
+            group.alpha = 0f;
+            group.interactable = group.blocksRaycasts = false;
+            AnimationClip Fade(string clip, float to)
+            {
+                var fade = new AnimationClip { name = clip, length = 0.25f };
+                fade.SetCurve("", typeof(CanvasGroup), "m_Alpha", AnimationCurve.Linear(0f, 1f - to, fade.length, to));
+                foreach (var property in new[] { "m_Interactable", "m_BlocksRaycasts" })
+                    fade.SetCurve("", typeof(CanvasGroup), property, AnimationCurve.Constant(0f, fade.length, to));
+                return fade;
+            }
+            panel.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+                .AddState("open", 1, Fade("Open", 1f)).AddState("open", 0, Fade("Close", 0f));
+            return panel;
         }
 
         /// <summary>A night mission's card: icon, name, three modifier icons, ten stars and its toggle.</summary>

@@ -24,23 +24,21 @@ namespace Host
         /// <summary>The day's zombies (J14, J15, J16): the kinds a run meets by threat
         /// iteration (tier 0 the walker, tier 1 the runner, then one of the special enemies an iteration) on the map's zombie spawner,
         /// which spawns two zombies at a time after three initial ones on the map and two lurking ones; the day's missions are
-        /// of normal threat on the first day and up to hard after it, each with a day event (GameEventManager) that sends a
-        /// runner onto the map.</summary>
-        static void AddZombies()
+        /// of normal threat on the first day and up to hard after it, each with one of the day events (DayEvents) drawn for its
+        /// card (GameEventManager runs it on the map day). Returns the day events.</summary>
+        static AbstractGameEvent[] AddZombies()
         {
             var walker = Kind<StupidEnemy>("walker", 1, 40f, 10f);
             var runner = Kind<StupidEnemy>("runner", 2, 30f, 8f, speed: 3f);
-            DayZombies(new[] { new[] { walker }, new[] { runner }, SpecialKinds() }, initial: 3, lurking: 2, amount: 2);
+            var specials = SpecialKinds();
+            DayZombies(new[] { new[] { walker }, new[] { runner }, specials }, initial: 3, lurking: 2, amount: 2);
 
-            // The day's map missions: of normal threat on the first day, up to hard later, each with a day event that sends
-            // one runner onto the map.
-            var missions = GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators;
-            var dayEvent = Set(ScriptableObject.CreateInstance<GenericGroupEnemySpawnEvent>(), "enemysToSpawn", new[] { runner.LeveledPrefabs[0].gameObject });
-            Set(Set(Set(dayEvent, "_id", "runner_group"), "_eventName", "Events/RunnerGroup"), "_eventDescription", "Events/RunnerGroup/Description");
+            var dayEvents = DayEvents(walker, runner, specials[0]);
             var events = Set(ScriptableObject.CreateInstance<GameEventProgression>(), "eventProbability", 1f);
-            Set(events, "progressionIndependentEvents", new[] { new GameEventProgression.WeightedEvent { Event = dayEvent, weight = 1 } });
-            foreach (var generator in missions)
+            Set(events, "progressionIndependentEvents", System.Array.ConvertAll(dayEvents, e => new GameEventProgression.WeightedEvent { Event = e, weight = 1 }));
+            foreach (var generator in GameObject.FindObjectOfType<RAGameManager>().MissionManager.DefaultMissionGenerators)
                 Set(Set(Set(generator, "minThreatLevel", MapThreatLevel.NORMAL), "maxThreatLevel", MapThreatLevel.HARD), "gameEventProgression", events);
+            return dayEvents;
         }
 
         /// <summary>The day's zombies without their day events (see AddZombies): the kinds of each tier, the spawner spawns this

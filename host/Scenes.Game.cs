@@ -89,8 +89,6 @@ namespace Host
             // The base's prestige (first year 5 parts) and the run's day summary (it watches the game manager's missions).
             AddPrestige(null, 5);
             AddDaySummary(null, weapons);
-            // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
-            AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objectives' panel (the day's objectives come with the map's houses).
             AddDayObjectiveSystem();
             // J47: the meta objective slots' compact status and overview.
@@ -102,8 +100,11 @@ namespace Host
             AddCrateDrops(MapLootParts.gameObject);
             // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.
             AddNightMissions(GameObject.Find("Canvas").transform);
-            // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
-            AddZombies();
+            // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day events.
+            var dayEvents = AddZombies();
+            // J21: the base's slot machine of day events (the day-event manager finds the game manager): its reels hold a blank
+            // event and the day events.
+            AddSlotMachine(dayEvents.Prepend(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank")).ToArray());
             CountKills(runRater);
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
             // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a heal to equip.

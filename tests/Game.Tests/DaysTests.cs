@@ -32,18 +32,31 @@ public class DaysTests
     [Fact]
     public void J28_BaseEventDay()
     {
-        var team = WinDayWithMapPiece(out var events);
-        Assert.Equal(2, events.Length);
-        var stats = team[0].Character.Stats;
-        int maxHealth = stats.MaxHealth;
-
-        Assert.Equal(1, PlayEvent(events, events.OfType<RestMission>().Single()));
-        Assert.Equal(maxHealth + 2, stats.MaxHealth);
-        Assert.Equal(maxHealth + 2f, stats.CurrentHealth);
+        // A returning player's run saved at the base with an event day to choose, two map pieces found: the second tier's cards.
+        // The give-weapon day brings a pistol of level 2 into the weapons and finishes at the base.
+        World.StartRun(2);
+        World.ContinueSavedRun(run => { run.FoundMapPieces = 2; run.HasEventChoice = true; });
+        World.Type("press Canvas/Base/Start", "step 1");
+        var events = Game().GetAvailableMissions();
+        var weapons = Host.Scenes.WeaponInventory.EquipablesInInventory.ToArray();
+        Assert.Equal(1, PlayEvent(events, events.OfType<GiveEquippable>().Single()));
+        var given = (InventoryWeapon)Assert.Single(Host.Scenes.WeaponInventory.EquipablesInInventory.Except(weapons));
+        Assert.Equal(2, given.BuildInformation.Level);
         Assert.False(RunStateFactory.Instance.HasEventChoice);
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
         Assert.False(Game().WaveInfo.IsWaveRunning);
         Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is GenericEventMission);
+
+        // Saved again with all four pieces: the find-survivor day; a survivor of level 2 runs in from the left of the base, through
+        // its gate, and joins the team.
+        World.ContinueSavedRun(run => { run.FoundMapPieces = 4; run.HasEventChoice = true; });
+        World.Type("press Canvas/Base/Start", "step 1");
+        events = Game().GetAvailableMissions();
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        Assert.Equal(1, PlayEvent(events, events.OfType<FindSurvivorMission>().Single()));
+        var found = Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Except(team));
+        Assert.Equal(2, found.Character.Stats.Level);
+        Assert.True(found.Position.x > Object.FindObjectOfType<BaseEntrance>().transform.position.x);
     }
 
     [Fact]
@@ -71,6 +84,8 @@ public class DaysTests
         World.StartRun(9);
         var open = World.Find("Canvas/NightMissions/Night Missions");
         Assert.False(open.activeInHierarchy); // offered once a day has been won
+        // The night missions' panels are hidden: their buttons take no press.
+        Assert.Contains("Preparation (hidden)", World.Type("press Canvas/NightMissions/Selection/Next", "show Canvas/NightMissions"));
         PlayDay();
         Assert.True(open.activeInHierarchy);
         World.Type("press Canvas/NightMissions/Night Missions", "press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",

@@ -92,36 +92,33 @@ public class PowerTests
     [Fact]
     public void J21_SlotMachineOfDayEvents()
     {
-        // A returning player's run saved with 45 parts: at the base a spin of the slot machine of day events (50 parts) is refused.
-        World.StartRun(5);
-        World.ContinueSavedRun(run => run.Parts = 45);
+        // A returning player's run saved with 70 parts: at the base a spin of the slot machine of day events takes 50 parts and
+        // doubles the price, one spin at a time.
+        World.StartRun(1);
+        World.ContinueSavedRun(run => run.Parts = 70);
         var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;
         int refused = 0;
+        AbstractGameEvent drawn = null;
         slots.NotEnoughParts += () => refused++;
+        slots.NewModifierRandomed += e => drawn = e;
+        World.Type("press SlotMachineButton", "press SlotMachineButton");
+        Assert.Equal(new[] { 0f, 20f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
+        // Its screen spins the reels for some seconds (of the real clock), then shows the event drawn and the new price;
+        // played again, it refuses for too few parts.
+        var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
+        for (int i = 0; i < 20000 && !button.interactable; i++) World.Type("step 0.25");
+        var screen = World.Type("show SlotMachineUi");
+        Assert.IsType<SolarEclipseEvent>(drawn);
+        Assert.Contains("currentModifierText \"Events/SolarEclipse\"", screen);
+        Assert.Contains("Price \"100\"", screen);
         World.Type("press SlotMachineButton");
-        Assert.Equal(new[] { 1f, 45f }, new[] { refused, parts.Amount });
-
-        // A day's loot brought back makes enough: a spin takes 50 parts and doubles the price, one spin at a time; the event
-        // drawn (the scene's blank one) runs on the next day.
+        Assert.Equal(new[] { 1f, 20f }, new[] { refused, parts.Amount });
+        // The event drawn runs on the next map day (beside the card's own): the eclipse brings the night's look down.
         var started = new System.Collections.Generic.List<AbstractGameEvent>();
         GameEventManager.Instance.EventStarted += started.Add;
         World.StartDay();
-        Assert.True(World.LootAHouseAndDriveBack());
-        Assert.DoesNotContain(started, e => e is BlankEvent);
-        World.Type("step 3");
-        var before = parts.Amount;
-        Assert.True(before >= 50f);
-        World.Type("press SlotMachineButton", "press SlotMachineButton");
-        Assert.Equal(new[] { 1f, before - 50f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
-        // Its screen spins the reels for some seconds, then shows the event drawn and the new price; played again, it refuses.
-        var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
-        Assert.False(button.interactable);
-        for (int i = 0; i < 60 && !button.interactable; i++) { System.Threading.Thread.Sleep(250); World.Type("step 0.25"); }
-        Assert.Contains("Price \"100\"", World.Type("step 1", "show SlotMachineUi"));
-        World.Type("press SlotMachineButton"); // for too few parts
-        Assert.Equal(2, refused);
-        World.StartDay();
-        Assert.Contains(started, e => e is BlankEvent); // beside the map mission's own event
+        Assert.Contains(drawn, started);
+        Assert.True(World.Find("NightMode/NightSprite").GetComponent<Animator>().IsTriggerSet("SunDown"));
     }
 }

@@ -18,13 +18,20 @@ public class WaveTests
             .GroupBy(s => s.zombie.TypeStats.Id + "@" + s.zombie.Level).OrderBy(g => g.Key).Select(g => g.Key + "x" + g.Count()));
 
         // Day 1 at threat 0, a mission of normal threat: walkers only, at level 1; as the day begins the first spawn of 3,
-        // those on the map and those lurking, and the day event's runner; then 3 every 7.5 seconds.
+        // those on the map and those lurking; then 3 every 7.5 seconds.
+        var started = new System.Collections.Generic.List<AbstractGameEvent>();
+        GameEventManager.Instance.EventStarted += started.Add;
         World.StartDay();
         float start = spawned[0].time;
         Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
         Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)Game().MissionManager.SelectedMission).MapSettings.threatLevel);
         Assert.Equal("walker@1x6", Kinds(start, start + 0.1f));
-        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "runner");
+        // The day's card drew the day event of a crashed drone: it starts with the day (its banner shows it), and the map
+        // holds the crash site in place of its square.
+        Assert.IsType<DroneFirstPassTileEvent>(Assert.Single(started));
+        Assert.Contains("Title \"Events/Drone\"", World.Type("show Canvas/GameEvent"));
+        Assert.Contains(Object.FindObjectsOfType<TilePrefab>(), t => t.name == "DroneCrash(Clone)");
+        Assert.DoesNotContain(Object.FindObjectsOfType<TilePrefab>(), t => t.name == "Square(Clone)");
         World.Type("step 12");
         Assert.Equal("walker@1x3", Kinds(start + 7f, start + 8f));
         Assert.Equal("", Kinds(start + 1f, start + 7f) + Kinds(start + 8f, start + 15f));

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animation (legacy), AnimationClip, AnimationState and AnimationEvent: hold clips and what was
-// asked to play; a clip counts as playing until its length has passed on the game clock (unless it wraps).
+// asked to play; a clip counts as playing until its length has passed on the game clock (unless it wraps); a clip's
+// curves set the properties they animate when it is sampled.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -20,7 +21,23 @@ namespace UnityEngine
         public bool empty => false;
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         public void AddEvent(AnimationEvent evt) { var l = new List<AnimationEvent>(events) { evt }; events = l.ToArray(); }
-        public void SampleAnimation(GameObject go, float time) { }
+        internal readonly List<(string path, System.Type type, string property, AnimationCurve curve)> curves = new List<(string, System.Type, string, AnimationCurve)>();
+        /// <summary>Animates a property ("m_Alpha", "m_Interactable"...) of the component of the type on the object at the path.</summary>
+        public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
+        /// <summary>Sets the animated properties to their values at the time (a bool is on above 0.5).</summary>
+        public void SampleAnimation(GameObject go, float time)
+        {
+            foreach (var (path, type, property, curve) in curves)
+            {
+                var target = string.IsNullOrEmpty(path) ? go.transform : go.transform.Find(path);
+                var component = target != null ? target.GetComponent(type) : null;
+                if (component == null) continue;
+                var name = property.StartsWith("m_") ? char.ToLowerInvariant(property[2]) + property.Substring(3) : property;
+                var member = type.GetProperty(name);
+                float value = curve.Evaluate(time);
+                if (member != null) member.SetValue(component, member.PropertyType == typeof(bool) ? (object)(value > 0.5f) : value);
+            }
+        }
     }
 
     public sealed class AnimationEvent

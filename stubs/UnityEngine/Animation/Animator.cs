@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator and its types: holds parameters, the state asked for and the speed. Of a controller's
 // states it knows those the host describes with RuntimeAnimatorController.AddState (the asset's "any state" transitions):
-// setting a parameter to a state's value enters it, and the player loop plays its clip's events as the engine would.
+// setting a parameter to a state's value enters it, and the player loop plays its clip's events and animated properties
+// (AnimationClip.SetCurve) as the engine would.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -101,6 +102,7 @@ namespace UnityEngine
                     events = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(playing.events, e => e.time));
                     playingTime = 0f;
                     nextEvent = 0;
+                    playing.SampleAnimation(gameObject, 0f);
                     return;
                 }
         }
@@ -110,6 +112,7 @@ namespace UnityEngine
             if (playing == null || !MediaClock.Live(this)) return true;
             playingTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
             var clip = playing;
+            clip.SampleAnimation(gameObject, playingTime);
             while (playing == clip && nextEvent < events.Length && events[nextEvent].time <= playingTime)
                 gameObject.SendMessage(events[nextEvent++].functionName, null, SendMessageOptions.DontRequireReceiver);
             return true;
