@@ -1,4 +1,4 @@
-// The typed start (issue 28): what a player's hands and eyes do through host/Commands.cs.
+// The typed start: what a player's hands and eyes do through host/Commands.cs (press, hover, type, show, quit).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -35,23 +35,22 @@ public class CommandsTests
     }
 
     [Fact]
-    public void TypedDay_SecondCardAndClickOnTheMap()
+    public void TypedBase_HiddenButtonsPointingAgainWheelAndBars()
     {
         World.StartRun(5);
-        var game = RAGameManager.FindInstance();
-        World.Type("press Canvas/Base/Start", "step 1");
-        var second = World.Find("Canvas/Missions/Cards/MissionCard(Clone)#2").GetComponent<MissionCard>().Mission;
-        Assert.NotSame(World.Find("Canvas/Missions/Cards/MissionCard(Clone)").GetComponent<MissionCard>().Mission, second);
-        World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#2", "step 0.5");
-        Assert.Same(second, game.MissionManager.SelectedMission);
-        for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
-        World.Type("step 3");
+        // A weapon card pointed at, its sale cancelled: once the prompt no longer covers it, the card is pointed at again
+        // and sold without pointing elsewhere first.
+        const string panel = "BaseUI/Canvas/CharacterPanel/CharacterPortrait(Clone)", card = "BaseUI/Canvas/WeaponInventoryPanel/Content/WeaponCard(Clone)";
+        World.Type($"press {panel}", "step 0.5", $"press {card}", "step 0.5", $"press {panel}#2", "step 0.5", $"hover {card}#2",
+            "action SellWeapon", "step 0.5", "press Popup/Cancel", "step 0.5", "action SellWeapon", "step 0.5", "press Popup/Confirm", "step 0.5");
+        Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/PartsBalance"));
+        Assert.Null(World.Find(card + "#2"));
 
-        // A lootable out of view can't be clicked; the view pans to it, and a click on it sends a survivor to loot it.
-        var lootable = Object.FindObjectsOfType<ProgressLootable>().OrderByDescending(l => Vector2.Distance(l.transform.position, Camera.main.transform.position)).First();
-        Assert.StartsWith("error: ", World.Type("click " + World.PathOf(lootable.gameObject)));
-        World.PanTo(lootable.gameObject);
-        Assert.Equal("", World.Type("click " + World.PathOf(lootable.gameObject)));
-        Assert.NotNull(lootable.CurrentLooter);
+        // A button on a panel that isn't shown is refused, as a missing one is.
+        Assert.StartsWith("error: ", World.Type("press Canvas/Settings Menu/Panel/Main/Back"));
+        // The survivors' XP bars show their value; the wheel leaves the base's fixed view as it is.
+        Assert.Contains("characterExpBar [bar 0]", World.Type("show BaseUI/Canvas/CharacterPanel"));
+        Assert.Equal("Main Camera [zoom 5]", World.Type("wheel 1", "show Main Camera").Trim());
     }
+
 }
