@@ -151,7 +151,6 @@ namespace Host
             ForcedTile Forced(TilePrefab prefab, Vector2 origin) => new ForcedTile { origin = origin, tilePrefab = Set(ScriptableObject.CreateInstance<FirstPassTile>(), "SubTiles",
                 new List<FirstPassSubTile> { new FirstPassSubTile { tilePrefab = prefab } }) };
             tiles.forcedTiles = new[] { Forced(tile, new Vector2(0f, 1f)), Forced(scene.First(t => t.name == "Block"), new Vector2(size.x - 1, 1f)) };
-            tiles.firstPasses = new FirstPassPackage[0]; // none of the scene's maps' first passes (their square)
             foreach (var generator in Get<MapMissionGenerator[]>(RAGameManager.FindInstance().MissionManager, generators))
             {
                 var adjuster = Get<TutorialMissionAdjuster>(generator, "beforeStartModifier");

@@ -7,17 +7,13 @@ public class DaysTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
-    /// <summary>A run of seed 2, whose first house holds a piece of the map: its first day won with that house looted, the
-    /// next day's missions (the event missions of the first tier instead of the map) dealt at the base; the team.</summary>
-    static CharacterBehaviour[] WinDayWithMapPiece(out IMission[] events)
+    /// <summary>A returning player's run saved at the base with an event day to choose, this many map pieces found: Start deals
+    /// the event days of their tier.</summary>
+    static IMission[] EventDays(int pieces)
     {
-        World.StartRun(2);
-        World.StartDay();
-        Assert.True(World.LootAHouseAndDriveBack());
-        Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);
-        World.Type("step 3", "press Canvas/Base/Start", "step 1");
-        events = Game().GetAvailableMissions();
-        return Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.ToArray();
+        World.ContinueSavedRun(run => { run.FoundMapPieces = pieces; run.HasEventChoice = true; });
+        World.Type("press Canvas/Base/Start", "step 1");
+        return Game().GetAvailableMissions();
     }
 
     /// <summary>Presses the event's card and plays the day through its loading screen; how often the day's mission finished.</summary>
@@ -32,12 +28,10 @@ public class DaysTests
     [Fact]
     public void J28_BaseEventDay()
     {
-        // A returning player's run saved at the base with an event day to choose, two map pieces found: the second tier's cards.
-        // The give-weapon day brings a pistol of level 2 into the weapons and finishes at the base.
+        // Two map pieces found: the second tier's cards. The give-weapon day brings a pistol of level 2 into the weapons and
+        // finishes at the base.
         World.StartRun(2);
-        World.ContinueSavedRun(run => { run.FoundMapPieces = 2; run.HasEventChoice = true; });
-        World.Type("press Canvas/Base/Start", "step 1");
-        var events = Game().GetAvailableMissions();
+        var events = EventDays(2);
         var weapons = Host.Scenes.WeaponInventory.EquipablesInInventory.ToArray();
         Assert.Equal(1, PlayEvent(events, events.OfType<GiveEquippable>().Single()));
         var given = (InventoryWeapon)Assert.Single(Host.Scenes.WeaponInventory.EquipablesInInventory.Except(weapons));
@@ -47,11 +41,9 @@ public class DaysTests
         Assert.False(Game().WaveInfo.IsWaveRunning);
         Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is GenericEventMission);
 
-        // Saved again with all four pieces: the find-survivor day; a survivor of level 2 runs in from the left of the base, through
-        // its gate, and joins the team.
-        World.ContinueSavedRun(run => { run.FoundMapPieces = 4; run.HasEventChoice = true; });
-        World.Type("press Canvas/Base/Start", "step 1");
-        events = Game().GetAvailableMissions();
+        // All four found: the find-survivor day; a survivor of level 2 runs in from the left of the base, through its gate, and
+        // joins the team.
+        events = EventDays(4);
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         Assert.Equal(1, PlayEvent(events, events.OfType<FindSurvivorMission>().Single()));
         var found = Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Except(team));

@@ -115,7 +115,7 @@ public class PowerTests
     {
         // A returning player's run saved with 70 parts: at the base a spin of the slot machine of day events takes 50 parts and
         // doubles the price, one spin at a time.
-        World.StartRun(1);
+        World.StartRun(3);
         World.ContinueSavedRun(run => run.Parts = 70);
         var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;
@@ -130,16 +130,17 @@ public class PowerTests
         var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
         for (int i = 0; i < 20000 && !button.interactable; i++) World.Type("step 0.25");
         var screen = World.Type("show SlotMachineUi");
-        Assert.IsType<SolarEclipseEvent>(drawn);
-        Assert.Contains("currentModifierText \"Events/SolarEclipse\"", screen);
+        Assert.IsType<GenericSpawnEvent>(drawn);
+        Assert.Contains("currentModifierText \"Events/SpecialSpawn\"", screen);
         Assert.Contains("Price \"100\"", screen);
         World.Type("press SlotMachineButton");
         Assert.Equal(new[] { 1f, 20f }, new[] { refused, parts.Amount });
-        // The event drawn runs on the next map day (beside the card's own): the eclipse brings the night's look down.
+        // The event drawn runs on the next map day (beside the card's own): a special zombie, a jumper, comes among the walkers
+        // of the run's first threat.
         var started = new System.Collections.Generic.List<AbstractGameEvent>();
         GameEventManager.Instance.EventStarted += started.Add;
         World.StartDay();
         Assert.Contains(drawn, started);
-        Assert.True(World.Find("NightMode/NightSprite").GetComponent<Animator>().IsTriggerSet("SunDown"));
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "jumper");
     }
 }

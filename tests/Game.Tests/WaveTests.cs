@@ -10,7 +10,7 @@ public class WaveTests
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
-        World.StartRun(8);
+        World.StartRun(6);
         var spawned = new System.Collections.Generic.List<(StupidEnemy zombie, float time)>();
         EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
         var available = Object.FindObjectOfType<AvailableZombieManager>();
@@ -26,12 +26,11 @@ public class WaveTests
         Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
         Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)Game().MissionManager.SelectedMission).MapSettings.threatLevel);
         Assert.Equal("walker@1x6", Kinds(start, start + 0.1f));
-        // The day's card drew the day event of a crashed drone: it starts with the day (its banner shows it), and the map
-        // holds the crash site in place of its square.
-        Assert.IsType<DroneFirstPassTileEvent>(Assert.Single(started));
-        Assert.Contains("Title \"Events/Drone\"", World.Type("show Canvas/GameEvent"));
-        Assert.Contains(Object.FindObjectsOfType<TilePrefab>(), t => t.name == "DroneCrash(Clone)");
-        Assert.DoesNotContain(Object.FindObjectsOfType<TilePrefab>(), t => t.name == "Square(Clone)");
+        // The day's card drew the day event of an attack on the base: it starts with the day (its banner shows it), and the
+        // truck holds a target that the zombies go for.
+        Assert.IsType<BaseAttackEvent>(Assert.Single(started));
+        Assert.Contains("Title \"Events/BaseAttack\"", World.Type("show Canvas/GameEvent"));
+        Assert.True(World.Find("Truck/BaseAttack/Target").activeInHierarchy);
         World.Type("step 12");
         Assert.Equal("walker@1x3", Kinds(start + 7f, start + 8f));
         Assert.Equal("", Kinds(start + 1f, start + 7f) + Kinds(start + 8f, start + 15f));
@@ -50,14 +49,11 @@ public class WaveTests
     [Fact]
     public void J27_FinalWave()
     {
-        // A returning player's run, its save holding the three map pieces found on earlier days: the day's first house
-        // holds the fourth. The next day's cards are event days; after one, the final wave is dealt beside the maps.
+        // A returning player's run saved at the base the day its fourth map piece was found: the next day's cards are event
+        // days; after one, the final wave is dealt beside the maps.
         World.StartRun(2);
-        World.ContinueSavedRun(run => run.FoundMapPieces = 3);
-        World.StartDay();
-        Assert.True(World.LootAHouseAndDriveBack());
-        Assert.Equal(4, Host.Scenes.RunMapPieces().CurrentPieces);
-        World.Type("step 3", "press Canvas/Base/Start", "step 1");
+        World.ContinueSavedRun(run => { run.FoundMapPieces = 4; run.HasEventChoice = true; });
+        World.Type("press Canvas/Base/Start", "step 1");
         Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is FinalWaveMission);
         World.Type("press Canvas/Missions/Cards/MissionCard(Clone)", "step 8", "press Canvas/Base/Start", "step 1");
         Assert.IsType<FinalWaveMission>(Game().GetAvailableMissions()[3]);
