@@ -33,7 +33,7 @@ namespace Host
             var giveWeapon = Set(ScriptableObject.CreateInstance<WeaponCraftingMissionGenerator>(), "possibleItems",
                 new[] { new AbstractScriptableListWithAmount { possibleItemList = startingKinds, inventory = weapons, amount = 1 } });
             Set(giveWeapon, "level", 2);
-            var weaponUpgrade = Set(Set(ScriptableObject.CreateInstance<WeaponUpgraderEventGenerator>(), "inventory", weapons), "possibleMods", new WeaponStatsModifierFactory[0]);
+            var weaponUpgrade = Set(Set(ScriptableObject.CreateInstance<WeaponUpgraderEventGenerator>(), "inventory", weapons), "possibleMods", WeaponMods.OfType<WeaponStatsModifierFactory>().ToArray());
             var findSurvivor = Set(Set(ScriptableObject.CreateInstance<FindSurvivorGenerator>(), "survivorPrefab", FoundSurvivor(startingKinds, weapons)), "survivorLevel", 2);
 
             var generators = new GenericEventMissionGenerator[] { rest, training, chill, repair, upgrade, cleanUp, giveWeapon,
