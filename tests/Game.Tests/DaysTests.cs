@@ -67,10 +67,13 @@ public class DaysTests
         var open = World.Find("Canvas/NightMissions/Night Missions");
         Assert.False(open.activeInHierarchy); // offered once a day has been won
         // The night missions' panels are hidden: their buttons take no press.
-        Assert.Contains("Preparation (hidden)", World.Type("press Canvas/NightMissions/Selection/Next", "show Canvas/NightMissions"));
+        Assert.Contains("is hidden", World.Type("press Canvas/NightMissions/Selection/Next"));
         PlayDay();
         Assert.True(open.activeInHierarchy);
-        World.Type("press Canvas/NightMissions/Night Missions", "press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
+        // Shown, with no mission chosen: Next does nothing.
+        Assert.Contains("Preparation (hidden)", World.Type("press Canvas/NightMissions/Night Missions", "step 0.5", "press Canvas/NightMissions/Selection/Next",
+            "step 0.5", "show Canvas/NightMissions"));
+        World.Type("press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
             "press Canvas/NightMissions/Selection/Next", "press Canvas/NightMissions/Preparation/Available/CharacterSelectionButton(Clone)/Button");
         var sender = Object.FindObjectOfType<NightMissionSender>();
         var scout = sender.SelectedMission.AssignedCharacters.Single().Character.Stats;

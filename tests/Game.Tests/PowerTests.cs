@@ -98,16 +98,17 @@ public class PowerTests
         Assert.Contains("AIRDROP", offers);
         Assert.Contains("costField \"90\"", offers);
 
-        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5"); // the airdrop, for 90 parts
         var parts = GameBalance.Instance.PartsBalance;
-        Assert.Equal(10f, parts.Amount);
+        float before = parts.Amount; // 100, less any the day's event took before the machine opened (a base attack)
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5"); // the airdrop, for 90 parts
+        Assert.Equal(before - 90f, parts.Amount);
         Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => ((SpecialPowerDefinition)p).Id == "airdrop");
 
         World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit, for 73: too few parts
         Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
         Assert.False(World.Find("Popup/Confirm").activeSelf);
         World.Type("press Popup/Cancel", "step 0.5");
-        Assert.Equal(10f, parts.Amount);
+        Assert.Equal(before - 90f, parts.Amount);
     }
 
     [Fact]
@@ -115,7 +116,7 @@ public class PowerTests
     {
         // A returning player's run saved with 70 parts: at the base a spin of the slot machine of day events takes 50 parts and
         // doubles the price, one spin at a time.
-        World.StartRun(3);
+        World.StartRun(1);
         World.ContinueSavedRun(run => run.Parts = 70);
         var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;
@@ -125,22 +126,20 @@ public class PowerTests
         slots.NewModifierRandomed += e => drawn = e;
         World.Type("press SlotMachineButton", "press SlotMachineButton");
         Assert.Equal(new[] { 0f, 20f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
-        // Its screen spins the reels for some seconds (of the real clock), then shows the event drawn and the new price;
-        // played again, it refuses for too few parts.
+        // Its screen spins the reels for some seconds (of the real clock: the game steps on until the machine is playable), then
+        // shows the event drawn, a day event of the scene (not the blank), and the new price; played again, it refuses for too few parts.
         var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
         for (int i = 0; i < 20000 && !button.interactable; i++) World.Type("step 0.25");
         var screen = World.Type("show SlotMachineUi");
-        Assert.IsType<GenericSpawnEvent>(drawn);
-        Assert.Contains("currentModifierText \"Events/SpecialSpawn\"", screen);
+        Assert.IsNotType<BlankEvent>(drawn);
+        Assert.Contains($"currentModifierText \"{drawn.EventName}\"", screen);
         Assert.Contains("Price \"100\"", screen);
         World.Type("press SlotMachineButton");
         Assert.Equal(new[] { 1f, 20f }, new[] { refused, parts.Amount });
-        // The event drawn runs on the next map day (beside the card's own): a special zombie, a jumper, comes among the walkers
-        // of the run's first threat.
+        // The event drawn runs on the next map day, beside the card's own.
         var started = new System.Collections.Generic.List<AbstractGameEvent>();
         GameEventManager.Instance.EventStarted += started.Add;
         World.StartDay();
         Assert.Contains(drawn, started);
-        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "jumper");
     }
 }

@@ -26,7 +26,6 @@ public class ProgressTests
         var path = Path.Combine(World.DataPath, "ddsave");
         Assert.StartsWith("--c|--", File.ReadAllText(path));
         Assert.True(File.Exists(path + ".back"));
-        int weapons = Host.Scenes.WeaponInventory.EquipablesInInventory.Count(); // the team's, and any the day found
 
         // The program starts again: in the menu's encyclopedia a skin code is entered. It starts once more: the skin is
         // there, and the run continued holds its team's weapons, its item and power slots with the medkit and what the power
@@ -43,7 +42,7 @@ public class ProgressTests
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         Assert.Equal(2, team.Length);
         Assert.All(team, s => Assert.NotNull(s.Character.Stats.WeaponItemSlot));
-        Assert.Equal(weapons, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
+        Assert.Equal(2, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
         Assert.Equal(new[] { "medkit", null }, Host.Scenes.BaseItemSlots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>();
         Assert.Equal(2, slots.UnlockedSlotCount);

@@ -84,6 +84,7 @@ public class WaveTests
         World.HoldMouseOver(Object.FindObjectOfType<LootableFactoryKey>().Position, 10f, () => final.HasADoorKey);
         Assert.True(alarm.AlarmOn);
         Assert.DoesNotContain(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "boss");
+        World.PanTo(World.Find("BossRoom/Door/Lootable"));
         World.Type("click BossRoom/Door/Lootable");
         StepUntil(() => final.RoomIndex == 1);
         Assert.Equal(1, final.RoomIndex);
