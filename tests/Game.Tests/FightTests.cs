@@ -50,7 +50,7 @@ public class FightTests
     public void SpecialEnemies_JoinTheRunAsItsThreatGrows()
     {
         // A later day of a run at threat 10, its third threat iteration: the jumper has joined the run's kinds of zombie.
-        World.StartRun(4);
+        World.StartRun(15);
         World.ContinueSavedRun(run => run.ThreatLevel = 10);
         World.StartDay();
         Assert.Equal(new[] { "walker", "runner", "jumper" }, Object.FindObjectOfType<AvailableZombieManager>().SelectedZombieTypes.Select(t => t.ZombieType.Id));

@@ -46,7 +46,7 @@ public class InputTests
     [Fact]
     public void HoldingAttackFiresAtThePointWithoutMoving()
     {
-        var (control, team) = EnterSquadDay(2);
+        var (control, team) = EnterSquadDay(9);
         var clicker = Object.FindObjectOfType<WorldMouseClicker>();
         bool? shooting = null;
         control.OnShootingStateUpdated += s => shooting = s;

@@ -14,9 +14,10 @@ public class PlatformTests
     [Fact]
     public void J53_RateUsPrompt()
     {
-        // A returning player's saved run with a bank of 5000 parts: the day won, the game asks for a rating.
+        // A returning player's saved run with a bank of 5000 parts (and some to spare, should the day's event take a few):
+        // the day won, the game asks for a rating.
         World.StartRun(5);
-        World.ContinueSavedRun(run => run.Parts = 5000);
+        World.ContinueSavedRun(run => run.Parts = 5100);
         Assert.Equal("", World.Type("show Canvas/RateUs"));
         World.StartDay();
         World.BackToTruck();
