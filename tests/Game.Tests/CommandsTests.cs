@@ -1,4 +1,5 @@
-// The typed start: what a player's hands and eyes do through host/Commands.cs (press, hover, type, show, quit).
+// The typed start: what a player's hands and eyes do through host/Commands.cs (press, hover, type, show, quit; the
+// mouse wheel, buttons of hidden panels, pointing again after a prompt).
 using System.Linq;
 using UnityEngine;
 using Xunit;
