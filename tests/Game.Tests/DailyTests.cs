@@ -1,6 +1,5 @@
 // Job J05: the daily challenge, from the daily server's seed to the day's board.
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -19,11 +18,7 @@ public class DailyTests
             World.Load(Host.Scenes.MainMenu);
 
             // The panel shows the day's item, power, survivors and leader buffs, once the server has answered.
-            for (int i = 0; i < 300 && DailyModeController.Instance.CurrentDailyModeInformation == null; i++)
-            {
-                Thread.Sleep(10);
-                World.Type("step 0.1");
-            }
+            for (int i = 0; i < 3000 && DailyModeController.Instance.CurrentDailyModeInformation == null; i++) World.Type("step 0.02");
             var day = DailyModeController.Instance.CurrentDailyModeInformation;
             var shown = World.Type("press Canvas/Daily", "step 1", "show Canvas/Daily Mode");
             Assert.Equal(System.DateTime.UtcNow.Date, day.StartTime.Date);
