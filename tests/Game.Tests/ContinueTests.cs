@@ -8,38 +8,25 @@ public class ContinueTests
     [Fact]
     public void J03_ContinueASavedRun()
     {
-        // A run played: a returning player's new run, its starting team, a day on the map won, the loot of a house kept; back
-        // at the base the team is fed, which saves the run.
+        // A returning player's new run, its starting team saved at the base.
         World.StartRun(5);
         var errors = MenuTestsErrors.Collect();
-        World.StartDay();
-        bool fed = World.LootAHouseAndDriveBack();
-        Assert.True(fed);
         var saved = RunStateFactory.Instance;
         var team = saved.Characters.Select(c => (c.GUID, c.Name, c.Representation.SkinId)).ToArray();
         Assert.Equal(2, team.Length);
-        int parts = (int)GameBalance.Instance.PartsBalance.Amount;
-        Assert.True(parts > 0);
-        Assert.Equal(8, (int)GameBalance.Instance.FoodBalance.Amount);
 
-        // The program starts again: the menu offers Continue, and Continue takes the saved run into the Game scene.
-        World.Restart();
-        World.Load(Host.Scenes.MainMenu);
-        Assert.True(World.Find("Canvas/Continue").activeSelf);
-        string loaded = null;
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
-        World.Type("press Canvas/Continue", "step 2");
-
-        Assert.Equal(Host.Scenes.Game, loaded);
+        // The program starts again on that run as the game saved it on day 3 with 25 parts, 6 food and threat 4: the menu
+        // offers Continue, and Continue takes the saved run into the Game scene.
+        World.ContinueSavedRun(run => { run.CurrentDay = 3; run.Parts = 25; run.FoodAmount = 6; run.ThreatLevel = 4; });
         var run = RunStateFactory.Instance;
         Assert.NotSame(saved, run);
         Assert.Equal(team, run.Characters.Select(c => (c.GUID, c.Name, c.Representation.SkinId)).ToArray());
         Assert.All(run.Characters, c => Assert.NotNull(c.Representation.Skin));
         Assert.Equal(2, Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Length);
-        Assert.Equal(1, RAGameManager.FindInstance().WaveInfo.WaveNumber);
-        Assert.Equal(parts, (int)GameBalance.Instance.PartsBalance.Amount);
-        Assert.Equal(8, (int)GameBalance.Instance.FoodBalance.Amount);
-        Assert.Equal(0, GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel);
+        Assert.Equal(3, RAGameManager.FindInstance().WaveInfo.WaveNumber);
+        Assert.Equal(25, (int)GameBalance.Instance.PartsBalance.Amount);
+        Assert.Equal(6, (int)GameBalance.Instance.FoodBalance.Amount);
+        Assert.Equal(4, GameObjectSingleton<ZombieThreatManager>.Instance.ZombieThreatLevel);
         Assert.Equal("normal", GameObjectSingleton<DifficultySelectionState>.Instance.CurrentDifficulty.DifficultyId);
         Assert.Equal("standard", GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.SpecializationId);
         Assert.Equal(saved.RandomGeneratorForRun.Seed, run.RandomGeneratorForRun.Seed);

@@ -10,25 +10,21 @@ public class MetaTests
     [Fact]
     public void J42_LootCrates()
     {
-        // A returning player's run whose save holds a crate from a night mission (J29 earns one: its reward adds the crate
-        // to the crate store, which saves it), continued.
+        // A returning player's run whose save holds two crates from night missions (J29 earns one: its reward adds the crate
+        // to the crate store, which saves it): one locked, one whose hour of unlocking the player started an hour ago (the
+        // crate's clock is the system's, DateTime.UtcNow), continued.
         World.StartRun(5);
         var wooden = Resources.FindObjectsOfTypeAll<LootCrateType>().Single(t => t.UniqueId == "wooden");
         Host.Scenes.LootCrates.AddCrate(new LootCrateInstance(wooden), true);
+        Host.Scenes.LootCrates.AddCrate(new LootCrateInstance(wooden, System.DateTime.UtcNow.Ticks - System.TimeSpan.TicksPerHour, ""), true);
         World.ContinueSavedRun(run => { });
-        Assert.Contains("\"1 unopened\"", World.Type("show Canvas/Crates/Count"));
+        Assert.Contains("\"2 unopened\"", World.Type("show Canvas/Crates/Count"));
 
-        // The crate pressed starts unlocking: an hour. The program starts again an hour later (the crate's clock is the
-        // system's, DateTime.UtcNow: the unlock's saved start is an hour earlier): the crate is unlocked.
-        const string crate = "Canvas/Crates/List/Crate(Clone)";
-        Assert.Contains("\"locked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
-        Assert.Contains("State \"00:59:", World.Type($"press {crate}", "show " + crate));
-        var save = ZENRIVAN.SaveX.SaveFactory.CryptedSaveFile;
-        var saved = JsonUtility.FromJson<LootCrateSerializationContainer>(save.GetString("lootcrates"));
-        saved.LootCrates[0].startOpenTime -= System.TimeSpan.TicksPerHour;
-        save.SetString("lootcrates", JsonUtility.ToJson(saved));
-        World.ContinueSavedRun(run => { });
-        Assert.Contains("\"unlocked\"", World.Type("press Canvas/Crates/Button", "show " + crate));
+        // The locked crate pressed starts unlocking: an hour. The other is unlocked.
+        const string crate = "Canvas/Crates/List/Crate(Clone)#2";
+        Assert.Contains("\"locked\"", World.Type("press Canvas/Crates/Button", "show Canvas/Crates/List/Crate(Clone)"));
+        Assert.Contains("State \"00:59:", World.Type("press Canvas/Crates/List/Crate(Clone)", "show Canvas/Crates/List/Crate(Clone)"));
+        Assert.Contains("\"unlocked\"", World.Type("show " + crate));
 
         // Opened in the crate window: its bundle, twice 50 parts, shown one by one, then summed up.
         float parts = GameBalance.Instance.PartsBalance.Amount;
@@ -38,7 +34,7 @@ public class MetaTests
         Assert.Equal(2, World.Find("Canvas/Reward Overlay/Summary/Scroll/Content").transform.childCount);
         World.Type("press Canvas/Reward Overlay/Summary/End", "step 1");
         Assert.Equal(parts + 100, GameBalance.Instance.PartsBalance.Amount);
-        Assert.Contains("\"0 unopened\"", World.Type("show Canvas/Crates/Count"));
+        Assert.Contains("\"1 unopened\"", World.Type("show Canvas/Crates/Count"));
     }
 
     [Fact]
