@@ -1,4 +1,4 @@
-// Jobs J20, J21, J22: powers used on the map, the vending machine, the day's objectives.
+// Jobs J20, J21, J22: powers used on the map, the vending machine and the slot machine of day events, the day's objectives.
 using System.Linq;
 using UnityEngine;
 using Xunit;
