@@ -209,11 +209,15 @@ namespace Host
         /// <summary>The base's item inventory (the asset the item panels and slot filler share).</summary>
         public static Inventory BaseItemInventory { get; private set; }
 
-        /// <summary>A base item: its name, its upgraded form if given, and its effect (an object of the scene that is active
-        /// while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
+        static readonly System.Collections.Generic.Dictionary<string, BaseItemDefinition> sessionItems = new System.Collections.Generic.Dictionary<string, BaseItemDefinition>();
+
+        /// <summary>The base item of this id, made once a session (as the game's assets are loaded once, so the specializations,
+        /// the daily mode and the base hold the same ones): its name, its upgraded form if given, and its effect (an object of
+        /// the scene that is active while the item is equipped, as the item's GenericEquipEffect switches it).</summary>
         public static BaseItemDefinition BaseItem(string id, BaseItemDefinition upgrade = null)
         {
-            var item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id);
+            if (!sessionItems.TryGetValue(id, out var item))
+                sessionItems[id] = item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id);
             Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
             if (upgrade != null) Set(item, "upgrade", upgrade);
             return item;

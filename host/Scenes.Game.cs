@@ -58,7 +58,6 @@ namespace Host
             var medkitPlus = BaseItem("medkit_plus");
             var medkit = BaseItem("medkit", medkitPlus);
             var dice = Power("dice");
-            var heal = Power("heal");
             var mapPowers = MapPowerIds.Select(Power).ToArray();
             var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
             ScriptableObject[] Stock(string list) => Get<AbstractScriptableObjectList>(MerchantStock, list).Objects<ScriptableObject>();
@@ -106,11 +105,11 @@ namespace Host
             CountKills(runRater);
             AddZombieEntries(); // J44: the kills unlock their kinds of zombie in the encyclopedia
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader, +10 maximum health), a medkit in the base items with its slot, and two power slots with the dice and a
-            // heal to equip (the dice drawing among the powers with an effect on the map).
+            // leader, +10 maximum health), the medkit's base item slots, and two power slots (the dice drawing among the powers
+            // with an effect on the map).
             var leaderHealth = Set(Set(ScriptableObject.CreateInstance<LeaderMaxHPModifier>(), "amount", 10), "description", "leader/max_hp");
             AddBase(new AbstractCharacterBoostEffect[] { leaderHealth }, BaseItems(medkit, medkitPlus), PowerSlots(2, dice, mapPowers));
-            NewRunKit(new[] { medkit }, dice, heal);
+            AddRunKit(save); // J02, J05: a new run's initial power and item (the specialization's or the day's), equipped
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
             // J21, J23: the map's houses with the rescue of survivors (a weapon of the starting list into the base's weapons) and

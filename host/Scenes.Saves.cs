@@ -53,17 +53,16 @@ namespace Host
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += once;
         }
 
-        /// <summary>A new run's base items and powers, given once the scene's save has loaded and found none (a continued
-        /// run's come from the save).</summary>
-        static void NewRunKit(BaseItemDefinition[] items, params SpecialPowerDefinition[] powers)
+        /// <summary>A new run's kit: the game's provider gives the run specialization's initial powers and items (a daily run
+        /// the day's power and item) and equips the first of each into the first slots, once the scene's save has loaded and
+        /// found no power (a continued run's come from the save).</summary>
+        static void AddRunKit(SaveGameManager save)
         {
-            WhenLoaded(() =>
-            {
-                if (!BaseItemInventory.EquipablesInInventory.Any())
-                    foreach (var item in items) BaseItemInventory.AddToInventory(item);
-                if (!PowerInventory.EquipablesInInventory.Any())
-                    foreach (var power in powers) PowerInventory.AddToInventory(power);
-            });
+            var provider = Make("InitialRunSpecializationItemProvider", null);
+            provider.SetActive(false);
+            var kit = Set(provider.AddComponent<InitialRunSpecializationItemProvider>(), "powerInventory", PowerInventory);
+            Set(Set(Set(kit, "itemInventory", BaseItemInventory), "itemSlotManager", BaseItemSlots), "saveGameManager", save);
+            provider.SetActive(true);
         }
 
         /// <summary>The base items' slots (the slot manager the base's item panels share).</summary>

@@ -117,7 +117,13 @@ namespace Host
             Set(tile.GetComponentInChildren<TutorialHouseSpawnMarker>(), "treatAsSurvivorHouse", false);
             var front = tile.GetComponentInChildren<DestroyIfNotFrontFacing>().transform;
             Object.DestroyImmediate(front.GetComponent<DestroyIfNotFrontFacing>()); // no house spawner's place
-            Make("LootableHouse", front, typeof(LootableHouse)).GetComponent<LootableHouse>().ContainedPrefabs = new[] { MapLootParts.gameObject };
+            // The house (looted in 2 seconds, as the map's houses) holds, besides parts, the run's first power and item (which the
+            // provider gives no tutorial run; the second base has the player equip them).
+            var power = PowerDrop(PowerInventory, Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { Power("heal") }));
+            var item = LootPrefab<DropableRareItem>("Item", (drop, _) => Set(Set(drop, "inventory", BaseItemInventory), "forcedItems", new[] { BaseItem("medkit") }));
+            var house = Make("LootableHouse", front, typeof(LootableHouse)).GetComponent<LootableHouse>();
+            house.ContainedPrefabs = new[] { MapLootParts.gameObject, power.gameObject, item.gameObject };
+            house.TimeNeeded = 2f;
             Set(Make("TruckSpawn", tile.transform, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
             var area = Place(Make("TargetArea", tile.transform, typeof(TargetArea), typeof(RemoveFog)), new Vector3(6.4f, 1.28f, 0f));
             var tree = Place(Make("AirstrikeTree", tile.transform, typeof(TutorialAirstrikeTreeMarker), typeof(RemoveFog)), new Vector3(3.84f, 0.2f, 0f));

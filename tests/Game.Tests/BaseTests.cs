@@ -93,7 +93,7 @@ public class BaseTests
     {
         Continued(5, run => run.Parts = 100);
         const string Slot = "BaseUI/Canvas/BaseSlotsPanel/content/BaseSlot(Clone)", Card = "BaseUI/Canvas/BaseItemInventoryPanel/content/BaseItemCard(Clone)";
-        // The scene's medkit sits in the open slot, the next slot shown locked: taken out (the empty card), the medkit's
+        // The standard run's medkit sits in the open slot, the next slot shown locked: taken out (the empty card), the medkit's
         // effect stops; put back, it starts again.
         Assert.True(World.Find("BaseUI/Effect medkit").activeSelf);
         Click(Slot);
@@ -118,8 +118,16 @@ public class BaseTests
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        // A returning player's run, its survivors back hurt from the last day.
-        var team = Continued(5, run => { run.Parts = 100; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
+        // A returning player who has won a run starts a chaos run (its dice in the first power slot); the run saved with 100
+        // parts, its survivors back hurt from the last day.
+        World.Fresh();
+        World.ReturningPlayer();
+        World.Load(Host.Scenes.MainMenu);
+        GameObjectSingleton<WinsTracker>.Instance.RegisterGameWin();
+        UnityEngine.Random.InitState(46);
+        World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2", "mouse 0 0");
+        World.ContinueSavedRun(run => { run.Parts = 100; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)", Card = "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)";
         // A new run's first slot is open. Pressed without pointing at it first, the locked second asks nothing; pointed at,
         // it is bought for parts.
@@ -129,31 +137,27 @@ public class BaseTests
         World.Type("press Popup/Confirm", "step 0.5");
         Assert.Contains("amountField \"10\"", Parts());
 
-        // The slots take the heal and the dice (the cards: the empty one, the dice, the heal).
+        // The dice moves to the second slot: the first's empty card takes it out, the second's cards (the empty one, then the
+        // powers in no slot) put it there.
         Click(Slot);
-        Click(Card + "#3");
+        Click(Card);
         Click(Slot + "#2");
         Click(Card + "#2");
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots;
-        Assert.Equal(new[] { "heal", "dice" }, slots.Select(s => s.EquippedContent.Id));
+        Assert.Equal(new[] { null, "dice" }, slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
 
-        // On the map the dice is the day's power, the airstrike. A portrait clicked selects its power, which a right click
-        // uses there for its slot's energy: the heal heals the team, the airstrike strikes a zombie.
+        // On the map the dice is the day's power, the heal. Its portrait clicked selects it, which a right click uses there for
+        // its slot's energy: the hurt team is healed.
         World.StartDay();
-        Assert.Equal("airstrike", slots[1].EquippedContent.Id);
-        Assert.Contains("Text \"x2\"", World.Type($"show {Slot}/Refreshes")); // two uses: the energy and a refill
+        Assert.Equal("heal", slots[1].EquippedContent.Id);
+        Assert.Contains("Text \"x2\"", World.Type($"show {Slot}#2/Refreshes")); // two uses: the energy and a refill
         var hurt = team.Select(s => s.Character.Stats.CurrentHealth).ToArray();
-        World.Type($"click {Slot}");
-        World.RightClickOn(team[0].Position);
+        World.Type($"click {Slot}#2");
+        World.RightClickOn((team[0].Position + team[1].Position) / 2f); // amid the team
         World.Type("step 2"); // 50 a second around the place
         Assert.All(team.Zip(hurt), s => Assert.True(s.First.Character.Stats.CurrentHealth >= s.Second + 75));
-        var zombie = Object.FindObjectsOfType<StupidEnemy>().OrderBy(z => z.Position.magnitude).First();
-        World.Type($"click {Slot}#2");
-        World.RightClickOn(zombie.Position);
-        World.Type("step 1");
-        Assert.True(zombie.IsCompletelyDamaged);
-        // Each slot's energy shows on its portrait, full again by the day's refill, none left to come.
+        // The slot's energy shows on its portrait, full again by the day's refill, none left to come.
         Assert.Contains("Energy \"10\"", World.Type($"show {Slot}#2"));
-        Assert.DoesNotContain("Text", World.Type($"show {Slot}/Refreshes"));
+        Assert.DoesNotContain("Text", World.Type($"show {Slot}#2/Refreshes"));
     }
 }

@@ -25,10 +25,12 @@ public class DailyTests
             foreach (var name in new[] { day.Item.Name, day.Power.Name }.Concat(day.StartSkins.Select(s => s.Name)).Concat(day.LeaderBuffs.Select(b => b.Name)))
                 Assert.Contains("Name \"" + name.ToUpper() + "\"", shown);
 
-            // The daily run: the day's seed and survivors; its score goes to the day's board as its first day starts.
+            // The daily run: the day's seed and survivors, the day's power and item in the first slots; its score goes to the
+            // day's board as its first day starts.
             World.Type("press Canvas/Daily Mode/Start", "step 2");
             Assert.Equal(day.seed, RunStateFactory.Instance.RandomGeneratorForRun.Seed);
             Assert.Equal(day.StartSkins.Select(s => s.Id), RunStateFactory.Instance.Characters.Select(c => c.Representation.SkinId));
+            Assert.Equal((day.Power.Name.ToUpper(), day.Item.Name.ToUpper()), MenuTests.FirstSlots());
             World.StartDay();
             World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
 

@@ -63,8 +63,8 @@ public class FlowTests
         Assert.Equal(TutorialState.FirstMap, tutorial.currentState);
 
         // The first day: the teacher shows the camera and the place to walk to; the team walks there, the teacher shows the
-        // house; a survivor loots it (the teacher shows the airstrike's tree at its door), the objectives are done, and the
-        // truck's button takes the team back.
+        // house; a survivor loots it (its parts, a power and an item; the teacher shows the airstrike's tree at its door), the
+        // objectives are done, and the truck's button takes the team back.
         Hint("game1_camera");
         Hint("game1_movement");
         World.HoldMouseOver(Object.FindObjectOfType<TargetArea>().transform.position, 10f, () => Object.FindObjectOfType<TargetArea>() == null);
@@ -78,7 +78,8 @@ public class FlowTests
         Assert.Equal(TutorialState.SecondBase, tutorial.currentState);
 
         // The second base: the teacher shows the feeding, the levels, the parts (and gives 200), then the powers: a slot is
-        // bought and the dice equipped; the items: the medkit put back in its slot; the weapons: a survivor's pistol put back.
+        // bought and the heal found in the house equipped; the items: the medkit found there put in its slot; the weapons: a
+        // survivor's pistol put back.
         Hint("base2_feeding");
         Hint("base2_food_levelup");
         Hint("base2_scrap");
@@ -103,8 +104,9 @@ public class FlowTests
         World.Type($"press {Portrait}", "step 0.5", $"press {Weapon}", "step 0.5", $"press {Portrait}", "step 0.5", $"press {Weapon}#2", "step 0.5");
         Hint("base2_next_mission");
 
-        // The second day: the teacher shows the barricade; the team's attack held on it clears it; at the burger building's
-        // door the teacher shows it, a survivor loots it, and the objectives done, the truck's button takes the team back.
+        // The second day: the teacher shows the barricade; the team's attack held on it clears it (a survivor hurt, the teacher
+        // shows the healing); at the burger building's door the teacher shows it, a survivor loots it, and the objectives
+        // done, the truck's button takes the team back.
         ChooseFirstMission();
         Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
         Hint("game2_barricade");
@@ -112,11 +114,14 @@ public class FlowTests
         World.PanTo(car.gameObject);
         var at = Camera.main.WorldToScreenPoint(car.transform.position);
         World.Type(System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "action AttackPosition down");
-        for (int i = 0; i < 20 && car.transform.Find("Car").gameObject.activeSelf; i++) World.Type("step 0.5");
+        for (int i = 0; i < 30 && car.transform.Find("Car").gameObject.activeSelf; i++)
+        {
+            if (Hints(0).Contains("game2_healing\"")) Hints(1); // a survivor hurt: the teacher shows the healing (the game paused)
+            World.Type("step 0.5");
+        }
         World.Type("action AttackPosition up");
         var burger = GameObject.Find("Burger Building").GetComponentInChildren<LootableHouse>();
-        World.PanTo(burger.gameObject);
-        World.Type("click " + World.PathOf(burger.gameObject));
+        World.ClickAndLoot(burger);
         Hint("game2_burger");
         Hint("game2_burger_location");
         World.BackToTruck("Truck/BackToTruckButton");

@@ -33,24 +33,43 @@ public class MenuTests
         SaveFactory.CryptedSaveFile.SetInt("totalWins", 1); // a run won: chaos is open
         World.Load(Host.Scenes.MainMenu);
 
-        // Hard and chaos: the meta tree shows chaos's initial and unlockable; the run is saved as its first day is prepared.
+        // Hard and chaos: the meta tree shows chaos's initial and unlockable; the run starts with chaos's initial power, the
+        // dice, in the first power slot (chaos has no item); it is saved as its first day is prepared, and continued keeps it.
         World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Hard", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5");
         Assert.Equal(2, World.Find("Canvas/Meta Tree/Scroll/Viewport/Content").transform.childCount);
         World.Type("press Canvas/Meta Tree/confirmButton", "step 2");
         AssertRun("hard", "chaos");
+        Assert.Equal(("POWERS/DICE", null), FirstSlots());
         World.Type("press Canvas/Base/Start", "step 1");
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         World.Type("press Canvas/Continue", "step 2");
         AssertRun("hard", "chaos");
+        Assert.Equal(("POWERS/DICE", null), FirstSlots());
+        Assert.Single(Host.Scenes.PowerInventory.EquipablesInInventory);
 
-        // Back to the menu; normal and standard.
+        // Back to the menu; normal and standard, whose run starts with its initials, the airstrike and the medkit, in the first slots.
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 2");
         World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)", "step 0.5");
         Assert.Equal(4, World.Find("Canvas/Meta Tree/Scroll/Viewport/Content").transform.childCount);
         World.Type("press Canvas/Meta Tree/confirmButton", "step 2");
         AssertRun("normal", "standard");
+        Assert.Equal(("POWERS/AIRSTRIKE", "ITEMS/MEDKIT"), FirstSlots());
         Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
+
+    /// <summary>The names the info bubbles show for the first power slot and the first item slot, each pointed at (null: empty).</summary>
+    public static (string power, string item) FirstSlots()
+    {
+        const string ui = "BaseUI/Canvas/";
+        string Name(string slot, string bubble)
+        {
+            var shown = World.Type($"hover {ui}{slot}", "step 0.5", $"show {ui}{bubble}/nameField");
+            var name = System.Text.RegularExpressions.Regex.Match(shown, "nameField \"(.*)\"");
+            return name.Success && !name.Groups[1].Value.StartsWith("INTERFACE/NO_") ? name.Groups[1].Value : null;
+        }
+        return (Name("SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)", "SpecialPowerInfoBubble"),
+            Name("BaseSlotsPanel/content/BaseSlot(Clone)", "BaseItemInfoBubble"));
     }
 
     static void AssertRun(string difficulty, string specialization)

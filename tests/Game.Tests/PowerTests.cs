@@ -39,16 +39,14 @@ public class PowerTests
     [Fact]
     public void J20_SlotPowerRefusedWithItsEnergySpent()
     {
-        // A new run's heal in its open power slot: on the map it heals twice a day (its energy, then the day's refill).
+        // A new run's airstrike in its open power slot: on the map it strikes twice a day (its energy, then the day's refill).
         World.StartRun(5);
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
-        foreach (var path in new[] { Slot, "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#3" })
-            World.Type($"hover {path}", "step 0.3", $"press {path}", "step 0.5");
         World.StartDay();
-        var heal = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].MyUsable;
+        var airstrike = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].MyUsable;
         int used = 0, refused = 0;
-        heal.WasUsed += _ => used++;
-        heal.OnNotEnoughEnergy += () => refused++;
+        airstrike.WasUsed += _ => used++;
+        airstrike.OnNotEnoughEnergy += () => refused++;
         World.Type($"click {Slot}");
         for (int i = 0; i < 3; i++) World.RightClickOn(Vector3.zero);
         Assert.Equal(new[] { 2, 1 }, new[] { used, refused });

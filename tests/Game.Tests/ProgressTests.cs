@@ -11,8 +11,8 @@ public class ProgressTests
     public void J40_SaveAndLoad()
     {
         // A returning player's run saved with 130 parts and a piece of the map found: at the base the second item and power
-        // slots are bought; the first shows its two uses (its energy and a refill). The event day the piece offers is played,
-        // which saves the run: encrypted, with a backup.
+        // slots are bought; the first holds the airstrike, with its two uses shown (its energy and a refill). The event day the
+        // piece offers is played, which saves the run: encrypted, with a backup.
         World.StartRun(5);
         World.Type("mouse 0 0");
         World.ContinueSavedRun(run => { run.Parts = 130; run.FoundMapPieces = 1; run.HasEventChoice = true; });
@@ -20,15 +20,14 @@ public class ProgressTests
         foreach (var press in new[] { item + "#2", "Popup/Confirm", power + "#2", "Popup/Confirm" })
             World.Type($"hover {press}", "step 0.3", $"press {press}", "step 0.5");
         Assert.Contains("Text \"x2\"", World.Type($"show {power}/Refreshes"));
-        var held = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots.Select(s => s.EquippedContent?.Id).ToArray();
         World.Type("press Canvas/Base/Start", "step 1", "press Canvas/Missions/Cards/MissionCard(Clone)", "step 8");
         var path = Path.Combine(World.DataPath, "ddsave");
         Assert.StartsWith("--c|--", File.ReadAllText(path));
         Assert.True(File.Exists(path + ".back"));
 
         // The program starts again: in the menu's encyclopedia a skin code is entered. It starts once more: the skin is
-        // there, and the run continued holds its team's weapons, its item and power slots with the medkit and what the power
-        // slots held (the first still two uses), and the day summary its day.
+        // there, and the run continued holds its team's weapons, its item and power slots with the medkit and the airstrike
+        // (still two uses), and the day summary its day.
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         const string book = "Canvas/Encyclopedia Holder/";
@@ -44,8 +43,7 @@ public class ProgressTests
         Assert.Equal(2, Host.Scenes.WeaponInventory.EquipablesInInventory.Count());
         Assert.Equal(new[] { "medkit", null }, Host.Scenes.BaseItemSlots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>();
-        Assert.Equal(2, slots.UnlockedSlotCount);
-        Assert.Equal(held, slots.Slots.Select(s => s.EquippedContent?.Id));
+        Assert.Equal(new[] { "airstrike", null }, slots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
         Assert.Contains("Text \"x2\"", World.Type($"show {power}/Refreshes"));
         World.Type("press Day Summary Button", "step 1");
         Assert.Contains("DAY 1", World.Type("show Day Summary Holder/Day Summary/Scroll/Content/Day(Clone)/Day"));

@@ -10,7 +10,7 @@ public class WaveTests
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
-        World.StartRun(8);
+        World.StartRun(9);
         var spawned = new System.Collections.Generic.List<(StupidEnemy zombie, float time)>();
         EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
         var available = Object.FindObjectOfType<AvailableZombieManager>();
