@@ -28,8 +28,10 @@ public class RunTests
         for (int i = 0; i < 40 && !button.activeInHierarchy; i++) World.Type("step 1");
         Assert.True(recall.CooldownRemaining <= 0f);
 
-        // Pressed, the engine starts for three seconds, then the team is recalled: the survivors led to the truck board it,
-        // and once all are in the day is won.
+        // The team is led away from the truck (it may still stand by it, nothing having drawn it off). Pressed, the engine
+        // starts for three seconds, then the team is recalled: the survivors led to the truck board it, and once all are in
+        // the day is won.
+        World.HoldMouseOver(truck.transform.position + Vector3.up * 8f, 4f);
         World.Type("press Canvas/BackToTruckButton", "step 2");
         Assert.False(truck.IsRecalling);
         World.Type("step 1.5");
