@@ -114,7 +114,7 @@ public class PowerTests
     {
         // A returning player's run saved with 70 parts: at the base a spin of the slot machine of day events takes 50 parts and
         // doubles the price, one spin at a time.
-        World.StartRun(1);
+        World.StartRun(3);
         World.ContinueSavedRun(run => run.Parts = 70);
         var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;
