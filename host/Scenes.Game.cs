@@ -59,7 +59,6 @@ namespace Host
             var medkitPlus = BaseItem("medkit_plus");
             var medkit = BaseItem("medkit", medkitPlus);
             var dice = Power("dice");
-            var heal = Power("heal");
             var mapPowers = MapPowerIds.Select(Power).ToArray();
             var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
             ScriptableObject[] Stock(string list) => Get<AbstractScriptableObjectList>(MerchantStock, list).Objects<ScriptableObject>();
@@ -89,8 +88,6 @@ namespace Host
             // The base's prestige (first year 5 parts) and the run's day summary (it watches the game manager's missions).
             AddPrestige(null, 5);
             AddDaySummary(null, weapons);
-            // The base's slot machine of day events (the day-event manager finds the game manager), its reels a blank event.
-            AddSlotMachine(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank"));
             // The day's objectives' panel (the day's objectives come with the map's houses).
             AddDayObjectiveSystem();
             // J47: the meta objective slots' compact status and overview.
@@ -102,15 +99,18 @@ namespace Host
             AddCrateDrops(MapLootParts.gameObject);
             // The night missions (one mission of one star) under the HUD's canvas, with the reward overlay.
             AddNightMissions(GameObject.Find("Canvas").transform);
-            // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day event.
-            AddZombies();
+            // J14, J15, J16: the day's zombies (the kinds a run meets by threat) and the map missions' threat and day events.
+            var dayEvents = AddZombies();
+            // J21: the base's slot machine of day events (the day-event manager finds the game manager): its reels hold a blank
+            // event and the day events.
+            AddSlotMachine(dayEvents.Prepend(Set(ScriptableObject.CreateInstance<BlankEvent>(), "_id", "blank")).ToArray());
             CountKills(runRater);
             AddZombieEntries(); // J44: the kills unlock their kinds of zombie in the encyclopedia
             // J30-J33: the base's panels over the scene's team (its weapons, the survivors' portraits, upgrades with food, the
-            // leader and its boosts), a medkit in the base items with its slot, and two power slots with the dice and a heal
-            // to equip (the dice drawing among the powers with an effect on the map).
+            // leader and its boosts), the medkit's base item slots, and two power slots (the dice drawing among the powers with
+            // an effect on the map).
             AddBase(LeaderBoosts(weapons), BaseItems(medkit, medkitPlus), PowerSlots(2, dice, mapPowers));
-            NewRunKit(new[] { medkit }, dice, heal);
+            AddRunKit(save); // J02, J05: a new run's initial power and item (the specialization's or the day's), equipped
             // J26: the end of a run: the end-game panel, its rating panel and the experience rewarder, over the scene's run rater.
             AddEndGame(GameObject.Find("Canvas").transform, runRater, save);
             // J21, J23: the map's houses with the rescue of survivors (a weapon of the starting list into the base's weapons) and

@@ -7,17 +7,13 @@ public class DaysTests
 {
     static RAGameManager Game() => RAGameManager.FindInstance();
 
-    /// <summary>A run of seed 8, whose first house holds a piece of the map: its first day won with that house looted, the
-    /// next day's missions (the event missions of the first tier instead of the map) dealt at the base; the team.</summary>
-    static CharacterBehaviour[] WinDayWithMapPiece(out IMission[] events)
+    /// <summary>A returning player's run saved at the base with an event day to choose, this many map pieces found: Start deals
+    /// the event days of their tier.</summary>
+    static IMission[] EventDays(int pieces)
     {
-        World.StartRun(8);
-        World.StartDay();
-        Assert.True(World.LootAHouseAndDriveBack());
-        Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);
-        World.Type("step 3", "press Canvas/Base/Start", "step 1");
-        events = Game().GetAvailableMissions();
-        return Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.ToArray();
+        World.ContinueSavedRun(run => { run.FoundMapPieces = pieces; run.HasEventChoice = true; });
+        World.Type("press Canvas/Base/Start", "step 1");
+        return Game().GetAvailableMissions();
     }
 
     /// <summary>Presses the event's card and plays the day through its loading screen; how often the day's mission finished.</summary>
@@ -32,18 +28,27 @@ public class DaysTests
     [Fact]
     public void J28_BaseEventDay()
     {
-        var team = WinDayWithMapPiece(out var events);
-        Assert.Equal(2, events.Length);
-        var stats = team[0].Character.Stats;
-        int maxHealth = stats.MaxHealth;
-
-        Assert.Equal(1, PlayEvent(events, events.OfType<RestMission>().Single()));
-        Assert.Equal(maxHealth + 2, stats.MaxHealth);
-        Assert.Equal(maxHealth + 2f, stats.CurrentHealth);
+        // Two map pieces found: the second tier's cards. The give-weapon day brings a pistol of level 2 into the weapons and
+        // finishes at the base.
+        World.StartRun(2);
+        var events = EventDays(2);
+        var weapons = Host.Scenes.WeaponInventory.EquipablesInInventory.ToArray();
+        Assert.Equal(1, PlayEvent(events, events.OfType<GiveEquippable>().Single()));
+        var given = (InventoryWeapon)Assert.Single(Host.Scenes.WeaponInventory.EquipablesInInventory.Except(weapons));
+        Assert.Equal(2, given.BuildInformation.Level);
         Assert.False(RunStateFactory.Instance.HasEventChoice);
         Assert.Equal(GUIState.Base, GameObjectSingleton<GUIStateManager>.Instance.CurrentState);
         Assert.False(Game().WaveInfo.IsWaveRunning);
         Assert.DoesNotContain(Game().GetAvailableMissions(), m => m is GenericEventMission);
+
+        // All four found: the find-survivor day; a survivor of level 2 runs in from the left of the base, through its gate, and
+        // joins the team.
+        events = EventDays(4);
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        Assert.Equal(1, PlayEvent(events, events.OfType<FindSurvivorMission>().Single()));
+        var found = Assert.Single(Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam.Except(team));
+        Assert.Equal(2, found.Character.Stats.Level);
+        Assert.True(found.Position.x > Object.FindObjectOfType<BaseEntrance>().transform.position.x);
     }
 
     /// <summary>A day of the run played: the truck drives out, the team fights until the back-to-truck button is ready and
@@ -61,9 +66,14 @@ public class DaysTests
         World.StartRun(9);
         var open = World.Find("Canvas/NightMissions/Night Missions");
         Assert.False(open.activeInHierarchy); // offered once a day has been won
+        // The night missions' panels are hidden: their buttons take no press.
+        Assert.Contains("is hidden", World.Type("press Canvas/NightMissions/Selection/Next"));
         PlayDay();
         Assert.True(open.activeInHierarchy);
-        World.Type("press Canvas/NightMissions/Night Missions", "press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
+        // Shown, with no mission chosen: Next does nothing.
+        Assert.Contains("Preparation (hidden)", World.Type("press Canvas/NightMissions/Night Missions", "step 0.5", "press Canvas/NightMissions/Selection/Next",
+            "step 0.5", "show Canvas/NightMissions"));
+        World.Type("press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
             "press Canvas/NightMissions/Selection/Next", "press Canvas/NightMissions/Preparation/Available/CharacterSelectionButton(Clone)/Button");
         var sender = Object.FindObjectOfType<NightMissionSender>();
         var scout = sender.SelectedMission.AssignedCharacters.Single().Character.Stats;

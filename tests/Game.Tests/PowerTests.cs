@@ -1,4 +1,4 @@
-// Jobs J20, J21, J22: powers used on the map, the vending machine, the day's objectives.
+// Jobs J20, J21, J22: powers used on the map, the vending machine and the slot machine of day events, the day's objectives.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,16 +39,14 @@ public class PowerTests
     [Fact]
     public void J20_SlotPowerRefusedWithItsEnergySpent()
     {
-        // A new run's heal in its open power slot: on the map it heals twice a day (its energy, then the day's refill).
+        // A new run's airstrike in its open power slot: on the map it strikes twice a day (its energy, then the day's refill).
         World.StartRun(5);
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)";
-        foreach (var path in new[] { Slot, "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)#3" })
-            World.Type($"hover {path}", "step 0.3", $"press {path}", "step 0.5");
         World.StartDay();
-        var heal = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].MyUsable;
+        var airstrike = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots[0].MyUsable;
         int used = 0, refused = 0;
-        heal.WasUsed += _ => used++;
-        heal.OnNotEnoughEnergy += () => refused++;
+        airstrike.WasUsed += _ => used++;
+        airstrike.OnNotEnoughEnergy += () => refused++;
         World.Type($"click {Slot}");
         for (int i = 0; i < 3; i++) World.RightClickOn(Vector3.zero);
         Assert.Equal(new[] { 2, 1 }, new[] { used, refused });
@@ -101,51 +99,48 @@ public class PowerTests
         Assert.Equal(1, machine.CurrentStock.IndexOf(airdrop));
 
         // The airdrop bought (its button the second) leaves fewer parts than any other offer costs (at least 70).
-        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5");
         var parts = GameBalance.Instance.PartsBalance;
-        Assert.Equal(100f - airdrop.price, parts.Amount);
+        float before = parts.Amount; // 100, less any the day's event took before the machine opened (a base attack)
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#2", "step 0.5", "press Popup/Confirm", "step 0.5");
+        Assert.Equal(before - airdrop.price, parts.Amount);
         Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => ((SpecialPowerDefinition)p).Id == "airdrop");
 
         World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit: too few parts
         Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
         Assert.False(World.Find("Popup/Confirm").activeSelf);
         World.Type("press Popup/Cancel", "step 0.5");
-        Assert.Equal(100f - airdrop.price, parts.Amount);
+        Assert.Equal(before - airdrop.price, parts.Amount);
     }
 
     [Fact]
     public void J21_SlotMachineOfDayEvents()
     {
-        // A returning player's run saved with 45 parts: at the base a spin of the slot machine of day events (50 parts) is refused.
-        World.StartRun(7);
-        World.ContinueSavedRun(run => run.Parts = 45);
+        // A returning player's run saved with 70 parts: at the base a spin of the slot machine of day events takes 50 parts and
+        // doubles the price, one spin at a time.
+        World.StartRun(3);
+        World.ContinueSavedRun(run => run.Parts = 70);
         var slots = Object.FindObjectOfType<ModifierSlotMachine>();
         var parts = GameBalance.Instance.PartsBalance;
         int refused = 0;
+        AbstractGameEvent drawn = null;
         slots.NotEnoughParts += () => refused++;
+        slots.NewModifierRandomed += e => drawn = e;
+        World.Type("press SlotMachineButton", "press SlotMachineButton");
+        Assert.Equal(new[] { 0f, 20f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
+        // Its screen spins the reels for some seconds (of the real clock: the game steps on until the machine is playable), then
+        // shows the event drawn, a day event of the scene (not the blank), and the new price; played again, it refuses for too few parts.
+        var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
+        for (int i = 0; i < 20000 && !button.interactable; i++) World.Type("step 0.25");
+        var screen = World.Type("show SlotMachineUi");
+        Assert.IsNotType<BlankEvent>(drawn);
+        Assert.Contains($"currentModifierText \"{drawn.EventName}\"", screen);
+        Assert.Contains("Price \"100\"", screen);
         World.Type("press SlotMachineButton");
-        Assert.Equal(new[] { 1f, 45f }, new[] { refused, parts.Amount });
-
-        // A day's loot brought back makes enough: a spin takes 50 parts and doubles the price, one spin at a time; the event
-        // drawn (the scene's blank one) runs on the next day.
+        Assert.Equal(new[] { 1f, 20f }, new[] { refused, parts.Amount });
+        // The event drawn runs on the next map day, beside the card's own.
         var started = new System.Collections.Generic.List<AbstractGameEvent>();
         GameEventManager.Instance.EventStarted += started.Add;
         World.StartDay();
-        Assert.True(World.LootAHouseAndDriveBack());
-        Assert.DoesNotContain(started, e => e is BlankEvent);
-        World.Type("step 3");
-        var before = parts.Amount;
-        Assert.True(before >= 50f);
-        World.Type("press SlotMachineButton", "press SlotMachineButton");
-        Assert.Equal(new[] { 1f, before - 50f, 100f }, new[] { refused, parts.Amount, slots.CurrentPrice });
-        // Its screen spins the reels for some seconds, then shows the event drawn and the new price; played again, it refuses.
-        var button = World.Find("SlotMachineButton").GetComponent<UnityEngine.UI.Button>();
-        Assert.False(button.interactable);
-        for (int i = 0; i < 60 && !button.interactable; i++) { System.Threading.Thread.Sleep(250); World.Type("step 0.25"); }
-        Assert.Contains("Price \"100\"", World.Type("step 1", "show SlotMachineUi"));
-        World.Type("press SlotMachineButton"); // for too few parts
-        Assert.Equal(2, refused);
-        World.StartDay();
-        Assert.Contains(started, e => e is BlankEvent); // beside the map mission's own event
+        Assert.Contains(drawn, started);
     }
 }

@@ -10,7 +10,7 @@ public class WaveTests
     [Fact]
     public void J14_ZombiesSpawnAndGrow()
     {
-        World.StartRun(7);
+        World.StartRun(6);
         var spawned = new System.Collections.Generic.List<(StupidEnemy zombie, float time)>();
         EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
         var available = Object.FindObjectOfType<AvailableZombieManager>();
@@ -18,13 +18,19 @@ public class WaveTests
             .GroupBy(s => s.zombie.TypeStats.Id + "@" + s.zombie.Level).OrderBy(g => g.Key).Select(g => g.Key + "x" + g.Count()));
 
         // Day 1 at threat 0, a mission of normal threat: walkers only, at level 1; as the day begins the first spawn of 3,
-        // those on the map and those lurking, and the day event's runner; then 3 every 7.5 seconds.
+        // those on the map and those lurking; then 3 every 7.5 seconds.
+        var started = new System.Collections.Generic.List<AbstractGameEvent>();
+        GameEventManager.Instance.EventStarted += started.Add;
         World.StartDay();
         float start = spawned[0].time;
         Assert.Equal("walker", available.SelectedZombieTypes.Single().ZombieType.Id);
         Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)Game().MissionManager.SelectedMission).MapSettings.threatLevel);
         Assert.Equal("walker@1x6", Kinds(start, start + 0.1f));
-        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "runner");
+        // The day's card drew the day event of an attack on the base: it starts with the day (its banner shows it), and the
+        // truck holds a target that the zombies go for.
+        Assert.IsType<BaseAttackEvent>(Assert.Single(started));
+        Assert.Contains("Title \"Events/BaseAttack\"", World.Type("show Canvas/GameEvent"));
+        Assert.True(World.Find("Truck/BaseAttack/Target").activeInHierarchy);
         World.Type("step 12");
         Assert.Equal("walker@1x3", Kinds(start + 7f, start + 8f));
         Assert.Equal("", Kinds(start + 1f, start + 7f) + Kinds(start + 8f, start + 15f));
@@ -43,8 +49,8 @@ public class WaveTests
     [Fact]
     public void J27_FinalWave()
     {
-        // A returning player's run saved on the day its fourth map piece was found: the next day's cards are event days;
-        // after one, the final wave is dealt beside the maps.
+        // A returning player's run saved at the base the day its fourth map piece was found: the next day's cards are event
+        // days; after one, the final wave is dealt beside the maps.
         World.StartRun(2);
         World.ContinueSavedRun(run => { run.FoundMapPieces = 4; run.HasEventChoice = true; });
         World.Type("press Canvas/Base/Start", "step 1");
@@ -81,6 +87,7 @@ public class WaveTests
         StepUntil(() => alarmWentOff);
         Assert.True(alarmWentOff);
         Assert.DoesNotContain(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "boss");
+        World.PanTo(World.Find("BossRoom/Door/Lootable"));
         World.Type("click BossRoom/Door/Lootable");
         StepUntil(() => final.RoomIndex == 1);
         Assert.Equal(1, final.RoomIndex);
