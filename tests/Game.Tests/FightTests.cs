@@ -29,7 +29,7 @@ public class FightTests
     [Fact]
     public void J16_EnemiesAttack()
     {
-        World.StartRun(1);
+        World.StartRun(2);
         World.StartDay();
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         var hits = new List<IDamageDealer>();
