@@ -217,8 +217,10 @@ namespace Host
         public static BaseItemDefinition BaseItem(string id, BaseItemDefinition upgrade = null)
         {
             if (!sessionItems.TryGetValue(id, out var item))
+            {
                 sessionItems[id] = item = Set(Set(Set(ScriptableObject.CreateInstance<BaseItemDefinition>(), "id", id), "name", "items/" + id), "guid", id);
-            Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
+                Set(Set(item, "description", "items/" + id + "_description"), "flavourText", "");
+            }
             if (upgrade != null) Set(item, "upgrade", upgrade);
             return item;
         }
