@@ -115,11 +115,11 @@ namespace Host
             foreach (var room in rooms) room.gameObject.SetActive(false);
             var game = GameObject.FindObjectOfType<RAGameManager>();
             game.OnMissionSelected += () => { foreach (var room in rooms) room.gameObject.SetActive(game.MissionManager.SelectedMission is FinalWaveMission); };
-            GameObject.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
+            OnMapMade(spawn =>
             {
                 rooms[0].transform.SetPositionAndRotation(spawn.TransformPoint(first), spawn.rotation);
                 rooms[1].transform.SetPositionAndRotation(spawn.TransformPoint(second), spawn.rotation);
-            };
+            });
         }
 
         /// <summary>A factory room: its spawn point, a spawner (started by the room's event; the day's kinds of zombie) with one

@@ -320,7 +320,7 @@ namespace Host
         /// <summary>The map: a coordinator with one tile map generator and a bank of four street tiles, then (where none of them
         /// fits between its neighbours) the street ends and corners: a tile of each other mix of road and house sides; four
         /// blocks of houses are placed first, anywhere on the map. A mission of no size in tiles (the final wave) gets a map of
-        /// 5 by 5 tiles, deep enough from any edge for the factory's two rooms.</summary>
+        /// 5 by 5 tiles, deep enough from any edge for the factory's two rooms. The finished map is scaled by MapScale.</summary>
         static void BuildMap()
         {
             var tiles = new List<TilePrefab> {
@@ -341,7 +341,7 @@ namespace Host
             tileMap.firstPasses = new[] { new FirstPassPackage { GenerationCount = 4, possibleTiles = { house } } };
             tileMap.tileBank = new List<TilePrefabGroup> { new TilePrefabGroup { Tiles = tiles }, new TilePrefabGroup { Tiles = ends } };
             tileMap.TileSize = new Vector2(2.56f, 2.56f);
-            tileMap.finalScale = 1f;
+            tileMap.finalScale = MapScale;
             tileMap.GenerateEdgeTiles = true;
 
             var settings = ScriptableObject.CreateInstance<MapGenerationSettings>();
@@ -355,11 +355,28 @@ namespace Host
             var coordinator = map.AddComponent<MapGenerationCoordinator>();
             Set(coordinator, "settings", settings);
             Set(coordinator, "postProcessingGenerators", new MonoBehaviour[0]);
-            Set(coordinator, "finalScaling", 1f);
+            Set(coordinator, "finalScaling", MapScale);
             Set(coordinator, "placementLayerMask", (LayerMask)1);
             map.SetActive(true);
             Make("TileMap", null, typeof(TileMapGenerator));
             Make("AdjustMapToMission", null, typeof(AdjustMapToMission));
+        }
+
+        /// <summary>The scale of the finished map (its tiles and the coordinator's bounds): a tile of 2.56 units drawn at 5.12, so
+        /// that a map of normal size holds houses and roads more than 10 units from the truck (a rescued survivor's house, a
+        /// vending machine).</summary>
+        const float MapScale = 2f;
+
+        /// <summary>Has each map, once made and scaled (after the tile map's own handler), call <paramref name="place"/> with the
+        /// map's survivor spawn point.</summary>
+        static void OnMapMade(Action<Transform> place)
+        {
+            var coordinator = UnityEngine.Object.FindObjectOfType<MapGenerationCoordinator>();
+            coordinator.SurvivorSpawnDetermined += spawn =>
+            {
+                void Made() { coordinator.MapDoneLoading -= Made; place(spawn); }
+                coordinator.MapDoneLoading += Made;
+            };
         }
 
         /// <summary>A tile prefab of these up/down and left/right connections (see the other overload).</summary>

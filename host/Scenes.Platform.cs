@@ -153,7 +153,7 @@ namespace Host
         }
 
         /// <summary>The holidays' event on the map (J55): in a holiday's range, the game's GenericHolidayEvent shows its gift,
-        /// which stands a walk away from the survivors' spawn once the day's map is made; looted, three packs of 10 parts lie
+        /// which stands a walk into the map from the survivors' spawn once the day's map is made; looted, three packs of 10 parts lie
         /// around it.</summary>
         static void AddHolidayEvents()
         {
@@ -166,11 +166,11 @@ namespace Host
                 place.SetActive(false);
                 var gift = Make("Gift", place.transform, typeof(CircleCollider2D), typeof(SpriteRenderer));
                 gift.SetActive(false);
-                UnityEngine.Object.FindObjectOfType<MapGeneration.MapGenerationCoordinator>().SurvivorSpawnDetermined += spawn =>
+                OnMapMade(spawn =>
                 {
-                    place.transform.position = spawn.position + new Vector3(8f, 0f, 0f);
+                    place.transform.position = spawn.position + spawn.up * 14f; // into the map, 8 units past the truck's stop
                     place.SetActive(true);
-                };
+                });
                 Set(gift.AddComponent<ChristmasGift>(), "possibleContent", new[] { new LootContent { amount = 3, loot = parts } });
                 var special = Make(holiday.name + " Event", null).AddComponent<GenericHolidayEvent>();
                 Set(special, "holiday", holiday).onHolidayValid = new UnityEngine.Events.UnityEvent();

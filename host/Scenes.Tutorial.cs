@@ -53,12 +53,13 @@ namespace Host
             Ui("DayTimeMarker", GameObject.Find("Canvas/GameTime").transform, typeof(TutorialDayTimeMarker));
 
             var tile = Tile("TutorialBurger", ConnectionType.House, ConnectionType.House);
-            Set(Make("TruckSpawn", tile.transform, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
+            var content = Unscaled(tile);
+            Set(Make("TruckSpawn", content, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
             var graph = Make("Pathfinding", tile.transform, typeof(AstarPath)).GetComponent<AstarPath>().data.AddGraph(typeof(Pathfinding.GridGraph)) as Pathfinding.GridGraph;
-            graph.center = new Vector3(6.4f, -3.84f, 0f);
+            graph.center = new Vector3(6.4f, -3.84f, 0f) * MapScale; // over the whole scaled map
             graph.rotation = new Vector3(-90f, 0f, 0f); // the grid on the map's plane
-            graph.SetDimensions(40, 30, 0.5f);
-            var barricade = Make("CarBarricade", tile.transform, typeof(BoxCollider2D));
+            graph.SetDimensions(40, 30, 0.5f * MapScale);
+            var barricade = Make("CarBarricade", content, typeof(BoxCollider2D));
             barricade.SetActive(false);
             barricade.transform.localPosition = new Vector3(3.84f, 1.28f, 0f);
             var car = barricade.AddComponent<CarBarricade>();
@@ -67,15 +68,15 @@ namespace Host
             Set(destroyable, "damageImages", new Sprite[0]).onCompletelyDamaged = new UnityEngine.Events.UnityEvent();
             destroyable.onCompletelyDamaged.AddListener(car.RemoveBarricade);
             barricade.SetActive(true);
-            var composite = Make("Burger", tile.transform, typeof(RectTransform), typeof(MapGeneration.CompositePrefab));
+            var composite = Make("Burger", content, typeof(RectTransform), typeof(MapGeneration.CompositePrefab));
             composite.transform.localPosition = new Vector3(1.28f, 1.28f, 0f);
             var building = Ui("Burger Building", composite.transform, typeof(BurgerBuilding));
             ((RectTransform)building.transform).sizeDelta = new Vector2(2f, 1f);
             Make("LootableHouse", building.transform, typeof(LootableHouse)).GetComponent<LootableHouse>().ContainedPrefabs = new[] { MapLootParts.gameObject };
             Make("Door", building.transform, typeof(LootableHouseDoorTarget)).transform.localPosition = new Vector3(0f, -0.9f, 0f);
             Place(Make("Fog", composite.transform, typeof(RemoveFog)), Vector3.zero).SetActive(false);
-            Set(Place(Make("BurgerTrigger", tile.transform, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.BurgerBuilding);
-            foreach (var x in new[] { 8f, 10f }) Make("ZombieSpawn", tile.transform, typeof(TutorialZombieSpawnMarker)).transform.localPosition = new Vector3(x, 1.28f, 0f);
+            Set(Place(Make("BurgerTrigger", content, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.BurgerBuilding);
+            foreach (var x in new[] { 8f, 10f }) Make("ZombieSpawn", content, typeof(TutorialZombieSpawnMarker)).transform.localPosition = new Vector3(x, 1.28f, 0f);
             TutorialMap("secondTutorialMissionGenerators", new Vector2Int(5, 3), tile, new AbstractObjectiveDefinition[] { barricades, burger });
         }
 
@@ -113,7 +114,8 @@ namespace Host
             Set(Set(day, "moveToPositionObjective", move), "lootFirstHouseObjective", loot);
 
             var tile = Tile("TutorialHouse", ConnectionType.House, ConnectionType.House);
-            SurvivorHouse(tile.transform, null);
+            var content = Unscaled(tile);
+            SurvivorHouse(content, null);
             Set(tile.GetComponentInChildren<TutorialHouseSpawnMarker>(), "treatAsSurvivorHouse", false);
             var front = tile.GetComponentInChildren<DestroyIfNotFrontFacing>().transform;
             Object.DestroyImmediate(front.GetComponent<DestroyIfNotFrontFacing>()); // no house spawner's place
@@ -124,17 +126,26 @@ namespace Host
             var house = Make("LootableHouse", front, typeof(LootableHouse)).GetComponent<LootableHouse>();
             house.ContainedPrefabs = new[] { MapLootParts.gameObject, power.gameObject, item.gameObject };
             house.TimeNeeded = 2f;
-            Set(Make("TruckSpawn", tile.transform, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
-            var area = Place(Make("TargetArea", tile.transform, typeof(TargetArea), typeof(RemoveFog)), new Vector3(6.4f, 1.28f, 0f));
-            var tree = Place(Make("AirstrikeTree", tile.transform, typeof(TutorialAirstrikeTreeMarker), typeof(RemoveFog)), new Vector3(3.84f, 0.2f, 0f));
+            Set(Make("TruckSpawn", content, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
+            var area = Place(Make("TargetArea", content, typeof(TargetArea), typeof(RemoveFog)), new Vector3(6.4f, 1.28f, 0f));
+            var tree = Place(Make("AirstrikeTree", content, typeof(TutorialAirstrikeTreeMarker), typeof(RemoveFog)), new Vector3(3.84f, 0.2f, 0f));
             foreach (var fog in new[] { area, tree }) fog.GetComponent<RemoveFog>().enabled = false;
-            Set(Place(Make("AirstrikeTrigger", tile.transform, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.AirstrikeTrees);
+            Set(Place(Make("AirstrikeTrigger", content, typeof(TutorialAreaTrigger)), new Vector3(1.28f, 0.2f, 0f)).GetComponent<TutorialAreaTrigger>(), "type", TutorialAreaTrigger.TutorialTriggerType.AirstrikeTrees);
             TutorialMap("firstTutorialMissionGenerators", new Vector2Int(5, 3), tile, new AbstractObjectiveDefinition[] { move, loot });
 
             var truck = Object.FindObjectOfType<SurvivorTruck>().transform;
             var button = Make("BackToTruckButton", truck, typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(BackToTruckButton)).GetComponent<BackToTruckButton>();
             Set(Set(button, "button", button.GetComponent<UnityEngine.UI.Button>()), "canvasGroup", button.GetComponent<CanvasGroup>());
             button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(button.HandlePressFromSelf);
+        }
+
+        /// <summary>A child of a tutorial tile that holds its parts at their drawn size, the map's scale undone: the tutorial's
+        /// distances (the team's reach at the barricade, the zombies' walk) stay as the tutorial has them.</summary>
+        static Transform Unscaled(TilePrefab tile)
+        {
+            var content = Make("Content", tile.transform).transform;
+            content.localScale = Vector3.one / MapScale;
+            return content;
         }
 
         /// <summary>A trigger (a kinematic body, so that the team walking in is reported) at the position, under the tile.</summary>

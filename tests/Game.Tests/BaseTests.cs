@@ -186,15 +186,17 @@ public class BaseTests
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots;
         Assert.Equal(new[] { null, "dice" }, slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
 
-        // On the map the dice is the day's power, the heal. Its portrait clicked selects it, which a right click uses there for
-        // its slot's energy: the hurt team is healed.
+        // On the map the dice is the day's power, the heal. The team gathered, the portrait clicked selects it, which a right
+        // click uses there for its slot's energy: the hurt team is healed.
         World.StartDay();
         Assert.Equal("heal", slots[1].EquippedContent.Id);
         Assert.Contains("Text \"x2\"", World.Type($"show {Slot}#2/Refreshes")); // two uses: the energy and a refill
         var hurt = team.Select(s => s.Character.Stats.CurrentHealth).ToArray();
-        World.Type($"click {Slot}#2");
         var looter = Object.FindObjectOfType<CurrencyLooter>(); // a click on loot (a tree, a grave...) loots it instead
-        World.RightClickOn(team.Select(s => s.Position).First(p => looter.LootAtPosition(p).Length == 0));
+        var place = team.Select(s => s.Position).First(p => looter.LootAtPosition(p).Length == 0);
+        World.HoldMouseOver(place, 3f); // the team gathered there
+        World.Type($"click {Slot}#2");
+        World.RightClickOn(place);
         World.Type("step 2"); // 50 a second around the place
         Assert.All(team.Zip(hurt), s => Assert.True(s.First.Character.Stats.CurrentHealth >= s.Second + 75));
         // The slot's energy shows on its portrait, full again by the day's refill, none left to come.

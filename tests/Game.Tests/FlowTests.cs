@@ -104,13 +104,14 @@ public class FlowTests
         World.Type($"press {Portrait}", "step 0.5", $"press {Weapon}", "step 0.5", $"press {Portrait}", "step 0.5", $"press {Weapon}#2", "step 0.5");
         Hint("base2_next_mission");
 
-        // The second day: the teacher shows the barricade; the team's attack held on it clears it (a survivor hurt, the teacher
+        // The second day: the teacher shows the barricade; the team led towards it, its attack held on it clears it (a survivor hurt, the teacher
         // shows the healing); at the burger building's door the teacher shows it, a survivor loots it, and the objectives
         // done, the truck's button takes the team back.
         ChooseFirstMission();
         Assert.Equal(TutorialState.SecondMap, tutorial.currentState);
         Hint("game2_barricade");
         var car = Object.FindObjectOfType<CarBarricade>();
+        World.HoldMouseOver(car.transform.position, 2f); // the team led towards it, into its reach
         World.PanTo(car.gameObject);
         var at = Camera.main.WorldToScreenPoint(car.transform.position);
         World.Type(System.FormattableString.Invariant($"mouse {at.x} {at.y}"), "action AttackPosition down");

@@ -35,7 +35,7 @@ public class LootTests
     public void J18_Loot()
     {
         // An airdrop day: its crate lands on one of the map's crate spawn points away from the truck.
-        World.StartRun(5);
+        World.StartRun(7);
         Day("MISSIONS/AIRDROP");
         World.Type("step 1"); // the map loot's parts lie in some of the bins; the others are no containers any more
         var crate = Assert.Single(Object.FindObjectsOfType<LootableCrate>());
