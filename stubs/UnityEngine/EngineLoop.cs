@@ -13,7 +13,8 @@
 //       Steps frames of deltaTime until that many seconds of real time have passed.
 //   UnityEngine.EngineLoop.Reset()
 //       Ends the session for tests: destroys every object of every loaded scene, DontDestroyOnLoad ones included
-//       (prefabs made with CreatePrefab and Resources registrations stay), drops pending loads, destroys, coroutines,
+//       (prefabs made with CreatePrefab stay usable, but as in a new program Resources.FindObjectsOfTypeAll no longer
+//       finds them; Resources registrations stay), drops pending loads, destroys, coroutines,
 //       sceneLoaded listeners and fed Input, resets Time, rereads PlayerPrefs on next use and leaves one empty active
 //       scene. Scene builders stay registered.
 //   UnityEngine.EngineLoop.CreatePrefab(string name) / MakePrefab(GameObject root)
@@ -133,6 +134,7 @@ namespace UnityEngine
             coroutines.Clear();
             behaviours.Clear();
             GameObject.Compact();
+            GameObject.ForgetPrefabs();
             time = unscaledTime = fixedTime = 0;
             fixedSteps = 0;
             phase = Phase.None;

@@ -42,6 +42,9 @@ namespace UnityEngine
 
         internal static void Compact() => all.RemoveAll(g => g.destroyed);
 
+        // Stops finding the prefabs made so far (they stay usable), so that finds do not walk every earlier session's.
+        internal static void ForgetPrefabs() => all.RemoveAll(g => g.transform.root.gameObject.sceneField == SceneData.Assets);
+
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
