@@ -129,6 +129,8 @@ namespace Host
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
             AddTutorial();
+            // The HUD's info bubbles, readouts and visibility rules (Scenes.Hud.cs).
+            AddHud(weapons);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
@@ -153,6 +155,7 @@ namespace Host
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
             AddHealthBar(prefab); // J50: sized by the health-bar display setting
+            AddSurvivorHud(prefab); // J15: its ammo and its reloading bubble
             return prefab;
         }
 

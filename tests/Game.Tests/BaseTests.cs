@@ -55,6 +55,11 @@ public class BaseTests
         World.Type($"press {PortraitOf(team[0])}", "step 0.5", $"press {Card}#2", "step 0.5", "press Popup/Confirm", "step 0.5");
         Assert.Contains("amountField \"0\"", World.Type("show BaseUI/Canvas/PartsBalance"));
         Assert.All(Host.Scenes.WeaponInventory.EquipablesInInventory, w => Assert.True(((InventoryWeapon)w).IsRepaired));
+
+        // The base's close button closes the open panels.
+        Assert.True(World.Find("BaseUI/Canvas/WeaponInventoryPanel").activeSelf);
+        World.Type("press BaseUI/Canvas/CloseAllButton", "step 0.5");
+        Assert.False(World.Find("BaseUI/Canvas/WeaponInventoryPanel").activeSelf);
     }
 
     [Fact]
@@ -202,5 +207,11 @@ public class BaseTests
         // The slot's energy shows on its portrait, full again by the day's refill, none left to come.
         Assert.Contains("Energy \"10\"", World.Type($"show {Slot}#2"));
         Assert.DoesNotContain("Text", World.Type($"show {Slot}#2/Refreshes"));
+        // Pointed at on the map, a survivor's portrait takes the heal key: 50 health to it for the basic energy.
+        var stats = team[0].Character.Stats;
+        float before = stats.CurrentHealth;
+        World.Type($"hover {PortraitOf(team[0])}", "action UseHeal", "step 0.5");
+        Assert.Equal(System.Math.Min(before + 50, stats.MaxHealth), stats.CurrentHealth);
+        Assert.Contains("Energy \"0\"", World.Type("show Canvas/EnergyBar"));
     }
 }

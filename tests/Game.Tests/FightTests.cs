@@ -1,6 +1,7 @@
 // Jobs J15, J16: fights on the map between the starting team and the day's zombies.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,12 @@ public class FightTests
         for (int i = 0; i < team.Length; i++)
             Assert.InRange(team[i].Character.Stats.Experience - experience[i], kills.Where(k => k.killer == (IDamageDealer)team[i]).Sum(k => (int)k.zombie.RewardPoints), 100);
         Assert.All(team, s => Assert.True(s.Character.Stats.CurrentHealth > 100));
+
+        // Each survivor shows the ammo left in its pistol's clip; one whose clip is spent shows its reload in a bubble that fills.
+        string Reloading() => team.Select(s => World.Type("show " + World.PathOf(s.gameObject)))
+            .FirstOrDefault(shown => shown.Contains("ReloadingInfoBubble") && Regex.IsMatch(shown, @"Ammo\s+Fill \[bar 0\]")) ?? "";
+        for (int i = 0; i < 40 && Reloading() == ""; i++) World.Type("step 0.25");
+        Assert.Matches(@"ReloadingInfoBubble\s+fillImage \[bar [\d.]+\]", Reloading());
     }
 
     [Fact]

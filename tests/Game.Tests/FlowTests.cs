@@ -166,6 +166,10 @@ public class FlowTests
         dispatcher.OnFinishedReturning += () => returned++;
         var basePosition = truck.transform.position;
         Assert.All(game.GetAvailableMissions(), m => Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)m).MapSettings.threatLevel));
+        // At the base the HUD shows the coming day's number; the day's time and the view's truck button show on the map only.
+        Assert.Contains("Number \"1\"", World.Type("show Canvas/DayNumber"));
+        Assert.False(World.Find("Canvas/GameTime").activeSelf);
+        Assert.False(World.Find("Canvas/TruckViewButton").activeSelf);
 
         // Out: the mission chosen, the survivors jump in, the truck drives off, and under the loading screen the map is made.
         ChooseFirstMission();
@@ -183,6 +187,7 @@ public class FlowTests
         Assert.True(Vector3.Distance(truck.transform.position, map.SurvivorSpawnPoint.position) <= truck.MapMoveDistance + 0.01f);
         Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
         Assert.True(camera.CurrentSetting.allowPanAfter);
+        Assert.True(World.Find("Canvas/GameTime").activeSelf);
         var arrivedAt = truck.transform.position;
         bool OnScreen() { var p = Camera.main.WorldToScreenPoint(World.Find("Truck/Target").transform.position); return p.x > 0 && p.y > 0 && p.x < Screen.width && p.y < Screen.height; }
         Assert.True(OnScreen()); // the map's view starts at the truck
@@ -206,6 +211,7 @@ public class FlowTests
         EngineLoop.Run(0.5f);
         Assert.All(team, s => Assert.False(s.IsVisible));
         Assert.NotEqual(arrivedAt, truck.transform.position);
+        Assert.Contains("Base (hidden)", World.Type("show Canvas/Base")); // the base's start panel, until the truck is back
         bool unloaded = false;
         truck.OnStartedUnloadingCharacters += () => unloaded = true;
         for (int i = 0; i < 600 && !unloaded; i++) EngineLoop.Step(1f / 60f);
@@ -214,6 +220,9 @@ public class FlowTests
         Assert.Equal(GUIState.Base, gui.CurrentState);
         Assert.Equal("Base View", camera.CurrentSetting.cameraTarget.name);
         Assert.True(start.TruckIsInBase);
+        Assert.Contains("Start [button]", World.Type("show Canvas/Base"));
+        Assert.Contains("Number \"2\"", World.Type("show Canvas/DayNumber"));
+        Assert.False(World.Find("Canvas/TruckViewButton").activeSelf);
         Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
         Assert.True(Vector3.Distance(truck.transform.position, basePosition) < 10f);
 

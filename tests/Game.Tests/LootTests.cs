@@ -67,8 +67,12 @@ public class LootTests
         World.StartDay();
         var medkits = new System.Collections.Generic.List<HealLoot>();
         var house = Object.FindObjectsOfType<LootableHouse>().Single(h => h.ContainedPrefabs.Any(p => p.name == "MapPiece"));
-        Loot(house);
+        World.PanTo(house.gameObject);
+        World.Type("click " + World.PathOf(house.gameObject));
+        for (int i = 0; i < 80 && Host.Scenes.RunMapPieces().CurrentPieces == 0; i++) World.Type("step 0.5");
         Assert.Equal(1, Host.Scenes.RunMapPieces().CurrentPieces);
+        // The piece found shows in the HUD's bubble of items found.
+        Assert.Contains("itemNameField \"MAP PIECE 1\"", World.Type("step 0.5", "show Canvas/ItemFoundInfoBubble"));
         for (int i = 0; i < 60 && !medkits.Any(m => m.WasLootet); i++)
         {
             World.Type("step 1");
@@ -94,6 +98,7 @@ public class LootTests
         Loot(house);
         Assert.True(house == null);
         var rescued = Assert.Single(team.AliveSurvivorsInTeam.Except(before));
+        Assert.True(World.Find("BaseUI/Canvas/NewSurvivorInfoBubble").activeInHierarchy, World.Type("show BaseUI/Canvas") + System.IO.File.ReadAllText("/tmp/hud_log.txt")); // by the new survivor's portrait
         Assert.Contains(rescued.Character, RunStateFactory.Instance.Characters);
         Assert.NotNull(rescued.Character.Stats.WeaponItemSlot);
     }

@@ -31,9 +31,17 @@ public class PowerTests
         airstrike.OnNotEnoughEnergy += () => refused++;
         World.RightClickOn(Vector3.zero);
         Assert.Equal(1, refused);
-        World.Type("step 10");
+        for (int i = 0; i < 24 && energy.AvailableTokens < 10; i++) World.Type("step 0.5");
+        World.Type("step 0.5");
         Assert.Equal(10, energy.AvailableTokens);
         Assert.Contains("fill (not drawn)", World.Type("show BasicPowers/UsableToggle(Clone)/Cooldown")); // ready
+        // Full again, the energy shows its bubble; its bar, the airstrike still selected, shows behind the fill the part a
+        // strike takes: all of it.
+        Assert.True(World.Find("Canvas/EnergyFullInfoBubble").activeInHierarchy);
+        var bar = World.Type("show Canvas/EnergyBar");
+        Assert.Contains("Energy \"10\"", bar);
+        Assert.Contains("Background [bar 1]", bar);
+        Assert.Contains("Fill [bar 0]", bar);
     }
 
     [Fact]

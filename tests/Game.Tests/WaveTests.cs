@@ -35,9 +35,27 @@ public class WaveTests
         Assert.Equal("walker@1x3", Kinds(start + 7f, start + 8f));
         Assert.Equal("", Kinds(start + 1f, start + 7f) + Kinds(start + 8f, start + 15f));
 
-        // A later day of the run, at threat 5 (its next iteration): the runner joins the kinds, and the day's zombies come
-        // at level 6.
-        World.ContinueSavedRun(run => run.ThreatLevel = 5);
+        // The run saved at the base before its fourth day: back from that day (its third card's, of normal threat) the threat
+        // rises by 5 (its next iteration). A bubble over the paused base shows it risen from 1 to 6 until its button dismisses it.
+        World.ContinueSavedRun(run => run.CurrentDay = 3);
+        World.Type("press Canvas/Base/Start", "step 1", "press Canvas/Missions/Cards/MissionCard(Clone)#3");
+        for (int i = 0; i < 30 && !Game().WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("step 3");
+        World.BackToTruck();
+        const string Bubble = "BaseUI/Canvas/ZombieStrengthenInfoBubble";
+        for (int i = 0; i < 40 && !World.Find(Bubble + "/clickableButton").activeInHierarchy; i++) World.Type("step 0.5");
+        var risen = World.Type("show " + Bubble);
+        Assert.Contains("newLevelField \"6\"", risen);
+        Assert.Contains("oldLevelField \"1\"", risen);
+        Assert.Contains("increasedObject", risen);
+        Assert.DoesNotContain("decreasedObject", risen);
+        Assert.Equal(0f, Time.timeScale);
+        World.Type($"press {Bubble}/clickableButton", "step 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(World.Find(Bubble).activeInHierarchy);
+
+        // The fifth day, at threat 5: the runner joins the kinds, and the day's zombies come at level 6.
+        World.Type("step 12");
         spawned.Clear();
         EnemySpawnObserver.Instance.SpawnedDamagable += d => spawned.Add(((StupidEnemy)d, Time.time));
         World.StartDay();
@@ -62,6 +80,7 @@ public class WaveTests
         Game().GameFinished += won => finished = won;
         World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#4", "step 8");
         Assert.True(final.FinalWaveActivated);
+        Assert.False(World.Find("Canvas/GameTime").activeSelf); // no day's time in the final wave
         // The player keeps the horde off the team: the airstrike (it spares the survivors), each time its energy is full, on
         // the thickest group of zombies near the team (or anywhere, while none is near).
         var airstrike = Object.FindObjectOfType<ClickerUsable>(true);
