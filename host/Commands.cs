@@ -304,6 +304,8 @@ namespace Host
             if (image != null && !image.enabled) shown += " (not drawn)";
             // A bar: a filled image, or one whose fill the game moved (its image is a filled one in the engine's scene).
             else if (image != null && (image.type == Image.Type.Filled || image.fillAmount < 1f)) shown += $" [bar {image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)}]";
+            // Or one the game stretches on its width alone (a weapon's stat bars).
+            else if (image != null && t.localScale.x != 1f && t.localScale.y == 1f) shown += $" [bar {t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture)}]";
             var camera = t.GetComponent<Camera>();
             if (camera != null) shown += $" [zoom {camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)}]";
             var dropdown = t.GetComponent<TMPro.TMP_Dropdown>();

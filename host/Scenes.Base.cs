@@ -43,11 +43,11 @@ namespace Host
             Set(Make("LeaderManager", root, typeof(LeaderManager)).GetComponent<LeaderManager>(), "filteredBuffList",
                 Set(ScriptableObject.CreateInstance<LeaderBoostEffectList>(), "objects", (ScriptableObject[])leaderBuffs));
             var comparison = Ui("WeaponComparisonBubble", canvas, typeof(CanvasGroup));
-            Fill(WithModLines(comparison.AddComponent<PopupWeaponDisplay>()));
+            Fill(WithStatBars(WithModLines(comparison.AddComponent<PopupWeaponDisplay>())));
             Fill(comparison.AddComponent<WeaponComparisonBubble>());
             var bubble = Ui("CharacterInfoBubble", canvas, typeof(CanvasGroup));
             Fill(bubble.AddComponent<PopupCharacterDisplay>());
-            Fill(WithModLines(bubble.AddComponent<PopupWeaponDisplay>()));
+            Fill(WithStatBars(WithModLines(bubble.AddComponent<PopupWeaponDisplay>())));
             Fill(bubble.AddComponent<WeaponStatComparer>());
             Fill(bubble.AddComponent<CharacterInfoBubble>());
             Set(UnityEngine.Object.FindObjectOfType<MerchantShop>(), "weaponInventory", WeaponInventory);

@@ -129,6 +129,7 @@ namespace Host
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
             AddTutorial();
+            AddRunModifiers(); // J02, J41: the run modifiers the specializations have opened act on the scene's parts
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of

@@ -46,6 +46,12 @@ public class BaseTests
         var compared = World.Type("show BaseUI/Canvas/WeaponComparisonBubble");
         Assert.Contains("weaponNameField \"WEAPONS/RIFLE\"", compared);
         Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(compared, "Mod\\(Clone\\)").Count);
+        // Both show the guns' stat bars (no melee ones): the pistol's attacks a second (2) pass the rifle's (1.5), its range
+        // (6) falls short of the rifle's (7), shown by its increase and decrease bars.
+        Assert.Matches("AttacksPerSecond\n.*\n *increaseBar \\[bar 0.53\\]\n *decreaseBar \\[bar 0\\]\n(.*\n){2} *value \"2\"", pointed);
+        Assert.Matches("Range\n.*\n *increaseBar \\[bar 0\\]\n *decreaseBar \\[bar 0.6\\]\n(.*\n){2} *value \"6\"", pointed);
+        Assert.Matches("Range\n *barFill \\[bar 0.6\\]\n(.*\n){4} *value \"7\"", compared);
+        Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(compared, "value \"").Count);
         Assert.Contains("INSUFFICIENT_SCRAP", World.Type($"press {Card}#3", "step 0.5", "show Popup"));
         World.Type("press Popup/Cancel", "step 0.5");
 

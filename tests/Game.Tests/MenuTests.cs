@@ -29,7 +29,7 @@ public class MenuTests
         World.Fresh();
         var errors = MenuTestsErrors.Collect();
         World.ReturningPlayer();
-        ((ES3SaveFile)SaveFactory.SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(2, 0)); // hard is open
+        ((ES3SaveFile)SaveFactory.SaveFile).ES.Save("runSpecializationProgress_standard", new Leveling(14, 0)); // hard and every run modifier open
         SaveFactory.CryptedSaveFile.SetInt("totalWins", 1); // a run won: chaos is open
         World.Load(Host.Scenes.MainMenu);
 
@@ -51,10 +51,30 @@ public class MenuTests
         // Back to the menu; normal and standard, whose run starts with its initials, the airstrike and the medkit, in the first slots.
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 2");
         World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)", "step 0.5");
-        Assert.Equal(4, World.Find("Canvas/Meta Tree/Scroll/Viewport/Content").transform.childCount);
+        Assert.Equal(15, World.Find("Canvas/Meta Tree/Scroll/Viewport/Content").transform.childCount); // its initials, heal, medkit+, 11 run modifiers
         World.Type("press Canvas/Meta Tree/confirmButton", "step 2");
         AssertRun("normal", "standard");
         Assert.Equal(("POWERS/AIRSTRIKE", "ITEMS/MEDKIT"), FirstSlots());
+
+        // Its run modifiers, all open at its level, act on the run: one survivor, with 10 less maximum health than a leader's
+        // 210; a weapon's repair 5 parts dearer; the airstrike's energy 1.5 times its price; the merchant's and vending
+        // machines' offers drawn reduced; half the chance of an airdrop's crate; one more kind of zombie a threat level (two); two
+        // mission cards. On the map the houses take 1.5 times their 2 seconds to search and the zombies come a level higher.
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+        Assert.Equal(200, Assert.Single(team).Character.Stats.MaxHealth);
+        Assert.Equal(15f, ((InventoryWeapon)Assert.Single(Host.Scenes.WeaponInventory.EquipablesInInventory)).RepairCost);
+        Assert.Equal(15, GameObject.Find("Basic").GetComponentInChildren<Usable>(true).RequiredAmountOfTokens);
+        Assert.True(Host.Scenes.MerchantStock.DrawReduced);
+        Assert.Equal(0.5f, Object.FindObjectOfType<LootCrateSpawner>().SpawnChance);
+        Assert.Equal(2, Object.FindObjectOfType<AvailableZombieManager>().AmountForIterations);
+        World.StartDay();
+        Assert.Equal(2, World.Find("Canvas/Missions/Cards").transform.childCount);
+        Assert.All(Object.FindObjectsOfType<LootableHouse>(), h => Assert.Equal(3f, h.TimeNeeded));
+        StupidEnemy[] zombies = null;
+        for (int i = 0; i < 20 && (zombies = Object.FindObjectsOfType<StupidEnemy>()).Length == 0; i++) World.Type("step 0.5");
+        World.Type("step 0.5"); // the level is raised a quarter second after the spawn
+        Assert.All(zombies, z => Assert.Equal(2, z.Level));
+        Assert.NotEmpty(zombies);
         Assert.True(errors.Count == 0, string.Join("\n", errors));
     }
 

@@ -116,13 +116,21 @@ public class MetaTests
         Assert.Equal(score, Total() - experience);
 
         // The program starts again: the XP is kept, level 2 reached (New Run offers the hard difficulty); the meta tree shows
-        // it and its level-2 node open.
+        // it (1 of its 13 unlockables) and its level-2 node open.
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         leveling = GameObjectSingleton<RunSpecializationSelection>.Instance.CurrentRunSpecialization.Leveling;
         Assert.Equal(score, Total());
-        Assert.Contains("numberField \"1/2\"", World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "show Canvas/Meta Tree/Toggles/Path(Clone)"));
+        Assert.Contains("numberField \"1/13\"", World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Difficulty/Panel/Normal", "step 0.5", "show Canvas/Meta Tree/Toggles/Path(Clone)"));
         Assert.DoesNotContain("LockedOverlayField", World.Type("show Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#3"));
         Assert.Contains("LockedOverlayField", World.Type("show Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#4"));
+
+        // That node is a run modifier (a base item's upgrade costs 10 parts more), which the next run applies: the medkit's
+        // upgrade asks 60 parts.
+        var node = World.Type("hover Canvas/Meta Tree/Scroll/Viewport/Content/Node(Clone)#3", "step 0.5", "show Canvas/Encyclopedia Holder/Info Bubble");
+        Assert.Contains("TitleField \"MODIFIERS/UPGRADE_COST\"", node);
+        Assert.Contains("itemTypeField \"INTERFACE/TYPE_MODIFIER\"", node);
+        World.Type("press Canvas/Meta Tree/confirmButton", "step 2");
+        Assert.Contains("costField \"60\"", World.Type("hover BaseUI/Canvas/BaseSlotsPanel/content/BaseSlot(Clone)", "step 0.5", "show BaseUI/Canvas/BaseItemInfoBubble"));
     }
 }
