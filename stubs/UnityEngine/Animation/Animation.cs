@@ -25,7 +25,10 @@ namespace UnityEngine
         /// <summary>Animates a property ("m_Alpha", "m_Interactable"...) of the component of the type on the object at the path.</summary>
         public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) => curves.Add((relativePath, type, propertyName, curve));
         /// <summary>Sets the animated properties to their values at the time (a bool is on above 0.5).</summary>
-        public void SampleAnimation(GameObject go, float time)
+        public void SampleAnimation(GameObject go, float time) => SampleAnimation(go, time, null);
+
+        /// <summary>As SampleAnimation, keeping in <paramref name="before"/> each property's value before it was first animated.</summary>
+        internal void SampleAnimation(GameObject go, float time, Dictionary<(Component, System.Reflection.PropertyInfo), object> before)
         {
             foreach (var (path, type, property, curve) in curves)
             {
@@ -35,7 +38,9 @@ namespace UnityEngine
                 var name = property.StartsWith("m_") ? char.ToLowerInvariant(property[2]) + property.Substring(3) : property;
                 var member = type.GetProperty(name);
                 float value = curve.Evaluate(time);
-                if (member != null) member.SetValue(component, member.PropertyType == typeof(bool) ? (object)(value > 0.5f) : value);
+                if (member == null) continue;
+                if (before != null && !before.ContainsKey((component, member))) before[(component, member)] = member.GetValue(component);
+                member.SetValue(component, member.PropertyType == typeof(bool) ? (object)(value > 0.5f) : value);
             }
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Animator and its types: holds parameters, the state asked for and the speed. Of a controller's
 // states it knows those the host describes with RuntimeAnimatorController.AddState (the asset's "any state" transitions):
 // setting a parameter to a state's value enters it, and the player loop plays its clip's events and animated properties
-// (AnimationClip.SetCurve) as the engine would.
+// (AnimationClip.SetCurve) as the engine would; Rebind puts the animated properties back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -102,7 +102,7 @@ namespace UnityEngine
                     events = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(playing.events, e => e.time));
                     playingTime = 0f;
                     nextEvent = 0;
-                    playing.SampleAnimation(gameObject, 0f);
+                    playing.SampleAnimation(gameObject, 0f, animated);
                     return;
                 }
         }
@@ -112,7 +112,7 @@ namespace UnityEngine
             if (playing == null || !MediaClock.Live(this)) return true;
             playingTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
             var clip = playing;
-            clip.SampleAnimation(gameObject, playingTime);
+            clip.SampleAnimation(gameObject, playingTime, animated);
             while (playing == clip && nextEvent < events.Length && events[nextEvent].time <= playingTime)
                 gameObject.SendMessage(events[nextEvent++].functionName, null, SendMessageOptions.DontRequireReceiver);
             return true;
@@ -122,6 +122,7 @@ namespace UnityEngine
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly HashSet<int> triggers = new HashSet<int>();
+        readonly Dictionary<(Component, System.Reflection.PropertyInfo), object> animated = new Dictionary<(Component, System.Reflection.PropertyInfo), object>();
         readonly Dictionary<int, int> layerState = new Dictionary<int, int>();
         readonly Dictionary<int, float> layerStart = new Dictionary<int, float>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -200,7 +201,14 @@ namespace UnityEngine
         public string GetLayerName(int layerIndex) => "Base Layer";
         public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : (layerIndex == 0 ? 1f : 0f);
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
-        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); layerState.Clear(); playing = null; }
+        /// <summary>Back to the controller's defaults: no parameter set, no state playing, and the properties its clips animated
+        /// at their values from before.</summary>
+        public void Rebind()
+        {
+            floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); layerState.Clear(); playing = null;
+            foreach (var property in animated) if (property.Key.Item1 != null) property.Key.Item2.SetValue(property.Key.Item1, property.Value);
+            animated.Clear();
+        }
         public void Update(float deltaTime) { }
         public float playbackTime { get; set; } = -1f;
         public void StopPlayback() { }
