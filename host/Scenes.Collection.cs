@@ -21,9 +21,6 @@ namespace Host
             Set(transition, "text", Make("Text", transition.transform, typeof(Text)).GetComponent<Text>());
             var sound = ScriptableObject.CreateInstance<VariableSound>();
             Set(transition, "transitionSound", Set(sound, "sourceClips", new[] { AudioClip.Create("new year", 44100, 1, 44100, false) }));
-            // After the transition, which takes the year loaded at start as its first year.
-            var manager = Set(Make("Manager", holder.transform, typeof(PrestigeManager)).GetComponent<PrestigeManager>(), "basePartPriceForPrestige", basePrice);
-            Set(manager, "saveGameManager", Get(Object.FindObjectOfType<RAGameManager>(), "saveGameManager"));
             var panel = Make("Panel", holder.transform, typeof(Animator), typeof(PrestigePanel)).GetComponent<PrestigePanel>();
             Set(panel, "animator", panel.GetComponent<Animator>());
             Set(panel, "costText", Make("Cost", panel.transform, typeof(Text)).GetComponent<Text>());
@@ -31,6 +28,11 @@ namespace Host
             var year = Make("Year", holder.transform, typeof(Text), typeof(PrestigeLevelTextUI));
             Set(year.GetComponent<PrestigeLevelTextUI>(), "text", year.GetComponent<Text>());
             Make("Year Button", holder.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => panel.ShowPrestigePanel(true));
+            AddPrestigeReadouts(holder.transform); // J46, J05: the year's price, shake and counter; hidden on a daily run
+            // After the transition and the readouts, which take the year loaded at start as their first year.
+            var manager = Set(Make("Manager", holder.transform, typeof(PrestigeManager)).GetComponent<PrestigeManager>(), "basePartPriceForPrestige", basePrice);
+            Set(manager, "saveGameManager", Get(Object.FindObjectOfType<RAGameManager>(), "saveGameManager"));
+            AddPrestigeBadge(holder.transform); // J46: the year's badge, which shows the year loaded once the manager has set it
             holder.SetActive(true);
             return manager;
         }
@@ -61,6 +63,7 @@ namespace Host
             var zombies = Set(ScriptableObject.CreateInstance<ZombieTypeList>(), "objects", new ScriptableObject[] { walker });
             var categories = new System.Collections.Generic.List<EncyclopediaCategory> { Category("encyclopedia/skins", shownSkins), Category("encyclopedia/zombies", zombies),
                 Category("encyclopedia/achievements", Set(ScriptableObject.CreateInstance<AchievementList>(), "objects", AchievementEntries())) };
+            categories.AddRange(RunEntryCategories()); // J44: the weapons, items, powers and survivors a run meets
 
             // The info bubble beside the highlighted icon.
             var holder = Ui("Encyclopedia Holder", canvas);

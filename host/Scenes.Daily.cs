@@ -52,7 +52,9 @@ namespace Host
             var close = Make("Close", root.transform, typeof(Button)).GetComponent<Button>();
             close.onClick.AddListener(panel.HandleCancelButton);
             Set(panel, "CancelButton", close);
-            AddDailyBoard(root.transform, tween); // the panel stays inactive until it is opened, as a closed panel
+            AddDailyBoard(root.transform, tween);
+            root.SetActive(true);
+            panel.ClosePanel(true); // a closed panel: faded out, then inactive until it is opened
             Make("Daily", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
         }
 

@@ -129,6 +129,7 @@ namespace Host
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
             AddTutorial();
+            AddScreenReadouts(); // J44, J51: the mission vote's readouts, the encyclopedia's unlocks
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
@@ -166,9 +167,7 @@ namespace Host
             var skinList = RunPersistency().Skins;
             var skins = skinList.Objects<CharacterSkinDefinition>();
 
-            var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
-                _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
-            Set(pistol, "id", "pistol"); // its name's term: weapons/pistol
+            var pistol = Weapon("pistol"); // its name's term: weapons/pistol
             var pistolType = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol), "numOfModifiers", 1);
             pistolType.__SetGUID("pistol");
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());

@@ -69,6 +69,7 @@ namespace Host
             Set(continueButton.AddComponent<DefaultControllerButton>(), "priority", 2);
             Set(newRun.AddComponent<DefaultControllerButton>(), "priority", 1);
             PlaceColumn(canvas.transform, "Continue", "New Run", "Daily", "Encyclopedia Button", "Settings Button", "Credits", "Quit");
+            AddMenuReadouts(canvas.transform); // J05, J45, J52: the daily's new-day mark and time left, the streak warning, the shop's bonus
         }
 
         /// <summary>The menu's tutorial parts: the teacher's bubble (its speech bubbles on the left, right and center) and its

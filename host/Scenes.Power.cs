@@ -171,8 +171,7 @@ namespace Host
 
             AddPopup(tween);
 
-            var rifle = Set(GunInformation(new BaseWeaponStats { _damage = 20f, _range = 7f, _attacksPerSeconds = 1.5f, _ammoInClip = 6f,
-                _reloadDuration = 1.5f, _bulletSpeed = 20f, _precision = 95f, _damageType = DamageType.Kinetic }), "id", "rifle"); // named weapons/rifle
+            var rifle = Weapon("rifle"); // named weapons/rifle
             var weapon = Set(Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "rarity", rarity), "weaponType", rifle), "numOfModifiers", 2);
             weapon.__SetGUID("rifle");
             var power = Set(Power("airdrop"), "rarity", rarity);

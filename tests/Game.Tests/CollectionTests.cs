@@ -14,6 +14,9 @@ public class CollectionTests
         // than the 5 left, so paying again is refused.
         World.StartRun(5);
         World.ContinueSavedRun(run => run.Parts = 10);
+        // The year button shows the price and shakes, the year counter is marked ready: the parts pay for the year.
+        Assert.Contains("Price \"5\"", World.Type("show Prestige/Year Button"));
+        Assert.DoesNotContain("not drawn", World.Type("show Prestige/Year Button/Shake", "show Prestige/Year/Ready"));
         Assert.Contains("\"5\"", World.Type("press Prestige/Year Button", "step 0.5", "show Prestige/Panel/Cost"));
         World.Type("press Prestige/Panel/Upgrade", "step 0.5", "press Prestige/Panel/Upgrade", "step 0.5");
         Assert.Contains("\"13\"", World.Type("show Prestige/Panel/Cost"));
@@ -27,6 +30,8 @@ public class CollectionTests
         Assert.Equal(1, Object.FindObjectOfType<PrestigeManager>().CurrentPrestigeLevel);
         Assert.Contains("amountField \"5\"", World.Type("show BaseUI/Canvas/PartsBalance"));
         Assert.Contains("\"13\"", World.Type("press Prestige/Year Button", "step 0.5", "show Prestige/Panel/Cost"));
+        Assert.Contains("not drawn", World.Type("show Prestige/Year Button/Shake"));
+        Assert.Contains("Star", World.Type("show Prestige/Badge")); // the badge of year 1
 
         // The program starts again: the run continued is in year 1 with its 5 parts.
         World.Reboot();
@@ -71,6 +76,12 @@ public class CollectionTests
         Assert.False(World.Find(book + "leftPage/Encyclopedia Icon(Clone)/NewEntryBubble").activeSelf);
         Assert.False(World.Find(tab + "#2/New").activeSelf);
         Assert.Equal("ZOMBIES/WALKER", Text("Canvas/Encyclopedia Holder/Info Bubble/TitleField"));
+
+        // The weapons' tab holds the team's weapons met in the run: the pistols and the leader's rifle.
+        World.Type($"press {tab}#4", "step 1");
+        Assert.Equal("ENCYCLOPEDIA/WEAPONS", Text(book + "TitleField"));
+        Assert.Contains("2/2", Text(book + "unlockedAmountField"));
+        Assert.Equal("WEAPONS/PISTOL", Text("Canvas/Encyclopedia Holder/Info Bubble/TitleField"));
 
         // Back on the skins, a start skin clicked is chosen.
         World.Type($"press {tab}", "step 1", $"hover {book}rightPage/Encyclopedia Icon(Clone)", $"press {book}rightPage/Encyclopedia Icon(Clone)", "step 0.5");

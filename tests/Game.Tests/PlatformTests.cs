@@ -43,7 +43,9 @@ public class PlatformTests
 
         // The shop's purchase fails (unpaid): its loading sign goes, nothing is granted.
         World.Type("press Canvas/Open Shop", "step 1", "press Canvas/Shop/parts_tier_1", "step 0.5");
-        Assert.DoesNotContain("Loading", World.Type("show Canvas/Shop"));
+        var shop = World.Type("show Canvas/Shop");
+        Assert.DoesNotContain("Loading", shop);
+        Assert.Contains("First Purchase Bonus", shop); // still a first purchase's bonus
         Assert.Equal(parts, GameBalance.Instance.PartsBalance.Amount);
         Assert.True(InAppRewarder.CheckIfFirstPurchase());
     }
@@ -88,6 +90,9 @@ public class PlatformTests
             World.Type("press Canvas/Base/Start", "step 1");
             var cards = World.Find("Canvas/Missions/Cards").GetComponentsInChildren<MissionCard>();
             WaitFor(() => Array.Exists(chat.ToArray(), l => l.StartsWith("streamer: Type !vote")));
+            // While the chat votes the cards take no press, and the missions' header counts the voting's time down.
+            Assert.Contains("is hidden", World.Type("press Canvas/Missions/Cards/MissionCard(Clone)"));
+            Assert.Matches("Header \"VOTING IN PROGRESS \\(\\d+S\\)\"", World.Type("show Canvas/Missions/Header"));
             foreach (var line in new[] { "viewer1: !vote 2", "viewer1: !vote 1", "viewer2: !vote 9", "viewer3: !vote 2" })
                 TwitchChat.Type(line);
             WaitFor(() =>

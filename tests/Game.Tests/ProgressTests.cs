@@ -76,6 +76,7 @@ public class ProgressTests
         World.Reboot();
         World.Load(Host.Scenes.MainMenu);
         Assert.Contains(": 2\"", World.Type("show Canvas/Continue/Win Streak"));
+        Assert.Contains("Streak Warning", World.Type("show Canvas/New Run")); // a new run would end the streak
 
         // The run continued is lost: the streak ends; the rating's highscores button shows the score on the run's board.
         World.Type("press Canvas/Continue", "step 2");
