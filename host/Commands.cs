@@ -136,9 +136,10 @@ namespace Host
             if (target != null && !Reachable(target)) throw new ArgumentException($"'{path}' is hidden: a player can't reach it");
             var button = target?.GetComponent<Button>();
             var toggle = target?.GetComponent<Toggle>();
-            if (button != null) button.Press();
-            else if (toggle != null) toggle.Press();
-            else throw new ArgumentException($"no button or toggle at '{path}'");
+            if (button == null && toggle == null) throw new ArgumentException($"no button or toggle at '{path}'");
+            // As the engine's event system delivers a click: an exception thrown by its handler is logged, and play goes on.
+            try { if (button != null) button.Press(); else toggle.Press(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         /// <summary>Whether a player can reach the object: it is active, on no panel that isn't shown (a canvas group faded

@@ -80,9 +80,11 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away, half a
-        /// level's XP, a bundle of 50 parts and a loot crate), its sender, and the panels with their buttons ("Night Missions" opens the
-        /// choice, once a day has been won; "Next" the preparation, "Send" sends the chosen survivors, "Collect" closes the report and pays out).
+        /// <summary>Adds the night missions under the canvas: one mission ("scouting": of the stars given, two days away for one
+        /// survivor at most, half a level's XP, a bundle of 50 parts and a loot crate), its sender, and the panels with their buttons
+        /// ("Night Missions" opens the choice, once a day has been won, its text counting the survivors chosen or away, and takes no
+        /// press while they are away; "Next" the preparation, which shows the mission's modifiers; "Send", pressable once survivors
+        /// are chosen and every modifier allows the start, sends them; "Collect" closes the report and pays out).
         /// The reward overlay comes from the meta panels.</summary>
         public static NightMissionSender AddNightMissions(Transform canvas, int stars = 1)
         {
@@ -103,7 +105,8 @@ namespace Host
             Set(mission, "starDifficulty", stars);
             Set(mission, "weight", 1);
             Set(mission, "percentageXP", 0.5f);
-            Set(mission, "permanentModifiers", new System.Collections.Generic.List<AbstractNightMissionModifier> { ScriptableObject.CreateInstance<MissionDurationModifier>() });
+            var limit = Set(Set(ScriptableObject.CreateInstance<CharacterLimitModifier>(), "minCharacters", 0), "maxCharacters", 1);
+            Set(mission, "permanentModifiers", new System.Collections.Generic.List<AbstractNightMissionModifier> { ScriptableObject.CreateInstance<MissionDurationModifier>(), limit });
             Set(mission, "possibleRewardCombinations", new[] { new LootCrateType.WeightedRewardBundleDefinition { BundleDefinition = bundle, Weight = 1 } });
 
             var root = Make("NightMissions", canvas);
@@ -128,6 +131,10 @@ namespace Host
             Set(gui, "selectedMissionTarget", Make("Mission", preparation.transform).transform);
             Set(gui, "probabilityText", Make("Probability", preparation.transform, typeof(Text)).GetComponent<Text>());
             var send = Make("Send", preparation.transform, typeof(Button));
+            var modifiers = preparation.AddComponent<NightMissionModifierManager>();
+            Set(modifiers, "container", Make("Modifiers", preparation.transform).transform);
+            Set(modifiers, "displayPrefab", ModifierDisplayPrefab());
+            Set(modifiers, "missionPreperationNextButton", send.GetComponent<Button>());
             Set(gui, "missionNotification", notification.GetComponent<Animator>());
             Set(gui, "missionNotificationPanelContainer", Make("Mission", notification.transform).transform);
             Set(gui, "missionNotificationStatus", Make("Status", notification.transform, typeof(Text)).GetComponent<Text>());
@@ -135,6 +142,8 @@ namespace Host
             Set(gui, "nightMissionButtonPrefab", NightMissionButtonPrefab());
             Set(gui, "characterButtonPrefab", CharacterButtonPrefab());
             var open = Make("Night Missions", root.transform, typeof(Button));
+            Set(Set(open.AddComponent<NightMissionInitButton>(), "button", open.GetComponent<Button>()), "textField",
+                Make("Text", open.transform, typeof(Text)).GetComponent<Text>());
             Set(Set(open.AddComponent<ShowElementInCertainWaves>(), "minWaveVisible", 2), "maxWaveVisible", int.MaxValue); // from the first won day on
             root.SetActive(true);
 
@@ -185,6 +194,18 @@ namespace Host
             Set(button, "starIconFields", stars);
             Make("Toggle", prefab.transform, typeof(Toggle));
             return prefab;
+        }
+
+        /// <summary>A night mission's modifier in the preparation panel: its text, its icon and the cross shown while it keeps
+        /// the mission from starting.</summary>
+        static MissionModifierDisplay ModifierDisplayPrefab()
+        {
+            var prefab = EngineLoop.CreatePrefab("ModifierDisplay");
+            var display = prefab.AddComponent<MissionModifierDisplay>();
+            Set(display, "textField", Make("Text", prefab.transform, typeof(Text)).GetComponent<Text>());
+            Set(display, "icon", Make("Icon", prefab.transform, typeof(Image)).GetComponent<Image>());
+            Set(display, "notReadyIndicator", Make("Cross", prefab.transform, typeof(Image)));
+            return display;
         }
 
         /// <summary>A survivor's button in the preparation panel: portrait, level and the button.</summary>

@@ -69,15 +69,35 @@ public class DaysTests
         // The night missions' panels are hidden: their buttons take no press.
         Assert.Contains("is hidden", World.Type("press Canvas/NightMissions/Selection/Next"));
         PlayDay();
+        // The run continued at the base after its first won day: its missions are drawn when a day is won, so the press's handler
+        // throws; as in the engine, the exception is logged and play goes on, and the next won day offers the missions.
+        World.ContinueSavedRun(run => { });
+        open = World.Find("Canvas/NightMissions/Night Missions");
         Assert.True(open.activeInHierarchy);
+        var log = new System.Text.StringBuilder();
+        Application.LogCallback logged = (text, stack, type) => log.AppendLine(type + " " + text);
+        Application.logMessageReceived += logged;
+        World.Type("press Canvas/NightMissions/Night Missions", "step 0.5");
+        Application.logMessageReceived -= logged;
+        Assert.Contains("Exception System.NullReferenceException", log.ToString());
+        PlayDay();
         // Shown, with no mission chosen: Next does nothing.
         Assert.Contains("Preparation (hidden)", World.Type("press Canvas/NightMissions/Night Missions", "step 0.5", "press Canvas/NightMissions/Selection/Next",
             "step 0.5", "show Canvas/NightMissions"));
-        World.Type("press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
-            "press Canvas/NightMissions/Selection/Next", "press Canvas/NightMissions/Preparation/Available/CharacterSelectionButton(Clone)/Button");
+        // The mission chosen: the preparation shows its modifiers; Send with nobody chosen is refused and the panel stays.
+        var shown = World.Type("press Canvas/NightMissions/Selection/Scroll/Missions/NightMissionButton(Clone)/Toggle",
+            "press Canvas/NightMissions/Selection/Next", "step 0.5", "press Canvas/NightMissions/Preparation/Send", "step 0.5", "show Canvas/NightMissions/Preparation");
+        Assert.Contains("Takes 2 days", shown);
+        Assert.Contains("At most 1 survivor", shown);
+        Assert.DoesNotContain("Cross", shown);
+        Assert.DoesNotContain("Send [button]", shown);
         var sender = Object.FindObjectOfType<NightMissionSender>();
+        Assert.False(sender.ActiveMission);
+        World.Type("press Canvas/NightMissions/Preparation/Available/CharacterSelectionButton(Clone)/Button");
         var scout = sender.SelectedMission.AssignedCharacters.Single().Character.Stats;
         Assert.Equal("100%", World.Find("Canvas/NightMissions/Preparation/Probability").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Contains("1 survivor chosen", World.Type("show Canvas/NightMissions/Night Missions"));
+        Assert.Contains("Send [button]", World.Type("show Canvas/NightMissions/Preparation"));
         int level = scout.Level, experience = scout.Experience;
         World.Type("press Canvas/NightMissions/Preparation/Send");
         Assert.True(sender.ActiveMission);
@@ -85,6 +105,10 @@ public class DaysTests
         {
             Assert.True(scout.IsInMission);
             PlayDay();
+            if (day == 3) break;
+            // Away: the button says so and takes no press (no second mission).
+            Assert.Contains("1 survivor away on the mission", World.Type("show Canvas/NightMissions/Night Missions"));
+            Assert.False(open.GetComponent<UnityEngine.UI.Button>().interactable);
         }
         Assert.False(scout.IsInMission);
         Assert.True(scout.Level > level || scout.Experience > experience); // XP gained (a level reached counts from 0 again)
