@@ -114,6 +114,12 @@ public class MetaTests
         Assert.False(World.Find("Canvas/RatingPanel/hiddenContent/multipliersDivider") == null);
         int score = int.Parse(World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.Equal(score, Total() - experience);
+        // The end panel's XP bar shows the specialization's XP, now at level 2, with the level-up's bubble.
+        var bar = World.Type("show Canvas/EndGamePanel/Experience");
+        Assert.Contains($"experienceTextField \"{leveling.Experience}\"", bar);
+        Assert.Contains($"experienceNeededTextField \"/{leveling.expForLevel(2)}\"", bar);
+        Assert.Contains("currentLevelTextField \"LEVEL 2\"", bar);
+        Assert.Contains("originalLevelupParent\n    LevelUpBubble", bar.Replace("\r", ""));
 
         // The program starts again: the XP is kept, level 2 reached (New Run offers the hard difficulty); the meta tree shows
         // it and its level-2 node open.

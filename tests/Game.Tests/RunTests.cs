@@ -77,6 +77,12 @@ public class RunTests
         Assert.Equal(rater.FinalScore.ToString(), World.Find("Canvas/RatingPanel/content/FinalScore/scoreTextField").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.Equal(rater.FinalScore, Total() - experience);
         Assert.True(save.KeyExists("runSpecializationProgress_standard"));
+        // Beside the rating the fallen are listed, both of the team, with the day they died; the end panel shows the XP.
+        var fallen = World.Type("show Canvas/EndGameSurvivorPanel/content");
+        Assert.StartsWith("content\n  deadSurvivorsTitle\n", fallen.Replace("\r", ""));
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(fallen, "NameField \".* - 1</color>\"").Count);
+        Assert.DoesNotContain("(hidden)", fallen);
+        Assert.Contains($"experienceTextField \"{leveling.Experience}\"", World.Type("show Canvas/EndGamePanel/Experience"));
 
         // Back to the menu.
         World.Type("press Canvas/EndGamePanel/BackToMenuButton", "step 3");

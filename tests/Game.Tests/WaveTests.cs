@@ -105,5 +105,6 @@ public class WaveTests
         Assert.True(final.IsFinaLWaveWon());
         World.Type("step 8");
         Assert.True(World.Find("Canvas/EndGamePanel/victoryObject").activeSelf);
+        Assert.StartsWith("content\n  winningTeamTitle\n  Survivor(Clone)", World.Type("show Canvas/EndGameSurvivorPanel/content").Replace("\r", "")); // J26: the team
     }
 }
