@@ -50,6 +50,7 @@ namespace Host
             AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
+            AddItemKinds(); // J31: the base items of the game's item parts, in the merchant's stock
             AddWeaponMods(); // J30: the mods the starting team's and the merchant's weapon kinds roll
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
@@ -125,6 +126,7 @@ namespace Host
             AddHouseDrops(weapons);
             // J18, J19, J23: the map's bins, crate spawn points, billboards, trees and graves, the rescue and airdrop missions, the zombies' drops.
             AddMapLootPlaces();
+            AddItemEffects(weapons); // J31: the base items' parts, their equip effects and feedback
             // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
@@ -153,6 +155,7 @@ namespace Host
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
             AddHealthBar(prefab); // J50: sized by the health-bar display setting
+            AddItemParts(prefab); // J31: the base items' parts on each survivor
             return prefab;
         }
 

@@ -31,7 +31,7 @@ public class BaseSlotFiller : MonoBehaviour
             baseItemInventory.AddToInventory(item, false);
         }
         
-        var unlockedSlots = baseItemSlotManager.Slots.Where(t=>t.IsUnlocked).ToList();
+        var unlockedSlots = baseItemSlotManager.Slots.Where(t=>t.IsUnlocked && t.EquippedContent == null).ToList();
         var unequippedItems = baseItemInventory.EquipablesInInventory.Where(t=>!t.IsEquipped).ToList();
 
         while (unequippedItems.Count > 0 && unlockedSlots.Count != 0)

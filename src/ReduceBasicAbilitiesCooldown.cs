@@ -34,7 +34,7 @@ public class ReduceBasicAbilitiesCooldown : MonoBehaviour
         if (effectIsApplied == active)
             return;
 
-        var arr = FindObjectsOfType<Usable>().Where(u => energiesOfUsables.Contains(u.TokenType)).ToArray();
+        var arr = FindObjectsOfType<Usable>(true).Where(u => energiesOfUsables.Contains(u.TokenType)).ToArray();
         foreach (var usable in arr)
         {
             int amount = 0;

@@ -87,7 +87,7 @@ public class RemoveCostForBeginningOfWave : MonoBehaviour
 
     IEnumerator ActiveRoutine()
     {
-        usables = FindObjectsOfType<Usable>().Where(u => energiesOfUsables.Contains(u.TokenType)).ToArray();
+        usables = FindObjectsOfType<Usable>(true).Where(u => energiesOfUsables.Contains(u.TokenType)).ToArray();
 
         foreach (var usable in usables)
         {

@@ -131,7 +131,14 @@ public class BaseTests
     [Fact]
     public void J31_BaseItems()
     {
-        Continued(5, run => run.Parts = 100);
+        // A returning player's run holds, besides its medkit, three items found earlier; its survivors back hurt from the last day.
+        World.StartRun(5);
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+        var found = new[] { "heal_on_mission_start", "funnel", "remove_cost_for_beginning_of_wave" }.Select(id => new EquipableSerialization { equipableId = id });
+        save.Save("itemInventory", save.Load<EquipableSerialization[]>("itemInventory").Concat(found).ToArray());
+        World.Type("mouse 0 0");
+        World.ContinueSavedRun(run => { run.Parts = 190; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
+        var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         const string Slot = "BaseUI/Canvas/BaseSlotsPanel/content/BaseSlot(Clone)", Card = "BaseUI/Canvas/BaseItemInventoryPanel/content/BaseItemCard(Clone)";
         // The standard run's medkit sits in the open slot, the next slot shown locked: taken out (the empty card), the medkit's
         // effect stops; put back, it starts again.
@@ -146,13 +153,42 @@ public class BaseTests
         // The locked slot is bought for parts.
         Click(Slot + "#2");
         World.Type("press Popup/Confirm", "step 0.5");
-        Assert.Contains("amountField \"60\"", Parts());
+        Assert.Contains("amountField \"150\"", Parts());
         Assert.NotNull(World.Find(Slot + "#3")); // the two open ones and the next locked one
 
         // The equipped item pointed at, the upgrade action upgrades it: its upgraded form's effect joins in.
         World.Type($"hover {Slot}", "step 0.3", "action UpgradeBaseItem", "step 0.3", "press Popup/Confirm", "step 0.5");
         Assert.True(World.Find("BaseUI/Effect medkit_plus").activeSelf);
-        Assert.Contains("amountField \"10\"", Parts());
+        Assert.Contains("amountField \"100\"", Parts());
+
+        // The third slot bought, the three items found take the slots: the healing at the day's start, the funnel in place of
+        // the medkit, the free first seconds of the basic powers.
+        Click(Slot + "#3");
+        World.Type("press Popup/Confirm", "step 0.5");
+        Click(Slot + "#2");
+        Click(Card + "#2");
+        Click(Slot);
+        Click(Card + "#2");
+        Click(Slot + "#3");
+        Click(Card + "#3");
+        Assert.Equal(new[] { "funnel", "heal_on_mission_start", "remove_cost_for_beginning_of_wave" },
+            Host.Scenes.BaseItemSlots.Slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
+
+        // On the map the team starts the day healed; the first power slot shows two refills (the funnel's one more); the first
+        // ten seconds, counted down in the item feedback bar, the airstrike costs nothing: used twice, refused none.
+        World.StartDay();
+        Assert.All(team, s => Assert.Equal(s.Character.Stats.MaxHealth, s.Character.Stats.CurrentHealth));
+        Assert.Contains("Text \"x3\"", World.Type("show BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)/Refreshes"));
+        Assert.Contains("Text \"9\"", World.Type("show Canvas/ItemFeedback"));
+        var airstrike = World.Find("Basic/Airstrike").GetComponent<ClickerUsable>();
+        int refused = 0, used = 0;
+        airstrike.OnNotEnoughEnergy += () => refused++;
+        airstrike.WasUsed += _ => used++;
+        World.Type("press BasicPowers/UsableToggle(Clone)");
+        World.RightClickOn(team[0].Position + Vector3.right * 3f);
+        World.Type("step 0.5");
+        World.RightClickOn(team[0].Position + Vector3.left * 3f);
+        Assert.Equal((2, 0), (used, refused));
     }
 
     [Fact]

@@ -105,7 +105,7 @@ public class PowerTests
         Assert.Equal(before - airdrop.price, parts.Amount);
         Assert.Contains(Host.Scenes.MerchantStock.PowerInventory.EquipablesInInventory, p => ((SpecialPowerDefinition)p).Id == "airdrop");
 
-        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the medkit: too few parts
+        World.Type("press MerchantPanel/Content/MerchantItemButton(Clone)#3", "step 0.5"); // the base item: too few parts
         Assert.Contains("INTERFACE/INSUFFICIENT_SCRAP", World.Type("show Popup"));
         Assert.False(World.Find("Popup/Confirm").activeSelf);
         World.Type("press Popup/Cancel", "step 0.5");
