@@ -136,9 +136,10 @@ namespace Host
             if (target != null && !Reachable(target)) throw new ArgumentException($"'{path}' is hidden: a player can't reach it");
             var button = target?.GetComponent<Button>();
             var toggle = target?.GetComponent<Toggle>();
-            if (button != null) button.Press();
-            else if (toggle != null) toggle.Press();
-            else throw new ArgumentException($"no button or toggle at '{path}'");
+            if (button == null && toggle == null) throw new ArgumentException($"no button or toggle at '{path}'");
+            // As the engine's event system delivers a click: an exception thrown by its handler is logged, and play goes on.
+            try { if (button != null) button.Press(); else toggle.Press(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         /// <summary>Whether a player can reach the object: it is active, on no panel that isn't shown (a canvas group faded
@@ -304,6 +305,8 @@ namespace Host
             if (image != null && !image.enabled) shown += " (not drawn)";
             // A bar: a filled image, or one whose fill the game moved (its image is a filled one in the engine's scene).
             else if (image != null && (image.type == Image.Type.Filled || image.fillAmount < 1f)) shown += $" [bar {image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)}]";
+            // Or one the game stretches on its width alone (a weapon's stat bars).
+            else if (image != null && t.localScale.x != 1f && t.localScale.y == 1f) shown += $" [bar {t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture)}]";
             var camera = t.GetComponent<Camera>();
             if (camera != null) shown += $" [zoom {camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)}]";
             var dropdown = t.GetComponent<TMPro.TMP_Dropdown>();
