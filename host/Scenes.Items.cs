@@ -16,22 +16,22 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>The base items whose parts the game holds, beside the medkit: made once a session (BaseItem), each with its
-        /// upgraded form (id_plus) where its part acts on an upgrade; the calculator and the copycat describe themselves.</summary>
+        /// upgraded form (id_plus: the item bubble and the upgrader read one); the calculator and the copycat describe themselves.</summary>
         static BaseItemDefinition[] ItemKinds()
         {
-            BaseItemDefinition Item(string id, bool upgradable = false) => BaseItem(id, upgradable ? BaseItem(id + "_plus") : null);
-            var calculator = Item("calculator", true);
+            BaseItemDefinition Item(string id) => BaseItem(id, BaseItem(id + "_plus"));
+            var calculator = Item("calculator");
             Set(calculator, "optionalDescriptionProvider", CalculatorDescription("items/calculator_description", "items/calculator_stats", false));
             Set(calculator.Upgrade, "optionalDescriptionProvider", CalculatorDescription("items/calculator_plus_description", "items/calculator_plus_stats", true));
             var copycat = Item("copycat");
             var copied = Set(Set(ScriptableObject.CreateInstance<CopycatDescriptionProvider>(), "standardDescription", "items/copycat_description"), "copiedDescriptionWrapper", "items/copycat_copied");
             Set(copycat, "optionalDescriptionProvider", Set(copied, "copiedDescriptionColor", Color.yellow));
-            return new[] { Item("food_recycler"), Item("funnel", true), Item("plaster"), Item("scissors", true), Item("heal_on_mission_start"),
-                Item("level_on_wave_won", true), Item("weapon_level_on_wave_won"), Item("instant_house_looter"), Item("mine_pre_placer"),
+            return new[] { Item("food_recycler"), Item("funnel"), Item("plaster"), Item("scissors"), Item("heal_on_mission_start"),
+                Item("level_on_wave_won"), Item("weapon_level_on_wave_won"), Item("instant_house_looter"), Item("mine_pre_placer"),
                 Item("refresh_powers_on_nightfall"), Item("remove_cost_for_beginning_of_wave"), Item("slow_attacker_when_damaged"),
                 Item("damage_return"), Item("duplicate_weapon_after_day"), Item("weapon_duplicator"), Item("vending_machine_price_reducer"),
                 Item("vending_machine_spawn_chance_increaser"), Item("reduce_basic_abilities_cooldown"), Item("item_upgrader"),
-                Item("cost_changer"), Item("burger"), calculator, Item("domino", true), copycat };
+                Item("cost_changer"), Item("burger"), calculator, Item("domino"), copycat };
         }
 
         static CalculatorDescriptionProvider CalculatorDescription(string standard, string stats, bool upgrade) =>
@@ -73,23 +73,30 @@ namespace Host
         }
 
         /// <summary>The survivors' parts of the base items (on the character prefab): the plaster (up to half more damage as
-        /// health drops), the slowing of an attacker by half for 2 seconds, the return of half the damage taken, each on while
-        /// its item is equipped, and the burger's 2 more maximum health on each won day; the pivot and the shape that place
-        /// the items' icons over a survivor.</summary>
+        /// health drops, upgraded a whole more), the slowing of an attacker by half for 2 seconds (4 upgraded), the return of
+        /// half the damage taken (all of it upgraded), each on while its item is equipped, and the burger's 2 more maximum health
+        /// on each won day (4 upgraded); the pivot and the shape that place the items' icons over a survivor. An upgraded
+        /// form's value set on its equip stays with its item, unequipped with it (its item's unequip switches the part off).</summary>
         static void AddItemParts(GameObject character)
         {
             var kinds = ItemKinds().ToDictionary(i => i.Id);
+            BaseItemDefinition Plus(string id) => (BaseItemDefinition)kinds[id].Upgrade;
             Make("ItemFeedbackPivot", character.transform, typeof(ItemWorldSpaceFeedbackPivot));
             var shape = character.AddComponent<CapsuleCollider2D>(); // its centre places the items' icons over it; its circle collides
             shape.offset = new Vector2(0f, 0.3f);
             shape.enabled = false;
-            EnabledWhileEquipped(Set(character.AddComponent<PlasterLogic>(), "maxDamageFactor", 0.5f), kinds["plaster"]);
+            var plaster = Set(character.AddComponent<PlasterLogic>(), "maxDamageFactor", 0.5f);
+            EnabledWhileEquipped(plaster, kinds["plaster"]);
+            EquipEffect(character, Plus("plaster"), Call(plaster, "IncreaseMaxDamageFactor", 0.5f), Call(plaster, "IncreaseMaxDamageFactor", -0.5f));
             var slow = Set(Set(character.AddComponent<SlowAttackerWhenDamaged>(), "slowPercentage", 0.5f), "slowDuration", 2f);
             EnabledWhileEquipped(Set(slow, "itemRef", kinds["slow_attacker_when_damaged"]), kinds["slow_attacker_when_damaged"]);
+            EquipEffect(character, Plus("slow_attacker_when_damaged"), Call(slow, "SetSlowDuration", 4f));
             var damageReturn = Set(Set(character.AddComponent<DamageReturn>(), "returnFactor", 0.5f), "itemRef", kinds["damage_return"]);
             EnabledWhileEquipped(Set(damageReturn, "feedbackShowTime", 1f), kinds["damage_return"]);
+            EquipEffect(character, Plus("damage_return"), Call(damageReturn, "set_ReturnFactor", 1f));
             var burger = character.AddComponent<IncreaseMaxHealthOnWaveWon>();
             EquipEffect(character, kinds["burger"], Call(burger, "SetAmount", 2), Call(burger, "SetAmount", 0));
+            EquipEffect(character, Plus("burger"), Call(burger, "SetAmount", 4));
         }
 
         /// <summary>The base items' effects in the Game scene, once its base, map loot and powers are built: the item feedback
@@ -122,16 +129,17 @@ namespace Host
                 EquipEffect(holder, item, equipped, unequipped);
                 holder.SetActive(true);
             }
-            void ActiveWhileEquipped(Component part, string id, bool stays = false) =>
-                Equip(kinds[id], Call(part.gameObject, "SetActive", true), stays ? null : Call(part.gameObject, "SetActive", false));
+            void ActiveWhileEquipped(Component part, BaseItemDefinition item, bool stays = false) =>
+                Equip(item, Call(part.gameObject, "SetActive", true), stays ? null : Call(part.gameObject, "SetActive", false));
 
-            // The food recycler: on each feeding, at a chance of 3 in 10, one more food for each recycler equipped.
+            // The food recycler: on each feeding, at a chance of 3 in 10, one more food (two upgraded).
             var recycler = Part<FoodRecycler>("food_recycler");
             Set(Set(Set(recycler, "chanceToRecycle", 30), "itemRef", kinds["food_recycler"]), "feedbackShowTime", 2f);
             Set(recycler, "feedbackDelay", 1f);
             Make("FoodRecycledFeedbackPivot", root, typeof(FoodRecycledFeedbackPivot));
-            ActiveWhileEquipped(recycler, "food_recycler", stays: true);
+            ActiveWhileEquipped(recycler, kinds["food_recycler"], stays: true);
             Equip(kinds["food_recycler"], Call(recycler, "IncreaseFoodPayout", 1), Call(recycler, "IncreaseFoodPayout", -1));
+            Equip(Plus("food_recycler"), Call(recycler, "IncreaseFoodPayout", 1), Call(recycler, "IncreaseFoodPayout", -1));
 
             // The funnel: a refill more a day for the first power slot (two for the upgraded funnel).
             var refillers = GameObject.Find("BaseUI/PowerSlots").GetComponentsInChildren<EnergyRefiller>();
@@ -143,7 +151,7 @@ namespace Host
             Equip(kinds["scissors"], Call(scissors, "ActivateScissors"), Call(scissors, "DeactivateScissors"));
             Equip(Plus("scissors"), Call(scissors, "ActivateScissorsUpgrade"), Call(scissors, "DeactivateScissorsUpgrade"));
 
-            // Healed as the day starts: the whole team at full health.
+            // Healed as the day starts: the whole team at full health (the part has nothing more to give upgraded).
             var heal = Part<HealOnMissionStart>("heal_on_mission_start");
             Wake(heal);
             Equip(kinds["heal_on_mission_start"], Call(heal, "set_IsActive", true), Call(heal, "set_IsActive", false));
@@ -154,54 +162,69 @@ namespace Host
             Equip(kinds["level_on_wave_won"], Call(levels, "set_LevelLowest", true), Call(levels, "set_LevelLowest", false));
             Equip(Plus("level_on_wave_won"), Call(levels, "set_LevelHighest", true), Call(levels, "set_LevelHighest", false));
 
-            // Each won day, at a chance of half, a level for every survivor's weapon (from the first equip on, each won day draws it).
+            // Each won day, at a chance of half (always, upgraded), a level for every survivor's weapon (from the first equip on,
+            // each won day draws it). An upgraded form's value set on its equip stays with its item (unequipped with it).
             var weaponLevels = Part<IncreaseWeaponLevelOnWaveWon>("weapon_level_on_wave_won");
-            ActiveWhileEquipped(weaponLevels, "weapon_level_on_wave_won", stays: true);
+            ActiveWhileEquipped(weaponLevels, kinds["weapon_level_on_wave_won"], stays: true);
             Equip(kinds["weapon_level_on_wave_won"], Call(weaponLevels, "set_Chance", 0.5f), Call(weaponLevels, "set_Chance", 0f));
+            Equip(Plus("weapon_level_on_wave_won"), Call(weaponLevels, "set_Chance", 1f));
 
-            // Three mines placed on the map as each day starts (the mine power's mine).
+            // Three mines (six upgraded) placed on the map as each day starts (the mine power's mine).
             var mine = Get<GameObject>(GameObject.Find("Powers/mine").GetComponent<AtPositionSpawner>(), "prefab");
             var mines = Set(Part<MinePrePlacer>("mine_pre_placer"), "minePrefab", mine);
             Wake(mines);
             Equip(kinds["mine_pre_placer"], Call(mines, "set_AmountToPlace", 3), Call(mines, "set_AmountToPlace", 0));
+            Equip(Plus("mine_pre_placer"), Call(mines, "set_AmountToPlace", 6));
 
-            // At nightfall a power slot's refill.
+            // At nightfall a power slot's refill (two slots' upgraded).
             var nightfall = Set(Part<RefreshPowersOnNightfall>("refresh_powers_on_nightfall"), "slotsToRefresh", 1);
-            ActiveWhileEquipped(Set(Set(nightfall, "feedbackItemRef", kinds["refresh_powers_on_nightfall"]), "feedbackDuration", 3f), "refresh_powers_on_nightfall");
+            ActiveWhileEquipped(Set(Set(nightfall, "feedbackItemRef", kinds["refresh_powers_on_nightfall"]), "feedbackDuration", 3f), kinds["refresh_powers_on_nightfall"]);
+            Equip(Plus("refresh_powers_on_nightfall"), Call(nightfall, "SetSlotCount", 2), Call(nightfall, "SetSlotCount", 1));
 
-            // The basic powers free for the day's first 10 seconds (their seconds counted in the feedback bar).
+            // The basic powers free for the day's first 10 seconds (15 upgraded, the bar's icon marked), counted in the feedback bar.
             var free = Set(Part<RemoveCostForBeginningOfWave>("remove_cost_for_beginning_of_wave"), "energiesOfUsables", new[] { basicEnergy });
-            ActiveWhileEquipped(Set(Set(free, "maxDuration", 10), "itemRef", kinds["remove_cost_for_beginning_of_wave"]), "remove_cost_for_beginning_of_wave");
+            ActiveWhileEquipped(Set(Set(free, "maxDuration", 10), "itemRef", kinds["remove_cost_for_beginning_of_wave"]), kinds["remove_cost_for_beginning_of_wave"]);
+            Equip(Plus("remove_cost_for_beginning_of_wave"), Call(free, "IncreaseMaxDuration", 5), Call(free, "IncreaseMaxDuration", -5));
+            Equip(Plus("remove_cost_for_beginning_of_wave"), Call(free, "SetShowUpgradeIcon", true), Call(free, "SetShowUpgradeIcon", false));
 
-            // Each won day, at a chance of half, a copy of the best weapon no survivor holds.
+            // Each won day, at a chance of half (always, upgraded), a copy of the best weapon no survivor holds.
             var legendary = ScriptableObject.CreateInstance<Rarity>();
             var duplicate = Set(Set(Part<DuplicateWeaponAfterDay>("duplicate_weapon_after_day"), "weaponInventory", weapons), "legendaryRarity", legendary);
             Wake(duplicate);
             Equip(kinds["duplicate_weapon_after_day"], Call(duplicate, "set_Chance", 0.5f), Call(duplicate, "set_Chance", 0f));
+            Equip(Plus("duplicate_weapon_after_day"), Call(duplicate, "set_Chance", 1f));
 
-            // The vending machines' prices a quarter lower; their chance to stand on a map half higher.
-            ActiveWhileEquipped(Set(Part<VendingMachinePriceReducer>("vending_machine_price_reducer"), "PriceReductionToAdd", 0.25f), "vending_machine_price_reducer");
-            ActiveWhileEquipped(Set(Part<VendingMachineSpawnChanceIncreaser>("vending_machine_spawn_chance_increaser"), "chanceToAdd", 0.5f), "vending_machine_spawn_chance_increaser");
+            // The vending machines' prices a quarter lower, their chance to stand on a map half higher (each twice, upgraded).
+            foreach (var item in new[] { kinds["vending_machine_price_reducer"], Plus("vending_machine_price_reducer") })
+                ActiveWhileEquipped(Set(Part<VendingMachinePriceReducer>(item.Id), "PriceReductionToAdd", 0.25f), item);
+            foreach (var item in new[] { kinds["vending_machine_spawn_chance_increaser"], Plus("vending_machine_spawn_chance_increaser") })
+                ActiveWhileEquipped(Set(Part<VendingMachineSpawnChanceIncreaser>(item.Id), "chanceToAdd", 0.5f), item);
 
-            // The basic powers cost 30% less.
+            // The basic powers cost 30% less (half, upgraded).
             var cooldown = Set(Part<ReduceBasicAbilitiesCooldown>("reduce_basic_abilities_cooldown"), "energiesOfUsables", new[] { basicEnergy });
             Wake(cooldown);
             Equip(kinds["reduce_basic_abilities_cooldown"], Call(cooldown, "IncreaseReduction", 0.3f), Call(cooldown, "IncreaseReduction", -0.3f));
+            Equip(Plus("reduce_basic_abilities_cooldown"), Call(cooldown, "IncreaseReduction", 0.2f), Call(cooldown, "IncreaseReduction", -0.2f));
 
-            // A base item found may come upgraded, at a chance of a quarter (from the first equip on, each item found draws it).
+            // A base item found may come upgraded, at a chance of a quarter (half, upgraded; from the first equip on, each item found
+            // draws it).
             var upgrader = Set(Set(Part<ItemUpgrader>("item_upgrader"), "itemInventory", BaseItemInventory), "itemRef", kinds["item_upgrader"]);
-            ActiveWhileEquipped(Set(upgrader, "feedbackShowTime", 2f), "item_upgrader", stays: true);
-            Equip(kinds["item_upgrader"], Call(upgrader, "AddChance", 25f), Call(upgrader, "AddChance", -25f));
+            ActiveWhileEquipped(Set(upgrader, "feedbackShowTime", 2f), kinds["item_upgrader"], stays: true);
+            foreach (var item in new[] { kinds["item_upgrader"], Plus("item_upgrader") })
+                Equip(item, Call(upgrader, "AddChance", 25f), Call(upgrader, "AddChance", -25f));
 
-            // The basic airstrike for 5 energy.
-            var cost = Set(Set(Part<CostChanger>("cost_changer"), "usable", airstrike), "newCost", 5);
-            Wake(cost);
-            Equip(kinds["cost_changer"], Call(cost, "ChangeCost"), Call(cost, "RevertCost"));
+            // The basic airstrike for 5 energy (for 3 upgraded: its own cost changer takes 2 more).
+            foreach (var (item, newCost) in new[] { (kinds["cost_changer"], 5), (Plus("cost_changer"), 8) })
+            {
+                var cost = Set(Set(Part<CostChanger>(item.Id), "usable", airstrike), "newCost", newCost);
+                Wake(cost);
+                Equip(item, Call(cost, "ChangeCost"), Call(cost, "RevertCost"));
+            }
 
             // The burger's feedback: back at the base, each survivor's rise of maximum health (AddItemParts) over its head.
             var burger = Set(Set(Part<BurgerItemFeedback>("burger"), "initialDelay", 1f), "initialDelayPerSurvivor", 0.2f);
             Set(Set(Set(burger, "delayBetweenFeedbacks", 0.3f), "itemRef", kinds["burger"]), "feedbackShowTime", 2f);
-            ActiveWhileEquipped(burger, "burger");
+            ActiveWhileEquipped(burger, kinds["burger"]);
 
             // The calculator: from each day's start, 1% more damage for every 10 kills of the run (upgraded, as much attack speed
             // and precision), shown in the feedback bar and the item's description.
@@ -224,28 +247,35 @@ namespace Host
             Equip(kinds["domino"], Call(domino, "ActivateDomino"), Call(domino, "DeactivateDomino"));
             Equip(Plus("domino"), Call(domino, "ActivateDominoUpgrade"), Call(domino, "DeactivateDominoUpgrade"));
 
-            // The copycat: each day one of the other items the run has not found acts as if equipped (its description names it).
+            // The copycat: each day one of the other items the run has not found acts as if equipped (upgraded, its upgraded form
+            // too); its description names it.
             var copycat = Set(Set(Part<CopycatItemLogic>("copycat"), "copyCatItem", kinds["copycat"]), "playerInventory", BaseItemInventory);
             Wake(Set(copycat, "equippablesToChoseFrom", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", kinds.Values.ToArray<ScriptableObject>())));
             Equip(kinds["copycat"], Call(copycat, "ActivateCopyCat"), Call(copycat, "DisableCopyCat"));
+            Equip(Plus("copycat"), Call(copycat, "ActivateUpgrade"), Call(copycat, "DisableUpgrade"));
 
-            // The map's houses may be looted at once (at a chance of half, a house), the weapons found may lie there twice (half of them).
+            // The map's houses may be looted at once (at a chance of half a house; upgraded, a second looter tries too), the weapons
+            // found may lie there twice (half of them; all, upgraded).
             var houses = Object.FindObjectOfType<LootableHouseSpawner>();
             var house = Get<GameObject>(houses, "lootableHousePrefab");
-            var looter = Set(house.AddComponent<InstantHouseLooter>(), "chance", 0.5f);
-            EquipEffect(house, kinds["instant_house_looter"], Call(looter, "set_IsActive", true), Call(looter, "set_IsActive", false));
+            foreach (var item in new[] { kinds["instant_house_looter"], Plus("instant_house_looter") })
+            {
+                var looter = Set(house.AddComponent<InstantHouseLooter>(), "chance", 0.5f);
+                EquipEffect(house, item, Call(looter, "set_IsActive", true), Call(looter, "set_IsActive", false));
+            }
             var drops = Get<WeightedItem[]>(Get<DropableItemsList>(Get<WorldLootCrateSpecification[]>(houses, "worldCrateTypes")[0], "rareList"), "weightedItems");
             foreach (var weapon in drops.Select(d => d.itemPrefab.GetComponent<LootableWeapon>()).Where(w => w != null))
             {
                 var duplicator = Set(Set(weapon.gameObject.AddComponent<WeaponDuplicator>(), "chance", 50f), "itemRef", kinds["weapon_duplicator"]);
                 EnabledWhileEquipped(Set(duplicator, "feedbackShowTime", 2f), kinds["weapon_duplicator"]);
+                EquipEffect(weapon.gameObject, Plus("weapon_duplicator"), Call(duplicator, "set_Chance", 100f));
             }
 
             // An airdrop crate may hold a base item of the merchant's stock besides its parts (at a chance of 3 in 10).
             var stock = Get<AbstractScriptableObjectList>(MerchantStock, "itemList");
-            var item = LootPrefab<DropableRareItem>("BaseItem", (drop, _) => Set(Set(Set(drop, "baseEquipables", stock), "inventory", BaseItemInventory), "forcedItems", new BaseItemDefinition[0]));
+            var pickup = LootPrefab<DropableRareItem>("BaseItem", (drop, _) => Set(Set(Set(drop, "baseEquipables", stock), "inventory", BaseItemInventory), "forcedItems", new BaseItemDefinition[0]));
             var crates = Get<WorldLootCrateSpecification[]>(Object.FindObjectOfType<LootCrateSpawner>(), "worldCrateTypes")[0];
-            Set(Set(crates, "rareList", Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = item.gameObject, weight = 1 } })), "additionalRareItems", 1);
+            Set(Set(crates, "rareList", Set(ScriptableObject.CreateInstance<DropableItemsList>(), "weightedItems", new[] { new WeightedItem { itemPrefab = pickup.gameObject, weight = 1 } })), "additionalRareItems", 1);
 
             // The dice power's description names the power it draws for the day.
             var dice = Power("dice");
