@@ -1,8 +1,8 @@
 // The "Game" scene's HUD rules and readouts (jobs J06, J12-J15, J19, J20, J23, J25, J27, J30, J31): the info bubbles (an
 // item found, a survivor joined, the threat risen, the basic energy full, a survivor reloading), a survivor's ammo, the
 // basic energy's bar with the cost of the power selected, the heal key on a survivor's portrait, and the HUD's visibility
-// rules (the day's time, the base's start panel, the pause button under the help pages, the truck's view button, the
-// day's number) with the base's button closing its panels.
+// rules (the day's time, the base's start panel, the pause button under the vending machine's panel, the truck's view
+// button, the day's number) with the base's button closing its panels.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,7 +28,7 @@ namespace Host
             Set(portrait.gameObject.AddComponent<PortraitHealButton>(), "buttonKey", RewiredButtonKey.UseHeal);
 
             // The day's time shows on the map only (not in the final wave); the truck's view button while a day runs; the day's number.
-            Set(Hidden<TopBarManager>("TopBar", canvas), "GameplayTimer", canvas.Find("GameTime").gameObject).gameObject.SetActive(true);
+            Set(Hidden<TopBarManager>("TopBar", canvas), "GameplayTimer", canvas.Find("GameTime/WaveTime").gameObject).gameObject.SetActive(true);
             canvas.Find("TruckViewButton").gameObject.AddComponent<OnlyShowDuringGameplay>();
             Set(Hidden<WaveNumberDisplay>("DayNumber", canvas), "textMesh", Ui<TextMeshProUGUI>("Number", canvas.Find("DayNumber"))).gameObject.SetActive(true);
 
@@ -40,8 +40,8 @@ namespace Host
             Set(Set(Set(enabler, "controllerNavigation", Ui("ControllerNavigation", start.transform)), "zoomInSize", 5f), "zoomOutSize", 6f); // the base view's zoom
             start.SetActive(true);
 
-            // The help pages' bubble takes the pause button away while it is open (it pauses the game itself).
-            canvas.Find("Tutorial Bubble").gameObject.AddComponent<DisablePauseButtonWhilePanelOpen>();
+            // The vending machine's panel takes the HUD's pause button away while it is open (it pauses the game itself).
+            Object.FindObjectOfType<MerchantPanel>(true).gameObject.AddComponent<DisablePauseButtonWhilePanelOpen>();
 
             // At the base, one button closes the weapons', base items' and powers' panels.
             var close = Ui("CloseAllButton", baseCanvas, typeof(CanvasGroup), typeof(Button), typeof(CloseAllBasePanelsButton)).GetComponent<CloseAllBasePanelsButton>();

@@ -168,7 +168,7 @@ public class FlowTests
         Assert.All(game.GetAvailableMissions(), m => Assert.Equal(MapThreatLevel.NORMAL, ((MapMission)m).MapSettings.threatLevel));
         // At the base the HUD shows the coming day's number; the day's time and the view's truck button show on the map only.
         Assert.Contains("Number \"1\"", World.Type("show Canvas/DayNumber"));
-        Assert.False(World.Find("Canvas/GameTime").activeSelf);
+        Assert.False(World.Find("Canvas/GameTime/WaveTime").activeSelf);
         Assert.False(World.Find("Canvas/TruckViewButton").activeSelf);
 
         // Out: the mission chosen, the survivors jump in, the truck drives off, and under the loading screen the map is made.
@@ -187,7 +187,7 @@ public class FlowTests
         Assert.True(Vector3.Distance(truck.transform.position, map.SurvivorSpawnPoint.position) <= truck.MapMoveDistance + 0.01f);
         Assert.All(team, s => Assert.True(s.IsVisible && Vector3.Distance(s.transform.position, truck.transform.position) < 5f));
         Assert.True(camera.CurrentSetting.allowPanAfter);
-        Assert.True(World.Find("Canvas/GameTime").activeSelf);
+        Assert.True(World.Find("Canvas/GameTime/WaveTime").activeSelf);
         var arrivedAt = truck.transform.position;
         bool OnScreen() { var p = Camera.main.WorldToScreenPoint(World.Find("Truck/Target").transform.position); return p.x > 0 && p.y > 0 && p.x < Screen.width && p.y < Screen.height; }
         Assert.True(OnScreen()); // the map's view starts at the truck

@@ -68,14 +68,12 @@ public class MenuFlowTests
         World.Type("press Canvas/Help/Button", "step 1");
         Assert.Contains("Page \"1/2\"", World.Type("show Canvas/Tutorial Bubble"));
         Assert.Equal(0f, UnityEngine.Time.timeScale);
-        Assert.False(World.Find("Canvas/Pause/Button").activeSelf); // no pause menu over the pages
         World.Type("press Canvas/Tutorial Bubble/Next", "step 1");
         var second = World.Type("show Canvas/Tutorial Bubble");
         Assert.Contains("Page \"2/2\"", second);
         Assert.Contains("TUTORIALS/SQUAD_REGROUP_HOLD", second);
         World.Type("press Canvas/Tutorial Bubble/Next", "step 1");
         Assert.Equal(1f, UnityEngine.Time.timeScale);
-        Assert.True(World.Find("Canvas/Pause/Button").activeSelf);
         Assert.False(World.Find("Canvas/Help").activeSelf);
     }
 }

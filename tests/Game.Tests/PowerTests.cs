@@ -100,6 +100,7 @@ public class PowerTests
         for (int i = 0; i < 30 && !panel.IsExpanded; i++) World.Type("step 0.5"); // a survivor walks up to the machine and works it open
         World.Type("step 0.5"); // its opening ends
         Assert.True(GameObjectSingleton<PauseManager>.Instance.Paused);
+        Assert.False(World.Find("Canvas/Pause/Button").activeSelf); // no pause menu over the machine's panel
         var offers = World.Type("show MerchantPanel/Content");
         Assert.Contains("AIRDROP", offers);
         var airdrop = machine.CurrentStock.Single(o => o.sellable is SpecialPowerDefinition power && power.Id == "airdrop");

@@ -80,7 +80,7 @@ public class WaveTests
         Game().GameFinished += won => finished = won;
         World.Type("press Canvas/Missions/Cards/MissionCard(Clone)#4", "step 8");
         Assert.True(final.FinalWaveActivated);
-        Assert.False(World.Find("Canvas/GameTime").activeSelf); // no day's time in the final wave
+        Assert.False(World.Find("Canvas/GameTime/WaveTime").activeSelf); // no day's time in the final wave
         // The player keeps the horde off the team: the airstrike (it spares the survivors), each time its energy is full, on
         // the thickest group of zombies near the team (or anywhere, while none is near).
         var airstrike = Object.FindObjectOfType<ClickerUsable>(true);
