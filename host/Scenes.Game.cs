@@ -129,6 +129,8 @@ namespace Host
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
             AddTutorial();
+            // J54: a pad's looting, airstrike and slot powers at the view's middle, its loot glyph, its start at the base.
+            AddPadControls();
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of

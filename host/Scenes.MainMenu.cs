@@ -69,6 +69,8 @@ namespace Host
             Set(continueButton.AddComponent<DefaultControllerButton>(), "priority", 2);
             Set(newRun.AddComponent<DefaultControllerButton>(), "priority", 1);
             PlaceColumn(canvas.transform, "Continue", "New Run", "Daily", "Encyclopedia Button", "Settings Button", "Credits", "Quit");
+            AddMenuTutorialGates(canvas.transform); // J02, J04: Daily once the tutorial is done
+            AddMenuPad(canvas.transform); // J54: the column skips hidden buttons; the meta tree follows a pad's selection
         }
 
         /// <summary>The menu's tutorial parts: the teacher's bubble (its speech bubbles on the left, right and center) and its

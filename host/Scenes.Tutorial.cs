@@ -1,5 +1,6 @@
 // The tutorial's own parts in the "Game" scene (job J04): the teacher's speech bubbles, and the base tutorials, which the
-// teacher's hints drive while the tutorial runs.
+// teacher's hints drive while the tutorial runs; the help pages' buttons on the map's houses; in the menu, what the tutorial
+// must be done for.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -34,6 +35,47 @@ namespace Host
             AddSecondDayTutorial();
             Make("BusBreakdownTutorial", null, typeof(BusBreakdownTutorial));
             Make("CooldownMarker", Object.FindObjectOfType<SurvivorTruck>().transform, typeof(ParticleSystem), typeof(TruckCooldownMarker));
+            AddMapHelp();
+        }
+
+        /// <summary>The help pages on the map (past the tutorial), each a help button over a thing there, gone once its page is
+        /// read: over each house the looting page's, read once a house is looted (RemoveTutorialOnLooted); over the secret house,
+        /// once the looting page is read (EnableWhenTutorialFinished), its own page's; over the final wave's boss, the boss's
+        /// page (its key), read once the boss is hit (RemoveTutorialOnDamage).</summary>
+        static void AddMapHelp()
+        {
+            var pages = Get<TutorialList>(Object.FindObjectOfType<TutorialIndexPanel>(true), "tutorialList").Objects<TutorialPage>();
+            var loot = System.Array.Find(pages, p => p.TutorialTitle == "tutorials/loot");
+            var spawner = Object.FindObjectOfType<LootableHouseSpawner>();
+            var house = Get<GameObject>(spawner, "lootableHousePrefab");
+            HelpButton(house.transform, loot);
+            Set(house.AddComponent<RemoveTutorialOnLooted>(), "tutorial", loot);
+            var secret = Get<GameObject>(spawner, "secretLootableHousePrefab");
+            var help = HelpButton(secret.transform, TutorialPage("tutorials/secret_house", "tutorials/secret_house_boards"));
+            help.SetActive(false);
+            Set(Set(secret.AddComponent<EnableWhenTutorialFinished>(), "tutorial", loot), "target", help);
+            var room = Get<AbstractFactoryEventRoom[]>(Object.FindObjectOfType<FinalWaveController>(), "rooms")[0];
+            var boss = TutorialPage("tutorials/boss", "tutorials/boss_key");
+            Set(HelpButton(Get<GameObject>(room, "enemy").transform, boss).AddComponent<RemoveTutorialOnDamage>(), "tutorial", boss);
+        }
+
+        /// <summary>A help button over a thing on the map (hidden while the tutorial runs): pressed, the page shows in the tutorial
+        /// bubble at the thing's place on screen; gone once the page is read.</summary>
+        static GameObject HelpButton(Transform over, TutorialPage page)
+        {
+            var help = Make("Help", over, typeof(HideIfTutorial));
+            var button = Set(Set(help.AddComponent<TutorialButton>(), "tutorial", page), "bubbleOrigin", over);
+            Set(button, "useCamSpaceProxy", true).gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(button.HandlePress);
+            return help;
+        }
+
+        /// <summary>The menu's Daily shows once the tutorial is done (and hides again when it is reset).</summary>
+        static void AddMenuTutorialGates(Transform canvas)
+        {
+            var daily = canvas.Find("Daily").gameObject;
+            daily.SetActive(false);
+            Set(daily.AddComponent<HideIfTutorialNotCompleted>(), "refreshOnTutorialReset", true);
+            daily.SetActive(true);
         }
 
         /// <summary>The second tutorial day: its objectives (clear the car barricade, loot the burger building) on the second

@@ -13,6 +13,10 @@ public class FlowTests
     {
         World.Fresh();
         World.Load(Host.Scenes.MainMenu);
+        // No Daily before the tutorial is done (J02); a pad going down the menu's column from New Run skips it (J54).
+        Assert.False(World.Find("Canvas/Daily").activeSelf);
+        World.Type("pad UIVertical 0", "step 0.1", "pad UIVertical -1", "pad UIVertical 0");
+        Assert.Same(World.Find("Canvas/Encyclopedia Button"), UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
         World.Type("press Canvas/New Run", "step 10");
         Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }

@@ -127,5 +127,37 @@ public class InputTests
             "pad UIVertical -1", "pad UIVertical 0", "step 0.5", "pad UpgradeBaseItem", "step 2");
         Assert.Contains("characterLevelText \"2\"", World.Type("show BaseUI/Canvas/CharacterPanel"));
         Assert.Contains("amountField \"9\"", World.Type("show BaseUI/Canvas/FoodBalance"));
+
+        // The pad's StartGame opens the missions with a card selected, which the pad picks. On the map the pad pans the view's
+        // middle onto the bin nearest the truck: the loot glyph shows, and UseLooter sends a survivor to loot it.
+        World.Type("pad StartGame", "step 1");
+        Assert.Same(World.Find("Canvas/Missions/Cards/MissionCard(Clone)"), UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        World.Type("pad UISubmit");
+        var game = RAGameManager.FindInstance();
+        for (int i = 0; i < 30 && !game.WaveInfo.IsWaveRunning; i++) World.Type("step 0.5");
+        World.Type("step 3");
+        var camera = Camera.main;
+        var bin = Object.FindObjectsOfType<SearchableContainer>().OrderBy(b => Vector2.Distance(b.transform.position, camera.transform.position)).First();
+        Assert.Equal("PadGlyphs\n  LootGlyph", World.Type("show Canvas/PadGlyphs").Replace("\r", "").Trim());
+        for (int i = 0; i < 100 && !bin.GetComponent<Collider2D>().OverlapPoint(camera.ScreenToWorldPoint(WorldMouseClicker.ScreenCenterPosition())); i++)
+        {
+            var off = (camera.WorldToScreenPoint(bin.transform.position) - WorldMouseClicker.ScreenCenterPosition()) / 500f;
+            World.Type(System.FormattableString.Invariant($"pad UIHorizontal {Mathf.Clamp(off.x, -1f, 1f)}"), System.FormattableString.Invariant($"pad UIVertical {Mathf.Clamp(off.y, -1f, 1f)}"), "step 0.05");
+        }
+        World.Type("pad UIHorizontal 0", "pad UIVertical 0", "step 0.5");
+        Assert.Contains("LootGlyph\n    Glyph", World.Type("show Canvas/PadGlyphs").Replace("\r", ""));
+        World.Type("pad UseLooter");
+        for (int i = 0; i < 30 && !bin.WasLootet; i++) World.Type("step 0.5");
+        Assert.True(bin.WasLootet);
+
+        // UseAirStrike, let go, strikes at the view's middle for the basic energy (its cooldown shows), but not while
+        // SelectSpecialPower is held: that picks a slot's power. The glyphs go once the mouse is in use.
+        const string cooldown = "BasicPowers/UsableToggle(Clone)/Cooldown/text";
+        World.Type("pad SelectSpecialPower down", "pad UseAirStrike", "step 0.5");
+        Assert.Equal("text", World.Type("show " + cooldown).Trim());
+        World.Type("pad SelectSpecialPower up", "pad UseAirStrike", "step 0.5");
+        Assert.Matches("text \"\\d+\"", World.Type("show " + cooldown));
+        World.Type("mouse 10 10", "step 0.5");
+        Assert.False(World.Find("Canvas/PadGlyphs").activeSelf);
     }
 }

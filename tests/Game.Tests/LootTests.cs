@@ -52,10 +52,14 @@ public class LootTests
         Assert.True(bin.WasLootet);
         Assert.Equal(before + 15 + 5 * inBin, Parts);
 
+        // Over each house the help button of the looting page (J04), gone once a house is looted.
+        System.Collections.Generic.IEnumerable<TutorialButton> Helps<T>() => Object.FindObjectsOfType<TutorialButton>().Where(b => b.GetComponentInParent<T>() != null);
+        Assert.Equal(Object.FindObjectsOfType<LootableHouse>().Length, Helps<LootableHouse>().Count());
         var house = Object.FindObjectsOfType<LootableHouse>().OrderBy(h => Vector2.Distance(h.Position, bin.transform.position)).First();
         Loot(house);
         Assert.True(house == null);
         Assert.True(Parts >= before + 20 + 5 * inBin);
+        Assert.Empty(Helps<LootableHouse>());
     }
 
     [Fact]

@@ -53,8 +53,11 @@ public class MenuFlowTests
 
         // Back in the menu the settings reset the tutorial: the next New Run plays the tutorial again.
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 2");
+        Assert.True(World.Find("Canvas/Daily").activeSelf);
         World.Type("press Canvas/Settings Button", "step 0.5", "press Canvas/Settings Menu/Panel/Main/Reset Tutorial", "step 0.5", "press Popup/Confirm", "step 0.5");
-        World.Type("press Canvas/Settings Menu/Panel/Main/Back", "step 0.5", "press Canvas/New Run", "step 2");
+        World.Type("press Canvas/Settings Menu/Panel/Main/Back", "step 0.5");
+        Assert.False(World.Find("Canvas/Daily").activeSelf); // until the tutorial is done again
+        World.Type("press Canvas/New Run", "step 2");
         Assert.Equal(Host.Scenes.Game, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.True(GameObjectSingleton<TutorialManager>.Instance.Active);
         Assert.True(errors.Count == 0, string.Join("\n", errors));
