@@ -50,6 +50,7 @@ namespace Host
             AddGamePlatform(GameObject.Find("Canvas").transform);
             // The merchant's shop, panel and purchase prompt (the vending machines' stock).
             AddMerchant();
+            AddItemKinds(); // J31: the base items of the game's item parts, in the merchant's stock
             AddWeaponMods(); // J30: the mods the starting team's and the merchant's weapon kinds roll
             // The map loot: the looter a click sends, and 3 parts a day in the map's containers.
             AddMapLoot(3);
@@ -125,12 +126,15 @@ namespace Host
             AddHouseDrops(weapons);
             // J18, J19, J23: the map's bins, crate spawn points, billboards, trees and graves, the rescue and airdrop missions, the zombies' drops.
             AddMapLootPlaces();
+            AddItemEffects(weapons); // J31: the base items' parts, their equip effects and feedback
             // J06: the pause menu (settings, help pages, back to the menu, quit), the temporary pause and the speed toggles.
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
             AddTutorial();
             // J54: a pad's looting, airstrike and slot powers at the view's middle, its loot glyph, its start at the base.
             AddPadControls();
+            AddScreenReadouts(); // J44, J51: the mission vote's readouts, the encyclopedia's unlocks
+            AddRunModifiers(); // J02, J41: the run modifiers the specializations have opened act on the scene's parts
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
@@ -155,6 +159,7 @@ namespace Host
             AddRankAndEmotes(prefab);
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
             AddHealthBar(prefab); // J50: sized by the health-bar display setting
+            AddItemParts(prefab); // J31: the base items' parts on each survivor
             return prefab;
         }
 
@@ -168,9 +173,7 @@ namespace Host
             var skinList = RunPersistency().Skins;
             var skins = skinList.Objects<CharacterSkinDefinition>();
 
-            var pistol = GunInformation(new BaseWeaponStats { _damage = 15f, _range = 6f, _attacksPerSeconds = 2f,
-                _ammoInClip = 8f, _reloadDuration = 1f, _bulletSpeed = 20f, _precision = 90f, _damageType = DamageType.Kinetic });
-            Set(pistol, "id", "pistol"); // its name's term: weapons/pistol
+            var pistol = Weapon("pistol"); // its name's term: weapons/pistol
             var pistolType = Set(Set(ScriptableObject.CreateInstance<WeaponTypeSpecification>(), "weaponType", pistol), "numOfModifiers", 1);
             pistolType.__SetGUID("pistol");
             Set(pistolType, "rarity", StarterRarity = ScriptableObject.CreateInstance<Rarity>());
