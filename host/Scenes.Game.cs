@@ -135,6 +135,8 @@ namespace Host
             AddPadControls();
             AddScreenReadouts(); // J44, J51: the mission vote's readouts, the encyclopedia's unlocks
             AddRunModifiers(); // J02, J41: the run modifiers the specializations have opened act on the scene's parts
+            // The HUD's info bubbles, readouts and visibility rules (Scenes.Hud.cs).
+            AddHud(weapons);
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of
@@ -160,6 +162,7 @@ namespace Host
             LootParts(prefab); // the team loots what it is sent to (a house, a machine, a container)
             AddHealthBar(prefab); // J50: sized by the health-bar display setting
             AddItemParts(prefab); // J31: the base items' parts on each survivor
+            AddSurvivorHud(prefab); // J15: its ammo and its reloading bubble
             return prefab;
         }
 
