@@ -131,6 +131,8 @@ namespace Host
             AddPause(GameObject.Find("Canvas").transform);
             // J04: the tutorial's parts (the teacher's hints, the base and day tutorials, their map pieces).
             AddTutorial();
+            // J54: a pad's looting, airstrike and slot powers at the view's middle, its loot glyph, its start at the base.
+            AddPadControls();
             AddScreenReadouts(); // J44, J51: the mission vote's readouts, the encyclopedia's unlocks
             AddRunModifiers(); // J02, J41: the run modifiers the specializations have opened act on the scene's parts
             // The HUD's info bubbles, readouts and visibility rules (Scenes.Hud.cs).

@@ -69,6 +69,8 @@ namespace Host
             Set(continueButton.AddComponent<DefaultControllerButton>(), "priority", 2);
             Set(newRun.AddComponent<DefaultControllerButton>(), "priority", 1);
             PlaceColumn(canvas.transform, "Continue", "New Run", "Daily", "Encyclopedia Button", "Settings Button", "Credits", "Quit");
+            AddMenuTutorialGates(canvas.transform); // J02, J04: Daily once the tutorial is done
+            AddMenuPad(canvas.transform); // J54: the column skips hidden buttons; the meta tree follows a pad's selection
             AddMenuReadouts(canvas.transform); // J05, J45, J52: the daily's new-day mark and time left, the streak warning, the shop's bonus
         }
 
