@@ -137,6 +137,7 @@ namespace Host
             AddRunModifiers(); // J02, J41: the run modifiers the specializations have opened act on the scene's parts
             // The HUD's info bubbles, readouts and visibility rules (Scenes.Hud.cs).
             AddHud(weapons);
+            AddMedikitSpawner(); // J31: the base item dropping medkits where the portraits' heal acts
         }
 
         /// <summary>The character prefab SurvivorManager instantiates for each survivor: its collider, path, the handlers of

@@ -31,7 +31,7 @@ namespace Host
                 Item("refresh_powers_on_nightfall"), Item("remove_cost_for_beginning_of_wave"), Item("slow_attacker_when_damaged"),
                 Item("damage_return"), Item("duplicate_weapon_after_day"), Item("weapon_duplicator"), Item("vending_machine_price_reducer"),
                 Item("vending_machine_spawn_chance_increaser"), Item("reduce_basic_abilities_cooldown"), Item("item_upgrader"),
-                Item("cost_changer"), Item("burger"), calculator, Item("domino"), copycat };
+                Item("cost_changer"), Item("burger"), calculator, Item("domino"), copycat, Item("medikit_spawner") };
         }
 
         static CalculatorDescriptionProvider CalculatorDescription(string standard, string stats, bool upgrade) =>
@@ -75,8 +75,9 @@ namespace Host
         /// <summary>The survivors' parts of the base items (on the character prefab): the plaster (up to half more damage as
         /// health drops, upgraded a whole more), the slowing of an attacker by half for 2 seconds (4 upgraded), the return of
         /// half the damage taken (all of it upgraded), each on while its item is equipped, and the burger's 2 more maximum health
-        /// on each won day (4 upgraded); the pivot and the shape that place the items' icons over a survivor. An upgraded
-        /// form's value set on its equip stays with its item, unequipped with it (its item's unequip switches the part off).</summary>
+        /// on each won day (4 upgraded), the pick-up of the medikit spawner's medkits; the pivot and the shape that place the
+        /// items' icons over a survivor. An upgraded form's value set on its equip stays with its item, unequipped with it (its
+        /// item's unequip switches the part off).</summary>
         static void AddItemParts(GameObject character)
         {
             var kinds = ItemKinds().ToDictionary(i => i.Id);
@@ -94,6 +95,7 @@ namespace Host
             var damageReturn = Set(Set(character.AddComponent<DamageReturn>(), "returnFactor", 0.5f), "itemRef", kinds["damage_return"]);
             EnabledWhileEquipped(Set(damageReturn, "feedbackShowTime", 1f), kinds["damage_return"]);
             EquipEffect(character, Plus("damage_return"), Call(damageReturn, "set_ReturnFactor", 1f));
+            Set(character.AddComponent<LootHandler>(), "enemyLayerMask", (LayerMask)1); // picks up the medikit spawner's medkits
             var burger = character.AddComponent<IncreaseMaxHealthOnWaveWon>();
             EquipEffect(character, kinds["burger"], Call(burger, "SetAmount", 2), Call(burger, "SetAmount", 0));
             EquipEffect(character, Plus("burger"), Call(burger, "SetAmount", 4));
@@ -283,6 +285,30 @@ namespace Host
             Set(dice.Upgrade, "optionalDescriptionProvider", DiceDescription("powers/dice_plus_description", true));
             // The lasting powers (the mega heal, the time stop) count their seconds in the feedback bar.
             foreach (var lasting in Object.FindObjectsOfType<TickingAutoUsable>()) lasting.gameObject.AddComponent<UsableDurationBarFeedback>();
+        }
+
+        /// <summary>The medikit spawner, once the survivors' portraits have their heal (AddHud): while it is equipped, each heal
+        /// of a survivor has a plane drop a medkit (30 health) near it at a chance of a half (always, upgraded), which a hurt
+        /// survivor picks up (the survivors' LootHandler).</summary>
+        static void AddMedikitSpawner()
+        {
+            var item = ItemKinds().Single(i => i.Id == "medikit_spawner");
+            var root = GameObject.Find("BaseUI").transform;
+            var medkit = Set(Set(ScriptableObject.CreateInstance<UtilityItem>(), "boostAmount", 30), "boostedStats", new[] { StatType.Health });
+            var container = EngineLoop.CreatePrefab("MedkitContainer");
+            container.AddComponent<CircleCollider2D>().radius = 0.3f;
+            var pickup = Set(container.AddComponent<ItemContainer>(), "itemRepresentation", container.AddComponent<SpriteRenderer>());
+            Set(Set(pickup, "audioSource", container.AddComponent<AudioSource>()), "pickUpSounds", Sound("pickup"));
+            var holder = Make("Effect medikit_spawner", root);
+            holder.SetActive(false);
+            var spawner = Set(Set(holder.AddComponent<MediKitSpawner>(), "ContainerPrefab", container), "healer", Object.FindObjectOfType<SurvivorHealer>(true));
+            Set(Set(Set(spawner, "mediItem", medkit), "chance", 50f), "planeMover", Make("Plane", holder.transform, typeof(PlaneMover)).GetComponent<PlaneMover>());
+            Set(Set(Set(spawner, "radius", 1f), "itemRef", item), "feedbackShowTime", 2f);
+            var equip = Make("Equip medikit_spawner", root);
+            equip.SetActive(false);
+            EquipEffect(equip, item, Call(holder, "SetActive", true), Call(holder, "SetActive", false));
+            EquipEffect(equip, (BaseItemDefinition)item.Upgrade, Call(spawner, "set_Chance", 100f), Call(spawner, "set_Chance", 50f));
+            equip.SetActive(true);
         }
 
         static DiceDescriptionProvider DiceDescription(string standard, bool upgrade) =>
