@@ -17,7 +17,12 @@ namespace Host
     {
         /// <summary>The base items whose parts the game holds, beside the medkit: made once a session (BaseItem), each with its
         /// upgraded form (id_plus: the item bubble and the upgrader read one); the calculator and the copycat describe themselves.</summary>
-        static BaseItemDefinition[] ItemKinds()
+        static BaseItemDefinition[] ItemKinds() => itemKinds ??= MakeItemKinds();
+
+        /// <summary>The session's base item kinds, forgotten with the session's items (RegisterAll).</summary>
+        static BaseItemDefinition[] itemKinds;
+
+        static BaseItemDefinition[] MakeItemKinds()
         {
             BaseItemDefinition Item(string id) => BaseItem(id, BaseItem(id + "_plus"));
             var calculator = Item("calculator");
