@@ -11,7 +11,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>The prestige panel of the base: its manager (first year costs basePrice parts; a year paid is saved with
-        /// the run), the year button that shows the panel, its cost text and upgrade button, the year text, and the transition
+        /// the run), the year button that shows the panel, its cost text, upgrade button and close, the year text, and the transition
         /// to the new year (its text, then the "Game" scene reloaded behind the loading screen).</summary>
         public static PrestigeManager AddPrestige(Transform parent, long basePrice)
         {
@@ -21,10 +21,11 @@ namespace Host
             Set(transition, "text", Make("Text", transition.transform, typeof(Text)).GetComponent<Text>());
             var sound = ScriptableObject.CreateInstance<VariableSound>();
             Set(transition, "transitionSound", Set(sound, "sourceClips", new[] { AudioClip.Create("new year", 44100, 1, 44100, false) }));
-            var panel = Make("Panel", holder.transform, typeof(Animator), typeof(PrestigePanel)).GetComponent<PrestigePanel>();
+            var panel = FadedBy(Make("Panel", holder.transform, typeof(Animator), typeof(CanvasGroup), typeof(PrestigePanel)), "YearPanelState").GetComponent<PrestigePanel>();
             Set(panel, "animator", panel.GetComponent<Animator>());
             Set(panel, "costText", Make("Cost", panel.transform, typeof(Text)).GetComponent<Text>());
             Set(panel, "upgradeButton", Make("Upgrade", panel.transform, typeof(Button)).GetComponent<Button>());
+            Make("Close", panel.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => panel.ShowPrestigePanel(false));
             var year = Make("Year", holder.transform, typeof(Text), typeof(PrestigeLevelTextUI));
             Set(year.GetComponent<PrestigeLevelTextUI>(), "text", year.GetComponent<Text>());
             Make("Year Button", holder.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => panel.ShowPrestigePanel(true));

@@ -18,7 +18,7 @@ namespace Host
             go.SetActive(false);
             var controller = go.AddComponent<DailyModeController>();
             Set(Set(controller, "dailyInfoProvider", DailyInfoProvider), "connectionTimeout", new TimeoutTimer());
-            Set(controller, "itemList", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[] { BaseItem("medkit"), BaseItem("ammo_box") }));
+            Set(controller, "itemList", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", GameItemKinds()));
             Set(controller, "powerList", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", new ScriptableObject[] { Power("airstrike"), Power("heal") }));
             Set(controller, "skinList", RunPersistency().Skins);
             var tiers = new LeaderBuffTier[4];

@@ -118,6 +118,7 @@ namespace Host
             var selection = Panel("Selection", root.transform, typeof(ToggleGroup));
             var list = Make("Missions", Make("Scroll", selection.transform, typeof(ScrollRect)).transform);
             var next = Make("Next", selection.transform, typeof(Button));
+            var cancel = Make("Close", selection.transform, typeof(Button));
             var preparation = Panel("Preparation", root.transform);
             var notification = Panel("Notification", root.transform);
             Set(gui, "missionSelection", selection.GetComponent<Animator>());
@@ -148,6 +149,7 @@ namespace Host
             root.SetActive(true);
 
             open.GetComponent<Button>().onClick.AddListener(gui.showNightMissionSelection);
+            cancel.GetComponent<Button>().onClick.AddListener(gui.CancelNightMissionSelection);
             next.GetComponent<Button>().onClick.AddListener(gui.HideNightMissionSelection);
             next.GetComponent<Button>().onClick.AddListener(gui.showNightMissionPrep);
             send.GetComponent<Button>().onClick.AddListener(() => sender.SendToMission());
@@ -157,12 +159,18 @@ namespace Host
             return sender;
         }
 
-        /// <summary>A night missions' panel that its animator's "open" shows and hides: its canvas group fades in, taking presses,
-        /// or out, taking none; hidden at first.</summary>
+        /// <summary>A night missions' panel that its animator's "open" shows and hides (FadedBy).</summary>
         static GameObject Panel(string name, Transform parent, params System.Type[] components)
         {
             var panel = Make(name, parent, typeof(Animator), typeof(CanvasGroup));
             foreach (var type in components) panel.AddComponent(type);
+            return FadedBy(panel, "open");
+        }
+
+        /// <summary>The panel (its animator and canvas group) that its animator's bool parameter shows and hides: its canvas group
+        /// fades in, taking presses, or out, taking none; hidden at first.</summary>
+        static GameObject FadedBy(GameObject panel, string parameter)
+        {
             var group = panel.GetComponent<CanvasGroup>();
             group.alpha = 0f;
             group.interactable = group.blocksRaycasts = false;
@@ -175,7 +183,7 @@ namespace Host
                 return fade;
             }
             panel.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
-                .AddState("open", 1, Fade("Open", 1f)).AddState("open", 0, Fade("Close", 0f));
+                .AddState(parameter, 1, Fade("Open", 1f)).AddState(parameter, 0, Fade("Close", 0f));
             return panel;
         }
 

@@ -233,6 +233,9 @@ namespace Host
             Set(missions, "pointer", pointer);
             Set(missions, "content", cards);
             Set(missions, "itemPrefab", MissionCardPrefab());
+            var close = Make("Close", panel.transform, typeof(Button)).GetComponent<Button>();
+            close.onClick.AddListener(missions.HandleCancelButton); // back to the base without a mission
+            Set(missions, "CancelButton", close);
             panel.SetActive(true);
         }
 

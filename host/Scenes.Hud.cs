@@ -66,6 +66,7 @@ namespace Host
             var bubble = Hidden<ItemFoundInfoBubble>("ItemFoundInfoBubble", canvas);
             Set(Set(bubble, "mapPieceManager", pieces), "inventories", new[] { weapons, BaseItemInventory, PowerInventory });
             Set(Set(Set(bubble, "blueprintColor", Color.cyan), "specialPowerColor", Color.magenta), "mapPieceColor", Color.yellow);
+            bubble.gameObject.AddComponent<Button>().onClick.AddListener(bubble.DismissCurrentItem); // a click takes it away
             Set(Fill(bubble), "bubbleStayDuration", 3f).gameObject.SetActive(true);
         }
 

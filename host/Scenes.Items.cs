@@ -19,6 +19,12 @@ namespace Host
         /// upgraded form (id_plus: the item bubble and the upgrader read one); the calculator and the copycat describe themselves.</summary>
         static BaseItemDefinition[] ItemKinds() => itemKinds ??= MakeItemKinds();
 
+        /// <summary>The medkit, with its upgraded form (medkit_plus).</summary>
+        static BaseItemDefinition Medkit() => BaseItem("medkit", BaseItem("medkit_plus"));
+
+        /// <summary>The game's base item kinds: the medkit and the kinds of the item parts.</summary>
+        static ScriptableObject[] GameItemKinds() => ItemKinds().Prepend(Medkit()).ToArray<ScriptableObject>();
+
         /// <summary>The session's base item kinds, forgotten with the session's items (RegisterAll).</summary>
         static BaseItemDefinition[] itemKinds;
 

@@ -167,6 +167,9 @@ namespace Host
             itemButton.MyButton = buttonPrefab.AddComponent<Button>();
             itemButton.MyButton.onClick.AddListener(itemButton.TryToSelect);
             Set(panel, "itemPrefab", WithUi(itemButton));
+            var close = Make("Close", panelObject.transform, typeof(Button)).GetComponent<Button>();
+            close.onClick.AddListener(panel.HandleCancelButton); // the machine left: the day goes on
+            Set(panel, "CancelButton", close);
             panelObject.SetActive(true);
 
             AddPopup(tween);

@@ -1,7 +1,8 @@
 // The special powers (J20, J32): the session's power definitions and, in the "Game" scene, each power's usable on the
-// map with its effect joined (the game's own effect classes do the work): the airstrike, the group heal, the mega heal,
-// the drone swarm (the upgraded drones also deploy a drone at the truck each day), the freeze bomb, the map freeze, the
-// time stop, the nuke, the orbital laser, the mine, the airdrop, the inferno and the ultimate airstrikes.
+// map with its effect joined (the game's own effect classes do the work): the airstrike (upgraded, a bomb more), the group
+// heal, the mega heal, the drone swarm (the upgraded drones: a drone more, and a drone deployed at the truck each day), the
+// freeze bomb, the map freeze, the time stop, the nuke, the orbital laser, the mine, the airdrop (upgraded, a pile more),
+// the inferno and the ultimate airstrikes.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -47,8 +48,10 @@ namespace Host
             var launcher = Object.FindObjectOfType<AirstrikeLauncher>();
             switch (power.Id)
             {
-                case "airstrike":
-                    Clicker(power, launcher.LaunchAirStrike);
+                case "airstrike": // the basic airstrike's, from a launcher of its own: the upgraded one drops a bomb more
+                    var slotLauncher = Object.Instantiate(launcher, effects);
+                    EquipEffect(Make(power.Id, effects), power.Upgrade, Call(slotLauncher, "IncreaseBombCount", 1), Call(slotLauncher, "DecreaseBombCount", 1));
+                    Clicker(power, slotLauncher.LaunchAirStrike);
                     break;
                 case "heal": // an area healing the survivors in it by 50 a second, for 10 seconds
                     var heal = EngineLoop.CreatePrefab("GroupHeal");
@@ -63,16 +66,16 @@ namespace Host
                     megaHeal.transform.GetChild(0).gameObject.SetActive(false);
                     Ticking(power, _ => megaHeal.Heal(), megaHeal.Stop);
                     break;
-                case "drones": // two drones shooting at the zombies near the leader for 20 seconds
+                case "drones": // two drones shooting at the zombies near the leader for 20 seconds (upgraded, three)
                     var drone = Drone();
-                    var swarm = Set(Set(Effect<DroneSwarm>(), "basicDrones", new[] { drone, drone }), "upgradeDrones", new GameObject[0]);
+                    var swarm = Set(Set(Effect<DroneSwarm>(), "basicDrones", new[] { drone, drone }), "upgradeDrones", new[] { drone });
                     Auto(power, _ => swarm.SpawnDrones());
                     var deployer = Set(Effect<DroneDeployer>(), "dronePrefab", drone);
                     var equip = Set(Effect<GenericEquipEffect>(), "equipableHolder", (ScriptableObject)power.Upgrade);
                     var on = new UnityEvent();
-                    on.AddListener(() => deployer.IsActive = true);
+                    on.AddListener(() => deployer.IsActive = swarm.UseUpgrade = true);
                     var off = new UnityEvent();
-                    off.AddListener(() => deployer.IsActive = false);
+                    off.AddListener(() => deployer.IsActive = swarm.UseUpgrade = false);
                     Set(Set(equip, "actionWhenEquipped", on), "actionWhenUnequipped", off);
                     break;
                 case "freeze_bomb": // a plane's bomb freezing the zombies around it for 8 seconds
@@ -114,12 +117,13 @@ namespace Host
                     Set(Set(mine.AddComponent<Mine>(), "damage", 100), "layermask", (LayerMask)1);
                     Clicker(power, Spawner(Effect<AtPositionSpawner>(), mine).SpawnAtPosition);
                     break;
-                case "airdrop": // a plane dropping three piles of parts around the middle of the view
+                case "airdrop": // a plane dropping three piles of parts around the middle of the view (upgraded, four)
                     var dropper = Effect<Airdropper>();
                     var plane = Make("Plane", dropper.transform, typeof(PlaneMover));
                     plane.SetActive(false);
                     Set(Set(dropper, "planeMover", plane.GetComponent<PlaneMover>()), "dropPrefab", MapLootParts.gameObject);
                     Set(Set(dropper, "radius", 3f), "amount", 2);
+                    EquipEffect(dropper.gameObject, power.Upgrade, Call(dropper, "IncreaseAmount", 1), Call(dropper, "DecreaseAmount", 1));
                     Clicker(power, dropper.SpawnDrops);
                     break;
                 case "inferno_airstrike": // three rounds of airstrikes around each survivor, two seconds apart

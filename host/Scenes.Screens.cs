@@ -32,7 +32,7 @@ namespace Host
         /// run's survivors' skins; a run unlocks their entries (AddEncyclopediaUnlocks).</summary>
         static IEnumerable<EncyclopediaCategory> RunEntryCategories() => new[] {
             Category("encyclopedia/weapons", Set(ScriptableObject.CreateInstance<WeaponInformationList>(), "objects", new ScriptableObject[] { Weapon("pistol"), Weapon("rifle") })),
-            Category("encyclopedia/items", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", new ScriptableObject[] { BaseItem("medkit"), BaseItem("ammo_box") }.Concat(ItemKinds()).ToArray())),
+            Category("encyclopedia/items", Set(ScriptableObject.CreateInstance<BaseItemList>(), "objects", GameItemKinds())),
             Category("encyclopedia/powers", Set(ScriptableObject.CreateInstance<SpecialPowerList>(), "objects", MapPowerIds.Append("dice").Select(id => (ScriptableObject)Power(id)).ToArray())),
             Category("encyclopedia/survivors", RunPersistency().Skins) };
 

@@ -23,7 +23,7 @@ namespace Host
             Difficulties = Set(ScriptableObject.CreateInstance<DifficultyList>(), "objects",
                 new ScriptableObject[] { Difficulty("normal", 1f), Difficulty("hard", 1.5f) });
             var standard = Specialization<RunSpecialization>("standard", Color.white,
-                new ScriptableObject[] { Power("airstrike"), BaseItem("medkit") }, WithRunModifiers(Power("heal"), BaseItem("medkit_plus")));
+                new ScriptableObject[] { Power("airstrike"), Medkit() }, WithRunModifiers(Power("heal"), BaseItem("medkit_plus")));
             var chaos = Specialization<ChaosRunSpecialization>("chaos", Color.red, new ScriptableObject[] { Power("dice") }, Power("nuke"));
             Set(chaos, "unlockRequirement", "specialization/chaos_requirement");
             Specializations = Set(ScriptableObject.CreateInstance<RunSpecializationList>(), "objects", new ScriptableObject[] { standard, chaos });

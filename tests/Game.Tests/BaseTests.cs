@@ -205,15 +205,17 @@ public class BaseTests
     [Fact]
     public void J32_SpecialPowerSlots()
     {
-        // A returning player who has won a run starts a chaos run (its dice in the first power slot); the run saved with 100
-        // parts, its survivors back hurt from the last day.
+        // A returning player who has won a run starts a chaos run (its dice in the first power slot); the run saved with 150
+        // parts and an airstrike found earlier, its survivors back hurt from the last day.
         World.Fresh();
         World.ReturningPlayer();
         World.Load(Host.Scenes.MainMenu);
         GameObjectSingleton<WinsTracker>.Instance.RegisterGameWin();
-        UnityEngine.Random.InitState(46);
+        UnityEngine.Random.InitState(24);
         World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/Toggles/Path(Clone)#2", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2", "mouse 0 0");
-        World.ContinueSavedRun(run => { run.Parts = 100; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
+        var save = (ZENRIVAN.SaveX.SaveFactory.SaveFile as ES3SaveFile).ES;
+        save.Save("powerInventory", save.Load<EquipableSerialization[]>("powerInventory").Append(new EquipableSerialization { equipableId = "airstrike" }).ToArray());
+        World.ContinueSavedRun(run => { run.Parts = 150; foreach (var survivor in run.Characters) survivor.Stats.SetCurrentHealth(50); });
         var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
         const string Slot = "BaseUI/Canvas/SpecialPowerSlotsPanel/content/PowerSlotPortrait(Clone)", Card = "BaseUI/Canvas/SpecialPowerInventoryPanel/content/PowerCard(Clone)";
         // A new run's first slot is open. Pressed without pointing at it first, the locked second asks nothing; pointed at,
@@ -222,16 +224,20 @@ public class BaseTests
         Assert.False(Popup.Instance.PromptIsVisible);
         Click(Slot + "#2");
         World.Type("press Popup/Confirm", "step 0.5");
-        Assert.Contains("amountField \"10\"", Parts());
+        Assert.Contains("amountField \"60\"", Parts());
 
         // The dice moves to the second slot: the first's empty card takes it out, the second's cards (the empty one, then the
-        // powers in no slot) put it there.
+        // powers in no slot) put it there; the airstrike takes the first, and is upgraded there for parts.
         Click(Slot);
         Click(Card);
         Click(Slot + "#2");
         Click(Card + "#2");
+        Click(Slot);
+        Click(Card + "#2");
         var slots = Object.FindObjectOfType<SpecialPowerSlotManager>().Slots;
-        Assert.Equal(new[] { null, "dice" }, slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
+        Assert.Equal(new[] { "airstrike", "dice" }, slots.Where(s => s.IsUnlocked).Select(s => s.EquippedContent?.Id));
+        World.Type($"hover {Slot}", "step 0.3", "action UpgradeBaseItem", "step 0.3", "press Popup/Confirm", "step 0.8");
+        Assert.Contains("amountField \"10\"", Parts());
 
         // On the map the dice is the day's power, the heal. The team gathered, the portrait clicked selects it, which a right
         // click uses there for its slot's energy: the hurt team is healed.
@@ -255,5 +261,17 @@ public class BaseTests
         World.Type($"hover {PortraitOf(team[0])}", "action UseHeal", "step 0.5");
         Assert.Equal(System.Math.Min(before + 50, stats.MaxHealth), stats.CurrentHealth);
         Assert.Contains("Energy \"0\"", World.Type("show Canvas/EnergyBar"));
+
+        // The upgraded airstrike of the first slot drops two bombs; the basic airstrike, once its energy is back, still one.
+        int bombs = 0;
+        foreach (var launcher in Object.FindObjectsOfType<AirstrikeLauncher>()) launcher.AirstrikeLaunched += _ => bombs++;
+        World.Type($"click {Slot}");
+        World.RightClickOn(place + Vector3.right * 4f);
+        World.Type("step 1");
+        Assert.Equal(2, bombs);
+        World.Type("step 10", "press BasicPowers/UsableToggle(Clone)");
+        World.RightClickOn(place + Vector3.right * 4f);
+        World.Type("step 1");
+        Assert.Equal(3, bombs);
     }
 }

@@ -113,6 +113,10 @@ public class CollectionTests
         Assert.Equal(new[] { "ghost" }, Host.Scenes.SkinUnlocks.UnlockedSkinIds);
         World.Type("press Canvas/Encyclopedia Button", "step 1");
         Assert.False(World.Find(tab + "#2/New").activeSelf); // the walker seen
+        // The base items' tab in the new program: the medkit the run held, its bubble with its upgraded form's line.
+        World.Type($"press {tab}#5", "step 1", $"hover {book}leftPage/Encyclopedia Icon(Clone)", "step 0.5");
+        Assert.Equal("ITEMS/MEDKIT", Text("Canvas/Encyclopedia Holder/Info Bubble/TitleField"));
+        Assert.Contains("ITEMS/MEDKIT_PLUS_DESCRIPTION", Text("Canvas/Encyclopedia Holder/Info Bubble/upgradeTextField"));
     }
 
     [Fact]

@@ -102,7 +102,7 @@ public class LootTests
         Loot(house);
         Assert.True(house == null);
         var rescued = Assert.Single(team.AliveSurvivorsInTeam.Except(before));
-        Assert.True(World.Find("BaseUI/Canvas/NewSurvivorInfoBubble").activeInHierarchy, World.Type("show BaseUI/Canvas") + System.IO.File.ReadAllText("/tmp/hud_log.txt")); // by the new survivor's portrait
+        Assert.True(World.Find("BaseUI/Canvas/NewSurvivorInfoBubble").activeInHierarchy, World.Type("show BaseUI/Canvas")); // by the new survivor's portrait
         Assert.Contains(rescued.Character, RunStateFactory.Instance.Characters);
         Assert.NotNull(rescued.Character.Stats.WeaponItemSlot);
     }

@@ -119,6 +119,12 @@ public class PowerTests
         Assert.False(World.Find("Popup/Confirm").activeSelf);
         World.Type("press Popup/Cancel", "step 0.5");
         Assert.Equal(before - airdrop.price, parts.Amount);
+
+        // The machine's panel closed, the day's time runs again.
+        var time = World.Type("show Canvas/GameTime/WaveTime");
+        World.Type("press MerchantPanel/Close", "step 2");
+        Assert.False(GameObjectSingleton<PauseManager>.Instance.Paused);
+        Assert.NotEqual(time, World.Type("show Canvas/GameTime/WaveTime"));
     }
 
     [Fact]
