@@ -37,9 +37,7 @@ namespace Host
             Set(Set(panel, "tweenSetting", tween), "canvasGroup", holder.GetComponent<CanvasGroup>());
             Set(Set(panel, "content", holder.transform), "SelectFirstItemOnOpen", false);
             Set(Board("Board", holder.transform, LeaderboardUi.BoardType.WinStreak, tween), "showScoresOnStart", true);
-            var close = Make("Close", holder.transform, typeof(Button)).GetComponent<Button>();
-            close.onClick.AddListener(panel.HandleCancelButton);
-            Set(panel, "CancelButton", close);
+            AddCloseButton(panel, holder.transform);
             holder.SetActive(true);
             Ui("Win Streaks Button", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
         }

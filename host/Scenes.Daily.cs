@@ -49,9 +49,7 @@ namespace Host
             Set(start.AddComponent<DailyModeStartButton>(), "existingScoreTextObject", Make("Existing Score", start.transform));
             start.GetComponent<Button>().onClick.AddListener(panel.HandleConfirmButton);
             Set(panel, "newRunButton", start);
-            var close = Make("Close", root.transform, typeof(Button)).GetComponent<Button>();
-            close.onClick.AddListener(panel.HandleCancelButton);
-            Set(panel, "CancelButton", close);
+            AddCloseButton(panel, root.transform);
             AddDailyBoard(root.transform, tween);
             root.SetActive(true);
             panel.ClosePanel(true); // a closed panel: faded out, then inactive until it is opened
@@ -59,6 +57,14 @@ namespace Host
         }
 
         /// <summary>An icon of the daily panel: a picture and a name; pointing at it shows its entry in the info bubble.</summary>
+        /// <summary>The fading panel's Close under the parent: its cancel (HandleCancelButton), shown while the panel is open.</summary>
+        static void AddCloseButton(AbstractFadingInventoryPanel panel, Transform parent)
+        {
+            var close = Make("Close", parent, typeof(Button)).GetComponent<Button>();
+            close.onClick.AddListener(panel.HandleCancelButton);
+            Set(panel, "CancelButton", close);
+        }
+
         static GenericDisplayItem DailyIconPrefab(string name)
         {
             var prefab = EngineLoop.CreatePrefab(name);

@@ -57,8 +57,8 @@ namespace Host
 
             // The run's parts of the save (its weapons of the starting and the merchant's kinds, the days' store of the base
             // items and powers a run finds), joined before the game manager wakes and loads the save.
-            var medkitPlus = BaseItem("medkit_plus");
-            var medkit = BaseItem("medkit", medkitPlus);
+            var medkit = Medkit();
+            var medkitPlus = (BaseItemDefinition)medkit.Upgrade;
             var dice = Power("dice");
             var mapPowers = MapPowerIds.Select(Power).ToArray();
             var startingKinds = Get<AbstractScriptableObjectList>(UnityEngine.Object.FindObjectOfType<InitialSurvivorSpawner>(true), "startingWeaponList");
@@ -233,9 +233,7 @@ namespace Host
             Set(missions, "pointer", pointer);
             Set(missions, "content", cards);
             Set(missions, "itemPrefab", MissionCardPrefab());
-            var close = Make("Close", panel.transform, typeof(Button)).GetComponent<Button>();
-            close.onClick.AddListener(missions.HandleCancelButton); // back to the base without a mission
-            Set(missions, "CancelButton", close);
+            AddCloseButton(missions, panel.transform); // back to the base without a mission
             panel.SetActive(true);
         }
 

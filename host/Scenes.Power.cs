@@ -167,9 +167,7 @@ namespace Host
             itemButton.MyButton = buttonPrefab.AddComponent<Button>();
             itemButton.MyButton.onClick.AddListener(itemButton.TryToSelect);
             Set(panel, "itemPrefab", WithUi(itemButton));
-            var close = Make("Close", panelObject.transform, typeof(Button)).GetComponent<Button>();
-            close.onClick.AddListener(panel.HandleCancelButton); // the machine left: the day goes on
-            Set(panel, "CancelButton", close);
+            AddCloseButton(panel, panelObject.transform); // the machine left: the day goes on
             panelObject.SetActive(true);
 
             AddPopup(tween);

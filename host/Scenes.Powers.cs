@@ -50,7 +50,7 @@ namespace Host
             {
                 case "airstrike": // the basic airstrike's, from a launcher of its own: the upgraded one drops a bomb more
                     var slotLauncher = Object.Instantiate(launcher, effects);
-                    EquipEffect(Make(power.Id, effects), power.Upgrade, Call(slotLauncher, "IncreaseBombCount", 1), Call(slotLauncher, "DecreaseBombCount", 1));
+                    EquipEffect(slotLauncher.gameObject, power.Upgrade, Call(slotLauncher, "IncreaseBombCount", 1), Call(slotLauncher, "DecreaseBombCount", 1));
                     Clicker(power, slotLauncher.LaunchAirStrike);
                     break;
                 case "heal": // an area healing the survivors in it by 50 a second, for 10 seconds
