@@ -189,8 +189,11 @@ namespace Host
             Hoverable(portrait);
             foreach (var image in new[] { "characterField", "characterExpBar", "HealthImageField", "characterLevelBadge", "weaponImageField", "weaponBackgroundField", "rarityIconFieldField" })
                 Set(portrait, image, Ui<Image>(image, prefab.transform));
-            foreach (var part in new[] { "gameplayButton", "characterExpObject", "DeadOverlay" })
+            foreach (var part in new[] { "characterExpObject", "DeadOverlay" })
                 Set(portrait, part, Ui(part, prefab.transform));
+            var zoom = Ui<Button>("gameplayButton", prefab.transform); // on the map: pans the view to the portrait's survivor
+            zoom.onClick.AddListener(portrait.ZoomToCharacter);
+            Set(portrait, "gameplayButton", zoom.gameObject);
             foreach (var text in new[] { "characterLevelText", "characterOverLevelText" })
                 Set(portrait, text, Ui<TextMeshProUGUI>(text, prefab.transform));
             Set(portrait, "characterBubblePivot", Ui("CharacterPivot", prefab.transform).transform);

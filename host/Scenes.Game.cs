@@ -33,6 +33,7 @@ namespace Host
             Make("SpecialPowerSlotManager", null, typeof(SpecialPowerSlotManager));
 
             BuildMap();
+            AddPathfinding();
 
             var save = ScriptableObject.CreateInstance<SaveGameManager>(); // its sub-persisters joined below, with the run's parts
             var weapons = ScriptableObject.CreateInstance<Inventory>();
@@ -370,6 +371,26 @@ namespace Host
             map.SetActive(true);
             Make("TileMap", null, typeof(TileMapGenerator));
             Make("AdjustMapToMission", null, typeof(AdjustMapToMission));
+        }
+
+        /// <summary>The pathfinding (the tutorial's barricade updates it too), of grid graphs of nodes of half a unit before the
+        /// map's scaling: the base's (0), over the base above the map's top left corner and half a node clear of the map's top
+        /// edge (where the truck may enter the map, so that its entry lies on the map's graph), and the map's (1), resized to
+        /// each map made (AStarGraphResizer); scanned once a map is done (GraphUpdateManager).</summary>
+        static void AddPathfinding()
+        {
+            var pathfinding = Make("Pathfinding", null);
+            pathfinding.SetActive(false);
+            var astar = pathfinding.AddComponent<AstarPath>();
+            foreach (var center in new[] { new Vector3(0f, 8.5f, 0f), Vector3.zero })
+            {
+                var graph = (Pathfinding.GridGraph)astar.data.AddGraph(typeof(Pathfinding.GridGraph));
+                graph.rotation = new Vector3(-90f, 0f, 0f); // the grid on the map's plane
+                graph.center = center;
+                graph.SetDimensions(32, 16, 0.5f * MapScale);
+            }
+            Set(pathfinding.AddComponent<AStarGraphResizer>(), "mapGraphIndex", 1);
+            pathfinding.SetActive(true);
         }
 
         /// <summary>The scale of the finished map (its tiles and the coordinator's bounds): a tile of 2.56 units drawn at 5.12, so

@@ -79,8 +79,7 @@ namespace Host
         }
 
         /// <summary>The second tutorial day: its objectives (clear the car barricade, loot the burger building) on the second
-        /// tutorial mission's adjuster, with its map as the first's, its own tile holding the truck's spawn point, the pathfinding
-        /// graph the barricade updates, the barricade (shot away: the team's attack held on it), the burger building with its
+        /// tutorial mission's adjuster, with its map as the first's, its own tile holding the truck's spawn point, the barricade (shot away: the team's attack held on it), the burger building with its
         /// hint at the door and its fog, and the zombies' spawn points; SecondDayTutorial (a pistol for a survivor without a
         /// weapon), the reviver it sets on, and the day time's marker in the HUD.</summary>
         static void AddSecondDayTutorial()
@@ -97,10 +96,6 @@ namespace Host
             var tile = Tile("TutorialBurger", ConnectionType.House, ConnectionType.House);
             var content = Unscaled(tile);
             Set(Make("TruckSpawn", content, typeof(SpawnPoint)).GetComponent<SpawnPoint>(), "prioritySpawnPoint", true).transform.localPosition = new Vector3(0.4f, 0.2f, 0f);
-            var graph = Make("Pathfinding", tile.transform, typeof(AstarPath)).GetComponent<AstarPath>().data.AddGraph(typeof(Pathfinding.GridGraph)) as Pathfinding.GridGraph;
-            graph.center = new Vector3(6.4f, -3.84f, 0f) * MapScale; // over the whole scaled map
-            graph.rotation = new Vector3(-90f, 0f, 0f); // the grid on the map's plane
-            graph.SetDimensions(40, 30, 0.5f * MapScale);
             var barricade = Make("CarBarricade", content, typeof(BoxCollider2D));
             barricade.SetActive(false);
             barricade.transform.localPosition = new Vector3(3.84f, 1.28f, 0f);
