@@ -56,7 +56,6 @@ namespace Host
             Make("Daily", canvas, typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OpenPanel);
         }
 
-        /// <summary>An icon of the daily panel: a picture and a name; pointing at it shows its entry in the info bubble.</summary>
         /// <summary>The fading panel's Close under the parent: its cancel (HandleCancelButton), shown while the panel is open.</summary>
         static void AddCloseButton(AbstractFadingInventoryPanel panel, Transform parent)
         {
@@ -65,6 +64,7 @@ namespace Host
             Set(panel, "CancelButton", close);
         }
 
+        /// <summary>An icon of the daily panel: a picture and a name; pointing at it shows its entry in the info bubble.</summary>
         static GenericDisplayItem DailyIconPrefab(string name)
         {
             var prefab = EngineLoop.CreatePrefab(name);

@@ -71,12 +71,11 @@ namespace Host
                     var swarm = Set(Set(Effect<DroneSwarm>(), "basicDrones", new[] { drone, drone }), "upgradeDrones", new[] { drone });
                     Auto(power, _ => swarm.SpawnDrones());
                     var deployer = Set(Effect<DroneDeployer>(), "dronePrefab", drone);
-                    var equip = Set(Effect<GenericEquipEffect>(), "equipableHolder", (ScriptableObject)power.Upgrade);
                     var on = new UnityEvent();
                     on.AddListener(() => deployer.IsActive = swarm.UseUpgrade = true);
                     var off = new UnityEvent();
                     off.AddListener(() => deployer.IsActive = swarm.UseUpgrade = false);
-                    Set(Set(equip, "actionWhenEquipped", on), "actionWhenUnequipped", off);
+                    EquipEffect(deployer.gameObject, power.Upgrade, on, off);
                     break;
                 case "freeze_bomb": // a plane's bomb freezing the zombies around it for 8 seconds
                     var bomb = EngineLoop.CreatePrefab("FreezeBomb");
