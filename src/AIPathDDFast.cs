@@ -42,7 +42,7 @@ public class AIPathDDFast : MonoBehaviour, IPathfinder
         // Once the object is exactly at the destination, the normalized zero vector stays zero and
         // it stops.
         var toTarget = (destination - myTransform.position).normalized;
-        myTransform.Translate(Time.deltaTime * MaxSpeed * toTarget);
+        myTransform.Translate(Time.deltaTime * MaxSpeed * toTarget, Space.World);
     }
 
     /// <summary>
