@@ -46,11 +46,9 @@ public abstract class AbstractBullet : MonoBehaviour {
   }
 
   private void OnEnable() {
-    if (trailPrefab == null) {
-      return;
+    if (trailPrefab != null) {
+      trailNeedsRefreshing = true;
     }
-
-    trailNeedsRefreshing = true;
 
     if (myCol != null) {
       foreach (var i in ignoredColliders) {
