@@ -43,6 +43,8 @@ public abstract class AbstractCollisionEnforcer : MonoBehaviour
 
     private void OnDestroy()
     {
+        enforceJobHandle.Complete();
+        _transformAccessArray.Dispose();
         matchingIndices.Dispose();
         movedFlags.Dispose();
         transformPositions.Dispose();
@@ -52,6 +54,7 @@ public abstract class AbstractCollisionEnforcer : MonoBehaviour
 
     protected void AddTransformToEnforce(Transform t)
     {
+        enforceJobHandle.Complete();
         transformsToEnforce.Add(t);
         _transformAccessArray.SetTransforms(transformsToEnforce.ToArray());
         dirty = true;
@@ -59,6 +62,7 @@ public abstract class AbstractCollisionEnforcer : MonoBehaviour
 
     protected void RemoveTransformToEnforce(Transform t)
     {
+        enforceJobHandle.Complete();
         transformsToEnforce.Remove(t);
         _transformAccessArray.SetTransforms(transformsToEnforce.ToArray());
         dirty = true;
@@ -82,7 +86,8 @@ public abstract class AbstractCollisionEnforcer : MonoBehaviour
             var boundHandle = new CollectPositionsJob
             {
                 bounds = bounds,
-                movedFlag = movedFlags
+                movedFlag = movedFlags,
+                radius = radius
             }.Schedule(_transformAccessArray);
             var collectHandle = new FindOverlapsJob
             {
