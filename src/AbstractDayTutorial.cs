@@ -42,6 +42,10 @@ public abstract class AbstractDayTutorial : MonoBehaviour
 		{
 			objectiveSystem.OnAllObjectivesComplete -= OnAllObjectivesComplete;
 		}
+		if (truck != null)
+		{
+			truck.OnStartedUnloadingCharacters -= OnUnloadCharacters;
+		}
 		if (pauseManager != null)
 		{
 			pauseManager.RemovePauseRequest(this);
