@@ -53,7 +53,7 @@ public abstract class AbstractExpandablePanel : MonoBehaviour
                 GameObjectSingleton<SoundSpawner>.Instance.PlaySound(openSound);
             }
         }
-        else if (wasExpanded && closeSound != null)
+        else if (!expand && wasExpanded && closeSound != null)
         {
             GameObjectSingleton<SoundSpawner>.Instance.PlaySound(closeSound);
         }
