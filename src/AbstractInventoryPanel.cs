@@ -112,7 +112,7 @@ public abstract class AbstractInventoryPanel : AbstractExpandablePanel
 
     public virtual void ForceHighlightItem(int index)
     {
-        if (IsExpanded && !GameObjectSingleton<InputInformation>.Instance.UsingMouse) 
+        if (IsExpanded && !GameObjectSingleton<InputInformation>.Instance.UsingMouse && index >= 0 && index < spawnedItems.Count) 
         {
             spawnedItems[index].MyButton.Select(); 
         }
