@@ -53,11 +53,12 @@ public abstract class AbstractObjectiveDefinition : ScriptableObject, IGameObjec
     public void Start()
     {
         memory = new GameObjectiveMemory(ID);
+        memory.Clear();
+        completedMarker = false;
+        validCompletionTime = false;
         startImpl();
         notifiyAboutProgress();
         Active = true;
-        memory.Clear();
-        completedMarker = false;
     }
 
     public bool Completed => Progress >= 1f || completedMarker;
