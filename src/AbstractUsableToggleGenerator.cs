@@ -108,8 +108,9 @@ public abstract class AbstractUsableToggleGenerator : MonoBehaviour
 
     private void clearTransform()
     {
-        foreach (Transform ts in targetTransform)
+        foreach (Transform ts in targetTransform.Cast<Transform>().ToList())
         {
+            ts.SetParent(null, false);
             Destroy(ts.gameObject);
         }
     }
