@@ -41,6 +41,7 @@ public class ActiveMovementObjective : AbstractObjectiveDefinition
 
         if (Completed)
         {
+            countUpTween.Kill();
             InjectCompleted();
         }
         notifiyAboutProgress();
@@ -78,5 +79,9 @@ public class ActiveMovementObjective : AbstractObjectiveDefinition
     {
         shootAtPlayerTarget.ForcedMovementStarted -= startedMovement;
         shootAtPlayerTarget.ForcedMovementEnded -= endedMovement;
+        if (countUpTween != null)
+        {
+            countUpTween.Kill();
+        }
     }
 }
