@@ -37,7 +37,7 @@ public class AddPointsWorldspaceEffectInstance : MonoBehaviour {
             // With speed 1 and delay 0.5, the return fires at 1.5 s, right after the 0.25 s
             // fade-in and 0.75 s fade-out. Killing the tweens first stops them acting on the
             // reused instance.
-            DOVirtual.DelayedCall((delay + 1) / speed, () => {
+            DOVirtual.DelayedCall(delay + 1f / speed, () => {
                 myTransform.DOKill();
                 canvasGroup.DOKill();
                 GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(myTransform);
