@@ -47,6 +47,7 @@ public class AirstrikeLauncher : MonoBehaviour
     {
         if (bombCount == 1)
         {
+            firstBomb = false;
             DropASingleBomb(targetPosition);
         }
         else
