@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "RA/Modifiers/AirstrikeModifier")]
@@ -11,6 +12,8 @@ public class AirstrikedamageModifier : AbstractGameEvent, TieredEvent
 
     private AirstrikeLauncher[] launchers;
 
+    private Dictionary<Airstrike, int> originalDamage = new Dictionary<Airstrike, int>();
+
     public int Tier
     {
         get { return tier; }
@@ -22,7 +25,9 @@ public class AirstrikedamageModifier : AbstractGameEvent, TieredEvent
         {
             var airstrikePrefab = launcher.AirstrikePrefab.GetComponent<Airstrike>();
             //prefabs values are already modified, so direct modification is risky. revert changes:
-            airstrikePrefab.Damage = (int)(airstrikePrefab.Damage / damageBoost);
+            int damage;
+            if (originalDamage.TryGetValue(airstrikePrefab, out damage))
+                airstrikePrefab.Damage = damage;
         }
     }
 
@@ -39,9 +44,12 @@ public class AirstrikedamageModifier : AbstractGameEvent, TieredEvent
 
     private void modifiyAirstrikes()
     {
+        originalDamage.Clear();
         foreach (var launcher in launchers)
         {
             var airstrikePrefab = launcher.AirstrikePrefab.GetComponent<Airstrike>();
+            if (!originalDamage.ContainsKey(airstrikePrefab))
+                originalDamage[airstrikePrefab] = airstrikePrefab.Damage;
             airstrikePrefab.Damage = (int)(airstrikePrefab.Damage * damageBoost);
         }
     }
