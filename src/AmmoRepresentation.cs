@@ -23,6 +23,8 @@ public class AmmoRepresentation : MonoBehaviour
 
     void OnDestroy()
     {
+        if (weapon != null) weapon.AmmoChanged -= updateAmmo;
+
         if (charStats == null) return;
 
         charStats.WeaponChanged -= OnWeaponChanged;
