@@ -20,18 +20,25 @@ public class AnimateShader : MonoBehaviour {
 		line.widthMultiplier = 0;
 
 		DOTween.To(() => line.widthMultiplier, x => line.widthMultiplier = x, 1f, 1f)
+			.SetTarget(this)
 			.OnComplete(() => blink());
+	}
+
+	private void OnDisable() {
+		DOTween.Kill(this);
 	}
 
 	void blink() {
 		// The colour tween restarts blink when it completes, which also starts a new width pulse
 		// in step with it.
 		mat.DOColor(targetColor, time)
+			.SetTarget(this)
 			.SetLoops(2, LoopType.Yoyo)
 			.SetEase(ease)
 			.OnComplete(() => blink());
 
 		DOTween.To(() => line.widthMultiplier, x => line.widthMultiplier = x, 0.75f, time)
+			.SetTarget(this)
 			.SetLoops(2, LoopType.Yoyo)
 			.SetEase(ease);
 	}

@@ -38,6 +38,8 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetTarget<T>(this T t, object target) where T : Tween { if (Usable(t)) t.target = target; return t; }
+
         public static T SetRelative<T>(this T t) where T : Tween => SetRelative(t, true);
 
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween
