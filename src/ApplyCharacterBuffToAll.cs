@@ -24,5 +24,6 @@ public sealed class ApplyCharacterBuffToAll : AbstractRunModifier
         {
             effect.DisableBoostForCharacter(c);
         }
+        allcharacters.Clear();
     }
 }
