@@ -8,6 +8,7 @@ public class ArrivalConditionChecker : MonoBehaviour
 {
     public Type HandlerType { get; set; }
     private AbstractForcedGroupingHandler[] handlers;
+    private Action unsubscribeChecking;
 
     public AbstractForcedGroupingHandler GetHandler(CharacterBehaviour c)
     {
@@ -49,6 +50,8 @@ public class ArrivalConditionChecker : MonoBehaviour
     public void CheckArrivalCondition(Action arrivalCallback)
     {
         this.StopAllCoroutines();
+        this.unsubscribeChecking?.Invoke();
+        this.unsubscribeChecking = null;
         this.StartCoroutine(this.checkingRoutine(arrivalCallback));
     }
 
@@ -66,6 +69,15 @@ public class ArrivalConditionChecker : MonoBehaviour
         }
 
         manager.SurvivorAdded += c_survivorAdded;
+        this.unsubscribeChecking = () =>
+        {
+            manager.SurvivorAdded -= c_survivorAdded;
+            foreach (CharacterBehaviour s in subscribedSurvivors)
+            {
+                s.ReceivedDamage -= c_receivedDamage;
+            }
+            subscribedSurvivors.Clear();
+        };
         BaseCharacterTarget target = this.GetComponentInChildren<BaseCharacterTarget>();
 
         while (gameManager.WaveInfo.IsWaveRunning)
@@ -101,6 +113,8 @@ public class ArrivalConditionChecker : MonoBehaviour
             arrivalCallback?.Invoke();
             yield break;
         }
+        this.unsubscribeChecking?.Invoke();
+        this.unsubscribeChecking = null;
 
         void c_receivedDamage(IDamagable damagable, Damage damage)
         {
