@@ -90,7 +90,7 @@ public class AttackExecuter : MonoBehaviour {
 
     //chance 0 to 100
     didCrit = false;
-    if (randomRoll > critChance / 10)
+    if (randomRoll >= critChance / 10)
       return damage;
 
     damage *= myCharacter.Stats.CritMultiplier;
