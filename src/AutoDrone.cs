@@ -97,6 +97,7 @@ public class AutoDrone : MonoBehaviour, IDamageDealer
     private void FindNewTarget()
     {
         if (currentTarget != null) currentTarget.HasDied -= FindNewTarget;
+        currentTarget = null;
         lastUnitCacheTime = 0;
         SearchTarget();
     }
@@ -104,7 +105,7 @@ public class AutoDrone : MonoBehaviour, IDamageDealer
     private StupidEnemy findZombies()
     {
         return Physics2D.OverlapCircleAll(myTransform.position, attackRange, enemySearchLayer)
-            .Select(c => c.GetComponent<StupidEnemy>()).Where(possibleTarget => possibleTarget != null)
+            .Select(c => c.GetComponent<StupidEnemy>()).Where(possibleTarget => possibleTarget != null && !possibleTarget.IsCompletelyDamaged)
             .OrderBy(t => Vector3.Distance(myTransform.position, t.Position)).FirstOrDefault();
     }
 
