@@ -120,6 +120,11 @@ public class BackToTruckButton : MonoBehaviour
 
     void OnDestroy()
     {
+        foreach (var t in activeTweens) {
+            if (t == null) continue;
+            t.Kill();
+        }
+        activeTweens.Clear();
         if (gameManager != null)
         {
             // Unsubscribe
