@@ -20,12 +20,12 @@ public class BadgePartRepresentation : MonoBehaviour
 
     IBadgeLevel badgeLevel => badgeLevelObject as IBadgeLevel;
 
-    void OnEnable()
+    void Awake()
     {
         badgeLevel.BadgeLevelChanged += adjustRepresentation;
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         if (badgeLevel != null)
         {
