@@ -99,14 +99,16 @@ public class BaseCurrencyRepresentation : MonoBehaviour
             var shouldBeActive = i < objectsActiveNow;
             var isActive = shuffledObjects[i].activeInHierarchy;
 
-            if (shouldBeActive && !isActive)
+            if (shouldBeActive && (!isActive || DOTween.IsTweening(shuffledObjects[i].transform)))
             {
+                shuffledObjects[i].transform.DOKill();
                 shuffledObjects[i].SetActive(true);
                 shuffledObjects[i].transform.DOScale(Vector3.one, time).SetEase(appearEase);
             }
             else if (!shouldBeActive && isActive)
             {
                 var go = shuffledObjects[i];
+                go.transform.DOKill();
                 go.transform.DOScale(Vector3.zero, time).SetEase(hideEase)
                     .OnComplete(() => { go.SetActive(false); });
             }
