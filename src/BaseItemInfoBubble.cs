@@ -105,7 +105,7 @@ public class BaseItemInfoBubble : AbstractInfoBubble {
         descriptionField.text = cachedBaseItem.Description.ToUpper();
         costField.text = upgradeCostModifierProvider.ModifiedUpgradeCost.ToString();
         UpgradeTitleField.text = cachedBaseItem.IsUpgraded ? Loca.Get(upgraded_heading).ToUpper() : Loca.Get(upgrade_heading).ToUpper();
-        UpgradeDescriptionField.text = cachedBaseItem.Upgrade.Description.ToUpper();
+        UpgradeDescriptionField.text = cachedBaseItem.Upgrade != null ? cachedBaseItem.Upgrade.Description.ToUpper() : "";
         UpgradeTitleField.color = cachedBaseItem.IsUpgraded ? upgradedUpgradeColor : standardUpgradeColor;
         UpgradeDescriptionField.color = cachedBaseItem.IsUpgraded ? upgradedUpgradeColor : standardUpgradeColor;
         costObject.SetActive(!cachedBaseItem.IsUpgraded);
