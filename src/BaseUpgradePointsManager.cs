@@ -181,8 +181,9 @@ public class BaseUpgradePointsManager : MonoBehaviour
 
         var time = instant ? 0 : transitionDuration;
 
-        if (shouldBeActive && !isActive)
+        if (shouldBeActive && (!isActive || DOTween.IsTweening(go.transform)))
         {
+            go.transform.DOKill();
             go.SetActive(true);
             go.transform.DOScale(Vector3.one, time).SetEase(appearEase);
         }
