@@ -61,6 +61,7 @@ public class BasicBubble : MonoBehaviour
     public void OpenBubble(float duration = -1f)
     {
         isDisplaying = true;
+        scaleContainer.DOKill();
         scaleContainer.DOScale(Vector3.one, showDuration).SetEase(showEase);
 
         if (rotationContainer != null)
@@ -70,6 +71,7 @@ public class BasicBubble : MonoBehaviour
 
         if (duration >= 0)
         {
+            StopAllCoroutines();
             StartCoroutine(AutoCloseRoutine(duration + showDuration));
         }
     }
