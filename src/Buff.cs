@@ -68,7 +68,7 @@ public class BuffAccounting : IBuffAccounting
 
     public bool HasBuff(int type)
     {
-        return buffs.ContainsKey(type);
+        return buffs.TryGetValue(type, out var buff) && buff.ProviderDictionary.Count > 0;
     }
 
     public void ClearAll()
