@@ -10,6 +10,12 @@ public class BuffWhileActiveShooting : MonoBehaviour {
         activeShooter.OnShootingStateUpdated += checkBuff;
     }
 
+    private void OnDestroy() {
+        if(activeShooter != null) {
+            activeShooter.OnShootingStateUpdated -= checkBuff;
+        }
+    }
+
     private void checkBuff(bool obj) {
         if(obj) {
             myChar.BuffAccounting.AddBuff(this, (int)buff.type, buff.BaseAmount + myChar.Character.Stats.Level * buff.PerLevelAmount);
