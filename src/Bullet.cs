@@ -67,7 +67,7 @@ public class Bullet : AbstractBullet, IShootable, IDamageTypable {
         buffDamage = damage.damage * WeaponBuffAccounting.ReadBuffSum(Buff.ExtraDamageAgainstWeakTarget);
       }
 
-      if (fallOff == 0f) {
+      if (fallOff == 0f && shouldDealDamage) {
         if (WeaponBuffAccounting.HasBuff(Buff.FireDamageCloseRange)) {
           dealFireDamage(damageable);
         }
