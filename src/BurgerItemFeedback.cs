@@ -88,12 +88,14 @@ public class BurgerItemFeedback : MonoBehaviour
         IncreaseMaxHealthOnWaveWon increaseMaxHealthOnWaveWon = randomCharacter.GetComponent<IncreaseMaxHealthOnWaveWon>();
         if (increaseMaxHealthOnWaveWon == null)
         {
-            // Returning here also ends the chain, so survivors still in the list get no pop-up on
-            // this arrival.
+            // Moves straight on to the next survivor, so those still in the list still get their
+            // pop-up on this arrival.
+            ShowRandomFeedback();
             return;
         }
         if (increaseMaxHealthOnWaveWon.HealthToIncrease <= 0)
         {
+            ShowRandomFeedback();
             return;
         }
 
