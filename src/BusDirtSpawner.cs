@@ -21,7 +21,7 @@ public class BusDirtSpawner : MonoBehaviour
     float fadeDuration = 0.5f;
 
     /// <summary>
-    /// Starts at zero, so the first frame's speed reflects the truck's whole x position.
+    /// Set to the truck's position in Start, so the first frame's speed reflects only real movement.
     /// </summary>
     Vector3 oldPosition;
     [SerializeField]
@@ -50,6 +50,11 @@ public class BusDirtSpawner : MonoBehaviour
     }
 
     #region MONOBEHAVIOUR ================================================================
+    void Start()
+    {
+        oldPosition = truckTrans.position;
+    }
+
     void Update()
     {
         Vector3 currentPosition = truckTrans.position;
