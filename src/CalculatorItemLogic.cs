@@ -92,6 +92,6 @@ public class CalculatorItemLogic : MonoBehaviour
     public void DeactivateCalcUpgrade()
     {
         useUpgrade = false;
-        CalcDeactivated?.Invoke();
+        removeBuffs(new BuffType[] { BuffType.AttackSpeedFactor, BuffType.PerceptionSum });
     }
 }
