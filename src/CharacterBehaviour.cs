@@ -376,7 +376,11 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit
             return;
         }
 
-        CurrentTarget = mostImportantTarget(radius);
+        var target = mostImportantTarget(radius);
+        if (target != null || -1f == filterPriorityBelow)
+        {
+            CurrentTarget = target;
+        }
     }
 
     private void die()
@@ -407,10 +411,10 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit
 
         h.Handle(target);
         var limitTarget = target as ILimitedCharacterTarget;
-        if (limitTarget != null && limitTarget != lastTargetLimit)
+        if (limitTarget != lastTargetLimit)
         {
             lastTargetLimit?.Claimers.Remove(this);
-            limitTarget.Claimers.Add(this);
+            limitTarget?.Claimers.Add(this);
         }
 
         lastTargetLimit = limitTarget;
@@ -419,6 +423,7 @@ public class CharacterBehaviour : MonoBehaviour, IDamageDealer, IPlayerUnit
     private void clearTarget()
     {
         lastTargetLimit?.Claimers.Remove(this);
+        lastTargetLimit = null;
         CurrentTarget = null;
         currentTargetGO = null;
     }

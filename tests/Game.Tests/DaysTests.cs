@@ -63,7 +63,7 @@ public class DaysTests
     [Fact]
     public void J29_NightMission()
     {
-        World.StartRun(9);
+        World.StartRun(10);
         var open = World.Find("Canvas/NightMissions/Night Missions");
         Assert.False(open.activeInHierarchy); // offered once a day has been won
         // The night missions' panels are hidden: their buttons take no press.

@@ -42,12 +42,13 @@ public class InputTests
         Assert.All(team, s => Assert.True(s.CurrentTarget is IEnemy || Vector2.Distance(s.Position, held) <= tactic.RegroupToken.Radius));
         Assert.Contains(team, s => s.CurrentTarget == (ICharacterTarget)tactic.RegroupToken);
 
-        // Panned away, the second survivor's portrait button brings the view back to that survivor.
+        // Panned away, the second survivor's portrait button brings the view back to where that survivor stood (it may fight on).
         World.Type("action UIHorizontal -1", "step 2", "action UIHorizontal 0", "step 0.5");
         Vector2 View() => Camera.main.transform.position;
-        Assert.True(Vector2.Distance(View(), team[1].Position) > 5f);
+        Vector2 pressedAt = team[1].Position;
+        Assert.True(Vector2.Distance(View(), pressedAt) > 5f);
         World.Type("press BaseUI/Canvas/CharacterPanel/CharacterPortrait(Clone)#2/gameplayButton", "step 1");
-        Assert.InRange(Vector2.Distance(View(), team[1].Position), 0f, 2f);
+        Assert.InRange(Vector2.Distance(View(), pressedAt), 0f, 2f);
     }
 
     [Fact]
