@@ -40,7 +40,7 @@ public class CharacterDiedEmoteController : AbstractEmoteController
         {
             return;
         }
-        if (damagable.IsCompletelyDamaged && Vector2.Distance(myCharacter.Position, transform.position) <= TriggerRange)
+        if (damagable.IsCompletelyDamaged && damagable is CharacterBehaviour && Vector2.Distance(myCharacter.Position, ((CharacterBehaviour)damagable).Position) <= TriggerRange)
         {
             emoteController.TryToDisplayEmote(Emote.Shocked, true);
         }
