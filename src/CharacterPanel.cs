@@ -152,8 +152,8 @@ public class CharacterPanel : AbstractInventoryPanel {
             spawnedItems.Select(t => t as CharacterPortrait)
             .OrderByDescending(t => t.CharacterReference != null && !t.CharacterReference.Equals(null) && t.CharacterReference.Character.Stats.IsLeader)
             .ThenByDescending(c => c.isLeader)
-            .ThenBy(c => c.CharacterReference.Character.Stats.DayFound)
-            .ThenBy(c => c.CharacterReference.Character.GUID)
+            .ThenBy(c => c.CharacterReference != null && !c.CharacterReference.Equals(null) ? c.CharacterReference.Character.Stats.DayFound : default)
+            .ThenBy(c => c.CharacterReference != null && !c.CharacterReference.Equals(null) ? c.CharacterReference.Character.GUID : default)
             .ToArray();
 
         bool leaderSetAsSiblingBeforeLeader = false;
