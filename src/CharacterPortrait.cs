@@ -110,10 +110,7 @@ public class CharacterPortrait : AbstractSlotIcon
 
     void OnNewLeaderAssigned(CharacterBehaviour leader)
     {
-        if (leader == CharacterReference)
-        {
-            isLeader = true;
-        }
+        isLeader = leader == CharacterReference;
     }
 
     void OnStateChange(GUIState state)
