@@ -92,7 +92,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
 
             foreach (var teleport in this.teleportEffects)
             {
-                teleport._Fade = 0f;
+                teleport._Fade = 1f;
                 DOTween.To(() => teleport._Fade, x => teleport._Fade = x, 0f, num);
             }
 
