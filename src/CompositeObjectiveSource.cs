@@ -22,7 +22,7 @@ public class CompositeObjectiveSource : ScriptableObject, ICompositeObjectiveSou
 
         var sourcesResults = availableSources.Select(s => new {source = s, obj = s.GetNextObjective()});
 
-        var target = sourcesResults.FirstOrDefault();
+        var target = sourcesResults.FirstOrDefault(r => r.obj != null);
 
         if (target == null)
         {
