@@ -4,6 +4,7 @@ public class CounterAttackMod : IWeaponMod
 	private KillObserver killObserver;
 	private WeaponInstance myWeapon;
 	private CharacterBehaviour myChar;
+	private float incomingDamage;
 
 	public CounterAttackMod(float value)
 	{
@@ -17,16 +18,22 @@ public class CounterAttackMod : IWeaponMod
 		if (myChar == null)
 			return;
 
+		myChar.BeforeDamage += RememberIncomingDamage;
 		myChar.ReceivedDamage += DamagableDamaged;
+	}
+
+	private void RememberIncomingDamage(IDamagable damagable, Damage dmg)
+	{
+		incomingDamage = dmg.damage;
 	}
 
 	private void DamagableDamaged(IDamagable damagable, Damage dmg)
 	{
-		if (dmg.dealer is IDamagable dealer && dmg.damage == 0)
+		if (dmg.dealer is IDamagable dealer && dmg.damage == 0 && incomingDamage > 0)
 		{
 			dealer.DealDamage(new Damage()
 			{
-				damage = dmg.damage * amount,
+				damage = incomingDamage * amount,
 				dealer = myChar
 			});
 		}
@@ -36,6 +43,7 @@ public class CounterAttackMod : IWeaponMod
 	{
 		if (myChar != null)
 		{
+			myChar.BeforeDamage -= RememberIncomingDamage;
 			myChar.ReceivedDamage -= DamagableDamaged;
 		}
 	}
