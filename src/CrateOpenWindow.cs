@@ -82,7 +82,7 @@ public class CrateOpenWindow : BitStrap.Singleton<CrateOpenWindow>
                 crateInstanceRepresentation.PlayOpenAnimation();
                 DOVirtual.DelayedCall(0.5f, () =>
                 {
-                        DOVirtual.DelayedCall(animator.GetCurrentAnimatorClipInfo(0).Length + 1, () =>
+                        DOVirtual.DelayedCall(animator.GetCurrentAnimatorStateInfo(0).length + 1, () =>
                         {
 
                                 LootCrateInstance instance = crateInstanceRepresentation.InstanceToRepresent;
