@@ -92,6 +92,7 @@ public class CurrencyLootObjectiveDefinition : AbstractObjectiveDefinition
         }
 
         var diff = newAmount - beforeAmount;
+        beforeAmount = newAmount;
         //no loot action when negative
         if (diff > 0)
         {
