@@ -63,14 +63,14 @@ public class CurrencyLooter : MonoBehaviour
 
     public AbstractCurrencyLoot[] LootAtPosition(Vector3 pos)
     {
-        AbstractCurrencyLoot[] loots = checkForCurrency(pos, normalLootMask.value);
+        AbstractCurrencyLoot[] loots = checkForCurrency(pos, prioritizedLootMask.value);
 
         if (loots.Length != 0)
         {
             return loots;
         }
 
-        return checkForCurrency(pos, prioritizedLootMask.value);
+        return checkForCurrency(pos, normalLootMask.value);
     }
 
     static AbstractCurrencyLoot[] checkForCurrency(Vector3 pos, LayerMask layerMask)
