@@ -182,7 +182,7 @@ public class DailyModeController : GameObjectSingleton<DailyModeController>
         using (var wr = UnityWebRequest.Get(dailyInfoProvider))
         {
             yield return wr.SendWebRequest();
-            if (wr.isNetworkError)
+            if (wr.isNetworkError || wr.isHttpError)
             {
                 callback.Invoke(null);
             }
