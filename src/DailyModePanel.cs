@@ -189,6 +189,7 @@ public sealed class DailyModePanel : AbstractFadingInventoryPanel
         if (dailyController != null)
         {
             dailyController.DailyInformationReceived -= RecievedDailyInformation;
+            dailyController.ConnectionTimeout.OnTimerUpdated -= OnConnectionAttemptUpdated;
         }
     }
 
