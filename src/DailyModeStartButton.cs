@@ -28,6 +28,7 @@ public class DailyModeStartButton : MonoBehaviour
 	
 	void OnDestroy()
 	{
+		recheckingTween?.Kill();
 		if (parentPanel != null)
 		{
 			parentPanel.OnOpenStateChanged -= OnPanelStateChanged;
