@@ -17,6 +17,8 @@ public class DamageReturn : MonoBehaviour
 
     ItemFeedbackManager itemFeedbackManager;
 
+    private static bool returningDamage;
+
     void OnEnable()
     {
         myCharacter = GetComponent<CharacterBehaviour>();
@@ -41,8 +43,19 @@ public class DamageReturn : MonoBehaviour
 
         itemFeedbackManager.PlaceWorldFeedbackOnPivot(itemRef.Icon, feedbackShowTime, (damagable as MonoBehaviour).transform, false);
 
+        if (returningDamage)
+            return;
+
         var clonedReturn = damage;
         clonedReturn.damage *= returnFactor;
-        (damage.dealer as IDamagable)?.DealDamage(clonedReturn);
+        returningDamage = true;
+        try
+        {
+            (damage.dealer as IDamagable)?.DealDamage(clonedReturn);
+        }
+        finally
+        {
+            returningDamage = false;
+        }
     }
 }
