@@ -61,7 +61,7 @@ public class DeactivatedButtonSkipper : MonoBehaviour
             if (nextSelectable != null)
             {
                 var nextSkipper = nextSelectable.GetComponent<DeactivatedButtonSkipper>();
-                if (nextSkipper != null)
+                if (nextSkipper != null && nextSkipper != this && !newList.Contains(nextSkipper))
                 {
                     newList.Add(nextSkipper);
                     pointer = nextSelectable;
