@@ -67,7 +67,7 @@ public class DeathGoreEffect : MonoBehaviour
 				}, false);
 			}
 			float num = (float)((!damage.isCrit && damage.damageType != DamageType.Explosive) ? 1 : 2);
-			float num2 = UnityEngine.Random.Range(this.gorePreset.MinAdditionalGoreObjects * num, (float)this.gorePreset.MaxAdditionalGoreObjects) * num;
+			float num2 = UnityEngine.Random.Range((float)this.gorePreset.MinAdditionalGoreObjects, (float)this.gorePreset.MaxAdditionalGoreObjects) * num;
 			Vector3 position = base.transform.position;
 			for (int i = 0; i < num2; i++)
 			{
