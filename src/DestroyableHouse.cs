@@ -94,8 +94,14 @@ public class DestroyableHouse : MonoBehaviour, IDamagable
         
         if (door != null)
         {
-            door.gameObject.AddComponent<LootableHouseDoorTarget>();
-            setupLootableHouse();
+            if (door.GetComponent<LootableHouseDoorTarget>() == null)
+            {
+                door.gameObject.AddComponent<LootableHouseDoorTarget>();
+            }
+            if (lootableHouse != null)
+            {
+                setupLootableHouse();
+            }
         }
 
         currentHealth = maxHealth;

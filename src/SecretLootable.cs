@@ -43,7 +43,9 @@ public class SecretLootable : MonoBehaviour, IDamagable {
 
 		doorBoards.transform.position = door.position;
 
-		door.gameObject.AddComponent<LootableHouseDoorTarget>();
+		if (door.GetComponent<LootableHouseDoorTarget>() == null) {
+			door.gameObject.AddComponent<LootableHouseDoorTarget>();
+		}
 
 		foreach (var board in blockingboards) {
 			var perspectiveMod = board.GetComponent<PerspectiveSortOrder>();
