@@ -35,6 +35,8 @@ public class DominoItemLogic : MonoBehaviour
 
     private void OnDestroy()
     {
+        DOTween.Kill(this);
+
         if (gameManager != null)
         {
             gameManager.WaveStarted -= OnWaveStarted;
@@ -92,7 +94,7 @@ public class DominoItemLogic : MonoBehaviour
         {
             currentStacks++;
             this.applyBuffToCharacters(BuffType.DamageFactorSum, currentStacks * damageIncreasePerStack);
-            DOVirtual.DelayedCall((useUpgrade ? upgradedStackDecayDelay : stackDecayDelay), () => RemoveStack(), false);
+            DOVirtual.DelayedCall((useUpgrade ? upgradedStackDecayDelay : stackDecayDelay), () => RemoveStack(), false).SetId(this);
         }
 
         StacksUpdated?.Invoke(currentStacks);
@@ -108,6 +110,7 @@ public class DominoItemLogic : MonoBehaviour
 
     private void RemoveAllStacks()
     {
+        DOTween.Kill(this);
         removeBuffs(new BuffType[] { BuffType.DamageFactorSum });
         currentStacks = 0;
 

@@ -38,6 +38,7 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetId<T>(this T t, object id) where T : Tween { if (Usable(t)) t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (Usable(t)) t.target = target; return t; }
 
         public static T SetRelative<T>(this T t) where T : Tween => SetRelative(t, true);
