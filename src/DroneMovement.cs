@@ -38,7 +38,11 @@ public class DroneMovement : MonoBehaviour
     {
         if (myleader != null)
         {
-            MyLeader.ReceivedDamage -= checkIfLeaderDied;
+            myleader.ReceivedDamage -= checkIfLeaderDied;
+        }
+        if (OverRideCharacter != null)
+        {
+            OverRideCharacter.ReceivedDamage -= checkIfLeaderDied;
         }
     }
 
