@@ -39,7 +39,12 @@ public class DroneSwarm : MonoBehaviour
 
     public void SpawnDrones()
     {
-        CharacterBehaviour leader = GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.FirstOrDefault(t => t.Character.Stats.IsLeader);
+        CharacterBehaviour leader = GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.FirstOrDefault(t => t.Character.Stats.IsLeader)
+            ?? GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam.FirstOrDefault();
+        if (leader == null)
+        {
+            return;
+        }
         var drones = basicDrones.ToList();
         if (useUpgrade)
         {
