@@ -22,6 +22,8 @@ public class DropableItemsList : ScriptableObject
     public GameObject RandomItem()
     {
         var array = getDropableItems();
+        if (array.Length == 0)
+            return null;
         return array[UnityEngine.Random.Range(0, array.Length)];
     }
 
@@ -40,6 +42,8 @@ public class DropableItemsList : ScriptableObject
     public GameObject RandomItem(RandomNumberGeneration.Random random)
     {
         var array = getDropableItems();
+        if (array.Length == 0)
+            return null;
         return array[random.Next(0, array.Length)];
     }
 }
