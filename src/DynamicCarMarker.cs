@@ -15,6 +15,7 @@ public class DynamicCarMarker : MonoBehaviour
 
         if (container != null)
         {
+            container.WasFilled -= OnWasFilled;
             container.WasFilled += OnWasFilled;
         }
     }
