@@ -34,10 +34,15 @@ public sealed class ES2_GameObject : ES2Type
     {
         GameObject go = (GameObject)c;
         int count = reader.Read<int>();
+        var used = new Dictionary<Type, int>();
         for (int i = 0; i < count; i++)
         {
             ES2Type type = ES2TypeManager.GetES2Type(reader.Read<int>());
-            var comp = go.GetComponent(type.type);
+            int n;
+            used.TryGetValue(type.type, out n);
+            used[type.type] = n + 1;
+            var existing = go.GetComponents(type.type);
+            var comp = n < existing.Length ? existing[n] : null;
             if (comp == null)
             {
                 comp = go.AddComponent(type.type);
