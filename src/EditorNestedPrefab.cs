@@ -75,8 +75,9 @@ public class EditorNestedPrefab : MonoBehaviour
     public void ForceDespawnPrefab()
     {
 
-        foreach (Transform child in transform)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
+            Transform child = transform.GetChild(i);
             if(child != transform)
                 DestroyImmediate(child.gameObject);
         }
