@@ -49,14 +49,14 @@ public class EnergyRepresentationWithPrediction : EnergyRepresentation
         backgroundFill.DOKill(false);
         if (energy >= usageCost && usageCost > 0)
         {
-            backgroundFill.DOFillAmount(energy / maxAmount, 0.5f);
-            var fillTarget = ((energy - usageCost) / maxAmount);
+            backgroundFill.DOFillAmount(fillRatio(energy, maxAmount), 0.5f);
+            var fillTarget = fillRatio(energy - usageCost, maxAmount);
             fill.DOFillAmount(fillTarget, 0.5f);
         }
         else
         {
             backgroundFill.DOFillAmount(0, 0.25f);
-            var fillTarget = energy / maxAmount;
+            var fillTarget = fillRatio(energy, maxAmount);
             fill.DOFillAmount(fillTarget, 0.5f);
         }
 
@@ -64,5 +64,10 @@ public class EnergyRepresentationWithPrediction : EnergyRepresentation
         {
             amountText.text = $"{(int) energy}";
         }
+    }
+
+    private static float fillRatio(float amount, float max)
+    {
+        return max > 0 ? amount / max : 0f;
     }
 }
