@@ -16,7 +16,10 @@ public class EnergyReserveHealer : MonoBehaviour
 	
 	private void Start()
 	{
-		GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorHealer>();
+		if (healer == null)
+		{
+			healer = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorHealer>();
+		}
 
 		if (buffer == null)
 		{
