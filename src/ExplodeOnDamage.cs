@@ -23,6 +23,8 @@ public sealed class ExplodeOnDamage : Explodable, IDamagable, IDamageDealer
         
         IsCompletelyDamaged = true;
         
+        ReceivedDamage?.Invoke(this, damage);
+        
         Explode(radius, Damage, this);
     }
 }
