@@ -39,7 +39,7 @@ public class FactoryAlarmSystem : MonoBehaviour
     private Tween alarmTween;
     public void WaitForAlarm(float alarmTime)
     {
-        // The true argument makes the delay ignore Time.timeScale.
+        // SetUpdate(false) puts the delay back on scaled time, so a pause (timeScale 0) holds the countdown.
         alarmTween = DOVirtual.DelayedCall(alarmTime, () => StartAlarm(), true).SetUpdate(false);
     }
 
@@ -58,6 +58,7 @@ public class FactoryAlarmSystem : MonoBehaviour
     public void StopAlarm()
     {
         alarmTween?.Kill();
+        alarmRepresentation.DOKill();
         AlarmOn = false;
         alarmAudio.Stop();
         alarmRepresentation.gameObject.SetActive(false);
