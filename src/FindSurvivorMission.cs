@@ -68,7 +68,7 @@ public class FindSurvivorMission : GenericEventMission, ILockableMission
                 characterRank.IncreaseLevelWithoutEffect();
             }
 
-            spawnLoot.SpawnedSurvivor -= levelUpAfterSpawn;
+            spawnLoot.SpawnedSurvivor -= OnSurvivorSpawned;
         });
 
     }
