@@ -72,6 +72,7 @@ public class Flammable : PulsingAreaOfEffect, IDamageDealer
             return;
         }
         myCharacter = characterBehaviour;
+        lastHealth = myCharacter.Character.Stats.CurrentHealth;
         myCharacter.Character.Stats.HealthChanged += onHealthChanged;
     }
 
@@ -140,10 +141,12 @@ public class Flammable : PulsingAreaOfEffect, IDamageDealer
         {
             return;
         }
-        fireParticles.Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
+        var particles = fireParticles;
+        fireParticles = null;
+        particles.Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
         DOVirtual.DelayedCall(Time.deltaTime, () =>
         {
-            GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(fireParticles.transform);
+            GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(particles.transform);
         });
     }
 
