@@ -21,6 +21,12 @@ public class FleeToBaseHandlerIcon : MonoBehaviour
         this.sprite.DOFade(0.75f, 0.5f).SetLoops(-1, LoopType.Yoyo);
     }
 
+    private void OnDisable()
+    {
+        this.sprite.transform.DOKill();
+        this.sprite.DOKill();
+    }
+
     // Update is called once per frame
     private void Update()
     {
