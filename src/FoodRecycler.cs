@@ -26,6 +26,7 @@ public class FoodRecycler : MonoBehaviour
     {
         gameManager = RAGameManager.FindInstance();
         foodResourceEffect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<FoodResourceEffect>();
+        foodResourceEffect.OnBeforeFoodDistributed -= OnBeforeFoodDistributed;
         foodResourceEffect.OnBeforeFoodDistributed += OnBeforeFoodDistributed;
     }
 
