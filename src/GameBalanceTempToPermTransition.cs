@@ -353,7 +353,7 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
 			Vector3 finalDest = canvasDestination ? cam.ScreenToWorldPoint(target) : target;
 
 			float myDuration = UnityEngine.Random.Range(0.3f, 0.75f);
-			maxDuration = (index * durationPerPart) + myDuration;
+			maxDuration = Mathf.Max(maxDuration, (index * durationPerPart) + myDuration);
 			inst.DOJump(finalDest + (Vector3)UnityEngine.Random.insideUnitCircle * 0.25f, UnityEngine.Random.Range(1f, 3f), 1, myDuration).SetDelay(index * durationPerPart)
 				.OnComplete(() =>
 			{
