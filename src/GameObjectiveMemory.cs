@@ -20,6 +20,7 @@ public class GameObjectiveMemory
     public void Delete(string key)
     {
         Store.Remove(saveKey(key));
+        DataChanged?.Invoke(this);
     }
 
     public void Memorize(string key, long value)
