@@ -68,6 +68,7 @@ public class GameTimeDisplay : MonoBehaviour
         
         waveTime.color = daytimeColor;
 
+        gameManager.OnNewWaveTimeSet -= RefreshTimeVisual;
         gameManager.OnNewWaveTimeSet += RefreshTimeVisual;
         StartCoroutine(DayTimerUpdate());
     }
