@@ -72,6 +72,10 @@ public class ChanceToRessurect : MonoBehaviour
         {
             myChar.Character.Stats.HealthChanged -= TryRessurect;
         }
+        if (gameManager != null)
+        {
+            gameManager.WaveStarted -= Reset;
+        }
     }
 
     private void Reset(int obj)
@@ -253,7 +257,17 @@ public class DealMoreDamageToNearEnemies : MonoBehaviour
         if (enemy != null && enemiesInRange.Contains(enemy))
         {
             enemy.BeforeDamage -= checkDamage;
+            enemiesInRange.Remove(enemy);
         }
+    }
+
+    private void OnDestroy()
+    {
+        foreach (var enemy in enemiesInRange)
+        {
+            enemy.BeforeDamage -= checkDamage;
+        }
+        enemiesInRange.Clear();
     }
 }
 
@@ -307,6 +321,7 @@ public class FreezeOnHit : MonoBehaviour
     GameObject freezeEffect;
     [SerializeField]
     float freezeDuration = 2;
+    readonly Dictionary<EntityBuffs, Tween> freezeTimers = new Dictionary<EntityBuffs, Tween>();
     KillObserver killObserver;
     CharacterBehaviour myChar;
     public float Chance => 0.01f + 0.01f * myChar.Character.Stats.Level;
@@ -343,7 +358,11 @@ public class FreezeOnHit : MonoBehaviour
                 Destroy(freezSound);
         }
         Destroy(freezeeffect, freezeDuration);
-        DOVirtual.DelayedCall(freezeDuration, () =>
+        if (freezeTimers.TryGetValue(buff, out var timer))
+        {
+            timer.Kill();
+        }
+        freezeTimers[buff] = DOVirtual.DelayedCall(freezeDuration, () =>
         {
             unfreeze( buff);
         });
@@ -354,6 +373,7 @@ public class FreezeOnHit : MonoBehaviour
     {
 
         enemybuff.BuffAccounting.RemoveBuff(this, (int)BuffType.DisableSlow);
+        freezeTimers.Remove(enemybuff);
     }
 
     private void OnDestroy()
@@ -379,6 +399,14 @@ public class GainScrapAfterKill : MonoBehaviour
         gameManager = RAGameManager.FindInstance();
         killObserver = UnityEngine.Object.FindObjectOfType<KillObserver>();
         killObserver.DestroyedDamagable += onDamagableDestroyed; ;
+    }
+
+    private void OnDestroy()
+    {
+        if (killObserver != null)
+        {
+            killObserver.DestroyedDamagable -= onDamagableDestroyed;
+        }
     }
 
     int neededAmount => 30 - myChar.Character.Stats.Level;
@@ -692,6 +720,7 @@ public class Juggernaut : MonoBehaviour
 public class KnockbackOnContact : MonoBehaviour
 {
     [SerializeField] float knockbackForce;
+    readonly Dictionary<Collider2D, float> lastDamageTimes = new Dictionary<Collider2D, float>();
     [SerializeField] int baseDamage;
     [SerializeField] int perLevelDamage;
     CharacterBehaviour myChar;
@@ -707,6 +736,12 @@ public class KnockbackOnContact : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         OnCollision(collision);
+        lastDamageTimes[collision] = Time.time;
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        lastDamageTimes.Remove(collision);
     }
 
     private void OnCollision(Collider2D collision)
@@ -732,10 +767,12 @@ public class KnockbackOnContact : MonoBehaviour
     }
     public void OnTriggerStay2D(Collider2D collision)
     {
+        lastDamageTimes.TryGetValue(collision, out lastDamage);
         if (Time.time >= lastDamage + 0.5f)
         {
             OnCollision(collision);
             lastDamage = Time.time;
+            lastDamageTimes[collision] = lastDamage;
         }
     }
 }
