@@ -41,7 +41,7 @@ public abstract class GenericSlot<TContentType> : ISlot<TContentType> where TCon
 
   public void Unlock()
   {
-    isUnlocked = true;
+    IsUnlocked = true;
   }
 
   public void Equip(TContentType item)
