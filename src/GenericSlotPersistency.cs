@@ -59,9 +59,10 @@ public abstract class GenericSlotPersistency<TSlotType, TContentType> : Scriptab
     var loadedInventory = es3.Load<EquipableSerialization[]>(inventorySaveKey).Select((i) =>
     {
       TContentType obj = allEquipableTypes.ObjectWithGuid(i.equipableId);
-      obj.IsUpgraded = i.isUpgraded;
+      if (obj != null)
+        obj.IsUpgraded = i.isUpgraded;
       return obj;
-    }).ToArray();
+    }).Where(o => o != null).ToArray();
     foreach (var item in loadedInventory)
       equipableInventory.AddToInventory(item, false);
 
