@@ -19,6 +19,6 @@ public class HealthThresholdGroup : ScriptableObject
             if (factor > ta.percentage)
                 return ta.color;
         }
-        return healthColors[0].color;
+        return healthColors[healthColors.Length - 1].color;
     }
 }
