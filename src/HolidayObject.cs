@@ -40,6 +40,8 @@ public class HolidayObject : ScriptableObject
     {
         DateTime time = DateTime.UtcNow;
         DateTime holidaySpecsStart = new DateTime(time.Year, startMonth, startDay);
+        if (time < holidaySpecsStart)
+            holidaySpecsStart = holidaySpecsStart.AddYears(-1);
         DateTime holidaySpecsEnd = holidaySpecsStart.AddDays(durationInDays);
 
         // Both ends are inclusive, and the time of day counts. A start of 24 December with
