@@ -106,7 +106,8 @@ public class Hook : MonoBehaviour
     bool canCharacterBeHooked(CharacterBehaviour character)
     {
         if (character == null) return false;
-        if (forcedGroupingHandler.ArrivedAtDestination) return false;
+        var characterGroupingHandler = character.GetComponent<AbstractForcedGroupingHandler>();
+        if (characterGroupingHandler.ArrivedAtDestination) return false;
         if (character.CurrentTarget is LootableHouse house)
             return house.SurvivorInBuilding != character;
         
