@@ -34,14 +34,14 @@ public class HouseStaggeredLooting : MonoBehaviour
         if(lootHouse.Progress < (lastProgress + intervalSize)) {
             return;
         }
-        int multiplier = Mathf.CeilToInt((lootHouse.Progress - lastProgress) / intervalSize);
+        int multiplier = Mathf.FloorToInt((lootHouse.Progress - lastProgress) / intervalSize);
 
         for (int i = 0; i < multiplier; i++)
         {
             SpitRandomLoot();
         }
 
-        lastProgress = lootHouse.Progress + (multiplier * intervalSize);
+        lastProgress = lastProgress + (multiplier * intervalSize);
     }
 
 
