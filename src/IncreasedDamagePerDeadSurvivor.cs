@@ -19,6 +19,12 @@ public class IncreasedDamagePerDeadSurvivor : MonoBehaviour
         this.gameManager.WaveStarted += this.updateBuff;
     }
 
+    void OnDestroy()
+    {
+        if (this.gameManager != null)
+            this.gameManager.WaveStarted -= this.updateBuff;
+    }
+
     void updateBuff(int obj)
     {
         var deadSurvs = RunStateFactory.Instance.Characters.Where(t => t.Stats.IsDead).ToArray();
