@@ -45,7 +45,7 @@ public class InitialSurvivorEquipper : MonoBehaviour
 	{
 		List<IEquipable> equipablesOrderd = inventory.EquipablesInInventory.OrderBy(x => UnityEngine.Random.value).ToList();
 
-		for (int i = 0; i < amountToRepair; i++)
+		for (int i = 0; i < amountToRepair && i < equipablesOrderd.Count; i++)
 		{
 			(equipablesOrderd[i] as InventoryWeapon).Repair(true);
 		}
