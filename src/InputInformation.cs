@@ -15,7 +15,7 @@ public class InputInformation : GameObjectSingleton<InputInformation>
     private TeacherBubble teacher;
 
     public Controller ActiveController => activeController;
-    public ControllerType LastActiveController => player.controllers.GetLastActiveController()?.type ?? ControllerType.Joystick;
+    public ControllerType LastActiveController => player.controllers.GetLastActiveController()?.type ?? ControllerType.Keyboard;
     
     public bool UsingJoystick => LastActiveController == ControllerType.Joystick;
     public bool UsingMouse => LastActiveController == ControllerType.Mouse;

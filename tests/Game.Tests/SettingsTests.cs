@@ -16,8 +16,8 @@ public class SettingsTests
         World.Load(Host.Scenes.MainMenu);
         try
         {
-            // The music down a step with the pad, then on to the effects (the music's volume is saved as it is left).
-            World.Type("press Canvas/Settings Button", "step 0.5", "pad UIHorizontal -1", "pad UIHorizontal 0", "pad UIVertical -1", "pad UIVertical 0");
+            // The pad in use, the music down a step with it, then on to the effects (the music's volume is saved as it is left).
+            World.Type("pad UIVertical 0", "press Canvas/Settings Button", "step 0.5", "pad UIHorizontal -1", "pad UIHorizontal 0", "pad UIVertical -1", "pad UIVertical 0");
             World.Type("press " + Main + "Sound", "choose " + Main + "Health Bars 0", "choose " + Main + "Language 1", "press " + Main + "Screen Shake",
                 "press " + Main + "Target Indicators", "press " + Main + "Zoom Invert", "step 0.5", "quit");
 
