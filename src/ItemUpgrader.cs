@@ -32,7 +32,7 @@ public class ItemUpgrader : MonoBehaviour
         BaseItemDefinition def = item as BaseItemDefinition;
         if (def == null) return;
         
-        int result = Random.Range(1, 100);
+        int result = Random.Range(1, 101);
         
         if (result <= chance)
         {
