@@ -173,7 +173,7 @@ public class JumpToTarget : MonoBehaviour
 	    if(!isMinimumRange)
 	    {
 		// Forces next attack to be valid, will forcibly switch up attack type
-		basicAttacksMade = basicAttacksNeeded - 1;
+		basicAttacksMade = currentAttack == standardAttack ? basicAttacksNeeded : basicAttacksNeeded - 1;
 	    }
 
 	    targetPos = PathfindingHelper.ClosestPosition(targetPos);
