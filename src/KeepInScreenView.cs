@@ -39,7 +39,8 @@ public class KeepInScreenView : MonoBehaviour
 			float num6 = 0f - worldBounds.min.y + num4;
 			if (num5 > 0f && num6 > 0f)
 			{
-				return;
+				num5 = 0f;
+				num6 = 0f;
 			}
 			if (num5 > 0f)
 			{
