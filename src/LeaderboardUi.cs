@@ -121,6 +121,10 @@ public class LeaderboardUi : MonoBehaviour {
 			if (LeaderboardManager.dailyLeaderboardAvailable) {
 				currentLeaderboardId = LeaderboardManager.dailyLeaderboard;
 			} else {
+				clearTarget();
+				if (emptyPrefab != null) {
+					Instantiate (emptyPrefab, target);
+				}
 				return;
 			}
 		}
@@ -132,7 +136,7 @@ public class LeaderboardUi : MonoBehaviour {
 			currentLeaderboardId = forcedLeaderboard;
 		}
 
-		SocialAccess.Instance.LoadScores (currentLeaderboardId, userScope, TimeScope.AllTime, new Range(1, 100), (bool s, ILeaderboard l) => {
+		SocialAccess.Instance.LoadScores (currentLeaderboardId, userScope, timeScope, new Range(1, 100), (bool s, ILeaderboard l) => {
 			if (target == null || target.Equals(null)) { return; }
 
 			var leaderboardClone = l;
