@@ -12,6 +12,7 @@ public class LevelNewSurvivors : MonoBehaviour
         survivorManager = GameObjectSingleton<SurvivorManager>.Instance;
         DOVirtual.DelayedCall(5f, () =>
         {
+            if (this == null) return;
             survivorManager.SurvivorAdded += equalizeLevel;
         });
         
