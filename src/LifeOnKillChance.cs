@@ -4,11 +4,19 @@ public class LifeOnKillChance : MonoBehaviour
 {
     [SerializeField] float chance;
     CharacterBehaviour myChar;
+    KillObserver killObserver;
     public float LifeAmount { get => 1 + myChar.Character.Stats.Level; }
     void Start()
     {
         myChar = GetComponentInParent<CharacterBehaviour>();
-        GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<KillObserver>().DestroyedDamagable += checkLifeOnKill;
+        killObserver = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<KillObserver>();
+        killObserver.DestroyedDamagable += checkLifeOnKill;
+    }
+
+    void OnDestroy()
+    {
+        if (killObserver != null)
+            killObserver.DestroyedDamagable -= checkLifeOnKill;
     }
 
     private void checkLifeOnKill(IDamagable arg1, IDamageDealer arg2)
