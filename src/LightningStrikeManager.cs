@@ -33,6 +33,17 @@ public class LightningStrikeManager : MonoBehaviour
         
     }
 
+    void OnDisable()
+    {
+        if (manager != null)
+        {
+            manager.WaveStarted -= CheckLightningStorm;
+            manager.WaveWon -= StopLightning;
+        }
+        StopAllCoroutines();
+        isActive = false;
+    }
+
     private void StopLightning(int obj)
     {
         StopAllCoroutines();
