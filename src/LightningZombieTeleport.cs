@@ -34,7 +34,7 @@ public class LightningZombieTeleport : MonoBehaviour
     {
 	yield return new WaitForSeconds(teleportFrequency);
 
-	for (int i = 0; i <= numberOfJumps; i++)
+	for (int i = 0; i < numberOfJumps; i++)
 	{
 	    yield return new WaitForSeconds(0.25f);
 
