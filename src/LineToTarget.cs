@@ -89,6 +89,7 @@ public class LineToTarget : MonoBehaviour
 		{
 			Vector3 position = character.Position;
 			Vector3 vector = flag ? characterTarget.Position : shootTargetPosition;
+			lineRenderer.positionCount = 2;
 			lineRenderer.SetPositions(new Vector3[]
 			{
 				position,
@@ -101,7 +102,7 @@ public class LineToTarget : MonoBehaviour
 		}
 		else
 		{
-			lineRenderer.SetPositions(new Vector3[0]);
+			lineRenderer.positionCount = 0;
 		}
 	}
 }
