@@ -33,7 +33,7 @@ public class LoopingPositionTween : MonoBehaviour
         movementTween = transform.DOLocalMove(endPosition.localPosition, tweenDuration)
                 .SetEase(tweenEase).OnComplete(() =>
                 {
-                    DOVirtual.DelayedCall(tweendelay, () =>
+                    movementTween = DOVirtual.DelayedCall(tweendelay, () =>
                     {
                         DoAnimation();
                     });
