@@ -82,7 +82,7 @@ public class LootCrateSpawner : AbstractTruckDistanceBasedSpawner
     void useSpawnPoint(CrateSpawnPoint spawnPoint)
     {
         spawnPoints = spawnPoints.Where(s => s != spawnPoint).ToArray();
-        Destroy(spawnPoint);
+        DestroyImmediate(spawnPoint);
     }
 
     public LootableCrate SpawnRandomCrateAtPosition(Vector3 spawnPosition)
