@@ -56,7 +56,7 @@ public class LootHandler : AbstractTargetHandler<AbstractItemContainer>
     private float evaluteUtilityItem(UtilityInstance item)
     {
         float remainingHealthPercentage = CharacterResponsibleFor.Character.Stats.RemainingHealthPercentage;
-        if (remainingHealthPercentage < 0.2f)
+        if (remainingHealthPercentage < 0.2f && item.UtilityItemType.BoostedStats.Contains(StatType.Health))
         {
             return 10;
         }
