@@ -59,6 +59,8 @@ public class LootItemSpawner : MonoBehaviour
                 true);
         }
 
+        CurrencyItemsSpawned?.Invoke();
+
         return amountLeft;
     }
 }
