@@ -11,7 +11,7 @@ public class LootLevelProgression : ScriptableObject
 		LootLevelWeightForProgression lootLevelWeightForProgression = weightsForProgression.Where((LootLevelWeightForProgression t) => t.forProgression == progression).FirstOrDefault();
 		if (lootLevelWeightForProgression.Equals(default(LootLevelWeightForProgression)))
 		{
-			return weightsForProgression.OrderByDescending((LootLevelWeightForProgression t) => t.forProgression - progression).FirstOrDefault();
+			return weightsForProgression.OrderBy((LootLevelWeightForProgression t) => Mathf.Abs(t.forProgression - progression)).FirstOrDefault();
 		}
 		return lootLevelWeightForProgression;
 	}
