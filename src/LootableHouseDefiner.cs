@@ -5,6 +5,6 @@ public class LootableHouseDefiner : AbstractProgressLootableDefiner
 {
     public override ProgressLootable[] GetProgressLootables(ProgressLootable[] progressLootables)
     {
-        return progressLootables.Where(t => t is LootableHouse && t.GetComponent<SpecialBuilding>() == null && t.GetComponentInParent<CompositePrefab>()?.GetComponentInChildren<LootableHouseFeedback>().UseHelpBanner != true).ToArray();
+        return progressLootables.Where(t => t is LootableHouse && t.GetComponent<SpecialBuilding>() == null && t.GetComponentInParent<CompositePrefab>()?.GetComponentInChildren<LootableHouseFeedback>()?.UseHelpBanner != true).ToArray();
     }
 }

@@ -5,6 +5,6 @@ public class SurvivorHouseDefiner : AbstractProgressLootableDefiner
 {
     public override ProgressLootable[] GetProgressLootables(ProgressLootable[] progressLootables)
     {
-        return progressLootables.Where(t => t is LootableHouse && t.GetComponentInParent<CompositePrefab>()?.GetComponentInChildren<LootableHouseFeedback>().UseHelpBanner == true).ToArray();
+        return progressLootables.Where(t => t is LootableHouse && t.GetComponentInParent<CompositePrefab>()?.GetComponentInChildren<LootableHouseFeedback>()?.UseHelpBanner == true).ToArray();
     }
 }
