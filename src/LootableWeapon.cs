@@ -94,7 +94,7 @@ public class LootableWeapon : AbstractCurrencyLoot, ISurvivorLootBlock
         }
 
         SpecialLootHighlight highlight = GetComponent<SpecialLootHighlight>();
-        if (highlight != null)
+        if (highlight != null && ContainedWeaponType.Rarity != null)
         {
             highlight.ShowSpecialLootHightlight(ContainedWeaponType.Rarity.Color);
         }
