@@ -35,6 +35,10 @@ public class LuckyFindEvent : AbstractGameEvent, TieredEvent
 
     private void modifiyScrapItem()
     {
+        if (scrapsAndParts.Length == 0)
+        {
+            return;
+        }
         scrapsAndParts[UnityEngine.Random.Range(0, scrapsAndParts.Length)].CurrencyAmount = luckyAmount;
     }
 }
