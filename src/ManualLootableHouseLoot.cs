@@ -100,11 +100,11 @@ public class ManualLootableHouseLoot : MonoBehaviour
             }
         }
         var countAimLoot = lootAmount - result.Count;
-        while (countAimLoot > 0 && specs.Any(s => s.maxSpawns >= s.minSpawns))
+        while (countAimLoot > 0 && specs.Any(s => s.maxSpawns > 0))
         {
             var randomIndex = random.Next(0, specs.Length);
             var s = specs[randomIndex];
-            if (s.maxSpawns >= s.minSpawns)
+            if (s.maxSpawns > 0)
             {
                 result.Add(s.prefab);
                 s.maxSpawns = s.maxSpawns - 1;
