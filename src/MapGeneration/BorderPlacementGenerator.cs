@@ -198,7 +198,7 @@ namespace MapGeneration
             {
                 foreach (Transform transform in placedPrefabs)
                 {
-                    transform.Translate((Vector2.right * availableSpace) / 2);
+                    transform.Translate((Vector2.right * availableSpace) / 2, Space.World);
                 }
             }
         }
@@ -219,6 +219,7 @@ namespace MapGeneration
             {
                 var toDestroy = cleanupList.First();
                 cleanupList.Remove(toDestroy);
+                placedPrefabs.Remove(toDestroy);
                 DestroyImmediate(toDestroy.gameObject);
             }
         }
