@@ -215,7 +215,7 @@ namespace MapGeneration
                             }
                         }
 
-                        Physics.SyncTransforms();
+                        Physics2D.SyncTransforms();
                         break;
                     }
                     currentBlock.triedPrefabs.Add(prefab);
