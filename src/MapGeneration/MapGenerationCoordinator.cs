@@ -150,14 +150,18 @@ namespace MapGeneration
             foreach (var genList in configuredPriorityArray) genList.MapRelatedShuffle();
 
             //Get generator for section
+            var done = false;
             foreach (var genList in configuredPriorityArray)
             {
                 foreach (var gen in genList)
                 {
                     //Gen section
-                    if (gen.SupportsRect(section, new Vector2(map.Length,map[0].Length)))
-                        gen.Generate(section, map, msg =>
+                    if (!gen.SupportsRect(section, new Vector2(map.Length,map[0].Length)))
+                        continue;
+                    var answered = false;
+                    gen.Generate(section, map, msg =>
                         {
+                            answered = true;
                             switch (msg.code)
                             {
                                 case GenerationCompletionCode.subDivision:
@@ -173,20 +177,27 @@ namespace MapGeneration
                                     if (!successful)
                                         gen.UndoGeneration(section, map);
                                     else
+                                    {
+                                        done = true;
                                         callback(new GeneratorMessage(GenerationCompletionCode.complete, null));
+                                    }
 
                                     break;
                                 case GenerationCompletionCode.complete:
+                                    done = true;
                                     callback(msg);
                                     break;
                                 case GenerationCompletionCode.failed:
                                     break;
                             }
                         });
+                    //done, or still running: an asynchronous generator reports through the callback itself
+                    if (done || !answered) return new GeneratorMessage(GenerationCompletionCode.complete, null);
                 }
             }
 
 
+            callback(new GeneratorMessage(GenerationCompletionCode.failed, null));
             return new GeneratorMessage(GenerationCompletionCode.failed, null);
         }
 
