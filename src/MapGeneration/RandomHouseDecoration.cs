@@ -81,7 +81,7 @@ namespace MapGeneration
                     var decoration = pool[NextInt(0, pool.Count)];
                     pool.Remove(decoration);
 
-                    if(forceChosenEnabled)
+                    if(forceChosenActive || forceChosenEnabled)
                         decoration.SetActive(true);
                 }
             }
