@@ -17,7 +17,9 @@ namespace MapGeneration
 
         public static void Unregister(ISubSectionGenerator generator)
         {
-            generators.Remove(generator);
+            //one not (or no longer) registered has nothing to complete; null is the coordinator's check for none at all
+            if (!generators.Remove(generator) && generator != null)
+                return;
             if (generators.Count == 0)
             {
                 GenerationCompleted?.Invoke();
