@@ -93,6 +93,10 @@ public sealed class MetaTreePanel : AbstractFadingInventoryPanel
 
     private void OnDestroy()
     {
+        if (tutorialManager != null)
+        {
+            tutorialManager.OnSpecTutorialComplete -= SnapToHighestUnlock;
+        }
         if (runManager != null)
         {
             runManager.OnSpecializationChanged -= SelectSpecialization;
@@ -258,6 +262,7 @@ public sealed class MetaTreePanel : AbstractFadingInventoryPanel
         else
         {
             tutorialManager = GameObjectSingleton<TutorialManager>.Instance;
+            tutorialManager.OnSpecTutorialComplete -= SnapToHighestUnlock;
             tutorialManager.OnSpecTutorialComplete += SnapToHighestUnlock;
         }
     }
