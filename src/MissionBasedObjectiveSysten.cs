@@ -48,7 +48,7 @@ public class MissionBasedObjectiveSysten : MonoBehaviour
             return;
         }
 
-        CurrentObjectives.Clear();
+        RemoveOldObjectives();
         DOVirtual.DelayedCall(2, () =>
         {
             foreach (var objective in duplicatedObjectives)
@@ -72,6 +72,12 @@ public class MissionBasedObjectiveSysten : MonoBehaviour
         if (gameManager != null)
         {
             gameManager.WaveStarted -= WaveStarted;
+            gameManager.WaveWon -= CleanUpDynamicObjectives;
+        }
+
+        if (survivorTruck != null)
+        {
+            survivorTruck.OnAppearedOnMap -= SetupDynamicObjectives;
         }
 
         if (CurrentObjectives != null)
