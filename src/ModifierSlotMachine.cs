@@ -50,6 +50,11 @@ public class ModifierSlotMachine : MonoBehaviour
     public event Action NotEnoughParts;
 
 
+    private void Awake()
+    {
+        defaultPrice = slotPrice;
+    }
+
     private void OnEnable()
     {
         gameManager = RAGameManager.FindInstance();
@@ -57,8 +62,13 @@ public class ModifierSlotMachine : MonoBehaviour
 
         if (gameManager == null) return;
 
-        defaultPrice = slotPrice;
+        gameManager.WaveWon -= resetPrice;
         gameManager.WaveWon += resetPrice;
+    }
+
+    private void OnDestroy()
+    {
+        if (gameManager != null) gameManager.WaveWon -= resetPrice;
     }
 
     private void resetPrice(int obj)
