@@ -8,10 +8,18 @@ public class Murderer : MonoBehaviour
     CharacterBehaviour myChar;
     public float MurderChance { get => 0.01f + 0.01f * myChar.Character.Stats.Level;}
     [SerializeField] ZombieType targetType;
+    KillObserver killObserver;
     void Start()
     {
         myChar = GetComponentInParent<CharacterBehaviour>();
-        GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<KillObserver>().DamagedDamagable += checkMurderSkill;
+        killObserver = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<KillObserver>();
+        killObserver.DamagedDamagable += checkMurderSkill;
+    }
+
+    void OnDestroy()
+    {
+        if (killObserver != null)
+            killObserver.DamagedDamagable -= checkMurderSkill;
     }
 
     void checkMurderSkill(IDamagable arg1, Damage arg2)
