@@ -9,7 +9,7 @@ public class MuzzleFlashModifier : MonoBehaviour
 	void OnEnable () {
         muzzleParticle = transform.parent.GetComponentInChildren<MeleeAttackRepresentation>().GetComponentInChildren<ParticleSystem>();
         var main = muzzleParticle.main;
-        main.startSizeMultiplier = 3f;
+        main.startSizeMultiplier = multiplier;
 	}
 
     void OnDestroy() {
