@@ -48,9 +48,9 @@ public class NewEncyclopediaEntryBubble : MonoBehaviour
 
 	private void OnUnlockStateChanged(IEncyclopediaEntry entry, EncyclopediaUnlockState state)
 	{
-		// Only entries already in the list are handled. Any state other than Unlocked removes the
+		// Only entries already in the list or in a watched category are handled. Any state other than Unlocked removes the
 		// entry, and the marker hides once the list is empty.
-		if (!newEntries.Contains(entry))
+		if (!newEntries.Contains(entry) && !categories.Any(c => c.Contents.Contains(entry)))
 		{
 			return;
 		}
