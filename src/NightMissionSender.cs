@@ -94,7 +94,7 @@ public class NightMissionSender : MonoBehaviour
         var currentMissions = possibleMissions
             .Where(t => currentWave >= t.MinWave && currentWave <= t.MaxWave).ToList();
         foreach (var item in currentMissions)
-            for (var i = 0; i <= item.Weight; i++)
+            for (var i = 0; i < item.Weight; i++)
                 weightedList.Add(item);
         var tempAvailableMissionsList = new List<NightMission>();
         for (var i = 0; i < numberOfMissions; i++)
