@@ -9,6 +9,7 @@ public class OnEnableFeedbackForEquipEffect : MonoBehaviour
 
     private void OnEnable()
     {
+        equipable = equipableHolder as IEquipable;
         BaseEquipUsageNotificationsFactory.Instance.NotifyUse(equipable);
     }
 }
