@@ -31,7 +31,10 @@ public class OrbitalLaser : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (currentTarget != null) currentTarget.HasDied -= FindNewTarget;
+        if (currentTarget == null) return;
+        currentTarget.HasDied -= FindNewTarget;
+        var marker = currentTarget.GetComponent<OrbitalLaserTarget>();
+        if (marker != null) Destroy(marker);
     }
 
     private void StopLaser()
