@@ -28,7 +28,7 @@ public class OwnPartsObjectiveDefinition : AbstractObjectiveDefinition
     
     private void OnBalanceChanged(float obj)
     {
-        if (TrackedProgress == 1)
+        if (TrackedProgress >= 1)
             InjectCompleted();
 
         notifiyAboutProgress();
