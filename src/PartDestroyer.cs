@@ -28,7 +28,7 @@ public class PartDestroyer : AbstractGameEvent
     private void findandDestroyParts()
     {
         var scraps = FindObjectsOfType<ScrapItem>().Where(t => t.CurrencyAmount.Parts > 0).ToArray();
-        for (var i = 0; i <= scraps.Length / percentage && i < scraps.Length; i++)
+        for (var i = 0; i < scraps.Length * percentage / 100f && i < scraps.Length; i++)
         {
             Destroy(scraps[i].gameObject);
         }
