@@ -45,7 +45,10 @@ public class PlasterLogic : MonoBehaviour
         if (character != null)
         {
             removeBuff();
-            character.Character.Stats.HealthChanged -= HealthChanged;
+            if (character.Character != null)
+            {
+                character.Character.Stats.HealthChanged -= HealthChanged;
+            }
         }
     }
 
