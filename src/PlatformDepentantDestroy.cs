@@ -21,6 +21,21 @@ public class PlatformDepentantDestroy : MonoBehaviour
 #if UNITY_STANDALONE
                 case DestroyRequirement.Standalone:
 #endif
+#if !UNITY_STANDALONE
+            case DestroyRequirement.AnythingButStandalone:
+#endif
+#if UNITY_ANDROID
+            case DestroyRequirement.Mobile:
+#endif
+#if UNITY_SWITCH
+            case DestroyRequirement.Switch:
+#endif
+#if UNITY_PS4
+            case DestroyRequirement.PS4:
+#endif
+#if UNITY_PS4 || UNITY_SWITCH
+            case DestroyRequirement.Consoles:
+#endif
 
 #if !UNITY_ANDROID
             case DestroyRequirement.AnythingButMobile:
