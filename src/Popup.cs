@@ -163,6 +163,7 @@ public class Popup : AbstractExpandablePanel
 
     public void Confirm()
     {
+        queuedCancelAction = null;
         queuedAction?.Invoke();
         queuedAction = null;
 
