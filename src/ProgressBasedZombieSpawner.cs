@@ -361,6 +361,7 @@ public class ProgressBasedZombieSpawner : MonoBehaviour, IDamagableSpawnerEvent
                 amount * 7);
             SpawnZombies(amountToSpawn);
 
+            wait = new WaitForSeconds(SpawnFrequency / difficulty.SpawnFrequencyModifier);
             yield return wait;
         }
     }
