@@ -55,12 +55,13 @@ public abstract class PulsingAreaOfEffect : MonoBehaviour
 
 	private Transform trans;
 	private bool wasDisabled;
+	private Coroutine effectCoroutine;
 
 	protected virtual void OnEnable ()
 	{
 		wasDisabled = false;
 		this.trans = base.transform;
-		StartCoroutine (this.effectRoutine ());
+		effectCoroutine = StartCoroutine (this.effectRoutine ());
 		this.onEnableImpl ();
 	}
 
@@ -87,6 +88,11 @@ public abstract class PulsingAreaOfEffect : MonoBehaviour
 	protected void OnDisable ()
 	{
 		wasDisabled = true;
+		if (effectCoroutine != null)
+		{
+			StopCoroutine (effectCoroutine);
+			effectCoroutine = null;
+		}
 		this.onDisableImpl ();
 	}
 
