@@ -84,7 +84,7 @@ public class PumpkinHead : MonoBehaviour
         float duration = Mathf.Lerp(.25f, 1.5f, Vector3.Distance(transform.position, enemyTransform.position)/radius);
         head.DOJump(enemyTransform.position,3f, 1, duration).SetEase(Ease.Linear).OnComplete(() =>
         {
-            Instantiate(explosion, enemyTransform.position, Quaternion.identity).Explode(damageRadius,(myChar.Character.Stats.Level + 1) * 20, myChar);
+            Instantiate(explosion, enemyTransform != null ? enemyTransform.position : head.position, Quaternion.identity).Explode(damageRadius,(myChar.Character.Stats.Level + 1) * 20, myChar);
             //Head
             headGameObject.SetActive(false);
             head.SetParent(targetParent);
