@@ -5,6 +5,6 @@ public class RandomStartAnimation : MonoBehaviour
     private void Start()
     {
         var animator = GetComponent<Animator>();
-        animator.playbackTime = Random.Range(0f, animator.GetCurrentAnimatorClipInfo(0).Length);
+        animator.Play(animator.GetCurrentAnimatorStateInfo(0).fullPathHash, 0, Random.Range(0f, 1f));
     }
 }
