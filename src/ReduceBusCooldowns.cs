@@ -13,12 +13,13 @@ public class ReduceBusCooldowns : MonoBehaviour
         myChar.Character.Stats.OnLevelChanged += reduceBusTimes;
         defaultCooldownTime = truckManager.InitialCooldown;
         defaultStartUpTime = truckManager.EngineStartDuration;
+        reduceBusTimes(0);
     }
 
     private void reduceBusTimes(int obj)
     {
         truckManager.InitialCooldown = Mathf.Clamp( defaultCooldownTime  - (3 + myChar.Character.Stats.Level * 3), 0f,defaultCooldownTime);
-        truckManager.EngineStartDuration = Mathf.Clamp(defaultStartUpTime - (1 + myChar.Character.Stats.Level) * .15f, 0f, defaultCooldownTime);
+        truckManager.EngineStartDuration = Mathf.Clamp(defaultStartUpTime - (1 + myChar.Character.Stats.Level) * .15f, 0f, defaultStartUpTime);
     }
 
     private void OnDestroy()
