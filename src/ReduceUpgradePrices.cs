@@ -22,6 +22,7 @@ public class ReduceUpgradePrices : MonoBehaviour
 
     public void OnDestroy()
     {
+        myChar.Character.Stats.OnLevelChanged -= changeUpgradeCosts;
         upgradeCostModifierProvider.BuffAccounting.RemoveBuff(this, 0);
     }
 }
