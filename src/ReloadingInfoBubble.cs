@@ -49,6 +49,9 @@ public class ReloadingInfoBubble : AbstractInfoBubble
     private void OnDestroy()
     {
         finishingTween?.Kill();
+        reloadingTween?.Kill();
+        minTimeTween?.Kill();
+        fillImage.DOKill();
         
         RemoveCharacter();
         RemoveOldWeaponListener();
@@ -71,15 +74,15 @@ public class ReloadingInfoBubble : AbstractInfoBubble
 
     private void OnStartReloading()
     {
-        finishingTween?.Kill();
-        reloadingTween?.Kill();
-        minTimeTween?.Kill();
-
         float duration = currentWeapon.ReloadDuration;
 
         //Dont show panel for stupidly short reload times
         if (duration < minimumReloadTime)
             return;
+
+        finishingTween?.Kill();
+        reloadingTween?.Kill();
+        minTimeTween?.Kill();
 
         hasDisplayedForMinDuration = false;
         reloading = true;
