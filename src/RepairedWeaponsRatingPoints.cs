@@ -62,6 +62,7 @@ public class RepairedWeaponsRatingPoints : AbstractRunRatingPoints {
             RunRatingStatsFactory.Instance.SaveStat(persistencyKey, Count + 1);
         }
         
+        inventoryWeapon.WeaponRepaired -= OnWeaponRepaired;
         trackedWeapons.Remove(inventoryWeapon);
     }
 
