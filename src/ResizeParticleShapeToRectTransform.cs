@@ -14,8 +14,13 @@ public class ResizeParticleShapeToRectTransform : MonoBehaviour
         if (!Application.isPlaying) return;
 
         mapGen = GameObjectSingleton<MapGenerationCoordinator>.Instance;
-        mapGen.MapDoneLoading += DoResizing;
+        mapGen.MapDoneLoading += OnMapDoneLoading;
 
+        DoResizing();
+    }
+
+    void OnMapDoneLoading()
+    {
         DoResizing();
 
         Destroy(this);
@@ -24,7 +29,7 @@ public class ResizeParticleShapeToRectTransform : MonoBehaviour
     void OnDestroy()
     {
         if (mapGen != null)
-            mapGen.MapDoneLoading -= DoResizing;
+            mapGen.MapDoneLoading -= OnMapDoneLoading;
     }
 
     void FindParticleSystem() 
