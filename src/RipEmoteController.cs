@@ -46,6 +46,10 @@ public class RipEmoteController : MonoBehaviour
     private void AssignEmoteToRandomSurvivor()
     {
         var survivors = survivorSpawner.AliveSurvivorsInTeam.ToList();
+        if (survivors.Count == 0)
+        {
+            return;
+        }
         CharacterBehaviour randomSurvivor = survivors[Random.Range(0, survivors.Count)];
         survivorTodisplayEmote = randomSurvivor;
     }
