@@ -33,7 +33,7 @@ public class ScrollWithUserInput : MonoBehaviour
             var input = player.GetAxis(horizontalAxis);
             // Unscaled frame time keeps scrolling working when the time scale is zero, as in a
             // paused menu.
-            scrollRect.horizontalNormalizedPosition = Mathf.Clamp01(prevPosition + ((input * speed * Time.unscaledDeltaTime) / scrollRect.content.rect.height * 500));
+            scrollRect.horizontalNormalizedPosition = Mathf.Clamp01(prevPosition + ((input * speed * Time.unscaledDeltaTime) / scrollRect.content.rect.width * 500));
         }
         else 
         {
