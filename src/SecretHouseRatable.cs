@@ -69,6 +69,7 @@ public class SecretHouseRatable : AbstractRunRatingPoints
         if (gm != null)
         {
             gm.WaveStarted -= Listen;
+            gm.WaveWon -= UnListen;
         }
     }
 }
