@@ -56,7 +56,7 @@ public class SecretLootable : MonoBehaviour, IDamagable {
 		setupLootableHouse();
 	}
 
-	public float RemainingLifePercentage { get { return currentHits / neededHits; } }
+	public float RemainingLifePercentage { get { return 1f - (float) currentHits / neededHits; } }
 
 	public Vector3 Position { get { return transform.position; } }
 
