@@ -276,7 +276,7 @@ public class ShootAtPlayerTarget : MonoBehaviour
                 endForcedShooting();
             }
         }
-        ApplyCursor(pushed, fightHold);
+        ApplyCursor(pushed && !forcedDisabled, fightHold);
     }
 
     bool usingCameraTarget;
