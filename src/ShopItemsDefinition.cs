@@ -34,6 +34,7 @@ public class ShopItemsDefinition : ScriptableObject
     {
         
         randomGen = random;
+        tempItems.Clear();
         if (!drawReduced)
         {
             tempItems = new List<object>() { drawWeapon(), drawPower(), drawItem() };
