@@ -63,7 +63,7 @@ public class SimpleObjectiveSlot
             SetObjective(null);
             return;
         }
-        var objective = objectiveDefinition;
+        var objective = UnityEngine.Object.Instantiate(objectiveDefinition);
         SetObjective(objective);
     }
 }
