@@ -109,6 +109,7 @@ public class SlowAttackerWhenDamaged : MonoBehaviour
         t = DOVirtual.DelayedCall(delay, () =>
         {
             ClearBuffFromEnemy(enemy, feedback);
+            affectedEnemies.Remove(enemy);
             tweens.Remove(t);
         }, false);
         tweens.Add(t);
