@@ -60,4 +60,12 @@ public class SpawnParticleBurst : MonoBehaviour
         if (myGO == null) return;
         Destroy(myGO);
     }
+
+    private void OnDestroy()
+    {
+        if (mapGen != null)
+        {
+            mapGen.MapDoneLoading -= autoDestruct;
+        }
+    }
 }

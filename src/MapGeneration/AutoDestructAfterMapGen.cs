@@ -29,5 +29,11 @@ namespace MapGeneration
                 mapGen.MapDoneLoading -= autoDestruct;
             Destroy(myGO);
         }
+
+        private void OnDestroy()
+        {
+            if (mapGen != null)
+                mapGen.MapDoneLoading -= autoDestruct;
+        }
     }
 }
