@@ -38,7 +38,7 @@ public sealed class SpecialLootHighlight : MonoBehaviour
         foreach (var renderInstance in lineRarenessIndicators)
         {
             var from = new Color2(c2, c2);
-            var to = new Color2(c2, c2);
+            var to = new Color2(c, c);
             
             renderInstance.DOColor(from,from,0.0f);
             renderInstance.DOColor(from, to, 2.0f).SetEase(Ease.InOutExpo).SetDelay(delayLength).OnComplete((() =>
