@@ -72,6 +72,7 @@ public class SpecialPowerInfoBubble : AbstractInfoBubble {
 	}
 
 	public void SetCachedInformation(Usable usable) {
+		cachedIsLocked = false;
 		cachedUsable = usable;
 		cachedSpecialPower = null;
 	}
