@@ -46,7 +46,7 @@ public class SpecialPowerSlotManager : GameObjectSingleton<SpecialPowerSlotManag
 	{
 		get
 		{
-			return this._slots.Length;
+			return this.Slots.Length;
 		}
 	}
 
@@ -54,7 +54,7 @@ public class SpecialPowerSlotManager : GameObjectSingleton<SpecialPowerSlotManag
 	{
 		get
 		{
-			return this._slots.Count((PowerSlot s) => s.IsUnlocked);
+			return this.Slots.Count((PowerSlot s) => s.IsUnlocked);
 		}
 	}
 
@@ -62,7 +62,7 @@ public class SpecialPowerSlotManager : GameObjectSingleton<SpecialPowerSlotManag
 	{
 		get
 		{
-			return this._slots.FirstOrDefault((PowerSlot s) => !s.IsUnlocked);
+			return this.Slots.FirstOrDefault((PowerSlot s) => !s.IsUnlocked);
 		}
 	}
 
