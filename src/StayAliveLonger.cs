@@ -11,6 +11,7 @@ public class StayAliveLonger : MonoBehaviour
 {
 	private CharacterBehaviour myChar;
 	private bool cheatedDeath;
+	private Tween deathTween;
 	
 	private void Start()
 	{
@@ -21,6 +22,10 @@ public class StayAliveLonger : MonoBehaviour
 	
 	private void OnDestroy()
 	{
+		if (deathTween != null && deathTween.IsActive())
+		{
+			deathTween.Kill();
+		}
 		if (myChar != null)
 		{
 			myChar.BeforeDamage -= onDeath;
@@ -43,7 +48,7 @@ public class StayAliveLonger : MonoBehaviour
 				// Level 3 gives a 15 second delay, and the false argument makes DOTween follow the
 				// game's time scale.
 				var delay = myChar.Character.Stats.Level * 5;
-				DOVirtual.DelayedCall(delay, () => 
+				deathTween = DOVirtual.DelayedCall(delay, () => 
 				{
 					KillSelf();
 				}, false);
