@@ -31,7 +31,7 @@ public class StealOnDamage : MonoBehaviour
         
         for (int i = 0; i < stealAttemps; i++)
         {
-            if (UnityEngine.Random.Range(0, 100) <= chanceToSteal)
+            if (UnityEngine.Random.Range(0, 100) < chanceToSteal)
             {
                 lootSack?.DropRandomLoot();
             }
