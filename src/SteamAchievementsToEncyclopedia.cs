@@ -19,6 +19,14 @@ public class SteamAchievementsToEncyclopedia : MonoBehaviour
     [SerializeField]
     private EncyclopediaPersistency persistency = null;
 
+    private Tween retryTween;
+
+    private void OnDestroy() {
+        if (retryTween != null && retryTween.IsActive()) {
+            retryTween.Kill();
+        }
+    }
+
     private void Start() {
         TryToDoUnlocking();
     }
@@ -27,9 +35,9 @@ public class SteamAchievementsToEncyclopedia : MonoBehaviour
         if (Social.localUser != null && Social.localUser.authenticated) {
             DoUnlocking();
         } else {
-            // Keeps rescheduling itself every second, with no limit, until authentication
-            // succeeds.
-            DOVirtual.DelayedCall(1f, TryToDoUnlocking);
+            // Keeps rescheduling itself every second, until authentication succeeds or this
+            // component is destroyed.
+            retryTween = DOVirtual.DelayedCall(1f, TryToDoUnlocking);
         }
     }
 
