@@ -68,7 +68,7 @@ public class StupidEnemy : StupidUnit, IEnemy
         {
             _nightSpeedIncreaseFactor =
                 Mathf.Clamp(_baseMovementSpeed * (1 + 0.1f * level), 0, TypeStats.MovementSpeed * 6) /
-                _baseMovementSpeed;
+                _baseMovementSpeed - 1;
         }
         else
         {

@@ -72,6 +72,10 @@ public class DayTests
         Assert.Equal(1, ticks);
         Assert.True(game.WaveInfo.IsWaveRunning);
         Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.Level == 2);
+        // By night the zombies run faster, by a tenth of their type's speed a level, no more.
+        float Speed(StupidEnemy z) => z.GetComponent<IPathfinder>().MaxSpeed / z.TypeStats.MovementSpeed;
+        Assert.All(Object.FindObjectsOfType<StupidEnemy>(), z => Assert.InRange(Speed(z), 0f, 1f + 0.1f * z.Level + 0.001f));
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => Speed(z) > 1.05f);
     }
 
     [Fact]
