@@ -11,8 +11,10 @@ public class SurvivorCritModifier : AbstractGameEvent, TieredEvent
 
     private CharacterBehaviour[] characters;
     private int oldLuck;
+    private int[] oldLucks;
 
     private int oldMultiplier;
+    private int[] oldMultipliers;
     [SerializeField]
     private int tier;
 
@@ -23,10 +25,10 @@ public class SurvivorCritModifier : AbstractGameEvent, TieredEvent
 
     public override void CleanupEvent()
     {
-        foreach (var character in characters)
+        for (int i = 0; i < characters.Length; i++)
         {
-            character.Character.Stats.CritMultiplier = oldMultiplier;
-            character.Character.Stats.Luck = oldLuck;
+            characters[i].Character.Stats.CritMultiplier = oldMultipliers[i];
+            characters[i].Character.Stats.Luck = oldLucks[i];
         }
     }
 
@@ -41,6 +43,14 @@ public class SurvivorCritModifier : AbstractGameEvent, TieredEvent
 
         oldLuck = characters[0].Character.Stats.Luck;
         oldMultiplier = characters[0].Character.Stats.CritMultiplier;
+
+        oldLucks = new int[characters.Length];
+        oldMultipliers = new int[characters.Length];
+        for (int i = 0; i < characters.Length; i++)
+        {
+            oldLucks[i] = characters[i].Character.Stats.Luck;
+            oldMultipliers[i] = characters[i].Character.Stats.CritMultiplier;
+        }
 
         foreach (var character in characters)
         {
