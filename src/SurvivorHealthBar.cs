@@ -44,6 +44,7 @@ public class SurvivorHealthBar : MonoBehaviour
 			OnModeUpdated(forcedState);
 			return;	
 		}
+		HealthBarDisplaySetting.OnModeUpdated -= OnModeUpdated;
 		HealthBarDisplaySetting.OnModeUpdated += OnModeUpdated;
 		OnModeUpdated(HealthBarDisplaySetting.currentMode);
 	}
