@@ -78,6 +78,7 @@ public class SurvivorManager : GameObjectSingleton<SurvivorManager>
 
             GameObject tempCharacter = survivor.gameObject;
             positionCharacter(tempCharacter);
+            survivor.ReceivedDamage -= OnCharReceivedDamage;
             survivor.ReceivedDamage += OnCharReceivedDamage;
         }
 
