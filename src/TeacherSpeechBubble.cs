@@ -75,7 +75,9 @@ public class TeacherSpeechBubble : AbstractInfoBubble
 	{
 		if(cachedCallback != null)
         {
-			cachedCallback();
+			Action callback = cachedCallback;
+			cachedCallback = null;
+			callback();
 		}
 		talking = false;
 	}
