@@ -37,10 +37,29 @@ public class ThiefSkill : MonoBehaviour {
 		{
 			gameManager.WaveStarted -= ListenToLootable;
 		}
+		StopListeningToLootables();
+	}
+
+	private void StopListeningToLootables()
+	{
+		if (lootablesForWave == null)
+		{
+			return;
+		}
+		foreach (var lootable in lootablesForWave)
+		{
+			if (lootable == null)
+			{
+				continue;
+			}
+			lootable.Looted -= checkThiefSkill;
+			lootable.HouseLeft -= OnHouseLeft;
+		}
 	}
 
 	private void ListenToLootable(int waveNum)
 	{
+		StopListeningToLootables();
 		lootablesForWave = FindObjectsOfType<LootableHouse>();
 		originalRepeatableFlags.Clear();
 		alreadyLooted.Clear();
