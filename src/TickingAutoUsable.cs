@@ -39,6 +39,11 @@ public class TickingAutoUsable : AutoUsable, IMaxPowerSlotSpecification
         if (usableMeta.name == string.Empty && power != null) usableMeta.name = power.Name;
     }
 
+    private void OnDestroy()
+    {
+        if (gameManager != null) gameManager.WaveWon -= stopEffect;
+    }
+
     private void stopEffect(int obj)
     {
         if (ticker == null) return;
@@ -47,7 +52,7 @@ public class TickingAutoUsable : AutoUsable, IMaxPowerSlotSpecification
 
         NotifyFinishedUsing();
 
-        Destroy(ticker);
+        Destroy(ticker.gameObject);
     }
     
     public override void Selected()
@@ -87,6 +92,6 @@ public class TickingAutoUsable : AutoUsable, IMaxPowerSlotSpecification
         NotifyFinishedUsing();
 
         if (ticker != null)
-            Destroy(ticker);
+            Destroy(ticker.gameObject);
     }
 }
