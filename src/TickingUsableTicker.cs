@@ -43,8 +43,16 @@ public class TickingUsableTicker : MonoBehaviour
         }
         else
         {
-            StartCoroutine(tickRoutine());
+            StartCoroutine(resumeRoutine());
         }
+    }
+
+    private IEnumerator resumeRoutine()
+    {
+        currentTickStart = Time.realtimeSinceStartup - (tickingUsable.TickInterval - nextTickInterval);
+        yield return new WaitForSecondsRealtime(nextTickInterval);
+        nextTickInterval = tickingUsable.TickInterval;
+        yield return StartCoroutine(tickRoutine());
     }
 
     private IEnumerator tickRoutine()
