@@ -147,7 +147,7 @@ public class TileMapGenerator : MonoBehaviour {
         foreach (FirstPassPackage firstPass in Settings.firstPasses.Where(t => t.RequiredToPlace)) {
             //base it on maximum states they should spawn of x, or the default 8
             for (int i = 0; i < firstPass.GenerationCount; i++) {
-                if (tileMapRandom.Next(0, 101) <= (firstPass.chanceToGenerateEach * 100)) {
+                if (tileMapRandom.Next(1, 101) <= (firstPass.chanceToGenerateEach * 100)) {
                     FirstPassTile[] validClusters = firstPass.possibleTiles.Where(t =>
                         gridSize.x >= t.minMapSize.x &&
                         gridSize.y >= t.minMapSize.y
@@ -178,6 +178,7 @@ public class TileMapGenerator : MonoBehaviour {
                     if (success) {
                         placementData.Add(currentPlacementData);
                     } else {
+                        TileHistory.RemoveAll(t => placementData[index].occupiedTiles.Contains(t));
                         placementData[index].ClearRepresentation();
                     }
                 }
@@ -190,7 +191,7 @@ public class TileMapGenerator : MonoBehaviour {
         foreach (FirstPassPackage firstPass in Settings.firstPasses.Where(t => !t.RequiredToPlace)) {
             //base it on maximum states they should spawn of x, or the default 8
             for (int i = 0; i < firstPass.GenerationCount; i++) {
-                if (tileMapRandom.Next(0, 101) <= (firstPass.chanceToGenerateEach * 100)) {
+                if (tileMapRandom.Next(1, 101) <= (firstPass.chanceToGenerateEach * 100)) {
                     FirstPassTile[] validClusters = firstPass.possibleTiles.Where(t =>
                         gridSize.x >= t.minMapSize.x &&
                         gridSize.y >= t.minMapSize.y
@@ -385,6 +386,7 @@ public class TileMapGenerator : MonoBehaviour {
 
         if (connectionToUse.ConnectedTile != null) {
             Connection otherCon = connectionToUse.ConnectedTile.Connections.FirstOrDefault(t => t.direction == connectionToUse.direction.FlipDirection());
+            if (otherCon == null) return;
             otherCon.connectionType = ConnectionType.Joined;
             otherCon.BaseTile.Representation.Join(otherCon.direction);
         }
@@ -475,9 +477,10 @@ public class TileMapGenerator : MonoBehaviour {
     }
 
     private void Rollback() {
+        if (TileHistory.Count == 0) return;
         Tile tile = TileHistory[TileHistory.Count - 1];
         if (tile != RecentestPlacedTile) {
-            RecentestPlacedTile.Blacklist.Clear();
+            RecentestPlacedTile?.Blacklist.Clear();
             RecentestPlacedTile = tile;
         }
         tile.ResetTile();
@@ -506,11 +509,11 @@ public class TileMapGenerator : MonoBehaviour {
     }
 
     private bool IsLegalPlacement(TilePrefab prefab, ConnectionSpecification[] neededConnections, List<TilePrefab> Blacklist = null) {
-        if (neededConnections.Length == 0)
-            return true;
-
         if (Blacklist != null && Blacklist.Contains(prefab))
             return false;
+
+        if (neededConnections.Length == 0)
+            return true;
 
         bool IsLegal = true;
         foreach (var neededConnection in neededConnections) {
