@@ -40,6 +40,7 @@ public class TimeBasedWatcherButton : AbstractTvWatcherButton
         {
             coolDownTime.gameObject.SetActive(false);
             button.enabled = true;
+            setVisibilityOfAdditionalObjects(true);
         }
     }
 
