@@ -20,7 +20,7 @@ public class ToggleInstanceKeyBindingText : MonoBehaviour
 
         var t2 = t1.parent;
 
-        var buttonIndex = 0;
+        var buttonIndex = 1;
         foreach (Transform child in t2) {
 
             if (child == t1) {
