@@ -103,7 +103,10 @@ public class TransitionManager : GameObjectSingleton<TransitionManager>
         foreach (var action in actions)
         {
             registeredActions.Add(action);
+        }
 
+        foreach (var action in actions)
+        {
             action(() =>
             {
                 registeredActions.Remove(action);
