@@ -70,6 +70,8 @@ public class TutorialObjectivePanel : MonoBehaviour
         {
             gameManager.WaveWon -= WaveWon;
             gameManager.GameFinished -= GameFinished;
+            gameManager.WaveStarted -= OnWaveStarted;
+            gameManager.WaveWonBegin -= OnWaveWonBegin;
         }
 
         LocalizationManager.OnLocalizeEvent -= OnLocalize;
