@@ -39,7 +39,10 @@ public class TwitchCredentialChecker : MonoBehaviour
         var challenge = ViewerNamePuller.PullViewerNames(TwitchUserNameSetting.UserId);
 
         if (challenge == null)
+        {
             SetFailure();
+            return;
+        }
 
         var irc = FindObjectOfType<TwitchIRC>();
 
@@ -78,11 +81,12 @@ public class TwitchCredentialChecker : MonoBehaviour
 
         DOVirtual.DelayedCall(5, () =>
         {
+            irc.ConnectionAccepted -= onConnectionAccepted;
             if (success) return;
 
             SetFailure();
 
-            if (created)
+            if (created && irc != null)
                 Destroy(irc.gameObject);
         });
     }
