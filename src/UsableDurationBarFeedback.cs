@@ -8,6 +8,7 @@ public class UsableDurationBarFeedback : MonoBehaviour
     private ItemFeedbackManager itemFeedbackManager;
 
     private Coroutine coroutine;
+    private Tween timerTween;
 
     private void Start()
     {
@@ -21,6 +22,7 @@ public class UsableDurationBarFeedback : MonoBehaviour
 
     private void OnDestroy()
     {
+        timerTween?.Kill();
         if (usable != null)
         {
             usable.WasUsed -= OnUsed;
@@ -41,6 +43,7 @@ public class UsableDurationBarFeedback : MonoBehaviour
                 (usable.TokenType as SpecialPowerDefinition).Icon, 0f) as BarItemFeedback;
 
         if (coroutine != null) StopCoroutine(coroutine);
+        timerTween?.Kill();
 
         ShowTimer(usable.MaxCapacityOfAssignedPowerSlot * usable.TickInterval / usable.PerTickCost);
     }
@@ -49,6 +52,7 @@ public class UsableDurationBarFeedback : MonoBehaviour
     private void OnFinished(Usable obj)
     {
         if (coroutine != null) StopCoroutine(coroutine);
+        timerTween?.Kill();
 
         if (feedback != null)
             itemFeedbackManager.RemoveBarFeedback(feedback);
@@ -59,7 +63,7 @@ public class UsableDurationBarFeedback : MonoBehaviour
         feedback.SetTextFieldActive(true);
         feedback.SetText(Mathf.FloorToInt(duration).ToString());
 
-        DOVirtual.DelayedCall(0.5f, () =>
+        timerTween = DOVirtual.DelayedCall(0.5f, () =>
         {
             duration -= 0.5f;
             if (duration > 0) ShowTimer(duration);
