@@ -107,7 +107,7 @@ public class UsableInputController : MonoBehaviour
 
             // The loop runs up to tabToggles.Length inclusive, so one button beyond the tab count
             // is polled; changeTabToIndex ignores that extra index.
-            for (int i = 0; i < this.tabToggles.Length + 1; i++)
+            for (int i = 0; this.tabToggles != null && i < this.tabToggles.Length + 1; i++)
             {
                 if (Input.GetButtonDown("UsableCategory" + (i + 1)))
                 {
@@ -148,6 +148,7 @@ public class UsableInputController : MonoBehaviour
         if (button != null && button.enabled && button.interactable)
         {
             button.onClick.Invoke();
+            this.retrieveCurrentUsableToggles();
         }
         else
         {
