@@ -39,7 +39,7 @@ public class UseAllSpecialPowersAchievement : AbstractAchievement
         powerSlotManager = GameObjectSingleton<SpecialPowerSlotManager>.Instance;
         
         usables.Clear();
-        usables.AddRange(powerSlotManager.Slots.Select(t => t.MyUsable));
+        usables.AddRange(powerSlotManager.Slots.Select(t => t.MyUsable).Where(u => u != null));
 
         foreach (var usable in usables)
         {
