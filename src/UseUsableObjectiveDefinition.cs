@@ -46,6 +46,7 @@ public class UseUsableObjectiveDefinition : AbstractObjectiveDefinition
     {
         usableManager = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<UsableManager>();
         usableManager.ActiveUsableChanged += OnUsableChanged;
+        OnUsableChanged();
         startScope(memoryKey);
     }
 
@@ -53,6 +54,10 @@ public class UseUsableObjectiveDefinition : AbstractObjectiveDefinition
     {
         if (usableManager != null)
             usableManager.ActiveUsableChanged -= OnUsableChanged;
+
+        if (currentUsable != null)
+            currentUsable.WasUsed -= OnUsableWasUsed;
+        currentUsable = null;
     }
 
     private void OnUsableChanged()
