@@ -6,7 +6,7 @@ public class UtilityItem : ScriptableObject
     [SerializeField] private int         boostAmount;
     [SerializeField] private StatType[]  boostedStats;
     [SerializeField] private int         itemRank;
-    [Range(1, 100)] private int         dropChance;
+    [SerializeField, Range(1, 100)] private int         dropChance;
     [SerializeField] private Sprite icon;
     [SerializeField] private int maxUses = 1;
 
