@@ -15,9 +15,9 @@ public class WeaponBuilder
         WeaponBuildInformation result = new WeaponBuildInformation();
         result.WeaponType = type;
 
-        if (type.NumOfModifiers != 0)
+        WeaponModSpec[] specifications = RollModifiers(type);
+        if (specifications.Length != 0)
         {
-            WeaponModSpec[] specifications = RollModifiers(type);
             result.ModSpecifications = specifications;
         }
         return result;
