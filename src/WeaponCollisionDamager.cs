@@ -13,6 +13,7 @@ public class WeaponCollisionDamager : MonoBehaviour
     private WeaponInstance myCurrentWeapon;
     private bool alwaysOn;
     private float lastAttack;
+    private readonly Dictionary<IDamagable, float> lastAttacks = new Dictionary<IDamagable, float>();
     private void Start()
     {
         this.myCharacter = this.GetComponentInParent<CharacterBehaviour>();
@@ -62,6 +63,10 @@ public class WeaponCollisionDamager : MonoBehaviour
         {
             this.isActive = true;
         }
+        else
+        {
+            this.isActive = false;
+        }
         Vector2[] points = myCollider.points;
         for (int i = 0; i < points.Length; i++)
         {
@@ -94,17 +99,18 @@ public class WeaponCollisionDamager : MonoBehaviour
         {
             return;
         }
-        if (Time.time >= this.lastAttack + (1f / this.myCurrentWeapon.AttacksPerSeconds))
+        IDamagable enemy = collision.GetComponentInChildren<IDamagable>();
+
+        if (enemy == null)
         {
-            IDamagable enemy = collision.GetComponentInChildren<IDamagable>();
-
-            if (enemy == null)
-            {
-                return;
-            }
-
+            return;
+        }
+        float enemyLastAttack;
+        if (!this.lastAttacks.TryGetValue(enemy, out enemyLastAttack) || Time.time >= enemyLastAttack + (1f / this.myCurrentWeapon.AttacksPerSeconds))
+        {
             enemy.DealDamage(this.currentDamage);
             this.lastAttack = Time.time;
+            this.lastAttacks[enemy] = Time.time;
         }
 
 
