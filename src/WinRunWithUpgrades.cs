@@ -16,7 +16,7 @@ public class WinRunWithUpgrades : AbstractWinRunAchievement {
         base.GameFinished(win);
         if (win) {
             // Starts false, so with no upgradable items at all the run never counts. Each item
-            // sets it true; a mismatch clears it and stops that inventory's scan.
+            // sets it true; a mismatch clears it and ends the check for all inventories.
             bool allUpgraded = false;
             foreach (Inventory inventory in inventories) {
                 foreach (var upgradable in inventory.EquipablesInInventory.Where(t => !onlyCheckEquipped || t.IsEquipped)
@@ -24,7 +24,7 @@ public class WinRunWithUpgrades : AbstractWinRunAchievement {
                     allUpgraded = true;
                     if (upgradable.IsUpgraded != needsUpgrade) {
                         allUpgraded = false;
-                        break;
+                        return;
                     }
                 }
             }
