@@ -9,6 +9,7 @@ public class WorldSpaceDamageFeedback : MonoBehaviour
 
     private CharacterBehaviour character;
     private CharacterStats stats;
+    private Tween healSubscribeTween;
 
     [SerializeField]
     private WorldSpaceDamageSetting worldSpaceDamageSetting;
@@ -38,7 +39,7 @@ public class WorldSpaceDamageFeedback : MonoBehaviour
 
         if (character != null)
         {
-            DOVirtual.DelayedCall(0.5f, () =>
+            healSubscribeTween = DOVirtual.DelayedCall(0.5f, () =>
             {
                 stats = character.Character.Stats;
                 stats.OnHealed += OnHealed;
@@ -48,6 +49,9 @@ public class WorldSpaceDamageFeedback : MonoBehaviour
 
     private void OnDisable()
     {
+        healSubscribeTween?.Kill();
+        healSubscribeTween = null;
+
         if (damagable != null)
         {
             damagable.ReceivedDamage -= DamagableOnReceivedDamage;
@@ -116,7 +120,7 @@ public class WorldSpaceDamageFeedback : MonoBehaviour
             return;
         }
 
-        if (!inSightCheckRenderer.isVisible)
+        if (inSightCheckRenderer != null && !inSightCheckRenderer.isVisible)
         {
             return;
         }
