@@ -118,6 +118,7 @@ namespace ZENRIVAN.Ads
 		{
 			DestroyBanner();
 			adPlatforms = new AbstractAdPlatform[0];
+			UpdateWeightedPlatforms();
 		}
 	}
 }
