@@ -58,19 +58,20 @@ namespace ZENRIVAN.Ads.AdPlatforms
                 Chartboost.didCloseRewardedVideo -= lastCloseRewardCallback;
             }
 
-            Action<CBLocation, int> completeCallback = (l, r) => { onShowedAd(true); };
+            bool resultSent = false;
+            Action<CBLocation, int> completeCallback = (l, r) => { if (!resultSent) { resultSent = true; onShowedAd(true); } };
             Chartboost.didCompleteRewardedVideo += completeCallback;
             lastCompleteRewardCallback = completeCallback;
 
-            Action<CBLocation> clickCallback = l => { onShowedAd(true); };
+            Action<CBLocation> clickCallback = l => { };
             Chartboost.didClickRewardedVideo += clickCallback;
             lastClickRewardCallback = clickCallback;
 
-            Action<CBLocation> dismissCallback = l => { onShowedAd(false); };
+            Action<CBLocation> dismissCallback = l => { if (!resultSent) { resultSent = true; onShowedAd(false); } };
             Chartboost.didDismissRewardedVideo += dismissCallback;
             lastDismissRewardCallback = dismissCallback;
 
-            Action<CBLocation> closeCallback = l => { onShowedAd(false); };
+            Action<CBLocation> closeCallback = l => { if (!resultSent) { resultSent = true; onShowedAd(false); } };
             Chartboost.didCloseRewardedVideo += closeCallback;
             lastCloseRewardCallback = closeCallback;
 
