@@ -42,8 +42,10 @@ namespace ZENRIVAN.Ads
                 AdController.Instance.ShowInterestial();
                 SaveFactory.SaveFile.SetInt("games_since_last_int_ad", 0);
             }
-
-            SaveFactory.SaveFile.SetInt("games_since_last_int_ad", NumGamesSinceLastFullscreenAd + 1);
+            else
+            {
+                SaveFactory.SaveFile.SetInt("games_since_last_int_ad", NumGamesSinceLastFullscreenAd + 1);
+            }
             SaveFactory.SaveFile.SetInt("played_games", NumPlayedGames + 1);
         }
 
