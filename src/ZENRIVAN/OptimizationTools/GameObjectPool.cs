@@ -18,7 +18,7 @@ namespace ZENRIVAN.OptimizationTools
 
         public void SetPrefabToOfscreenPooling(Transform prefab, bool offscreen)
         {
-            offscreenPooling.Add(prefab, offscreen);
+            offscreenPooling[prefab] = offscreen;
         }
 
         /// <summary>
