@@ -232,7 +232,8 @@ namespace ZENRIVAN.SaveX
             var tmpPath = savePath + ".tmp";
             try
             {
-                fileSystem.WriteTextToFile(savePath, sB.ToString());
+                fileSystem.WriteTextToFile(tmpPath, sB.ToString());
+                fileSystem.CopyFile(tmpPath, savePath, true);
                 fileSystem.DeleteFile(tmpPath);
             }
             catch (Exception)
