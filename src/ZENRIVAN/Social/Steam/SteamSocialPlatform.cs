@@ -94,7 +94,9 @@ namespace ZENRIVAN.Social.Steam
               });
           }, result =>
           {
+            loading = false;
             Debug.LogError(result);
+            callback?.Invoke(false);
           });
         }
       );
