@@ -151,6 +151,9 @@ namespace ZENRIVAN.Sound
                     }));
                 }
             }
+
+            if (instant)
+                activeSources.RemoveAll(s => sourcesToIgnore == null || !sourcesToIgnore.Contains(s));
         }
 
         public static Tween TweenVolume(AudioSource source, float target, float duration, Action callback = null)
