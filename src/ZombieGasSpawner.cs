@@ -81,6 +81,7 @@ public sealed class ZombieGasSpawner : MonoBehaviour
 
         if (closestSurvivor == null)
         {
+            spawnGas();
             yield break;
         }
         var targetSpot = closestSurvivor.Position;
@@ -88,6 +89,7 @@ public sealed class ZombieGasSpawner : MonoBehaviour
 
         if (distance > range)
         {
+            spawnGas();
             yield break;
         }
         var projectile = Instantiate(projectilePrefab, myPosition, Quaternion.identity);

@@ -71,4 +71,26 @@ public class FightTests
         for (int i = 0; i < 30 && !hits.Any(Landing); i++) World.Type("step 0.5");
         Assert.Contains(hits, Landing);
     }
+
+    [Fact]
+    public void GasZombie_ThrowsItsGasOnceTheTeamComesInRange()
+    {
+        // Seed 1 at threat 10 meets the gas zombie. One seen more than four times its range (5) from the team is still out of
+        // range when it next looks for the team; it keeps looking, and throws its gas once the team is within that range.
+        World.StartRun(1);
+        World.ContinueSavedRun(run => run.ThreatLevel = 10);
+        World.StartDay();
+        var farOff = new HashSet<IDamageDealer>();
+        var poisoners = new HashSet<IDamageDealer>();
+        foreach (var survivor in Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam)
+            survivor.ReceivedDamage += (_, d) => { if (d.damageType == DamageType.Poison) poisoners.Add(d.dealer); };
+        for (int i = 0; i < 60 && !poisoners.Overlaps(farOff); i++)
+        {
+            World.Type("step 0.5");
+            var team = Object.FindObjectOfType<SurvivorManager>().AliveSurvivorsInTeam;
+            foreach (var gas in Object.FindObjectsOfType<ZombieGasSpawner>())
+                if (team.All(s => Vector2.Distance(s.Position, gas.transform.position) > 20f)) farOff.Add(gas.GetComponent<StupidEnemy>());
+        }
+        Assert.True(poisoners.Overlaps(farOff));
+    }
 }
