@@ -31,7 +31,7 @@ public class ZombieThreatManager : GameObjectSingleton<ZombieThreatManager>
 
     public int GetThreatIteration()
     {
-        return Mathf.CeilToInt(zombieThreatLevel / zombieThreatIntervall);
+        return Mathf.CeilToInt((float) zombieThreatLevel / zombieThreatIntervall);
     }
 
     void Start()

@@ -65,6 +65,17 @@ public class WaveTests
     }
 
     [Fact]
+    public void ThreatPastAnIteration_BringsTheNextKind()
+    {
+        // A run saved at threat 6 (5 from its fifth day and 1 from a rare mission) is into its third threat iteration: the
+        // day's zombies are of a special kind too, the one the run's seed draws (seed 1: the gas zombie).
+        World.StartRun(1);
+        World.ContinueSavedRun(run => run.ThreatLevel = 6);
+        World.StartDay();
+        Assert.Contains(Object.FindObjectsOfType<StupidEnemy>(), z => z.TypeStats.Id == "gas");
+    }
+
+    [Fact]
     public void J27_FinalWave()
     {
         // A returning player's run saved at the base the day its fourth map piece was found: the next day's cards are event
