@@ -724,7 +724,6 @@ public class KnockbackOnContact : MonoBehaviour
     [SerializeField] int baseDamage;
     [SerializeField] int perLevelDamage;
     CharacterBehaviour myChar;
-    float lastDamage;
 
     public float Damage => baseDamage + perLevelDamage * myChar.Character.Stats.Level;
 
@@ -767,12 +766,11 @@ public class KnockbackOnContact : MonoBehaviour
     }
     public void OnTriggerStay2D(Collider2D collision)
     {
-        lastDamageTimes.TryGetValue(collision, out lastDamage);
+        lastDamageTimes.TryGetValue(collision, out var lastDamage);
         if (Time.time >= lastDamage + 0.5f)
         {
             OnCollision(collision);
-            lastDamage = Time.time;
-            lastDamageTimes[collision] = lastDamage;
+            lastDamageTimes[collision] = Time.time;
         }
     }
 }

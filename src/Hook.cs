@@ -35,7 +35,6 @@ public class Hook : MonoBehaviour
     [SerializeField] LayerMask sightCheckLayerMask;
 
     StupidEnemy stupidEnemy;
-    AbstractForcedGroupingHandler forcedGroupingHandler;
 
     float damageThreshold => stupidEnemy.MaxHealth / 4f;
 
@@ -93,7 +92,6 @@ public class Hook : MonoBehaviour
         CharacterBehaviour character = colliders[0].GetComponent<CharacterBehaviour>();
         if (character == null) return;
 
-        forcedGroupingHandler = character.GetComponent<AbstractForcedGroupingHandler>();
         if (!canCharacterBeHooked(character)) return;
 
         IBuffAccounting characterBuff = null;

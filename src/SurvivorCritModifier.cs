@@ -10,11 +10,9 @@ public class SurvivorCritModifier : AbstractGameEvent, TieredEvent
     private int critChance;
 
     private CharacterBehaviour[] characters;
-    private int oldLuck;
     private int[] oldLucks;
-
-    private int oldMultiplier;
     private int[] oldMultipliers;
+
     [SerializeField]
     private int tier;
 
@@ -40,9 +38,6 @@ public class SurvivorCritModifier : AbstractGameEvent, TieredEvent
     public override void StartEvent()
     {
         resolveDependencies();
-
-        oldLuck = characters[0].Character.Stats.Luck;
-        oldMultiplier = characters[0].Character.Stats.CritMultiplier;
 
         oldLucks = new int[characters.Length];
         oldMultipliers = new int[characters.Length];

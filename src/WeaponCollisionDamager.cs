@@ -12,7 +12,6 @@ public class WeaponCollisionDamager : MonoBehaviour
     private CharacterBehaviour myCharacter;
     private WeaponInstance myCurrentWeapon;
     private bool alwaysOn;
-    private float lastAttack;
     private readonly Dictionary<IDamagable, float> lastAttacks = new Dictionary<IDamagable, float>();
     private void Start()
     {
@@ -109,7 +108,6 @@ public class WeaponCollisionDamager : MonoBehaviour
         if (!this.lastAttacks.TryGetValue(enemy, out enemyLastAttack) || Time.time >= enemyLastAttack + (1f / this.myCurrentWeapon.AttacksPerSeconds))
         {
             enemy.DealDamage(this.currentDamage);
-            this.lastAttack = Time.time;
             this.lastAttacks[enemy] = Time.time;
         }
 

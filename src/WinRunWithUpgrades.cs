@@ -16,14 +16,13 @@ public class WinRunWithUpgrades : AbstractWinRunAchievement {
         base.GameFinished(win);
         if (win) {
             // Starts false, so with no upgradable items at all the run never counts. Each item
-            // sets it true; a mismatch clears it and ends the check for all inventories.
+            // sets it true; a mismatch ends the check for all inventories.
             bool allUpgraded = false;
             foreach (Inventory inventory in inventories) {
                 foreach (var upgradable in inventory.EquipablesInInventory.Where(t => !onlyCheckEquipped || t.IsEquipped)
                     .Select(t => t as IEquipUpgradable).Where(t => t != null).ToArray()) {
                     allUpgraded = true;
                     if (upgradable.IsUpgraded != needsUpgrade) {
-                        allUpgraded = false;
                         return;
                     }
                 }
