@@ -1,4 +1,4 @@
-// The screens' own rules and readouts (issue 50): the mission cards blocked while the Twitch chat votes and the voting
+// The screens' own rules and readouts: the mission cards blocked while the Twitch chat votes and the voting
 // countdown on the missions' header (J51); the encyclopedia's entries of the weapons, items, powers and survivors' skins a
 // run meets (J44); the daily challenge's new-day mark, its time left and the prestige hidden on a daily run (J05); the
 // warning that a new run ends the win streak (J45); the prestige's price, its shake, its year counter and badge (J46); the
