@@ -53,7 +53,7 @@ public abstract class AbstractForcedGroupingHandler : AbstractTargetHandler<Base
         else if(AutoReturn)
         {
             this.CharacterResponsibleFor.IsRunning = true;
-            this.CharacterResponsibleFor.BuffAccounting.AddBuff(this, 1, 1.5f);
+            this.CharacterResponsibleFor.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 1.5f);
             this.CharacterResponsibleFor.MoveTowardsTarget(target);
         }
     }
@@ -65,7 +65,7 @@ public abstract class AbstractForcedGroupingHandler : AbstractTargetHandler<Base
 
     protected override void QuitImpl(BaseCharacterTarget target)
     {
-        this.CharacterResponsibleFor.BuffAccounting.RemoveBuff(this, 1);
+        this.CharacterResponsibleFor.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
         if (!this.AutoReturn)
         {
             return;
