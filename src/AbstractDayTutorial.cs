@@ -77,17 +77,17 @@ public abstract class AbstractDayTutorial : MonoBehaviour
 
 	private void OnAllObjectivesComplete()
 	{
-		BackToTruckButton[] componentsInChildren = Object.FindObjectOfType<SurvivorTruck>().GetComponentsInChildren<BackToTruckButton>(includeInactive: true);
-		BackToTruckButton[] componentsInChildren2 = Object.FindObjectOfType<CharacterPanel>().GetComponentsInChildren<BackToTruckButton>(includeInactive: true);
-		foreach (BackToTruckButton obj in componentsInChildren)
+		BackToTruckButton[] truckButtons = Object.FindObjectOfType<SurvivorTruck>().GetComponentsInChildren<BackToTruckButton>(includeInactive: true);
+		BackToTruckButton[] panelButtons = Object.FindObjectOfType<CharacterPanel>().GetComponentsInChildren<BackToTruckButton>(includeInactive: true);
+		foreach (BackToTruckButton truckButton in truckButtons)
 		{
-			obj.ForceDisabled = false;
-			obj.ForceRefresh();
+			truckButton.ForceDisabled = false;
+			truckButton.ForceRefresh();
 		}
-		foreach (BackToTruckButton obj2 in componentsInChildren2)
+		foreach (BackToTruckButton panelButton in panelButtons)
 		{
-			obj2.ForceDisabled = false;
-			obj2.ForceRefresh();
+			panelButton.ForceDisabled = false;
+			panelButton.ForceRefresh();
 		}
 		if (objectiveSystem != null)
 		{

@@ -37,13 +37,13 @@ public class BusBreakdownTutorial : AbstractDayTutorial
 	private void StartTutorial()
 	{
 		gameManager.ChangeNightTimer(0f);
-		foreach (CharacterBehaviour item in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
+		foreach (CharacterBehaviour survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
 		{
-			item.BuffAccounting.RemoveBuff(GameObjectSingleton<TutorialManager>.Instance, BuffType.MeleeStats);
+			survivor.BuffAccounting.RemoveBuff(GameObjectSingleton<TutorialManager>.Instance, BuffType.MeleeStats);
 		}
-		SurvivorTruck instanceOfType = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
-		BackToTruckButton[] componentsInChildren = instanceOfType.GetComponentsInChildren<BackToTruckButton>(includeInactive: true);
-		foreach (BackToTruckButton backToTruckButton in componentsInChildren)
+		SurvivorTruck survivorTruck = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SurvivorTruck>();
+		BackToTruckButton[] truckButtons = survivorTruck.GetComponentsInChildren<BackToTruckButton>(includeInactive: true);
+		foreach (BackToTruckButton backToTruckButton in truckButtons)
 		{
 			backToTruckButton.ForceDisabled = true;
 		}
@@ -56,9 +56,9 @@ public class BusBreakdownTutorial : AbstractDayTutorial
 	private void FirstHint()
 	{
 		GameObjectSingleton<PauseManager>.Instance.RequestPause(this);
-		ZoomToBase instanceOfType = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<ZoomToBase>();
-		TruckCooldownMarker componentInChildren = truck.GetComponentInChildren<TruckCooldownMarker>();
-		instanceOfType.ZoomTo(componentInChildren.transform);
+		ZoomToBase zoomToBase = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<ZoomToBase>();
+		TruckCooldownMarker cooldownMarker = truck.GetComponentInChildren<TruckCooldownMarker>();
+		zoomToBase.ZoomTo(cooldownMarker.transform);
 		teacherBubble.Show();
 		teacherBubble.TeacherGoLeft();
 		teacherBubble.MoveToCenter();
@@ -94,10 +94,10 @@ public class BusBreakdownTutorial : AbstractDayTutorial
 
 	private void OnGameFinished(bool win)
 	{
-		TutorialManager instance = GameObjectSingleton<TutorialManager>.Instance;
-		if (instance.Active && instance.currentState == TutorialState.BusBreakdown)
+		TutorialManager tutorialManager = GameObjectSingleton<TutorialManager>.Instance;
+		if (tutorialManager.Active && tutorialManager.currentState == TutorialState.BusBreakdown)
 		{
-			instance.SetTutorialAsComplete(skipped: false);
+			tutorialManager.SetTutorialAsComplete(skipped: false);
 			GameObjectSingleton<PauseManager>.Instance.RequestPause(this);
 			teacherBubble.Show();
 			teacherBubble.TeacherGoToMiddle();
