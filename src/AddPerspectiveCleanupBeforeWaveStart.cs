@@ -25,19 +25,19 @@ public class AddPerspectiveCleanupBeforeWaveStart : MonoBehaviour
 
     private void OnBeforeWaveStart()
     {
-        PerspectiveSortOrder[] array = (from p in GetComponentsInChildren<PerspectiveSortOrder>()
+        PerspectiveSortOrder[] staticSortOrders = (from p in GetComponentsInChildren<PerspectiveSortOrder>()
                                         where p.gameObject.isStatic
                                         select p).ToArray();
-        PerspectiveSortOrder[] array2 = array;
-        foreach (PerspectiveSortOrder obj in array2)
+        PerspectiveSortOrder[] sortOrders = staticSortOrders;
+        foreach (PerspectiveSortOrder sortOrder in sortOrders)
         {
-            obj.ForceUpdate();
+            sortOrder.ForceUpdate();
         }
 
-        array2 = array;
-        foreach (PerspectiveSortOrder obj2 in array2)
+        sortOrders = staticSortOrders;
+        foreach (PerspectiveSortOrder sortOrder in sortOrders)
         {
-            UnityEngine.Object.Destroy(obj2);
+            UnityEngine.Object.Destroy(sortOrder);
         }
     }
 }
