@@ -59,8 +59,8 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
         foreach (var rend in spriteRenderers)
         {
             this.materialCache.Add(rend, rend.sharedMaterial);
-            _2dxFX_NewTeleportation2 component = rend.gameObject.AddComponent<_2dxFX_NewTeleportation2>();
-            this.teleportEffects.Add(component);
+            _2dxFX_NewTeleportation2 teleportEffect = rend.gameObject.AddComponent<_2dxFX_NewTeleportation2>();
+            this.teleportEffects.Add(teleportEffect);
         }
 
         foreach (var teleport in this.teleportEffects)
@@ -85,7 +85,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
             return;
         }
 
-        float num = this.teleportDelay * 0.5f;
+        float fadeOutDuration = this.teleportDelay * 0.5f;
         if (character.IsVisible)
         {
             this.pathfinder.Teleport(this.teleportTarget, true);
@@ -93,7 +93,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
             foreach (var teleport in this.teleportEffects)
             {
                 teleport._Fade = 1f;
-                DOTween.To(() => teleport._Fade, x => teleport._Fade = x, 0f, num);
+                DOTween.To(() => teleport._Fade, x => teleport._Fade = x, 0f, fadeOutDuration);
             }
 
             if (this.activateRegroup)
@@ -103,7 +103,7 @@ public class CharacterTeleporter : MonoBehaviour, ITargetSetter
         }
 
         character.AutonomousLocks.Remove(this);
-        DOVirtual.DelayedCall(num, cleanUP, false);
+        DOVirtual.DelayedCall(fadeOutDuration, cleanUP, false);
     }
 
     private void OnDisable()
