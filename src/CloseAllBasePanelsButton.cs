@@ -40,10 +40,9 @@ public class CloseAllBasePanelsButton : MonoBehaviour
 
 	public void HandlePress()
 	{
-		AbstractInventoryPanel[] array = panelsToClose;
-		foreach (AbstractInventoryPanel abstractInventoryPanel in array)
+		foreach (AbstractInventoryPanel panel in panelsToClose)
 		{
-			abstractInventoryPanel.ClosePanel(false);
+			panel.ClosePanel(false);
 		}
 	}
 }

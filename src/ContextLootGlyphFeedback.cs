@@ -67,8 +67,7 @@ public class ContextLootGlyphFeedback : MonoBehaviour
 			{
 				// Converts the screen centre to world space and asks the looter for loot there;
 				// any hit shows the glyph.
-				AbstractCurrencyLoot[] array = looter.LootAtPosition(cam.ScreenToWorldPoint(WorldMouseClicker.ScreenCenterPosition(0f)));
-				GlyphIsShown = array.Length > 0;
+				GlyphIsShown = looter.LootAtPosition(cam.ScreenToWorldPoint(WorldMouseClicker.ScreenCenterPosition(0f))).Length > 0;
 			}
 			yield return wait;
 		}
