@@ -39,9 +39,9 @@ public class CopyCanvasPosToWorld : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		Vector3 vector = cam.ScreenToWorldPoint(referenceCanvasTransform.position);
+		Vector3 canvasWorldPosition = cam.ScreenToWorldPoint(referenceCanvasTransform.position);
 		// Zeroes depth so that at full weight the object lies on the z = 0 plane.
-		vector.z = 0f;
-		_transform.position = Vector3.Lerp(startingPosition, vector, lerpPercentage);
+		canvasWorldPosition.z = 0f;
+		_transform.position = Vector3.Lerp(startingPosition, canvasWorldPosition, lerpPercentage);
 	}
 }

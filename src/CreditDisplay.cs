@@ -22,10 +22,9 @@ public class CreditDisplay : MonoBehaviour
 		if (credit == null)
 		{
 			NameField.gameObject.SetActive(value: false);
-			Text[] array = creditFields;
-			foreach (Text text in array)
+			foreach (Text creditField in creditFields)
 			{
-				text.gameObject.SetActive(value: false);
+				creditField.gameObject.SetActive(value: false);
 			}
 			return;
 		}

@@ -72,15 +72,15 @@ public class CreditsManager : MonoBehaviour
 
 	private void SetObjectsVisibility(bool state)
 	{
-		GameObject[] array = thingsToHide;
-		foreach (GameObject gameObject in array)
+		GameObject[] toggledObjects = thingsToHide;
+		foreach (GameObject thingToHide in toggledObjects)
 		{
-			gameObject.SetActive(state);
+			thingToHide.SetActive(state);
 		}
-		array = thingsToShow;
-		foreach (GameObject gameObject2 in array)
+		toggledObjects = thingsToShow;
+		foreach (GameObject thingToShow in toggledObjects)
 		{
-			gameObject2.SetActive(!state);
+			thingToShow.SetActive(!state);
 		}
 	}
 
