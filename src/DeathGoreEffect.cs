@@ -66,23 +66,23 @@ public class DeathGoreEffect : MonoBehaviour
 					effectMethod(splatterRender, damage);
 				}, false);
 			}
-			float num = (float)((!damage.isCrit && damage.damageType != DamageType.Explosive) ? 1 : 2);
-			float num2 = UnityEngine.Random.Range((float)this.gorePreset.MinAdditionalGoreObjects, (float)this.gorePreset.MaxAdditionalGoreObjects) * num;
+			float goreMultiplier = (!damage.isCrit && damage.damageType != DamageType.Explosive) ? 1 : 2;
+			float goreObjectCount = UnityEngine.Random.Range((float)this.gorePreset.MinAdditionalGoreObjects, (float)this.gorePreset.MaxAdditionalGoreObjects) * goreMultiplier;
 			Vector3 position = base.transform.position;
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < goreObjectCount; i++)
 			{
 				Transform prefab = this.gorePreset.AdditionalGoreObjects[UnityEngine.Random.Range(0, this.gorePreset.AdditionalGoreObjects.Length)].transform;
-				Transform transform = DDPoolFactory.Instance.Pool.RequestInstance(prefab, null, true);
-				transform.position = position;
-				int i2 = i;
+				Transform goreInstance = DDPoolFactory.Instance.Pool.RequestInstance(prefab, null, true);
+				goreInstance.position = position;
+				int pieceIndex = i;
 				DeathGoreEffect.individualPieceAnimation(0f, 1f, delegate(Vector3 v)
 				{
-					float num3 = Mathf.Min(UnityEngine.Vector3.Distance(damage.origin, this.SpriteRenderer.bounds.center) / 17.5f, 1.5f);
-					return v + (damageDirection.normalized + RandomExtension.RandomPointOnUnitCircle(Mathf.Min(1.25f, 0.125f * (float)i2))) * (UnityEngine.Random.Range(0.6f, 1.2f) + num3 * 3f);
-				}, UnityEngine.Random.Range(0.25f, 0.3f), transform, true);
-				this.fadeOutSprite(2f, transform, new List<Transform>
+					float distanceFactor = Mathf.Min(UnityEngine.Vector3.Distance(damage.origin, this.SpriteRenderer.bounds.center) / 17.5f, 1.5f);
+					return v + (damageDirection.normalized + RandomExtension.RandomPointOnUnitCircle(Mathf.Min(1.25f, 0.125f * pieceIndex))) * (UnityEngine.Random.Range(0.6f, 1.2f) + distanceFactor * 3f);
+				}, UnityEngine.Random.Range(0.25f, 0.3f), goreInstance, true);
+				this.fadeOutSprite(2f, goreInstance, new List<Transform>
 				{
-					transform
+					goreInstance
 				});
 			}
 		}
@@ -91,16 +91,16 @@ public class DeathGoreEffect : MonoBehaviour
 	private SpriteRenderer createCloneForSplatter()
 	{
 		Transform cloneTransform = DDPoolFactory.Instance.Pool.RequestInstance(this.GorePreset.DeathCopyPrefab.transform, null, true);
-		SpriteRenderer component = cloneTransform.GetComponent<SpriteRenderer>();
-		component.sprite = this.SpriteRenderer.sprite;
-		component.sortingLayerID = this.SpriteRenderer.sortingLayerID;
-		component.sortingOrder = this.SpriteRenderer.sortingOrder;
+		SpriteRenderer cloneRenderer = cloneTransform.GetComponent<SpriteRenderer>();
+		cloneRenderer.sprite = this.SpriteRenderer.sprite;
+		cloneRenderer.sortingLayerID = this.SpriteRenderer.sortingLayerID;
+		cloneRenderer.sortingOrder = this.SpriteRenderer.sortingOrder;
 		cloneTransform.gameObject.layer = this.layerMask;
 		Transform transform = cloneTransform.transform;
 		transform.SetPositionAndRotation(this.spriteRendererTransform.position, this.spriteRendererTransform.rotation);
 		transform.localScale = this.spriteRendererTransform.lossyScale;
 		transform.position = this.spriteRendererTransform.position;
-		return component;
+		return cloneRenderer;
 	}
 
 	public void Explode(Damage damage, bool useClone = true)
@@ -117,30 +117,30 @@ public class DeathGoreEffect : MonoBehaviour
 
 	private void internalNormalDeath(SpriteRenderer splatterRender, Damage damage)
 	{
-		List<Transform> list = new List<Transform>();
-		Transform transform = splatterRender.transform;
+		List<Transform> objectsToBackPool = new List<Transform>();
+		Transform splatterTransform = splatterRender.transform;
 		if (this.GorePreset.SplatterParticles != null && UnityEngine.Random.value < this.GorePreset.SplatterParticlesChance)
 		{
-			Transform transform2 = DDPoolFactory.Instance.Pool.RequestInstance(this.GorePreset.SplatterParticles.transform, null, true);
-			transform2.parent = transform;
-			transform2.localScale = Vector3.one;
+			Transform particlesTransform = DDPoolFactory.Instance.Pool.RequestInstance(this.GorePreset.SplatterParticles.transform, null, true);
+			particlesTransform.parent = splatterTransform;
+			particlesTransform.localScale = Vector3.one;
 			Bounds bounds = splatterRender.bounds;
-			transform2.SetPositionAndRotation((bounds.center + bounds.ClosestPoint(transform2.position + RandomExtension.RandomPointOnUnitCircle(1f))) / 2f, Quaternion.Euler(0f, 0f, (float)UnityEngine.Random.Range(0, 360)));
-			list.Add(transform2);
+			particlesTransform.SetPositionAndRotation((bounds.center + bounds.ClosestPoint(particlesTransform.position + RandomExtension.RandomPointOnUnitCircle(1f))) / 2f, Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(0, 360)));
+			objectsToBackPool.Add(particlesTransform);
 		}
 		float z = ((damage.direction.x < 0f) ? 90f : -90f) + UnityEngine.Random.Range(-10f, 10f);
-		transform.DORotate(new Vector3(0f, 0f, z), 0.35f, RotateMode.Fast).SetEase(Ease.OutCubic).SetUpdate(false);
-		DeathGoreEffect.individualPieceAnimation(0f, 1f, (Vector3 pos) => PathfindingHelper.ClosestPosition(pos + damage.direction.normalized * (UnityEngine.Random.Range(0.6f, 1.2f) + Mathf.Min(UnityEngine.Vector3.Distance(damage.origin, splatterRender.bounds.center) / 17.5f, 1f))), UnityEngine.Random.Range(0.25f, 0.3f), transform, false);
-		this.fadeOutSprite(4f, transform, list);
+		splatterTransform.DORotate(new Vector3(0f, 0f, z), 0.35f, RotateMode.Fast).SetEase(Ease.OutCubic).SetUpdate(false);
+		DeathGoreEffect.individualPieceAnimation(0f, 1f, (Vector3 pos) => PathfindingHelper.ClosestPosition(pos + damage.direction.normalized * (UnityEngine.Random.Range(0.6f, 1.2f) + Mathf.Min(UnityEngine.Vector3.Distance(damage.origin, splatterRender.bounds.center) / 17.5f, 1f))), UnityEngine.Random.Range(0.25f, 0.3f), splatterTransform, false);
+		this.fadeOutSprite(4f, splatterTransform, objectsToBackPool);
 	}
 
 	private void internalStarvation(SpriteRenderer splatterRender, Damage damage)
 	{
-		float num = (UnityEngine.Random.value <= 0.5f) ? 90f : -90f;
-		num += UnityEngine.Random.Range(-10f, 10f);
-		Transform transform = splatterRender.transform;
-		transform.DORotate(new Vector3(0f, 0f, num), 0.35f, RotateMode.Fast).SetEase(Ease.OutCubic).SetUpdate(false);
-		this.fadeOutSprite(4f, transform, null);
+		float angle = (UnityEngine.Random.value <= 0.5f) ? 90f : -90f;
+		angle += UnityEngine.Random.Range(-10f, 10f);
+		Transform splatterTransform = splatterRender.transform;
+		splatterTransform.DORotate(new Vector3(0f, 0f, angle), 0.35f, RotateMode.Fast).SetEase(Ease.OutCubic).SetUpdate(false);
+		this.fadeOutSprite(4f, splatterTransform, null);
 	}
 
 	private static void individualPieceAnimation(float jumpPowerMin, float jumpPowerMax, Func<Vector3, Vector3> jumpPositionModifier, float duration, Transform objectToAnimate, bool rotate = true)
@@ -148,7 +148,7 @@ public class DeathGoreEffect : MonoBehaviour
 		objectToAnimate.DOJump(jumpPositionModifier(objectToAnimate.position), UnityEngine.Random.Range(jumpPowerMin, jumpPowerMax), UnityEngine.Random.Range(1, 2), duration, false);
 		if (rotate)
 		{
-			objectToAnimate.DORotate(new Vector3(0f, 0f, (float)UnityEngine.Random.Range(0, 180)), duration, RotateMode.Fast);
+			objectToAnimate.DORotate(new Vector3(0f, 0f, UnityEngine.Random.Range(0, 180)), duration, RotateMode.Fast);
 		}
 	}
 
