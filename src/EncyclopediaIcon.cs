@@ -68,7 +68,7 @@ public class EncyclopediaIcon : AbstractSelectableIcon
 		this.MyEntry = entry;
 		this.encyclopediaPanel = base.GetComponentInParent<EncyclopediaPanel>();
 		this.unlockedState = this.persistency.GetUnlockedState(entry);
-		bool flag = this.unlockedState > EncyclopediaUnlockState.Locked;
+		bool isUnlocked = this.unlockedState > EncyclopediaUnlockState.Locked;
 		this.iconField.sprite = this.MyEntry.Icon;
 		if (forcedSize == Vector2.zero)
 		{
@@ -78,7 +78,7 @@ public class EncyclopediaIcon : AbstractSelectableIcon
 		{
 			this.iconField.GetComponent<RectTransform>().sizeDelta = forcedSize;
 		}
-		this.iconField.color = ((!flag) ? this.lockedColorTint : Color.white);
+		this.iconField.color = ((!isUnlocked) ? this.lockedColorTint : Color.white);
 		if (entry is WeaponInformation)
 		{
 			this.iconField.rectTransform.RotateIfImageTooHigh();
@@ -87,18 +87,18 @@ public class EncyclopediaIcon : AbstractSelectableIcon
 		{
 			this.iconField.rectTransform.localEulerAngles = Vector3.zero;
 		}
-		this.lockedOverlay.SetActive(!flag);
-		this.lockedBackground.SetActive(!flag);
+		this.lockedOverlay.SetActive(!isUnlocked);
+		this.lockedBackground.SetActive(!isUnlocked);
 		this.Unlockable = null;
 		this.unlockableObject.SetActive(false);
 		this.selectedSkinObject.SetActive(false);
-		bool flag2 = false;
+		bool isBossOrLegendary = false;
 		if (this.encyclopediaPanel != null)
 		{
-			flag2 = (this.encyclopediaPanel.IsBossZombie(this.MyEntry) || this.encyclopediaPanel.IsLegendaryweapon(this.MyEntry));
+			isBossOrLegendary = (this.encyclopediaPanel.IsBossZombie(this.MyEntry) || this.encyclopediaPanel.IsLegendaryweapon(this.MyEntry));
 		}
-		this.LegendaryBorder.SetActive(flag2 & flag);
-		this.LegendaryBackground.SetActive(flag2 & flag);
+		this.LegendaryBorder.SetActive(isBossOrLegendary & isUnlocked);
+		this.LegendaryBackground.SetActive(isBossOrLegendary & isUnlocked);
 		this.NewEntryBubble.SetActive(this.unlockedState == EncyclopediaUnlockState.Unlocked);
 		CharacterSkinDefinition characterSkinDefinition = this.MyEntry as CharacterSkinDefinition;
 		if (characterSkinDefinition != null && characterSkinDefinition.SelectableForStart)
@@ -139,8 +139,8 @@ public class EncyclopediaIcon : AbstractSelectableIcon
 		{
 			return;
 		}
-		bool flag = this.skinPersistency.StartSkinId == characterSkinDefinition.Id;
-		this.skinPersistency.SetStartSkinId((!flag) ? characterSkinDefinition.Id : string.Empty);
+		bool isStartSkin = this.skinPersistency.StartSkinId == characterSkinDefinition.Id;
+		this.skinPersistency.SetStartSkinId((!isStartSkin) ? characterSkinDefinition.Id : string.Empty);
 	}
 
 	private void OnStartSkinSet(string newSkin)
