@@ -76,7 +76,7 @@ public class FindSurvivorMission : GenericEventMission, ILockableMission
     private void ActivateSprinting(CharacterBehaviour character)
     {
         character.IsRunning = true;
-        character.BuffAccounting.AddBuff(this, 1, 1.5f);
+        character.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 1.5f);
 
         WaitToBeInBase(character);
     }
@@ -98,7 +98,7 @@ public class FindSurvivorMission : GenericEventMission, ILockableMission
     
     private void StopSprinting(CharacterBehaviour character)
     {
-        character.BuffAccounting.RemoveBuff(this, 1);
+        character.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
         character.IsRunning = false;
     }
 }
