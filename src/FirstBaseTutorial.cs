@@ -89,8 +89,8 @@ public class FirstBaseTutorial : AbstractBaseTutorial
 
 	private void ShowSurvivors()
 	{
-		RectTransform component = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>().SpawnedItems[0].GetComponent<RectTransform>();
-		teacherBubble.MoveTo(component.position);
+		RectTransform firstSurvivorRect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>().SpawnedItems[0].GetComponent<RectTransform>();
+		teacherBubble.MoveTo(firstSurvivorRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base1_survivor_traits"), delegate
 		{
 			ShowSurvivorTraits();
@@ -99,18 +99,18 @@ public class FirstBaseTutorial : AbstractBaseTutorial
 
 	private void ShowSurvivorTraits()
 	{
-		CharacterPanel instanceOfType = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>();
-		instanceOfType.SpawnedItems[0].MyButton.Select();
-		SelectableIconEvents[] characterButtons = instanceOfType.GetComponentsInChildren<SelectableIconEvents>();
-		foreach (SelectableIconEvents obj in characterButtons)
+		CharacterPanel characterPanel = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>();
+		characterPanel.SpawnedItems[0].MyButton.Select();
+		SelectableIconEvents[] characterButtons = characterPanel.GetComponentsInChildren<SelectableIconEvents>();
+		foreach (SelectableIconEvents characterButton in characterButtons)
 		{
-			obj.enabled = false;
-			obj.GetComponent<Button>().interactable = false;
+			characterButton.enabled = false;
+			characterButton.GetComponent<Button>().interactable = false;
 		}
 		DOVirtual.DelayedCall(characterBubble.TweenSetting.ExpandingDuration + characterBubble.TweenSetting.ShrinkingDuration, delegate
 		{
-			RectTransform component = characterBubble.GetComponentInChildren<TutorialSurvivorClassMarker>().GetComponent<RectTransform>();
-			teacherBubble.MoveTo(component.position);
+			RectTransform classMarkerRect = characterBubble.GetComponentInChildren<TutorialSurvivorClassMarker>().GetComponent<RectTransform>();
+			teacherBubble.MoveTo(classMarkerRect.position);
 			teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base1_survivor_traits2"), delegate
 			{
 				ShowStartMission(characterButtons);
@@ -120,14 +120,14 @@ public class FirstBaseTutorial : AbstractBaseTutorial
 
 	private void ShowStartMission(SelectableIconEvents[] characterButtons)
 	{
-		foreach (SelectableIconEvents obj in characterButtons)
+		foreach (SelectableIconEvents characterButton in characterButtons)
 		{
-			obj.enabled = true;
-			obj.GetComponent<Button>().interactable = true;
-			obj.OnDeselect(null);
+			characterButton.enabled = true;
+			characterButton.GetComponent<Button>().interactable = true;
+			characterButton.OnDeselect(null);
 		}
-		RectTransform component = Object.FindObjectOfType<StartButton>().GetActiveButton().GetComponent<RectTransform>();
-		teacherBubble.MoveTo(component.position);
+		RectTransform startButtonRect = Object.FindObjectOfType<StartButton>().GetActiveButton().GetComponent<RectTransform>();
+		teacherBubble.MoveTo(startButtonRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base1_start_mission"), delegate
 		{
 			Close();
