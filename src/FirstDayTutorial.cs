@@ -17,9 +17,9 @@ public sealed class FirstDayTutorial : AbstractDayTutorial
 	protected override void WaveStartImpl()
 	{
 		gameManager.ChangeNightTimer(3600f);
-		foreach (CharacterBehaviour item in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
+		foreach (CharacterBehaviour survivor in GameObjectSingleton<SurvivorManager>.Instance.AliveSurvivorsInTeam)
 		{
-			item.BuffAccounting.AddBuff(GameObjectSingleton<TutorialManager>.Instance, BuffType.MeleeStats, 1f);
+			survivor.BuffAccounting.AddBuff(GameObjectSingleton<TutorialManager>.Instance, BuffType.MeleeStats, 1f);
 		}
 	}
 
@@ -140,8 +140,7 @@ public sealed class FirstDayTutorial : AbstractDayTutorial
 	private void BackToBusHint()
 	{
 		Pause();
-		SurvivorTruck survivorTruck = truck;
-		zoom.ZoomTo(survivorTruck.transform);
+		zoom.ZoomTo(truck.transform);
 		teacherBubble.Show();
 		teacherBubble.TeacherRight();
 		teacherBubble.MoveToCenter();
