@@ -218,9 +218,9 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
 		float timeElapsed = 0;
 		while (timeElapsed < duration)
 		{
-			AudioSource as1 = soundSpawner.PlaySound(loop);
-			timeElapsed += as1.clip.length;
-			yield return new WaitForSeconds(as1.clip.length);
+			AudioSource loopSource = soundSpawner.PlaySound(loop);
+			timeElapsed += loopSource.clip.length;
+			yield return new WaitForSeconds(loopSource.clip.length);
 		}
 
 		soundSpawner.PlaySound(end);
@@ -259,28 +259,28 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
 
 	private Transform[] spawnBalanceReprs(int parts, Transform prefab)
 	{
-		var list = new List<Transform>();
+		var reprs = new List<Transform>();
 		for (int i = 0; i < parts; i++)
 		{
 			Transform instance = objectPool.RequestInstance(prefab, null, true);
-			list.Add(instance);
+			reprs.Add(instance);
 		}
 
-		return list.ToArray();
+		return reprs.ToArray();
 	}
 	
 	private Transform[] spawnItemReprs(List<IEquipable> items)
 	{
-		var list = new List<Transform>();
+		var reprs = new List<Transform>();
 		for (int i = 0; i < items.Count; i++)
 		{
 			Transform instance = objectPool.RequestInstance(GetPrefabFor(items[i]), null, true);
 			SetImageForInstance(instance, items[i]);
-			list.Add(instance);
+			reprs.Add(instance);
 		}
 		
 		items.Clear();
-		return list.ToArray();
+		return reprs.ToArray();
 	}
 
 	private Transform GetPrefabFor(IEquipable item)
@@ -320,7 +320,7 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
 
 	public void TransferOneFoodToSurvivor(Transform character, Action callback = null)
 	{
-		Action a = () =>
+		Action onFoodArrived = () =>
 		{
 			character.GetComponentInChildren<EmoteController>().TryToDisplayEmote(Emote.Apple, false, 0.4f);
 			callback?.Invoke();
@@ -329,7 +329,7 @@ public class GameBalanceTempToPermTransition : GameObjectSingleton<GameBalanceTe
 		Transform destination = foodBalanceOverview.transform;
 		Transform[] foodReprs = spawnBalanceReprs(1, proxyFoodPrefab);
 		Vector3 origin = cam.ScreenToWorldPoint(foodBalanceOverview.transform.position);
-		animateBalanceReprs(foodReprs, 0.25f, origin, character, false, a);
+		animateBalanceReprs(foodReprs, 0.25f, origin, character, false, onFoodArrived);
 		StartCoroutine(PlayTickingSound(origin, 0.25f, 0.25f, foodTransferSound));
 	}
 	
