@@ -135,7 +135,7 @@ public class Hook : MonoBehaviour
         var startPos = lineRenderTransform.position;
         lineRenderer.SetPosition(1, new Vector3(startPos.x, startPos.y, lineRenderHeight));
         lineRenderer.SetPosition(0, new Vector3(startPos.x, startPos.y, lineRenderHeight));
-        stupidEnemy.BuffAccounting.AddBuff(this, 1, 0);
+        stupidEnemy.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 0);
         var dist = Vector2.Distance(stupidEnemy.Position, character.Position);
         characterTweener = character.transform.DOMove(myTransform.position, Mathf.Lerp(0.5f, hookMaxTime, dist / range))
             .SetEase(Ease.Linear).OnUpdate(() =>
@@ -143,13 +143,13 @@ public class Hook : MonoBehaviour
                 if (!canCharacterBeHooked(character)) characterTweener.Kill();
                 var pos = character.transform.position;
                 lineRenderer.SetPosition(1, new Vector3(pos.x, pos.y, lineRenderHeight));
-                var pos2 = lineRenderTransform.position;
-                lineRenderer.SetPosition(0, new Vector3(pos2.x, pos2.y, lineRenderHeight));
+                var lineStartPos = lineRenderTransform.position;
+                lineRenderer.SetPosition(0, new Vector3(lineStartPos.x, lineStartPos.y, lineRenderHeight));
             }).OnStart(() =>
             {
                 character.AutonomousLocks.Add(this);
                 character.ReceivedDamage += OnCharacterDamaged;
-                buff?.AddBuff(this, 1, 0);
+                buff?.AddBuff(this, BuffType.SpeedFactor, 0);
             }).OnComplete(() => endHook(character, buff, isHooked)).OnKill(() => endHook(character, buff, isHooked))
             .Pause();
         hookTween = DOVirtual.Float(0f, 1f, 0.5f, f =>
@@ -183,7 +183,7 @@ public class Hook : MonoBehaviour
         {
             character.AutonomousLocks.Remove(this);
             character.ReceivedDamage -= OnCharacterDamaged;
-            buff?.RemoveBuff(this, 1);
+            buff?.RemoveBuff(this, BuffType.SpeedFactor);
             if (isHooked != null && isHooked.EffectRepresentation != null)
             {
                 var tongue = isHooked.EffectRepresentation.GetComponentInChildren<TongueWrap>();
@@ -199,7 +199,7 @@ public class Hook : MonoBehaviour
         }
 
         if (stupidEnemy == null || stupidEnemy.Equals(null)) return;
-        stupidEnemy.BuffAccounting.RemoveBuff(this, 1);
+        stupidEnemy.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
         lineRenderer.enabled = false;
         fogRevealer.SetActive(false);
     }
