@@ -37,14 +37,14 @@ public class IceBullet : AbstractBullet, IShootable, IDamageTypable
         var buff = stupidEnemy.GetComponent<EntityBuffs>();
         if (buff == null) return;
         
-        buff.BuffAccounting.AddBuff(this, 1, 0);
+        buff.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 0);
 
         var effect = Instantiate(freezeEffect, stupidEnemy.transform);
         Destroy(effect, freezeDuration);
         
         DOVirtual.DelayedCall(freezeDuration, () =>
         {
-            buff.BuffAccounting.RemoveBuff(this, 1);
+            buff.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
 
         });
     }
