@@ -60,29 +60,29 @@ public class ItemFeedbackManager : MonoBehaviour
 
 	public AbstractItemFeedback PlaceWorldFeedbackOnPivot(Sprite sprite, float duration, Transform pivotParent, bool follow = false)
 	{
-		ItemWorldSpaceFeedbackPivot componentInChildren = pivotParent.GetComponentInChildren<ItemWorldSpaceFeedbackPivot>();
-		if (componentInChildren == null)
+		ItemWorldSpaceFeedbackPivot feedbackPivot = pivotParent.GetComponentInChildren<ItemWorldSpaceFeedbackPivot>();
+		if (feedbackPivot == null)
 		{
 			return null;
 		}
-		WorldSpaceItemFeedback worldSpaceItemFeedback = PlaceWorldFeedback(sprite, duration, componentInChildren.transform.position) as WorldSpaceItemFeedback;
+		WorldSpaceItemFeedback worldSpaceItemFeedback = PlaceWorldFeedback(sprite, duration, feedbackPivot.transform.position) as WorldSpaceItemFeedback;
 		if (follow)
 		{
-			worldSpaceItemFeedback.SetFollowTarget(componentInChildren.transform, Vector3.zero);
+			worldSpaceItemFeedback.SetFollowTarget(feedbackPivot.transform, Vector3.zero);
 		}
 		return worldSpaceItemFeedback;
 	}
 
 	public AbstractItemFeedback PlaceWorldFeedbackOnCharacterCenter(Sprite sprite, float duration, Transform character, bool follow = false)
 	{
-		CapsuleCollider2D component = character.GetComponent<CapsuleCollider2D>();
-		if (component != null)
+		CapsuleCollider2D capsuleCollider = character.GetComponent<CapsuleCollider2D>();
+		if (capsuleCollider != null)
 		{
-			Vector3 vector = component.offset;
-			WorldSpaceItemFeedback worldSpaceItemFeedback = PlaceWorldFeedback(sprite, duration, character.position + vector) as WorldSpaceItemFeedback;
+			Vector3 centerOffset = capsuleCollider.offset;
+			WorldSpaceItemFeedback worldSpaceItemFeedback = PlaceWorldFeedback(sprite, duration, character.position + centerOffset) as WorldSpaceItemFeedback;
 			if (follow)
 			{
-				worldSpaceItemFeedback.SetFollowTarget(character, vector);
+				worldSpaceItemFeedback.SetFollowTarget(character, centerOffset);
 			}
 			return worldSpaceItemFeedback;
 		}
@@ -91,8 +91,8 @@ public class ItemFeedbackManager : MonoBehaviour
 
 	public AbstractItemFeedback PlaceWorldFeedback(Sprite sprite, float duration, Vector3 position, Transform parent = null)
 	{
-		Transform transform = pool.RequestInstance(worldSpacePrefab.transform);
-		WorldSpaceItemFeedback newFeedback = transform.GetComponent<WorldSpaceItemFeedback>();
+		Transform feedbackTransform = pool.RequestInstance(worldSpacePrefab.transform);
+		WorldSpaceItemFeedback newFeedback = feedbackTransform.GetComponent<WorldSpaceItemFeedback>();
 		newFeedback.transform.SetParent(parent);
 		newFeedback.transform.position = position;
 		newFeedback.Setup();
