@@ -25,9 +25,9 @@ public class ItemFeedbackPanel : MonoBehaviour
 	private void Start()
 	{
 		pool = GameObjectSingleton<DDPoolFactory>.Instance.Pool;
-		foreach (object item in content)
+		foreach (object child in content)
 		{
-			UnityEngine.Object.Destroy(((Transform)item).gameObject);
+			UnityEngine.Object.Destroy(((Transform)child).gameObject);
 		}
 		CloseBar();
 	}
@@ -38,9 +38,9 @@ public class ItemFeedbackPanel : MonoBehaviour
 		{
 			barTrans.DOScale(Vector3.one, barTween.ExpandingDuration).SetEase(barTween.ExpandingEase);
 		}
-		Transform transform = pool.RequestInstance(prefab.transform);
-		BarItemFeedback newFeedback = transform.GetComponent<BarItemFeedback>();
-		transform.SetParent(content);
+		Transform feedbackTransform = pool.RequestInstance(prefab.transform);
+		BarItemFeedback newFeedback = feedbackTransform.GetComponent<BarItemFeedback>();
+		feedbackTransform.SetParent(content);
 		newFeedback.Setup();
 		newFeedback.SetImage(sprite);
 		newFeedback.SetHidden();
