@@ -94,8 +94,7 @@ public class ItemFoundInfoBubble : AbstractInfoBubble
 		base.Awake();
 		guiStateManager = GameObjectSingleton<GUIStateManager>.Instance;
 		mapPieceManager.OnPiecesUpdated += OnMapPiecesUpdated;
-		Inventory[] array = inventories;
-		foreach (Inventory inventory in array)
+		foreach (Inventory inventory in inventories)
 		{
 			inventory.ItemAdded += OnItemAddedToInventory;
 		}
@@ -116,8 +115,7 @@ public class ItemFoundInfoBubble : AbstractInfoBubble
 		{
 			mapPieceManager.OnPiecesUpdated -= OnMapPiecesUpdated;
 		}
-		Inventory[] array = inventories;
-		foreach (Inventory inventory in array)
+		foreach (Inventory inventory in inventories)
 		{
 			if (inventory != null)
 			{
@@ -182,9 +180,9 @@ public class ItemFoundInfoBubble : AbstractInfoBubble
 		itemNameField.text = cachedItem.Name.ToUpper();
 		itemImageField.sprite = cachedItem.Icon;
 		itemImageField.SetNativeSize();
-		string text = GetItemTypeString(cachedItem);
-		itemTypeObject.SetActive(text != "");
-		itemTypeField.text = text.ToUpper();
+		string itemTypeText = GetItemTypeString(cachedItem);
+		itemTypeObject.SetActive(itemTypeText != "");
+		itemTypeField.text = itemTypeText.ToUpper();
 		if (cachedItem is InventoryWeapon)
 		{
 			InventoryWeapon inventoryWeapon = cachedItem as InventoryWeapon;
