@@ -127,7 +127,7 @@ public class JumpToTarget : MonoBehaviour
 		SpawnDangerIndicator(smallIndicator);
 
 		EntityBuffs buffs = enemy.GetComponent<EntityBuffs>();
-		buffs.BuffAccounting.AddBuff(this, 1, 2);
+		buffs.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 2);
 	    }
 	    else
 	    {
@@ -241,7 +241,7 @@ public class JumpToTarget : MonoBehaviour
 	    HideDangerIndicator(smallIndicator);
 
 	    EntityBuffs buffs = enemy.GetComponent<EntityBuffs>();
-	    buffs.BuffAccounting.RemoveBuff(this, 1);
+	    buffs.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
 	}
 	else if (currentAttack == chargeAttack)
 	{
