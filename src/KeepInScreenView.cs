@@ -28,46 +28,46 @@ public class KeepInScreenView : MonoBehaviour
 	private void LateUpdate()
 	{
 		base.transform.position = target.position;
-		float num = (float)Screen.width / canvas.referenceResolution.x;
-		float num2 = padding * num;
-		float num3 = (float)Screen.height / canvas.referenceResolution.y;
-		float num4 = padding * num3;
+		float widthScale = Screen.width / canvas.referenceResolution.x;
+		float xPadding = padding * widthScale;
+		float heightScale = Screen.height / canvas.referenceResolution.y;
+		float yPadding = padding * heightScale;
 		Bounds worldBounds = myRect.GetWorldBounds();
 		if (useYClamp)
 		{
-			float num5 = worldBounds.max.y + num4 - (float)Screen.height;
-			float num6 = 0f - worldBounds.min.y + num4;
-			if (num5 > 0f && num6 > 0f)
+			float topOverflow = worldBounds.max.y + yPadding - Screen.height;
+			float bottomOverflow = 0f - worldBounds.min.y + yPadding;
+			if (topOverflow > 0f && bottomOverflow > 0f)
 			{
-				num5 = 0f;
-				num6 = 0f;
+				topOverflow = 0f;
+				bottomOverflow = 0f;
 			}
-			if (num5 > 0f)
+			if (topOverflow > 0f)
 			{
-				base.transform.position += Vector3.down * num5;
+				base.transform.position += Vector3.down * topOverflow;
 			}
-			if (num6 > 0f)
+			if (bottomOverflow > 0f)
 			{
-				base.transform.position += Vector3.up * num6;
+				base.transform.position += Vector3.up * bottomOverflow;
 			}
 		}
 		if (!useXClamp)
 		{
 			return;
 		}
-		float num7 = worldBounds.max.x + num2 - (float)Screen.width;
-		float num8 = 0f - worldBounds.min.x + num2;
-		if (num7 > 0f && num8 > 0f)
+		float rightOverflow = worldBounds.max.x + xPadding - Screen.width;
+		float leftOverflow = 0f - worldBounds.min.x + xPadding;
+		if (rightOverflow > 0f && leftOverflow > 0f)
 		{
 			return;
 		}
-		if (num7 > 0f)
+		if (rightOverflow > 0f)
 		{
-			base.transform.position += Vector3.left * num7;
+			base.transform.position += Vector3.left * rightOverflow;
 		}
-		if (num8 > 0f)
+		if (leftOverflow > 0f)
 		{
-			base.transform.position += Vector3.right * num8;
+			base.transform.position += Vector3.right * leftOverflow;
 		}
 	}
 }
