@@ -30,9 +30,9 @@ public class KnockbackOnImpact : IWeaponMod
 
         float buffAdjust = (1.0f + myWeapon.Character.BuffAccounting.ReadBuffSum(BuffType.Damage));
         Damage dmg = myWeapon.AttackExecuter.CalculatedDamage(myWeapon.Damage * buffAdjust);
-        foreach (IDamagable item in struck)
+        foreach (IDamagable damagable in struck)
         {
-            item.DealDamage(dmg);
+            damagable.DealDamage(dmg);
         }
 
         if (effectPrefab != null)
@@ -40,8 +40,8 @@ public class KnockbackOnImpact : IWeaponMod
             Object.Instantiate(effectPrefab, obj, Quaternion.identity);
         }
 
-        Collider2D[] array = Physics2D.OverlapCircleAll(obj, knockbackRadius);
-        EnemyPushEffect.PushEnemies((from t in array
+        Collider2D[] collidersInRadius = Physics2D.OverlapCircleAll(obj, knockbackRadius);
+        EnemyPushEffect.PushEnemies((from t in collidersInRadius
                                      where t.GetComponent<IDamagable>() is StupidEnemy
                                      select t).ToArray(), obj, 2f);
     }
