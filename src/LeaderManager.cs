@@ -53,10 +53,10 @@ public class LeaderManager : MonoBehaviour
 
 	private void SetupLeader(System.Collections.Generic.IEnumerable<CharacterBehaviour> obj)
 	{
-		CharacterBehaviour characterBehaviour = this.allCharacters.FirstOrDefault((CharacterBehaviour t) => t.Character.Stats.IsLeader);
-		if (characterBehaviour != null)
+		CharacterBehaviour existingLeader = this.allCharacters.FirstOrDefault((CharacterBehaviour t) => t.Character.Stats.IsLeader);
+		if (existingLeader != null)
 		{
-			this.AssignNewLeader(characterBehaviour);
+			this.AssignNewLeader(existingLeader);
 			return;
 		}
 		this.AssignNewLeader(null);
@@ -64,17 +64,17 @@ public class LeaderManager : MonoBehaviour
 
 	private void ApplyBuffs(CharacterBehaviour character)
 	{
-		foreach (AbstractCharacterBoostEffect abstractCharacterBoostEffect in this.filteredBuffs)
+		foreach (AbstractCharacterBoostEffect boostEffect in this.filteredBuffs)
 		{
-			abstractCharacterBoostEffect.ActivateBoostForCharacter(character);
+			boostEffect.ActivateBoostForCharacter(character);
 		}
 	}
 
 	private void RemoveBuffs(CharacterBehaviour character)
 	{
-		foreach (AbstractCharacterBoostEffect abstractCharacterBoostEffect in this.filteredBuffs)
+		foreach (AbstractCharacterBoostEffect boostEffect in this.filteredBuffs)
 		{
-			abstractCharacterBoostEffect.DisableBoostForCharacter(character);
+			boostEffect.DisableBoostForCharacter(character);
 		}
 	}
 
