@@ -18,12 +18,11 @@ public class LeaderMaxHPModifier : AbstractCharacterBoostEffect
 		IBuffAccounting buffAccounting = character.BuffAccounting;
 		CharacterStats stats = character.Character.Stats;
 		int maxHealth = stats.MaxHealth;
-		float value = (float)(maxHealth - stats.CurrentHealth);
-		buffAccounting.AddBuff(this, 14, (float)this.amount);
-		int maxHealth2 = stats.MaxHealth;
-		value = ((maxHealth2 >= maxHealth) ? value : ((float)(maxHealth2 - stats.CurrentHealth)));
-		float currentHealth = (float)maxHealth2 - value;
-		stats.SetCurrentHealth(currentHealth);
+		float missingHealth = maxHealth - stats.CurrentHealth;
+		buffAccounting.AddBuff(this, BuffType.AbsoluteMaxHealth, this.amount);
+		int newMaxHealth = stats.MaxHealth;
+		missingHealth = ((newMaxHealth >= maxHealth) ? missingHealth : (newMaxHealth - stats.CurrentHealth));
+		stats.SetCurrentHealth(newMaxHealth - missingHealth);
 	}
 
 	public override void DisableBoostForCharacter(CharacterBehaviour character)
@@ -31,11 +30,11 @@ public class LeaderMaxHPModifier : AbstractCharacterBoostEffect
 		IBuffAccounting buffAccounting = character.BuffAccounting;
 		CharacterStats stats = character.Character.Stats;
 		int maxHealth = stats.MaxHealth;
-		float value = (float)(maxHealth - stats.CurrentHealth);
-		buffAccounting.RemoveBuff(this, 14);
-		int maxHealth2 = stats.MaxHealth;
-		value = ((maxHealth2 >= maxHealth) ? value : ((float)(maxHealth2 - stats.CurrentHealth)));
-		stats.SetCurrentHealth((float)maxHealth2 - value);
+		float missingHealth = maxHealth - stats.CurrentHealth;
+		buffAccounting.RemoveBuff(this, BuffType.AbsoluteMaxHealth);
+		int newMaxHealth = stats.MaxHealth;
+		missingHealth = ((newMaxHealth >= maxHealth) ? missingHealth : (newMaxHealth - stats.CurrentHealth));
+		stats.SetCurrentHealth(newMaxHealth - missingHealth);
 	}
 
 	[SerializeField]
