@@ -24,8 +24,8 @@ public class LeaderStartScrap : AbstractCharacterBoostEffect
 	{
 		for (int i = 0; i < this.amount; i++)
 		{
-			Transform transform = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(this.prefab.transform, null, true);
-			this.myLoot.AddLootToInventory(transform.gameObject);
+			Transform scrapInstance = GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(this.prefab.transform, null, true);
+			this.myLoot.AddLootToInventory(scrapInstance.gameObject);
 		}
 	}
 

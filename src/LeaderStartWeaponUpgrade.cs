@@ -26,10 +26,10 @@ public class LeaderStartWeaponUpgrade : AbstractCharacterBoostEffect
 				inventoryWeapon.Detach();
 			}
 		}
-		InventoryWeapon inventoryWeapon2 = new InventoryWeapon(this.weapon, 0);
-		this.weaponInventory.AddToInventory(inventoryWeapon2, true);
-		inventoryWeapon2.Repair(true);
-		inventoryWeapon2.Assign(character);
+		InventoryWeapon startWeapon = new InventoryWeapon(this.weapon, 0);
+		this.weaponInventory.AddToInventory(startWeapon, true);
+		startWeapon.Repair(true);
+		startWeapon.Assign(character);
 	}
 
 	public override void DisableBoostForCharacter(CharacterBehaviour character)
