@@ -61,12 +61,12 @@ public class Lifeguard : MonoBehaviour
     void TryRessurect(CharacterBehaviour charToRessurect)
     {
 
-        if (charToRessurect.Character.Stats.CurrentHealth > 0f || charToRessurect.BuffAccounting.ReadBuffSum(8) != 0f)
+        if (charToRessurect.Character.Stats.CurrentHealth > 0f || charToRessurect.BuffAccounting.ReadBuffSum(BuffType.InvincibilityActivationFlag) != 0f)
         {
             return;
         }
         unsubscribeChar(charToRessurect);
-        charToRessurect.BuffAccounting.AddBuff(this, 8, 1f);
+        charToRessurect.BuffAccounting.AddBuff(this, BuffType.InvincibilityActivationFlag, 1f);
         charToRessurect.Character.Stats.IncreaseMaxHealth(myChar.Character.Stats.Level * 10);
         myChar.transform.position = charToRessurect.transform.position;
         charToRessurect.Character.Stats.SetCurrentHealth(charToRessurect.Character.Stats.MaxHealth);
@@ -83,7 +83,7 @@ public class Lifeguard : MonoBehaviour
             return;
         }
 
-        returnedChar.BuffAccounting.RemoveBuff(this, 8);
+        returnedChar.BuffAccounting.RemoveBuff(this, BuffType.InvincibilityActivationFlag);
         returnedChar.ReceivedDamage -= RemoveBuff;
 
         myChar.DealDamage(new Damage() { damage = 9999f, damageType = DamageType.Unblockable });
