@@ -84,18 +84,18 @@ public class LineToTarget : MonoBehaviour
 			return;
 		}
 		ICharacterTarget characterTarget = character.CurrentTarget;
-		bool flag = characterTarget != null && !characterTarget.Equals(null);
-		if (flag || useShootTarget)
+		bool hasTarget = characterTarget != null && !characterTarget.Equals(null);
+		if (hasTarget || useShootTarget)
 		{
 			Vector3 position = character.Position;
-			Vector3 vector = flag ? characterTarget.Position : shootTargetPosition;
+			Vector3 targetPosition = hasTarget ? characterTarget.Position : shootTargetPosition;
 			lineRenderer.positionCount = 2;
 			lineRenderer.SetPositions(new Vector3[]
 			{
 				position,
-				vector
+				targetPosition
 			});
-			myMat.SetVector(shaderStartId, vector);
+			myMat.SetVector(shaderStartId, targetPosition);
 			Color startColor = (characterTarget is IEnemy) ? redColor : Color.white;
 			startColor.a = 0.6f;
 			lineRenderer.startColor = (lineRenderer.endColor = startColor);

@@ -4,12 +4,12 @@ public static class ListExtensions
 {
 	public static List<List<T>> SplitList<T>(this List<T> locations, int nSize = 30)
 	{
-		List<List<T>> list = new List<List<T>>();
+		List<List<T>> chunks = new List<List<T>>();
 		for (int i = 0; i < locations.Count; i += nSize)
 		{
-			list.Add(locations.GetRange(i, UnityEngine.Mathf.Min(nSize, locations.Count - i)));
+			chunks.Add(locations.GetRange(i, UnityEngine.Mathf.Min(nSize, locations.Count - i)));
 		}
-		return list;
+		return chunks;
 	}
 
 	public static T GetRandom<T>(this List<T> inputList)
