@@ -53,7 +53,7 @@ public class LootProgressCanvas : MonoBehaviour
 		set
 		{
 			fillPercentage = value;
-			fill.fillAmount = Mathf.Round(fillPercentage * (float)pixelHeight) / (float)pixelHeight;
+			fill.fillAmount = Mathf.Round(fillPercentage * pixelHeight) / pixelHeight;
 		}
 	}
 
