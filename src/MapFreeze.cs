@@ -37,19 +37,19 @@ public class MapFreeze : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
-		StupidEnemy component = collision.GetComponent<StupidEnemy>();
-		if (!(component == null))
+		StupidEnemy enemy = collision.GetComponent<StupidEnemy>();
+		if (!(enemy == null))
 		{
-			EntityBuffs component2 = component.GetComponent<EntityBuffs>();
-			component2.BuffAccounting.AddBuff(this, 1, 0f);
-			GameObject obj = Object.Instantiate(freezeEffect, component.transform);
-			AudioSource component3 = obj.GetComponent<AudioSource>();
-			if (component3 != null && Random.value < 0.8)
+			EntityBuffs entityBuffs = enemy.GetComponent<EntityBuffs>();
+			entityBuffs.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 0f);
+			GameObject freezeEffectInstance = Object.Instantiate(freezeEffect, enemy.transform);
+			AudioSource audioSource = freezeEffectInstance.GetComponent<AudioSource>();
+			if (audioSource != null && Random.value < 0.8)
 			{
-				Object.Destroy(component3);
+				Object.Destroy(audioSource);
 			}
-			Object.Destroy(obj, freezeDuration - tween.Elapsed());
-			modifiedBuffs.Add(component2.BuffAccounting);
+			Object.Destroy(freezeEffectInstance, freezeDuration - tween.Elapsed());
+			modifiedBuffs.Add(entityBuffs.BuffAccounting);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class MapFreeze : MonoBehaviour
 		{
 			foreach (IBuffAccounting modifiedBuff in modifiedBuffs)
 			{
-				modifiedBuff.RemoveBuff(this, 1);
+				modifiedBuff.RemoveBuff(this, BuffType.SpeedFactor);
 			}
 			Object.Destroy(base.gameObject);
 		});
