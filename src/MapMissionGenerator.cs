@@ -81,42 +81,42 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator
 			return null;
 		}
 		isRareMission = false;
-		if (random.NextDouble() <= (double)rareChance)
+		if (random.NextDouble() <= rareChance)
 		{
 			isRareMission = true;
 		}
 		MissionMapSettings mapSettings;
-		int next = random.Next(0, int.MaxValue);
+		int mapSeed = random.Next(0, int.MaxValue);
 		if (isRareMission)
 		{
 			MapSize size = (MapSize)random.Next(3, 5);
-			Vector2Int sizeVector = RandomMapVector(size, next);
+			Vector2Int sizeVector = RandomMapVector(size, mapSeed);
 			mapSettings = new MissionMapSettings
 			{
 				threatLevel = MapThreatLevel.INSANE,
 				lootNiveu = MapLootNiveu.EXTRAORDINARY,
 				size = size,
 				sizeVector = sizeVector,
-				seed = next,
+				seed = mapSeed,
 				isRare = isRareMission
 			};
 		}
 		else
 		{
-			MapThreatLevel[] array = AvailableDifficultiesInProgress(progress);
-			MapThreatLevel threatLevel = array[random.Next(0, array.Length)];
-			MapLootNiveu[] array2 = availableLootNiveusForProgress(progress);
-			MapLootNiveu lootNiveu = array2[random.Next(0, array2.Length)];
-			MapSize[] array3 = availableMapSizesInProgress(progress);
-			MapSize size2 = array3[random.Next(0, array3.Length)];
-			Vector2Int sizeVector2 = RandomMapVector(size2, next);
+			MapThreatLevel[] threatLevels = AvailableDifficultiesInProgress(progress);
+			MapThreatLevel threatLevel = threatLevels[random.Next(0, threatLevels.Length)];
+			MapLootNiveu[] lootNiveus = availableLootNiveusForProgress(progress);
+			MapLootNiveu lootNiveu = lootNiveus[random.Next(0, lootNiveus.Length)];
+			MapSize[] mapSizes = availableMapSizesInProgress(progress);
+			MapSize mapSize = mapSizes[random.Next(0, mapSizes.Length)];
+			Vector2Int mapSizeVector = RandomMapVector(mapSize, mapSeed);
 			mapSettings = new MissionMapSettings
 			{
 				threatLevel = threatLevel,
 				lootNiveu = lootNiveu,
-				size = size2,
-				sizeVector = sizeVector2,
-				seed = next,
+				size = mapSize,
+				sizeVector = mapSizeVector,
+				seed = mapSeed,
 				isRare = isRareMission
 			};
 		}
@@ -128,71 +128,71 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator
 	public Vector2Int RandomMapVector(MapSize size, int seed)
 	{
 		Random random = new Random(seed);
-		int num = 3;
-		int num2 = 7;
+		int minTileAmount = 3;
+		int maxTileAmount = 7;
 		int mindimension = 1;
 		switch (size)
 		{
 		case MapSize.SMALL:
-			num = 9;
-			num2 = 16;
+			minTileAmount = 9;
+			maxTileAmount = 16;
 			mindimension = 2;
 			break;
 		case MapSize.NORMAL:
-			num = 18;
-			num2 = 24;
+			minTileAmount = 18;
+			maxTileAmount = 24;
 			mindimension = 3;
 			break;
 		case MapSize.BIG:
-			num = 28;
-			num2 = 34;
+			minTileAmount = 28;
+			maxTileAmount = 34;
 			mindimension = 3;
 			break;
 		case MapSize.BIGGEST:
-			num = 40;
-			num2 = 50;
+			minTileAmount = 40;
+			maxTileAmount = 50;
 			mindimension = 4;
 			break;
 		}
-		List<int> list = new List<int>();
-		for (int i = num; i <= num2; i++)
+		List<int> tileAmounts = new List<int>();
+		for (int i = minTileAmount; i <= maxTileAmount; i++)
 		{
-			list.Add(i);
+			tileAmounts.Add(i);
 		}
-		TileAmountWithNumbers[] array = calculatePossibleCombinations(list.ToArray(), mindimension);
-		TileAmountWithNumbers tileAmountWithNumbers = array[random.Next(0, array.Length)];
+		TileAmountWithNumbers[] combinations = calculatePossibleCombinations(tileAmounts.ToArray(), mindimension);
+		TileAmountWithNumbers tileAmountWithNumbers = combinations[random.Next(0, combinations.Length)];
 		int[] possibleNumbers = tileAmountWithNumbers.possibleNumbers;
-		int num3 = possibleNumbers[random.Next(0, possibleNumbers.Length)];
-		int num4 = tileAmountWithNumbers.tilesAmount / num3;
-		return new Vector2Int(num3, num4);
+		int sizeX = possibleNumbers[random.Next(0, possibleNumbers.Length)];
+		int sizeY = tileAmountWithNumbers.tilesAmount / sizeX;
+		return new Vector2Int(sizeX, sizeY);
 	}
 
 	private TileAmountWithNumbers[] calculatePossibleCombinations(int[] possibleTileAmounts, int mindimension)
 	{
-		List<TileAmountWithNumbers> list = new List<TileAmountWithNumbers>();
-		int[] array = possibleTileAmounts;
-		for (int i = 0; i < array.Length; i++)
+		List<TileAmountWithNumbers> combinations = new List<TileAmountWithNumbers>();
+		int[] tileAmounts = possibleTileAmounts;
+		for (int i = 0; i < tileAmounts.Length; i++)
 		{
-			int t = array[i];
-			List<int> list2 = new List<int>();
+			int t = tileAmounts[i];
+			List<int> candidateDivisors = new List<int>();
 			for (int j = mindimension; j <= t / mindimension; j++)
 			{
-				list2.Add(j);
+				candidateDivisors.Add(j);
 			}
-			int[] array2 = (from n in list2
+			int[] divisors = (from n in candidateDivisors
 				where t % n == 0
 				select n).ToArray();
-			if (array2.Length != 0)
+			if (divisors.Length != 0)
 			{
 				TileAmountWithNumbers item = new TileAmountWithNumbers
 				{
 					tilesAmount = t,
-					possibleNumbers = array2
+					possibleNumbers = divisors
 				};
-				list.Add(item);
+				combinations.Add(item);
 			}
 		}
-		return list.ToArray();
+		return combinations.ToArray();
 	}
 
 	public IMission GenerateMission(MissionMapSettings mapSettings, int pictureIndex, AbstractGameEvent pickedModifierEvent)
@@ -206,12 +206,12 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator
 		{
 			return null;
 		}
-		if (random.NextDouble() >= (double)gameEventProgression.EventProbability)
+		if (random.NextDouble() >= gameEventProgression.EventProbability)
 		{
 			return null;
 		}
-		AbstractGameEvent[] array = gameEventProgression.AvailableEvents(progress, size.x, size.y);
-		return array[random.Next(0, array.Length)];
+		AbstractGameEvent[] availableEvents = gameEventProgression.AvailableEvents(progress, size.x, size.y);
+		return availableEvents[random.Next(0, availableEvents.Length)];
 	}
 
 	public MapThreatLevel[] AvailableDifficultiesInProgress(float progress)
@@ -220,54 +220,54 @@ public class MapMissionGenerator : ScriptableObject, IMissionGenerator
 		{
 			return new MapThreatLevel[1] { minThreatLevel };
 		}
-		int num = (int)maxThreatLevel;
-		int num2 = (int)minThreatLevel;
-		HashSet<int> hashSet = new HashSet<int>();
-		float num3 = Mathf.Lerp(num2, num, progress);
-		hashSet.Add((int)num3);
-		hashSet.Add((int)(num3 - 1f));
-		hashSet.Add((int)(num3 - 0.2f));
-		hashSet.Add((int)(num3 + 1f));
-		hashSet.Add((int)(num3 + 2f));
-		return (from i in hashSet
-			where i <= num && i >= num2
+		int maxLevel = (int)maxThreatLevel;
+		int minLevel = (int)minThreatLevel;
+		HashSet<int> levels = new HashSet<int>();
+		float centerLevel = Mathf.Lerp(minLevel, maxLevel, progress);
+		levels.Add((int)centerLevel);
+		levels.Add((int)(centerLevel - 1f));
+		levels.Add((int)(centerLevel - 0.2f));
+		levels.Add((int)(centerLevel + 1f));
+		levels.Add((int)(centerLevel + 2f));
+		return (from i in levels
+			where i <= maxLevel && i >= minLevel
 			select i).Cast<MapThreatLevel>().ToArray();
 	}
 
 	private MapSize[] availableMapSizesInProgress(float progress)
 	{
-		List<MapSize> list = new List<MapSize>
+		List<MapSize> sizes = new List<MapSize>
 		{
 			MapSize.NORMAL,
 			MapSize.SMALL
 		};
 		if (progress > 0.2f)
 		{
-			list.Add(MapSize.BIG);
+			sizes.Add(MapSize.BIG);
 		}
 		if (progress > 0.5f)
 		{
-			list.Add(MapSize.SMALLEST);
-			list.Add(MapSize.BIGGEST);
+			sizes.Add(MapSize.SMALLEST);
+			sizes.Add(MapSize.BIGGEST);
 		}
-		return list.Except(unsupportedMapSizes).ToArray();
+		return sizes.Except(unsupportedMapSizes).ToArray();
 	}
 
 	private MapLootNiveu[] availableLootNiveusForProgress(float progress)
 	{
 		LootLevelWeightForProgression weightedLootLevels = lootLevelProgression.GetWeightedLootLevels(progress);
-		List<int> list = new List<int>();
+		List<int> lootLevels = new List<int>();
 		foreach (WeightedLootLevel weightedLootLevel in weightedLootLevels.weightedLootLevels)
 		{
 			for (int i = 0; i < weightedLootLevel.Weight; i++)
 			{
-				list.Add((int)weightedLootLevel.lootlevel);
+				lootLevels.Add((int)weightedLootLevel.lootlevel);
 			}
 		}
-		int num = (int)maxLootNiveu;
-		int num2 = (int)minLootNiveu;
-		return (from i in list
-			where i <= num && i >= num2
+		int maxLevel = (int)maxLootNiveu;
+		int minLevel = (int)minLootNiveu;
+		return (from i in lootLevels
+			where i <= maxLevel && i >= minLevel
 			select i).Cast<MapLootNiveu>().ToArray();
 	}
 }
