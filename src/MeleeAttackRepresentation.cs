@@ -106,7 +106,7 @@ public class MeleeAttackRepresentation : MonoBehaviour
     {
         myTransform.DOKill();
         myTransform.localPosition = initialLocalPosition;
-        float rangemodifier = weapon.BuffAccounting.ReadBuffSum( 15);
+        float rangemodifier = weapon.BuffAccounting.ReadBuffSum( WeaponBuffs.AttackRadiusStart);
 
         if (useCollider)
         {
