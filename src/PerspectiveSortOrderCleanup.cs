@@ -8,19 +8,18 @@ public class PerspectiveSortOrderCleanup : MonoBehaviour
     {
         DOVirtual.DelayedCall(2f, delegate
         {
-            PerspectiveSortOrder[] array = (from c in GetComponentsInChildren<PerspectiveSortOrder>(includeInactive: true)
+            PerspectiveSortOrder[] staticSortOrders = (from c in GetComponentsInChildren<PerspectiveSortOrder>(includeInactive: true)
                                             where c.gameObject.isStatic
                                             select c).ToArray();
-            int num = 0;
-            PerspectiveSortOrder[] array2 = array;
-            foreach (PerspectiveSortOrder s in array2)
+            int delayInFrames = 0;
+            foreach (PerspectiveSortOrder s in staticSortOrders)
             {
-                DOVirtual.DelayedCall(num * Time.deltaTime, delegate
+                DOVirtual.DelayedCall(delayInFrames * Time.deltaTime, delegate
                 {
                     s.ForceUpdate();
                     Destroy(s);
                 }, false);
-                num++;
+                delayInFrames++;
             }
 
             Destroy(this);
