@@ -240,9 +240,9 @@ public abstract class ProgressLootable : AbstractCurrencyLoot, ISurvivorLootBloc
 
 			if (destroyColiderWhenFinished)
 			{
-				foreach (var component in GetComponentsInChildren<Collider2D>())
+				foreach (var childCollider in GetComponentsInChildren<Collider2D>())
 				{
-					Destroy(component);
+					Destroy(childCollider);
 				}
 			}
 			
