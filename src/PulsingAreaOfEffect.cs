@@ -111,19 +111,19 @@ public abstract class PulsingAreaOfEffect : MonoBehaviour
 	protected T[] targetsInArea<T> (float radius)
 	{
 		// trans is set only in OnEnable, so this needs OnEnable to have run first.
-		Collider2D[] array = Physics2D.OverlapCircleAll (trans.position, radius, this.effectLayerMask.value);
-		List<T> list = new List<T> (array.Length);
-		Collider2D[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Collider2D[] hits = Physics2D.OverlapCircleAll (trans.position, radius, this.effectLayerMask.value);
+		List<T> targets = new List<T> (hits.Length);
+		Collider2D[] colliders = hits;
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Collider2D collider2D = array2 [i];
+			Collider2D collider2D = colliders [i];
 			// An object with two colliders in range is added twice.
-			T component = collider2D.GetComponent <T>();
-			if (component != null)
+			T target = collider2D.GetComponent <T>();
+			if (target != null)
 			{
-				list.Add (component);
+				targets.Add (target);
 			}
 		}
-		return list.ToArray ();
+		return targets.ToArray ();
 	}
 }
