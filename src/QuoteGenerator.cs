@@ -13,10 +13,10 @@ public class QuoteGenerator : ScriptableObject
 
     public string RandomQuote()
     {
-        List<string> list = SearchForQuotes();
-        if (list.Count != 0)
+        List<string> quotes = SearchForQuotes();
+        if (quotes.Count != 0)
         {
-            return list[Random.Range(0, list.Count)];
+            return quotes[Random.Range(0, quotes.Count)];
         }
 
         return string.Empty;
@@ -24,36 +24,36 @@ public class QuoteGenerator : ScriptableObject
 
     public string RandomQuote(List<string> blacklist)
     {
-        string[] array = (from t in SearchForQuotes()
+        string[] candidates = (from t in SearchForQuotes()
                           where !blacklist.Contains(t)
                           select t).ToArray();
-        string text = ((array.Length != 0) ? array[Random.Range(0, array.Length)] : string.Empty);
-        blacklist.Add(text);
-        return text;
+        string quote = ((candidates.Length != 0) ? candidates[Random.Range(0, candidates.Length)] : string.Empty);
+        blacklist.Add(quote);
+        return quote;
     }
 
     private List<string> SearchForQuotes()
     {
-        List<string> list = new List<string>(staticQuotes);
+        List<string> quotes = new List<string>(staticQuotes);
         if (!string.IsNullOrEmpty(dynamicQuoteSearch))
         {
-            int num = 1;
-            bool flag = true;
-            while (flag)
+            int quoteNumber = 1;
+            bool searching = true;
+            while (searching)
             {
-                string text = dynamicQuoteSearch + "_" + num;
-                if (Loca.exists(text))
+                string quoteKey = dynamicQuoteSearch + "_" + quoteNumber;
+                if (Loca.exists(quoteKey))
                 {
-                    list.Add(text);
-                    num++;
+                    quotes.Add(quoteKey);
+                    quoteNumber++;
                 }
                 else
                 {
-                    flag = false;
+                    searching = false;
                 }
             }
         }
 
-        return list;
+        return quotes;
     }
 }
