@@ -28,8 +28,8 @@ public class PushbackEffect : MonoBehaviour
                 sEnemy.DealDamage(new Damage() { damage = damage });
                 e.transform.DOMove(endPos, .66f).OnComplete(() => { sEnemy.DealDamage(new Damage() { damage = damage }); });
                 EntityBuffs enemybuff = e.GetComponent<EntityBuffs>();
-                enemybuff.BuffAccounting.AddBuff(this, 1,.5f);
-                DOVirtual.DelayedCall(1, () => { enemybuff.BuffAccounting.RemoveBuff(this, 1); });
+                enemybuff.BuffAccounting.AddBuff(this, BuffType.SpeedFactor,.5f);
+                DOVirtual.DelayedCall(1, () => { enemybuff.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor); });
             }
         }
     }

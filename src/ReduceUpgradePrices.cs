@@ -17,12 +17,12 @@ public class ReduceUpgradePrices : MonoBehaviour
 
     void changeUpgradeCosts(int level)
     {
-        upgradeCostModifierProvider.BuffAccounting.AddBuff(this, 0, -2 * (1 + myChar.Character.Stats.Level));
+        upgradeCostModifierProvider.BuffAccounting.AddBuff(this, BuffType.UpgradeCosts, -2 * (1 + myChar.Character.Stats.Level));
     }
 
     public void OnDestroy()
     {
         myChar.Character.Stats.OnLevelChanged -= changeUpgradeCosts;
-        upgradeCostModifierProvider.BuffAccounting.RemoveBuff(this, 0);
+        upgradeCostModifierProvider.BuffAccounting.RemoveBuff(this, BuffType.UpgradeCosts);
     }
 }
