@@ -45,10 +45,10 @@ public class Rocket : AbstractBullet, IShootable, IDamageTypable
         GameObjectSingleton<DDPoolFactory>.Instance.Pool.RequestInstance(explosion.transform, t =>
         {
             t.SetPositionAndRotation(myPos, myTransform.rotation);
-            t.localScale *= 1 + WeaponBuffAccounting.ReadBuffSum(8);
+            t.localScale *= 1 + WeaponBuffAccounting.ReadBuffSum(WeaponBuffs.ExplosionRadius);
         }, true);
 
-        var rad = explosionRadius * (1 + WeaponBuffAccounting.ReadBuffSum(8));
+        var rad = explosionRadius * (1 + WeaponBuffAccounting.ReadBuffSum(WeaponBuffs.ExplosionRadius));
         
         var hitColliders = Physics2D.OverlapCircleAll(myPos, rad, layermask);
         

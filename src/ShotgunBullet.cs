@@ -17,7 +17,7 @@ public class ShotgunBullet : AbstractBullet, IShootable, IDamageTypable
         isShot              = true;
         maxDistanceToTravel = maxRange;
 
-        var tn          = (int) (numberOfBullets + 1f * WeaponBuffAccounting.ReadBuffSum(10));
+        var tn          = (int) (numberOfBullets + 1f * WeaponBuffAccounting.ReadBuffSum(WeaponBuffs.AddBullets));
         var directions  = new Vector3[tn + 1];
         directions[0]   = dir;
         var damageLocal = dam;
