@@ -93,7 +93,7 @@ public class SlowAttackerWhenDamaged : MonoBehaviour
         {
             return;
         }
-        eb.BuffAccounting.AddBuff(this, 1, slowPercentage);
+        eb.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, slowPercentage);
 
         WorldSpaceItemFeedback feedbackInstance =
             itemFeedbackManager.PlaceWorldFeedbackOnCharacterCenter(itemRef.Icon, slowDuration, eb.transform) as WorldSpaceItemFeedback;
@@ -119,7 +119,7 @@ public class SlowAttackerWhenDamaged : MonoBehaviour
     {
         if (enemy != null && !enemy.Equals(null))
         {
-            enemy.BuffAccounting.RemoveBuff(this, 1);
+            enemy.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
         }
 
         if (feedback != null)

@@ -24,7 +24,7 @@ public class SlowGas : MonoBehaviour
 
     public void StopGas()
     {
-        foreach (var b in modifiedBuffs) b.RemoveBuff(this, 1);
+        foreach (var b in modifiedBuffs) b.RemoveBuff(this, BuffType.SpeedFactor);
         gasAnimator.SetBool("Gas", false);
         freezeActive = false;
     }
@@ -39,7 +39,7 @@ public class SlowGas : MonoBehaviour
                     e.GetComponent<EntityBuffs>())
                          .Where(e => e != null).ToArray())
             {
-                b.BuffAccounting.AddBuff(this, 1, 0);
+                b.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, 0);
                 Destroy(Instantiate(freezeEffect, b.transform), freezeDuration);
                 modifiedBuffs.Add(b.BuffAccounting);
             }
