@@ -78,8 +78,8 @@ public class RunSpecialization : ScriptableObject
 		{
 			return false;
 		}
-		int num = Array.IndexOf<ScriptableObject>(this.unlockables, obj);
-		return num != -1 && this.CurrentLevel >= num + 2;
+		int unlockIndex = Array.IndexOf<ScriptableObject>(this.unlockables, obj);
+		return unlockIndex != -1 && this.CurrentLevel >= unlockIndex + 2;
 	}
 
 	public bool HasEverythingUnlocked()

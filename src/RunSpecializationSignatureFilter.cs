@@ -17,8 +17,8 @@ public class RunSpecializationSignatureFilter : AbstractObjectListFilter
 		{
 			return false;
 		}
-		RunSpecialization[] array = this.runSpecializationList.Objects<RunSpecialization>();
-		return this.IgnoreFilter || array.All((RunSpecialization s) => s == currentRunSpecialization || !s.IsSignature(filteredObject));
+		RunSpecialization[] runSpecializations = this.runSpecializationList.Objects<RunSpecialization>();
+		return this.IgnoreFilter || runSpecializations.All((RunSpecialization s) => s == currentRunSpecialization || !s.IsSignature(filteredObject));
 	}
 
 	[SerializeField]
