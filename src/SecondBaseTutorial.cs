@@ -95,8 +95,8 @@ public class SecondBaseTutorial : AbstractBaseTutorial
 
 	private void ShowSurvivorLeveling()
 	{
-		RectTransform component = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>().SpawnedItems[0].GetComponent<RectTransform>();
-		teacherBubble.MoveTo(component.position);
+		RectTransform firstCharacterRect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>().SpawnedItems[0].GetComponent<RectTransform>();
+		teacherBubble.MoveTo(firstCharacterRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base2_food_levelup"), delegate
 		{
 			ShowParts();
@@ -125,9 +125,9 @@ public class SecondBaseTutorial : AbstractBaseTutorial
 	{
 		controllerBaseNavigation.HandleCancel();
 
-		RectTransform component = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SpecialPowerSlotsPanel>().SpawnedItems[0].GetComponent<RectTransform>();
+		RectTransform firstPowerSlotRect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SpecialPowerSlotsPanel>().SpawnedItems[0].GetComponent<RectTransform>();
 		teacherBubble.Show();
-		teacherBubble.MoveTo(component.position);
+		teacherBubble.MoveTo(firstPowerSlotRect.position);
 		teacherBubble.TeacherRight();
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base2_powers"), delegate
 		{
@@ -159,9 +159,9 @@ public class SecondBaseTutorial : AbstractBaseTutorial
 	{
 		controllerBaseNavigation.HandleCancel();
 
-		RectTransform component = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SpecialPowerSlotsPanel>().SpawnedItems[1].GetComponent<RectTransform>();
+		RectTransform secondPowerSlotRect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<SpecialPowerSlotsPanel>().SpawnedItems[1].GetComponent<RectTransform>();
 		teacherBubble.Show();
-		teacherBubble.MoveTo(component.position);
+		teacherBubble.MoveTo(secondPowerSlotRect.position);
 		teacherBubble.TeacherRight();
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base2_extraslots"), delegate
 		{
@@ -173,8 +173,8 @@ public class SecondBaseTutorial : AbstractBaseTutorial
 	{
 		controllerBaseNavigation.HandleCancel();
 
-		RectTransform component = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<BaseSlotsPanel>().SpawnedItems[0].GetComponent<RectTransform>();
-		teacherBubble.MoveTo(component.position);
+		RectTransform firstItemSlotRect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<BaseSlotsPanel>().SpawnedItems[0].GetComponent<RectTransform>();
+		teacherBubble.MoveTo(firstItemSlotRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base2_items"), delegate
 		{
 			ShowItemsEquip();
@@ -218,9 +218,9 @@ public class SecondBaseTutorial : AbstractBaseTutorial
 	{
 		controllerBaseNavigation.HandleCancel();
 
-		RectTransform component = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>().SpawnedItems[0].GetComponent<RectTransform>();
+		RectTransform firstCharacterRect = GameObjectSingleton<SingletonLookup>.Instance.InstanceOfType<CharacterPanel>().SpawnedItems[0].GetComponent<RectTransform>();
 		teacherBubble.TeacherGoLeft();
-		teacherBubble.MoveTo(component.position);
+		teacherBubble.MoveTo(firstCharacterRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base2_weapons"), delegate
 		{
 			CheckForTutorialEnding();
@@ -258,10 +258,10 @@ public class SecondBaseTutorial : AbstractBaseTutorial
 		DOVirtual.DelayedCall(0.1f, () =>
 		{
 			StartButton startButton = FindObjectOfType<StartButton>();
-			RectTransform component = startButton.GetActiveButton().GetComponent<RectTransform>();
+			RectTransform startButtonRect = startButton.GetActiveButton().GetComponent<RectTransform>();
 			teacherBubble.Show();
 			teacherBubble.TeacherGoLeft();
-			teacherBubble.MoveTo(component.position);
+			teacherBubble.MoveTo(startButtonRect.position);
 			teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_base2_next_mission"), delegate
 			{
 				Close();
