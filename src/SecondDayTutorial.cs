@@ -59,7 +59,7 @@ public class SecondDayTutorial : AbstractDayTutorial
 
 		foreach (CharacterBehaviour characterBehaviour in survivors)
 		{
-			characterBehaviour.BuffAccounting.RemoveBuff(GameObjectSingleton<TutorialManager>.Instance, 8);
+			characterBehaviour.BuffAccounting.RemoveBuff(GameObjectSingleton<TutorialManager>.Instance, BuffType.InvincibilityActivationFlag);
 			characterBehaviour.ReceivedDamage += SurvivorReceivedDamage;
 
 			if (characterBehaviour.Character.Stats.WeaponItemSlot == null)
@@ -76,11 +76,11 @@ public class SecondDayTutorial : AbstractDayTutorial
 		reviver.IsActive = true;
 		reviver.StartReviver();
 
-		SpecialPowerSlotManager instance = GameObjectSingleton<SpecialPowerSlotManager>.Instance;
-		PowerSlot slot = instance.Slots[0];
+		SpecialPowerSlotManager powerSlotManager = GameObjectSingleton<SpecialPowerSlotManager>.Instance;
+		PowerSlot slot = powerSlotManager.Slots[0];
 		if (slot.EquippedContent == null)
 		{
-			PowerSlot powerSlot = instance.Slots.FirstOrDefault((PowerSlot t) => t.EquippedContent != null);
+			PowerSlot powerSlot = powerSlotManager.Slots.FirstOrDefault((PowerSlot t) => t.EquippedContent != null);
 			if (powerSlot != null)
 			{
 				SpecialPowerDefinition equippedContent = powerSlot.EquippedContent;
@@ -124,10 +124,10 @@ public class SecondDayTutorial : AbstractDayTutorial
 			.Select((t) => t.transform)
 			.ToArray();
 
-		foreach (ProgressBasedZombieSpawner item in FindObjectsOfType<ProgressBasedZombieSpawner>())
+		foreach (ProgressBasedZombieSpawner spawner in FindObjectsOfType<ProgressBasedZombieSpawner>())
 		{
-			item.SpawnPoints = spawns;
-			item.StartSpawning(gameManager.WaveInfo.WaveNumber);
+			spawner.SpawnPoints = spawns;
+			spawner.StartSpawning(gameManager.WaveInfo.WaveNumber);
 		}
 	}
 
@@ -207,8 +207,8 @@ public class SecondDayTutorial : AbstractDayTutorial
 
 		teacherBubble.Show();
 		teacherBubble.TeacherRight();
-		RectTransform component = FindObjectOfType<SpecialPowerSlotsPanel>().SpawnedItems.Select((t) => t as SpecialPowerPortrait).FirstOrDefault((t) => t.Slot.EquippedContent != null).GetComponent<RectTransform>();
-		teacherBubble.MoveTo(component.position);
+		RectTransform equippedPowerRect = FindObjectOfType<SpecialPowerSlotsPanel>().SpawnedItems.Select((t) => t as SpecialPowerPortrait).FirstOrDefault((t) => t.Slot.EquippedContent != null).GetComponent<RectTransform>();
+		teacherBubble.MoveTo(equippedPowerRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_game2_powers"), CloseHintAndResumeGame);
 
 		showedPowerHint = true;
@@ -245,10 +245,10 @@ public class SecondDayTutorial : AbstractDayTutorial
 		Pause();
 
 		TutorialDayTimeMarker tutorialDayTimeMarker = FindObjectOfType<TutorialDayTimeMarker>();
-		RectTransform component = tutorialDayTimeMarker.GetComponent<RectTransform>();
+		RectTransform dayTimeMarkerRect = tutorialDayTimeMarker.GetComponent<RectTransform>();
 		teacherBubble.Show();
 		teacherBubble.TeacherRight();
-		teacherBubble.MoveTo(component.position);
+		teacherBubble.MoveTo(dayTimeMarkerRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_game2_night"), delegate
 		{
 			BackToBusHint();
