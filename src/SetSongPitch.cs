@@ -8,7 +8,7 @@ public class SetSongPitch : MonoBehaviour
 
 	private void Start()
 	{
-		MusicPlayer instance = GameObjectSingleton<MusicPlayer>.Instance;
-		instance.SetPitch(instance.CurrentSong, this.pitch, 0.25f);
+		MusicPlayer musicPlayer = GameObjectSingleton<MusicPlayer>.Instance;
+		musicPlayer.SetPitch(musicPlayer.CurrentSong, this.pitch, 0.25f);
 	}
 }

@@ -42,9 +42,9 @@ public class ShootLightningWhenHit : MonoBehaviour {
 				}
 
 				var randomIndex = Random.Range(0, targets.Count);
-				var t = targets[randomIndex];
-				if (t != null) {
-					var lightningStrike = Instantiate(LightningPrefab, t.position, Quaternion.identity);
+				var target = targets[randomIndex];
+				if (target != null) {
+					var lightningStrike = Instantiate(LightningPrefab, target.position, Quaternion.identity);
 					// Level 2 gives 25 * 3 = 75 damage.
 					lightningStrike.GetComponentInChildren<LightningStrike>().Damage =
 						25 * (1 + myChar.Character.Stats.Level);
