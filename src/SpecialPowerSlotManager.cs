@@ -37,8 +37,8 @@ public class SpecialPowerSlotManager : GameObjectSingleton<SpecialPowerSlotManag
 	{
 		get
 		{
-			int num = this.Slots.Count((PowerSlot s) => s.IsUnlocked) + 1;
-			return Mathf.RoundToInt((float)(num * 40) * Mathf.Pow(1.05f, (float)num) / 10f) * 10;
+			int nextSlotNumber = this.Slots.Count((PowerSlot s) => s.IsUnlocked) + 1;
+			return Mathf.RoundToInt((nextSlotNumber * 40) * Mathf.Pow(1.05f, nextSlotNumber) / 10f) * 10;
 		}
 	}
 
@@ -90,10 +90,10 @@ public class SpecialPowerSlotManager : GameObjectSingleton<SpecialPowerSlotManag
 		{
 			return;
 		}
-		SpecialPowerSlotProxy[] source = (from s in UnityEngine.Object.FindObjectsOfType<SpecialPowerSlotProxy>()
+		SpecialPowerSlotProxy[] slotProxies = (from s in UnityEngine.Object.FindObjectsOfType<SpecialPowerSlotProxy>()
 		orderby s.transform.GetSiblingIndex()
 		select s).ToArray<SpecialPowerSlotProxy>();
-		this._slots = source.Select((SpecialPowerSlotProxy s) => s.Slot).ToArray<PowerSlot>();
+		this._slots = slotProxies.Select((SpecialPowerSlotProxy s) => s.Slot).ToArray<PowerSlot>();
 	}
 
 	public void Clear()
