@@ -50,9 +50,9 @@ public class SpecializationTutorial : MonoBehaviour
 
 	private void SecondHint()
 	{
-		RectTransform component = specPanel.SpawnedToggles[0].GetComponent<RectTransform>();
+		RectTransform firstToggleRect = specPanel.SpawnedToggles[0].GetComponent<RectTransform>();
 		teacherBubble.TeacherRight();
-		teacherBubble.MoveTo(component.position);
+		teacherBubble.MoveTo(firstToggleRect.position);
 		teacherBubble.GenericClickableHint(Loca.Get("tutorials/walkthrough_specialization_end"), delegate
 		{
 			Finish();
