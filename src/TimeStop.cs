@@ -48,7 +48,7 @@ public class TimeStop : MonoBehaviour
         affectedEnemies = GameObjectSingleton<KillObserver>.Instance.AllStupidEnemies.Select(t => t.GetComponent<EntityBuffs>())
             .ToArray();
         foreach (var affectedEnemy in affectedEnemies) {
-            affectedEnemy.BuffAccounting.AddBuff(this, 1, .25f);
+            affectedEnemy.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, .25f);
         }
     }
 
@@ -73,7 +73,7 @@ public class TimeStop : MonoBehaviour
             // Enemies destroyed since the start compare equal to null under Unity's overloaded ==,
             // so they are skipped.
             if (a != null) {
-                a.BuffAccounting.RemoveBuff(this, 1);
+                a.BuffAccounting.RemoveBuff(this, BuffType.SpeedFactor);
             }
         }
 

@@ -41,6 +41,6 @@ public class ZombieSpeedModifier : AbstractGameEvent, TieredEvent
         var buffs = zombie.GetComponent<EntityBuffs>();
         if (buffs == null) return;
 
-        buffs.BuffAccounting.AddBuff(this, 1, speedboost);
+        buffs.BuffAccounting.AddBuff(this, BuffType.SpeedFactor, speedboost);
     }
 }
