@@ -119,7 +119,7 @@ public abstract class Usable : MonoBehaviour
         if (buffAccounting != null) {
             // The buff sum is compared with Random.value in 0..1, so a sum of 1 or more always
             // makes the use free. For example, 0.25 frees about one use in four.
-            var buff = buffAccounting.ReadBuffSum(3);
+            var buff = buffAccounting.ReadBuffSum(BuffType.NoCostChanceSum);
             if (UnityEngine.Random.value <= buff) {
                 shouldPayTokens = false;
             }
