@@ -146,7 +146,7 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
     {
         get
         {
-            return WeaponType.WeaponInformation.BaseStats.Damage * (1 + 0.1f * Level * (WeaponType.WeaponInformation.BaseStats.BulletSpeed == 0 ? 2 : 1)) * (1 + this.BuffAccounting.ReadBuffSum(0));
+            return WeaponType.WeaponInformation.BaseStats.Damage * (1 + 0.1f * Level * (WeaponType.WeaponInformation.BaseStats.BulletSpeed == 0 ? 2 : 1)) * (1 + this.BuffAccounting.ReadBuffSum(WeaponBuffs.Damage));
         }
     }
 
@@ -154,7 +154,7 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
     {
         get
         {
-            return WeaponType.WeaponInformation.BaseStats.Range * (1 + this.BuffAccounting.ReadBuffSum(1));
+            return WeaponType.WeaponInformation.BaseStats.Range * (1 + this.BuffAccounting.ReadBuffSum(WeaponBuffs.Range));
         }
     }
 
@@ -184,7 +184,7 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
                 }
             }
 
-            return WeaponType.WeaponInformation.BaseStats.AttacksPerSeconds * (1 + this.BuffAccounting.ReadBuffSum(2) + characterAttackSpeedBonus + attackSpeedPercent);
+            return WeaponType.WeaponInformation.BaseStats.AttacksPerSeconds * (1 + this.BuffAccounting.ReadBuffSum(WeaponBuffs.AttackSpeed) + characterAttackSpeedBonus + attackSpeedPercent);
         }
     }
 
@@ -192,7 +192,7 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
     {
         get
         {
-            return Mathf.Round(WeaponType.WeaponInformation.BaseStats.AmmoInClip * (1 + BuffAccounting.ReadBuffSum(3)));
+            return Mathf.Round(WeaponType.WeaponInformation.BaseStats.AmmoInClip * (1 + BuffAccounting.ReadBuffSum(WeaponBuffs.AmmoInClip)));
         }
     }
 
@@ -200,8 +200,8 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
     {
         get
         {
-            float percentReload = this.BuffAccounting.ReadBuffSum(4);
-            float percentReload2 = this.Character == null ? 0 : this.Character.BuffAccounting.ReadBuffSum(7);
+            float percentReload = this.BuffAccounting.ReadBuffSum(WeaponBuffs.ReloadTime);
+            float percentReload2 = this.Character == null ? 0 : this.Character.BuffAccounting.ReadBuffSum(BuffType.ReloadTimeDecreaseSum);
 
 
             return Mathf.Max(0, WeaponType.WeaponInformation.BaseStats.ReloadDuration * (1 - percentReload) * (1 - percentReload2));
@@ -229,7 +229,7 @@ public class WeaponInstance : ICharacterPickup, IWeaponStats
         get
         {
 
-            return WeaponType.WeaponInformation.BaseStats.Precision * (1 + BuffAccounting.ReadBuffSum(5));
+            return WeaponType.WeaponInformation.BaseStats.Precision * (1 + BuffAccounting.ReadBuffSum(WeaponBuffs.Precision));
         }
     }
 
