@@ -13,9 +13,9 @@ public sealed class TutorialCompletedChecker : MonoBehaviour
 		{
 			bool result = false;
 
-			foreach (RunSpecialization allElement in runSpecializations.Objects<RunSpecialization>())
+			foreach (RunSpecialization specialization in runSpecializations.Objects<RunSpecialization>())
 			{
-				if (allElement.CurrentLevel > 1)
+				if (specialization.CurrentLevel > 1)
 				{
 					result = true;
 				}
@@ -34,14 +34,14 @@ public sealed class TutorialCompletedChecker : MonoBehaviour
 		}
 		else if (HasPlayedgameBefore)
 		{
-			Popup instance = Popup.Instance;
-			instance.SetText("tutorials/prompt_played_before_title", "tutorials/prompt_played_before_description", "yes", "no", true);
-			instance.SetCustomCancelAction(delegate
+			Popup popup = Popup.Instance;
+			popup.SetText("tutorials/prompt_played_before_title", "tutorials/prompt_played_before_description", "yes", "no", true);
+			popup.SetCustomCancelAction(delegate
 			{
 				GameObjectSingleton<TutorialManager>.Instance.SetTutorialAsSkipped();
 				continueCallback?.Invoke();
 			});
-			instance.ShowPrompt(startTutorialCallback);
+			popup.ShowPrompt(startTutorialCallback);
 			return;
 		}
 		startTutorialCallback.Invoke();
