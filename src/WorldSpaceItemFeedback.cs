@@ -34,24 +34,24 @@ public class WorldSpaceItemFeedback : AbstractItemFeedback
 
 	public override void ShowTween(Action callback = null)
 	{
-		TweenCallback callback2 = delegate
+		TweenCallback onShown = delegate
 		{
 			callback?.Invoke();
 		};
-		base.transform.DOScale(Vector3.one, itemTween.ExpandingDuration).SetEase(itemTween.ExpandingEase).OnComplete(callback2);
+		base.transform.DOScale(Vector3.one, itemTween.ExpandingDuration).SetEase(itemTween.ExpandingEase).OnComplete(onShown);
 	}
 
 	public override void HideTween(Action callback = null)
 	{
 		if (!removing)
 		{
-			TweenCallback callback2 = delegate
+			TweenCallback onHidden = delegate
 			{
 				callback?.Invoke();
 				ReturnToPool();
 			};
 			base.transform.DOKill();
-			base.transform.DOScale(Vector3.zero, itemTween.ShrinkingDuration).SetEase(itemTween.ShrinkingEase).OnComplete(callback2);
+			base.transform.DOScale(Vector3.zero, itemTween.ShrinkingDuration).SetEase(itemTween.ShrinkingEase).OnComplete(onHidden);
 			removing = true;
 		}
 	}
