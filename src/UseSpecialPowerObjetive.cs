@@ -19,10 +19,8 @@ public class UseSpecialPowerObjetive : AbstractObjectiveDefinition
 
     protected override void startImpl()
     {
-        SpecialPowerSlotProxy[] array = FindObjectsOfType<SpecialPowerSlotProxy>();
-        usables = array.Where((SpecialPowerSlotProxy t) => t.Slot.MyUsable != null).Select((SpecialPowerSlotProxy t) => t.Slot.MyUsable).ToArray();
-        Usable[] array2 = usables;
-        foreach (Usable usable in array2)
+        usables = FindObjectsOfType<SpecialPowerSlotProxy>().Where((SpecialPowerSlotProxy t) => t.Slot.MyUsable != null).Select((SpecialPowerSlotProxy t) => t.Slot.MyUsable).ToArray();
+        foreach (Usable usable in usables)
         {
             usable.WasUsed += EnergyUsed;
         }
@@ -51,8 +49,7 @@ public class UseSpecialPowerObjetive : AbstractObjectiveDefinition
 
     protected override void cleanUpImpl()
     {
-        Usable[] array = usables;
-        foreach (Usable usable in array)
+        foreach (Usable usable in usables)
         {
             usable.WasUsed -= EnergyUsed;
         }
