@@ -80,8 +80,9 @@ namespace Host
 
         /// <summary>The second tutorial day: its objectives (clear the car barricade, loot the burger building) on the second
         /// tutorial mission's adjuster, with its map as the first's, its own tile holding the truck's spawn point, the barricade
-        /// (shot away: the team's attack held on it), the burger building with its hint at the door and its fog, and the zombies' spawn points; SecondDayTutorial (a pistol for a survivor without a
-        /// weapon), the reviver it sets on, and the day time's marker in the HUD.</summary>
+        /// (shot away: the team's attack held on it), the burger building with its hint at the door and its fog, and the zombies'
+        /// spawn points; SecondDayTutorial (a pistol for a survivor without a weapon), the reviver it sets on, and the day time's
+        /// marker in the HUD.</summary>
         static void AddSecondDayTutorial()
         {
             var barricades = Set(Set(ScriptableObject.CreateInstance<CarBarricadeObjective>(), "_id", "tutorial_barricade"), "formattedDescriptionKey", "objectives/tutorial_barricade");
