@@ -18,9 +18,8 @@ public class DailyModeNewNotification : MonoBehaviour
 
         dailyController = GameObjectSingleton<DailyModeController>.Instance;
         dailyController.DailyInformationReceived += OnDailyInformationReceived;
-        OnDailyInformationReceived(dailyController.CurrentDailyModeInformation);
-
         gameObject.SetActive(false);
+        OnDailyInformationReceived(dailyController.CurrentDailyModeInformation);
     }
 
     void OnDestroy()

@@ -21,6 +21,10 @@ public class DailyTests
             for (int i = 0; i < 3000 && DailyModeController.Instance.CurrentDailyModeInformation == null; i++) World.Type("step 0.02");
             var day = DailyModeController.Instance.CurrentDailyModeInformation;
             Assert.Contains("New", World.Type("show Canvas/Daily")); // the day's challenge not yet seen
+            // Still not seen when the menu comes back from a run begun and left.
+            World.Type("press Canvas/New Run", "step 0.5", "press Canvas/Meta Tree/confirmButton", "step 2", "action Menu", "step 0.5",
+                "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
+            Assert.Contains("New", World.Type("show Canvas/Daily"));
             var shown = World.Type("press Canvas/Daily", "step 1", "show Canvas/Daily Mode");
             Assert.Contains("Time Remaining \"Ends in", shown);
             Assert.Equal(System.DateTime.UtcNow.Date, day.StartTime.Date);
