@@ -31,12 +31,12 @@ public class ObjectiveProgressUIInstance : MonoBehaviour
     private void OnDestroy()
     {
         deregisterObjective();
+        if (slot != null) slot.ObjectiveChanged -= OnObjectiveChanged;
     }
 
     private void deregisterObjective()
     {
         if (objective != null) objective.ProgressChanged -= OnProgressChanged;
-        if (slot != null) slot.ObjectiveChanged -= OnObjectiveChanged;
     }
 
     private void OnProgressChanged(float progress)

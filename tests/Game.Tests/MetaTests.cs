@@ -66,14 +66,15 @@ public class MetaTests
         World.Type("action Menu", "step 0.5", "press Canvas/Pause Menu/Panel/Back To Menu", "step 0.5", "press Popup/Confirm", "step 2");
         Assert.Equal(5, GameBalance.Instance.PartsBalance.Amount);
 
-        // The overview: "own 10 parts" is not done: skipped, the other source's "own 5 parts" is drawn, done: collected, then a
-        // new objective is drawn, "own 10 parts" again. The collected one stays done after a restart.
+        // The overview: "own 10 parts" is not done: skipped, the other source's "own 5 parts" is drawn, done (its progress
+        // checked): collected, then a new objective is drawn, "own 10 parts" again. The collected one stays done after a restart.
         const string line = "Canvas/Objectives Overview/Slots/Objective(Clone)";
         var shown = World.Type("press Canvas/Objectives Button", "step 1", "show " + line);
         Assert.Contains("Description \"Own 10 parts\"", shown);
         Assert.DoesNotContain("collect", shown);
         shown = World.Type($"press {line}/skip", "step 1", "show " + line);
         Assert.Contains("Description \"Own 5 parts\"", shown);
+        Assert.Contains("Checkmark", shown);
         Assert.DoesNotContain("skip", shown);
         shown = World.Type($"press {line}/collect", "step 1", "show " + line);
         Assert.DoesNotContain("collect", shown);
