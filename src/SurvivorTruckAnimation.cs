@@ -15,7 +15,7 @@ public class SurvivorTruckAnimation : MonoBehaviour
     /// <summary>Gui state mangager</summary>
     private GUIStateManager guiStateManager;
 
-    /// <summary>Current direction it is facing</summary>
+    /// <summary>Current direction it is heading, before any flip for the mission selection</summary>
     private Direction currentDirection;
 
     /// <summary>Bus Images</summary>
@@ -181,6 +181,7 @@ public class SurvivorTruckAnimation : MonoBehaviour
     /// <param name="dir">Direction the bus is going to face. Available in cardinal directions (Up, Right, Down, Left)</param>
     public void SetDirection(Direction dir)
     {
+        currentDirection = dir;
         if (this.useOppositeDirection)
         {
             dir = DirectionExtensions.FlipDirection(dir);
@@ -192,7 +193,6 @@ public class SurvivorTruckAnimation : MonoBehaviour
                 SetBusImage(busImage);
             }
         }
-        currentDirection = dir;
     }
 
     private void SetBusImage(BusImage busImage)
