@@ -61,6 +61,7 @@ public class EnergyParticleSpawner : MonoBehaviour
         DOVirtual.DelayedCall(selfDestructTimer, () =>
             {
                 GameObjectSingleton<DDPoolFactory>.Instance.Pool.ReturnInstance(myTransform);
+                Destroy(destinationPoint.gameObject);
             });
     }
 
