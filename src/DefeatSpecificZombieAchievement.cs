@@ -74,7 +74,7 @@ public class DefeatSpecificZombieAchievement : AbstractZombieKillAchievement
 
     public override void CheckAchievement()
     {
-        if (completedRequirements.Count >= requirements.Length)
+        if (requirements.All(t => t.SatisfiedRequirement))
         {
             Unlocked = true;
         }
