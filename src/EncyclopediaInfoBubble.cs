@@ -222,7 +222,7 @@ public class EncyclopediaInfoBubble : AbstractInfoBubble
 	private void SetupUpgrade()
 	{
 		IEquipUpgradable equipUpgradable = this.cachedEntry as IEquipUpgradable;
-		if (equipUpgradable == null)
+		if (equipUpgradable == null || equipUpgradable.Upgrade == null)
 		{
 			this.upgradeTextField.gameObject.SetActive(false);
 			return;

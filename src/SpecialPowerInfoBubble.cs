@@ -110,7 +110,7 @@ public class SpecialPowerInfoBubble : AbstractInfoBubble {
 			nameField.text = cachedSpecialPower.Name.ToUpper();
 			descriptionField.text = cachedSpecialPower.Description.ToUpper();
 			UpgradeTitleField.text = cachedSpecialPower.IsUpgraded ? Loca.Get(upgraded_heading).ToUpper() : Loca.Get(upgrade_heading).ToUpper();
-			UpgradeDescriptionField.text = cachedSpecialPower.Upgrade.Description.ToUpper();
+			UpgradeDescriptionField.text = cachedSpecialPower.Upgrade != null ? cachedSpecialPower.Upgrade.Description.ToUpper() : "";
 			UpgradeTitleField.color = cachedSpecialPower.IsUpgraded ? upgradedUpgradeColor : standardUpgradeColor;
 			UpgradeDescriptionField.color = cachedSpecialPower.IsUpgraded ? upgradedUpgradeColor : standardUpgradeColor;
 			if (!manager.WaveInfo.IsWaveRunning || isMerchantShopOpen) {
