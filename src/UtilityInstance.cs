@@ -52,9 +52,9 @@ public class UtilityInstance : ICharacterPickup, IMultiusePickup
                     character.Character.Stats.Luck += amount;
                     break;
             }
-
-            uses++;
         }
+
+        uses++;
     }
 
     public int RemainingUses => UtilityItemType.MaxUses - uses;
