@@ -160,8 +160,10 @@ namespace MapGeneration
                 CompositePrefab selectedPrefab = Instantiate(next.prefab);
                 var bounds = ((RectTransform) selectedPrefab.transform).GetWorldBounds();
                 var section = new Rect();
-                float newWidth = (bounds.size.x * selectedPrefab.MaximumWidthScale) >= availableHorizontalSpace ? availableHorizontalSpace : MapGeneratorRandomInstance.Next((int)(bounds.size.x * 1000 ), (int)(Mathf.Min(availableHorizontalSpace, bounds.size.x * selectedPrefab.MaximumWidthScale) * 1000)) / (float)1000;
-                float maxHeight = Mathf.Min(availableVerticalSpace, bounds.size.y * selectedPrefab.MaximumHeightScale);
+                float maxWidthScale = selectedPrefab.MaximumWidthScale < 1 ? float.PositiveInfinity : selectedPrefab.MaximumWidthScale;
+                float maxHeightScale = selectedPrefab.MaximumHeightScale < 1 ? float.PositiveInfinity : selectedPrefab.MaximumHeightScale;
+                float newWidth = (bounds.size.x * maxWidthScale) >= availableHorizontalSpace ? availableHorizontalSpace : MapGeneratorRandomInstance.Next((int)(bounds.size.x * 1000 ), (int)(Mathf.Min(availableHorizontalSpace, bounds.size.x * maxWidthScale) * 1000)) / (float)1000;
+                float maxHeight = Mathf.Min(availableVerticalSpace, bounds.size.y * maxHeightScale);
                 float newHeight = alwaysFillHeight ? maxHeight : MapGeneratorRandomInstance.Next((int)(bounds.size.y * 1000 ), (int)(maxHeight * 1000)) / (float)1000;
                 section.size = new Vector2(newWidth, newHeight);
 
