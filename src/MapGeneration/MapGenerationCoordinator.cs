@@ -302,7 +302,8 @@ namespace MapGeneration
             }
             else
             {
-                targetSpawn = noZombieOnlySpawns[MapGeneratorRandomInstance.Next(0, noZombieOnlySpawns.Count)];
+                var survivorSpawns = noZombieOnlySpawns.Count > 0 ? noZombieOnlySpawns : allFreeSpawns;
+                targetSpawn = survivorSpawns[MapGeneratorRandomInstance.Next(0, survivorSpawns.Count)];
             }
 
             
