@@ -32,9 +32,8 @@ public class DisablePauseButtonWhilePanelOpen : MonoBehaviour
         if (panel != null)
         {
             panel.OnOpenStateChanged += OnOpenStateChanged;
+            OnOpenStateChanged(panel.IsExpanded);
         }
-
-        OnOpenStateChanged(panel.IsExpanded);
     }
 
     private void OnDestroy()
