@@ -11,6 +11,10 @@ public sealed class ES2_RawTexture2D : ES2Type
     {		
 		Texture2D tex = (Texture2D)data;
 		writer.writer.Write((byte)6);
+		writer.writer.Write(tex.width);
+		writer.writer.Write(tex.height);
+		writer.writer.Write((int)tex.format);
+		writer.writer.Write(tex.mipmapCount > 1);
 		byte[] bytes = tex.GetRawTextureData();
 		writer.writer.Write(bytes.Length);
 		writer.writer.Write(bytes);
@@ -36,6 +40,7 @@ public sealed class ES2_RawTexture2D : ES2Type
 			switch(i)
 			{
 				case 0:
+					tex.Resize(reader.reader.ReadInt32(), reader.reader.ReadInt32(), (TextureFormat)reader.reader.ReadInt32(), reader.reader.ReadBoolean());
 					tex.LoadRawTextureData(reader.reader.ReadBytes(reader.reader.ReadInt32()));
 					tex.Apply();
 					break;

@@ -24,13 +24,15 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] pixels;
-        public TextureFormat format { get; }
+        public TextureFormat format { get; private set; }
+        bool mipChain;
+        public int mipmapCount => mipChain ? 1 + (int)Math.Log(Math.Max(1, Math.Max(width, height)), 2) : 1;
         public bool isReadable => true;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            this.width = width; this.height = height; format = textureFormat;
+            this.width = width; this.height = height; format = textureFormat; this.mipChain = mipChain;
             pixels = new Color[Math.Max(0, width * height)];
         }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
@@ -58,6 +60,7 @@ namespace UnityEngine
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; rawOverride = null; return true; }
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; mipChain = hasMipMap; return Resize(width, height); }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         // Raw data is RGBA32 (four bytes a pixel); data of another size is kept as it came.
