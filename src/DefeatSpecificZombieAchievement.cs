@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -7,8 +6,6 @@ public class DefeatSpecificZombieAchievement : AbstractZombieKillAchievement
 {
     [SerializeField]
     private ZombieKillRequirement[] requirements;
-
-    private List<ZombieKillRequirement> completedRequirements = new List<ZombieKillRequirement>();
 
     [Serializable]
     public class ZombieKillRequirement
@@ -65,10 +62,6 @@ public class DefeatSpecificZombieAchievement : AbstractZombieKillAchievement
         }
 
         requirement.CurrentAmount += 1;
-        if (requirement.SatisfiedRequirement && !completedRequirements.Contains(requirement))
-        {
-            completedRequirements.Add(requirement);
-        }
         CheckAchievement();
     }
 
